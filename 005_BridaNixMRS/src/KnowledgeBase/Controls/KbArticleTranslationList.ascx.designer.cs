@@ -1,0 +1,8 @@
+namespace BridaNix.MRS.KnowledgeBase.Controls {
+    public partial class KbArticleTranslationList {
+        protected global::System.Web.UI.WebControls.PlaceHolder phResults;
+        protected global::EvbeDex.HyperControls.HyperGrid HyperGridTranslations;
+        protected global::System.Web.UI.HtmlControls.HtmlGenericControl NoResultsDiv;
+        protected global::System.Web.UI.WebControls.Label KBSearchNoResults;
+    }
+}

@@ -1,0 +1,45 @@
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+using BridaNix.MRS.Data;
+using BridaNix.Business;
+using BridaNix.MRS.Main.WebParts;
+using EvbeDex.Web.HttpHandlers;
+using BridaNix.MRS.HelperClasses;
+using BridaNix.Data;
+using BridaNix.Data.Extensions;
+using BridaNix.Data.Strings.Main.KBPanels;
+using BridaNix.HelperClasses.Translation;
+using BridaNix.Data.Caching;
+using EvbeDex.Common;
+using BridaNix.Data.ConfigurationDataTables;
+using BridaNix.HelperClasses;
+using BridaNix.HelperClasses.Security;
+using EvbeDex.Web;
+using System.Data.Common;
+using BridaNix.HelperClasses.Translation.Types;
+
+namespace BridaNix.MRS.Main.KBPanels
+{
+	/// <summary>
+	/// Summary description for KBArticleSideControlBase
+	/// </summary>
+	public class KBArticleSideControlBase : CustomerSidePanelBase
+	{
+		/// <summary>
+		/// Set by AttachArticle; null until a host page attaches an article.
+		/// </summary>
+		protected KbArticleEntity TheArticle;
+
+		/// <summary>
+		/// Virtual so derived panels can react when the article is attached, not only store it.
+		/// </summary>
+		public virtual void AttachArticle(KbArticleEntity article)
+		{
+			TheArticle = article;
+		}
+	}
+}

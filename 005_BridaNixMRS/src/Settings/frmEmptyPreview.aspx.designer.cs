@@ -1,0 +1,7 @@
+namespace BridaNix.MRS.Settings
+{
+	public partial class frmEmptyPreview
+	{
+		protected global::EvbeDex.Web.Controls.GlobalizedLabel GlobalizedLabel1;
+	}
+}

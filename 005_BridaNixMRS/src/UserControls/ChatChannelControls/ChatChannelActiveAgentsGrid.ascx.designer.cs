@@ -1,0 +1,7 @@
+namespace BridaNix.MRS.UserControls.ChatChannelControls
+{
+    public partial class ChatChannelActiveAgentsGrid
+    {
+        protected global::EvbeDex.HyperControls.HyperGrid HyperGrid1;
+    }
+}

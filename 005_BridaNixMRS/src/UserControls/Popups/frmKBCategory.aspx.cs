@@ -1,0 +1,181 @@
+using System;
+using System.Collections.Generic;
+using System.Web.UI.WebControls;
+using EvbeDex.HyperControls;
+using EvbeDex.Web.Controls;
+using EvbeDex.Web.Validators;
+using BridaNix.Data;
+using BridaNix.Data.Enums;
+using BridaNix.Data.HelperClasses;
+using BridaNix.Data.HelperClasses.PredicateBuilderCollections;
+using BridaNix.Data.Strings.MRS;
+using BridaNix.HelperClasses.System;
+using BridaNix.HelperClasses.Validation;
+using BridaNix.MRS.HelperClasses;
+using BridaNix.MRS.UserControls.Common;
+using BridaNix.MRS.UserControls.Popups;
+using BridaNix.MRS.UserControls.Settings;
+
+namespace BridaNix.MRS.UserControls.Popups
+{
+	public class frmKBCategory : CustomPage
+	{
+		protected System.Web.UI.WebControls.Label InjectScript;
+		protected ButtonBarIcon CancelIcon;
+		protected ButtonBarIcon SaveIcon;
+		protected SettingsContainer SettingsContainer1;
+		protected TextSetting txtTitle;
+		protected DropDownSetting ddlParentCategory;
+		protected CheckBoxSetting chkPrivate;
+
+		protected void Page_Load(object sender, EventArgs e)
+		{
+			PopupStyle = PopupType.AutoScroll;
+            Title = BridaNix.Data.Strings.UserControls.Popups.frmKBCategory.WindowTitle;	
+			AddNoCacheHeadItems();
+
+			if (!IsPostBack)
+			{
+				int id = GetQueryInt("categoryid");
+
+				if (id > 0)
+				{
+					FillParents(id);
+					LoadCategory(id);
+					bool isroot = ((KbCategoryEntity) KbCategoryEntity.Get(id)).KbCategoryID_Parent == 0;
+					if (isroot)
+					{
+						ddlParentCategory.Visible = false;
+						chkPrivate.Visible = false;
+					}
+				}
+				else
+				{
+					FillParents(0);
+					int rootselect = GetQueryInt("rootid");
+					
+					if (rootselect > 0)
+					{
+						try
+						{
+							ddlParentCategory.SelectedValue = rootselect.ToString();
+						}
+						catch
+						{
+						}
+					}
+				}
+				txtTitle.Focus();
+			}
+		}
+
+		private void LoadCategory(int PassedID)
+		{
+			KbCategoryEntity kb = KbCategoryEntity.Get(PassedID);
+			ddlParentCategory.SelectedValue = ((KbCategoryEntity) kb).KbCategoryID_Parent.ToString();
+			chkPrivate.Checked = ((KbCategoryEntity) kb).IsPrivate;
+
+			txtTitle.Text = ((KbCategoryEntity) kb).CategoryName;
+		}
+
+		public void FillParents(int categoryidtoexclude)
+		{
+			ddlParentCategory.Items.Clear();
+			List<KBCategoryWithChildren> cats = KBCategoryWithChildren.GetHeirarchy();
+			foreach (KBCategoryWithChildren cat in cats)
+			{
+				FillParentRecursive(cat, 0, categoryidtoexclude);
+			}
+		}
+
+		public void FillParentRecursive(KBCategoryWithChildren cat, int level, int categoryidtoexclude)
+		{
+			if (((KbCategoryEntity) cat).KbCategoryID == categoryidtoexclude)
+			{
+				return;
+			}
+
+			string indents = "";
+			if (level > 0)
+			{
+				indents = GlobalString("Special_IndentListLevelRoot");
+				for (int i = 0; i < level; i++)
+				{
+					indents += GlobalString("Special_IndentListLevelN");
+				}
+			}
+			ddlParentCategory.Items.Add(new ListItem(indents + " " + ((KbCategoryEntity) cat).CategoryName, ((KbCategoryEntity) cat).KbCategoryID.ToString()));
+
+			foreach (KBCategoryWithChildren c in cat.Children)
+			{
+				FillParentRecursive(c, level + 1, categoryidtoexclude);
+			}
+		}
+
+		protected void SaveButton_Click(object sender, EventArgs e)
+		{
+			if (!ValidateInput())
+			{
+				return;
+			}
+			int id = GetQueryInt("categoryid");
+			KbCategoryEntity cat = null;
+			if (id != 0)
+			{
+				cat = KbCategoryEntity.Get(id);
+			}
+
+			if (cat == null)
+			{
+				cat = new KbCategoryEntity();
+			}
+			if (!ddlParentCategory.SelectedValueInt.HasValue)
+			{
+				((KbCategoryEntity) cat).KbCategoryID_Parent = 0;
+			}
+			else
+			{
+				((KbCategoryEntity) cat).KbCategoryID_Parent = int.Parse(ddlParentCategory.SelectedValue);
+			}
+
+			((KbCategoryEntity) cat).IsPrivate = chkPrivate.Checked;
+			((KbCategoryEntity) cat).CategoryName = txtTitle.Text.Trim();
+			cat.Save();
+
+			if (id == 0) //Copy permissions from parent
+			{
+				List<RolePermissionEntity> parentPerms = RolePermissionEntity.GetByKbCategoryID(int.Parse(ddlParentCategory.SelectedValue));
+
+				foreach (RolePermissionEntity p in parentPerms)
+				{
+					RolePermissionEntity newPerm = new RolePermissionEntity
+					{
+						IsAllowed = p.IsAllowed,
+						KbCategoryID = cat.KbCategoryID,
+						RoleAreaPermissionsID = p.RoleAreaPermissionsID,
+						RoleID = p.RoleID,
+						RolePageActionPermissionTypeID = p.RolePageActionPermissionTypeID
+					};
+					newPerm.Save();
+				}
+				HelperClasses.Security.EffectiveRolePermissions.Clear();
+			}
+
+			KBCategoryList.ClearCache(this);
+		    InjectScript.Text = "<script>ReloadLeftBar();</script>";
+		}
+
+		private bool ValidateInput()
+		{
+			string whyNot;
+
+			if (!InputValidator.ValidateFolderName(txtTitle.Text, out whyNot))
+			{
+				ResultFailure = whyNot;
+				return false;
+			}
+
+			return true;
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using BridaNix.Data;
+using BridaNix.MRS.HelperClasses;
+using EvbeDex.Utilities;
+
+namespace BridaNix.Business.Tickets
+{
+	/// <summary>
+	/// This strategy always returns null, so no agent is chosen.
+	/// </summary>
+	class TicketAssignmentCherryPicking : ITicketAssignment
+	{
+		public UserEntity GetBestAgent(int groupId)
+		{
+			return null;
+		}
+	}
+}

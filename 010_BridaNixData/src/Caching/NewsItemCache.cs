@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+
+namespace BridaNix.Data.Caching
+{
+    /// <summary> Provides in memory caching of news items </summary>
+    public class NewsItemCache
+    {
+        private static readonly object locker = new object();
+        private static Dictionary<int, cacherecord> items = new Dictionary<int,cacherecord>();
+        private static DateTime nextFlush = DateTime.MinValue;
+
+        /// <summary> Clears and resets the in memory news item cache </summary>
+        public static void Clear()
+        {
+            lock (locker)
+            {
+                items = new Dictionary<int, cacherecord>();
+            }
+        }
+
+        /// <summary> Obtains a NewsItem entity for the given newsitemid. The cache is trimmed at most every 2 minutes, or when it grows past 100 items. </summary>
+        /// <param name="NewsItemID">NewsItem being requested</param>
+        /// <returns>NewsItem which may or may not be pulled from memory</returns>
+        public static NewsItemEntity Get(int NewsItemID)
+        {
+            DateTime chkTime = DateTime.UtcNow;
+            // The trim runs when two minutes have passed since the last one or when more than 100
+            // entries are held. The first call always trims because nextFlush starts at MinValue.
+            if (chkTime > nextFlush || items.Count > 100)
+            {
+                // nextFlush and the count check are read and written outside the lock, so two
+                // threads can both decide to trim.
+                nextFlush = chkTime.AddMinutes(2);
+                FlushCache(chkTime);
+            }
+
+            cacherecord rec;
+            if (!items.TryGetValue(NewsItemID, out rec))
+            {
+                // A cache miss goes to the database outside the lock. Two threads missing the same
+                // id both load it, and the last write wins.
+                NewsItemEntity newsItem = NewsItemEntityBase.Get(NewsItemID);
+
+                rec = new cacherecord()
+                {
+                    NewsItem = newsItem,
+                    LastHit = DateTime.UtcNow
+                };
+                
+                lock (locker)
+                {
+                    items[NewsItemID] = rec;
+                }
+            }
+
+            // This update is made without the lock. It is the value the trim sorts on.
+            rec.LastHit = chkTime;
+
+            return rec.NewsItem;
+        }
+
+        /// <summary> Flushes the cache to ensure that only 50 article are maintaine in it. Keeps the most recently hit rows</summary>
+        /// <param name="dt">Current time for comparison. Allows for easier unit testing.</param>
+        private static void FlushCache(DateTime dt)
+        {
+            try
+            {
+                List<cacherecord> itemsCopy;
+                List<int> toRemove;
+
+                lock (locker)
+                {
+                    // The copy is sorted instead of the dictionary, because a Dictionary has no
+                    // order.
+                    itemsCopy = new List<cacherecord>(items.Values);
+                    toRemove = new List<int>();
+
+                    itemsCopy.Sort();
+                    // The list is sorted oldest hit first, so the first Count - 50 entries are
+                    // removed. With 120 entries, 70 go and the 50 most recently hit stay. With 50
+                    // or fewer, nothing is removed.
+                    for (int i = 0; i < itemsCopy.Count - 50; i++)
+                    {
+                        // The key is taken from the entity's id, so it only matches an entry
+                        // stored under that same id.
+                        toRemove.Add(itemsCopy[i].NewsItem.NewsItemID);
+                    }
+
+                    foreach (var k in toRemove)
+                    {
+                        items.Remove(k);
+                    }
+                }
+            }
+            catch { }
+        }
+
+        private class cacherecord : IComparable<cacherecord>
+        {
+            public DateTime LastHit;
+            public NewsItemEntity NewsItem;
+
+            public int CompareTo(cacherecord other)
+            {
+                return LastHit.CompareTo(other.LastHit);
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace BridaNix.HelperClasses.Panel
+{
+    public enum TicketOrChatNode
+    {
+        Ticket,
+        Chat
+    }
+}

@@ -1,0 +1,10 @@
+namespace BridaNix.HelperClasses.Panel
+{
+    public enum TicketStatus
+    {
+        Active,
+        Waiting,
+        Closed,
+        All
+    }
+}

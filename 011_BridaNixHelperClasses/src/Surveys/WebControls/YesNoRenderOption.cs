@@ -1,0 +1,8 @@
+namespace BridaNix.HelperClasses.Surveys.WebControls
+{
+	public enum YesNoRenderOption
+	{
+		RadioButtonList = 1,
+		DropDownList = 2,
+	}
+}

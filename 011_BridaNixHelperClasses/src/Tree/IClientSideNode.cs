@@ -1,0 +1,7 @@
+namespace BridaNix.HelperClasses.Tree
+{
+    public interface IClientSideNode
+    {
+        string ClientSideCommand { get; }
+    }
+}

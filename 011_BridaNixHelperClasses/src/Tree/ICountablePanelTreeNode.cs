@@ -1,0 +1,10 @@
+namespace BridaNix.HelperClasses.Tree
+{
+    public interface ICountablePanelTreeNode
+    {
+        NodeContextBase GetContext();
+
+        string CountMoreThanZeroFormat { get; }
+        int GetCount();
+    }
+}

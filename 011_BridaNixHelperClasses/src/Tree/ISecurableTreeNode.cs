@@ -1,0 +1,7 @@
+namespace BridaNix.HelperClasses.Tree
+{
+    public interface ISecurableTreeNode
+    {
+        TreeNodeRoles[] Roles { get; set; }
+    }
+}
