@@ -180,4 +180,12 @@ namespace TheTestApp.calneFen {
             }
         }
     }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.3053")]
+    public delegate void IsLicenseActiveCompletedEventHandler(object sender, IsLicenseActiveCompletedEventArgs e);
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.3053")]
+    public delegate void HasQualifiedOfferingCompletedEventHandler(object sender, HasQualifiedOfferingCompletedEventArgs e);
 }

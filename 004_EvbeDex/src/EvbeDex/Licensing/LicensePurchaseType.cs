@@ -1,0 +1,12 @@
+namespace EvbeDex.Licensing
+{
+    public enum LicensePurchaseType
+    {
+        Owned,
+        Trial,
+        Leased,
+        Lease,
+        OnlineLease,
+        Subscription
+    }
+}
