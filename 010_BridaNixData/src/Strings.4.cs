@@ -6,24 +6,24 @@ namespace BridaNix.Data
     /// Each property looks up its text on every read, so the current culture at the time of access
     /// decides the language; do not cache the values in static fields.
     /// </summary>
-    public static class Strings
+    public static partial class Strings
     {
         /// <summary>
         /// The nesting mirrors the resource key prefix: a class path like
         /// UserControls.Popups.frmLogout maps to keys "UserControls.Popups.frmLogout_&lt;Name&gt;".
         /// </summary>
-        public static class UserControls
+        public static partial class UserControls
         {
             /// <summary>
             /// Keys here are formed as "UserControls.Popups.&lt;form&gt;_&lt;text&gt;", with an
             /// underscore, not a dot, before the text name.
             /// </summary>
-            public static class Popups
+            public static partial class Popups
             {
                 /// <summary>
                 /// Texts for the pop-up that invites another agent into a chat.
                 /// </summary>
-                public static class frmInviteAgentChat
+                public static partial class frmInviteAgentChat
                 {
                     public static string SelectAnAgent => ResourceManager.GetGlobalResourceString("UserControls.Popups.frmInviteAgentChat_SelectAnAgent");
                     public static string SelectedAgentNotAvailable => ResourceManager.GetGlobalResourceString("UserControls.Popups.frmInviteAgentChat_SelectedAgentNotAvailable");

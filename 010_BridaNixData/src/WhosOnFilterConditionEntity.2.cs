@@ -6,7 +6,7 @@ using BridaNix.Data.Utilities;
 namespace BridaNix.Data
 {
     [Serializable]
-    public class WhosOnFilterConditionEntity : WhosOnFilterConditionEntityBase
+    public partial class WhosOnFilterConditionEntity : WhosOnFilterConditionEntityBase
     {
         /// <summary>
         /// A plain cast of the stored integer. Values outside the enum pass through unchecked.

@@ -11,8 +11,7 @@ namespace BridaNix.Data
 	///
 	/// Represents a single row in the table: WhosOnFilterCondition.
 	/// </summary>
-	[System.Serializable]
-	public class WhosOnFilterConditionEntity : WhosOnFilterConditionEntityBase
+	public partial class WhosOnFilterConditionEntity : WhosOnFilterConditionEntityBase
 	{
 		/// <summary>
 		/// Default.

@@ -72,7 +72,7 @@ namespace BridaNix.Data.Database
             using (DataLayerImpersonate impersonation = new DataLayerImpersonate())
             {
                 // SQL Server will not drop or alter a column that still has a default constraint, so those are removed first
-                if (props.DatabaseType == DataLayerGenerator_Settings.DatabaseTypes.MSSQL)
+                if (props.DatabaseType == DBTypes.SQLServer)
                 {
                     foreach (string dropColumn in ColumnsToDrop)
                         RemoveColumnDefault(dropColumn);
@@ -150,7 +150,7 @@ namespace BridaNix.Data.Database
             if (!IncludeInExecution)
                 return new List<string>();
 
-            if (props.DatabaseType == DataLayerGenerator_Settings.DatabaseTypes.MSSQL)
+            if (props.DatabaseType == DBTypes.SQLServer)
                 return GenerateAlterTable_SQL(props);
             else
                 return GenerateAlterTable_MySQL(props);

@@ -30,7 +30,7 @@ namespace BridaNix.Data.Database
 
             // Only SQL Server is handled; for other database types no statement is rendered and
             // Execute only drops existing keys.
-            if (props.DatabaseType == DBProperties.DatabaseTypes.SQLServer)
+            if (props.DatabaseType == DBTypes.SQLServer)
             {
                 StringBuilder sb = new StringBuilder();
                 sb.AppendFormat(

@@ -29,7 +29,7 @@ namespace BridaNix.Data.Database
                 return new List<string>();
 
             var toReturn = new List<string>();
-            if(props.DatabaseType == DBTypes.SQL && !string.IsNullOrEmpty(SprocSQL))
+            if(props.DatabaseType == DBTypes.SQLServer && !string.IsNullOrEmpty(SprocSQL))
             {
                 toReturn.Add(string.Format("DROP PROCEDURE [dbo].[{0}]", Name));
                 toReturn.Add(SprocSQL);
@@ -55,7 +55,7 @@ namespace BridaNix.Data.Database
                     // SQL Server's drop has no existence check, so a failure here, such as the
                     // procedure not existing yet, is ignored and the create still runs. MySQL uses
                     // IF EXISTS and any error there propagates.
-                    if (props.DatabaseType == DBTypes.SQL && sql.ToLowerInvariant().Trim().StartsWith("drop procedure"))
+                    if (props.DatabaseType == DBTypes.SQLServer && sql.ToLowerInvariant().Trim().StartsWith("drop procedure"))
                     {
                         try
                         {

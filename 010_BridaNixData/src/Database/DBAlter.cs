@@ -113,7 +113,7 @@ namespace BridaNix.Data.Database
                 return new List<string>();
             }
             // Any database type other than SQL Server is rendered as MySQL.
-            if (props.DatabaseType == EnumDBType.MSSQLServer)
+            if (props.DatabaseType == DBTypes.SQLServer)
             {
                 return GenerateCreateTable_SQL(props);
             }

@@ -130,7 +130,7 @@ namespace BridaNix.Data.Database
         /// </summary>
         public override string CreateTableColumnString(DBProperties props)
 		{
-            if (props.DatabaseType == DBProperties.Type.SQL_SERVER)
+            if (props.DatabaseType == DBTypes.SQLServer)
 				return string.Format("[{0}] {1} IDENTITY ({2},1) NOT NULL", Name, DataTypeString(props), AutoNumberSeed);
 			else
 				return string.Format("{0} {1} NOT NULL AUTO_INCREMENT", Name, DataTypeString(props));

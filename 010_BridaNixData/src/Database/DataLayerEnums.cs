@@ -76,7 +76,7 @@ namespace BridaNix.Data.Database
         /// <summary>
         /// Microsoft SQL Server
         /// </summary>
-        SQL,
+        SQLServer,
 
         /// <summary>
         /// MySQL Server

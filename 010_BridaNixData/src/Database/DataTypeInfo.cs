@@ -22,7 +22,7 @@ namespace BridaNix.Data.Database
         {
             switch (DbType)
             {
-                case DBTypes.SqlServer:
+                case DBTypes.SQLServer:
                     #region Sql Server
                     switch (t)
                     {
@@ -66,7 +66,7 @@ namespace BridaNix.Data.Database
                     break;
 
                 // Any database type other than SqlServer falls through to the MySQL names.
-                case DBTypes.MySql:
+                case DBTypes.MySQL:
                 default:
                     #region MYSQL
                     switch (t)

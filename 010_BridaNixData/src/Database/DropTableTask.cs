@@ -32,7 +32,7 @@ namespace BridaNix.Data.Database {
 			}
 
 			// Any type other than SQL gets the MySQL syntax.
-			if (props.DatabaseType == DBType.SQL) {
+			if (props.DatabaseType == DBTypes.SQLServer) {
 				return GenerateCreateTable_SQL(props);
 			} else {
 				return GenerateCreateTable_MySQL(props);

@@ -52,7 +52,7 @@ namespace BridaNix.Data.Database
 
             List<string> returnVal = new List<string>();
 
-            if (props.DatabaseType == DataLayerGenerator_Settings.DatabaseTypes.MSSQL)
+            if (props.DatabaseType == DBTypes.SQLServer)
                 returnVal.Add(string.Format("sp_changeobjectowner '{0}', 'dbo'", TableName));
 
             return returnVal;

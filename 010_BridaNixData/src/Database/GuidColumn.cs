@@ -26,7 +26,7 @@ namespace BridaNix.Data.Database
         public override string DataTypeString(DBProperties props)
         {
             // varchar(36) fits the hyphenated text form of a GUID: 32 hex digits plus 4 hyphens.
-            return props.DatabaseType == DatabaseType.SQLServer ? "uniqueidentifier" : "varchar(36)";
+            return props.DatabaseType == DBTypes.SQLServer ? "uniqueidentifier" : "varchar(36)";
         }
 
         /// <summary>
@@ -37,7 +37,7 @@ namespace BridaNix.Data.Database
         {
             // The SQL Server form brackets the name and never adds a DEFAULT clause, for example
             // "[Id] uniqueidentifier NOT NULL".
-            if (props.DatabaseType == DatabaseType.SQLServer)
+            if (props.DatabaseType == DBTypes.SQLServer)
                 return String.Format("[{0}] {1} {2}NULL", Name, DataTypeString(props), Nullable ? "" : "NOT ");
             string paddedDefaultValue = "";
             // A DEFAULT clause is added only when DefaultValue is non-empty. Because the

@@ -23,7 +23,7 @@ namespace BridaNix.Data.Database
         /// <returns>image for sql, longblob for MySQL</returns>
         public override string DataTypeString(DBProperties props)
         {
-            if (props.DatabaseType == DBProperties.DatabaseTypes.MySQL)
+            if (props.DatabaseType == DBTypes.MySQL)
             {
                 return "longblob";
             }

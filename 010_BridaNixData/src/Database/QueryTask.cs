@@ -44,7 +44,7 @@ namespace BridaNix.Data.Database
         public override List<string> RenderString(DBProperties props)
         {
             var toRet = new List<string>();
-            if (props.DatabaseType == DBProperties.DatabaseTypes.MySQL)
+            if (props.DatabaseType == DBTypes.MySQL)
             {
                 toRet.Add(QueryMySQL);
             }

@@ -22,7 +22,7 @@ namespace BridaNix.Data.Database
             List<string> result = new List<string>();
             StringBuilder sb = new StringBuilder();
 
-            if (props.DatabaseType == DatabaseType.SQLServer)
+            if (props.DatabaseType == DBTypes.SQLServer)
             {
 				sb.AppendFormat("sp_rename '{0}', '{1}', 'OBJECT'", OldName, NewName);
             }

@@ -34,7 +34,7 @@ namespace BridaNix.Data.Database
             // ntext and text.
             switch (props.DatabaseType)
             {
-                case DBTypes.SQL: return UTF8 ? "ntext" : "text";
+                case DBTypes.SQLServer: return UTF8 ? "ntext" : "text";
                 default:
                     // The MySQL-style types honour the mode, and ShortText falls through to plain
                     // "text".
@@ -58,7 +58,7 @@ namespace BridaNix.Data.Database
             // A default value is allowed only on SQL Server. MySQL does not accept defaults on
             // TEXT columns, so the empty-string default set in the constructors applies there
             // only.
-            return props.DatabaseType == DBTypes.SQL;
+            return props.DatabaseType == DBTypes.SQLServer;
         }
 
         /// <summary>Describes the type of text column</summary>

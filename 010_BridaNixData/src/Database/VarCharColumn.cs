@@ -21,7 +21,7 @@ namespace BridaNix.Data.Database
         {
             if (UTF8)
             {
-                if (props.DatabaseType == DatabaseType.SQLServer)
+                if (props.DatabaseType == DBTypes.SQLServer)
                     return string.Format("nvarchar ({0})", DataLength);
                 if (props.DatabaseVersion < new Version(5, 0, 3) && DataLength > 255) // UTF8 Only allowed from 4-bytes per character to 3 BUT indexes require at most 1000 BYTES.... so
                     return "text";
@@ -31,7 +31,7 @@ namespace BridaNix.Data.Database
                 return string.Format("varchar ({0})", DataLength);
             }
 
-            if (props.DatabaseType == DatabaseType.SQLServer)
+            if (props.DatabaseType == DBTypes.SQLServer)
                 return string.Format("varchar ({0})", DataLength);
             if (props.DatabaseVersion < new Version(5, 0, 3) && DataLength > 255)
                 return "text";
@@ -46,7 +46,7 @@ namespace BridaNix.Data.Database
         /// </summary>
         public override bool CanHaveDefaultValue(DBProperties props)
         {
-            if (props.DatabaseType == DatabaseType.SQLServer)
+            if (props.DatabaseType == DBTypes.SQLServer)
                 return true;
 
             if (props.DatabaseVersion < new Version(5, 0, 3) && DataLength > 255) // UTF8 Only allowed from 4-bytes per character to 3 BUT indexes require at most 1000 BYTES.... so
@@ -61,7 +61,7 @@ namespace BridaNix.Data.Database
             string defaultSQLStatement = "";
             // SQL Server returns before any DEFAULT clause is built, so a default is only emitted
             // for MySQL.
-            if (props.DatabaseType == DatabaseType.SQLServer)
+            if (props.DatabaseType == DBTypes.SQLServer)
                 return string.Format("[{0}] {1} {2}NULL", Name, DataTypeString(props), Nullable ? "" : "NOT ");
             // An empty default adds no clause, so the constructor's string.Empty emits nothing.
             if (!string.IsNullOrEmpty(DefaultValue))

@@ -1,0 +1,35 @@
+namespace BridaNix.Data.Database
+{
+	/// <summary>
+	/// <para>Used to define an integer column in a table...</para>
+	/// </summary>
+	public class IntColumn : Column
+	{
+		/// <summary>
+		/// Constructor. A nullable or auto-number column gets no default, otherwise the default is "0".
+		/// </summary>
+		/// <param name="name">The name of the column.</param>
+		/// <param name="flags">Optional flags</param>
+		public IntColumn(string name, params string[] flags) : base(name, DataTypes.INT, 0, flags)
+		{
+			DefaultValue = (Nullable || AutoNumber) ? string.Empty : "0";
+		}
+
+		#region Overrides
+		public override string DataTypeString(DBProperties props)
+		{
+			return "int";
+		}
+
+		public override string CreateTableColumnString(DBProperties props)
+		{
+			throw new System.Exception("The method or operation is not implemented.");
+		}
+
+		public override bool CanHaveDefaultValue(DBProperties props)
+		{
+			return !AutoNumber;
+		}
+		#endregion
+	}
+}
