@@ -106,7 +106,7 @@ namespace BridaNix.Data
             }
 
             //ok, normal db, do it normally
-            return UserInRoleEntity.DataLayerShortcut.ExecuteScalar("select count(*) from " + UserInRoleEntityBase.TableName +
+            return DataLayerShortcut.ExecuteScalar("select count(*) from " + UserInRoleEntityBase.TableName +
                                            " where RoleID = @roleid and UserID = @userid",
                                            new System.Data.SqlClient.SqlParameter("@roleid", RoleID),
                                            new System.Data.SqlClient.SqlParameter("@userid", UserID)
