@@ -2,7 +2,6 @@ using System;
 using System.Data.SqlClient;
 using System.Linq;
 using BridaNix.Data.Caching;
-using BridaNix.Data.SqlHelpers;
 
 namespace BridaNix.Data
 {

@@ -32,7 +32,7 @@ namespace BridaNix.Data
             // children untouched.
             switch (deleteAction)
             {
-                case CategoryDeleteAction.MoveChildren:
+                case CategoryDeleteAction.MoveChildrenToParent:
                     {
                         // Get returns null when the id is not found, so the next line throws for
                         // an unknown category.

@@ -50,7 +50,7 @@ namespace BridaNix.Data
                     DateSubmittedUTC = dateUtc,
                     UserID = null,
                     TextSubmitted = GlobalStrings.AgentChat_SessionEnded,
-                    ChatSenderType = ChatChannelMessageEntity.ChatSenderTypes.System,
+                    ChatSenderType = ChatChannelMessageEntity.ChatSenderTypes.FromSystem,
                 };
                 messageEntity.Save();
             }

@@ -98,7 +98,7 @@ namespace BridaNix.Data
                     order by ChatChannelMessageID asc"
 					, TableName, x);
 			}
-			else if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.SqlServer2005SP2)
+			else if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.SqlServer)
 			{
 				sql = string.Format(
 					@"select x.* from (select top {1} * from {0} 

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using CoreLab.MySql;
 using System.Text;
 using System.Diagnostics;
-using BridaNix.Extensions;
 using Microsoft.ApplicationBlocks.Data;
 using System.Collections.Generic;
 

@@ -33,7 +33,7 @@ namespace BridaNix.Data
         public static List<ChatMessageEntity> GetAllByChat(int chatId)
         {
             // Rows come back in submission order, so callers can replay the transcript as written.
-            const string query = "SELECT * FROM " + ChatMessageEntity.TableName + " WHERE ChatID = @chatID ORDER BY DateSubmittedUTC";
+            string query = "SELECT * FROM " + ChatMessageEntity.TableName + " WHERE ChatID = @chatID ORDER BY DateSubmittedUTC";
             return GetListFromQuery(query, new SqlParameter[] {
 					new SqlParameter("@chatID", chatId)
 			});

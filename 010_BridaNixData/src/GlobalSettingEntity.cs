@@ -32,6 +32,20 @@ namespace BridaNix.Data
             Chat
         }
 
+        /// <summary>
+        /// Names of the Options settings that the default brand is made from, as the settings
+        /// pages store them.
+        /// </summary>
+        public static class Settings
+        {
+            public const string CompanyName = "CompanyName";
+            public const string LogoHyperlink = "LogoHyperlink";
+            public const string PublicSiteLogoEnabled = "PublicSiteLogoEnabled";
+            public const string PublicSiteLogoFileID = "PublicSiteLogoFileID";
+            public const string PublicSiteTitle = "PublicSiteTitle";
+            public const string WhosOnlineEnablePortalTracking = "WhosOnlineEnablePortalTracking";
+        }
+
         #region Utility
         /// <summary>
         /// Gets the value of the matching global setting as a string.  This should only be used sparingly as it does a

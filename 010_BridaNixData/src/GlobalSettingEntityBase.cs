@@ -6,7 +6,6 @@ using Microsoft.ApplicationBlocks.Data;
 
 #region using directives
 
-using SmartyLayerGenerator;
 using System.Collections.Generic;
 using CoreLab.MySql;
 using System.Text;

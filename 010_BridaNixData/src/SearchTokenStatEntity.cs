@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data.SqlClient;
+using BridaNix.Data.Utilities;
 
 namespace BridaNix.Data
 {

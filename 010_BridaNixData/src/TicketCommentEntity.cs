@@ -71,13 +71,13 @@ namespace BridaNix.Data
             string commentType = GlobalStrings.Note;
             switch (CommentTypeID)
             {
-                case TicketCommentType.Note:
+                case (int)CommentTypeEntity.CommentTypes.Note:
                     commentType = GlobalStrings.Note;
                     break;
-                case TicketCommentType.Resolution:
+                case (int)CommentTypeEntity.CommentTypes.Resolution:
                     commentType = GlobalStrings.Resolution;
                     break;
-                case TicketCommentType.TransferNote:
+                case (int)CommentTypeEntity.CommentTypes.TransferNote:
                     commentType = GlobalStrings.TransferNote;
                     break;
             }

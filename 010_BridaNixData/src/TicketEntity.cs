@@ -186,7 +186,7 @@ namespace BridaNix.Data
                 }
                 if (isToggleToPinnedToAgentSignal)
                 {
-                    TicketEventLogEntity.StoreEvent(this.IsPinnedToAgent ? EventTypeEntity.EventTypes.Ticket_PinndedToAgent : EventTypeEntity.EventTypes.Ticket_UnPinndedToAgent, this, userDoingAction, interfaceType);
+                    TicketEventLogEntity.StoreEvent(this.IsPinnedToAgent ? EventTypeEntity.EventTypes.Ticket_PinnedToAgent : EventTypeEntity.EventTypes.Ticket_UnpinnedToAgent, this, userDoingAction, interfaceType);
                 }
                 
                 if (isToggleToHoldStartTimeSignals && this.IsDeleted)

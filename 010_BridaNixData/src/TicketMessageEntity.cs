@@ -167,7 +167,7 @@ Original Message:
                 #region StoreEvent
                 // An outbound message is logged against the To address and an inbound one against
                 // the From address, since that is the customer's side in each case.
-                EventTypeEntity.EventTypes typeToStore = (ToCustomer) ? EventTypeEntity.EventTypes.MessageAddedOutbound : EventTypeEntity.EventTypes.MessageAddedInbound;
+                EventTypeEntity.EventTypes typeToStore = (ToCustomer) ? EventTypeEntity.EventTypes.Ticket_OutgoingMessage : EventTypeEntity.EventTypes.Ticket_IncomingMessage;
 
                 string customersAddress = (ToCustomer) ? ToAddress : FromAddress;
                 // get the related emailaddress

@@ -1,4 +1,3 @@
-using BridaNix.Data.Concrete;
 using BridaNix.Data.SpecialQueries;
 using System;
 using System.Data;

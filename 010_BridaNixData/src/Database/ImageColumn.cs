@@ -13,7 +13,7 @@ namespace BridaNix.Data.Database
         /// <param name="name">name of column</param>
         /// <param name="flags">flags for the column</param>
         public ImageColumn(string name, params string[] flags)
-            : base(name, Column.DataTypes.IMAGE, 0, flags)
+            : base(name, DataTypes.IMAGE, 0, flags)
         {
         }
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Xml.Serialization;
 using System.Collections.Generic;
 using EvbeDex.Events;
 

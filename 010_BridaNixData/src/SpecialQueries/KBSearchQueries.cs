@@ -497,9 +497,9 @@ namespace BridaNix.Data.SpecialQueries
                 return new List<KbArticleEntity>(KbArticleEntityBase.GetListByPage(
                                                                                       pageIndex,
                                                                                       pageSize,
-                                                                                      fields: "K.*",
+                                                                                      select: "K.*",
                                                                                       from: sqlfrom.ToString(),
-                                                                                      sort: sortorder,
+                                                                                      orderby: sortorder,
                                                                                       where: sqlwhere_k.ToString(),
                                                                                       totalItems: out totalItems,
                                                                                       parms: sqlparams.ToArray()

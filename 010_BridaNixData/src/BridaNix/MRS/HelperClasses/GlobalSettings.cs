@@ -15,7 +15,6 @@ using EvbeDex.Events;
 using System.Web.UI;
 
 using EvbeDex.Web.Controls;
-using EvbeDex.Web.Products;
 using EvbeDex.Events.Flightdeck.ApplicationSpecific;
 using EvbeDex.Events.Flightdeck;
 using System.Xml;
@@ -23,7 +22,6 @@ using BridaNix.Data;
 using BridaNix.Data.DynamicConfiguration;
 using BridaNix.Data.Caching;
 using BridaNix.Data.Enums;
-using BridaNix.MRS.HelperClasses.SmarterStatLogging;
 using System.Web.Configuration;
 
 #endregion
@@ -1976,8 +1974,8 @@ namespace BridaNix.MRS.HelperClasses
 															var cond = new WhosOnFilterConditionEntity()
 															{
 																ConditionValue = filter.FilterCriteria,
-																Operator = WhosOnFilterConditionOperators.MatchesWildcard,
-																Field = WhosOnFilterConditionFields.IP,	//Best we can do
+																Operator = (int)BridaNix.Data.WhosOn.WhosOnFilterTypes.OperatorType.Equals,
+																Field = (int)BridaNix.Data.WhosOn.WhosOnFilterTypes.ConditionColumns.ClientIP,	//Best we can do
 																FilterID = newFilter.FilterID,
 																IsEnabled = true,
 															};
