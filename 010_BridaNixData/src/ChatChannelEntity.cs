@@ -50,7 +50,7 @@ namespace BridaNix.Data
                     DateSubmittedUTC = dateUtc,
                     UserID = null,
                     TextSubmitted = GlobalStrings.AgentChat_SessionEnded,
-                    ChatSenderType = ChatChannelMessageEntity.ChatSenderTypes.FromSystem,
+                    ChatSenderType = (int)ChatChannelMessageEntity.ChatSenderTypes.FromSystem,
                 };
                 messageEntity.Save();
             }

@@ -47,11 +47,11 @@ namespace BridaNix.Data
 								if (re.RoleID == RoleEntity.Role_Agent || re.RoleID == RoleEntity.Role_DatabaseAdministrator || re.RoleID == RoleEntity.Role_SystemAdministrator ||
 			                            re.RoleID == RoleEntity.Role_Management)
 								{
-									rae.PagePermissionType = Enums.PagePermissionType.Full_Control;
+									rae.PagePermissionType = (int)Enums.PagePermissionType.Full_Control;
 								}
 								else
 								{
-									rae.PagePermissionType = Enums.PagePermissionType.ReadOnly;
+									rae.PagePermissionType = (int)Enums.PagePermissionType.ReadOnly;
 								}
 								break;
 							case Enums.RolePermissionsArea.NewsItems:
@@ -60,11 +60,11 @@ namespace BridaNix.Data
 								if (re.RoleID == RoleEntity.Role_Agent || re.RoleID == RoleEntity.Role_DatabaseAdministrator || re.RoleID == RoleEntity.Role_SystemAdministrator ||
 			                            re.RoleID == RoleEntity.Role_Management)
 								{
-									rae.PagePermissionType = Enums.PagePermissionType.Full_Control;
+									rae.PagePermissionType = (int)Enums.PagePermissionType.Full_Control;
 								}
 								else
 								{
-									rae.PagePermissionType = Enums.PagePermissionType.ReadOnly;
+									rae.PagePermissionType = (int)Enums.PagePermissionType.ReadOnly;
 								}
 								break;
 							case Enums.RolePermissionsArea.Reports:
@@ -73,11 +73,11 @@ namespace BridaNix.Data
 								if (re.RoleID == RoleEntity.Role_Agent || re.RoleID == RoleEntity.Role_DatabaseAdministrator || re.RoleID == RoleEntity.Role_SystemAdministrator ||
 			                            re.RoleID == RoleEntity.Role_Management)
 								{
-									rae.PagePermissionType = Enums.PagePermissionType.Full_Control;
+									rae.PagePermissionType = (int)Enums.PagePermissionType.Full_Control;
 								}
 								else
 								{
-									rae.PagePermissionType = Enums.PagePermissionType.None;
+									rae.PagePermissionType = (int)Enums.PagePermissionType.None;
 								}
 								break;
 							case Enums.RolePermissionsArea.Tickets:
@@ -86,11 +86,11 @@ namespace BridaNix.Data
 								if (re.RoleID == RoleEntity.Role_DatabaseAdministrator || re.RoleID == RoleEntity.Role_SystemAdministrator ||
 			                            re.RoleID == RoleEntity.Role_Management)
 								{
-									rae.PagePermissionType = Enums.PagePermissionType.Full_Control;
+									rae.PagePermissionType = (int)Enums.PagePermissionType.Full_Control;
 								}
 								else
 								{
-									rae.PagePermissionType = Enums.PagePermissionType.Modify;
+									rae.PagePermissionType = (int)Enums.PagePermissionType.Modify;
 								}
 								break;
 							case Enums.RolePermissionsArea.ManagementArea:
@@ -99,11 +99,11 @@ namespace BridaNix.Data
 								if (re.RoleID == RoleEntity.Role_DatabaseAdministrator || re.RoleID == RoleEntity.Role_SystemAdministrator ||
 			                            re.RoleID == RoleEntity.Role_Management)
 								{
-									rae.PagePermissionType = Enums.PagePermissionType.Full_Control;
+									rae.PagePermissionType = (int)Enums.PagePermissionType.Full_Control;
 								}
 								else
 								{
-									rae.PagePermissionType = Enums.PagePermissionType.None;
+									rae.PagePermissionType = (int)Enums.PagePermissionType.None;
 								}
 								break;
 						}

@@ -26,7 +26,7 @@ namespace BridaNix.Data
                     return "";
                 }
 
-                role = RoleEntityBase.Get((int)RoleID);
+                role = RoleEntityBase.Get((short)RoleID);
 
                 if (role != null)
                 {
