@@ -229,6 +229,7 @@ namespace Nevron.GraphicsCore
 		}
 	}
 
+	/// <summary>An outline; an empty Color leaves the colour to the renderer.</summary>
 	public class NStrokeStyle
 	{
 		public Color Color { get; set; }
