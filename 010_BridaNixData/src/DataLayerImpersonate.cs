@@ -6,5 +6,15 @@ namespace BridaNix.Data
 	/// </summary>
 	public class DataLayerImpersonate : EvbeDex.Data.DataLayerImpersonate
 	{
+		public DataLayerImpersonate()
+		{
+		}
+
+		/// <summary>
+		/// The scope is the same whatever database the connection string names.
+		/// </summary>
+		public DataLayerImpersonate(string connectionString)
+		{
+		}
 	}
 }

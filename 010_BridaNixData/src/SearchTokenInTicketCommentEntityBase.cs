@@ -6,7 +6,6 @@ using Microsoft.ApplicationBlocks.Data;
 using CoreLab.MySql;
 using System.Diagnostics;
 using System.Text;
-using EvbeDex.Events.Logging;
 
 namespace BridaNix.Data
 {

@@ -148,7 +148,7 @@ namespace BridaNix.Data
 
             // Limit(1) restricts the query to one row. The method returns null when the ticket has
             // no matching event.
-            return GetItemFromQuery(sb.ToString().Limit(1), paramList.ToArray());
+            return GetItemFromQuery(Utilities.QueryTools.Limit(sb.ToString(), 1), paramList.ToArray());
 
 
         }

@@ -15,8 +15,6 @@ using EvbeDex.Events;
 using System.Web.UI;
 
 using EvbeDex.Web.Controls;
-using EvbeDex.Events.Flightdeck.ApplicationSpecific;
-using EvbeDex.Events.Flightdeck;
 using System.Xml;
 using BridaNix.Data;
 using BridaNix.Data.DynamicConfiguration;
