@@ -93,10 +93,12 @@ namespace BridaNix.Data.Tests
 				new System.Data.SqlClient.SqlParameter("@name", "agent.one"));
 			Assert.Equal(new[] { "Printer" }, subjects);
 
-			DataLayerShortcut.ExecuteNonQuery("delete from " + TicketEntity.TableName + " where TicketID = @id", new System.Data.SqlClient.SqlParameter("@id", ticket.TicketID));
+			TicketEntity.PurgeFromDatabase(ticket.TicketID);
 			UserEntity.Delete(user.UserID);
+			DepartmentEntity.DeleteDepartment(7);
 			Assert.Null(TicketEntity.Get(ticket.TicketID));
 			Assert.Null(UserEntity.Get(user.UserID));
+			Assert.True(DepartmentEntity.Get(7).IsDeleted);
 		}
 	}
 }
