@@ -16,10 +16,8 @@ namespace BridaNix.MRS
     using EvbeDex.Web.Localization;
     using EvbeDex.Web.HttpHandlers;
     using EvbeDex.Web.Providers;
-    using EvbeDex.Web.NavigationSection;
-    using EvbeDex.MasterPages.V5.Controls.NG;
+    using static EvbeDex.Web.NavigationSection;
     using EvbeDex.Web.Controls;
-    using BridaNix.MRS.UserControls.Reports;
     using BridaNix.MRS.HelperClasses;
     using BridaNix.HelperClasses.Tracking;
     using BridaNix.Business;

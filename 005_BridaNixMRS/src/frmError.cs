@@ -8,11 +8,9 @@ using System.Web.UI.HtmlControls;
 using System.IO;
 using System.Security.Permissions;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.MRS.Data;
 using BridaNix.Business;
 using BridaNix.Data;
-using BridaNix.Data.Extensions;
-using BridaNix.Data.Strings;
+using static BridaNix.Data.Strings;
 
 namespace BridaNix.MRS
 {

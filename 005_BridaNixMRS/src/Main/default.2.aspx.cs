@@ -11,6 +11,7 @@ using BridaNix.HelperClasses.Languages;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.HelperClasses.Security;
 using BridaNix.MRS.Main.KBPanels;
+using Tracking = BridaNix.HelperClasses.Tracking;
 
 namespace BridaNix.MRS.Main
 {
@@ -29,6 +30,14 @@ namespace BridaNix.MRS.Main
         protected KBRelatedItemsPanel KBRelatedItemsPanel2;
         protected KBTranslationsPanel KbTranslationsPanel1;
         protected KBCommentsPanel KBCommentsPanel1;
+
+        /// <summary>
+        /// The user viewing the article: the portal or management user that is logged in.
+        /// </summary>
+        protected UserBase CurrentUser
+        {
+            get { return UserHelper.GetCurrentUser(Context); }
+        }
 
         #region Event Handlers
         protected override void OnInit(EventArgs e)

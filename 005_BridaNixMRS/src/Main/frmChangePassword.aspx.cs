@@ -4,18 +4,19 @@ using EvbeDex.Web.Controls;
 using EvbeDex.Web.ValidatedControls;
 using BridaNix.Data;
 using BridaNix.MRS.Main.WebParts;
-using BridaNix.Data.Strings.Main;
+using static BridaNix.Data.Strings.Main;
+using BridaNix.MRS.HelperClasses;
 using frmChangePasswordStrings = BridaNix.Data.Strings.Main.frmChangePassword;
 
 namespace BridaNix.MRS.Main
 {
-    public class frmChangePassword : CustomPortalPage
+    public class frmChangePassword : CustomPage
     {
 
         #region Control Variable Definitions
 
         protected RecentNews RecentNews1;
-        protected PageTitle PageTitle1;
+        protected CustomPageTitle PageTitle1;
         protected Label InstructionsLabel;
         protected GlobalizedLabel GlobalizedLabel3;
         protected VTextBox UserName;
@@ -23,8 +24,9 @@ namespace BridaNix.MRS.Main
         protected VTextBox NewPassword;
         protected GlobalizedLabel GlobalizedLabel2;
         protected VTextBox ConfirmPassword;
-        protected PortalButton SubmitIcon;
-        protected PortalButton CancelIcon;
+        protected SimpleButton SubmitIcon;
+        protected SimpleButton CancelIcon;
+        protected BreadcrumbsPanel BreadCrumb;
 
         #endregion
 

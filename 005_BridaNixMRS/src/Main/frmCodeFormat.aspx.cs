@@ -4,12 +4,11 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using EvbeDex.Web.Controls;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.MRS.Components;
-using BridaNix.Data.Strings;
+using static BridaNix.Data.Strings;
 using EvbeDex.Web.WebControls;
 using BridaNix.Data;
 using System.Text;
-using BridaNix.Data.Strings.Main;
+using static BridaNix.Data.Strings.Main;
 
 namespace BridaNix.MRS.Main
 {

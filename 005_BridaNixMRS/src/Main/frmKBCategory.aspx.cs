@@ -8,7 +8,7 @@ using EvbeDex.Web.Controls;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.Data.Enums;
-using BridaNix.Data.Strings;
+using static BridaNix.Data.Strings;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Caching;
 using BridaNix.HelperClasses.Security;

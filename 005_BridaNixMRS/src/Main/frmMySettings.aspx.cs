@@ -5,7 +5,7 @@ using EvbeDex.Common.Text;
 using EvbeDex.Web;
 using EvbeDex.Web.Localization;
 using BridaNix.Data;
-using BridaNix.Data.Strings.Main;
+using static BridaNix.Data.Strings.Main;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.MRS.HelperClasses;
 using MySettingsStrings = BridaNix.Data.Strings.Main.frmMySettings;

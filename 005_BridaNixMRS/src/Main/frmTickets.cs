@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using BridaNix.MRS.Data;
 using BridaNix.Business;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.Main.WebParts;

@@ -4,7 +4,7 @@ using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.Main.WebParts;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Strings.Main;
+using static BridaNix.Data.Strings.Main;
 using EvbeDex.Web.Controls;
 
 namespace BridaNix.MRS.Main

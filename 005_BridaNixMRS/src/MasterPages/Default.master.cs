@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.Security;
-using Keyoti.RapidSpell;
 using EvbeDex.Web;
 
 namespace BridaNix.MRS.MasterPages

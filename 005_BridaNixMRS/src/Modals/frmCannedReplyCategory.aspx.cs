@@ -6,7 +6,7 @@ using System.Web.UI.WebControls.WebParts;
 
 using BridaNix.Data;
 using BridaNix.Data.HelperClasses;
-using BridaNix.Data.Strings;   
+using static BridaNix.Data.Strings;   
 using BridaNix.HelperClasses;
 using BridaNix.MRS.HelperClasses;
 

@@ -1,5 +1,4 @@
 using EvbeDex.ReportEngine;
-using World = BridaNix.Data.World;
 using System.Web.UI.WebControls;
 
 namespace BridaNix.MRS.Common.Controls

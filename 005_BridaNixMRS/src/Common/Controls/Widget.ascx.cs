@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Web.UI;
-using BridaNix.MRS.Common.MasterPages;
 
 using EvbeDex.Web.WebControls;
 

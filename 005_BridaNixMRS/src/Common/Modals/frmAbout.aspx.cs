@@ -3,7 +3,6 @@ using System;
 using EvbeDex.Web.Controls;
 using EvbeDex.Web.WebControls;
 
-using BridaNix.Connector.BusinessLogic;
 using BridaNix.Data;
 using BridaNix.HelperClasses;
 using BridaNix.MRS.HelperClasses;

@@ -12,7 +12,6 @@ namespace BridaNix.MRS.Main.KBPanels
 	using System.Web.UI.WebControls;
 	using System.Web.UI.WebControls.WebParts;
 
-	using BridaNix.Business.Exceptions;
 	using BridaNix.Data;
 	using BridaNix.Data.Enums;
 	using BridaNix.HelperClasses.Security;

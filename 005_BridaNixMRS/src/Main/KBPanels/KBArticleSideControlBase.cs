@@ -4,23 +4,19 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using BridaNix.MRS.Data;
 using BridaNix.Business;
 using BridaNix.MRS.Main.WebParts;
 using EvbeDex.Web.HttpHandlers;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;
-using BridaNix.Data.Extensions;
-using BridaNix.Data.Strings.Main.KBPanels;
+using static BridaNix.Data.Strings.Main.KBPanels;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.Data.Caching;
 using EvbeDex.Common;
-using BridaNix.Data.ConfigurationDataTables;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Security;
 using EvbeDex.Web;
 using System.Data.Common;
-using BridaNix.HelperClasses.Translation.Types;
 
 namespace BridaNix.MRS.Main.KBPanels
 {

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
-using BridaNix.MRS.Data;
 
 namespace BridaNix.MRS.Main.KBPanels
 {

@@ -6,9 +6,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using BridaNix.MRS.Main.WebParts;
-using BridaNix.MRS.Data;
-using BridaNix.Data.Extensions;
-using BridaNix.Data.Strings.Main.KBPanels;
+using static BridaNix.Data.Strings.Main.KBPanels;
 
 namespace BridaNix.MRS.Main.KBPanels
 {

@@ -1,8 +1,7 @@
 using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using BridaNix.Data.Strings.Hidden;
-using BridaNix.Data.Strings.Main.NewsPanels;
+using static BridaNix.Data.Strings.Main.NewsPanels;
 using BridaNix.MRS.HelperClasses;
 
 namespace BridaNix.MRS.Main.NewsPanels

@@ -17,7 +17,6 @@ using EvbeDex.Web.ValidatedControls;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.DatabaseSpecific;
 using BridaNix.Data.Enums;
 using EvbeDex.Web.Localization;
  

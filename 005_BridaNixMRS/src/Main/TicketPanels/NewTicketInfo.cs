@@ -7,9 +7,7 @@ using System.Web.UI.WebControls;
 
 using BridaNix.Data;
 using BridaNix.Business;
-using BridaNix.Business.DataViews;
 using BridaNix.HelperClasses;
-using BridaNix.MRS.Display;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.UserControls;
 

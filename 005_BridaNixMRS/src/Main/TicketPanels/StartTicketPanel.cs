@@ -5,8 +5,7 @@ using BridaNix.MRS.Main.WebParts;
 using EvbeDex.Web;
 using BridaNix.Business;
 using BridaNix.Data;
-using BridaNix.Data.Extensions;
-using BridaNix.Data.Strings.Main.TicketPanels;
+using static BridaNix.Data.Strings.Main.TicketPanels;
 using BridaNix.HelperClasses.Translation;
 
 namespace BridaNix.MRS.Main.TicketPanels

@@ -10,7 +10,6 @@ using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses.Email;
 using BridaNix.HelperClasses.Validation;
-using BridaNix.MRS.AllCode;
 using BridaNix.MRS.HelperClasses;
 using EvbeDex.Common.Text;
 

@@ -5,7 +5,6 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using BridaNix.Data;
-using BridaNix.MRS.AllCode;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.UserControls.TicketControls;
 using BridaNix.HelperClasses.Email;

@@ -7,10 +7,9 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using BridaNix.Data;
 using BridaNix.HelperClasses.Security;
-using BridaNix.MRS.AllCode;
 using BridaNix.MRS.HelperClasses;using BridaNix.Data.Caching;
 using EvbeDex.HyperControls;
-using BridaNix.Data.Strings;
+using static BridaNix.Data.Strings;
 using BridaNix.MRS.Main.WebParts;
 
 

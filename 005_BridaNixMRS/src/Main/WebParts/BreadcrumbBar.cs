@@ -4,7 +4,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using BridaNix.Data.Caching;
-using BridaNix.Data.SmarterClientDataSetTableAdapters;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Indexing;
 using BridaNix.HelperClasses.Languages;

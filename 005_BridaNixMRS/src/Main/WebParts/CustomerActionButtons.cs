@@ -19,7 +19,6 @@ using EvbeDex.Web;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.DatabaseSpecific;
 using BridaNix.Data.Enums;
 using BridaNix.HelperClasses.Translation;
 using System.Linq;

@@ -13,7 +13,6 @@ using BridaNix.MRS.HelperClasses;
 using EvbeDex.Web.Localization;
 using BridaNix.HelperClasses.Security;
 using BridaNix.Data;
-using BridaNix.Data.Localization;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses;
 

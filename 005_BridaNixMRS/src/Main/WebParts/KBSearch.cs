@@ -15,12 +15,8 @@ namespace BridaNix.MRS.Main.WebParts
 	using System.Web.UI.HtmlControls;
 
 	using BridaNix.Business;
-	using BridaNix.Business.Exceptions;
-	using BridaNix.Business.Objects;
-	using BridaNix.Business.Tracking.Business;
 	using BridaNix.Data;
 	using BridaNix.Data.Enums;
-	using BridaNix.Data.ExtensionMethods;
 	using BridaNix.HelperClasses;
 	using BridaNix.HelperClasses.Security;
 	using BridaNix.MRS;

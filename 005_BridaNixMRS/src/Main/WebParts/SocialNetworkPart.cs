@@ -6,7 +6,7 @@ using BridaNix.Data;
 using BridaNix.HelperClasses;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
-using BridaNix.Data.Strings.Main.WebParts;
+using static BridaNix.Data.Strings.Main.WebParts;
 
 namespace BridaNix.MRS.Main.WebParts
 {

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web;
 using EvbeDex.Common;
-using BridaNix.MRS.HelperClasses.UI;
 
 namespace EvbeDex.MasterPages.V5
 {

@@ -1,0 +1,69 @@
+using System;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls.WebParts;
+using EvbeDex.Common;
+
+namespace BridaNix.MRS.Main.WebParts
+{
+	/// <summary>
+	/// Base of the portal's main-column panels: writes the panel frame (a header with the title and
+	/// an optional right-hand header text, then a body with BodyClass) around the part's children.
+	/// </summary>
+	public class CustomerMainPanelBase : WebPart
+	{
+		/// <summary>
+		/// CSS class of the panel frame.
+		/// </summary>
+		protected string PanelClass = "cMainPanel";
+
+		/// <summary>
+		/// CSS class of the body that holds the children.
+		/// </summary>
+		public string BodyClass = "cBody";
+
+		/// <summary>
+		/// Markup written on the right of the header, e.g. a column title or a link.
+		/// </summary>
+		public string RightHeaderText = "";
+
+		/// <summary>
+		/// When set, the panel writes only its children, without the frame.
+		/// </summary>
+		public bool CustomRendering;
+
+		/// <summary>
+		/// The brand of the current session, set by the brand module.
+		/// </summary>
+		public int CurrentBrandID
+		{
+			get { return (int)HttpContext.Current.Session["CurrentBrand"]; }
+		}
+
+		protected string GlobalString(string ID)
+		{
+			return ResourceManager.GetGlobalResourceString(ID);
+		}
+
+		protected override void Render(HtmlTextWriter writer)
+		{
+			if (CustomRendering)
+			{
+				RenderChildren(writer);
+				return;
+			}
+
+			writer.Write("<div class='{0}'>", PanelClass);
+			if (!string.IsNullOrEmpty(Title) || !string.IsNullOrEmpty(RightHeaderText))
+			{
+				writer.Write("<div class='cHeader'>");
+				if (!string.IsNullOrEmpty(RightHeaderText))
+					writer.Write("<span class='cHeaderRight'>{0}</span>", RightHeaderText);
+				writer.Write("<span class='cHeaderTitle'>{0}</span></div>", Title);
+			}
+			writer.Write("<div class='{0}'>", BodyClass);
+			RenderChildren(writer);
+			writer.Write("</div></div>");
+		}
+	}
+}
