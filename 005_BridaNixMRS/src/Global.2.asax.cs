@@ -32,6 +32,7 @@ namespace BridaNix.MRS
     using BridaNix.Data.Caching;
     using EvbeDex.Events;
     using EvbeDex.HyperControls;
+    using TicketStatus = BridaNix.Data.TicketStatusEntity.TicketStatusTypes;
 
     public class Global : System.Web.HttpApplication
     {
@@ -199,6 +200,9 @@ namespace BridaNix.MRS
 
                     // Install the SmarterVirtualPathProvider that allows you to embed anyfile type as a resource and then serve it
                     System.Web.Hosting.HostingEnvironment.RegisterVirtualPathProvider(new SmarterVirtualPathProvider());
+
+                    // Lets the host's stop (recycle, shut down) stop the threads too.
+                    System.Web.Hosting.HostingEnvironment.RegisterObject(new ShutdownHandler());
 
                     ButtonBarDeleteIcon.HideDeleteBoxProvider = new HideDeleteBoxProvider();
 
@@ -695,6 +699,15 @@ namespace BridaNix.MRS
         }
 
         protected void Application_End(object sender, EventArgs e)
+        {
+            ApplicationShutdown();
+        }
+
+        /// <summary>
+        /// Stops the background threads; run on application end and when the host stops the
+        /// application (ShutdownHandler).
+        /// </summary>
+        public static void ApplicationShutdown()
         {
             if (commonThread != null) { commonThread.Stop(); }
             if (userTrackingThread != null) { userTrackingThread.Stop(); }

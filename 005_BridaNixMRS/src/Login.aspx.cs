@@ -181,7 +181,7 @@ namespace BridaNix.MRS
 			}
 
             Session["___autoticketnumber"] = Request.QueryString["autoticketnumber"];
-		    RedirectFromLoginPage(CustomPage.RedirectType.ManagementSite, user);
+		    RedirectFromLoginPage(CustomPage.RedirectType.Management, user);
 		}
 
 		/// <summary>

@@ -91,6 +91,12 @@ namespace EvbeDex.MasterPages.V5
             }
         }
 
+        /// <summary>
+        /// Set by the portal's sign-in page, which a page that needs a signed-in visitor sends
+        /// them to.
+        /// </summary>
+        public bool IsRedirectionForm { get; set; }
+
         public bool HasMultipleTabs
         {
             get
