@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BridaNix.Business.Helpers;
 using BridaNix.Data;
 using BridaNix.Data.Events;
-using BridaNix.Data.Strings.Settings;
 using BridaNix.HelperClasses.Security;
 using BridaNix.MRS.HelperClasses;
 using EvbeDex.Web.Controls;

@@ -12,7 +12,6 @@ using EvbeDex.HyperControls;
 using EvbeDex.Web;
 using EvbeDex.Web.Controls;
 using Telerik.Web.UI;
-using BridaNix.Data.Strings.Settings;
 namespace BridaNix.MRS.Settings
 {
 	public class frmBrand : CustomPage

@@ -10,7 +10,6 @@ using EvbeDex.HyperControls;
 using BridaNix.HelperClasses;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Strings.Settings;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.HelperClasses.Translation;
 

@@ -6,7 +6,6 @@ namespace BridaNix.MRS.Settings
     using BridaNix.Business;
     using BridaNix.Data;
     using BridaNix.Data.Modules;
-    using BridaNix.Data.Strings.Settings;
     using BridaNix.MRS.HelperClasses;
     using System;
     using System.Collections.Generic;

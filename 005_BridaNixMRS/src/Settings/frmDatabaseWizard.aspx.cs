@@ -1,7 +1,6 @@
 #region
 
 using System;
-using System.System_ExtensionMethods7BCA73B06BAB478aA3AC6AC60979BA25;
 using System.Threading;
 using System.Web;
 using EvbeDex.Web.Controls;

@@ -11,8 +11,6 @@ using System.IO;
 using BridaNix.HelperClasses;
 using System.Globalization;
 using BridaNix.Data;
-using BridaNix.Data.Strings.Settings;
-using BridaNix.Data.Strings;
 using EvbeDex.Web;
 using EvbeDex.Common.TimeZone;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using BridaNix.Data;
 using BridaNix.HelperClasses.Security;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.Data.Strings.Settings;
 
 namespace BridaNix.MRS.Settings
 {

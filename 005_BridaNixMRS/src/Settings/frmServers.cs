@@ -13,7 +13,6 @@ using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Licensing;
 using BridaNix.HelperClasses.Threads;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.Data.Strings.Settings;
 
 namespace BridaNix.MRS.Settings
 {

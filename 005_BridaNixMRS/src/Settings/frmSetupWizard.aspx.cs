@@ -6,21 +6,17 @@ using System.Web.UI.WebControls;
 using System.Data.SqlClient;
 using BridaNix.HelperClasses;
 using BridaNix.Data;
-using EvbeDex.Web.Extensions;
 using EvbeDex.HyperControls;
 using BridaNix.Data.Caching;
 using EvbeDex.Web.Controls;
 using Telerik.Web.UI;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.HelperClasses.Threads;
-using BridaNix.EventLogic.EventHandlers.BrandSettings;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.HelperClasses.Providers;
-using EvbeDex.Common.EncodingTools;
 using EvbeDex.Licensing;
 using EvbeDex.Common;
 using System.Web.Security;
-using BridaNix.HelperClasses.BusinessLogic.Filters;
 using EvbeDex.Common.TimeZone;
 using TimeZoneInfo = EvbeDex.Common.TimeZone.TimeZoneInfo;
 using Strings = BridaNix.Data.Strings;
@@ -258,12 +254,12 @@ namespace BridaNix.MRS.Settings
         {
             if (!this.Settings.CompanyInfoLoaded)
             {
-                this.Settings.CompanyName = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Company, "CompanyName");
+                this.Settings.CompanyName = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Options, "CompanyName");
                 // Blank stored values fall back to placeholder text for the form.
                 if (String.IsNullOrEmpty(this.Settings.CompanyName))
                     this.Settings.CompanyName = "Your Company";
 
-                this.Settings.CompanyWebSite = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Company, "LogoHyperlink");
+                this.Settings.CompanyWebSite = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Options, "LogoHyperlink");
                 if (String.IsNullOrEmpty(this.Settings.CompanyWebSite))
                     this.Settings.CompanyWebSite = "http://www.example.com";
 

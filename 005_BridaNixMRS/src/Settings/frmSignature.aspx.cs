@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using EvbeDex.MasterPages.V5;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Strings.Settings;
 using BridaNix.HelperClasses.Signatures;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.MRS.HelperClasses;

@@ -14,7 +14,6 @@ using EvbeDex.Common;
 using BridaNix.Data;
 using BridaNix.HelperClasses;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.Data.Strings.Settings;
 
 namespace BridaNix.MRS.Settings
 {

@@ -5,7 +5,6 @@ using System.Web.UI;
 using EvbeDex.Web;
 using BridaNix.Data;
 using System.Web.UI.WebControls;
-using BridaNix.Data.Strings.Settings;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.HelperClasses.Controls;
 using BridaNix.HelperClasses.Extensions;

@@ -13,7 +13,6 @@ using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.HelperClasses.Security;
 using BridaNix.Data.Events;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Strings.Settings;
 using EvbeDex.Web;
 
 namespace BridaNix.MRS.Settings

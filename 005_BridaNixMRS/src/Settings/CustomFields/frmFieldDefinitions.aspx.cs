@@ -2,7 +2,6 @@ using System;
 using System.Web.UI;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Strings.Settings.CustomFields;
 using BridaNix.MRS.HelperClasses;
 using EvbeDex.Web.Controls;
 using EvbeDex.Web.HyperControlsEx;

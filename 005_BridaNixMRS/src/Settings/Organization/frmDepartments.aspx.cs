@@ -11,7 +11,6 @@ using Telerik.Web.UI;
 using System.Web.UI;
 using BridaNix.Data.SpecialQueries;
 using EvbeDex.Web.Controls;
-using BridaNix.Data.Strings.Settings.Organization;
 
 namespace BridaNix.MRS.Settings.Organization
 {
