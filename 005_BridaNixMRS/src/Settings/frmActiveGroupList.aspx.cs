@@ -119,7 +119,7 @@ namespace BridaNix.MRS.Settings
 							}
 							if (!anyActive)
 							{
-								UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.IsAfk, false);
+								UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.AFK, false);
 								AFKStatusCache.InvalidateAFKStatuses();
 							}
 						}
@@ -151,7 +151,7 @@ namespace BridaNix.MRS.Settings
 			var groups = GroupCache.GetDictionary(true);
 			var depts = DepartmentCache.GetDictionary(true);
 
-			var afk = UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.IsAfk, false);
+			var afk = UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.AFK, false);
 
 			foreach (var uig in UserInGroupCache.GetByUserID(UserID))
 			{
@@ -326,7 +326,7 @@ namespace BridaNix.MRS.Settings
 			//Turn off AFK?
 			if (!anyActive)
 			{
-				UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.IsAfk, false);
+				UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.AFK, false);
 				AFKStatusCache.InvalidateAFKStatuses();
 			}
 		}
@@ -335,11 +335,11 @@ namespace BridaNix.MRS.Settings
 		{
 			// Pause is a toggle: it flips the agent's global away setting and mirrors it onto
 			// every group membership.
-			var currentlyAfk = UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.IsAfk, false);
+			var currentlyAfk = UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.AFK, false);
 			var setAfk = !currentlyAfk;
 
 			//Set global AFK
-			UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.IsAfk, setAfk);
+			UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.AFK, setAfk);
 			AFKStatusCache.InvalidateAFKStatuses();
 
 			//Set group specific AFK

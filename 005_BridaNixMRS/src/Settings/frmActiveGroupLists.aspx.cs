@@ -164,7 +164,7 @@ namespace BridaNix.MRS.Settings
           string retval = ImageTicket;
           // An agent with at least one active group who is marked away in user settings shows the
           // away image instead.
-          if (ActiveGroups > 0 && Data.Caching.UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.IsAway, false))
+          if (ActiveGroups > 0 && Data.Caching.UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.AFK, false))
             retval = "AgentStatusAFK.gif";
 
           return retval;

@@ -70,19 +70,19 @@ namespace BridaNix.MRS.Settings {
 			Title = GlobalStrings.Permissions;
 			if (!IsPostBack) {
 				ddCriteria.Items.Add(new System.Web.UI.WebControls.ListItem(GlobalStrings.All, "All"));
-				foreach (DepartmentEntity d in Caching.DepartmentCache.GetAll()) {
+				foreach (DepartmentEntity d in Data.Caching.DepartmentCache.GetAll()) {
 					if (!d.IsInternal && !d.IsDeleted) {
 						ddDepartments.Items.Add(new System.Web.UI.WebControls.ListItem(d.DisplayName, d.DepartmentID.ToString()));
 					}
 				}
 
-				foreach (GroupEntity g in Caching.GroupCache.GetAll()) {
+				foreach (GroupEntity g in Data.Caching.GroupCache.GetAll()) {
 					if (!g.IsInternal && !g.IsDeleted) {
 						ddGroups.Items.Add(new System.Web.UI.WebControls.ListItem(g.GroupName, g.GroupID.ToString()));
 					}
 				}
 
-				foreach (UserEntity u in Caching.UserCache.GetAllAgents()) {
+				foreach (UserEntity u in Data.Caching.UserCache.GetAllAgents()) {
 					if (!u.IsDeleted) {
 						ddAgents.Items.Add(new System.Web.UI.WebControls.ListItem(u.UserName, u.UserID.ToString()));
 					}

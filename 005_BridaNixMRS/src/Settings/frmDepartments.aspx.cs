@@ -151,7 +151,7 @@ namespace BridaNix.MRS.Settings
 			}
 			readonly DepartmentEntity TheDepartment;
 			public int DepartmentID { get { return TheDepartment.DepartmentID; } }
-			public string DisplayName { get { return TheDepartment.DisplayName.GetTranslation(); } }
+			public string DisplayName { get { return BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(TheDepartment.DisplayName); } }
 			public int Users { get; set; }
 			public int Tickets { get; set; }
 			public int Chats { get; set; }
@@ -186,7 +186,7 @@ namespace BridaNix.MRS.Settings
 			var activeChatsDict = Counts.GetAllActiveChatsByDepartment();
 			// Deleted and internal departments are never listed. The delete handler uses the same
 			// filter when it counts departments.
-			foreach (var d in DepartmentEntity.Cache.GetAll().Where(p => !p.IsDeleted && !p.IsInternal))
+			foreach (var d in BridaNix.Data.Caching.DepartmentCache.GetAll().Where(p => !p.IsDeleted && !p.IsInternal))
 			{
 				var g = new gridItem(d);
 				var tmpValue = 0;
@@ -289,7 +289,7 @@ namespace BridaNix.MRS.Settings
 				return;
 			}
 
-			var depts = DepartmentEntity.Cache.GetAll().Where(p => !p.IsInternal && !p.IsDeleted);
+			var depts = BridaNix.Data.Caching.DepartmentCache.GetAll().Where(p => !p.IsInternal && !p.IsDeleted);
 			// With more than one visible department, the transfer window opens so the deleted
 			// department's work can be moved elsewhere. With one or none, there is nothing to move
 			// it to, so a plain confirmation is shown instead.

@@ -111,12 +111,12 @@ namespace BridaNix.MRS.Settings
 
 			public string GroupName
 			{
-				get { return TheGroup.GroupName.GetTranslation(); }
+				get { return BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(TheGroup.GroupName); }
 			}
 
 			public string DepartmentName
 			{
-				get { return TheDepartment.DisplayName.GetTranslation(); }
+				get { return BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(TheDepartment.DisplayName); }
 			}
 
 			public bool IsRoundRobin { get; set; }
@@ -189,13 +189,13 @@ namespace BridaNix.MRS.Settings
 			Dictionary<int, int> ticketCounts = Counts.GetAllActiveTicketsByGroup();
 			Dictionary<int, int> chatCounts = Counts.GetAllActiveChatsByGroup();
 
-			foreach (DepartmentEntity dept in DepartmentEntity.Cache.GetAll())
+			foreach (DepartmentEntity dept in BridaNix.Data.Caching.DepartmentCache.GetAll())
 			{
 				// Deleted and internal departments are skipped with all their groups, so a live
 				// group under such a department is never listed.
 				if (dept.IsDeleted || dept.IsInternal)
 					continue;
-				foreach (GroupEntity group in GroupEntity.Cache.GetByDepartment(dept.DepartmentID))
+				foreach (GroupEntity group in BridaNix.Data.Caching.GroupCache.GetByDepartment(dept.DepartmentID))
 				{
 					if (group.IsDeleted || group.IsInternal)
 						continue;
@@ -286,7 +286,7 @@ namespace BridaNix.MRS.Settings
 				return;
 			}
 
-			GroupEntity entity = GroupEntity.Cache.Get(Checks[0]);
+			GroupEntity entity = BridaNix.Data.Caching.GroupCache.Get(Checks[0]);
 			// Front line groups cannot be deleted, so the transfer dialog is never opened for
 			// them.
 			if (entity.IsFrontLine)

@@ -22,7 +22,7 @@ namespace BridaNix.MRS.Settings
         /// </summary>
         private int LanguageId
         {
-            get { return Request.QueryInt("languageid"); }
+            get { return Request.QueryInt("languageid", 0); }
         }
 
         #endregion Properties
@@ -61,7 +61,7 @@ namespace BridaNix.MRS.Settings
             if (LanguageId != 0)
             {
                 var language = LanguageEntity.GetByLanguageID(LanguageId);
-                var supportedCulture = System.Globalization.CultureInfo.GetCultureInfo(language.LanguageString());
+                var supportedCulture = System.Globalization.CultureInfo.GetCultureInfo(language.FullCultureName);
 
                 // For a specific culture such as "fr-CA" the parent "fr" selects the main list. A
                 // neutral culture's parent is the invariant culture with an empty name, so its own
@@ -141,8 +141,8 @@ namespace BridaNix.MRS.Settings
             // filled. Any match stops the save with a message.
             foreach (LanguageEntity entity in LanguageEntity.GetAll())
             {
-                var languageToAdd = System.Globalization.CultureInfo.GetCultureInfo(language.LanguageString()).DisplayName;
-                if (System.Globalization.CultureInfo.GetCultureInfo(entity.LanguageString()).DisplayName.EqualsInvariant(languageToAdd))
+                var languageToAdd = System.Globalization.CultureInfo.GetCultureInfo(language.FullCultureName).DisplayName;
+                if (System.Globalization.CultureInfo.GetCultureInfo(entity.FullCultureName).DisplayName.EqualsInvariant(languageToAdd))
                 {
                     ResultFailure = GlobalStrings.LanguageSupported;
                     return;

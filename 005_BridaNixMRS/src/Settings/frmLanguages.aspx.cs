@@ -68,7 +68,7 @@ namespace BridaNix.MRS.Settings
                 item = LanguageEntity.GetByLanguageID(id);
                 if(item.IsDefault)
                 {
-                    ResultFailure = string.Format(PageString("Error.CannotDeleteDefaultLanguage"), item.LanguageString());
+                    ResultFailure = string.Format(PageString("Error.CannotDeleteDefaultLanguage"), item.FullCultureName);
                     GenerateGrid();
                     break;
                 }
@@ -109,7 +109,7 @@ namespace BridaNix.MRS.Settings
             {
                 // GetCultureInfo throws for a name that is not a recognized culture. Nothing here
                 // catches that, so one bad entry stops the whole grid from loading.
-                var cultureInfo = CultureInfo.GetCultureInfo(item.LanguageString());
+                var cultureInfo = CultureInfo.GetCultureInfo(item.FullCultureName);
                 var displayname = cultureInfo.DisplayName;
                 // The list is keyed by display name, so two languages with the same display name
                 // keep only the last one, and only one row is shown.
@@ -118,7 +118,7 @@ namespace BridaNix.MRS.Settings
                     CultureName = item.FullCultureName, 
                     DisplayName = displayname, 
                     Isdefault = item.IsDefault ? GlobalStrings.Yes : GlobalStrings.No,
-                    IsTranslated = TranslationHelper.TranslationExists(item.LanguageString()) ? GlobalStrings.Yes : GlobalStrings.No,
+                    IsTranslated = TranslationHelper.TranslationExists(item.FullCultureName) ? GlobalStrings.Yes : GlobalStrings.No,
                     IsVisible = item.IsVisible ? GlobalStrings.Yes : GlobalStrings.No,
                     LanguageId = item.LanguageID, 
                     LanguageName = item.LanguageName

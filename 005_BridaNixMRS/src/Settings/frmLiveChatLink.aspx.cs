@@ -92,7 +92,7 @@ namespace BridaNix.MRS.Settings
                         deptList.Add(dIChat.DepartmentID);
                 }
 
-                foreach (var dept in DepartmentEntity.GetAll(DepartmentFields.DisplayName))
+                foreach (var dept in DepartmentEntity.GetAll("DisplayName"))
                 {
                     // Internal and deleted departments never get a checkbox, so Save can never
                     // link them to a chat button.

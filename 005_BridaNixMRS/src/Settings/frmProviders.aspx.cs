@@ -165,7 +165,7 @@ namespace BridaNix.MRS.Settings
             {
                 // Both stores are reloaded first so the save starts from current stored values
                 // rather than stale in-memory ones.
-                Global.Settings.Load(GlobalSettings.SettingsLocation.DataFolder);
+                Global.Settings.Load(GlobalSettings.SettingsLocation.File);
                 Global.Settings.Load(GlobalSettings.SettingsLocation.Database);
                 Global.Settings.DB_LoginProvider = ddlLoginProvider.SelectedValue;
                 Global.Settings.DB_WebServiceLoginProvider_Url = txtLoginServiceUrl.Text;
@@ -185,7 +185,7 @@ namespace BridaNix.MRS.Settings
                 Global.Settings.DB_ChatProvider_WebServiceAuthPW = txtChatServiceAuthPW.Text;
                 // Written to the data folder first, then the database; if the second save throws,
                 // the first has already been written.
-                Global.Settings.Save(GlobalSettings.SettingsLocation.DataFolder);
+                Global.Settings.Save(GlobalSettings.SettingsLocation.File);
                 Global.Settings.Save(GlobalSettings.SettingsLocation.Database);
                 ResultSuccess = GlobalStrings.SettingsSaved;
             }

@@ -67,10 +67,10 @@ namespace BridaNix.MRS.Settings
             {
                 // Only agents whose QualityAssurance setting is true get a row; a missing setting
                 // counts as false and a missing frequency as 1.
-                if (UserSettingEntity.GetBoolSetting(user.UserID, UserSettingEntity.Keys.QualityAssurance, false))
+                if (UserSettingEntity.GetBoolSetting(user.UserID, UserSettingEntity.Keys.MonitorEnabled, false))
                     items.Add(new gridItem(user){
-                                                    MonitorEmailAddress = UserSettingEntity.GetSetting(user.UserID, UserSettingEntity.Keys.QualityControlRecipient),
-                                                    FrequencyVal = UserSettingEntity.GetIntSetting(user.UserID, UserSettingEntity.Keys.QualityControlFrequency,1)
+                                                    MonitorEmailAddress = UserSettingEntity.GetSetting(user.UserID, UserSettingEntity.Keys.MonitorEmailAddress),
+                                                    FrequencyVal = UserSettingEntity.GetIntSetting(user.UserID, UserSettingEntity.Keys.MonitorFrequency,1)
                                                 });
 
             }
@@ -105,8 +105,8 @@ namespace BridaNix.MRS.Settings
             {
                 // Removing an agent blanks the recipient and stores "False" as text, which
                 // GetBoolSetting reads back so the agent drops out of the rebuilt grid.
-                UserSettingEntity.SetSetting(TheUserID, UserSettingEntity.Keys.QualityControlRecipient, "");
-                UserSettingEntity.SetSetting(TheUserID, UserSettingEntity.Keys.QualityAssurance, false.ToString());
+                UserSettingEntity.SetSetting(TheUserID, UserSettingEntity.Keys.MonitorEmailAddress, "");
+                UserSettingEntity.SetSetting(TheUserID, UserSettingEntity.Keys.MonitorEnabled, false.ToString());
             }
             GenerateGrid();
         }

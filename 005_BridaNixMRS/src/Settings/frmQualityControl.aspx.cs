@@ -45,8 +45,8 @@ namespace BridaNix.MRS.Settings
 					ddlAgent.SelectedValue = UserID.Value.ToString();
 					ddlAgent.ReadOnly = true;
 					// Defaults to 1 when the agent has no stored frequency.
-					txtFrequency.Text = string.Format("{0:N0}", UserSettingEntity.GetIntSetting(user.UserID, UserSettingEntity.Keys.QualityControlFrequencyFilter, 1));
-					txtForwardTo.Text = UserSettingEntity.GetSetting(user.UserID, UserSettingEntity.Keys.QualityControlForwardEmail);
+					txtFrequency.Text = string.Format("{0:N0}", UserSettingEntity.GetIntSetting(user.UserID, UserSettingEntity.Keys.MonitorFrequency, 1));
+					txtForwardTo.Text = UserSettingEntity.GetSetting(user.UserID, UserSettingEntity.Keys.MonitorEmailAddress);
 				}
 				else
 				{
@@ -56,7 +56,7 @@ namespace BridaNix.MRS.Settings
 					{
 						// The primary admin and agents that test true on the forward-email setting
 						// are left out of the list.
-						if (!UserSettingEntity.GetBoolSetting(user.UserID, UserSettingEntity.Keys.QualityControlForwardEmail, false) &&
+						if (!UserSettingEntity.GetBoolSetting(user.UserID, UserSettingEntity.Keys.MonitorEmailAddress, false) &&
 							user.UserID != UserEntity.User_PrimaryAdmin)
 						{
 							string name = user.DisplayName;
@@ -87,11 +87,11 @@ namespace BridaNix.MRS.Settings
 			if (!UserID.HasValue)
 				UserID = Convert.ToInt32(ddlAgent.SelectedValue);
 
-			UserSettingEntity.SetSetting(UserID.Value, UserSettingEntity.Keys.QualityControlForwardEmail, txtForwardTo.Text);
+			UserSettingEntity.SetSetting(UserID.Value, UserSettingEntity.Keys.MonitorEmailAddress, txtForwardTo.Text);
 			// Saving always turns review on for the agent, whatever it was before.
-			UserSettingEntity.SetSetting(UserID.Value, UserSettingEntity.Keys.QualityControlEnabled, "true");
+			UserSettingEntity.SetSetting(UserID.Value, UserSettingEntity.Keys.MonitorEnabled, "true");
 			// An empty frequency is saved as 0.
-			UserSettingEntity.SetSetting(UserID.Value, UserSettingEntity.Keys.QualityControlFrequencyFilter, txtFrequency.IntegerValue.GetValueOrDefault());
+			UserSettingEntity.SetSetting(UserID.Value, UserSettingEntity.Keys.MonitorFrequency, txtFrequency.IntegerValue.GetValueOrDefault());
 
 			Response.Redirect("frmQualityControls.aspx");
 		}

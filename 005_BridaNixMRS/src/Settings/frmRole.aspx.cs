@@ -97,7 +97,7 @@ namespace BridaNix.MRS.Settings
 
             // A tab can be used only when its area's level is Custom. The KB and News tabs read
             // whichever dropdown variant matches the current category.
-            string customPermission = ((int)PagePermissionType.CustomPermission).ToString();
+            string customPermission = ((int)PagePermissionType.Custom).ToString();
 
             tabReports.Enabled = ReportPermissions.SelectedValue.EqualsInvariant(customPermission);
             tabKBArticles.Enabled = (showEverything && KbArticlePermissions_Employee.SelectedValue.EqualsInvariant(customPermission)) ||
@@ -190,7 +190,7 @@ namespace BridaNix.MRS.Settings
             // action type.
             List<KBCategoryWithChildren> cats = KBCategoryWithChildren.GetHeirarchy();
             
-            int rootId = Caching.KBCategoryCache.GetRoot().KbCategoryID;
+            int rootId = Data.Caching.KBCategoryCache.GetRoot().KbCategoryID;
             List<RolePageActionPermissionTypeEntity> types = RolePageActionPermissionTypeEntity.GetByRolePermisisonsArea(RolePermissionsArea.KnowledgeBaseArticles);
 
             List<KbArticleDisplay> displays = new List<KbArticleDisplay>();
@@ -432,12 +432,12 @@ namespace BridaNix.MRS.Settings
                         if (role.RoleCategory == (int)RoleCategoryEnum.Employee)
                         {
                             KbArticlePermissions_Employee.SelectedValue = p.PagePermissionType.ToString();
-                            tabKBArticles.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                            tabKBArticles.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         }
                         else
                         {
                             KbArticlePermissions_User.SelectedValue = p.PagePermissionType.ToString();
-                            tabKBArticles.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                            tabKBArticles.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         }
                         break;
 
@@ -446,31 +446,31 @@ namespace BridaNix.MRS.Settings
                         if (role.RoleCategory == (int)RoleCategoryEnum.Employee)
                         {
                             NewsItemPermissions_Employee.SelectedValue = p.PagePermissionType.ToString();
-                            tabNewsItems.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                            tabNewsItems.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         }
                         else
                         {
                             NewsItemPermissions_User.SelectedValue = p.PagePermissionType.ToString();
-                            tabNewsItems.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                            tabNewsItems.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         }
                         break;
 
                     //Reports
                     case RolePermissionsArea.Reports:
                         ReportPermissions.SelectedValue = p.PagePermissionType.ToString();
-                        tabReports.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                        tabReports.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         break;
 
                     //Tickets
                     case RolePermissionsArea.Tickets:
                         TicketPermissions.SelectedValue = p.PagePermissionType.ToString();
-                        tabTickets.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                        tabTickets.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         break;
 
                     //Management
                     case RolePermissionsArea.ManagementArea:
                         ManagePermissions.SelectedValue = p.PagePermissionType.ToString();
-                        tabManagementArea.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                        tabManagementArea.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         break;
 
                     default: break;
@@ -608,7 +608,7 @@ namespace BridaNix.MRS.Settings
             // and News: all five levels. Reports and Management: Full Control, None and Custom.
             // Tickets: Full Control, Modify and Custom.
             if (setting != KbArticlePermissions_User && setting != NewsItemPermissions_User)
-                dropDown.Items.Add(GlobalStrings.FullControl, (int)PagePermissionType.FullControl);
+                dropDown.Items.Add(GlobalStrings.FullControl, (int)PagePermissionType.Full_Control);
 
             if (setting != KbArticlePermissions_User && setting != NewsItemPermissions_User &&
                 setting != ReportPermissions && setting != ManagePermissions)
@@ -621,7 +621,7 @@ namespace BridaNix.MRS.Settings
                 dropDown.Items.Add(GlobalStrings.None, (int)PagePermissionType.None);
 
             // Custom is always offered, and it is always the last option.
-            dropDown.Items.Add(GlobalStrings.Custom, (int)PagePermissionType.CustomPermission);
+            dropDown.Items.Add(GlobalStrings.Custom, (int)PagePermissionType.Custom);
         }
 
         #region Save Permissions
@@ -647,7 +647,7 @@ namespace BridaNix.MRS.Settings
             roleAreaPermission = SetRoleAreaPermission(permissionsArea, roleAreaPermission, selectedRoleAreaPermission);
             
             //if there is a role associated with and its custom, get saving
-            if (selectedRoleAreaPermission != PagePermissionType.CustomPermission)
+            if (selectedRoleAreaPermission != PagePermissionType.Custom)
                 return;
 
             //delete all existing ones
@@ -713,7 +713,7 @@ namespace BridaNix.MRS.Settings
             roleAreaPermission = SetRoleAreaPermission(RolePermissionsArea.Tickets, roleAreaPermission, selectedRoleAreaPermission);
             
             //if there is a role associated with and its custom, get saving
-            if (selectedRoleAreaPermission != PagePermissionType.CustomPermission)
+            if (selectedRoleAreaPermission != PagePermissionType.Custom)
                 return;
 
             //delete all existing ones
@@ -748,7 +748,7 @@ namespace BridaNix.MRS.Settings
 
             roleAreaPermission = SetRoleAreaPermission(RolePermissionsArea.ManagementArea, roleAreaPermission, selectedRoleAreaPermission);
             //if there is a role associated with and its custom, get saving
-            if (selectedRoleAreaPermission != PagePermissionType.CustomPermission)
+            if (selectedRoleAreaPermission != PagePermissionType.Custom)
                 return;
 
             //delete all existing ones
@@ -789,7 +789,7 @@ namespace BridaNix.MRS.Settings
             roleAreaPermission = SetRoleAreaPermission(RolePermissionsArea.NewsItems, roleAreaPermission, selectedRoleAreaPermission);
             
             //if there is a role associated with and its custom, get saving
-            if (selectedRoleAreaPermission != PagePermissionType.CustomPermission)
+            if (selectedRoleAreaPermission != PagePermissionType.Custom)
                 return;
 
             //delete all existing ones
@@ -831,7 +831,7 @@ namespace BridaNix.MRS.Settings
             roleAreaPermission = SetRoleAreaPermission(RolePermissionsArea.KnowledgeBaseArticles, roleAreaPermission, selectedRoleAreaPermission);
             
             //if there is a role associated with and its custom, get saving
-            if (selectedRoleAreaPermission != PagePermissionType.CustomPermission)
+            if (selectedRoleAreaPermission != PagePermissionType.Custom)
                 return;
 
             //delete all existing ones

@@ -45,7 +45,7 @@ namespace BridaNix.MRS.Settings
         protected global::EvbeDex.HyperControls.CheckBoxSetting chkAgentInBilling;
         protected global::Telerik.Web.UI.RadPageView PageViewCustomFields;
         protected global::Telerik.Web.UI.RadPageView PageViewEmail;
-        protected global::BridaNix.MRS.Settings.Controls.SMTPForm SMTPForm1;
+        protected global::BridaNix.MRS.UserControls.SMTPForm SMTPForm1;
         protected global::Telerik.Web.UI.RadPageView PageViewThankYou;
     }
 }

@@ -347,7 +347,7 @@ namespace BridaNix.MRS.Settings
 
             var departmentListItems = departments.Select(d =>
                 new ListItem() {
-                    Text = d.DisplayName.GetTranslation(), 
+                    Text = BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(d.DisplayName), 
                     Value = d.DepartmentID.ToString() 
                 });
 
@@ -373,7 +373,7 @@ namespace BridaNix.MRS.Settings
             var groupItems = groups.Select(g =>
                 new ListItem()
                 {
-                    Text = g.GroupName.GetTranslation(),
+                    Text = BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(g.GroupName),
                     Value = g.GroupID.ToString()
                 });
 
@@ -384,8 +384,8 @@ namespace BridaNix.MRS.Settings
 
         private void BindBrandsDropDown()
         {
-            var brandItems = BrandCache.GetAll().OrderBy(b => b.BrandName.GetTranslation()).Select(b =>
-                    new ListItem(b.BrandName.GetTranslation(), b.BrandID.ToString()));
+            var brandItems = BrandCache.GetAll().OrderBy(b => BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(b.BrandName)).Select(b =>
+                    new ListItem(BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(b.BrandName), b.BrandID.ToString()));
 
             BrandDropDown.Items.Clear();
             BrandDropDown.Items.Add(GlobalStrings.AllBrandsForDropDown, 0);

@@ -60,7 +60,7 @@ namespace BridaNix.MRS.Settings
             if (!IsPostBack)
             {
                 ddlBrand.Items.Clear();
-                foreach (BrandEntity b in BrandEntity.Cache.GetAll().OrderBy(b => b.BrandName, StringComparer.CurrentCultureIgnoreCase))
+                foreach (BrandEntity b in BridaNix.Data.Caching.BrandCache.GetAll().OrderBy(b => b.BrandName, StringComparer.CurrentCultureIgnoreCase))
                     ddlBrand.Items.Add(b.BrandName, b.BrandID);
 
                 ddlSearchEngine.Items.Clear();
@@ -91,7 +91,7 @@ namespace BridaNix.MRS.Settings
             if (ddlBrand.SelectedValueInt != null)
                 brandID = ddlBrand.SelectedValueInt.Value;
 
-            BrandEntity brand = Data.BrandEntity.Cache.Get(brandID);
+            BrandEntity brand = BridaNix.Data.Caching.BrandCache.Get(brandID);
             if (brand == null)
                 return;
 

@@ -70,7 +70,7 @@ namespace BridaNix.MRS.Settings
             }
             
             Global.Settings.DB_SelectedSocialNetworks = selectedNetworks.ToString();
-            Global.Settings.Save(BridaNix.MRS.HelperClasses.GlobalSettings.SettingsLocation.Merge); // Store settings in the database
+            Global.Settings.Save(BridaNix.MRS.HelperClasses.GlobalSettings.SettingsLocation.Database); // Store settings in the database
         }
     }
 }

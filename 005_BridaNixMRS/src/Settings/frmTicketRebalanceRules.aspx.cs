@@ -88,7 +88,7 @@ namespace BridaNix.MRS.Settings
             // name.
             var result = from item in RebalanceRuleEntity.GetAll("RuleName")
                          let groupitem = GroupCache.Get(item.GroupID)                        
-                         select new { item.RebalanceRuleID, item.RuleName, GroupName = groupitem == null?"":groupitem.GroupName.GetTranslation() };
+                         select new { item.RebalanceRuleID, item.RuleName, GroupName = groupitem == null?"":BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(groupitem.GroupName) };
             
             // Pages of 20 rows.
             EvbeDex.HyperControls.HyperGridHelper.DataBindToLinq(HyperGrid1, HyperPager1, 20, result);

@@ -171,7 +171,7 @@ namespace BridaNix.MRS.Settings
                 // Both stores are reloaded before the form values are applied, so settings not on
                 // this page keep their current stored values when the whole object is saved again.
                 Global.Settings.Load(GlobalSettings.SettingsLocation.Database);
-                Global.Settings.Load(GlobalSettings.SettingsLocation.General);
+                Global.Settings.Load(GlobalSettings.SettingsLocation.File);
                 Global.Settings.DB_NewTicket_CustomTextDept = txtDepartmentSelectionText.Text;
                 // If the text still equals the localized default blurb, the token is stored
                 // instead. This lets the blurb follow the language it is displayed in.
@@ -221,7 +221,7 @@ namespace BridaNix.MRS.Settings
                 // The database store is saved first. If saving the general store then throws, the
                 // database changes have already been written.
                 Global.Settings.Save(GlobalSettings.SettingsLocation.Database);
-                Global.Settings.Save(GlobalSettings.SettingsLocation.General);
+                Global.Settings.Save(GlobalSettings.SettingsLocation.File);
                 ResultSuccess = GlobalStrings.SettingsSaved;
             }
             catch (Exception ex)

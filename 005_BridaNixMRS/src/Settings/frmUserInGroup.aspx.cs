@@ -6,8 +6,7 @@ using EvbeDex.Web;
 using BridaNix.Data;
 using System.Web.UI.WebControls;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.MRS.HelperClasses.Controls;
-using BridaNix.HelperClasses.Extensions;
+using BridaNix.MRS.Settings.Organization;
 
 namespace BridaNix.MRS.Settings
 {
@@ -154,7 +153,7 @@ namespace BridaNix.MRS.Settings
 			ddlAgent.Items.Clear();
 			ddlAgent.Items.Add(GlobalStrings.ChooseOne, "");
 
-			foreach (UserEntity u in UserEntity.Cache.GetByRoleID((short)Role.Agent))
+			foreach (UserEntity u in BridaNix.Data.Caching.UserCache.GetByRoleID(RoleEntity.Role_Agent))
 			{
 				// In edit mode the edited agent is already in existingUsers, so it is added here
 				// to keep it selectable. The queue user is never offered.
@@ -179,7 +178,7 @@ namespace BridaNix.MRS.Settings
 				ddlAgent.SelectedValue = user.ToString();
 				try
 				{
-					UsersInGroupEntity u = UGContainer.user;
+					UserInGroupEntity u = UGContainer.user;
 					if (u != null)
 					{
 						// A TicketWeight of 0 means the agent is out of rotation, whatever
@@ -237,7 +236,7 @@ namespace BridaNix.MRS.Settings
 
 		private void Save()
 		{
-			UsersInGroupEntity ug;
+			UserInGroupEntity ug;
 			if (IsEditMode)
 			{
 				ug = UGContainer.user;
@@ -248,7 +247,7 @@ namespace BridaNix.MRS.Settings
 			else
 			{
 				int user = Convert.ToInt32(ddlAgent.SelectedValue);
-				ug = new UsersInGroupEntity { DepartmentID = Instance.group.DepartmentID, GroupID = Instance.group.GroupID, UserID = user };
+				ug = new UserInGroupEntity { DepartmentID = Instance.group.DepartmentID, GroupID = Instance.group.GroupID, UserID = user };
 				var container = new frmGroup.UsersInGroupContainer
 				{
 					user = ug,

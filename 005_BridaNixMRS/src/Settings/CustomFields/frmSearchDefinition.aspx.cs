@@ -101,7 +101,7 @@ namespace BridaNix.MRS.Settings.CustomFields
 
 			switch(TheCustomDataSearch.QueryType)
 			{
-				case CustomDataSearchEntity.QueryTypes.Sql:
+				case CustomDataSearchEntity.QueryTypes.SqlQuery:
 					txtSqlConnectionString.Text = TheCustomDataSearch.DatabaseQueryConnection;
 					txtSqlQuery.Text = TheCustomDataSearch.DatabaseQueryText;
 					break;
@@ -142,7 +142,7 @@ namespace BridaNix.MRS.Settings.CustomFields
 		/// </summary>
 		private void FillDropDownLists()
 		{
-			AddQueryType(CustomDataSearchEntity.QueryTypes.Sql);
+			AddQueryType(CustomDataSearchEntity.QueryTypes.SqlQuery);
 		}
 
 		private void AddQueryType(CustomDataSearchEntity.QueryTypes qt)
@@ -155,7 +155,7 @@ namespace BridaNix.MRS.Settings.CustomFields
 		/// </summary>
 		private void ShowRows()
 		{
-			bool show = ddlQueryType.SelectedValue == ((int)CustomDataSearchEntity.QueryTypes.Sql).ToString();
+			bool show = ddlQueryType.SelectedValue == ((int)CustomDataSearchEntity.QueryTypes.SqlQuery).ToString();
 			txtSqlConnectionString.Visible = show;
 			txtSqlQuery.Visible = show;
 
@@ -179,7 +179,7 @@ namespace BridaNix.MRS.Settings.CustomFields
 			// Save the settings of the selected query type.
 			switch ((CustomDataSearchEntity.QueryTypes)int.Parse(ddlQueryType.SelectedValue))
 			{
-				case CustomDataSearchEntity.QueryTypes.Sql:
+				case CustomDataSearchEntity.QueryTypes.SqlQuery:
 					cds.DatabaseQueryConnection = txtSqlConnectionString.Text;
 					cds.DatabaseQueryText = txtSqlQuery.Text;
 					break;

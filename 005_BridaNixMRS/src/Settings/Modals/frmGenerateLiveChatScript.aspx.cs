@@ -43,7 +43,7 @@ namespace BridaNix.MRS.Settings.Modals
 
         private void FillDropDowns()
         {
-            var newbrands = BrandEntity.Cache.GetAll();
+            var newbrands = BridaNix.Data.Caching.BrandCache.GetAll();
             ddlBrands.Items.Clear();
             // "Default" is a sentinel value; GenerateHtml checks for it and uses the site's own
             // absolute root paths instead of a brand host.
