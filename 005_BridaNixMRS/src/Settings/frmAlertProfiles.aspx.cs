@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BridaNix.Business.Helpers;
 using BridaNix.Data;
 using BridaNix.Data.Events;
 using BridaNix.HelperClasses.Security;

@@ -5,7 +5,6 @@ namespace BridaNix.MRS.Settings
     using EvbeDex.Web.Controls;
     using BridaNix.Business;
     using BridaNix.Data;
-    using BridaNix.Data.Modules;
     using BridaNix.MRS.HelperClasses;
     using System;
     using System.Collections.Generic;
@@ -129,7 +128,7 @@ namespace BridaNix.MRS.Settings
                         DateSubmittedUTC = DateTime.UtcNow,
                         UserID = null,
                         TextSubmitted = GlobalStrings.ChatRoomDeactivated,
-                        ChatSenderType = BridaNix.Data.ChatSenderTypes.Alert
+                        ChatSenderType = (int)ChatChannelMessageEntity.ChatSenderTypes.FromSystem
                     };
                     chatMess.Save();
                 }
@@ -142,7 +141,7 @@ namespace BridaNix.MRS.Settings
                         DateSubmittedUTC = DateTime.UtcNow,
                         UserID = null,
                         TextSubmitted = GlobalStrings.ChatRoomRestarted,
-                        ChatSenderType = BridaNix.Data.ChatSenderTypes.Alert
+                        ChatSenderType = (int)ChatChannelMessageEntity.ChatSenderTypes.FromSystem
                     };
                     chatMess.Save();
                 }

@@ -12,6 +12,7 @@ using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.Data.SpecialQueries;
+using MenuItem = EvbeDex.Web.WebControls.MenuItem;
 
 namespace BridaNix.MRS.Settings
 {
@@ -151,7 +152,7 @@ namespace BridaNix.MRS.Settings
 			}
 			readonly DepartmentEntity TheDepartment;
 			public int DepartmentID { get { return TheDepartment.DepartmentID; } }
-			public string DisplayName { get { return BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(TheDepartment.DisplayName); } }
+			public string DisplayName { get { return TranslationHelper.GetTranslation(TheDepartment.DisplayName); } }
 			public int Users { get; set; }
 			public int Tickets { get; set; }
 			public int Chats { get; set; }
@@ -256,7 +257,7 @@ namespace BridaNix.MRS.Settings
 					break;
 			}
 
-			((Master as EvbeDex.MasterPages.V5.Inner).SetSecondaryTitle(string.Format(GlobalStrings.GridCounter, items.Count)));
+			(Master as EvbeDex.MasterPages.V5.Inner).SetSecondaryTitle(string.Format(GlobalStrings.GridCounter, items.Count));
 
 			HyperGrid1.QuickBind(items);
 		}

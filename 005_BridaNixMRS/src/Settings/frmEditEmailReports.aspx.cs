@@ -8,7 +8,6 @@ using EvbeDex.Web;
 using EvbeDex.Web.Controls;
 using EvbeDex.HyperControls;
 using Telerik.Web.UI;
-using BridaNix.MRS.Settings.UserControls;
 
 namespace BridaNix.MRS.Settings
 {

@@ -8,10 +8,6 @@ using EvbeDex.Web.Controls;
 using BridaNix.Data;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.HelperClasses;
-using BridaNix.HelperClasses.Contexts;
-using BridaNix.Data.Contexts;
-using BridaNix.Data.CustomEntity;
-using StringGroup = BridaNix.HelperClasses.CustomEntity.StringGroup;
 
 namespace BridaNix.MRS.Settings
 {

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using EvbeDex.Web.Controls;
-using BridaNix.Data.Linq;
 using BridaNix.HelperClasses;
 using BridaNix.MRS.HelperClasses;
 

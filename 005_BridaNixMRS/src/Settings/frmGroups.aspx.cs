@@ -111,12 +111,12 @@ namespace BridaNix.MRS.Settings
 
 			public string GroupName
 			{
-				get { return BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(TheGroup.GroupName); }
+				get { return TranslationHelper.GetTranslation(TheGroup.GroupName); }
 			}
 
 			public string DepartmentName
 			{
-				get { return BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(TheDepartment.DisplayName); }
+				get { return TranslationHelper.GetTranslation(TheDepartment.DisplayName); }
 			}
 
 			public bool IsRoundRobin { get; set; }
@@ -309,13 +309,13 @@ namespace BridaNix.MRS.Settings
 			{
 				// A missing or empty session value is written back as "Default", so later reads
 				// see a value.
-				string field = (Session["GroupsSortField"] ?? "") as string;
-				if (field.IsNullOrEmpty())
+				string @field = (Session["GroupsSortField"] ?? "") as string;
+				if (@field.IsNullOrEmpty())
 				{
 					Session["GroupsSortField"] = "Default";
 					return "Default";
 				}
-				return field;
+				return @field;
 			}
 			set { Session["GroupsSortField"] = value; }
 		}

@@ -6,8 +6,6 @@ using EvbeDex.Events;
 using EvbeDex.Web.Controls;
 using BridaNix.Data;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.HelperClasses.Contexts;
-using BridaNix.Data.Contexts;
 
 
 namespace BridaNix.MRS.Settings

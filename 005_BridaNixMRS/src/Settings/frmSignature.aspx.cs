@@ -347,13 +347,13 @@ namespace BridaNix.MRS.Settings
 
             var departmentListItems = departments.Select(d =>
                 new ListItem() {
-                    Text = BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(d.DisplayName), 
+                    Text = TranslationHelper.GetTranslation(d.DisplayName), 
                     Value = d.DepartmentID.ToString() 
                 });
 
             DepartmentDropDown.Items.Clear();
             DepartmentDropDown.Items.Add(GlobalStrings.AllDepartments, 0);
-            DepartmentDropDown.Items.AddRange(departmentListItems);
+            DepartmentDropDown.Items.AddRange(departmentListItems.ToArray());
         }
 
         private void BindGroupsDropDown()
@@ -373,23 +373,23 @@ namespace BridaNix.MRS.Settings
             var groupItems = groups.Select(g =>
                 new ListItem()
                 {
-                    Text = BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(g.GroupName),
+                    Text = TranslationHelper.GetTranslation(g.GroupName),
                     Value = g.GroupID.ToString()
                 });
 
             GroupDropDown.Items.Clear();
             GroupDropDown.Items.Add(GlobalStrings.AllGroups, 0);
-            GroupDropDown.Items.AddRange(groupItems);
+            GroupDropDown.Items.AddRange(groupItems.ToArray());
         }
 
         private void BindBrandsDropDown()
         {
-            var brandItems = BrandCache.GetAll().OrderBy(b => BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(b.BrandName)).Select(b =>
-                    new ListItem(BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(b.BrandName), b.BrandID.ToString()));
+            var brandItems = BrandCache.GetAll().OrderBy(b => TranslationHelper.GetTranslation(b.BrandName)).Select(b =>
+                    new ListItem(TranslationHelper.GetTranslation(b.BrandName), b.BrandID.ToString()));
 
             BrandDropDown.Items.Clear();
             BrandDropDown.Items.Add(GlobalStrings.AllBrandsForDropDown, 0);
-            BrandDropDown.Items.AddRange(brandItems);
+            BrandDropDown.Items.AddRange(brandItems.ToArray());
         }
     }
 }

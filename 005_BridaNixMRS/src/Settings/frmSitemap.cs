@@ -14,6 +14,7 @@ using EvbeDex.Common;
 using BridaNix.Data;
 using BridaNix.HelperClasses;
 using BridaNix.MRS.HelperClasses;
+using MenuItem = EvbeDex.Web.WebControls.MenuItem;
 
 namespace BridaNix.MRS.Settings
 {

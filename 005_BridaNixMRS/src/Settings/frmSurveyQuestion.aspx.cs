@@ -11,8 +11,6 @@ using System.Collections.Generic;
 using BridaNix.HelperClasses.Surveys.WebControls.Editors;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using BridaNix.HelperClasses.Surveys.WebControls.Question;
-using BridaNix.HelperClasses.Surveys.Reporting;
 
 namespace BridaNix.MRS.Settings
 {
@@ -65,7 +63,7 @@ namespace BridaNix.MRS.Settings
             {
                 if (Session["frmSurveyQuestion_SelectedQuestionType"] == null)
                 {
-                    Session["frmSurveyQuestion_SelectedQuestionType"] = QuestionType.NotSet;
+                    Session["frmSurveyQuestion_SelectedQuestionType"] = QuestionType.Unknown;
                 }
                 return (QuestionType)Session["frmSurveyQuestion_SelectedQuestionType"];
             }
@@ -129,17 +127,17 @@ namespace BridaNix.MRS.Settings
                     new SerializableSurveyQuestion() : 
                     SessionSurvey.Questions.FirstOrDefault(q => q.TemporaryIdentifier == QuestionID.Value);
                 
-                // After the Remove calls above, SelectedQuestionType always reads NotSet here, so
+                // After the Remove calls above, SelectedQuestionType always reads Unknown here, so
                 // this branch does not run on first load.
-                if (SurveyQuestion.QuestionType == QuestionType.NotSet &&
-                    SelectedQuestionType != QuestionType.NotSet)
+                if (SurveyQuestion.QuestionType == QuestionType.Unknown &&
+                    SelectedQuestionType != QuestionType.Unknown)
                 {
                     SurveyQuestion.QuestionType = SelectedQuestionType;
                 }
                 BindQuestionTypes();
                 // The type of an existing question is locked. The editor is built for that type,
                 // so changing it would discard the editor's fields.
-                if (SurveyQuestion.QuestionType != QuestionType.NotSet)
+                if (SurveyQuestion.QuestionType != QuestionType.Unknown)
                 {
                     QuestionTypeDropDown.SelectedValue = ((int)SurveyQuestion.QuestionType).ToString();
                     QuestionTypeDropDown.LabelForReadOnlyMode.Text = GetQuestionTypeText(SurveyQuestion.QuestionType);
@@ -159,7 +157,7 @@ namespace BridaNix.MRS.Settings
             QuestionTypeDropDown.Items.Add(GlobalStrings.ChooseOne, -1);
             foreach (int item in Enum.GetValues(typeof(QuestionType)))
             {                
-                // 0 is treated as NotSet, which is never offered as a choice.
+                // 0 is Unknown, which is never offered as a choice.
                 if (item == 0)
                 {
                     // Skip not set

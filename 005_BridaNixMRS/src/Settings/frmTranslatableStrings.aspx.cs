@@ -12,7 +12,7 @@ namespace BridaNix.MRS.Settings
     using System.Web.UI.WebControls;
 	using EvbeDex.Web;
 	using HyperControls = EvbeDex.HyperControls;
-	using Strings = Data.Strings.UserControls.Settings.frmTranslatableStrings;
+	using BridaNix.MRS.HelperClasses;
 
 	#endregion
 
