@@ -1,12 +1,10 @@
 using System;
 using EvbeDex.HyperControls;
-using EvbeDex.HyperControls.HyperContextMenuExtensions;
 using EvbeDex.Web;
 using BridaNix.Data;
 using System.Linq;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.HelperClasses.ChatChannels;
-using BridaNix.HelperClasses.Extension;
 using BridaNix.MRS.UserControls.ChatChannelControls;
 
 namespace BridaNix.MRS.Settings

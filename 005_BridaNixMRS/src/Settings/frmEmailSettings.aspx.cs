@@ -131,7 +131,7 @@ namespace BridaNix.MRS.Settings
             {
                 // Both stores are reloaded first because this page writes fields that live in the
                 // global file and in the database.
-                Global.Settings.Load(GlobalSettings.SettingsLocation.Global);
+                Global.Settings.Load(GlobalSettings.SettingsLocation.File);
                 Global.Settings.Load(GlobalSettings.SettingsLocation.Database);
 
                 var adminAccount = SMTPFormAdmin.LoadSmtpAccount();
@@ -167,7 +167,7 @@ namespace BridaNix.MRS.Settings
 
                 // Both stores must be saved, matching the two loads above; each holds part of the
                 // changed settings.
-                Global.Settings.Save(GlobalSettings.SettingsLocation.Global);
+                Global.Settings.Save(GlobalSettings.SettingsLocation.File);
                 Global.Settings.Save(GlobalSettings.SettingsLocation.Database);
 
                 ResultSuccess = GlobalStrings.SettingsSaved;

@@ -257,7 +257,7 @@ namespace BridaNix.MRS.Settings
                 // The filesystem settings are reloaded so the dictionary selection reflects the
                 // saved file rather than the cached copy. If the stored dictionary is missing, the
                 // empty "use language setting" entry is selected instead.
-                Global.Settings.Load(GlobalSettings.SettingsLocation.Filesystem);
+                Global.Settings.Load(GlobalSettings.SettingsLocation.File);
                 // Select the correct one
                 ddlDictionary.SelectedValue = Global.Settings.DictionaryFilePath.ToLowerInvariant();
             }
@@ -360,7 +360,7 @@ namespace BridaNix.MRS.Settings
             {
                 // Both stores are reloaded first so any setting this page does not edit keeps its
                 // stored value when the settings object is saved back.
-                Global.Settings.Load(GlobalSettings.SettingsLocation.Filesystem);
+                Global.Settings.Load(GlobalSettings.SettingsLocation.File);
                 Global.Settings.Load(GlobalSettings.SettingsLocation.Database);
 
                 Global.Settings.HttpAbsolutePath = txtBaseUrl.Text;
@@ -411,7 +411,7 @@ namespace BridaNix.MRS.Settings
                 Global.Settings.DictionaryFilePath = ddlDictionary.SelectedValue;
                 // Filesystem and database settings are both saved here, before the skin and time
                 // zone values are assigned, so a second database save follows once those are set.
-                Global.Settings.Save(GlobalSettings.SettingsLocation.Filesystem);
+                Global.Settings.Save(GlobalSettings.SettingsLocation.File);
                 Global.Settings.Save(GlobalSettings.SettingsLocation.Database);
 
                 // Check if skin got changed

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using EvbeDex.HyperControls;
-using EvbeDex.HyperControls.HyperContextMenuExtensions;
-using EvbeDex.NetCore;
 using EvbeDex.Web;
 using EvbeDex.Web.Controls;
 using BridaNix.Data;
-using BridaNix.HelperClasses.Extension;
 using BridaNix.MRS.HelperClasses;
 using Telerik.Web.UI;
 

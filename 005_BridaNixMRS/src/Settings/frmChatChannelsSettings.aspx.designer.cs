@@ -1,0 +1,17 @@
+namespace BridaNix.MRS.Settings
+{
+    public partial class frmChatChannelsSettings
+    {
+        protected global::EvbeDex.Web.Controls.ButtonBarIcon btnNew;
+        protected global::EvbeDex.Web.Controls.ButtonBarEditIcon btnEdit;
+        protected global::EvbeDex.Web.Controls.ButtonBarDeleteIcon btnDelete;
+        protected global::EvbeDex.Web.Controls.ButtonBarIcon btnRefresh;
+        protected global::System.Web.UI.WebControls.DropDownList ddSearchType;
+        protected global::EvbeDex.Web.Controls.HyperTextBox txtSearchString;
+        protected global::EvbeDex.Web.Controls.ButtonBarIcon btnGo;
+        protected global::EvbeDex.Web.Controls.ButtonBarIcon btnClear;
+        protected global::EvbeDex.Web.Controls.HyperContextMenu HyperContextMenu1;
+        protected global::System.Web.UI.Timer tmrAutoGridUpdater;
+        protected global::BridaNix.MRS.UserControls.ChatChannelControls.ChatChannelGrid ChatGrid;
+    }
+}
