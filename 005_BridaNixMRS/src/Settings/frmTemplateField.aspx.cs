@@ -13,7 +13,7 @@ namespace BridaNix.MRS.Settings
     /// Edits one field entry of a template held in the session; nothing is written to the database
     /// here, the parent template page persists the session children.
     /// </summary>
-    public class frmTemplateField : HelperClasses.SessionPage<CustomTemplateEntity, CustomDataFieldInCustomTemplateEntity>
+    public class frmTemplateField : BridaNix.HelperClasses.SessionPage<CustomTemplateEntity, CustomDataFieldInCustomTemplateEntity>
     {
         private CustomDataFieldInCustomTemplateEntity _FieldInTemplate;
         private CustomDataFieldEntity _Field;

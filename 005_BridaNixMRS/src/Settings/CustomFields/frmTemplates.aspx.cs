@@ -73,7 +73,7 @@ namespace BridaNix.MRS.Settings.CustomFields
     protected void DeleteTemplateIcon_Click(object sender, EventArgs e)
     {
       // Go through each template to be removed
-      for (int idx = 0; idx < HyperGrid1.CheckedRowIntegers.Length; idx++)
+      for (int idx = 0; idx < HyperGrid1.CheckedRowIntegers.Count; idx++)
       {
         // Each checked template is handled on its own, so some can be deleted while others are
         // kept.
