@@ -2,8 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using EvbeDex.Web.UI.Settings;
-using EvbeDex.HyperControls.Utility;
 
 namespace EvbeDex.HyperControls
 {

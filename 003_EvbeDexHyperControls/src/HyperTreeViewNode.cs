@@ -6,7 +6,6 @@ using System.Web.UI.WebControls;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Design;
-using EvbeDex.HyperControls.Utility;
 
 namespace EvbeDex.HyperControls
 {

@@ -1,5 +1,5 @@
 using System;
-
+using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
 

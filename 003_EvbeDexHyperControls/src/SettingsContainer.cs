@@ -1,0 +1,45 @@
+using System;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace EvbeDex.HyperControls
+{
+    /// <summary>
+    /// The table that holds a form's setting rows: each BaseSetting is one row with its label cell
+    /// and its setting cell, and the controls inside read their own posted values back. The short
+    /// label layout set here is handed on to every setting row when the table is rendered.
+    /// </summary>
+    [ToolboxData("<{0}:SettingsContainer runat=server></{0}:SettingsContainer>")]
+    public class SettingsContainer : Table
+    {
+        public SettingsContainer()
+        {
+            CssClass = "SettingsContainer";
+        }
+
+        public bool ShortLabelColumn { get; set; }
+
+        /// <summary>
+        /// Adds space above the table.
+        /// </summary>
+        public bool MarginTop { get; set; }
+
+        protected override void OnPreRender(EventArgs e)
+        {
+            if (ShortLabelColumn)
+                foreach (TableRow row in Rows)
+                    if (row is BaseSetting)
+                        ((BaseSetting)row).ShortLabelColumn = true;
+            base.OnPreRender(e);
+        }
+
+        protected override void AddAttributesToRender(HtmlTextWriter writer)
+        {
+            string css = CssClass;
+            if (MarginTop)
+                CssClass = css + " MarginTop";
+            base.AddAttributesToRender(writer);
+            CssClass = css;
+        }
+    }
+}
