@@ -12,15 +12,12 @@ namespace EvbeDex.HyperControls
     [ToolboxData("<{0}:DropDownSetting runat=\"server\" />")]
     public class DropDownSetting : BaseSetting
     {
-        public DropDownSetting()
-        {
-            DropDownList = new DropDownList();
-            LabelForReadOnlyMode = new Label();
-        }
+        /// <summary>
+        /// A field, so pages can hand the list on by reference.
+        /// </summary>
+        public DropDownList DropDownList = new DropDownList();
 
-        public DropDownList DropDownList { get; private set; }
-
-        public Label LabelForReadOnlyMode { get; private set; }
+        public Label LabelForReadOnlyMode = new Label();
 
         [Category("Appearance"), Bindable(true), DefaultValue("")]
         public ListItemCollection Items

@@ -4,8 +4,6 @@ namespace EvbeDex.Web
 	using System.Web;
 	using System.Web.UI;
 	using System.Web.UI.WebControls;
-    using System.System_ExtensionMethods7BCA73B06BAB478aA3AC6AC60979BA25;
-	using EvbeDex.SmarterMail.BusinessLayer;
     using EvbeDex.Common;
     using System.Collections.Generic;
     using Telerik.Web.UI;

@@ -8,8 +8,6 @@ using System.Security.Permissions;
 using System.ComponentModel.Design;
 using EvbeDex.Common;
 using EvbeDex.HyperControls;
-using EvbeDex.HyperControls.Audit;
-using EvbeDex.HyperControls.Modules;
 
 namespace EvbeDex.Web.Controls
 {

@@ -8,15 +8,6 @@ using System.Web.UI.WebControls;
 
 namespace EvbeDex.Web.Controls
 {
-    /// <summary>
-    /// Interface that provides the hide delete box method to allow custom controls
-    /// to inherit from specific controls as desired
-    /// </summary>
-    public interface IHideDeleteBoxProvider
-    {
-        bool ShouldHideDeleteBox();
-    }
-    
 	/// <summary>
 	/// Button Bar Delete Icon provides functionality for a button bar that dispays an image
     /// of a trash can.

@@ -4,14 +4,12 @@ namespace EvbeDex.Web.Controls
 	using System.ComponentModel;
 	using System.Collections.Generic;
 	using System.Security.Principal;
-	using System.System_ExtensionMethods7BCA73B06BAB478aA3AC6AC60979BA25;
 	using System.Web;
 	using System.Web.SessionState;
 	using System.Web.UI;
 	using System.Web.UI.WebControls;
 	using System.Web.UI.HtmlControls;
 	using EvbeDex.Common;
-	using EvbeDex.SmarterMail.BusinessLayer;
     using System.Xml;
     using System.IO;
 

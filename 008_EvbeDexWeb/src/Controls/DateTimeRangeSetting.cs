@@ -340,7 +340,7 @@ namespace EvbeDex.Web.Controls
 		/// <summary>
 		/// Registers the client side modules for this specific control.
 		/// </summary>
-        protected override void RegisterClientModules(ValidationSettings settings)
+        protected override void RegisterClientModules(EvbeDex.HyperControls.ValidationSettings settings)
         {
         }
 

@@ -307,7 +307,7 @@ namespace EvbeDex.Web.Controls
         /// Registers any client script modules for this control with the Validation Settings file to be rendered before validation begins
         /// </summary>
         /// <param name="settings">Instance of ValidationSettings with which to register any client modules</param>
-        protected override void RegisterClientModules(ValidationSettings settings)
+        protected override void RegisterClientModules(EvbeDex.HyperControls.ValidationSettings settings)
         {
         }
     }

@@ -100,7 +100,7 @@ namespace EvbeDex.Web.Controls
 				}
 			}
 			// Now Setup the Menu (after all that work above)
-			EvbeDex.Web.Controls.RadHelper.SetupInternal(m, Page, false);
+			EvbeDex.Web.RadHelper.SetupInternal(m, Page, false);
 			// Now Add right click event handler to the grid
 			string script = "";
 			// The menu is already added and set up at this point. Only the client function and the
