@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Xml.Linq;
 using Telerik.Web.UI;
 using Telerik.Web;
-using SmarterMail;
 using EvbeDex.Common;
 using EvbeDex.Web;
 using EvbeDex.Web.HttpHandlers;

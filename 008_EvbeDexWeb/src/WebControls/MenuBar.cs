@@ -1,0 +1,68 @@
+using System;
+using System.Web.UI;
+using EvbeDex.HyperControls;
+
+namespace EvbeDex.Web.WebControls
+{
+    public delegate void MenuClickedEventHandler(object sender, MenuClickedEventArgs args);
+
+    public class MenuClickedEventArgs : EventArgs
+    {
+        public MenuItem ClickedItem { get; private set; }
+
+        public MenuClickedEventArgs(MenuItem clickedItem)
+        {
+            ClickedItem = clickedItem;
+        }
+    }
+
+    /// <summary>
+    /// A page's menu of MenuItem commands. A postback naming one of its items raises that item's
+    /// Click, then the bar's Clicked with the item.
+    /// </summary>
+    [ToolboxData("<{0}:MenuBar runat=server></{0}:MenuBar>")]
+    public class MenuBar : HyperMenu
+    {
+        public enum Modes
+        {
+            Normal,
+            Simple
+        }
+
+        /// <summary>
+        /// A simple bar shows its items without the bar's frame.
+        /// </summary>
+        public Modes Mode { get; set; }
+
+        protected override void Render(HtmlTextWriter writer)
+        {
+            if (Mode == Modes.Simple && !(" " + CssClass + " ").Contains(" hmSimple "))
+                CssClass += " hmSimple";
+            base.Render(writer);
+        }
+
+        public new event MenuClickedEventHandler Clicked;
+
+        protected override void OnClicked(EvbeDex.HyperControls.MenuClickedEventArgs e)
+        {
+            base.OnClicked(e);
+            MenuItem item = e.clickedItem as MenuItem;
+            if (item != null)
+                item.OnClick(EventArgs.Empty);
+            if (Clicked != null)
+                Clicked(this, new MenuClickedEventArgs(item));
+        }
+    }
+
+    /// <summary>
+    /// A small menu of a page part, drawn without the bar's frame.
+    /// </summary>
+    [ToolboxData("<{0}:LiteMenu runat=server></{0}:LiteMenu>")]
+    public class LiteMenu : MenuBar
+    {
+        public LiteMenu()
+        {
+            Mode = Modes.Simple;
+        }
+    }
+}
