@@ -23,6 +23,7 @@ namespace EvbeDex.HyperControls
         public String UrlName = "Urls";						// String name for column type
         public Boolean UrlEncode = false;
         public Int32 UrlColumnNum = -1;						// Number of the Url column in the current grid. Used for client mode to lookup array
+        public Boolean DoubleClickUrlColumn = false;		// Marks the column whose URL a double-click opens, when the grid names none
 
         public HGUrlColumn() : base()
         {

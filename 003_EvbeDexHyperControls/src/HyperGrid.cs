@@ -37,6 +37,13 @@ namespace EvbeDex.HyperControls
     {
         public delegate void SortChangedEventHandler(object sender, SortChangedEventArgs args);
         public delegate void RegenerateGridEventHandler(object sender, EventArgs args);
+        public delegate void MoveItemUp(object ID);
+        public delegate void MoveItemDown(object ID);
+
+        /// <summary>
+        /// The page the preview pane shows while no row is selected.
+        /// </summary>
+        public static string previewUrlDefault;
 
         public class SortChangedEventArgs : EventArgs
         {
@@ -51,9 +58,16 @@ namespace EvbeDex.HyperControls
         public event SortChangedEventHandler SortChanged;
         public event RegenerateGridEventHandler RegenerateGrid;
 
+        /// <summary>
+        /// Raised with the row value when a sort column's up or down arrow posted back.
+        /// </summary>
+        public event MoveItemUp OnMoveItemUp;
+        public event MoveItemDown OnMoveItemDown;
+
         private List<HGDataColumn> _columns = new List<HGDataColumn>();
         private List<string> _checkedRows;
         private string _selectedRow;
+        private string _moveUp, _moveDown;
 
         /// <summary>
         /// Set by the checkbox column when a row was rendered checked because of a postback.
@@ -91,6 +105,12 @@ namespace EvbeDex.HyperControls
         public bool IsStaticGrid { get; set; }
         public bool UseAutoSelect { get; set; }
         public bool UseAutoFocus { get; set; }
+
+        /// <summary>
+        /// An icon above the grid that runs GridSetupScript, to choose the grid's columns.
+        /// </summary>
+        public string GridSetupIcon { get; set; }
+        public string GridSetupScript { get; set; }
         public int SelectedIndex { get; set; }
 
         public string SortString
@@ -115,6 +135,14 @@ namespace EvbeDex.HyperControls
         {
             get { return _selectedRow ?? string.Empty; }
             set { _selectedRow = value; }
+        }
+
+        /// <summary>
+        /// The ids of the bound rows, in order.
+        /// </summary>
+        public List<string> rowIds
+        {
+            get { return Rows.Cast<string[]>().Select(r => r[0]).ToList(); }
         }
 
         /// <summary>
@@ -215,6 +243,7 @@ namespace EvbeDex.HyperControls
             Rows = rows;
             foreach (HGDataColumn col in _columns)
                 col.HGGrid = this;
+            HGUrlColumn doubleClickColumn = DoubleClickUrlColumn ?? _columns.OfType<HGUrlColumn>().FirstOrDefault(c => c.DoubleClickUrlColumn);
             HGCheckBoxColumn idColumn = _columns.OfType<HGCheckBoxColumn>().FirstOrDefault();
 
             StringBuilder script = new StringBuilder();
@@ -238,7 +267,7 @@ namespace EvbeDex.HyperControls
                 row.Add(PreviewUrlColumn != null && PreviewPaneCallback.HasValue()
                     ? string.Format("{0}('{1}');", PreviewPaneCallback, HttpUtility.JavaScriptStringEncode(PreviewUrlColumn.GetUrl(item)))
                     : string.Empty);
-                row.Add(DoubleClickScript(item, row[0]));
+                row.Add(DoubleClickScript(doubleClickColumn, item, row[0]));
 
                 foreach (HGDataColumn col in _columns)
                 {
@@ -266,11 +295,11 @@ namespace EvbeDex.HyperControls
             get { return 0; }
         }
 
-        private string DoubleClickScript(object item, string uid)
+        private string DoubleClickScript(HGUrlColumn column, object item, string uid)
         {
-            if (DoubleClickUrlColumn != null)
+            if (column != null)
             {
-                string url = DoubleClickUrlColumn.GetUrl(item);
+                string url = column.GetUrl(item);
                 if (url.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
                     return url.Substring(11);
                 return string.Format("window.location.href='{0}';", HttpUtility.JavaScriptStringEncode(url));
@@ -338,15 +367,29 @@ namespace EvbeDex.HyperControls
                 Page.RegisterRequiresPostBack(this);
         }
 
+        /// <summary>
+        /// Also picks up a sort column's arrow click, posted as the grid's ClientID followed by
+        /// "_moveup," or "_movedown," and the row value; its event is raised with the other
+        /// changed-data events.
+        /// </summary>
         public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
         {
             _checkedRows = new List<string>();
             ReadPostedRows(postCollection);
-            return false;
+            string argument = postCollection["__EVENTARGUMENT"] ?? string.Empty;
+            if (argument.StartsWith(ClientID + "_moveup,", StringComparison.Ordinal))
+                _moveUp = argument.Substring(ClientID.Length + 8);
+            else if (argument.StartsWith(ClientID + "_movedown,", StringComparison.Ordinal))
+                _moveDown = argument.Substring(ClientID.Length + 10);
+            return _moveUp != null || _moveDown != null;
         }
 
         public void RaisePostDataChangedEvent()
         {
+            if (_moveUp != null && OnMoveItemUp != null)
+                OnMoveItemUp(_moveUp);
+            if (_moveDown != null && OnMoveItemDown != null)
+                OnMoveItemDown(_moveDown);
         }
 
         /// <summary>
@@ -405,6 +448,13 @@ namespace EvbeDex.HyperControls
 
         #region Render
 
+        protected override void OnPreRender(EventArgs e)
+        {
+            base.OnPreRender(e);
+            if (Page != null && !IsStaticGrid)
+                Page.ClientScript.GetPostBackEventReference(this, string.Empty);
+        }
+
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
             writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
@@ -427,6 +477,9 @@ namespace EvbeDex.HyperControls
                     selected = 0;
             }
 
+            if (GridSetupIcon.HasValue() && !IsStaticGrid)
+                writer.WriteLine("<div class=\"hgSetup\"><a href=\"#\" onclick=\"{0} return false;\"><img src=\"{1}\" alt=\"\" /></a></div>",
+                    HttpUtility.HtmlAttributeEncode(GridSetupScript ?? ""), HttpUtility.HtmlAttributeEncode(GridSetupIcon));
             writer.Write("<table id=\"{0}_t\" class=\"hgTable\" cellspacing=\"0\"", ClientID);
             if (!IsStaticGrid)
             {
@@ -467,11 +520,17 @@ namespace EvbeDex.HyperControls
                     HttpUtility.HtmlAttributeEncode(selected >= 0 ? ((string[])rows[selected])[0] : SelectedRow));
             }
             string script = (string)ViewState["Script"];
-            if (script.HasValue() || (UseAutoFocus && !IsStaticGrid))
+            string preview = string.Empty;
+            if (selected >= 0)
+                preview = ((string[])rows[selected])[2];
+            else if (PreviewPaneCallback.HasValue() && previewUrlDefault.HasValue() && !IsStaticGrid)
+                preview = string.Format("{0}('{1}');", PreviewPaneCallback, HttpUtility.JavaScriptStringEncode(previewUrlDefault));
+            if (script.HasValue() || preview.Length > 0 || (UseAutoFocus && !IsStaticGrid))
             {
                 writer.Write("<script type=\"text/javascript\">");
                 if (script.HasValue())
                     writer.Write("var {0} = window.{0} || {{ AddUrlColumn: function(n, a) {{ this[n] = a; }} }};{1}", ClientID, script);
+                writer.Write(preview);
                 if (UseAutoFocus && !IsStaticGrid)
                     writer.Write("document.getElementById('{0}_t').focus();", ClientID);
                 writer.WriteLine("</script>");

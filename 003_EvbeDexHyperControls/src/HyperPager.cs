@@ -21,7 +21,8 @@ namespace EvbeDex.HyperControls
             PostBack,
             Manual,
             QueryString,
-            UseQueryString = QueryString
+            UseQueryString = QueryString,
+            AlwaysNavigate
         }
 
         public delegate void PageChangedEventHandler(object sender, PageChangedEventArgs args);
@@ -71,9 +72,10 @@ namespace EvbeDex.HyperControls
             private set { ViewState["TotalItems"] = value; }
         }
 
-        public int PageCount
+        public int TotalPages
         {
-            get { return ItemsPerPage > 0 ? (TotalItems + ItemsPerPage - 1) / ItemsPerPage : 0; }
+            get { return (int)(ViewState["TotalPages"] ?? 0); }
+            set { ViewState["TotalPages"] = value; }
         }
 
         public int StartIndex
@@ -109,8 +111,9 @@ namespace EvbeDex.HyperControls
         {
             ItemsPerPage = itemsPerPage;
             TotalItems = totalItems;
-            if (CurrentPageIndex >= PageCount)
-                CurrentPageIndex = Math.Max(0, PageCount - 1);
+            TotalPages = itemsPerPage > 0 ? (totalItems + itemsPerPage - 1) / itemsPerPage : 0;
+            if (CurrentPageIndex >= TotalPages)
+                CurrentPageIndex = Math.Max(0, TotalPages - 1);
             if (CurrentPageIndex < 0)
                 CurrentPageIndex = 0;
         }
@@ -180,7 +183,7 @@ namespace EvbeDex.HyperControls
 
         protected override void RenderContents(HtmlTextWriter writer)
         {
-            int pages = PageCount, current = Math.Min(CurrentPageIndex, Math.Max(0, pages - 1));
+            int pages = TotalPages, current = Math.Min(CurrentPageIndex, Math.Max(0, pages - 1));
             if (!string.IsNullOrEmpty(TextTotalFormatString))
                 writer.Write("<span class=\"hpTotal\">{0}</span> ", string.Format(TextTotalFormatString, TotalItems, pages));
             if (pages <= 1)

@@ -13,5 +13,14 @@ namespace EvbeDex.HyperControls
         {
             TextBox.TextMode = TextBoxMode.MultiLine;
         }
+
+        /// <summary>
+        /// The number of lines the box shows.
+        /// </summary>
+        public int Rows
+        {
+            get { return TextBox.Rows; }
+            set { TextBox.Rows = value; }
+        }
     }
 }

@@ -20,16 +20,31 @@ namespace EvbeDex.HyperControls
         public bool ShortLabelColumn { get; set; }
 
         /// <summary>
+        /// False hides the label cell of every setting row.
+        /// </summary>
+        public bool ShowLabelColumn
+        {
+            get { return (bool)(ViewState["ShowLabelColumn"] ?? true); }
+            set { ViewState["ShowLabelColumn"] = value; }
+        }
+
+        /// <summary>
         /// Adds space above the table.
         /// </summary>
         public bool MarginTop { get; set; }
 
         protected override void OnPreRender(EventArgs e)
         {
-            if (ShortLabelColumn)
-                foreach (TableRow row in Rows)
-                    if (row is BaseSetting)
-                        ((BaseSetting)row).ShortLabelColumn = true;
+            foreach (TableRow row in Rows)
+            {
+                BaseSetting setting = row as BaseSetting;
+                if (setting == null)
+                    continue;
+                if (ShortLabelColumn)
+                    setting.ShortLabelColumn = true;
+                if (!ShowLabelColumn)
+                    setting.ShowLabelColumn = false;
+            }
             base.OnPreRender(e);
         }
 

@@ -88,6 +88,17 @@ namespace EvbeDex.Web.HttpHandlers
             return WebPath.VirtualAppPath + "App_Themes/" + page.Theme + "/Javascript/JavaScript.ashx?guid=" + guid + "&fileMask=" + fileMask;
         }
 
+        /// <summary>
+        /// Writes the script tags of jQuery and jQuery UI from the public CDN, then falls back to
+        /// the site's own jQuery bundle when the CDN could not be reached.
+        /// </summary>
+        public static void GetJQueryCode(Page page, HtmlTextWriter output, string jQueryVersion, string jQueryUIVersion)
+        {
+            output.Write("<script type=\"text/javascript\" src=\"//ajax.googleapis.com/ajax/libs/jquery/{0}/jquery.min.js\"></script>", jQueryVersion);
+            output.Write("<script type=\"text/javascript\" src=\"//ajax.googleapis.com/ajax/libs/jqueryui/{0}/jquery-ui.min.js\"></script>", jQueryUIVersion);
+            output.Write("<script type=\"text/javascript\">window.jQuery || document.write('<script type=\"text/javascript\" src=\"{0}\"><\\/script>');</script>", GetCommonJSLink(page, "Specific/_jquery"));
+        }
+
         public static string GetCommonJSLinkNoTheme(Page page, string fileMask)
         {
             if (page == null || page.Header == null)

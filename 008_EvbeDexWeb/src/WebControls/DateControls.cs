@@ -11,6 +11,17 @@ namespace EvbeDex.Web.WebControls
     [ToolboxData("<{0}:DateSetting runat=\"server\" />")]
     public class DateSetting : DateTimeRangeSetting
     {
+        public DateTime? StartDate
+        {
+            get { return SelectedDate1; }
+            set { SelectedDate1 = value; }
+        }
+
+        public DateTime? EndDate
+        {
+            get { return SelectedDate2; }
+            set { SelectedDate2 = value; }
+        }
     }
 
     /// <summary>
