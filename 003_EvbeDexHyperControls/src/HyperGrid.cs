@@ -418,7 +418,7 @@ namespace EvbeDex.HyperControls
                     _checkedRows.Add(key.Substring(cb.Length));
             }
             if (_selectedRow == null)
-                _selectedRow = form[ClientID + "_SelectedRow"];
+                _selectedRow = form[UniqueID];
         }
 
         /// <summary>
@@ -457,7 +457,8 @@ namespace EvbeDex.HyperControls
 
         protected override void AddAttributesToRender(HtmlTextWriter writer)
         {
-            writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
+            if (ID == null)
+                writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID);
             if (!CssClass.HasValue())
                 writer.AddAttribute(HtmlTextWriterAttribute.Class, "HyperGrid");
             base.AddAttributesToRender(writer);
@@ -516,8 +517,9 @@ namespace EvbeDex.HyperControls
 
             if (!IsStaticGrid)
             {
-                writer.WriteLine("<input type=\"hidden\" id=\"{0}_SelectedRow\" name=\"{0}_SelectedRow\" value=\"{1}\" />", ClientID,
-                    HttpUtility.HtmlAttributeEncode(selected >= 0 ? ((string[])rows[selected])[0] : SelectedRow));
+                // Named by the grid's UniqueID, so every postback hands the form to LoadPostData.
+                writer.WriteLine("<input type=\"hidden\" id=\"{0}_SelectedRow\" name=\"{2}\" value=\"{1}\" />", ClientID,
+                    HttpUtility.HtmlAttributeEncode(selected >= 0 ? ((string[])rows[selected])[0] : SelectedRow), UniqueID);
             }
             string script = (string)ViewState["Script"];
             string preview = string.Empty;
