@@ -15,14 +15,14 @@ namespace EvbeDex.HyperControls.Tests
         [Fact]
         public void BoundRowsRenderOnePageAndThePagerPostbackRebindsTheAskedPage()
         {
-            Outcome first = PageHost.Host.PagedGrid(null);
+            Outcome first = PageHost.Host<Scenarios>().PagedGrid(null);
             for (int i = 1; i <= 10; i++)
                 Assert.Contains(Cell(i), first.Html);
             Assert.DoesNotContain(Cell(11), first.Html);
             Assert.Contains("<span class=\"hpCurrent\">1</span>", first.Html);
             Assert.Contains("__doPostBack(&#39;pager&#39;,&#39;3&#39;)", first.Html.Replace("'", "&#39;"));
 
-            Outcome third = PageHost.Host.PagedGrid("3");
+            Outcome third = PageHost.Host<Scenarios>().PagedGrid("3");
             Assert.Equal("3", third.Values["PageChanged"]);
             for (int i = 21; i <= 25; i++)
                 Assert.Contains(Cell(i), third.Html);
@@ -42,7 +42,7 @@ namespace EvbeDex.HyperControls.Tests
                 { "grid", "3" }
             };
 
-            Outcome outcome = PageHost.Host.GridPostback(post);
+            Outcome outcome = PageHost.Host<Scenarios>().GridPostback(post);
 
             Assert.Equal("Name desc", outcome.Values["SortChanged"]);
             Assert.Equal("7", outcome.Values["CheckedRows"]);

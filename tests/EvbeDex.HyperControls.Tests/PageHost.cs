@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -15,24 +16,26 @@ namespace EvbeDex.HyperControls.Tests
     /// </summary>
     public static class PageHost
     {
-        private static Scenarios host;
+        private static string dir;
+        private static readonly Dictionary<Type, object> hosts = new Dictionary<Type, object>();
 
-        public static Scenarios Host
+        /// <summary>
+        /// Creates T in the hosted application domain.
+        /// </summary>
+        public static T Host<T>() where T : MarshalByRefObject
         {
-            get
+            if (dir == null)
             {
-                if (host == null)
-                {
-                    string dir = Path.Combine(Path.GetTempPath(), "hypercontrols-tests-" + Guid.NewGuid().ToString("n"));
-                    string bin = Path.Combine(dir, "bin");
-                    Directory.CreateDirectory(bin);
-                    string here = Path.GetDirectoryName(typeof(PageHost).Assembly.Location);
-                    foreach (string file in Directory.GetFiles(here, "*.dll"))
-                        File.Copy(file, Path.Combine(bin, Path.GetFileName(file)), true);
-                    host = (Scenarios)ApplicationHost.CreateApplicationHost(typeof(Scenarios), "/", dir);
-                }
-                return host;
+                dir = Path.Combine(Path.GetTempPath(), "hypercontrols-tests-" + Guid.NewGuid().ToString("n"));
+                string bin = Path.Combine(dir, "bin");
+                Directory.CreateDirectory(bin);
+                string here = Path.GetDirectoryName(typeof(PageHost).Assembly.Location);
+                foreach (string file in Directory.GetFiles(here, "*.dll"))
+                    File.Copy(file, Path.Combine(bin, Path.GetFileName(file)), true);
             }
+            if (!hosts.ContainsKey(typeof(T)))
+                hosts[typeof(T)] = ApplicationHost.CreateApplicationHost(typeof(T), "/", dir);
+            return (T)hosts[typeof(T)];
         }
     }
 

@@ -8,7 +8,7 @@ namespace EvbeDex.HyperControls.Tests
         [Fact]
         public void SettingsShowTheirValuesAndReadBackWhatWasPosted()
         {
-            Outcome first = PageHost.Host.Settings(null, false);
+            Outcome first = PageHost.Host<Scenarios>().Settings(null, false);
             Assert.Contains("<table id=\"settings\" class=\"SettingsContainer\">", first.Html);
             Assert.Contains("value=\"first\" name=\"name_SettingText\"", first.Html);
             Assert.Contains("rows=\"4\" name=\"notes_SettingText\"", first.Html);
@@ -22,7 +22,7 @@ namespace EvbeDex.HyperControls.Tests
                 { "language_SettingDropDown", "de" },
                 { "active_SettingCheck", "on" }
             };
-            Outcome posted = PageHost.Host.Settings(post, false);
+            Outcome posted = PageHost.Host<Scenarios>().Settings(post, false);
             Assert.Equal("typed", posted.Values["name"]);
             Assert.Equal("line one\r\nline two", posted.Values["notes"]);
             Assert.Equal("de", posted.Values["language"]);
@@ -39,12 +39,12 @@ namespace EvbeDex.HyperControls.Tests
                 { "__EVENTTARGET", "" },
                 { "language_SettingDropDown", "" }
             };
-            Outcome outcome = PageHost.Host.Settings(post, true);
+            Outcome outcome = PageHost.Host<Scenarios>().Settings(post, true);
             Assert.Equal("False", outcome.Values["valid"]);
             Assert.Equal("True", outcome.Values["validReadOnly"]);
 
             post["language_SettingDropDown"] = "en";
-            Assert.Equal("True", PageHost.Host.Settings(post, true).Values["valid"]);
+            Assert.Equal("True", PageHost.Host<Scenarios>().Settings(post, true).Values["valid"]);
         }
     }
 }
