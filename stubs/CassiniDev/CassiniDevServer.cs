@@ -40,6 +40,10 @@ namespace CassiniDev
             }
             _listener = new HttpListener();
             _listener.Prefixes.Add("http://" + host + ":" + port + _virtualPath);
+            // The listener answers only to the host names of its prefixes: on the loopback address
+            // it answers to "localhost" too.
+            if (string.IsNullOrEmpty(hostName) && IPAddress.IsLoopback(ipAddress))
+                _listener.Prefixes.Add("http://localhost:" + port + _virtualPath);
             _listener.Start();
             try
             {
