@@ -90,9 +90,9 @@ namespace EvbeDex.Common.RSS
             var document = new XmlDocument { XmlResolver = null };
             using (var reader = XmlReader.Create(fileName, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
                 document.Load(reader);
-            XmlNodeList nodes = document.SelectNodes("/rss/channel/item");
             if (document.DocumentElement == null || document.DocumentElement.Name != "rss")
                 throw new FormatException("Not an RSS feed: " + fileName);
+            XmlNodeList nodes = document.SelectNodes("/rss/channel/item");
             var result = new List<RSSItem>();
             foreach (XmlNode node in nodes)
             {
