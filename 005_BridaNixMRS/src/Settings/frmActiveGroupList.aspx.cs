@@ -38,14 +38,14 @@ namespace BridaNix.MRS.Settings
 			UserID = GetQueryInt("agentid");
 			// Only a system administrator may act for another agent through agentid. Anyone else,
 			// or a missing or zero agentid, always acts as themselves.
-			if (!UserHelper.IsSysAdmin || UserID == 0) UserID = UserHelper.UserID;
+			if (!UserHelper.ManagementUser.IsSysAdmin || UserID == 0) UserID = UserHelper.ManagementUser.UserID;
 
 			if (!IsPostBack)
 			{
 				GenerateGrid();
 			}
 
-			if (UserID != UserHelper.UserID)
+			if (UserID != UserHelper.ManagementUser.UserID)
 				Title = string.Format(Mode == Modes.Chat ? Strings.Settings.frmActiveGroupList.TitleChatWithAgent : Strings.Settings.frmActiveGroupList.TitleTicketWithAgent, UserCache.GetByUserID(UserID).UserName);
 			else
 				Title = Mode == Modes.Chat ? Strings.Settings.frmActiveGroupList.TitleChat : Strings.Settings.frmActiveGroupList.TitleTicket;
@@ -135,7 +135,7 @@ namespace BridaNix.MRS.Settings
 			}
 
 			//Update the back link
-			BackIcon.Visible = UserHelper.IsSysAdmin && Request["back"] == "true";
+			BackIcon.Visible = UserHelper.ManagementUser.IsSysAdmin && Request["back"] == "true";
 			if (Mode == Modes.Chat)
 				BackIcon.NavigateURL = "frmActiveGroupLists.aspx?mode=chat";
 			else

@@ -32,7 +32,7 @@ namespace BridaNix.MRS.Settings
             // The role id comes from the query string on every request, because nothing else
             // carries it across postbacks. A value of 0 means a new role. Saving replaces it with
             // the id of the stored role.
-            RoleId = Request.QueryInt("roleid");
+            RoleId = Request.QueryInt("roleid", 0);
 
             //Each drop down that controls the RolePageActionPermissionType needs to have the onchange event
             ReportPermissions.DropDownList.Attributes["onchange"] = "Dropdown_Changed(this, 'Reports')";
@@ -76,7 +76,7 @@ namespace BridaNix.MRS.Settings
         {
             // Only the Employee category counts as employee. Any other value, including no
             // selection, is treated as customer.
-            bool showEverything = RoleCategory.SelectedValueInt == (int)RoleCategoryEnum.Employee ? true : false;
+            bool showEverything = RoleCategory.SelectedValueInt == RoleEntity.RoleCategory_Employee ? true : false;
 
             TicketPermissions.Visible = showEverything;
             ReportPermissions.Visible = showEverything;
@@ -116,7 +116,7 @@ namespace BridaNix.MRS.Settings
                 {
                     // A customer may only hold the View action. Every other action is disabled and
                     // unticked here, so a later save cannot store it for a customer role.
-                    item.Enabled = showEverything || item.Value == ((int)RoleAreaRolePageActionPermissionType.KnowledgeBaseArticle_View).ToString();
+                    item.Enabled = showEverything || item.Value == ((int)RolePageActionPermissionTypes.KbArticle_View).ToString();
 
                     if (!showEverything && !item.Enabled)
                     {
@@ -126,7 +126,7 @@ namespace BridaNix.MRS.Settings
             }
             foreach (ListItem item in chkNewsItems.Items)
             {
-                item.Enabled = showEverything || item.Value == ((int)RoleAreaRolePageActionPermissionType.NewsItem_View).ToString();
+                item.Enabled = showEverything || item.Value == ((int)RolePageActionPermissionTypes.NewsItem_View).ToString();
 
                 if (!showEverything && !item.Enabled)
                 {
@@ -190,8 +190,8 @@ namespace BridaNix.MRS.Settings
             // action type.
             List<KBCategoryWithChildren> cats = KBCategoryWithChildren.GetHeirarchy();
             
-            int rootId = Data.Caching.KBCategoryCache.GetRoot().KbCategoryID;
-            List<RolePageActionPermissionTypeEntity> types = RolePageActionPermissionTypeEntity.GetByRolePermisisonsArea(RolePermissionsArea.KnowledgeBaseArticles);
+            int rootId = BridaNix.HelperClasses.Caching.KBCategoryCache.GetRoot().KbCategoryID;
+            List<RolePageActionPermissionTypeEntity> types = RolePageActionPermissionTypeEntity.GetByRolePermisisonsArea(RolePermissionsArea.KbArticles);
 
             List<KbArticleDisplay> displays = new List<KbArticleDisplay>();
 
@@ -349,8 +349,8 @@ namespace BridaNix.MRS.Settings
             FillDropdown(ManagePermissions);
 
             // End Users is added first, so it is the default category for a new role.
-            RoleCategory.Items.Add(GlobalStrings.EndUsers, (int)RoleCategoryEnum.CustomerUser);
-            RoleCategory.Items.Add(GlobalStrings.Employees, (int)RoleCategoryEnum.Employee);
+            RoleCategory.Items.Add(GlobalStrings.EndUsers, RoleEntity.RoleCategory_EndUser);
+            RoleCategory.Items.Add(GlobalStrings.Employees, RoleEntity.RoleCategory_Employee);
         }
 
         /// <summary>
@@ -426,10 +426,10 @@ namespace BridaNix.MRS.Settings
                 switch ((RolePermissionsArea)p.RolePermissionsArea)
                 {
                     // KB
-                    case RolePermissionsArea.KnowledgeBaseArticles:
+                    case RolePermissionsArea.KbArticles:
                         // KB and News levels go into the dropdown that matches the role's
                         // category, because only that one is visible and saved.
-                        if (role.RoleCategory == (int)RoleCategoryEnum.Employee)
+                        if (role.RoleCategory == RoleEntity.RoleCategory_Employee)
                         {
                             KbArticlePermissions_Employee.SelectedValue = p.PagePermissionType.ToString();
                             tabKBArticles.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
@@ -443,7 +443,7 @@ namespace BridaNix.MRS.Settings
 
                     //News
                     case RolePermissionsArea.NewsItems:
-                        if (role.RoleCategory == (int)RoleCategoryEnum.Employee)
+                        if (role.RoleCategory == RoleEntity.RoleCategory_Employee)
                         {
                             NewsItemPermissions_Employee.SelectedValue = p.PagePermissionType.ToString();
                             tabNewsItems.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
@@ -570,7 +570,7 @@ namespace BridaNix.MRS.Settings
         /// </summary>
         private void LoadKBPermissions()
         {
-            List<RolePermissionEntity> rolePermissions = RolePermissionEntity.GetByRoleIDAndRolePermissionsArea(RoleId, RolePermissionsArea.KnowledgeBaseArticles);
+            List<RolePermissionEntity> rolePermissions = RolePermissionEntity.GetByRoleIDAndRolePermissionsArea(RoleId, RolePermissionsArea.KbArticles);
 
             //Go through every control, each KB control has an id like "chkKbPermissions_{id}"
             //Parse the ID out and see if it is an integer.  If it is, then the control must be a KB permissions checkbox list.
@@ -781,7 +781,7 @@ namespace BridaNix.MRS.Settings
             // find out which access dropdown value is selected
             PagePermissionType selectedRoleAreaPermission;
             // The dropdown matching the chosen category supplies the level. This mirrors LoadAll.
-            if (RoleCategory.SelectedValueInt.GetValueOrDefault() == (int)RoleCategoryEnum.Employee)
+            if (RoleCategory.SelectedValueInt.GetValueOrDefault() == RoleEntity.RoleCategory_Employee)
                 selectedRoleAreaPermission = (PagePermissionType)NewsItemPermissions_Employee.SelectedValueInt.Value;
             else
                 selectedRoleAreaPermission = (PagePermissionType)NewsItemPermissions_User.SelectedValueInt.Value;
@@ -817,25 +817,25 @@ namespace BridaNix.MRS.Settings
         private void SaveKbPermissions()
         {
             //get the main role permission area
-            RoleAreaPermissionEntity roleAreaPermission = RoleAreaPermissionEntity.GetByRolePermissionsAreaAndRoleID(this.RoleId, RolePermissionsArea.KnowledgeBaseArticles);
+            RoleAreaPermissionEntity roleAreaPermission = RoleAreaPermissionEntity.GetByRolePermissionsAreaAndRoleID(this.RoleId, RolePermissionsArea.KbArticles);
 
             // find out which access dropdown value is selected
             PagePermissionType selectedRoleAreaPermission;
             // The KB level comes from the dropdown that matches the category, as in
             // SaveNewsPermissions.
-            if (RoleCategory.SelectedValueInt.GetValueOrDefault() == (int)RoleCategoryEnum.Employee)
+            if (RoleCategory.SelectedValueInt.GetValueOrDefault() == RoleEntity.RoleCategory_Employee)
                 selectedRoleAreaPermission = (PagePermissionType)KbArticlePermissions_Employee.SelectedValueInt.Value;
             else
                 selectedRoleAreaPermission = (PagePermissionType)KbArticlePermissions_User.SelectedValueInt.Value;
 
-            roleAreaPermission = SetRoleAreaPermission(RolePermissionsArea.KnowledgeBaseArticles, roleAreaPermission, selectedRoleAreaPermission);
+            roleAreaPermission = SetRoleAreaPermission(RolePermissionsArea.KbArticles, roleAreaPermission, selectedRoleAreaPermission);
             
             //if there is a role associated with and its custom, get saving
             if (selectedRoleAreaPermission != PagePermissionType.Custom)
                 return;
 
             //delete all existing ones
-            RolePermissionEntity.DeleteAllForRoleIDAndRolePermissionArea(this.RoleId, RolePermissionsArea.KnowledgeBaseArticles);
+            RolePermissionEntity.DeleteAllForRoleIDAndRolePermissionArea(this.RoleId, RolePermissionsArea.KbArticles);
 
             // OfType skips any non-list child, unlike the casts in the load and show methods.
             IEnumerable<CheckBoxListSetting> kbCheckBoxSettings = scKbArticles.Controls.OfType<CheckBoxListSetting>();

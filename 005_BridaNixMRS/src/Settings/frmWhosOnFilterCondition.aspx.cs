@@ -64,7 +64,7 @@ namespace BridaNix.MRS.Settings
                 dtDateValue.Visible = false;
                 tfTimeValue.Visible = false;
 
-                Global.Settings.Load(GlobalSettings.SettingsLocation.Instance);
+                Global.Settings.Load(GlobalSettings.SettingsLocation.Database);
                 
                 ddWhosOnOperator.Items.Clear();
                 List<ListItem> lsortList = new List<ListItem>();
@@ -137,7 +137,7 @@ namespace BridaNix.MRS.Settings
             }
 
             WhosOnFilterTypes.DataType newType = WhosOnFilterTypes.GetType(conditionValue);
-            if (newType == WhosOnFilterTypes.DataType.DateTimeType)
+            if (newType == WhosOnFilterTypes.DataType.DateTime)
             {
                 DateTime TestConditionValue = DateTime.MinValue;
 
@@ -147,7 +147,7 @@ namespace BridaNix.MRS.Settings
                     return;
                 }
             }
-            else if (newType == WhosOnFilterTypes.DataType.TimeSpanType)
+            else if (newType == WhosOnFilterTypes.DataType.TimeSpan)
             {
                 TimeSpan TestConditionValue = TimeSpan.Zero;
 
@@ -159,7 +159,7 @@ namespace BridaNix.MRS.Settings
                     return;
                 }
             }
-            else if (newType == WhosOnFilterTypes.DataType.IntegerType)
+            else if (newType == WhosOnFilterTypes.DataType.Number)
             {
                 uint TestConditionValue = 1;
 
@@ -218,31 +218,31 @@ namespace BridaNix.MRS.Settings
             {
                 WhosOnFilterTypes.ConditionColumns condColumn = (WhosOnFilterTypes.ConditionColumns)condFieldInt;
 
-                ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.Equals, ((int)ConditionOperators.Equal).ToString()));
-                ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.DoesntEqual, ((int)ConditionOperators.NotEqual).ToString()));
+                ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.Equals, ((int)WhosOnFilterTypes.OperatorType.Equals).ToString()));
+                ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.DoesntEqual, ((int)WhosOnFilterTypes.OperatorType.DoesntEqual).ToString()));
 
 
                 WhosOnFilterTypes.DataType type = WhosOnFilterTypes.GetType(condColumn);
 
-                if (type == WhosOnFilterTypes.DataType.StringType)
+                if (type == WhosOnFilterTypes.DataType.String)
                 {
-                    ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.StartsWith, ((int)ConditionOperators.StartsWith).ToString()));
-                    ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.EndsWith, ((int)ConditionOperators.EndsWith).ToString()));
-                    ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.Contains, ((int)ConditionOperators.Contains).ToString()));
+                    ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.StartsWith, ((int)WhosOnFilterTypes.OperatorType.StartsWith).ToString()));
+                    ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.EndsWith, ((int)WhosOnFilterTypes.OperatorType.EndsWith).ToString()));
+                    ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.Contains, ((int)WhosOnFilterTypes.OperatorType.Contains).ToString()));
                 }
                 else
                 {
-                    ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.GreaterThan, ((int)ConditionOperators.GreaterThan).ToString()));
-                    ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.LessThan, ((int)ConditionOperators.LessThan).ToString()));
+                    ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.GreaterThan, ((int)WhosOnFilterTypes.OperatorType.GreaterThan).ToString()));
+                    ddWhosOnOperator.Items.Add(new ListItem(GlobalStrings.LessThan, ((int)WhosOnFilterTypes.OperatorType.LessThan).ToString()));
                 }
 
-                if (type == WhosOnFilterTypes.DataType.TimeSpanType)
+                if (type == WhosOnFilterTypes.DataType.TimeSpan)
                 {
                     txtTextValue.Visible = false;
                     tfTimeValue.Visible = true;
                     dtDateValue.Visible = false;
                 }
-                else if (type == WhosOnFilterTypes.DataType.DateTimeType)
+                else if (type == WhosOnFilterTypes.DataType.DateTime)
                 {
                     txtTextValue.Visible = false;
                     tfTimeValue.Visible = false;
