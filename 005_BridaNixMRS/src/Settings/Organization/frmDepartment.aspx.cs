@@ -12,21 +12,10 @@ using BridaNix.Data.Caching;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.HelperClasses.Email;
-using BridaNix.HelperClasses.Traffic;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.MRS.HelperClasses.Notifications;
-using BridaNix.MRS.Kb;
-using BridaNix.MRS.Settings.Acl;
-using BridaNix.MRS.Settings.Account;
-using BridaNix.MRS.Settings.People;
-using BridaNix.MRS.Settings.System;
-using BridaNix.MRS.Support;
-using BridaNix.MRS.Traffic;
 using BridaNix.MRS.UserControls;
-using BridaNix.MRS.Controls;
 using System.Net.Mail;
-using EvbeDex.HelperClasses;
 using EvbeDex.HyperControls;
 using Telerik.Web.UI;
 using EvbeDex.Events;
@@ -264,7 +253,7 @@ namespace BridaNix.MRS.Settings.Organization
             ddlLanguage.Items.Add(GlobalStrings.AllLanguages, 0);
             foreach (LanguageEntity entry in languages)
             {
-                ddlLanguage.Items.Add(entry.DisplayName(false), entry.LanguageID);
+                ddlLanguage.Items.Add(entry.DisplayName, entry.LanguageID);
             }
         }
 
@@ -337,11 +326,11 @@ namespace BridaNix.MRS.Settings.Organization
             txtEstimatedWaitMessage.Text = string.IsNullOrEmpty(TheDepartment.ChatWaitMessage) ? GlobalStrings.ChatMessage_EstimatedWaitTime : TheDepartment.ChatWaitMessage;
             txtNextInQueueMessage.Text = string.IsNullOrEmpty(TheDepartment.NextInQueueMessage) ? GlobalStrings.ChatMessage_NextInQueue : TheDepartment.NextInQueueMessage;
             txtNoChatAgentsAvailableMessage.Text = string.IsNullOrEmpty(TheDepartment.ChatNoAgentsMessage) ? GlobalStrings.ChatMessage_NoAgentsAvailable : TheDepartment.ChatNoAgentsMessage;
-            txtPreChatMessage.Text = DepartmentSettingEntity.GetSetting(DepartmentID, DepartmentSettingEntity.Keys.PreChatMessage);
+            txtPreChatMessage.Text = DepartmentSettingEntity.GetSetting(DepartmentID, DepartmentSettingEntity.Keys.ChatPreSubmitText);
 
             // Tickets
-            txtPreTicketMessage.Text = DepartmentSettingEntity.GetSetting(DepartmentID, DepartmentSettingEntity.Keys.PreTicketMessage);
-            txtPostTicketMessage.Text = DepartmentSettingEntity.GetSetting(DepartmentID, DepartmentSettingEntity.Keys.PostTicketMessage);
+            txtPreTicketMessage.Text = DepartmentSettingEntity.GetSetting(DepartmentID, DepartmentSettingEntity.Keys.TicketPreSubmitText);
+            txtPostTicketMessage.Text = DepartmentSettingEntity.GetSetting(DepartmentID, DepartmentSettingEntity.Keys.TicketPostSubmitText);
             chkTicketRequireResolutions.Checked = TheDepartment.TicketRequireResolution;
 
             // Autoresponder
@@ -678,9 +667,9 @@ namespace BridaNix.MRS.Settings.Organization
             TheDepartment.Save();
             DepartmentID = TheDepartment.DepartmentID;
 
-            DepartmentSettingEntity.SetSetting(DepartmentID, DepartmentSettingEntity.Keys.PreChatMessage, txtPreChatMessage.Text);
-            DepartmentSettingEntity.SetSetting(DepartmentID, DepartmentSettingEntity.Keys.PreTicketMessage, txtPreTicketMessage.Text);
-            DepartmentSettingEntity.SetSetting(DepartmentID, DepartmentSettingEntity.Keys.PostTicketMessage, txtPostTicketMessage.Text);
+            DepartmentSettingEntity.SetSetting(DepartmentID, DepartmentSettingEntity.Keys.ChatPreSubmitText, txtPreChatMessage.Text);
+            DepartmentSettingEntity.SetSetting(DepartmentID, DepartmentSettingEntity.Keys.TicketPreSubmitText, txtPreTicketMessage.Text);
+            DepartmentSettingEntity.SetSetting(DepartmentID, DepartmentSettingEntity.Keys.TicketPostSubmitText, txtPostTicketMessage.Text);
 
 
             // POP ACCOUNT SAVE

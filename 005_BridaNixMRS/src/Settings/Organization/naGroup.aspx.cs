@@ -560,15 +560,15 @@ namespace BridaNix.MRS.Settings.Organization
                     var groupId = group.GroupID;
 
                     //Save the time estimates
-                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.TicketCreated,          timeEstimate_TicketCreated);
-                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.TicketTransferred,       timeEstimate_TicketTransfer);
-                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.TicketIncomingMessage,   timeEstimate_TicketIncomingMessage);
-                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.TicketOutgoingMessage,   timeEstimate_TicketOutgoingMessage);
+                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.Ticket_Created,          timeEstimate_TicketCreated);
+                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.Ticket_Transfer,       timeEstimate_TicketTransfer);
+                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.Ticket_IncomingMessage,   timeEstimate_TicketIncomingMessage);
+                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.Ticket_OutgoingMessage,   timeEstimate_TicketOutgoingMessage);
 
-                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.ChatStarted,            timeEstimate_ChatStarted);
-                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.ChatTransferred,        timeEstimate_ChatTransfer);
-                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.ChatIncomingMessage,    timeEstimate_ChatIncomingMessage);
-                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.ChatOutgoingMessage,    timeEstimate_ChatOutgoingMessage);
+                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.Chat_Started,            timeEstimate_ChatStarted);
+                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.Chat_Transfer,        timeEstimate_ChatTransfer);
+                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.Chat_IncomingMessage,    timeEstimate_ChatIncomingMessage);
+                    SetTimeEstimate(departmentId, groupId, BridaNix.Data.EventTypeEntity.EventTypes.Chat_OutgoingMessage,    timeEstimate_ChatOutgoingMessage);
 
                     // Each field is restamped in case the group or department changed since the
                     // values were read.
@@ -684,15 +684,15 @@ namespace BridaNix.MRS.Settings.Organization
                 {
                     switch (weight.Key)
                     {
-                        case BridaNix.Data.EventTypeEntity.EventTypes.TicketCreated: timeEstimate_TicketCreated = weight.Value; break;
-                        case BridaNix.Data.EventTypeEntity.EventTypes.TicketTransferred: timeEstimate_TicketTransfer = weight.Value; break;
-                        case BridaNix.Data.EventTypeEntity.EventTypes.TicketIncomingMessage: timeEstimate_TicketIncomingMessage = weight.Value; break;
-                        case BridaNix.Data.EventTypeEntity.EventTypes.TicketOutgoingMessage: timeEstimate_TicketOutgoingMessage = weight.Value; break;
+                        case BridaNix.Data.EventTypeEntity.EventTypes.Ticket_Created: timeEstimate_TicketCreated = weight.Value; break;
+                        case BridaNix.Data.EventTypeEntity.EventTypes.Ticket_Transfer: timeEstimate_TicketTransfer = weight.Value; break;
+                        case BridaNix.Data.EventTypeEntity.EventTypes.Ticket_IncomingMessage: timeEstimate_TicketIncomingMessage = weight.Value; break;
+                        case BridaNix.Data.EventTypeEntity.EventTypes.Ticket_OutgoingMessage: timeEstimate_TicketOutgoingMessage = weight.Value; break;
                         
-                        case BridaNix.Data.EventTypeEntity.EventTypes.ChatStarted: timeEstimate_ChatStarted = weight.Value; break;
-                        case BridaNix.Data.EventTypeEntity.EventTypes.ChatTransferred: timeEstimate_ChatTransfer = weight.Value; break;
-                        case BridaNix.Data.EventTypeEntity.EventTypes.ChatIncomingMessage: timeEstimate_ChatIncomingMessage = weight.Value; break;
-                        case BridaNix.Data.EventTypeEntity.EventTypes.ChatOutgoingMessage: timeEstimate_ChatOutgoingMessage = weight.Value; break;
+                        case BridaNix.Data.EventTypeEntity.EventTypes.Chat_Started: timeEstimate_ChatStarted = weight.Value; break;
+                        case BridaNix.Data.EventTypeEntity.EventTypes.Chat_Transfer: timeEstimate_ChatTransfer = weight.Value; break;
+                        case BridaNix.Data.EventTypeEntity.EventTypes.Chat_IncomingMessage: timeEstimate_ChatIncomingMessage = weight.Value; break;
+                        case BridaNix.Data.EventTypeEntity.EventTypes.Chat_OutgoingMessage: timeEstimate_ChatOutgoingMessage = weight.Value; break;
                     }
                 }
 
