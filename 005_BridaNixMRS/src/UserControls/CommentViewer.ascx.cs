@@ -9,10 +9,7 @@ using System.Web.UI.WebControls;
 using BridaNix.Data;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.Data.Enums;
-using BridaNix.Data.Rules;
-using BridaNix.Data.Collections;
 using System.Text;
-using EvbeDex.MultiType;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Caching;
@@ -195,7 +192,7 @@ namespace BridaNix.MRS.UserControls
 				}
 			}
 
-			private string AvatarUrl { get { return string.Format("{0}AvatarHandler.ashx?{1}", WebPath.VirtualAppPath, HelperClasses.HTTPHandlers.AvatarHandler.GetQueryStringArgs(TheUser)); } }
+			private string AvatarUrl { get { return string.Format("{0}AvatarHandler.ashx?{1}", EvbeDex.Web.WebPath.VirtualAppPath, HelperClasses.HTTPHandlers.AvatarHandler.GetQueryStringArgs(TheUser)); } }
 
 			public override string RenderedHtml
 			{

@@ -48,7 +48,7 @@ namespace BridaNix.MRS.UserControls.ChatChannelControls
 
             // Only agents currently tracked against this channel are listed. An agent without a
             // participation record for the channel is left out.
-            foreach (AgentTrackingItem ati in AgentTrackingItemList.GetCurrent(AgentTrackingItemList.SearchType.Channel, chatChannel.ChatChannelID))
+            foreach (AgentTrackingItem ati in AgentTrackingItemList.GetCurrent(AgentTrackingItemList.SearchType.Inner, chatChannel.ChatChannelID))
             {
                 AgentChannelParticipation acp = new AgentChannelParticipation();
 

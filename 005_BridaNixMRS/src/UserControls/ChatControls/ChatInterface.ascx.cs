@@ -4,8 +4,6 @@ using System.Web.UI.WebControls;
 using System.IO;
 using BridaNix.Data;
 using BridaNix.HelperClasses;
-using BridaNix.HelperClasses.Calendar;
-using BridaNix.HelperClasses.Calendar.MonthView;
 using BridaNix.HelperClasses.Chat;
 using BridaNix.HelperClasses.Email;
 using BridaNix.HelperClasses.Events;

@@ -3,10 +3,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using BridaNix.HelperClasses;
-using EvbeDex.Chat;
-using BridaNix.HelperClasses.Models;
 using BridaNix.MRS.Chat;
-using BridaNix.MRS.HelperClasses.Chat;
 using BridaNix.MRS.HelperClasses;
 
 using EvbeDex.HyperControls;

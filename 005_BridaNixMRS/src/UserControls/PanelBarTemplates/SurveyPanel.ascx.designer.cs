@@ -1,0 +1,7 @@
+namespace BridaNix.MRS.UserControls.PanelBarTemplates
+{
+    public partial class SurveyPanel
+    {
+        protected global::Telerik.Web.UI.RadTreeView SurveyNav;
+    }
+}

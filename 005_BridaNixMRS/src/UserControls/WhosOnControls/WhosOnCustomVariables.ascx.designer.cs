@@ -1,0 +1,7 @@
+namespace BridaNix.MRS.UserControls.WhosOnControls
+{
+    public partial class WhosOnCustomVariables
+    {
+        protected global::EvbeDex.HyperControls.HyperGrid HyperGrid1;
+    }
+}
