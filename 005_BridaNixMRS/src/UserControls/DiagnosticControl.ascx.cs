@@ -15,7 +15,6 @@ using System.Data.SqlClient;
 using System.ComponentModel;
 using BridaNix.Data;
 using BridaNix.HelperClasses;
-using BridaNix.HelperClasses.Attachments;
 using BridaNix.HelperClasses.Tracking;
 using BridaNix.MRS.HelperClasses;
 using Microsoft.ApplicationBlocks.Data;
@@ -641,7 +640,7 @@ namespace BridaNix.MRS.UserControls
 
             // The connection must read at least one row to count as working; an empty result set
             // is reported as a failure just like an exception.
-            if (cs.DatabaseType == DataLayerGenerator_DatabaseType.SQLServer)
+            if (cs.DatabaseType == DataLayerGenerator_DatabaseType.SqlServer)
             {
                 if (queryToRun == "")
                     queryToRun = "select GetDate()";
@@ -664,7 +663,7 @@ namespace BridaNix.MRS.UserControls
                     worked = false;
                 }
             }
-            else if (cs.DatabaseType == DataLayerGenerator_DatabaseType.MySql)
+            else if (cs.DatabaseType == DataLayerGenerator_DatabaseType.MySQLDirect)
             {
                 if (queryToRun == "")
                     queryToRun = "select CURRENT_DATE";

@@ -10,7 +10,6 @@ using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses.Reporting;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.HelperClasses.Settings;
 using EvbeDex.Common;
 
 namespace BridaNix.MRS.UserControls

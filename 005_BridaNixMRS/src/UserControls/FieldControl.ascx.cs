@@ -8,7 +8,6 @@ using EvbeDex.Web.ValidatedControls;
 using BridaNix.Data;
 using BridaNix.MRS.HelperClasses;
 using EvbeDex.Common;
-using BridaNix.Business.SettingsData;
 
 namespace BridaNix.MRS.UserControls
 {

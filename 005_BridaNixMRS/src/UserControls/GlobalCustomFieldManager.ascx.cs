@@ -7,9 +7,7 @@ using EvbeDex.Web.Controls;
 using BridaNix.Business;
 using BridaNix.Data;
 using BridaNix.HelperClasses;
-using BridaNix.MRS.CustomFields;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.MRS.HelperClasses.Events.Handlers;
 using Telerik.Web.UI;
 using BridaNix.MRS.HelperClasses;
 

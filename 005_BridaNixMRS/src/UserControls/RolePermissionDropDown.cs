@@ -3,8 +3,6 @@ using Strings = BridaNix.Data.Strings.UserControls.Common.RolePermissionDropDown
 namespace BridaNix.MRS.UserControls
 {
     using System.Web.UI.WebControls;
-    using BridaNix.Data;
-    using BridaNix.Data.Base;
     using BridaNix.Data.Enums;
 	
     /// <summary>
@@ -45,10 +43,10 @@ namespace BridaNix.MRS.UserControls
             // Each item's value is the enum's integer, which the Value property parses back. The
             // order here is the order shown in the list.
             this.Items.Add(Strings.Anonymous, (int)RolePermissionTypes.Anonymous);
-            this.Items.Add(Strings.Registered, (int)RolePermissionTypes.Registered);
-            this.Items.Add(Strings.Verified, (int)RolePermissionTypes.Verified);
-            this.Items.Add(Strings.Agents, (int)RolePermissionTypes.InterfaceAgents);
-            this.Items.Add(Strings.SystemAdmins, (int)RolePermissionTypes.InterfaceAdmins);
+            this.Items.Add(Strings.Registered, (int)RolePermissionTypes.RegisteredUsers);
+            this.Items.Add(Strings.Verified, (int)RolePermissionTypes.VerifiedUsers);
+            this.Items.Add(Strings.Agents, (int)RolePermissionTypes.Agents);
+            this.Items.Add(Strings.SystemAdmins, (int)RolePermissionTypes.SystemAdmins);
             this.Items.Add(Strings.Nobody, (int)RolePermissionTypes.Nobody);
         }
     }

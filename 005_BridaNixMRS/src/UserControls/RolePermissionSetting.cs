@@ -7,11 +7,9 @@ using System.Web.UI.WebControls.WebParts;
 using EvbeDex.HyperControls;
 using BridaNix.Data;
 using BridaNix.Data.Enums;
-using BridaNix.Data.Schema;
 using EvbeDex;
 using EvbeDex.Web;
 using BridaNix.HelperClasses;
-using BridaNix.HelperClasses.Data;
 using Strings = BridaNix.Data.Strings;
 
 namespace BridaNix.MRS.UserControls
@@ -42,10 +40,10 @@ namespace BridaNix.MRS.UserControls
         {
             base.OnInit(e);
             Items.Add(Strings.UserControls.Common.RolePermissionDropDown.Anonymous, (int)RolePermissionTypes.Anonymous);
-            Items.Add(Strings.UserControls.Common.RolePermissionDropDown.Registered, (int)RolePermissionTypes.Registered);
-            Items.Add(Strings.UserControls.Common.RolePermissionDropDown.Verified, (int)RolePermissionTypes.Verified);
-            Items.Add(Strings.UserControls.Common.RolePermissionDropDown.Agents, (int)RolePermissionTypes.Agent);
-            Items.Add(Strings.UserControls.Common.RolePermissionDropDown.SystemAdmins, (int)RolePermissionTypes.SystemAdministrator);
+            Items.Add(Strings.UserControls.Common.RolePermissionDropDown.Registered, (int)RolePermissionTypes.RegisteredUsers);
+            Items.Add(Strings.UserControls.Common.RolePermissionDropDown.Verified, (int)RolePermissionTypes.VerifiedUsers);
+            Items.Add(Strings.UserControls.Common.RolePermissionDropDown.Agents, (int)RolePermissionTypes.Agents);
+            Items.Add(Strings.UserControls.Common.RolePermissionDropDown.SystemAdmins, (int)RolePermissionTypes.SystemAdmins);
             Items.Add(Strings.UserControls.Common.RolePermissionDropDown.Nobody, (int)RolePermissionTypes.Nobody);
         }
     }

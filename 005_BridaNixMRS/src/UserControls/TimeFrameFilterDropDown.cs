@@ -1,6 +1,5 @@
 using System;
 using System.Web.UI.WebControls;
-using BridaNix.Data.Strings.UserControls;
 
 namespace BridaNix.MRS.UserControls
 {

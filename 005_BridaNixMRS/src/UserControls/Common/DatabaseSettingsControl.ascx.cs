@@ -372,7 +372,7 @@ namespace BridaNix.MRS.UserControls.Common
                 case DataLayerGenerator_DatabaseType.SqlServer:
                     DatabaseType.SelectedValue = SqlServer;
                     break;
-                case DataLayerGenerator_DatabaseType.MySql:
+                case DataLayerGenerator_DatabaseType.MySQLDirect:
                     DatabaseType.SelectedValue = MySql;
                     break;
             }
@@ -402,7 +402,7 @@ namespace BridaNix.MRS.UserControls.Common
                         MySqlCatalogName.Text = "BridaNix";
                         MySqlUsername.Text = "root";
                         break;
-                    case DataLayerGenerator_DatabaseType.MySql:
+                    case DataLayerGenerator_DatabaseType.MySQLDirect:
                         MySqlServerName.Text = parsedConnString.DataSource;
                         if (parsedConnString.Port.Length > 0)
                             MySqlServerName.Text += ":" + parsedConnString.Port;
@@ -464,12 +464,12 @@ namespace BridaNix.MRS.UserControls.Common
             message = "";
 
             // Load the global settings before we save them....
-            Global.Settings.Load(GlobalSettings.SettingsLocation.ApplicationSettings);
+            Global.Settings.Load(GlobalSettings.SettingsLocation.File);
 
             // The prefix comes from the box of the chosen database type. It is checked before any
             // global state changes, so a missing prefix changes no settings.
             ConnectionString connStr = GenerateConnectionString();
-            string prefix = (connStr.DatabaseType == DataLayerGenerator_DatabaseType.MySql) ? MySqlDatabasePrefix.Text : SQLDatabasePrefix.Text;
+            string prefix = (connStr.DatabaseType == DataLayerGenerator_DatabaseType.MySQLDirect) ? MySqlDatabasePrefix.Text : SQLDatabasePrefix.Text;
 
             if(prefix.IsNullOrEmpty())
             {
@@ -484,7 +484,7 @@ namespace BridaNix.MRS.UserControls.Common
             // set IntegratedSecurity to SSPI.
             DataLayerGenerator_Settings.useWindowsAuthentication = !string.IsNullOrEmpty(connStr.IntegratedSecurity);
             Constants.SqlConString = connStr.ToString();
-            Global.Settings.DatabaseType = DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.MySql ? MySql : SqlServer;
+            Global.Settings.DatabaseType = DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.MySQLDirect ? MySql : SqlServer;
             Global.Settings.UseWindowsAuthentication = DataLayerGenerator_Settings.useWindowsAuthentication;
             Global.Settings.ConnectionString = connStr.ToString();
 
@@ -501,13 +501,13 @@ namespace BridaNix.MRS.UserControls.Common
             Constants.DBPrefix = Global.Settings.DBPrefix;
             try
             {
-                Global.Settings.Save(GlobalSettings.SettingsLocation.ApplicationSettings, true);
+                Global.Settings.Save(GlobalSettings.SettingsLocation.File, true);
 
-                // A failure to reload from web.config is ignored, so the save still counts as
+                // A failure to reload the settings file is ignored, so the save still counts as
                 // successful.
                 try
                 {
-                    Global.Settings.Load(GlobalSettings.SettingsLocation.WebConfig);
+                    Global.Settings.Load(GlobalSettings.SettingsLocation.File);
                 }
                 catch(Exception)
                 {
@@ -586,7 +586,7 @@ namespace BridaNix.MRS.UserControls.Common
             }
             else
             {
-                connStr.DatabaseType = DataLayerGenerator_DatabaseType.MySql;
+                connStr.DatabaseType = DataLayerGenerator_DatabaseType.MySQLDirect;
                 connStr.IntegratedSecurity = "";
                 connStr.DataSource = MySqlServerName.Text;
                 connStr.InitialCatalog = MySqlCatalogName.Text;
@@ -713,7 +713,7 @@ namespace BridaNix.MRS.UserControls.Common
                         }
                     }
                 }
-                else if(connectionString.DatabaseType == DataLayerGenerator_DatabaseType.MySql)
+                else if(connectionString.DatabaseType == DataLayerGenerator_DatabaseType.MySQLDirect)
                 {
                     using(MySqlConnection mysqlConn = new MySqlConnection(connectionString.ToString()))
                     {

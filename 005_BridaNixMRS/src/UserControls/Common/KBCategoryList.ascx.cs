@@ -120,7 +120,7 @@ namespace BridaNix.MRS.UserControls.Common
                     {
                         if (!cat.IsPrivate || UserHelper.PortalUser.IsLocalAgent)
                         {
-                            if (UserHelper.PortalUser.HasPermission(BridaNix.Data.Enums.RolePageActionPermissionTypes.KBCategoryItemOpen,
+                            if (UserHelper.PortalUser.HasPermission(BridaNix.Data.Enums.RolePageActionPermissionTypes.KbArticle_View,
                                 cat.KbCategoryID))
                             {
                                 var brand = BrandCache.GetCurrentBrandFromContext(this.Context);
@@ -185,7 +185,7 @@ namespace BridaNix.MRS.UserControls.Common
             {
                 if (!cat.IsPrivate || this.ShowPrivate)
                 {
-                    if (BridaNix.MRS.HelperClasses.UserHelper.PortalUser.HasPermission(Data.Enums.RolePageActionPermissionTypes.KBCategoryItemOpen,
+                    if (BridaNix.MRS.HelperClasses.UserHelper.PortalUser.HasPermission(Data.Enums.RolePageActionPermissionTypes.KbArticle_View,
                         cat.KbCategoryID))
                         this.FillCategoryRecursive(cat, 0, ret);
                 }
@@ -204,7 +204,7 @@ namespace BridaNix.MRS.UserControls.Common
             if (cat.IsPrivate && !this.ShowPrivate)
                 return;
 
-            if (BridaNix.MRS.HelperClasses.UserHelper.PortalUser.HasPermission(Data.Enums.RolePageActionPermissionTypes.KBCategoryItemOpen,
+            if (BridaNix.MRS.HelperClasses.UserHelper.PortalUser.HasPermission(Data.Enums.RolePageActionPermissionTypes.KbArticle_View,
                 cat.KbCategoryID) == false)
                 return;
 

@@ -10,15 +10,9 @@ using Telerik.Web.UI;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;
 using BridaNix.Data.Enums;
-using BridaNix.Data.Collections;
-using BridaNix.MRS.HelperClasses.TreeStatePersistence;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Bll.StackedReportElements;
-using BridaNix.BusinessLogic;
-using BridaNix.Data.ParameterTypes;
 using EvbeDex.Web.Controls;
 using EvbeDex.Web;
-using BridaNix.Data.UserManagement;
 using BridaNix.HelperClasses.Caching;
 using BridaNix.HelperClasses.Translation;
 
@@ -80,7 +74,7 @@ namespace BridaNix.MRS.UserControls.PanelBarTemplates
 				if (rtn.Value == "AllArticlesNode")
 				{
 					var cat = KBCategoryCache.GetRoot();
-					if (!UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.View_KnowledgeBase, cat.KbCategoryID))
+					if (!UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.KbArticle_View, cat.KbCategoryID))
 					{
 						rtn.Visible = false;
 						continue;
@@ -121,7 +115,7 @@ namespace BridaNix.MRS.UserControls.PanelBarTemplates
 			{
 				// A category the user may not view is skipped together with its whole subtree,
 				// even if some child would be permitted.
-				if (!UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.View_KnowledgeBase, child.KbCategoryID))
+				if (!UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.KbArticle_View, child.KbCategoryID))
 					continue;
 
 				// The root category is not given a node of its own; its children are attached

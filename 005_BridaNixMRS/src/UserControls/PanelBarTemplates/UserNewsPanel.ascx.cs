@@ -8,23 +8,15 @@ using EvbeDex.Web.Controls;
 
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.DataInterface;
-using BridaNix.HelperClasses.LogicExports;
-using BridaNix.HelperClasses.News;
 using BridaNix.HelperClasses.Security;
-using BridaNix.HelperClasses.Tickets;
-using BridaNix.HelperClasses.Tags;
 using BridaNix.HelperClasses.Email;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.MRS.HelperClasses.Tickets;
-using BridaNix.MRS.HelperClasses.LogicExports;
 
 using EvbeDex.Common;
 using Telerik.Web.UI;
 using BridaNix.HelperClasses;
 using System.Web.UI.WebControls;
-using BridaNix.Data.Strings;
 
 namespace BridaNix.MRS.UserControls.PanelBarTemplates
 {

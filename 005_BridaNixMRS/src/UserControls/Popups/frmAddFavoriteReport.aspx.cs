@@ -11,7 +11,6 @@ using EvbeDex.HyperControls;
 using BridaNix.HelperClasses;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Strings.UserControls.Popups;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.HelperClasses.Security;
 using BridaNix.HelperClasses.Reporting;

@@ -9,7 +9,6 @@ using EvbeDex.Web.Controls;
 using BridaNix.Data;
 using EvbeDex;
 using EvbeDex.Common;
-using BridaNix.BusinessLogic;
 using BridaNix.Data.Caching;
 
 namespace BridaNix.MRS.UserControls.Popups

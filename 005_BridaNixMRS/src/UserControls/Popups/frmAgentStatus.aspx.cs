@@ -7,7 +7,6 @@ using System.Web.UI;
 using EvbeDex.Web.Controls;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.BusinessLogic;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.MRS.HelperClasses.HTTPHandlers;
 
@@ -266,8 +265,8 @@ namespace BridaNix.MRS.UserControls.Popups
                 this.UIG = UIG;
             }
 
-            public string DepartmentName { get { return HelperClasses.Translation.TranslationHelper.GetTranslation(Department.DisplayName); } }
-            public string GroupName { get { return HelperClasses.Translation.TranslationHelper.GetTranslation(Group.GroupName); } }
+            public string DepartmentName { get { return BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(Department.DisplayName); } }
+            public string GroupName { get { return BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation(Group.GroupName); } }
 
             public string ActiveChatsCheckBox
             {

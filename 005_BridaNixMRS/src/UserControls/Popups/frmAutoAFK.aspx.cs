@@ -4,7 +4,6 @@ using EvbeDex.Web.Controls;
 using EvbeDex.HyperControls;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;
-using BridaNix.Data.Strings.UserControls.Popups;
 
 namespace BridaNix.MRS.UserControls.Popups
 {

@@ -5,7 +5,6 @@ using EvbeDex.Web.Controls;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.Data.Enums;
-using BridaNix.Data.Strings.Controls.HelperClasses;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.UserControls.Common;
@@ -133,7 +132,7 @@ namespace BridaNix.MRS.UserControls.Popups
 					InjectScript.Text = string.Format("<script>{0}</script>", "try { if (parent.window.opener && parent.window.opener.UpdateGrid) parent.window.opener.UpdateGrid(); } catch(err) {} parent.window.close();");
 					break;
 				case "ticketdelete":
-					if (UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Tickets, RolePageActionPermissionTypes.AllowOrDenyDelete))
+					if (UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Tickets, RolePageActionPermissionTypes.Ticket_MarkAsDeleted))
 					{
 						MarkTicketAsDeleted();
 					}
@@ -141,7 +140,7 @@ namespace BridaNix.MRS.UserControls.Popups
 					InjectScript.Text = string.Format("<script>{0}</script>", "try { if (parent.window.opener && parent.window.opener.UpdateGrid) parent.window.opener.UpdateGrid(); } catch(err) {} parent.window.close();");
 					break;
 				case "ticketpurge":
-					if (UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Tickets, RolePageActionPermissionTypes.AllowOrDenyDeleteForever))
+					if (UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Tickets, RolePageActionPermissionTypes.Ticket_PurgeDeleted))
 					{
 						PurgeTicket();
 					}
@@ -149,7 +148,7 @@ namespace BridaNix.MRS.UserControls.Popups
 					InjectScript.Text = string.Format("<script>{0}</script>", "try { if (parent.window.opener && parent.window.opener.UpdateGrid) parent.window.opener.UpdateGrid(); } catch(err) {} parent.window.close();");
 					break;
 				case "ticketspam":
-					if (UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Tickets, RolePageActionPermissionTypes.AllowOrDenyDeleteAsSpam))
+					if (UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Tickets, RolePageActionPermissionTypes.Ticket_MarkAsSpam))
 					{
 						MarkTicketAsSpam();
 					}
@@ -220,7 +219,7 @@ namespace BridaNix.MRS.UserControls.Popups
 
 		private void MarkTicketAsDeleted()
 		{
-			TicketHandling.MarkAsDeleted(PassedID, UserHelper.ManagementUser.UserID, false, InterfaceUsedTypes.MRS);
+			TicketHandling.MarkAsDeleted(PassedID, UserHelper.ManagementUser.UserID, false, BridaNix.Data.HelperClasses.InterfaceUsedTypes.AgentWebInterface);
 		}
 
 		private void PurgeTicket()
@@ -230,17 +229,17 @@ namespace BridaNix.MRS.UserControls.Popups
 
 		private void MarkTicketAsSpam()
 		{
-			TicketHandling.MarkAsDeleted(PassedID, UserHelper.ManagementUser.UserID, true, InterfaceUsedTypes.MRS);
+			TicketHandling.MarkAsDeleted(PassedID, UserHelper.ManagementUser.UserID, true, BridaNix.Data.HelperClasses.InterfaceUsedTypes.AgentWebInterface);
 		}
 
 		private void DeleteCategory()
 		{
-			KbCategoryEntity.DeleteCategory(PassedID, KbCategoryEntity.DeleteAction.Actions_None);
+			KbCategoryEntity.DeleteCategory(PassedID, KbCategoryEntity.DeleteAction.MoveChildrenToParent);
 		}
 
 		private void DeleteResponseCategory()
 		{
-			CannedCategoryEntity.DeleteCategory(PassedID, CategoryDeleteAction.Promote);
+			CannedCategoryEntity.DeleteCategory(PassedID, CategoryDeleteAction.MoveChildrenToParent);
 		}
 
 		private void DeleteAgents()
@@ -265,7 +264,7 @@ namespace BridaNix.MRS.UserControls.Popups
 
 						foreach (GroupEntity group in GroupCache.GetByUser(user.UserID))
 						{
-							TicketHandling.RedistributeTickets(user.UserID, group, InterfaceUsedTypes.Tasks, false);
+							TicketHandling.RedistributeTickets(user.UserID, group, BridaNix.Data.HelperClasses.InterfaceUsedTypes.AgentWebInterface, false);
 						}
 					}
 					catch (Exception)

@@ -12,7 +12,6 @@ using BridaNix.MRS.HelperClasses;
 using BridaNix.HelperClasses.Reporting;
 using EvbeDex.ReportEngine.Mail;
 using System.Collections.Generic;
-using BridaNix.Data.Strings.UserControls.Popups;
 
 namespace BridaNix.MRS.UserControls.Popups
 {

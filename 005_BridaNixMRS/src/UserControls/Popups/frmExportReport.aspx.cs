@@ -6,12 +6,8 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using EvbeDex.ReportEngine;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Helpers;
-using BridaNix.HelperClasses.Grids;
 using BridaNix.HelperClasses.Reporting;
-using BridaNix.HelperClasses.Static;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.Data.Strings.UserControls.Popups;
 
 namespace BridaNix.MRS.UserControls.Popups
 {

@@ -12,11 +12,9 @@ using BridaNix.Business;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses;
-using BridaNix.HelperClasses.Settings;
 using BridaNix.HelperClasses.Tracking;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.Data.Strings.UserControls.Popups;
 
 namespace BridaNix.MRS.UserControls.Popups
 {

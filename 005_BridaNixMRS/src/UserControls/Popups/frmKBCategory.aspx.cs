@@ -3,18 +3,13 @@ using System.Collections.Generic;
 using System.Web.UI.WebControls;
 using EvbeDex.HyperControls;
 using EvbeDex.Web.Controls;
-using EvbeDex.Web.Validators;
 using BridaNix.Data;
 using BridaNix.Data.Enums;
 using BridaNix.Data.HelperClasses;
-using BridaNix.Data.HelperClasses.PredicateBuilderCollections;
-using BridaNix.Data.Strings.MRS;
-using BridaNix.HelperClasses.System;
 using BridaNix.HelperClasses.Validation;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.UserControls.Common;
 using BridaNix.MRS.UserControls.Popups;
-using BridaNix.MRS.UserControls.Settings;
 
 namespace BridaNix.MRS.UserControls.Popups
 {
@@ -158,7 +153,7 @@ namespace BridaNix.MRS.UserControls.Popups
 					};
 					newPerm.Save();
 				}
-				HelperClasses.Security.EffectiveRolePermissions.Clear();
+				BridaNix.HelperClasses.Security.EffectiveRolePermissions.Clear();
 			}
 
 			KBCategoryList.ClearCache(this);

@@ -14,7 +14,6 @@ namespace BridaNix.MRS.UserControls.Popups
 	using BridaNix.HelperClasses.BusinessLogic;
 	using MRS.HelperClasses;
 	using BridaNix.Data.HelperClasses;
-	using Data.Extensions;
 
 
 	#endregion

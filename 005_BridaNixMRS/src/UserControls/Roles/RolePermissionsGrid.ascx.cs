@@ -18,9 +18,9 @@ namespace BridaNix.MRS.UserControls.Roles
         public int RoleId { get; set; }
 
         /// <summary>
-        /// The area having permissions managed (e.g. RolePermissionsArea.Knowledgebase)
+        /// The area having permissions managed (e.g. RolePermissionsArea.KbArticles)
         /// </summary>
-        [System.ComponentModel.DefaultValue(RolePermissionsArea.Knowledgebase)]
+        [System.ComponentModel.DefaultValue(RolePermissionsArea.KbArticles)]
         public RolePermissionsArea PermissionsArea { get; set; }
 
         /// <summary>
@@ -59,16 +59,16 @@ namespace BridaNix.MRS.UserControls.Roles
             var rolePermissions = RolePermissionEntity.GetByRoleIDAndRolePermissionsArea(RoleId, PermissionsArea);
             switch (PermissionsArea)
             {
-                case RolePermissionsArea.Knowledgebase:
+                case RolePermissionsArea.KbArticles:
                     GenerateKbPermissions();
                     break;
-                case RolePermissionsArea.News:
+                case RolePermissionsArea.NewsItems:
                     GenerateNewsItemsPermissions();
                     break;
-                case RolePermissionsArea.ScheduledReports:
+                case RolePermissionsArea.Reports:
                     GenerateReportPermissions();
                     break;
-                case RolePermissionsArea.Ticket:
+                case RolePermissionsArea.Tickets:
                     GenerateTicketPermissions();
                     break;
             }

@@ -20,7 +20,6 @@ namespace BridaNix.MRS.UserControls.TicketControls
     using BridaNix.Business.Tickets;
     using BridaNix.Data;
     using BridaNix.Data.Caching;
-    using BridaNix.Data.EmailTemplates;
     using BridaNix.Data.Utilities;
     using BridaNix.HelperClasses;
     using BridaNix.HelperClasses.BusinessLogic;

@@ -4,9 +4,6 @@ using System.Web.UI.WebControls;
 
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Tickets;
-using BridaNix.Data.Tags;
-using BridaNix.HelperClasses.Company;
 
 
 namespace BridaNix.MRS.UserControls.TicketControls

@@ -4,7 +4,6 @@ using System.Web;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
-using BridaNix.Business.Security;
 using BridaNix.Business.Tickets;
 using BridaNix.Data;
 using BridaNix.Data.Caching;

@@ -7,7 +7,6 @@ using BridaNix.Data;
 using BridaNix.HelperClasses.Security;
 using BridaNix.HelperClasses.Tracking;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.HelperClasses.Extension;
 
 namespace BridaNix.MRS.UserControls.WhosOnControls
 {
@@ -30,7 +29,7 @@ namespace BridaNix.MRS.UserControls.WhosOnControls
             HyperGrid1.LastColumn.DashOnEmpty = true;
 
             HyperGrid1.AddColumn(new HGDateTimeColumn("VisitedAtUTC", GlobalStrings.VisitedAt) { DashOnEmpty = true, TimeZone = UserHelper.ManagementUser.TimeZone, DataFormatString = "{0:T}" } );
-            HyperGrid1.AddColumn(new HGTimeSpanColumn("Duration", GlobalStrings.Duration, HGTimeSpanColumn.Resolutions.Minute));
+            HyperGrid1.AddColumn(new HGTimeSpanColumn("Duration", GlobalStrings.Duration, HGTimeSpanColumn.Resolutions.Minutes));
             HyperGrid1.AddColumn(new HGNumberColumn("Hits", GlobalStrings.Hits));
             HyperGrid1.LastColumn.HorizontalAlign = System.Web.UI.WebControls.HorizontalAlign.Center;
             HyperGrid1.LastColumn.DashOnEmpty = true;

@@ -5,8 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using BridaNix.Data;
-using BridaNix.Data.GridControlStuff;
-using BridaNix.Data.Strings.UserControls.WhosOnControls;
 using BridaNix.HelperClasses.Tracking;
 using BridaNix.MRS.HelperClasses;
 
