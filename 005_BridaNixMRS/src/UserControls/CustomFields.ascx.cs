@@ -738,7 +738,7 @@ namespace BridaNix.MRS.UserControls
                 CustomDataSearchEntity cdse = CustomDataSearchEntity.Get(Int32.Parse(ddlSearchType.SelectedValue));
 
                 // Only SQL searches run. Any other query type ends with the no-results message.
-                if (cdse.QueryType == CustomDataSearchEntity.QueryTypes.SQL)
+                if (cdse.QueryType == CustomDataSearchEntity.QueryTypes.SqlQuery)
                 {
                     List<CustomDataSearchInputEntity> inputs = CustomDataSearchInputEntity.GetByCustomDataSearchID(cdse.CustomDataSearchID, "SortOrder");
                     TextBox[] boxes = new TextBox[] { InputFieldText1, InputFieldText2, InputFieldText3 };

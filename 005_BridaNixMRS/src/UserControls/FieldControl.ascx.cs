@@ -88,7 +88,7 @@ namespace BridaNix.MRS.UserControls
             // checkbox.
             switch (Field.DataType)
             {
-                case CustomDataFieldEntity.DataTypes.List:
+                case CustomDataFieldEntity.DataTypes.Choice:
                     return ddl;
                 case CustomDataFieldEntity.DataTypes.Boolean:
                     if (!InSearchPage)
@@ -106,7 +106,7 @@ namespace BridaNix.MRS.UserControls
             switch (Field.DataType)
             {
                 case CustomDataFieldEntity.DataTypes.Boolean:
-                case CustomDataFieldEntity.DataTypes.List:
+                case CustomDataFieldEntity.DataTypes.Choice:
                     if (Field.DataType == CustomDataFieldEntity.DataTypes.Boolean && !InSearchPage)
                     {
                         // On a normal page a boolean is a checkbox. Only these five spellings,
@@ -179,7 +179,7 @@ namespace BridaNix.MRS.UserControls
                     // On a search page a boolean is a three-way dropdown, so an empty value means
                     // "any" and does not mean false.
                     return ddl.SelectedValue;
-                case CustomDataFieldEntity.DataTypes.List:
+                case CustomDataFieldEntity.DataTypes.Choice:
                     return ddl.SelectedValue;
                 default:
                     return theBox.Text;
@@ -232,7 +232,7 @@ namespace BridaNix.MRS.UserControls
                         inputCell.Controls.Add(ddl);
                     }
                     break;
-                case CustomDataFieldEntity.DataTypes.List:
+                case CustomDataFieldEntity.DataTypes.Choice:
                     ddl.ID = ID + "ctrl";
                     ddl.Items.Add(new ListItem(GlobalStrings.ChooseOne, ""));
                     foreach (string s in FieldOptions)
@@ -252,7 +252,7 @@ namespace BridaNix.MRS.UserControls
                     }
                     inputCell.Controls.Add(ddl);
                     break;
-                case CustomDataFieldEntity.DataTypes.MultiLine_Text:
+                case CustomDataFieldEntity.DataTypes.MultipleLineText:
                     theBox.ID = ID + "ctrl";
                     theBox.Rows = 3;
                     theBox.TextMode = TextBoxMode.MultiLine;
@@ -310,10 +310,8 @@ namespace BridaNix.MRS.UserControls
                     }
                     inputCell.Controls.Add(theBox);
                     break;
-                case CustomDataFieldEntity.DataTypes.PhoneNumber:
-                case CustomDataFieldEntity.DataTypes.Currency:
                 case CustomDataFieldEntity.DataTypes.Number:
-                case CustomDataFieldEntity.DataTypes.SingleLine_Text:
+                case CustomDataFieldEntity.DataTypes.SingleLineText:
                     theBox.ID = ID + "ctrl";
                     if (!Field.IgnoreDefaultValue)
                     {

@@ -200,7 +200,7 @@ namespace BridaNix.MRS.UserControls
         /// Registers the client modules for the setting
         /// </summary>
         /// <param name="settings">the ValidationSettings class object used to register the setting</param>
-        protected override void RegisterClientModules(ValidationSettings settings)
+        protected override void RegisterClientModules(EvbeDex.HyperControls.ValidationSettings settings)
         {
         }
     }

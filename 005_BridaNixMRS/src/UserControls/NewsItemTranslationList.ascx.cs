@@ -45,10 +45,10 @@ namespace BridaNix.MRS.UserControls
         {
             // The ID comes from "NewsItemID" when viewing and from "edit" when editing; QueryInt
             // gives 0 when missing.
-            NewsItemID = Request.QueryInt("NewsItemID");
+            NewsItemID = Request.QueryInt("NewsItemID", 0);
             if (NewsItemID == 0)
             {
-                NewsItemID = Request.QueryInt("edit");
+                NewsItemID = Request.QueryInt("edit", 0);
             }
             // Built only on first load; on postbacks the grid relies on view state.
             if (!IsPostBack)
@@ -126,7 +126,7 @@ namespace BridaNix.MRS.UserControls
                     {
                         NewsItemEntity item;
                         // IDs no longer in the cache are skipped without any message.
-                        item = NewsItemCache.Get(newsItemID);
+                        item = BridaNix.Data.Caching.NewsItemCache.Get(newsItemID);
                         if (item != null)
                         {
                             translations.Add(item);

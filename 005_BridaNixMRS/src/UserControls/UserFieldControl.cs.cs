@@ -78,7 +78,7 @@ namespace BridaNix.MRS.UserControls
 				Visible = false;
 				// Dropdown and checkbox defaults are trimmed, and checkbox defaults lowercased, so
 				// later string comparisons against "true", "on" or option keys match.
-				if (Field.DataType == CustomDataFieldEntity.DataTypes.DropDown)
+				if (Field.DataType == CustomDataFieldEntity.DataTypes.Choice)
 					Value = Field.DefaultValue.Trim();
 				else if (Field.DataType == CustomDataFieldEntity.DataTypes.Date && Field.DefaultValue == "DateTime.Now")
 					Value = DateTime.Now.ToShortDateString();
@@ -86,7 +86,7 @@ namespace BridaNix.MRS.UserControls
 					Value = DateTime.Now.ToShortDateAndTimeString();
 				else if (Field.DataType == CustomDataFieldEntity.DataTypes.Time && Field.DefaultValue == "DateTime.Now")
 					Value = DateTime.Now.ToShortTimeString();
-				else if (Field.DataType == CustomDataFieldEntity.DataTypes.CheckBox)
+				else if (Field.DataType == CustomDataFieldEntity.DataTypes.Boolean)
 					Value = Field.DefaultValue.Trim().ToLowerInvariant();
 				else
 					Value = Field.DefaultValue;
@@ -435,9 +435,9 @@ namespace BridaNix.MRS.UserControls
 		{
 			switch (Field.DataType)
 			{
-				case CustomDataFieldEntity.DataTypes.DropDown:
+				case CustomDataFieldEntity.DataTypes.Choice:
 					return ddl.GetControl();
-				case CustomDataFieldEntity.DataTypes.CheckBox:
+				case CustomDataFieldEntity.DataTypes.Boolean:
 					return theCheckBox.GetControl();
 				default:
 					return theBox.GetControl();
@@ -452,7 +452,7 @@ namespace BridaNix.MRS.UserControls
 		{
 			switch (Field.DataType)
 			{
-				case CustomDataFieldEntity.DataTypes.DropDown:
+				case CustomDataFieldEntity.DataTypes.Choice:
 					bool found = false;
 					// Loops through every item without breaking; an unmatched value is appended as
 					// a new item and selected.
@@ -470,7 +470,7 @@ namespace BridaNix.MRS.UserControls
 						ddl.Value = s;
 					}
 					break;
-				case CustomDataFieldEntity.DataTypes.CheckBox:
+				case CustomDataFieldEntity.DataTypes.Boolean:
 					// Any value outside this list, including empty, becomes unchecked.
 					switch (s.ToLowerInvariant())
 					{
@@ -523,9 +523,9 @@ namespace BridaNix.MRS.UserControls
 		{
 			switch (Field.DataType)
 			{
-				case CustomDataFieldEntity.DataTypes.DropDown:
+				case CustomDataFieldEntity.DataTypes.Choice:
 					return ddl.GetCurrentValue();
-				case CustomDataFieldEntity.DataTypes.CheckBox:
+				case CustomDataFieldEntity.DataTypes.Boolean:
 					string s = theCheckBox.GetCurrentValue(); // The checkbox sends "on" instead of "true"/"1" etc.
 					// An unticked checkbox posts nothing, so anything but "on" reads as false.
 					return (s.EqualsInvariant("on")) ? "true" : "false";
@@ -547,13 +547,13 @@ namespace BridaNix.MRS.UserControls
 			theBox.ID = ID + "ctrl3";
 			switch (Field.DataType)
 			{
-				case CustomDataFieldEntity.DataTypes.DropDown:
+				case CustomDataFieldEntity.DataTypes.Choice:
 					ddl.Visible = true;
 					break;
-				case CustomDataFieldEntity.DataTypes.CheckBox:
+				case CustomDataFieldEntity.DataTypes.Boolean:
 					theCheckBox.Visible = true;
 					break;
-				case CustomDataFieldEntity.DataTypes.MultiLineText:
+				case CustomDataFieldEntity.DataTypes.MultipleLineText:
 					theBox.Visible = true;
 					theBox.Rows = 3;
 					theBox.TextMode = System.Web.UI.WebControls.TextBoxMode.MultiLine;

@@ -4,6 +4,7 @@ using Telerik.Web.UI;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Tree;
 using BridaNix.MRS.HelperClasses;
+using TreePanel = BridaNix.HelperClasses.Tree.TreePanel;
 
 namespace BridaNix.MRS.UserControls.PanelBarTemplates
 {

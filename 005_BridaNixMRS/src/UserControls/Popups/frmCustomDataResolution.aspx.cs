@@ -322,7 +322,7 @@ namespace BridaNix.MRS.UserControls.Popups {
 
             //write out the field name
             WriteFieldNameCell(hdnCustFieldId, lblCustFieldName, newRow);
-            controlManager.AddControl(WebControlType.HiddenField, hdnCustFieldId.ID);
+            controlManager.AddControl(WebControlType.Hidden, hdnCustFieldId.ID);
             controlManager.AddControl(WebControlType.Label, lblCustFieldName.ID);
 
             //now, write out the options for primary
@@ -332,7 +332,7 @@ namespace BridaNix.MRS.UserControls.Popups {
                 Checked = true
             };
             WriteRadioButtonCell(rb, newRow);
-            controlManager.AddControl(WebControlType.RadioButton, rb.ID, rb.GroupName);
+            controlManager.AddControl(WebControlType.RadioButton, rb.ID, new[] { rb.GroupName });
 
             //write out the input for the primary
             //if writing one of the input fields fails (it returned false) then we couldn't create it and we don't want to add the rest of the tr (since an older version of the app obviously made it).
@@ -347,7 +347,7 @@ namespace BridaNix.MRS.UserControls.Popups {
                 Checked = false
             };
             WriteRadioButtonCell(rb, newRow);
-            controlManager.AddControl(WebControlType.RadioButton, rb.ID, rb.GroupName);
+            controlManager.AddControl(WebControlType.RadioButton, rb.ID, new[] { rb.GroupName });
 
             //write out the field for the secondary
             //if writing one of the input fields fails (it returned false) then we couldn't create it and we don't want to add the rest of the tr (since an older version of the app obviously made it).
@@ -417,7 +417,7 @@ namespace BridaNix.MRS.UserControls.Popups {
                     controlManager.AddControl(WebControlType.DropDownList, id, values);
 
                     break;
-                case CustomDataFieldEntity.DataTypes.PopUp:
+                case CustomDataFieldEntity.DataTypes.Choice:
                     {
                         ddl = new DropDownList();
                         var stringList = new List<string>() { GlobalStrings.ChooseOne, "" };
@@ -440,7 +440,7 @@ namespace BridaNix.MRS.UserControls.Popups {
                         controlManager.AddControl(WebControlType.DropDownList, id, values);
                     }
                     break;
-                case CustomDataFieldEntity.DataTypes.MultiLine:
+                case CustomDataFieldEntity.DataTypes.MultipleLineText:
                     tb = new TextBox() {
                         Rows = 3,
                         TextMode = TextBoxMode.MultiLine,
@@ -449,23 +449,19 @@ namespace BridaNix.MRS.UserControls.Popups {
                         Columns = 22
                     };
                     control = tb;
-                    controlManager.AddControl(WebControlType.Multiline, id, tb.Rows.ToString());
+                    controlManager.AddControl(WebControlType.TextBox, id, new[] { tb.Rows.ToString() });
                     break;
-                case CustomDataFieldEntity.DataTypes.Currency:
                 case CustomDataFieldEntity.DataTypes.DateTime:
-                case CustomDataFieldEntity.DataTypes.Decimal:
-                case CustomDataFieldEntity.DataTypes.E163PhoneNumber:
-                case CustomDataFieldEntity.DataTypes.EmailAddress:
-                case CustomDataFieldEntity.DataTypes.Numeric:
-                case CustomDataFieldEntity.DataTypes.SingleLine:
-                case CustomDataFieldEntity.DataTypes.Url:
+                case CustomDataFieldEntity.DataTypes.Number:
+                case CustomDataFieldEntity.DataTypes.SingleLineText:
+                case CustomDataFieldEntity.DataTypes.URL:
                     tb = new TextBox() {
                         Text = dataValue,
                         Columns = 22,
                         Enabled = inputEnabled
                     };
                     control = tb;
-                    controlManager.AddControl(WebControlType.Multiline, id, tb.Rows.ToString());
+                    controlManager.AddControl(WebControlType.TextBox, id, new[] { tb.Rows.ToString() });
                     break;
             }
             if (control != null) {

@@ -261,7 +261,7 @@ namespace BridaNix.MRS.UserControls.Popups
             {
                 // Each ticket is moved by a single call with the current user as actor. A failure
                 // partway through leaves the earlier tickets already moved.
-                TicketAssignments.TransferTicket(t, UserHelper.ManagementUser.UserID, targetDepartmentID, targetGroupID, 0, InterfaceUsedTypes.None);
+                TicketAssignments.TransferTicket(t, UserHelper.ManagementUser.UserID, targetDepartmentID, targetGroupID, 0, InterfaceUsedTypes.AgentWebInterface);
             }
         }
 
@@ -308,7 +308,7 @@ namespace BridaNix.MRS.UserControls.Popups
             foreach (ChatEntity c in chats)
             {
                 // Chats are moved by ChatNumber, while the purge below uses ChatID.
-                ChatHelper.TransferChat(c.ChatNumber, UserHelper.ManagementUser.UserID, targetDepartmentID, targetGroupID, 0, string.Empty, InterfaceUsedTypes.None);
+                ChatHelper.TransferChat(c.ChatNumber, UserHelper.ManagementUser.UserID, targetDepartmentID, targetGroupID, 0, string.Empty, InterfaceUsedTypes.AgentWebInterface);
             }
         }
 

@@ -136,15 +136,15 @@ namespace BridaNix.MRS.UserControls.Popups {
 				//otherwise, load them from teh correct place
 				switch (this.SetupMode) {
 					case SetupType.Tickets:
-						Columns = GridColumnFactory.GetAll(PageIDType.Tickets);
+						Columns = GridColumnFactory.GetAll(PageIDType.frmTickets);
 						break;
 
 					case SetupType.LiveChats:
-						Columns = GridColumnFactory.GetAll(PageIDType.LiveChats);
+						Columns = GridColumnFactory.GetAll(PageIDType.frmChats);
 						break;
 
 					case SetupType.WhosOn:
-						Columns = GridColumnFactory.GetAll(PageIDType.WhosOn);
+						Columns = GridColumnFactory.GetAll(PageIDType.frmWhosOn);
 						break;
 				}
 
@@ -206,13 +206,13 @@ namespace BridaNix.MRS.UserControls.Popups {
 			switch (SetupMode)
 			{
 				case SetupType.Tickets:
-					GridColumnFactory.SetAll(PageIDType.Tickets, CurrentColumns);
+					GridColumnFactory.SetAll(PageIDType.frmTickets, CurrentColumns);
 					break;
 				case SetupType.LiveChats:
-					GridColumnFactory.SetAll(PageIDType.LiveChats, CurrentColumns);
+					GridColumnFactory.SetAll(PageIDType.frmChats, CurrentColumns);
 					break;
 				case SetupType.WhosOn:
-					GridColumnFactory.SetAll(PageIDType.WhosOn, CurrentColumns);
+					GridColumnFactory.SetAll(PageIDType.frmWhosOn, CurrentColumns);
 					break;
 			}
 
@@ -234,13 +234,13 @@ namespace BridaNix.MRS.UserControls.Popups {
 					// The defaults replace the columns, but the sort order in view state is left
 					// unchanged. A later move rebuilds from that old order, which only works if it
 					// still holds the same set of keys.
-					this.CurrentColumns = GridColumnFactory.GetDefaultColumns(PageIDType.Tickets);
+					this.CurrentColumns = GridColumnFactory.GetDefaultColumns(PageIDType.frmTickets);
 					break;
 				case SetupType.LiveChats:
-					this.CurrentColumns = GridColumnFactory.GetDefaultColumns(PageIDType.LiveChats);
+					this.CurrentColumns = GridColumnFactory.GetDefaultColumns(PageIDType.frmChats);
 					break;
 				case SetupType.WhosOn:
-					this.CurrentColumns = GridColumnFactory.GetDefaultColumns(PageIDType.WhosOn);
+					this.CurrentColumns = GridColumnFactory.GetDefaultColumns(PageIDType.frmWhosOn);
 					break;
 			}
 

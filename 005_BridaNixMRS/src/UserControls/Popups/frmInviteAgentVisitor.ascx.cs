@@ -301,7 +301,7 @@ namespace BridaNix.MRS.UserControls.Popups
             relatedChannel = new AgentRelatedChannelItem()
             {
               RelatedContext = this.lblRelatedChat.Text,
-              Type = ChatChannelInviteEntity.InvitationTypes.ChatRelatedInstantChat
+              Type = ChatChannelInviteEntity.InvitationTypes.ChatRelated
             };
           }
           else if (this.lblRelatedtTicket.Visible && !string.IsNullOrEmpty(this.lblRelatedtTicket.Text.Trim()))
@@ -309,7 +309,7 @@ namespace BridaNix.MRS.UserControls.Popups
             relatedChannel = new AgentRelatedChannelItem()
             {
               RelatedContext = this.lblRelatedtTicket.Text,
-              Type = ChatChannelInviteEntity.InvitationTypes.TicketRelatedInstantChat
+              Type = ChatChannelInviteEntity.InvitationTypes.TicketRelated
             };
           }
 
@@ -361,7 +361,7 @@ namespace BridaNix.MRS.UserControls.Popups
           RelatedTicketNumber = this.lblRelatedtTicket.Text,
           ChatChannelID = cceId.Value,
           InviteType = (int)this.CurrentInvite.InviteMethod,
-          InviteStatus = (int)ChatChannelInviteEntity.InvitationStatus.Created,
+          InviteStatus = (int)ChatChannelInviteEntity.InviteStatusTypes.Sent,
           IsAutoPopup = true
         };
         cci.Save();
@@ -466,16 +466,16 @@ namespace BridaNix.MRS.UserControls.Popups
           switch (tmpString.ToUpperInvariant())
           {
             case "PRIVATE":
-              tmpInvite.InviteMethod = ChatChannelInviteEntity.InvitationTypes.StandardInstantChat;
+              tmpInvite.InviteMethod = ChatChannelInviteEntity.InvitationTypes.Private;
               break;
             case "PUBLIC":
-              tmpInvite.InviteMethod = ChatChannelInviteEntity.InvitationTypes.PublicInstantChat;
+              tmpInvite.InviteMethod = ChatChannelInviteEntity.InvitationTypes.Public;
               break;
             case "TICKETRELATED":
-              tmpInvite.InviteMethod = ChatChannelInviteEntity.InvitationTypes.TicketRelatedInstantChat;
+              tmpInvite.InviteMethod = ChatChannelInviteEntity.InvitationTypes.TicketRelated;
               break;
             case "CHATRELATED":
-              tmpInvite.InviteMethod = ChatChannelInviteEntity.InvitationTypes.ChatRelatedInstantChat;
+              tmpInvite.InviteMethod = ChatChannelInviteEntity.InvitationTypes.ChatRelated;
               break;
             default:
               break;
@@ -547,7 +547,7 @@ namespace BridaNix.MRS.UserControls.Popups
       /// </summary>
       public InvitationType()
       {
-        this.InviteMethod = ChatChannelInviteEntity.InvitationTypes.StandardInstantChat;
+        this.InviteMethod = ChatChannelInviteEntity.InvitationTypes.Private;
         this.RelatedChatNumber = string.Empty;
         this.RelatedTicketNumber = string.Empty;
         this.ChatChannelID = null;

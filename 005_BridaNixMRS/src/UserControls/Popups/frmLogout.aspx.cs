@@ -145,7 +145,7 @@ namespace BridaNix.MRS.UserControls.Popups
 				// Tickets are redistributed one group at a time, across every group the user
 				// belongs to.
 				foreach (GroupEntity ge in GroupCache.GetByUser(this.UserID))
-					TicketHandling.RedistributeTickets(this.UserID, ge, InterfaceUsedTypes.Unknown, false);
+					TicketHandling.RedistributeTickets(this.UserID, ge, InterfaceUsedTypes.AgentWebInterface, false);
 			}
 
 			if (chkHandoffChats.Visible && chkHandoffChats.Checked)

@@ -92,26 +92,26 @@ namespace BridaNix.MRS.UserControls.Popups
                     //separate entries are submitted for the agent view and the customer view
                     string text = string.Format(GlobalStrings.WebPagePushed, HtmlEncodeValue(strUrl), HtmlEncodeValue(cs.CustomerDisplayName), HtmlEncodeValue(UserHelper.ManagementUser.UserData.DisplayNameForChat));
 
-                    var entry = new ChatEntry("", text, ChatMessageEntity.ChatSenderTypes.Server)
+                    var entry = new ChatEntry("", text, ChatMessageEntity.ChatSenderTypes.FromSystem)
                     {
                         viewRestriction = BridaNix.Data.HelperClasses.ChatViewRestriction.Agent,
                         IsHtml = true,
                         userType = ChatEntryUserType.Agent
                     };
 
-                    ChatManager.SubmitChatEntry(UserHelper.ManagementUser.UserID, "", cs.ChatNumber, entry, ChatParticpantType.None);
+                    ChatManager.SubmitChatEntry(UserHelper.ManagementUser.UserID, "", cs.ChatNumber, entry, ChatParticpantType.Automatic);
 
                     // The customer entry carries only the URL; the names go only into the
                     // agent-restricted entry.
                     text = string.Format(GlobalStrings.WebPagePushedClient, HtmlEncodeValue(strUrl));
-                    entry = new ChatEntry("", text, ChatMessageEntity.ChatSenderTypes.Server)
+                    entry = new ChatEntry("", text, ChatMessageEntity.ChatSenderTypes.FromSystem)
                     {
                         viewRestriction = BridaNix.Data.HelperClasses.ChatViewRestriction.Customer,
                         IsHtml = true,
                         userType = ChatEntryUserType.Agent
                     };
 
-                    ChatManager.SubmitChatEntry(UserHelper.ManagementUser.UserID, "", cs.ChatNumber, entry, ChatParticpantType.None);
+                    ChatManager.SubmitChatEntry(UserHelper.ManagementUser.UserID, "", cs.ChatNumber, entry, ChatParticpantType.Automatic);
                 }
             }
 

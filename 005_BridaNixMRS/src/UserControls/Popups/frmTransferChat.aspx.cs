@@ -302,7 +302,7 @@ namespace BridaNix.MRS.UserControls.Popups
             try
             {
                 ChatHelper.TransferChat(chatNumber, UserHelper.ManagementUser.UserID,
-                            targetDepartmentID, targetGroupID, targetUserID, txtTransferNote.Text.Trim(), InterfaceUsedTypes.Agent);
+                            targetDepartmentID, targetGroupID, targetUserID, txtTransferNote.Text.Trim(), InterfaceUsedTypes.AgentWebInterface);
             }
             catch { }
         }

@@ -270,13 +270,13 @@ namespace BridaNix.MRS.UserControls.Popups
                         {
                             TicketID = ticket.TicketID,
                             UserID = UserHelper.ManagementUser.UserID,
-                            Type = CommentTypeEntity.CommentTypes.General,
+                            Type = CommentTypeEntity.CommentTypes.TransferNote,
                             Note = txtTransferNote.Text
                         });
                     }
                     else
                     {
-                        TicketHandling.AddComment(ticket.TicketID, UserHelper.ManagementUser.UserID, CommentTypeEntity.CommentTypes.General, txtTransferNote.Text);
+                        TicketHandling.AddComment(ticket.TicketID, UserHelper.ManagementUser.UserID, CommentTypeEntity.CommentTypes.TransferNote, txtTransferNote.Text);
                     }
                 }
 
@@ -284,7 +284,7 @@ namespace BridaNix.MRS.UserControls.Popups
                 GroupEntity targetGroup = GroupCache.Get(targetGroupID);
                 TicketAssignments.TransferTicket(ticket,
                     UserHelper.ManagementUser.UserID, targetGroup.DepartmentID, targetGroupID, targetAgentID,
-                    InterfaceUsedTypes.Interactive, null);
+                    InterfaceUsedTypes.AgentWebInterface, null);
 
                 // Pinning only makes sense for a concrete agent. Auto-assign (0) and the queue
                 // user are never pinned, even when the box is checked.
@@ -297,7 +297,7 @@ namespace BridaNix.MRS.UserControls.Popups
                 // The status change and the pin only live on the entity until it is saved. A plain
                 // transfer with neither needs no extra save here.
                 if (needSave) //targetAgentID has already been set to the ticket entity above
-                    ticket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Interactive);
+                    ticket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
 
                 // The assignee is compared with its value before the transfer, so the new agent is
                 // notified only when the owner actually changed.

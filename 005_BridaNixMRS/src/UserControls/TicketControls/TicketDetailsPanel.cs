@@ -18,6 +18,7 @@ using BridaNix.HelperClasses.Email;
 using BridaNix.HelperClasses.Security;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.MRS.HelperClasses;
+using SpecialQueries = BridaNix.Data.SpecialQueries;
 using PanelStrings = BridaNix.Data.Strings.UserControls.TicketControls.TicketDetailsPanel;
 
 namespace BridaNix.MRS.UserControls.TicketControls
@@ -271,13 +272,13 @@ namespace BridaNix.MRS.UserControls.TicketControls
                     // Other interface types add nothing to the text.
                     switch ((InterfaceUsedTypes)Item.InterfaceUsed)
                     {
-                        case InterfaceUsedTypes.Handoff:
+                        case InterfaceUsedTypes.AgentHandoff:
                             details.Append(", " + GlobalStrings.Handoff);
                             break;
-                        case InterfaceUsedTypes.BatchMethod:
+                        case InterfaceUsedTypes.AutomatedRebalancing:
                             details.Append(", " + GlobalStrings.Rebalancing);
                             break;
-                        case InterfaceUsedTypes.WebInterface:
+                        case InterfaceUsedTypes.UserWebInterface:
                         case InterfaceUsedTypes.AgentWebInterface:
                             details.Append(", " + GlobalStrings.WebInterface);
                             break;

@@ -115,7 +115,7 @@ namespace BridaNix.MRS.UserControls.TicketControls
                             subTicket.DepartmentID = ticket.DepartmentID;
                             subTicket.GroupID = ticket.GroupID;
                             subTicket.UserID = ticket.UserID;
-                            subTicket.Save(UserHelper.ManagementUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.Website);
+                            subTicket.Save(UserHelper.ManagementUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.AgentWebInterface);
                             // clear out and recreate the custom fields
                             CustomDataFieldInTicketEntity.DeleteForTicket(subTicketId);
                             CustomDataFieldInTicketEntity.CopyFromTicket(ticketId, subTicketId);
@@ -460,7 +460,7 @@ namespace BridaNix.MRS.UserControls.TicketControls
             TicketLinkEntity.AddTicket(userId, ticketToAttach.TicketID, this.TicketId);
             //move accidental ticket custom fields to the ticket
             CustomDataFieldInTicketEntity.MergeFromSecondaryTicket(this.TicketId, ticketToAttach.TicketID);
-            ticketToAttach.Save(UserHelper.ManagementUser.UserID, Data.HelperClasses.InterfaceUsedTypes.Website);
+            ticketToAttach.Save(UserHelper.ManagementUser.UserID, Data.HelperClasses.InterfaceUsedTypes.AgentWebInterface);
 
             WriteRelatedChats(TicketId, canModify);
 

@@ -581,7 +581,7 @@ namespace BridaNix.MRS.UserControls.TicketControls
             // This repeats the saves already done in CreateReply, adding the Cc and first-message
             // flag that were set after that call.
             TheTicket.Save(UserHelper.ManagementUser.UserID);
-            message.Save(UserHelper.ManagementUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.MRS, out TheTicket);
+            message.Save(UserHelper.ManagementUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.AgentWebInterface, out TheTicket);
 
             // Set ticket to unindexed to force indexing
             TheTicket.SetToUnindexed();
@@ -681,7 +681,7 @@ namespace BridaNix.MRS.UserControls.TicketControls
             // This save passes user ID 0, while the equivalent save in Send passes the current
             // agent.
             TheTicket.Save(0);
-            message.Save(UserHelper.ManagementUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.MRS, out TheTicket);
+            message.Save(UserHelper.ManagementUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.AgentWebInterface, out TheTicket);
 
             // Set ticket to unindexed to force indexing
             TheTicket.SetToUnindexed();
@@ -941,7 +941,7 @@ namespace BridaNix.MRS.UserControls.TicketControls
             // The ticket is saved, then the reply. Saving the reply hands back a refreshed ticket
             // through the ref parameter, so the counters below change that refreshed instance.
             ticket.Save(UserHelper.ManagementUser.UserID);
-            reply.Save(UserHelper.ManagementUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.MRS, out ticket);
+            reply.Save(UserHelper.ManagementUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.AgentWebInterface, out ticket);
 
             // Direction decides which side is the department. Replies to the customer go from the
             // department, while incoming messages are recorded as coming from the customer
