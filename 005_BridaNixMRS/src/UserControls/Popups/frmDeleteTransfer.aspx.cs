@@ -261,7 +261,7 @@ namespace BridaNix.MRS.UserControls.Popups
             {
                 // Each ticket is moved by a single call with the current user as actor. A failure
                 // partway through leaves the earlier tickets already moved.
-                TicketAssignments.TransferTicket(t, UserHelper.ManagementUser.UserID, targetDepartmentID, targetGroupID, 0, InterfaceUsedTypes.AgentWebInterface);
+                TicketAssignments.TransferTicket(t, UserHelper.ManagementUser.UserID, targetDepartmentID, targetGroupID, 0, InterfaceUsedTypes.AgentWebInterface, null);
             }
         }
 

@@ -79,7 +79,7 @@ namespace BridaNix.MRS.UserControls.Popups
           // short-lived channel, or no channel, offers all current agents visible to this user.
           if (cce != null && !cce.IsShortLivedChannel)
           {
-            availableAgents = BridaNix.HelperClasses.Tracking.AgentTrackingItemList.GetCurrent(BridaNix.HelperClasses.Tracking.AgentTrackingItemList.SearchType.CurrentChannelID, cce.ChatChannelID);
+            availableAgents = BridaNix.HelperClasses.Tracking.AgentTrackingItemList.GetCurrent(BridaNix.HelperClasses.Tracking.AgentTrackingItemList.SearchType.Inner, cce.ChatChannelID);
           }
           else
           {
@@ -336,8 +336,8 @@ namespace BridaNix.MRS.UserControls.Popups
           cme.TextSubmitted = this.txtMessage.Text.Replace("\r", "\\r").Replace("\n", "\\n");
           cme.UserID = UserHelper.ManagementUser.UserID;
           cme.IsHTML = false;
-          cme.ViewRestriction = (int)ViewRestrictions.SharedView;
-          cme.ChatSenderType = (int)ChatSenderTypes.Agent;
+          cme.ViewRestriction = (int)BridaNix.Data.HelperClasses.ChatViewRestriction.None;
+          cme.ChatSenderType = (int)ChatChannelMessageEntity.ChatSenderTypes.FromAgent;
           cme.Save();
         }
 

@@ -206,7 +206,7 @@ namespace BridaNix.MRS.UserControls.Popups
 			// A JavaScript redirect needs the page to be a CustomPage; the cast throws for any
 			// other page type.
 			if (useJSRedirect)
-				((CustomPage)page).RedirectToLoginPage(CustomPage.RedirectType.JavaScript);
+				((CustomPage)page).RedirectToLoginPage(CustomPage.RedirectType.Management);
 			else
 				page.Response.Redirect(WebPath.VirtualAppPath + "root.aspx");
 		}

@@ -385,7 +385,7 @@ namespace BridaNix.MRS.UserControls.TicketControls
                 reply1.SearchTermsToHilight = SearchTermsToHilight;
                 // Replies arrive newest first, so the first ToCustomer reply seen is the newest
                 // outgoing one and gets IsFirstTo.
-                if (reply.MessageDirection == (int)MessageDirections.ToCustomer)
+                if (reply.MessageDirection == TicketMessageEntity.Direction_ToCustomer)
                 {
                     toexists = true;
                     // Once any incoming reply has been seen, later incoming replies are no longer
@@ -810,7 +810,7 @@ namespace BridaNix.MRS.UserControls.TicketControls
             {
                 get
                 {
-                    if (TheReply.MessageDirection == (int)MessageDirections.ToCustomer)
+                    if (TheReply.MessageDirection == TicketMessageEntity.Direction_ToCustomer)
                         return "replyout";
                     else
                         return "replyin";
