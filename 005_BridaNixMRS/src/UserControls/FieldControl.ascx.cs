@@ -259,7 +259,7 @@ namespace BridaNix.MRS.UserControls
                     // Multi-line text takes the default value even when IgnoreDefaultValue is set,
                     // unlike every other type.
                     theBox.Text = Field.DefaultValue;
-                    theBox.Mode = VTextBox.Modes.StartsWith;
+                    theBox.Mode = VTextBox.Modes.Text;
                     inputCell.Controls.Add(theBox);
                     break;
                 case CustomDataFieldEntity.DataTypes.Date:
@@ -291,7 +291,7 @@ namespace BridaNix.MRS.UserControls
                             theBox.Text = Field.DefaultValue;
                         }
                     }
-                    theBox.Mode = VTextBox.Modes.StartsWith;
+                    theBox.Mode = VTextBox.Modes.Text;
                     // AutoFill runs after the default is set, so a user's name or email overrides
                     // any default. It only does so when user data is present; otherwise the
                     // default stays.
@@ -317,7 +317,7 @@ namespace BridaNix.MRS.UserControls
                     {
                         theBox.Text = Field.DefaultValue;
                     }
-                    theBox.Mode = VTextBox.Modes.StartsWith;
+                    theBox.Mode = VTextBox.Modes.Text;
                     if (AutoFill)
                     {
                         if (Field.SpecialMapping == "UserDisplayName")
@@ -339,7 +339,7 @@ namespace BridaNix.MRS.UserControls
                     {
                         theBox.Text = Field.DefaultValue;
                     }
-                    theBox.Mode = VTextBox.Modes.StartsWith;
+                    theBox.Mode = VTextBox.Modes.Text;
                     if (AutoFill)
                     {
                         if (Field.SpecialMapping == "UserDisplayName")

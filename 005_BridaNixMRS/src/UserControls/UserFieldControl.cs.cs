@@ -195,7 +195,7 @@ namespace BridaNix.MRS.UserControls
 			/// <param name="AutoFill"></param>
 			public SVTextBox(CustomDataFieldEntity Field, bool AutoFill) : base(Field, AutoFill)
 			{
-				Mode = VTextBox.Modes.None;
+				Mode = VTextBox.Modes.Text;
 				TextMode = System.Web.UI.WebControls.TextBoxMode.SingleLine;
 				Width = System.Web.UI.WebControls.Unit.Empty;
 				Visible = Visible;
@@ -561,7 +561,7 @@ namespace BridaNix.MRS.UserControls
 					break;
 				default: // Anything else - PlainText, Integer, Double, Date, DateTime, Time, Email
 					theBox.Visible = true;
-					theBox.Mode = VTextBox.Modes.Required;
+					theBox.Mode = VTextBox.Modes.Text;
 					// Chat windows size the box by character columns; elsewhere it uses a fixed
 					// 380-pixel width.
 					if(!InChat)

@@ -78,37 +78,37 @@ namespace BridaNix.MRS.UserControls.Common
             SQLAuthenticationType.SelectedIndexChanged += AuthenticationType_SelectedIndexChanged;
 
             SQLServerName.ID = "sqlServerName";
-            SQLServerName.Mode = VTextBox.Modes.Required;
+            SQLServerName.Mode = VTextBox.Modes.Text;
 
             SQLDatabaseName.ID = "sqlDatabaseName";
-            SQLDatabaseName.Mode = VTextBox.Modes.Required;
+            SQLDatabaseName.Mode = VTextBox.Modes.Text;
 
             SQLDatabasePrefix.ID = "sqlDatabasePrefix";
-            SQLDatabasePrefix.Mode = VTextBox.Modes.Required;
+            SQLDatabasePrefix.Mode = VTextBox.Modes.Text;
 
             SQLDomainName.ID = "sqlDomainName";
-            SQLDomainName.Mode = VTextBox.Modes.Required;
+            SQLDomainName.Mode = VTextBox.Modes.Text;
 
             SQLUsername.ID = "sqlUsername";
-            SQLUsername.Mode = VTextBox.Modes.Required;
+            SQLUsername.Mode = VTextBox.Modes.Text;
 
             SQLPassword.ID = "sqlPassword";
-            SQLPassword.Mode = VTextBox.Modes.Optional;
+            SQLPassword.Mode = VTextBox.Modes.Password;
 
             MySqlServerName.ID = "mysqlServerName";
-            MySqlServerName.Mode = VTextBox.Modes.Required;
+            MySqlServerName.Mode = VTextBox.Modes.Text;
 
             MySqlCatalogName.ID = "mysqlDatabaseName";
-            MySqlCatalogName.Mode = VTextBox.Modes.Required;
+            MySqlCatalogName.Mode = VTextBox.Modes.Text;
 
             MySqlDatabasePrefix.ID = "mysqlDatabasePrefix";
-            MySqlDatabasePrefix.Mode = VTextBox.Modes.Required;
+            MySqlDatabasePrefix.Mode = VTextBox.Modes.Text;
 
             MySqlUsername.ID = "mysqlUsername";
-            MySqlUsername.Mode = VTextBox.Modes.Required;
+            MySqlUsername.Mode = VTextBox.Modes.Text;
 
             MySqlPassword.ID = "mysqlPassword";
-            MySqlPassword.Mode = VTextBox.Modes.Optional;
+            MySqlPassword.Mode = VTextBox.Modes.Password;
 
             Controls.Add(DatabaseType);
 
