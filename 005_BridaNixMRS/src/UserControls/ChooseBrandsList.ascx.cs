@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BridaNix.Data.Caching;
-using BridaNix.HelperClasses.Extension;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.Data;
 
@@ -76,11 +75,11 @@ namespace BridaNix.MRS.UserControls
 
         private void InitBrandList()
         {
-            var brandItems = BrandCache.GetAll().OrderBy(b => b.BrandName.GetTranslation()).ToList();
+            var brandItems = BrandCache.GetAll().OrderBy(b => TranslationHelper.GetTranslation(b.BrandName)).ToList();
 
             // Names are replaced with their translations because the list binds to BrandName.
             foreach (var brand in brandItems)
-                brand.BrandName = brand.BrandName.GetTranslation();
+                brand.BrandName = TranslationHelper.GetTranslation(brand.BrandName);
 
             chklistBrands.CheckBoxList.DataTextField = "BrandName";
             chklistBrands.CheckBoxList.DataValueField = "BrandID";

@@ -7,7 +7,6 @@ using BridaNix.Data.Caching;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.HelperClasses;
 using Telerik.Web.UI;
-using BridaNix.HelperClasses.Extension;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.HelperClasses.Tree;
 using BridaNix.HelperClasses.Tree.Survey;
@@ -67,7 +66,7 @@ namespace BridaNix.MRS.UserControls.PanelBarTemplates
         public static List<PanelTreeNode> GetBrandNodes()
         {
             var brandNodes = new List<PanelTreeNode>();
-            BrandCache.GetAll().OrderBy(b => b.BrandName.GetTranslation()).Each(b => brandNodes.Add(new SurveyBrandNode(b)));
+            BrandCache.GetAll().OrderBy(b => TranslationHelper.GetTranslation(b.BrandName)).Each(b => brandNodes.Add(new SurveyBrandNode(b)));
             return brandNodes;
         }
 

@@ -93,7 +93,7 @@ namespace BridaNix.MRS.UserControls.Popups
                 string s;
                 
                 // Load invite message from settings.
-                s = TranslationHelper.GetTranslation(UserSettingsCache.GetSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DefaultInvite));
+                s = TranslationHelper.GetTranslation(UserSettingsCache.GetSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DefaultInvitationMessage));
                 txtMessage.Text = s;
             }
         }
