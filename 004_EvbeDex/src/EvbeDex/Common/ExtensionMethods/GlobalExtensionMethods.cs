@@ -184,6 +184,11 @@ public static class Object_ExtensionMethods
         return value.ToString(CultureInfo.InvariantCulture);
     }
 
+    public static string ToInvariantString(this double value)
+    {
+        return value.ToString(CultureInfo.InvariantCulture);
+    }
+
     /// <summary>
     /// "1" for true and "0" for false, as SQL writes bits.
     /// </summary>
