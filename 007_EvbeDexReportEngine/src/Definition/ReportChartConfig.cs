@@ -492,7 +492,7 @@ namespace EvbeDex.ReportEngine.Definition
                     chartControl.YAxisPrefix = "";
                     chartControl.YAxisTitle = "";
                     // The x-axis categories come from the first series' points only.
-                    chartControl.SetXAxisValues<ChartData>(chartSeries[0].ChartNData, p => p.DataName);
+                    chartControl.SetXAxisValues<Charts.ChartData>(chartSeries[0].ChartNData, p => p.DataName);
 
                     string chartTypeToLower = ChartType;
 
@@ -502,22 +502,22 @@ namespace EvbeDex.ReportEngine.Definition
                     if (chartTypeToLower.ToLower().Contains("bar") || chartTypeToLower == "")
                     {
                         foreach (ChartSeries cSeries in chartSeries)
-                            chartControl.AddBarSeries<ChartData>(cSeries.ChartNData, cSeries.ChartSeriesName, p => p.DataValue);
+                            chartControl.AddBarSeries<Charts.ChartData>(cSeries.ChartNData, cSeries.ChartSeriesName, p => p.DataValue);
                     }
                     else if (chartTypeToLower.ToLower().Contains("pie"))
                     {
                         // A pie draws only the first series.
-                        chartControl.AddPie<ChartData>(chartSeries[0].ChartNData, chartSeries[0].ChartSeriesName, p => p.DataValue);
+                        chartControl.AddPie<Charts.ChartData>(chartSeries[0].ChartNData, chartSeries[0].ChartSeriesName, p => p.DataValue);
                     }
                     else if (chartTypeToLower.ToLower().Contains("line"))
                     {
                         foreach (ChartSeries cSeries in chartSeries)
-                            chartControl.AddLineSeries<ChartData>(cSeries.ChartNData, cSeries.ChartSeriesName, p => p.DataValue);
+                            chartControl.AddLineSeries<Charts.ChartData>(cSeries.ChartNData, cSeries.ChartSeriesName, p => p.DataValue);
                     }
                     else if (chartTypeToLower.ToLower().Contains("area"))
                     {
                         foreach (ChartSeries cSeries in chartSeries)
-                            chartControl.AddAreaSeries<ChartData>(cSeries.ChartNData, cSeries.ChartSeriesName, p => p.DataValue);
+                            chartControl.AddAreaSeries<Charts.ChartData>(cSeries.ChartNData, cSeries.ChartSeriesName, p => p.DataValue);
                     }
                     else if (!chartTypeToLower.ToLower().Contains("doughnut"))
                     {

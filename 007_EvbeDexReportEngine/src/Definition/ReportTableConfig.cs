@@ -9,8 +9,6 @@ using System.Web.UI.WebControls;
 using System.Web;
 using EvbeDex.ReportEngine.Rendering;
 using EvbeDex.Common;
-using EvbeDex.DataProvider;
-using EvbeDex.ReportBusiness;
 using System.IO;
 namespace EvbeDex.ReportEngine.Definition
 {
@@ -433,14 +431,14 @@ namespace EvbeDex.ReportEngine.Definition
                                         }
                                     }
                                 }
-                                if (rpt.Target !=(int)RenderTarget.Excel)
+                                if (rpt.Target !=RenderingTargets.Excel)
                                 {
                                     foreach (LinkColumn l in Links)
                                     {
                                         if (l.Column.EqualsInvariant(myCol))
                                         {
                                             string imgUrl = "";
-                                            if (l.ImageUrl != "" && rpt.Target != (int)RenderTarget.Excel)
+                                            if (l.ImageUrl != "" && rpt.Target != RenderingTargets.Excel)
                                             {
                                                 imgUrl = "<img src=\"" + string.Format(l.ImageUrl, Path.Combine(ReportEngineWebPath.VirtualSkinPath, rpt.UsedDefinition.ThemeName)) + "\" />";
                                             }

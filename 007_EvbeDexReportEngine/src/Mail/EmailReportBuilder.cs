@@ -4,6 +4,7 @@ using System.IO;
 using System.Net.Mail;
 using System.Text;
 using EvbeDex.ReportEngine.Definition;
+using EvbeDex.ReportEngine.Rendering;
 using Encoder = EvbeDex.Common.Text.Encoder;
 
 namespace EvbeDex.ReportEngine.Mail
@@ -55,11 +56,11 @@ namespace EvbeDex.ReportEngine.Mail
                 {
                     if (ers.Format.EqualsInvariant("html"))
                     {
-                        report.Target = ReportOutputTarget.Htm;
+                        report.Target = RenderingTargets.HtmlEmail;
                     }
                     else
                     {
-                        report.Target = ReportOutputTarget.Eml;
+                        report.Target = RenderingTargets.Plain;
                     }
                     ChartPart cp = new ChartPart();
                     // Each chart gets a new temporary PNG path, and a content ID whose position
@@ -178,11 +179,11 @@ namespace EvbeDex.ReportEngine.Mail
             {
                 if (ers.Format.EqualsInvariant("html"))
                 {
-                    ers.Reports[i].Target = ReportOutputTarget.Htm;
+                    ers.Reports[i].Target = RenderingTargets.HtmlEmail;
                 }
                 else
                 {
-                    ers.Reports[i].Target = ReportOutputTarget.Eml;
+                    ers.Reports[i].Target = RenderingTargets.Plain;
                 }
                 // When there is a single report it is both first and last, so the second check
                 // leaves it with the footer and no head.
@@ -309,11 +310,11 @@ namespace EvbeDex.ReportEngine.Mail
                 {
                     if (ers.Format.EqualsInvariant("html"))
                     {
-                        ers.Reports[i].Target = ReportOutputTarget.Htm;
+                        ers.Reports[i].Target = RenderingTargets.HtmlEmail;
                     }
                     else
                     {
-                        ers.Reports[i].Target = ReportOutputTarget.Eml;
+                        ers.Reports[i].Target = RenderingTargets.Plain;
                     }
 
                     // Determine if this is the first or last report

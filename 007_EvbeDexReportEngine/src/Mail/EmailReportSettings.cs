@@ -1,8 +1,6 @@
 using System.Net.Mail;
 using System.Collections.Generic;
 using System.Web.UI;
-using EvbeDex.ReportEngine.Core;
-using EvbeDex.ReportEngine.Presentation;
 
 namespace EvbeDex.ReportEngine.Mail
 {

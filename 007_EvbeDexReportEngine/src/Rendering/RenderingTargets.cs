@@ -30,5 +30,10 @@ namespace EvbeDex.ReportEngine.Rendering
         /// Numeric Value: 0x0005
         /// </summary> 
         public const int TAB = 0x0005;
+        /// <summary>
+        /// Excel output constant; tables rendered for it carry no links.
+        /// Numeric Value: 0x0006
+        /// </summary> 
+        public const int Excel = 0x0006;
     }
 }
