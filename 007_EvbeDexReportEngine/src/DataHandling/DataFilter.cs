@@ -87,6 +87,8 @@ namespace EvbeDex.ReportEngine.DataHandling
                         if (xmlRead.HasAttributes)
                         {
                             DataFilter tempDF = new DataFilter();
+                            // Read before the reader moves onto the attributes.
+                            bool isEmpty = xmlRead.IsEmptyElement;
 
                             while (xmlRead.MoveToNextAttribute())
                             {
@@ -97,8 +99,9 @@ namespace EvbeDex.ReportEngine.DataHandling
                             }
 
                             // The reader is left on the last attribute here. The next Read moves
-                            // on to the children of FilterOptions.
-                            LoadFilterContents(xmlRead, tempDF);
+                            // on to the children of FilterOptions; an empty element has none.
+                            if (!isEmpty)
+                                LoadFilterContents(xmlRead, tempDF);
 
                             rptFilters.Add(tempDF);
                         }
@@ -136,8 +139,7 @@ namespace EvbeDex.ReportEngine.DataHandling
 
         private void LoadFilterContents(XmlTextReader xmlRead, DataFilter df)
         {
-            // Stops at the closing FilterOptions tag or at the end of the file. A FilterOptions
-            // element without children may run on into the next FilterOptions element.
+            // Stops at the closing FilterOptions tag or at the end of the file.
             while (xmlRead.Name != "FilterOptions")
             {
                 if (!xmlRead.Read())

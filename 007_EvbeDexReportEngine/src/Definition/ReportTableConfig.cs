@@ -618,8 +618,8 @@ namespace EvbeDex.ReportEngine.Definition
             // visible column 0, or at colSpan - 1.
             int startIndex = (ARImplement.ToLowerInvariant() != "true") ? colSpanCheck + 1 : colSpanCheck;
 
-            // The index i is into the visible columns only, yet the Determine methods use it to
-            // index Data's full lists. The two line up only while no column before i is hidden.
+            // The index i is into the visible columns only; the Determine methods are given the
+            // column's index in Data's full lists.
             DataItem filteredReportItems = Data.FilterVisibleItems();
             for (int i = startIndex; i < filteredReportItems.Column.Count; i++)
             {
@@ -642,16 +642,17 @@ namespace EvbeDex.ReportEngine.Definition
                 if (check)
                 {
                     renderer.Append("<td class=\"" + cssclass + "\" style=\"text-align: " + FooterAlign + "\">");
+                    int column = Data.Column.IndexOf(filteredReportItems.Column[i]);
                     switch (FooterItems[footerPos].FooterName)
                     {
                         case "OtherItems":
-                            renderer.Append(DetermineOtherItems(rpt, i, dr));
+                            renderer.Append(DetermineOtherItems(rpt, column, dr));
                             break;
                         case "Totals":
-                            renderer.Append(DetermineTotalItems(rpt, i, dr));
+                            renderer.Append(DetermineTotalItems(rpt, column, dr));
                             break;
                         case "Averages":
-                            renderer.Append(DetermineAverages(rpt, i, dr));
+                            renderer.Append(DetermineAverages(rpt, column, dr));
                             break;
                         default:
                             break;

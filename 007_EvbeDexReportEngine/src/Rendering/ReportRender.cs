@@ -181,25 +181,25 @@ namespace EvbeDex.ReportEngine.Rendering
 
                         foreach (string tmpCol in def.TableConfig[i].Data.Column)
                         {
-                            // Every data column is formatted, even those not listed in the
-                            // configuration, before the name check below. FormatString and ColType
-                            // are indexed by the data table's column position, so they need at
-                            // least as many entries as rpt.DT has columns.
+                            // FormatString and ColType are those of the configured column, c.
+                            int c = def.TableConfig[i].Data.Column.IndexOf(tmpCol);
                             for (int x = 0; x < rpt.DT.Columns.Count; x++)
                             {
+                                if (!tmpCol.EqualsInvariant(rpt.DT.Columns[x].ColumnName))
+                                    continue;
                                 var curDataVal = sortedData[j][x];
 
                                 string curDataFormatted = "";
 
-                                if (def.TableConfig[i].Data.FormatString[x].EqualsInvariant("{0:stquarter}"))
+                                if (def.TableConfig[i].Data.FormatString[c].EqualsInvariant("{0:stquarter}"))
                                 {
                                     curDataFormatted = ReportingEngine.DetermineQuarter(curDataVal);
                                 }
-                                else if (def.TableConfig[i].Data.FormatString[x].EqualsInvariant("{0:currency}"))
+                                else if (def.TableConfig[i].Data.FormatString[c].EqualsInvariant("{0:currency}"))
                                 {
                                     curDataFormatted = ReportingEngine.DetermineCurrency(curDataVal);
                                 }
-                                else if (def.TableConfig[i].Data.ColType[x].EqualsInvariant("timespan"))
+                                else if (def.TableConfig[i].Data.ColType[c].EqualsInvariant("timespan"))
                                 {
                                     var timeSpanData = TimeSpan.Zero;
 
@@ -208,18 +208,18 @@ namespace EvbeDex.ReportEngine.Rendering
                                     if (!string.IsNullOrEmpty(curDataVal.ToString()))
                                         timeSpanData = (TimeSpan)curDataVal;
 
-                                    if (def.TableConfig[i].Data.FormatString[x].EqualsInvariant("{0:timespanwithseconds}"))
+                                    if (def.TableConfig[i].Data.FormatString[c].EqualsInvariant("{0:timespanwithseconds}"))
                                     {
-                                        curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[x], new EvbeDex.Common.TimeSpanExtendedView(timeSpanData, true));
+                                        curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[c], new EvbeDex.Common.TimeSpanExtendedView(timeSpanData, true));
                                     }
                                     else
                                     {
-                                        curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[x], new EvbeDex.Common.TimeSpanExtendedView(timeSpanData));
+                                        curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[c], new EvbeDex.Common.TimeSpanExtendedView(timeSpanData));
                                     }
                                 }
                                 else
                                 {
-                                    curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[x], curDataVal);
+                                    curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[c], curDataVal);
                                 }
 
                                 // Commas are removed from the value so that a formatted number
@@ -307,43 +307,42 @@ namespace EvbeDex.ReportEngine.Rendering
 
                         foreach (string tmpCol in def.TableConfig[i].Data.Column)
                         {
+                            int c = def.TableConfig[i].Data.Column.IndexOf(tmpCol);
                             for (int x = 0; x < rpt.DT.Columns.Count; x++)
                             {
-                                // Only matching columns are formatted here, unlike the CSV loop,
-                                // which formats every column before matching.
                                 if (tmpCol.EqualsInvariant(rpt.DT.Columns[x].ColumnName))
                                 {
                                     var curDataVal = sortedData[j][x];
 
                                     string curDataFormatted = "";
 
-                                    if (def.TableConfig[i].Data.FormatString[x].EqualsInvariant("{0:stquarter}"))
+                                    if (def.TableConfig[i].Data.FormatString[c].EqualsInvariant("{0:stquarter}"))
                                     {
                                         curDataFormatted = ReportingEngine.DetermineQuarter(curDataVal);
                                     }
-                                    else if (def.TableConfig[i].Data.FormatString[x].EqualsInvariant("{0:currency}"))
+                                    else if (def.TableConfig[i].Data.FormatString[c].EqualsInvariant("{0:currency}"))
                                     {
                                         curDataFormatted = ReportingEngine.DetermineCurrency(curDataVal);
                                     }
-                                    else if (def.TableConfig[i].Data.ColType[x].EqualsInvariant("timespan"))
+                                    else if (def.TableConfig[i].Data.ColType[c].EqualsInvariant("timespan"))
                                     {
                                         var timeSpanData = TimeSpan.Zero;
 
                                         if (!string.IsNullOrEmpty(curDataVal.ToString()))
                                             timeSpanData = (TimeSpan)curDataVal;
 
-                                        if (def.TableConfig[i].Data.FormatString[x].EqualsInvariant("{0:timespanwithseconds}"))
+                                        if (def.TableConfig[i].Data.FormatString[c].EqualsInvariant("{0:timespanwithseconds}"))
                                         {
-                                            curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[x], new EvbeDex.Common.TimeSpanExtendedView(timeSpanData, true));
+                                            curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[c], new EvbeDex.Common.TimeSpanExtendedView(timeSpanData, true));
                                         }
                                         else
                                         {
-                                            curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[x], new EvbeDex.Common.TimeSpanExtendedView(timeSpanData));
+                                            curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[c], new EvbeDex.Common.TimeSpanExtendedView(timeSpanData));
                                         }
                                     }
                                     else
                                     {
-                                        curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[x], curDataVal);
+                                        curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[c], curDataVal);
                                     }
 
                                     if (x <= def.TableConfig[i].Data.Column.Count)
