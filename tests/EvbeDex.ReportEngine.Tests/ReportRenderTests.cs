@@ -83,7 +83,7 @@ namespace EvbeDex.ReportEngine.Tests
             Assert.Equal("reports@example.com", message.From.Mailboxes.Single().Address);
             Assert.Equal(new[] { "ann@example.com", "bob@example.com" }, message.To.Mailboxes.Select(m => m.Address));
             Assert.Equal("Weekly report", message.Subject);
-            Assert.True(mail.Split('\n').Where(l => !l.StartsWith(" ")).All(l => l.TrimEnd('\r').Length <= 76), "no line passes 76 characters");
+            Assert.True(mail.Split('\n').All(l => l.TrimEnd('\r').Length <= 76), "no line passes 76 characters");
 
             string html = message.HtmlBody;
             Assert.StartsWith("<html><head>", html.Trim());
