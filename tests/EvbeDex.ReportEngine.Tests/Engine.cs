@@ -86,7 +86,7 @@ namespace EvbeDex.ReportEngine.Tests
 </Report>");
             Write("export.xml", @"<Report id=""" + ExportId + @""" title=""Export"" friendly=""Export"">
   <Row><Column>
-    <Table dataItemGuid=""d1000000000000000000000000000001""><Values columns=""User,Tickets"" /></Table>
+    <Table dataItemGuid=""d1000000000000000000000000000001""><Values columns=""User,Tickets,HandleTime"" /></Table>
   </Column></Row>
   <Row><Column>
     <Table dataItemGuid=""d1000000000000000000000000000001""><Values columns=""User,Chats"" /></Table>

@@ -44,13 +44,13 @@ namespace EvbeDex.ReportEngine.Tests
         [Fact]
         public void Exports_FormatEachTableColumnWithItsOwnFormat()
         {
-            Action<DataTable> rows = Engine.Agents(new object[] { "Ann", 0, 5, 0, 1234 }, new object[] { "Bob", 0, 12, 0, 7 });
+            Action<DataTable> rows = Engine.Agents(new object[] { "Ann", 0, 5, 90, 1234 }, new object[] { "Bob", 0, 12, 0, 7 });
 
             Report csv = Engine.GetReport(Engine.ExportId, rows);
             csv.Target = RenderingTargets.CSV;
             string[] csvLines = csv.Generate().Split(new[] { Environment.NewLine }, StringSplitOptions.None);
             // The second table's columns come after the first's in the data table.
-            Assert.Equal(new[] { "Agent,Tickets,", "Ann,5,", "Bob,12,", "Agent,Chats,", "Ann,1234,", "Bob,7," }, csvLines.Take(6));
+            Assert.Equal(new[] { "Agent,Tickets,Handle time,", "Ann,5,1:30,", "Bob,12,0:00,", "Agent,Chats,", "Ann,1234,", "Bob,7," }, csvLines.Take(6));
 
             Report tab = Engine.GetReport(Engine.ExportId, rows);
             tab.Target = RenderingTargets.TAB;

@@ -231,7 +231,7 @@ namespace EvbeDex.ReportEngine.Rendering
                                 // in the data writes nothing.
                                 if (tmpCol.EqualsInvariant(rpt.DT.Columns[x].ColumnName))
                                 {
-                                    if (x <= def.TableConfig[i].Data.Column.Count)
+                                    if (c <= def.TableConfig[i].Data.Column.Count)
                                     {
                                         curRow += ReportingEngine.Translate(curDataFormatted) + ",";
                                     }
@@ -345,7 +345,7 @@ namespace EvbeDex.ReportEngine.Rendering
                                         curDataFormatted = string.Format(def.TableConfig[i].Data.FormatString[c], curDataVal);
                                     }
 
-                                    if (x <= def.TableConfig[i].Data.Column.Count)
+                                    if (c <= def.TableConfig[i].Data.Column.Count)
                                     {
                                         curRow += ReportingEngine.Translate(curDataFormatted) + "\t";
                                     }
