@@ -14,7 +14,6 @@ namespace BridaNix.MRS.UserControls.Popups
 	using BridaNix.HelperClasses.BusinessLogic;
 	using MRS.HelperClasses;
 	using BridaNix.Data.HelperClasses;
-	using Data.Extensions;
 
 
 	#endregion
@@ -146,7 +145,7 @@ namespace BridaNix.MRS.UserControls.Popups
 				// Tickets are redistributed one group at a time, across every group the user
 				// belongs to.
 				foreach (GroupEntity ge in GroupCache.GetByUser(this.UserID))
-					TicketHandling.RedistributeTickets(this.UserID, ge, InterfaceUsedTypes.Unknown, false);
+					TicketHandling.RedistributeTickets(this.UserID, ge, InterfaceUsedTypes.AgentWebInterface, false);
 			}
 
 			if (chkHandoffChats.Visible && chkHandoffChats.Checked)
@@ -207,7 +206,7 @@ namespace BridaNix.MRS.UserControls.Popups
 			// A JavaScript redirect needs the page to be a CustomPage; the cast throws for any
 			// other page type.
 			if (useJSRedirect)
-				((CustomPage)page).RedirectToLoginPage(CustomPage.RedirectType.JavaScript);
+				((CustomPage)page).RedirectToLoginPage(CustomPage.RedirectType.Management);
 			else
 				page.Response.Redirect(WebPath.VirtualAppPath + "root.aspx");
 		}
