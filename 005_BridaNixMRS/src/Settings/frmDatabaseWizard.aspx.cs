@@ -37,6 +37,14 @@ namespace BridaNix.MRS.Settings {
         protected System.Web.UI.Timer UpdateTimer1;
 
         /// <summary>
+        /// The answer the create-database prompt hands back to this page, serialized as JSON.
+        /// </summary>
+        public class PromptObject {
+            public bool DoPrompt { get; set; }
+            public bool ShowMsgOnError { get; set; }
+        }
+
+        /// <summary>
         /// The wizard is shown only when an upgrade is needed and none is already in progress.
         /// </summary>
         public static bool ShouldShowDatabaseWizard {
