@@ -1,6 +1,5 @@
 using System;
 using Telerik.WebControls;
-using EvbeDex.Web.HyperControls;
 using System.Web.UI.WebControls;
 using EvbeDex.Web;
 using System.Web.UI;

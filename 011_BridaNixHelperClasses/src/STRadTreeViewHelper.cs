@@ -5,7 +5,7 @@ using BridaNix.Data;
 using EvbeDex.Web;
 using BridaNix.MRS.HelperClasses;
 using Telerik.WebControls;
-using BridaNix.Data.Strings.About;
+using static BridaNix.Data.Strings.About;
 
 namespace BridaNix.HelperClasses
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Web;
-using BridaNix.MRS.HelperClasses.GlobalSettings;
+using static BridaNix.MRS.HelperClasses.GlobalSettings;
 using BridaNix.HelperClasses;
 
 namespace BridaNix.HelperClasses

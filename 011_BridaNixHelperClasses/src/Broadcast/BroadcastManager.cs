@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using EvbeDex.Common.Validation;
-using EvbeDex.Configuration;
-using EvbeDex.ConsoleEngine;
 using BridaNix.Data;
 using BridaNix.HelperClasses.Tracking;
 

@@ -7,7 +7,6 @@ using System.Web;
 
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Extensions;
 using BridaNix.Data.Utilities;
 
 using BridaNix.HelperClasses.Caching;

@@ -8,7 +8,6 @@ using BridaNix.Data.HelperClasses;
 using BridaNix.Data.SpecialQueries;
 using BridaNix.Business;
 using BridaNix.Business.Tickets;
-using BridaNix.Business.Chats;
 using BridaNix.MRS.HelperClasses;
 
 namespace BridaNix.HelperClasses.BusinessLogic

@@ -10,10 +10,8 @@ using System.Xml.Serialization;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.Data.Utilities;
-using BridaNix.HelperClasses.Utility;
 
 using EvbeDex.Common.Logging;
-using EvbeDex.Common.Scheduler;
 
 namespace BridaNix.HelperClasses.BusinessLogic
 {

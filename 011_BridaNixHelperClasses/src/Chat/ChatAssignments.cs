@@ -7,7 +7,6 @@ using BridaNix.Business;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.Data.Enums;
-using BridaNix.Data.Extensions;
 using BridaNix.MRS.HelperClasses;
 
 namespace BridaNix.HelperClasses.Chat

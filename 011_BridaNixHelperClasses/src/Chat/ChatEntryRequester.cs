@@ -1,4 +1,3 @@
-using BridaNix.HelperClasses.Auth;
 
 namespace BridaNix.HelperClasses.Chat
 {

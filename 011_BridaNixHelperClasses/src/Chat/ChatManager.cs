@@ -9,7 +9,6 @@ using EvbeDex.Indexing;
 using BridaNix.HelperClasses.Tracking;
 using System.Globalization;
 using System.IO;
-using EvbeDex.Common.DataAccess;
 using BridaNix.HelperClasses.Email;
 
 namespace BridaNix.HelperClasses.Chat

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.MRS.HelperClasses.GlobalSettings;
+using static BridaNix.MRS.HelperClasses.GlobalSettings;
 using System.Threading;
 using EvbeDex.Common.Logging;
 

@@ -10,7 +10,7 @@ using BridaNix.Data.Caching;
 using BridaNix.Data.HelperClasses;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.MRS.HelperClasses.GlobalSettings;
+using static BridaNix.MRS.HelperClasses.GlobalSettings;
 using EvbeDex.Common;
 using EvbeDex.Common.Text;
 using EvbeDex.SmarterMail.Mime;

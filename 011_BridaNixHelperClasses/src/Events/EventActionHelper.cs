@@ -18,10 +18,7 @@ using BridaNix.HelperClasses.Events;
 using BridaNix.HelperClasses.Surveys;
 using BridaNix.HelperClasses.Tracking;
 using BridaNix.HelperClasses.Translation;
-using BridaNix.HelperClasses.Winforms;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.SharedControls;
-using BridaNix.SystemAdmin.HelperClasses;
 
 using EvbeDex.Common;
 using EvbeDex.Common.Text;

@@ -6,8 +6,6 @@ using System.Web;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.Data.Utilities;
-using BridaNix.EmailEngine.EmailClient.MailMessage;
-using BridaNix.HelperClasses.Utility;
 using BridaNix.MRS.HelperClasses;
 
 using EvbeDex.Data;
@@ -19,7 +17,6 @@ using EvbeDex.Web;
 using EvbeDex.HyperControls;
 
 using BridaNix.Data.SpecialQueries;
-using BridaNix.Data.Utilities.Data;
 
 using Telerik.Web.UI;
 

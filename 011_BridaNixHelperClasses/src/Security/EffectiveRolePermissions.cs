@@ -7,7 +7,6 @@ using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.Data.Enums;
-using BridaNix.Data.QueryHelpers;
 
 namespace BridaNix.HelperClasses.Security
 {

@@ -1,5 +1,4 @@
 using System;
-using EvbeDex.HyperControls.WebControls;
 using BridaNix.Data;
 
 namespace BridaNix.HelperClasses.Surveys

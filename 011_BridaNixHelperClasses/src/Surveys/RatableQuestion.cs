@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using BridaNix.Data;
 using BridaNix.Data.Enums;
-using BridaNix.Data.QueryHelpers;
 using BridaNix.HelperClasses.Surveys.WebControls;
 
 namespace BridaNix.HelperClasses.Surveys

@@ -1,5 +1,4 @@
 using BridaNix.Data;
-using BridaNix.Data.Surveys;
 
 namespace BridaNix.HelperClasses.Surveys
 {

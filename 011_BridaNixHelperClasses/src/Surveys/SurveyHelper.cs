@@ -2,18 +2,11 @@ using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.Data.Utilities;
 
-using EvbeDex.Common.Backup;
 using EvbeDex.Common.Logging;
-using EvbeDex.Common.Scheduler;
 
-using BridaNix.Data.Search;
-using BridaNix.Data.Search.Indexer;
 using BridaNix.Data.SpecialQueries;
-using BridaNix.Data.Utilities.Data;
 
-using BridaNix.EmailEngine.EmailClient.MailMessage;
 using BridaNix.HelperClasses.Email;
-using BridaNix.HelperClasses.Utility;
 
 using EvbeDex.Data;
 

@@ -1,6 +1,5 @@
 using System.Linq;
 using BridaNix.Data;
-using BridaNix.HelperClasses.Surveys.Enums;
 using BridaNix.HelperClasses.Surveys.WebControls;
 
 namespace BridaNix.HelperClasses.Surveys

@@ -7,7 +7,7 @@ namespace BridaNix.HelperClasses.Threads
 	using EvbeDex.Common.Text;
 	using EvbeDex.Licensing;
 	using BridaNix.MRS.HelperClasses;
-	using BridaNix.MRS.HelperClasses.GlobalSettings;
+	using static BridaNix.MRS.HelperClasses.GlobalSettings;
 
 	/// <summary>
 	/// This class handles the checking for license status in the background

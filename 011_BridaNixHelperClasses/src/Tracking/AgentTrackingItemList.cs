@@ -5,7 +5,6 @@ using System.Threading;
 
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.AgentChatSystem;
 using BridaNix.HelperClasses.ChatChannels;
 
 

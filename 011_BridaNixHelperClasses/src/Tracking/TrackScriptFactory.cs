@@ -4,7 +4,7 @@ using System.IO;
 using System.Web;
 using BridaNix.HelperClasses.Security;
 using BridaNix.Business;
-using BridaNix.MRS.HelperClasses.GlobalSettings;
+using static BridaNix.MRS.HelperClasses.GlobalSettings;
 
 namespace BridaNix.HelperClasses.Tracking
 {

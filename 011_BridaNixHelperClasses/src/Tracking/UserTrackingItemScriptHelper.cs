@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Text;
-using BridaNix.MRS.HelperClasses.GlobalSettings;
+using static BridaNix.MRS.HelperClasses.GlobalSettings;
 using System.Web;
 using EvbeDex.Common;
 using BridaNix.Data.Caching;

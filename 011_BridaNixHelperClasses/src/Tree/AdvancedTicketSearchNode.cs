@@ -1,6 +1,5 @@
 using EvbeDex.Web;
 using BridaNix.Data;
-using BridaNix.HelperClasses.Context;
 
 namespace BridaNix.HelperClasses.Tree
 {

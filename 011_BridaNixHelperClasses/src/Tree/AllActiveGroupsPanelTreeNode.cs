@@ -1,4 +1,3 @@
-using EvbeDex.Common.Serialization;
 
 namespace BridaNix.HelperClasses.Tree
 {

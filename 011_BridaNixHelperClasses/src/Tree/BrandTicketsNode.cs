@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using BridaNix.HelperClasses.Translation;
-using EvbeDex.Web.Framework.Constants;
 using BridaNix.Data;
 using BridaNix.HelperClasses.Panel;
 using BridaNix.MRS.HelperClasses;

@@ -1,7 +1,5 @@
-using EvbeDex.Web.UI.UltraWebNavigator;
 using BridaNix.Data;
 using BridaNix.HelperClasses.Panel;
-using BridaNix.HelperClasses.Settings.PanelSettings;
 
 namespace BridaNix.HelperClasses.Tree
 {

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using BridaNix.Data.Caching.EntityCache;
 using BridaNix.MRS.HelperClasses;
 using EvbeDex.Web;
 using BridaNix.Data;
-using BridaNix.MRS.DataLayer;
 
 namespace BridaNix.HelperClasses.Tree
 {

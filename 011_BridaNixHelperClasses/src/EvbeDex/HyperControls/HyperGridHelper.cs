@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Web;
 using System.Web.UI;
-using EvbeDex.HyperControls.WebControlHelpers;
 
 namespace EvbeDex.HyperControls
 {

@@ -5,8 +5,6 @@ using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using BridaNix.Data;
-using EvbeDex.Surveys;
-using BridaNix.Data.Surveys;
 
 namespace BridaNix.HelperClasses.Surveys.WebControls
 {

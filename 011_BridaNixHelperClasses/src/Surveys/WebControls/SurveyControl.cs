@@ -148,4 +148,17 @@ namespace BridaNix.HelperClasses.Surveys.WebControls
         public string SurveyName { get; set; }
         public int SurveyOfferedUserContextID { get; set; }
     }
+
+    /// <summary>
+    /// Event Arguments triggered when a Survey submission fails, with the message to show
+    /// </summary>
+    public class FailedSubmitEventArgs : EventArgs
+    {
+        public string ErrorMessage { get; private set; }
+
+        public FailedSubmitEventArgs(string errorMessage)
+        {
+            ErrorMessage = errorMessage;
+        }
+    }
 }

@@ -11,7 +11,6 @@ using System.Threading;
 using BridaNix.Data.Events;
 using EvbeDex.Web.WebServices;
 using System.Diagnostics;
-using BridaNix.Data.Mail;
 using BridaNix.HelperClasses.Tracking;
 
 namespace BridaNix.HelperClasses.Threads.Processes

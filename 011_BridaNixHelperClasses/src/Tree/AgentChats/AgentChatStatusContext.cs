@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using BridaNix.Data;
-using EvbeDex.Common.Serialization;
 using BridaNix.HelperClasses.Tracking;
 using Telerik.Web.UI;
 using EvbeDex.Web;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BridaNix.Data;
-using EvbeDex.Common.Serialization;
 using Telerik.Web.UI;
 
 namespace BridaNix.HelperClasses.Tree.Survey

@@ -4,7 +4,6 @@ using BridaNix.HelperClasses.Tree.AgentChats;
 using System.Web;
 using EvbeDex.Common;
 using BridaNix.HelperClasses.ChatChannels;
-using BridaNix.Data.AgentChatSystem;
 
 
 namespace BridaNix.HelperClasses.Tree.TreePanel

@@ -6,7 +6,6 @@ using EvbeDex.Web;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses.Tree;
-using BridaNix.Data.CustomEntities;
 using BridaNix.HelperClasses.Translation;
 
 namespace BridaNix.HelperClasses.Tree.TreePanel

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Telerik.Web.UI;
 using System.Web.UI;
 using BridaNix.Data;
-using BridaNix.HelperClasses.Auth;
 using BridaNix.HelperClasses.Caching;
 using BridaNix.HelperClasses.Tree;
 

@@ -70,7 +70,7 @@ namespace BridaNix.HelperClasses.Surveys.WebControls.Editors
         /// Saves the user's input to the specified <see cref="SerializableSurveyQuestion"/>
         /// </summary>
         /// <param name="toSaveTo">Serializable Survey Question to save to</param>
-        public override void Save(Data.SerializableSurveyQuestion toSaveTo)
+        public override void Save(SerializableSurveyQuestion toSaveTo)
         {
             toSaveTo.IsRequired = RequiredSetting.Checked;
             toSaveTo.Question = QuestionTextSetting.Text;

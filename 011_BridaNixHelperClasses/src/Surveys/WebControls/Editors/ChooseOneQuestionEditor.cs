@@ -3,10 +3,9 @@ using System.Text;
 using System.Web.UI.WebControls;
 using EvbeDex.HyperControls;
 using BridaNix.Data;
-using BridaNix.Data.Strings;
+using static BridaNix.Data.Strings;
 using EvbeDex.Common;
 using System.Collections.Generic;
-using BridaNix.HelperClasses.Data;
 
 namespace BridaNix.HelperClasses.Surveys.WebControls.Editors {
     /// <summary>
@@ -115,26 +114,26 @@ namespace BridaNix.HelperClasses.Surveys.WebControls.Editors {
             string rawOptions = editor.Text;
             string[] options = rawOptions.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
             if (options.Length == 0) {
-                errorMessage = Survey.QuestionEditor.Error_NoOptions;
+                errorMessage = Strings.Survey.QuestionEditor.Error_NoOptions;
                 return false;
             }
             for (int i = 0; i < options.Length; i++) {
                 string[] parts = options[i].Split(new char[] { ':' });
                 // A ':' in the option text makes more than two parts and fails here.
                 if (parts.Length != 2) {
-                    errorMessage = string.Format(Survey.QuestionEditor.Error_SyntaxError, i + 1);
+                    errorMessage = string.Format(Strings.Survey.QuestionEditor.Error_SyntaxError, i + 1);
                     return false;
                 }
                 string text = parts[0];
                 if (text == string.Empty) {
-                    errorMessage = string.Format(Survey.QuestionEditor.Error_SyntaxError, i + 1);
+                    errorMessage = string.Format(Strings.Survey.QuestionEditor.Error_SyntaxError, i + 1);
                     return false;
                 }
                 string value = parts[1];
                 //is value numeric?
                 double tempValue;
                 if (value == string.Empty || !double.TryParse(value, out tempValue)) {
-                    errorMessage = string.Format(Survey.QuestionEditor.Error_SyntaxError, i + 1);
+                    errorMessage = string.Format(Strings.Survey.QuestionEditor.Error_SyntaxError, i + 1);
                     return false;
                 }
             }

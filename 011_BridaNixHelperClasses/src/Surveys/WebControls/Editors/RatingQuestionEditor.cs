@@ -69,7 +69,7 @@ namespace BridaNix.HelperClasses.Surveys.WebControls.Editors
                 toSaveTo.QuestionAdded = DateTime.UtcNow;
             }
 
-            toSaveTo.QuestionType = Data.QuestionType.Rating;
+            toSaveTo.QuestionType = QuestionType.Rating;
             // Throws if the weight text is not a number; IsValid is expected to run first.
             toSaveTo.Weight = Convert.ToDouble(WeightSetting.Text);
 

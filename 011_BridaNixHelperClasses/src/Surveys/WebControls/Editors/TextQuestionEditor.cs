@@ -1,6 +1,4 @@
 using System;
-using EvbeDex.HyperControls.WebControls;
-using EvbeDex.Web.Controls.WebControls;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;

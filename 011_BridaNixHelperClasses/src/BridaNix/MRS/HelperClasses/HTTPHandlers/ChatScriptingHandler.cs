@@ -18,7 +18,7 @@ using EvbeDex.Common;
 using EvbeDex.Web;
 using EvbeDex.Web.HttpHandlers;
 using BridaNix.Data;
-using BridaNix.Data.Strings;
+using static BridaNix.Data.Strings;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.HelperClasses.Translation;

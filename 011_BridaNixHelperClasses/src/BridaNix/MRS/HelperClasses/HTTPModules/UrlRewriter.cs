@@ -2,7 +2,6 @@ using System;
 using System.Web;
 using System.Web.Security;
 using System.Text.RegularExpressions;
-using EvbeDex.Common.Security.Encodings;
 
 namespace BridaNix.MRS.HelperClasses.HTTPModules
 {

@@ -10,7 +10,7 @@ using System.Web;
 using BridaNix.Data.Caching;
 using EvbeDex.Common;
 
-namespace BridaNix.WELRONIA.HelperClasses
+namespace BridaNix.MRS.HelperClasses
 {
 	public class UserHelper
     {
