@@ -548,7 +548,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
 			System.Text.StringBuilder buffer = new System.Text.StringBuilder();
 			foreach (string email in toText.Split(' '))
 			{
-				if (email.IndexOf('@') > -1 && Parser.VerifyEmail(email) && email.ToLowerInvariant() != excludeAddress)
+				if (email.IndexOf('@') > -1 && EmailParser.IsValidEmail(email) && email.ToLowerInvariant() != excludeAddress)
 				{
 					if (buffer.Length != 0)
 						buffer.Append(',');

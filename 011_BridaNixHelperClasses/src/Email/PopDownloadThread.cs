@@ -35,7 +35,7 @@ namespace BridaNix.HelperClasses.Email
 
         public void Start()
         {
-            DeveloperLog.Append(DeveloperLog.Key.Off, "Starting pop download thread");
+            DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "Starting pop download thread");
             this.WorkerThread = new Thread(new ThreadStart(ThreadFunction))
             {
                 Name = "POPDownload",
@@ -54,7 +54,7 @@ namespace BridaNix.HelperClasses.Email
             {
                 // Waits InitialDelay_sec (12 s, so 12000 ms) before the first pass.
                 Thread.Sleep(InitialDelay_sec * 1000);
-                DeveloperLog.Append(DeveloperLog.Key.Off, "Started pop download thread");
+                DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "Started pop download thread");
                 Pop_OnLogEvent("POP Thread Started");
 
                 //POP DOWNLOAD LOOP
@@ -86,14 +86,14 @@ namespace BridaNix.HelperClasses.Email
                 //write any log items to the log
                 MailHelper.PopRetrievalLogger.Flush();
             }
-            DeveloperLog.Append(DeveloperLog.Key.Off, "Pop download thread aborted");
+            DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "Pop download thread aborted");
         }
 
         private void DoPopImport()
         {
             try
             {
-                DeveloperLog.Append(DeveloperLog.Key.Off, "Looping through pop accounts");
+                DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "Looping through pop accounts");
                 foreach (PopAccountEntity pop in PopAccountEntity.GetAll())
                     CheckPopAccount(pop);
                 
@@ -116,11 +116,11 @@ namespace BridaNix.HelperClasses.Email
         /// <param name="pop">The pop account to see if it is time to check</param>
         private void CheckPopAccount(PopAccountEntity pop)
         {
-            DeveloperLog.Append(DeveloperLog.Key.Off, "Checking pop account {0}", pop.DepartmentName);
+            DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "Checking pop account {0}", pop.DepartmentName);
             // A DepartmentID of 0 is treated like a disabled account.
             if (!pop.IsEnabled || pop.DepartmentID == 0)
             {
-                DeveloperLog.Append(DeveloperLog.Key.Off, "Pop account disabled for {0}", pop.DepartmentName);
+                DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "Pop account disabled for {0}", pop.DepartmentName);
                 return;
             }
 
@@ -132,7 +132,7 @@ namespace BridaNix.HelperClasses.Email
             // is skipped.
             if (DateTime.UtcNow.Subtract(lastImport).TotalMinutes < pop.ImportFrequencyMinutes)
             {
-                DeveloperLog.Append(DeveloperLog.Key.Off, "Not time to import {0} yet - last importutc {1}", pop.DepartmentName, lastImport.ToLongTimeString());
+                DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "Not time to import {0} yet - last importutc {1}", pop.DepartmentName, lastImport.ToLongTimeString());
                 return;
             }
 
@@ -144,13 +144,13 @@ namespace BridaNix.HelperClasses.Email
                 DepartmentEntity dept = DepartmentCache.Get(pop.DepartmentID);
                 if (dept == null || dept.IsDeleted || dept.IsInternal)
                 {
-                    DeveloperLog.Append(DeveloperLog.Key.Off, "Department is deleted or internal {0}", pop.DepartmentName);
+                    DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "Department is deleted or internal {0}", pop.DepartmentName);
                     return;
                 }
                 GroupEntity group = GroupCache.GetFrontLineGroup(dept.DepartmentID);
                 if (group == null || group.IsDeleted || group.IsInternal)
                 {
-                    DeveloperLog.Append(DeveloperLog.Key.Off, "No front line group for {0}", pop.DepartmentName);
+                    DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "No front line group for {0}", pop.DepartmentName);
                     return;
                 }
 
@@ -190,13 +190,13 @@ namespace BridaNix.HelperClasses.Email
 
             try
             {
-                DeveloperLog.Append(DeveloperLog.Key.Off, "Beginning import for {0}", pop.DepartmentName);
+                DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "Beginning import for {0}", pop.DepartmentName);
                 //create folder
                 string store = Path.Combine(GlobalSettings.DynamicSiteInfo.SpoolDirectory, string.Format("IN-{0}\\downloading", pop.PopAccountID));
                 if (!Directory.Exists(store))
                     Directory.CreateDirectory(store);
 
-                DeveloperLog.Append(DeveloperLog.Key.Off, "Directory created {0} - {1}", pop.DepartmentName, store);
+                DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "Directory created {0} - {1}", pop.DepartmentName, store);
 
                 POP3ClientAccountSettings popSettings = new POP3ClientAccountSettings(pop.ServerName, pop.ServerPort, pop.LoginName, pop.Password);
                 popSettings.deleteOption = POP3ClientAccountSettings.DeleteOptions.doNotDelete;
@@ -214,7 +214,7 @@ namespace BridaNix.HelperClasses.Email
                 popClient.UserData = userData;
 
                 // Attach event handlers and download messages
-                popClient.logEvent += new LogDelegate(Pop_OnLogEvent);
+                popClient.logEvent += new EvbeDex.Common.POP3Client.LogDelegate(Pop_OnLogEvent);
                 popClient.sessionCompletedEvent += new SessionCompletedEvent(Pop_OnSessionCompleted);
 
                 try
@@ -231,14 +231,14 @@ namespace BridaNix.HelperClasses.Email
             }
             catch (Exception ex)
             {
-                DeveloperLog.Append(DeveloperLog.Key.Off, "Exception for {0} - {1}", pop.DepartmentName, ex.ToString());
+                DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "Exception for {0} - {1}", pop.DepartmentName, ex.ToString());
                 problemsEncountered++;
                 logBuilder.AppendLine("UNHANDLED EXCEPTION:\r\n" + ex.ToString());
             }
 
             log = logBuilder.ToString();
 
-            DeveloperLog.Append(DeveloperLog.Key.Off, "Done with department import {0}", pop.DepartmentName);
+            DeveloperLog.Append(DeveloperLog.Key.PopDownloadThread, "Done with department import {0}", pop.DepartmentName);
             return problemsEncountered;
         }
         

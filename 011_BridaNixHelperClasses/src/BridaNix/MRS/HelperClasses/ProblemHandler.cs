@@ -69,6 +69,29 @@ namespace BridaNix.MRS.HelperClasses
 
 		#region Methods
 
+		/// <summary>
+		/// Shorter forms used by callers: the problem is logged, and e-mailed only when asked.
+		/// </summary>
+		public static void ReportProblem(Exception ex)
+		{
+			ReportProblem(ex, string.Empty, true, false);
+		}
+
+		public static void ReportProblem(Exception ex, string note)
+		{
+			ReportProblem(ex, note, true, false);
+		}
+
+		public static void ReportProblem(Exception ex, string note, bool email)
+		{
+			ReportProblem(ex, note, true, email);
+		}
+
+		public static void ReportProblem(string ErrorText)
+		{
+			ReportProblem(ErrorText, true, false);
+		}
+
 		public static void ReportProblem(Exception ex, string note, bool log, bool email)
 		{
 			ReportProblem(ex, note, null, log, email);

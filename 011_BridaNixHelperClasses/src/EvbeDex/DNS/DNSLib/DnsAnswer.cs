@@ -142,7 +142,7 @@ namespace EvbeDex.DNS.DNSLib
             byte[] data = packets[0];
             int index = 12; // We assume that the header is always 12 bytes
             header = DnsHeader.Parse(data);
-            if (header.responseCode != ResponseCode.NoError)
+            if (header.responseCode != DnsResponseCode.NoError)
                 throw new Exception(header.responseCode.ToString());
 
             index = GetResourceRecords(data, index, (int)header.queryCount, true, out queries);
