@@ -104,7 +104,7 @@ namespace BridaNix.HelperClasses
         public static EvbeDex.Licensing.LicenseInfo GetLicenseInformation(string licenseKey)
         {
             EvbeDex.Licensing.LicenseInfo licInfo = new EvbeDex.Licensing.LicenseInfo();
-            string activationUrl = BridaNix.MRS.HelperClasses.UrlFactory.ActivationUrl;
+            string activationUrl = UrlFactory.ActivationUrl;
             licInfo.GetLicenseInformation(activationUrl, licenseKey);
             return licInfo;
         }

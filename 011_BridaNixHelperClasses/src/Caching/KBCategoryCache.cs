@@ -7,6 +7,7 @@ using EvbeDex.Web;
 
 using BridaNix.Data;
 using BridaNix.Data.Enums;
+using BridaNix.Data.Caching;
 using BridaNix.MRS.HelperClasses;
 
 namespace BridaNix.HelperClasses.Caching

@@ -89,7 +89,7 @@ namespace BridaNix.HelperClasses.Security
                 string username = context.User.Identity.Name;
                 
                 UserHelper.ClearUserCache(username);
-                Providers.STRoleProvider.ClearRoleCache(username);
+                MRS.HelperClasses.Providers.STRoleProvider.ClearRoleCache(username);
             }
 
             if (this.IsLocalAgent)

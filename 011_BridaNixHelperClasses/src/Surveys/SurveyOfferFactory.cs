@@ -3,7 +3,7 @@ using System.Linq;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses.Tracking;
-using static BridaNix.MRS.HelperClasses.GlobalSettings;
+using BridaNix.MRS.HelperClasses;
 
 namespace BridaNix.HelperClasses.Surveys
 {

@@ -1,3 +1,5 @@
+using BridaNix.HelperClasses;
+
 namespace BridaNix.MRS.HelperClasses.Providers
 {
     public interface ILoginProvider
