@@ -180,17 +180,17 @@ namespace BridaNix.HelperClasses
                     foreach (string single in strRoles.Split(','))
                     {
                         string checkRole = single.ToLowerInvariant();
-                        if (checkRole == "agent" && UserHelper.IsAgent)
+                        if (checkRole == "agent" && UserHelper.ManagementUser.IsAgent)
                         {
                             roleDisplay = true;
                             break;
                         }
-                        else if (checkRole == "sysadmin" && UserHelper.IsSysAdmin)
+                        else if (checkRole == "sysadmin" && UserHelper.ManagementUser.IsSysAdmin)
                         {
                             roleDisplay = true;
                             break;
                         }
-                        else if (checkRole == "dbadmin" && UserHelper.IsDBAdmin)
+                        else if (checkRole == "dbadmin" && UserHelper.ManagementUser.IsDBAdmin)
                         {
                             roleDisplay = true;
                             break;
@@ -198,7 +198,7 @@ namespace BridaNix.HelperClasses
                         // Again for SysAdmin or DBAdmin if they are the PrimaryAdmin
                         else if (checkRole == "sysadmin" || checkRole == "dbadmin")
                         {
-                            if (UserHelper.IsPrimaryAdmin)
+                            if (UserHelper.ManagementUser.IsPrimaryAdmin)
                             {
                                 roleDisplay = true;
                                 break;
@@ -242,7 +242,7 @@ namespace BridaNix.HelperClasses
             RadTreeNode CustomReports = RadTVFavoriteReports.FindNodeByValue("ReportCustom");
             // Nothing is added when the user has no custom reports; unlike favorites, no "no
             // items" placeholder is shown.
-            List<CustomReportEntity> customReports = CustomReportEntity.GetByUser(UserHelper.UserID);
+            List<CustomReportEntity> customReports = CustomReportEntity.GetByUser(UserHelper.ManagementUser.UserID);
             
             foreach (CustomReportEntity customReport in customReports)
             {
@@ -258,7 +258,7 @@ namespace BridaNix.HelperClasses
         private static void FillTreeItem_ReportFavorites(RadTreeView RadTVFavoriteReports)
         {
             RadTreeNode FavoriteFolders = RadTVFavoriteReports.FindNodeByValue("ReportFavorites");
-            List<FavoriteReportEntity> favoriteReports = FavoriteReportEntity.GetByUser(UserHelper.UserID);
+            List<FavoriteReportEntity> favoriteReports = FavoriteReportEntity.GetByUser(UserHelper.ManagementUser.UserID);
 
             if (favoriteReports.Count > 0)
             {

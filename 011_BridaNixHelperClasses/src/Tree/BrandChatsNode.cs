@@ -8,7 +8,6 @@ namespace BridaNix.HelperClasses.Tree
     using HelperClasses.Translation;
     using MRS.HelperClasses;
     using Telerik.Web.UI;
-    using Web.Admin;
 
     /// <summary>
     /// Brand node in the chat tree. It counts a brand's active chats, optionally narrowed to one

@@ -23,9 +23,9 @@ namespace BridaNix.HelperClasses.Tree
             // No level, department, user or parent filter is applied, and with Global set the
             // count and URL cover all tickets.
             return new TicketNodeContext(Text,
-                                         level: null, dept: null, user: null, p: null,
-                                         status: showAllTicketStatuses ? HelperClasses.Panel.TicketStatus.All : HelperClasses.Panel.TicketStatus.Active,
-                                         assigned: false, parentId: this.ID)
+                                         null, null, null, null,
+                                         showAllTicketStatuses ? HelperClasses.Panel.TicketStatus.All : HelperClasses.Panel.TicketStatus.Active,
+                                         false, this.ID)
             {
                 Global = true
             };

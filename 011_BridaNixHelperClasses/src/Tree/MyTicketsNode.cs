@@ -22,7 +22,7 @@ namespace BridaNix.HelperClasses.Tree
             // The closed-tickets setting is read for the signed-in management user, not for
             // UserID, so the filter follows the viewer's preference.
             bool includeClosed = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.IncludeClosedTicketsInDefaultFilters, false);
-            return new TicketNodeContext(Text, null, null, null, UserID, (includeClosed ? TicketStatus.Any : TicketStatus.Open), false, ID);
+            return new TicketNodeContext(Text, null, null, null, UserID, (includeClosed ? TicketStatus.All : TicketStatus.Active), false, ID);
         }
 
         /// <summary>

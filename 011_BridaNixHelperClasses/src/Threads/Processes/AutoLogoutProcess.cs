@@ -7,7 +7,6 @@ namespace BridaNix.HelperClasses.Threads.Processes
     using Data.Caching;
     using Data.HelperClasses;
     using Email;
-    using Logging;
     using MRS.HelperClasses;
     using Translation;
 

@@ -46,7 +46,7 @@ namespace BridaNix.HelperClasses.Tree.AgentChats
         {
             // Any type other than ChatRooms maps to instant messages; ChannelID is null so the
             // context covers all deleted channels of that mode.
-            return new AgentChatContext(Text, deleteType == DeletedAgentChatType.ChatRooms ? ChatChannelPageMode.ChatRooms : ChatChannelPageMode.MyInstantMessages, true) { ChannelID = null };
+            return new AgentChatContext(Text, deleteType == DeletedAgentChatType.ChatRooms ? ChatChannelPageMode.DeletedChatRoom : ChatChannelPageMode.DeletedIMs, true) { ChannelID = null };
         }
     }
 }

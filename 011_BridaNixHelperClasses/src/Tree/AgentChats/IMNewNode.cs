@@ -33,7 +33,7 @@ namespace BridaNix.HelperClasses.Tree.AgentChats
         public string ClientSideCommand
         {
             // The script is generated on each read and runs in the browser as the node's command.
-            get { return ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Automatic); }
+            get { return ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Private); }
         }
 
         /// <summary>

@@ -5,8 +5,6 @@ namespace BridaNix.HelperClasses.Tree.Survey
     using BridaNix.Data;
     using BridaNix.Data.Caching;
     using Telerik.Web.UI;
-    using Web.Admin;
-    using Web.WebControls;
 
     /// <summary>
     /// A node representing a particular Survey.

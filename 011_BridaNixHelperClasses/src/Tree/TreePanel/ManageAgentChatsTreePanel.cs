@@ -12,10 +12,10 @@ namespace BridaNix.HelperClasses.Tree.TreePanel
         {
             var tree = new PanelTree(page, "ManageAgentChatsPanel", "mac");
 
-            tree.AddNode(new AgentChats.ChatRoomNewNode() { Roles = new TreeNodeRoles[] { TreeNodeRoles.ManageAgentChats }, ContainingPage = page });
-            tree.AddNode(new AgentChats.ChatRoomActiveNode(true) { Roles = new TreeNodeRoles[] { TreeNodeRoles.ManageAgentChats }, ContainingPage = page });
-            tree.AddNode(new AgentChats.ChatRoomInactiveNode(true) { Roles = new TreeNodeRoles[] { TreeNodeRoles.ManageAgentChats }, ContainingPage = page });
-            tree.AddNode(new AgentChats.ChatRoomRootNode(true) { Roles = new TreeNodeRoles[] { TreeNodeRoles.ManageAgentChats }, ContainingPage = page }).Expand().AddNodes(ChatChannels.ChatChannelHelper.GetChannelNodes(true, page));
+            tree.AddNode(new AgentChats.ChatRoomNewNode() { Roles = new TreeNodeRoles[] { TreeNodeRoles.Agent }, ContainingPage = page });
+            tree.AddNode(new AgentChats.ChatRoomActiveNode(true) { Roles = new TreeNodeRoles[] { TreeNodeRoles.Agent }, ContainingPage = page });
+            tree.AddNode(new AgentChats.ChatRoomInactiveNode(true) { Roles = new TreeNodeRoles[] { TreeNodeRoles.Agent }, ContainingPage = page });
+            tree.AddNode(new AgentChats.ChatRoomRootNode(true) { Roles = new TreeNodeRoles[] { TreeNodeRoles.Agent }, ContainingPage = page }).Expand().AddNodes(ChatChannels.ChatChannelHelper.GetChannelNodes(true, page));
             // Carries no role restriction, unlike the other nodes.
             tree.AddNode(new AgentChats.DeletedAgentChatNode(AgentChats.DeletedAgentChatType.ChatRooms));
 

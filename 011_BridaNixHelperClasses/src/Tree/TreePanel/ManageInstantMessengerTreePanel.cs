@@ -22,10 +22,10 @@ namespace BridaNix.HelperClasses.Tree.TreePanel
             // role.
             PanelTree tree = new PanelTree(page, "ManageInstantMessengerPanel", "mim");
 
-            tree.AddNode(new AgentChats.IMNewNode() { Roles = new TreeNodeRoles[] { TreeNodeRoles.IMChatTree } });
-            tree.AddNode(new AgentChats.IMActiveNode(true) { Roles = new TreeNodeRoles[] { TreeNodeRoles.IMChatTree } });
-            tree.AddNode(new AgentChats.IMInactiveNode(true) { Roles = new TreeNodeRoles[] { TreeNodeRoles.IMChatTree } });
-            tree.AddNode(new AgentChats.IMOnlineAgentsRootNode(true) { Roles = new TreeNodeRoles[] { TreeNodeRoles.IMChatTree } });
+            tree.AddNode(new AgentChats.IMNewNode() { Roles = new TreeNodeRoles[] { TreeNodeRoles.Agent } });
+            tree.AddNode(new AgentChats.IMActiveNode(true) { Roles = new TreeNodeRoles[] { TreeNodeRoles.Agent } });
+            tree.AddNode(new AgentChats.IMInactiveNode(true) { Roles = new TreeNodeRoles[] { TreeNodeRoles.Agent } });
+            tree.AddNode(new AgentChats.IMOnlineAgentsRootNode(true) { Roles = new TreeNodeRoles[] { TreeNodeRoles.Agent } });
             tree.AddNode(new AgentChats.DeletedAgentChatNode(AgentChats.DeletedAgentChatType.InstantMessages));
 
             //Map the new tree panel nodes to the RadTreeNode version

@@ -21,11 +21,11 @@ namespace BridaNix.HelperClasses.Tree.TreePanel
             var ticketsNode = pt.AddNode(
                     new GlobalTicketsNode(TicketCountCache.Instance) {Roles = new[] {TreeNodeRoles.Agent}})
                     .Expand()
-                    .AddNode(new ActiveTicketsNode(TicketLevel.Root, true){ Roles = new []{ TreeNodeRoles.Agent}})
-                    .AddNode(new WaitingTicketsNode(TicketLevel.Root, true) { Roles = new[] { TreeNodeRoles.Agent } })
+                    .AddNode(new ActiveTicketsNode(TicketLevel.Root, true, 0){ Roles = new []{ TreeNodeRoles.Agent}})
+                    .AddNode(new WaitingTicketsNode(TicketLevel.Root, true, 0) { Roles = new[] { TreeNodeRoles.Agent } })
                     .AddNode(new ClosedTicketsNode() { Roles = new[] { TreeNodeRoles.Agent } })
                     .AddNodes(GetBrandNodes)
-                    .AddNode(new ByAgentTicketNode(TicketCountCache.Instance, TicketLevel.Root, expanded:true){ Roles = new []{ TreeNodeRoles.Agent}})
+                    .AddNode(new ByAgentTicketNode(TicketCountCache.Instance, TicketLevel.Root, true, 0){ Roles = new []{ TreeNodeRoles.Agent}})
                     .AddNode(new TicketsQueueNode(TicketCountCache.Instance) { Roles = new[] { TreeNodeRoles.Agent } });
             // The spool node is only created for system administrators, not just hidden by its
             // role.
@@ -41,7 +41,7 @@ namespace BridaNix.HelperClasses.Tree.TreePanel
             pt
                 .AddNode(new GlobalChatsNode(){ Roles = new[] { TreeNodeRoles.Agent }  })
                 .Expand()
-                .AddNode(new ActiveChatsNode(ChatLevel.Root, true))
+                .AddNode(new ActiveChatsNode(ChatLevel.Root, true, 0))
                 .AddNode(new InactiveChatsNode())
                 .AddNodes(GetChatBrandNodes)
                 .AddNode(new ByAgentChatNode(ChatCountCache.Instance, true))
