@@ -123,7 +123,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
 			if (UserInGroupCache.GetByGroupAndUserID(ticket.GroupID, userID) == null)
 				throw new Exception("User must belong to the group in which the ticket resides to take ownership of it.");
 
-			BridaNix.Business.Tickets.TicketAssignments.TransferTicket(ticket, userID, ticket.DepartmentID, ticket.GroupID, userID, InterfaceUsedTypes.Interface_Website, null);
+			BridaNix.Business.Tickets.TicketAssignments.TransferTicket(ticket, userID, ticket.DepartmentID, ticket.GroupID, userID, InterfaceUsedTypes.AgentWebInterface, null);
 		}
 
 		public static void HandoffTickets(int userID, int targetGroupID, int targetUserID, bool includePinned)
@@ -143,7 +143,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
 			foreach (TicketEntity ticketEntity in TicketEntity.GetOpenByUser(userID, groupID, true))
 			{
 				if (includePinned || !ticketEntity.IsPinnedToAgent)
-					BridaNix.Business.Tickets.TicketAssignments.TransferTicket(ticketEntity, userID, ticketEntity.DepartmentID, ticketEntity.GroupID, 0, InterfaceUsedTypes.Interface_Website, TicketDistributionMethods.HandOffDistributed);
+					BridaNix.Business.Tickets.TicketAssignments.TransferTicket(ticketEntity, userID, ticketEntity.DepartmentID, ticketEntity.GroupID, 0, InterfaceUsedTypes.AgentWebInterface, TicketDistributionMethods.HandOffDistributed);
 			}
 		}
 
@@ -662,13 +662,13 @@ namespace BridaNix.HelperClasses.BusinessLogic
 			bool customerMessageFound = false;
 			foreach (TicketMessageEntity t in ticketMessages)
 			{
-				if (t.MessageDirection != (int)TicketMessageEntity.MessageDirections.In)
+				if (t.MessageDirection != TicketMessageEntity.Direction_FromCustomer)
 				{
 					if (customerMessageFound)
 						break;
 				}
 
-				if (t.MessageDirection == (int)TicketMessageEntity.MessageDirections.In)
+				if (t.MessageDirection == TicketMessageEntity.Direction_FromCustomer)
 					attachments.AddRange(TicketAttachmentEntity.GetByReply(t.TicketMessageID));
 
 				// Preset the subject to use
@@ -677,7 +677,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
 
 				// if message is an outgoing message, then just pull the content
 				// but if message is an incoming type then merge and forward it.  always use html if available and not plain amongst emails and replies
-				if (t.MessageDirection == (int)TicketMessageEntity.MessageDirections.In)
+				if (t.MessageDirection == TicketMessageEntity.Direction_FromCustomer)
 				{
 					currentBody = t.BodyHtml.Trim();
 					if (currentBody.Length == 0)
@@ -697,7 +697,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
 				contents = contents + currentBody;
 
 				//  handle setting the subject suffix for the client's message
-				if (t.MessageDirection == (int)TicketMessageEntity.MessageDirections.In)
+				if (t.MessageDirection == TicketMessageEntity.Direction_FromCustomer)
 				{
 					customerMessageFound = true;
 					subject = subject + String.Format(" (from {0})", t.FromAddress);
@@ -717,7 +717,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
 			MailHelper.AddMessageToSpool(ticket.TicketNumber, "", assignedDept, forwardAddress, from, subject, string.Empty, string.Empty, contents, true, attachments.ToArray(), MessageType.TicketReply);
 
 			// Log the event
-			TicketEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.AutomaticForwardSent, ticket, user.UserID, InterfaceUsedTypes.Interface_AutoForward);
+			TicketEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.AutomaticForwardSent, ticket, user.UserID, InterfaceUsedTypes.Email);
 		}
 
 		public static void EnsureTicketAssigned(TicketEntity ticket, TicketDistributionMethods? method)
@@ -753,10 +753,10 @@ namespace BridaNix.HelperClasses.BusinessLogic
 				// Restore the UserID for the ticket, then try to transfer it (so the info is handled properly in the logs)
 				ticket.UserID = previousUserID;
 
-				if (!BridaNix.Business.Tickets.TicketAssignments.AssignTicketToAvailableAgent(ticket, UserEntity.User_Queue, InterfaceUsedTypes.Interface_Pop3GatewayManager, method))
+				if (!BridaNix.Business.Tickets.TicketAssignments.AssignTicketToAvailableAgent(ticket, UserEntity.User_Queue, InterfaceUsedTypes.Email, method))
 				{
 					// Assign the ticket to the default department, forcing it to end in the queue
-					BridaNix.Business.Tickets.TicketAssignments.AssignTicket(ticket, ticket.DepartmentID, ticket.GroupID, UserEntity.User_Queue, UserEntity.User_Queue, InterfaceUsedTypes.Interface_Pop3GatewayManager);
+					BridaNix.Business.Tickets.TicketAssignments.AssignTicket(ticket, ticket.DepartmentID, ticket.GroupID, UserEntity.User_Queue, UserEntity.User_Queue, InterfaceUsedTypes.Email);
 				}
 			}
 		}

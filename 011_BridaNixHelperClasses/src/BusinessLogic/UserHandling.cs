@@ -258,7 +258,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
                     break;
 
                 // The assignment is recorded as made by the management user through a queue grab.
-                TicketAssignments.AssignTicket(ticket, group.DepartmentID, group.GroupID, agent.UserID, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.TicketQueueGrab);
+                TicketAssignments.AssignTicket(ticket, group.DepartmentID, group.GroupID, agent.UserID, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                 TicketHandling.SendForwardToAgent(ticket);
             }
         }

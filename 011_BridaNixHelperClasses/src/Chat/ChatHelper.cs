@@ -92,7 +92,7 @@ namespace BridaNix.HelperClasses.Chat
 				chatEntity.UserID = targetUserID;
 				chatEntity.GroupID = targetGroupID;
 				chatEntity.DepartmentID = targetDepartmentID;
-				chatEntity.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Database);
+				chatEntity.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
 			}
 
 			// If a note was entered, add it
@@ -158,7 +158,7 @@ namespace BridaNix.HelperClasses.Chat
 				idChat = chatEntity.ChatID;
 				originalUserID = chatEntity.UserID;
 				chatEntity.UserID = userID;
-				chatEntity.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Database);
+				chatEntity.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
 			}
 
 			LogTransfer(idChat, originalUserID, userID, interfaceType);

@@ -177,7 +177,7 @@ namespace BridaNix.HelperClasses.Chat
                     // The checks run from most to least severe, so each chat falls into exactly
                     // one count. Idle warnings apply only when the last message did not come from
                     // an agent.
-                    if (cs.IdleTimeInSeconds > GlobalSettings.Settings.DB_ChatCritical_IdleThreshold && cs.LastSenderType != ChatMessageEntity.ChatSenderTypes.Agent)
+                    if (cs.IdleTimeInSeconds > GlobalSettings.Settings.DB_ChatCritical_IdleThreshold && cs.LastSenderType != ChatMessageEntity.ChatSenderTypes.FromAgent)
                     {
                         // The enum values are ordered by severity, so keeping the maximum returns
                         // the worst warning across all of the agent's chats.
@@ -185,7 +185,7 @@ namespace BridaNix.HelperClasses.Chat
                             retval = ChatWarningType.IdleSession2;
                         criticalChats++;
                     }
-                    else if (cs.IdleTimeInSeconds > GlobalSettings.Settings.DB_ChatWarning_IdleThreshold && cs.LastSenderType != ChatMessageEntity.ChatSenderTypes.Agent)
+                    else if (cs.IdleTimeInSeconds > GlobalSettings.Settings.DB_ChatWarning_IdleThreshold && cs.LastSenderType != ChatMessageEntity.ChatSenderTypes.FromAgent)
                     {
                         if (retval < ChatWarningType.IdleSession1)
                             retval = ChatWarningType.IdleSession1;
@@ -213,11 +213,11 @@ namespace BridaNix.HelperClasses.Chat
             if (sess.IsActive == false)
                 return retval;
 
-            if (retval < ChatWarningType.IdleSession2 && sess.IdleTimeInSeconds > GlobalSettings.Settings.DB_ChatCritical_IdleThreshold && sess.LastSenderType != ChatMessageEntity.ChatSenderTypes.Agent)
+            if (retval < ChatWarningType.IdleSession2 && sess.IdleTimeInSeconds > GlobalSettings.Settings.DB_ChatCritical_IdleThreshold && sess.LastSenderType != ChatMessageEntity.ChatSenderTypes.FromAgent)
             {
                 retval = ChatWarningType.IdleSession2;
             }
-            else if (retval < ChatWarningType.IdleSession1 && sess.IdleTimeInSeconds > GlobalSettings.Settings.DB_ChatWarning_IdleThreshold && sess.LastSenderType != ChatMessageEntity.ChatSenderTypes.Agent)
+            else if (retval < ChatWarningType.IdleSession1 && sess.IdleTimeInSeconds > GlobalSettings.Settings.DB_ChatWarning_IdleThreshold && sess.LastSenderType != ChatMessageEntity.ChatSenderTypes.FromAgent)
             {
                 retval = ChatWarningType.IdleSession1;
             }
@@ -234,7 +234,7 @@ namespace BridaNix.HelperClasses.Chat
         /// </summary>
         public static bool ChatSessionHasUnrepliedMessage(ChatSession sess)
         {
-            return (sess.LastSenderType != ChatMessageEntity.ChatSenderTypes.Agent);
+            return (sess.LastSenderType != ChatMessageEntity.ChatSenderTypes.FromAgent);
         }
 
         /// <summary>
@@ -673,7 +673,7 @@ namespace BridaNix.HelperClasses.Chat
         /// <param name="chatNumber">Chat session id</param>
         public static void SubmitClosedChatEntry(int currentUserID, string chatNumber)
         {
-            ChatEntry chatEntry = new ChatEntry("", "@Chat_SessionEnded", ChatMessageEntity.ChatSenderTypes.System);
+            ChatEntry chatEntry = new ChatEntry("", "@Chat_SessionEnded", ChatMessageEntity.ChatSenderTypes.FromSystem);
             SubmitChatEntry(currentUserID, "", chatNumber, chatEntry, ChatParticpantType.Automatic);
         }
 
@@ -811,7 +811,7 @@ namespace BridaNix.HelperClasses.Chat
             if (chatItem != null && chatItem.DateEndedUTC == DateTime.MinValue)
             {
                 chatItem.DateEndedUTC = DateTime.UtcNow;
-                chatItem.Save(currentUserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.Chat);
+                chatItem.Save(currentUserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.UserWebInterface);
             }
         }
 
@@ -985,7 +985,7 @@ namespace BridaNix.HelperClasses.Chat
                             {
                                 // Each assignment changes agent load, so the best agent is looked
                                 // up again for every chat rather than once per department.
-                                cs.Assign(dept.DepartmentID, groupId, bestAgent.UserID, UserEntity.User_Queue, BridaNix.Data.HelperClasses.InterfaceUsedTypes.Chat);
+                                cs.Assign(dept.DepartmentID, groupId, bestAgent.UserID, UserEntity.User_Queue, BridaNix.Data.HelperClasses.InterfaceUsedTypes.UserWebInterface);
                                 toRemove[i] = 0;
                             }
                         }
@@ -1147,7 +1147,7 @@ namespace BridaNix.HelperClasses.Chat
                                                  EventTypeID = (int)ChatEventLogEntity.EventTypes.ChatSessionClosed,
                                                  ChatID = chatSession.ChatID,
                                                  UserIDTakingAction = 0,
-                                                 InterfaceUsed = (int)BridaNix.Data.HelperClasses.InterfaceUsedTypes.Chat,
+                                                 InterfaceUsed = (int)BridaNix.Data.HelperClasses.InterfaceUsedTypes.UserWebInterface,
                                                  DepartmentID = chatSession.DepartmentID,
                                                  GroupID = chatSession.GroupID,
                                                  UserID = chatSession.UserID

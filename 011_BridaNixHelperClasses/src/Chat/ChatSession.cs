@@ -40,7 +40,7 @@ namespace BridaNix.HelperClasses.Chat
         private DateTime lastEntryDateForIdleUTC = DateTime.UtcNow;
         private string LastEntryDoneBy = "";
         private DateTime LastEntryRecorded = DateTime.MinValue;
-        public ChatMessageEntity.ChatSenderTypes LastSenderType = ChatMessageEntity.ChatSenderTypes.System;
+        public ChatMessageEntity.ChatSenderTypes LastSenderType = ChatMessageEntity.ChatSenderTypes.FromSystem;
         /// <summary>
         /// This starts at one second rather than zero, so LongestIdleSeconds is at least 1 for any
         /// closed chat.
@@ -141,7 +141,7 @@ namespace BridaNix.HelperClasses.Chat
             chat.IsFromAgentInvite = isFromInvite;
             // The row must be saved before ChatID is read below; an unsaved chat has no database
             // ID.
-            chat.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Synchronize);
+            chat.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.BackgroundProcess);
 
             ChatID = chat.ChatID;
 
@@ -152,7 +152,7 @@ namespace BridaNix.HelperClasses.Chat
                 LogAssignment(
                     chat,
                     DepartmentEntity.Department_InternalUnassigned, GroupEntity.Group_InternalUnassigned, UserEntity.User_Queue,
-                    departmentId, groupId, userID, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Synchronize);
+                    departmentId, groupId, userID, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.BackgroundProcess);
             }
         }
 
@@ -289,7 +289,7 @@ namespace BridaNix.HelperClasses.Chat
                 // This stores the value as given, not the 100-character cut applied to the field
                 // above.
                 chat.CustomerDisplayName = value;
-                chat.Save(0, InterfaceUsedTypes.Synchronize);
+                chat.Save(0, InterfaceUsedTypes.BackgroundProcess);
             }
         }
 
@@ -312,7 +312,7 @@ namespace BridaNix.HelperClasses.Chat
                 // As with the display name, this stores the value as given, not the 250-character
                 // cut.
                 chat.CustomerEmailAddress = value;
-                chat.Save(0, InterfaceUsedTypes.Synchronize);
+                chat.Save(0, InterfaceUsedTypes.BackgroundProcess);
             }
         }
 
@@ -375,7 +375,7 @@ namespace BridaNix.HelperClasses.Chat
                 if (chat != null)
                 {
                     chat.DateQueuedUTC = value;
-                    chat.Save(0, InterfaceUsedTypes.Synchronize);
+                    chat.Save(0, InterfaceUsedTypes.BackgroundProcess);
                 }
 
                 //If date is min value, the chat left the queue
@@ -591,7 +591,7 @@ namespace BridaNix.HelperClasses.Chat
                 // Only the user side changes: to the queue user when the chat is queued, or to the
                 // current agent when it leaves the queue. Department and group are passed as both
                 // old and new.
-                LogAssignment(chat, DepartmentID, GroupID, chat.UserID, DepartmentID, GroupID, (entered ? UserEntity.User_Queue : UserID), UserEntity.User_Queue, InterfaceUsedTypes.Synchronize);
+                LogAssignment(chat, DepartmentID, GroupID, chat.UserID, DepartmentID, GroupID, (entered ? UserEntity.User_Queue : UserID), UserEntity.User_Queue, InterfaceUsedTypes.BackgroundProcess);
             }
             catch { }
         }
@@ -621,7 +621,7 @@ namespace BridaNix.HelperClasses.Chat
             chat.UserID = newUserID;
             chat.GroupID = newGroupId;
             chat.DepartmentID = departmentId;
-            chat.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Synchronize);
+            chat.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.BackgroundProcess);
         }
 
         #region Message text entries methods
@@ -636,9 +636,9 @@ namespace BridaNix.HelperClasses.Chat
         {
             //Set the sender type for quick searching until it is recorded in the database
             String sender = "";
-            if (chatEntry.SenderType == (int)ChatMessageEntity.ChatSenderTypes.Agent)
+            if (chatEntry.SenderType == (int)ChatMessageEntity.ChatSenderTypes.FromAgent)
                 sender = "agent";
-            else if (chatEntry.SenderType == (int)ChatMessageEntity.ChatSenderTypes.Client)
+            else if (chatEntry.SenderType == (int)ChatMessageEntity.ChatSenderTypes.FromUser)
                 sender = "user";
 
             //Get lock to verify the message was not already added
@@ -704,14 +704,14 @@ namespace BridaNix.HelperClasses.Chat
                                 longestIdleSpan = idleTime;
 
                             lastEntryDateForIdleUTC = DateTime.UtcNow;
-                            LastSenderType = ChatMessageEntity.ChatSenderTypes.Agent;
+                            LastSenderType = ChatMessageEntity.ChatSenderTypes.FromAgent;
                         }
                         break;
                     case ChatEntryUserType.Client:
                         // LastSenderType starts as System, so the first client message always
                         // records a gap. That gap is measured from when the session object was
                         // created.
-                        if (LastSenderType != ChatMessageEntity.ChatSenderTypes.Client)
+                        if (LastSenderType != ChatMessageEntity.ChatSenderTypes.FromUser)
                         {
                             idleTime = DateTime.UtcNow - lastEntryDateForIdleUTC;
                             idleTimeList.Add((int)idleTime.TotalSeconds);
@@ -720,7 +720,7 @@ namespace BridaNix.HelperClasses.Chat
 
                             lastEntryDateForIdleUTC = DateTime.UtcNow;
                         }
-                        LastSenderType = ChatMessageEntity.ChatSenderTypes.Client;
+                        LastSenderType = ChatMessageEntity.ChatSenderTypes.FromUser;
                         break;
                 }
 
@@ -735,7 +735,7 @@ namespace BridaNix.HelperClasses.Chat
                         initialResponseTime = (int)irt.TotalSeconds;
                         ChatEntity chat = ChatEntity.Get(ChatID);
                         chat.InitialResponseSeconds = initialResponseTime;
-                        chat.Save(currentUserID, InterfaceUsedTypes.Synchronize);
+                        chat.Save(currentUserID, InterfaceUsedTypes.BackgroundProcess);
 
 
                     }
@@ -836,7 +836,7 @@ namespace BridaNix.HelperClasses.Chat
             DateEndedUTC = DateTime.UtcNow;
             chat.AverageIdleSeconds = GetAverageIdleTime();
             chat.LongestIdleSeconds = (int)longestIdleSpan.TotalSeconds;
-            chat.Save(currentUserID, InterfaceUsedTypes.Synchronize);
+            chat.Save(currentUserID, InterfaceUsedTypes.BackgroundProcess);
         }
 
         private int GetAverageIdleTime()
@@ -866,21 +866,21 @@ namespace BridaNix.HelperClasses.Chat
             };
             msg.Save();
 
-            if (chatEntry.SenderType == (int)ChatMessageEntity.ChatSenderTypes.Agent)
+            if (chatEntry.SenderType == (int)ChatMessageEntity.ChatSenderTypes.FromAgent)
             {
                 ChatEntity chat = ChatEntity.Get(ChatID);
                 // Agent-only notes are saved and logged but are not counted as outgoing messages.
                 if (chatEntry.viewRestriction != ChatViewRestriction.AgentsOnly)
                     chat.MessageCountOut++;
-                chat.Save(0, InterfaceUsedTypes.Synchronize);
-                ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatAgentText, ChatEntity.Get(ChatID), chatEntry.UserID, InterfaceUsedTypes.Website);
+                chat.Save(0, InterfaceUsedTypes.BackgroundProcess);
+                ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatAgentText, ChatEntity.Get(ChatID), chatEntry.UserID, InterfaceUsedTypes.AgentWebInterface);
             }
-            else if (chatEntry.SenderType == (int)ChatMessageEntity.ChatSenderTypes.Client)
+            else if (chatEntry.SenderType == (int)ChatMessageEntity.ChatSenderTypes.FromUser)
             {
                 ChatEntity chat = ChatEntity.Get(ChatID);
                 chat.MessageCountIn++;
-                chat.Save(0, InterfaceUsedTypes.Synchronize);
-                ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatClientText, ChatEntity.Get(ChatID), chatEntry.UserID, InterfaceUsedTypes.Portal);
+                chat.Save(0, InterfaceUsedTypes.BackgroundProcess);
+                ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatClientText, ChatEntity.Get(ChatID), chatEntry.UserID, InterfaceUsedTypes.UserWebInterface);
             }
 
             //Assigns the originating agent if it was not done already
@@ -897,7 +897,7 @@ namespace BridaNix.HelperClasses.Chat
             ChatEntity chat = ChatEntity.Get(ChatID);
             if (chat == null) return;
 
-            chat.Save(currentUserID, InterfaceUsedTypes.Synchronize);
+            chat.Save(currentUserID, InterfaceUsedTypes.BackgroundProcess);
         }
         #endregion
 

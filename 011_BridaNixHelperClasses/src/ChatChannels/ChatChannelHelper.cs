@@ -104,7 +104,7 @@ namespace BridaNix.HelperClasses.ChatChannels
                 systemMessage.DateSubmittedUTC = dateCreated;
                 systemMessage.IsHTML = false;
                 systemMessage.UserID = null;
-                systemMessage.ChatSenderType = Web.API.Chat.ChatSenderType.System;
+                systemMessage.ChatSenderType = (int)ChatChannelMessageEntity.ChatSenderTypes.FromSystem;
                 // Dashes are removed so the value can be part of the popup window name, for
                 // example "A-12-3" gives "chatA123".
                 var anchorID = relatedItem.RelatedContext.Replace("-", string.Empty);                

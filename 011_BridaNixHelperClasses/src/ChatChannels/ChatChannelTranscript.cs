@@ -115,7 +115,7 @@ namespace BridaNix.HelperClasses.ChatChannels
 
                     // Any message with no sender, or from a sender who is not an agent, uses the
                     // system format with no name shown.
-                    if (messageSender != null && message.ChatSenderType == ChatSenderType.Agent)
+                    if (messageSender != null && message.ChatSenderType == (int)ChatChannelMessageEntity.ChatSenderTypes.FromAgent)
                     {
                         string senderName = ChatChannelHelper.GetFormattedDisplayName(messageSender);
                         if (!IsPlainText)

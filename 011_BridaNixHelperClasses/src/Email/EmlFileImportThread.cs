@@ -513,7 +513,7 @@ namespace BridaNix.HelperClasses.Email
                     {
                         TicketNumber = info.TicketNumber,
                         Subject = info.Subject,
-                        TicketStatusID = (int)TicketDefaults.DefaultStatusesEnum.Open,
+                        TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open,
                         DateOpenedUTC = DateTime.UtcNow,
                         CustomerEmailAddress = info.FromAddress ?? "",
                         IdleStartTimeUTC = DateTime.UtcNow,
@@ -521,7 +521,7 @@ namespace BridaNix.HelperClasses.Email
                     };
 
                     //assign the ticket and save it
-                    TicketAssignments.SaveAndAssignTicket(info.TheTicket, gTicket.DepartmentID, gTicket.GroupID, assignedTo, UserEntity.User_Queue, InterfaceUsedTypes.Other);
+                    TicketAssignments.SaveAndAssignTicket(info.TheTicket, gTicket.DepartmentID, gTicket.GroupID, assignedTo, UserEntity.User_Queue, InterfaceUsedTypes.Email);
 
                     // update the ticket copy to get any trigger effects that modify things
                     info.TheTicket = TicketEntity.Get(info.TheTicket.TicketID);
@@ -613,8 +613,8 @@ namespace BridaNix.HelperClasses.Email
                 else
                 {
                     //weird, set it to open
-                    ticketWasOpen = info.TheTicket.TicketStatusID == (int)TicketDefaults.DefaultStatusesEnum.Open;
-                    info.TheTicket.TicketStatusID = (int)TicketDefaults.DefaultStatusesEnum.Open;
+                    ticketWasOpen = info.TheTicket.TicketStatusID == (int)TicketStatusEntity.TicketStatusTypes.Open;
+                    info.TheTicket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
                 }
                 info.TheTicket.ReplyCountIn++;
 
@@ -631,7 +631,7 @@ namespace BridaNix.HelperClasses.Email
                 reply.DateReceivedUTC = DateTime.UtcNow;
                 reply.FileIDRawContent = SaveRawContent(fileName);
                 reply.FromAddress = info.FromAddress;
-                reply.MessageDirection = (int)EmailDirection.In;
+                reply.MessageDirection = TicketMessageEntity.Direction_FromCustomer;
 
                 reply.SmtpMessageGuid = primaryPart.DecodedHeaderValue("Message-ID") ?? "";
 
@@ -647,8 +647,8 @@ namespace BridaNix.HelperClasses.Email
                 reply.ShowAllMessageContent = false;
 
 
-                info.TheTicket.Save(0, InterfaceUsedTypes.Other);
-                reply.Save(UserEntity.User_Queue, InterfaceUsedTypes.Other, out info.TheTicket);
+                info.TheTicket.Save(0, InterfaceUsedTypes.Email);
+                reply.Save(UserEntity.User_Queue, InterfaceUsedTypes.Email, out info.TheTicket);
 
                 List<TicketAttachmentEntity> includedAttachments = new List<TicketAttachmentEntity>();
                 // Store the attachments
@@ -661,7 +661,7 @@ namespace BridaNix.HelperClasses.Email
                 {
                     if (tme.TicketMessageID != reply.TicketMessageID)
                     {
-                        if (tme.MessageDirection == (int)EmailDirection.Out)
+                        if (tme.MessageDirection == TicketMessageEntity.Direction_ToCustomer)
                             break; //adding a new request, ok to touch
                         else
                         {
@@ -675,7 +675,7 @@ namespace BridaNix.HelperClasses.Email
                 //else we are adding a new response to a request, don't bring back IdleStartTimeUTC unless this is first request update
 
                 info.TheTicket.IsIndexed = false;
-                info.TheTicket.Save(0, InterfaceUsedTypes.Other);
+                info.TheTicket.Save(0, InterfaceUsedTypes.Email);
 
                 //if we havent assigned it by now, yes right quick, lets assign it.
                 TicketHandling.EnsureTicketAssigned(info.TheTicket, null);
@@ -734,7 +734,7 @@ namespace BridaNix.HelperClasses.Email
             reply.DateReceivedUTC = DateTime.UtcNow;
             reply.FileIDRawContent = SaveRawContent(fileName);
             reply.FromAddress = info.FromAddress;
-            reply.MessageDirection = (int)EmailDirection.Out;
+            reply.MessageDirection = TicketMessageEntity.Direction_ToCustomer;
 
             reply.SmtpMessageGuid = primaryPart.DecodedHeaderValue("Message-ID") ?? "";
 
@@ -747,21 +747,21 @@ namespace BridaNix.HelperClasses.Email
             reply.ToCustomer = true;
             reply.UserID_From = theAgentIfFromAgent.UserID;
 
-            info.TheTicket.Save(0, InterfaceUsedTypes.Other);
-            reply.Save(UserEntity.User_Queue, InterfaceUsedTypes.Other, out info.TheTicket);
+            info.TheTicket.Save(0, InterfaceUsedTypes.Email);
+            reply.Save(UserEntity.User_Queue, InterfaceUsedTypes.Email, out info.TheTicket);
 
             List<TicketAttachmentEntity> includedAttachments = new List<TicketAttachmentEntity>();
 
             // Store the attachments
             StoreAllAttachments(originalEmlFilename, attachments, reply, includedAttachments);
 
-            info.TheTicket.TicketStatusID = (int)TicketDefaults.DefaultStatusesEnum.Waiting;
+            info.TheTicket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer;
             info.TheTicket.ReplyCountOut++;
 
             // Touch it so it doesn't need indexing and isn't showing up as unread
             info.TheTicket.IdleStartTimeUTC = DateTime.UtcNow;
             info.TheTicket.IsIndexed = false;
-            info.TheTicket.Save(0, InterfaceUsedTypes.Other);
+            info.TheTicket.Save(0, InterfaceUsedTypes.Email);
 
             try
             {
@@ -1322,7 +1322,7 @@ namespace BridaNix.HelperClasses.Email
                 var comment = new TicketCommentEntity()
                                   {
                                       CommentText = commentText + string.Format(" <a href=\"javascript:GenericPopup('{0}', 'rawcontent{1}', 'width=850,height=500,resizable=yes,scrollbars=yes')\">{2}</a>", rawContentHtml, rawContentId, Data.Strings.UserControls.TicketControls.TicketViewer.RawContent),
-                                      CommentTypeID = (int) TicketCommentType.Engine,
+                                      CommentTypeID = (int) CommentTypeEntity.CommentTypes.Note,
                                       DateEnteredUTC = Data.Utilities.DateTimeProxy.UtcNow,
                                       IsIndexed = true,
                                       TicketID = ticket.TicketID,
@@ -1333,8 +1333,8 @@ namespace BridaNix.HelperClasses.Email
                 //open it and assign it if we sent a message
                 if (replyWasSent)
                 {
-                    ticket.TicketStatusID = (int)TicketDefaults.DefaultStatusesEnum.Open;
-                    ticket.Save(UserEntity.User_Queue, InterfaceUsedTypes.Other);
+                    ticket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
+                    ticket.Save(UserEntity.User_Queue, InterfaceUsedTypes.Email);
                     TicketHandling.EnsureTicketAssigned(ticket, null);
                 }
             }

@@ -240,15 +240,15 @@ namespace BridaNix.HelperClasses.Email
 			// Any rejected recipient counts as a failure even if the message was accepted.
 			if (smtpDeliverySession.messageAccepted && smtpDeliverySession.rejectedRecipientCount == 0)
 			{
-				entity.DeliveryStatus = (byte)TicketMessageEntity.DeliveryStatusType.Sent;
+				entity.DeliveryStatus = (int)MessageDeliveryStatus.Success;
 				return;
 			}
 			else
 			{
 				if (smtpDeliverySession.completionStatus == SmtpSessionCompletionStatus.ConnectionTimeout)
-					entity.DeliveryStatus = (byte)TicketMessageEntity.DeliveryStatusType.TimedOut;
+					entity.DeliveryStatus = (int)MessageDeliveryStatus.Failed;
 				else
-					entity.DeliveryStatus = (byte)TicketMessageEntity.DeliveryStatusType.Failed;
+					entity.DeliveryStatus = (int)MessageDeliveryStatus.Failed;
 
 				entity.LastDeliveryError = smtpDeliverySession.FailureText;
 				if (entity.LastDeliveryError.Length == 0)
@@ -318,7 +318,7 @@ namespace BridaNix.HelperClasses.Email
 				{ }
 			}
 
-			entity.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.API);
+			entity.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.BackgroundProcess);
 		}
 
 		private void smtpDeliverySession_logEvent(string logLine)

@@ -376,7 +376,7 @@ namespace BridaNix.HelperClasses.Events
             
             inviteParams.TrackingID = visitorId;
             inviteParams.SurveyUrl = surveyPath;
-            UserTrackingItemList.SetAction(visitorId, UserTrackingItem.ActionToDo.SurveyInvite, inviteParams);
+            UserTrackingItemList.SetAction(visitorId, (int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.OfferSurvey, inviteParams);
             // Marking the visitor as having seen an automated chat makes later invite and
             // force-chat actions skip this visitor.
             UserTrackingItemList.ToggleSeenAutomatedChat(visitorId, true);
@@ -827,7 +827,7 @@ namespace BridaNix.HelperClasses.Events
             te.TicketPriorityID = pid;
             // Changes are saved as the queue user through the Event interface, so they show as
             // automated rather than made by an agent.
-            te.Save(UserEntity.User_Queue, InterfaceUsedTypes.Event);
+            te.Save(UserEntity.User_Queue, InterfaceUsedTypes.BackgroundProcess);
             
             return true;
         }
@@ -864,7 +864,7 @@ namespace BridaNix.HelperClasses.Events
 
             TicketEntity te = TicketEntity.Get(tid);
             te.TicketStatusID = sid;
-            te.Save(UserEntity.User_Queue, InterfaceUsedTypes.Event);
+            te.Save(UserEntity.User_Queue, InterfaceUsedTypes.BackgroundProcess);
             // Writes a debug record of the change. TicketStatusCache.Get(sid) is dereferenced, so
             // a status ID not in the cache throws after the save has already happened. A hook with
             // no owner is logged as "system".
@@ -920,7 +920,7 @@ namespace BridaNix.HelperClasses.Events
             if (te == null || de == null)
                 return false;
 
-            TicketAssignments.TransferTicket(te, UserEntity.User_Queue, de.DepartmentID, gid, uid, BridaNix.Data.HelperClasses.InterfaceUsedTypes.Event, null);
+            TicketAssignments.TransferTicket(te, UserEntity.User_Queue, de.DepartmentID, gid, uid, BridaNix.Data.HelperClasses.InterfaceUsedTypes.BackgroundProcess, null);
             return true;
         }
 
@@ -1001,17 +1001,17 @@ namespace BridaNix.HelperClasses.Events
                     FromAddress = from,
                     ToAddress = to,
                     IsFirstMessageOfTicket = false,
-                    DeliveryStatus = (int)TicketMessageEntity.TicketMessageDeliveryType.Delivered,
-                    MessageDirection = (int)TicketMessageEntity.TicketMessageDirectionType.Out
+                    DeliveryStatus = (int)Email.MessageDeliveryStatus.Success,
+                    MessageDirection = TicketMessageEntity.Direction_ToCustomer
                 };
-                email.Save(UserEntity.User_Queue, InterfaceUsedTypes.Event);
+                email.Save(UserEntity.User_Queue, InterfaceUsedTypes.BackgroundProcess);
 
                 te.ReplyCountOut += 1;
                 if (includeInConvoIdle)
                 {
                     te.IdleStartTimeUTC = DateTime.UtcNow;
                 }
-                te.Save(UserEntity.User_Queue, InterfaceUsedTypes.Event);
+                te.Save(UserEntity.User_Queue, InterfaceUsedTypes.BackgroundProcess);
             }
 
             try
@@ -1174,7 +1174,7 @@ namespace BridaNix.HelperClasses.Events
             if (string.IsNullOrEmpty(visitorId))
                 return false;
 
-            UserTrackingItemList.SetAction(visitorId, UserTrackingItem.ActionToDo.Closed);
+            UserTrackingItemList.SetAction(visitorId, (int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.RemoveFromList);
             return true;
         }
 
@@ -1206,7 +1206,7 @@ namespace BridaNix.HelperClasses.Events
                 return false;
             
             inviteParams.TrackingID = visitorId;
-            UserTrackingItemList.SetAction(visitorId, UserTrackingItem.ActionToDo.Invite, inviteParams);
+            UserTrackingItemList.SetAction(visitorId, (int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.InviteChat, inviteParams);
             UserTrackingItemList.ToggleSeenAutomatedChat(visitorId, true);
             return true;
         }
@@ -1236,7 +1236,7 @@ namespace BridaNix.HelperClasses.Events
                 return false;
 
             inviteParams.TrackingID = visitorId;
-            UserTrackingItemList.SetAction(visitorId, UserTrackingItem.ActionToDo.Force, inviteParams);
+            UserTrackingItemList.SetAction(visitorId, (int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.ForceChat, inviteParams);
             UserTrackingItemList.ToggleSeenAutomatedChat(visitorId, true);
             return true;
         }

@@ -81,7 +81,7 @@ namespace BridaNix.HelperClasses.Searching
 
             using (DataLayerImpersonate outerImpersonate = new DataLayerImpersonate())
             {
-                List<SearchFieldInSearchTypeEntity> searchfields = SearchFieldInSearchTypeEntity.GetBySearchTypeID((int)SearchTypeOption.Chats);
+                List<SearchFieldInSearchTypeEntity> searchfields = SearchFieldInSearchTypeEntity.GetBySearchTypeID((int)SearchTypeEntity.SearchTypes.Chat_Default);
                 StringBuilder fieldIDs = new StringBuilder();
                 foreach (var field in searchfields)
                 {
@@ -220,7 +220,7 @@ namespace BridaNix.HelperClasses.Searching
 
             using (DataLayerImpersonate outerImpersonate = new DataLayerImpersonate())
             {
-                List<SearchFieldInSearchTypeEntity> searchfields = SearchFieldInSearchTypeEntity.GetBySearchTypeID((int)SearchTypeOption.KnowledgeBase);
+                List<SearchFieldInSearchTypeEntity> searchfields = SearchFieldInSearchTypeEntity.GetBySearchTypeID((int)SearchTypeEntity.SearchTypes.KbArticle_Default);
                 StringBuilder fieldIDs = new StringBuilder();
                 foreach (var field in searchfields)
                 {
@@ -537,7 +537,7 @@ namespace BridaNix.HelperClasses.Searching
             var cm = ChatMessageEntity.GetAllByChat(chat.ChatID);
             foreach (var c in cm)
             {
-                if (c.ChatSenderType == (int)ChatSenderType.Customer)
+                if (c.ChatSenderType == (int)ChatMessageEntity.ChatSenderTypes.FromUser)
                 {
                     // Both cleaning modes are concatenated so words from either pass can be
                     // searched.
@@ -614,7 +614,7 @@ namespace BridaNix.HelperClasses.Searching
             //for tickets we are forcing the searchtokenids to eat up an index level because they don't denormalize
             //as a result this is as fast as it gets.
             //the denormalized joins in the sql for chat and kb can't be used above for normalized tables because they have a 64 table join max limit
-            List<SearchFieldInSearchTypeEntity> searchfields = SearchFieldInSearchTypeEntity.GetBySearchTypeID((int)SearchTypeOption.Tickets);
+            List<SearchFieldInSearchTypeEntity> searchfields = SearchFieldInSearchTypeEntity.GetBySearchTypeID((int)SearchTypeEntity.SearchTypes.Ticket_Default);
             StringBuilder fieldIDs = new StringBuilder();
             foreach (var field in searchfields)
             {

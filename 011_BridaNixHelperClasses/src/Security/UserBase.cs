@@ -217,12 +217,12 @@ namespace BridaNix.HelperClasses.Security
 
                 if (ue != null)
                 {
-                    if (ue.AuthenticationType == UserAuthenticationTypes.Local && ue.Password != Password)
+                    if (ue.AuthenticationType == (int)UserEntity.AuthenticationTypeEntityEnum.BridaNix && ue.Password != Password)
                     {
                         Message = "@Login_ErrorLoginFailure";
                         return null;
                     }
-                    else if (ue.AuthenticationType == UserAuthenticationTypes.ActiveDirectory)
+                    else if (ue.AuthenticationType == (int)UserEntity.AuthenticationTypeEntityEnum.ActiveDirectory)
                     {
                         if (BridaNix.Data.LDAP.AuthenticateLogin(ue.AuthenticationDomain, Username, Password, BridaNix.Data.LDAP.NetworkType.Domain) != BridaNix.Data.LDAP.LDAPResult.Success)
                         {
@@ -235,7 +235,7 @@ namespace BridaNix.HelperClasses.Security
 
             if (CustomPage.HasEnterpriseFunctionality && GlobalSettings.Settings.DB_LoginProvider == "webservice")
             {
-                if (ue == null || ue.AuthenticationType == UserAuthenticationTypes.ExternalProvider)
+                if (ue == null || ue.AuthenticationType == (int)UserEntity.AuthenticationTypeEntityEnum.External)
                 {
                     string authenticationResult = "FAIL";
                     string emailAddress = "";
@@ -297,7 +297,7 @@ namespace BridaNix.HelperClasses.Security
                         if (ue == null)
                         {
                             ue = new UserEntity();
-                            ue.AuthenticationType = UserAuthenticationTypes.ExternalProvider;
+                            ue.AuthenticationType = (int)UserEntity.AuthenticationTypeEntityEnum.External;
                             ue.DateCreatedUTC = DateTime.UtcNow;
                             ue.DateLastLoginUTC = DateTime.UtcNow;
                             if (String.IsNullOrEmpty(displayName))
@@ -309,7 +309,7 @@ namespace BridaNix.HelperClasses.Security
                                 ue.Email = emailAddress;
                                 ue.IsEmailVerified = GlobalSettings.Settings.DB_LoginProvider_DefaultEmailVerificationStatus;
                             }
-                            ue.PasswordFormat = PasswordFormats.Clear;
+                            ue.PasswordFormat = (int)UserEntity.UserPasswordFormat.Plaintext;
                             ue.Password = Password;
                             ue.TimeZone = this.TimeZone.Index;
                             ue.UserName = Username;

@@ -186,7 +186,7 @@ namespace BridaNix.HelperClasses.Threads
 							u = new UserEntity();
 							u.UserName = was.Username;
 							u.DisplayName = was.DisplayName;
-							u.AuthenticationType = (int)AuthenticationType.TrackAuthentication;
+							u.AuthenticationType = (int)UserEntity.AuthenticationTypeEntityEnum.BridaNix;
 							u.HourlyPayRate = 10.0;
 							u.TimeZone = -1;
 							u.Password = was.Password;
@@ -413,7 +413,7 @@ namespace BridaNix.HelperClasses.Threads
 
 				TicketsEnabled = true,
 				TicketsRequireEmailVerification = false,
-				TicketsRequireRole = (short)TicketRequiredRole.Anonymous,
+				TicketsRequireRole = 0,
 
 				ChatEnabled = chat,
 				ChatAverageQueueWaitSeconds = 30,

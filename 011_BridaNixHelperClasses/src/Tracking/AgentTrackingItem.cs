@@ -73,7 +73,7 @@ namespace BridaNix.HelperClasses.Tracking
 
 			ChatChannelHelper.CreateChannelPermission(invite.ChatChannelID, this.User.UserID);
             CurrentInvitations.Enqueue(queueItem);
-            ChatChannelEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatChannelInvited, channel, invite.UserID_To, InterfaceUsedTypes.Web, DateTime.UtcNow);
+            ChatChannelEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatChannelInvited, channel, invite.UserID_To, InterfaceUsedTypes.AgentWebInterface, DateTime.UtcNow);
 
             List<EventArgument> eventArgs = new List<EventArgument>();
             eventArgs.Add(new EventArgumentInt("agentid", invite.UserID_To));
@@ -152,10 +152,10 @@ namespace BridaNix.HelperClasses.Tracking
 			entity.IsHTML = false;
 			entity.UserID = null;
 			entity.TextSubmitted = string.Format(GlobalStrings.UserJoinedChannel, ChatChannelHelper.GetFormattedDisplayName(this.User));
-			entity.ChatSenderType = SenderType.SystemGeneratedMessage;
+			entity.ChatSenderType = (int)ChatChannelMessageEntity.ChatSenderTypes.FromSystem;
 			entity.Save();
 
-            ChatChannelEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatChannelJoined, channel, UserHelper.CurrentUser.UserID, InterfaceUsedTypes.Web, now);
+            ChatChannelEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatChannelJoined, channel, UserHelper.CurrentUser.UserID, InterfaceUsedTypes.AgentWebInterface, now);
 
             List<EventArgument> eventArgs = new List<EventArgument>();
             eventArgs.Add(new EventArgumentInt("agentid", UserHelper.CurrentUser.UserID));
@@ -210,7 +210,7 @@ namespace BridaNix.HelperClasses.Tracking
 			entity.UserID = null;
 			string message = string.Format(afkValue ? GlobalStrings.UserWentAway : GlobalStrings.UserCameBack, ChatChannelHelper.GetFormattedDisplayName(this.User));
 			entity.TextSubmitted = message;
-			entity.ChatSenderType = SenderType.SystemGeneratedMessage;
+			entity.ChatSenderType = (int)ChatChannelMessageEntity.ChatSenderTypes.FromSystem;
 			entity.Save();
 
 			this.CurrentChannels[index].IsAfk = afkValue;
@@ -257,10 +257,10 @@ namespace BridaNix.HelperClasses.Tracking
 			entity.IsHTML = false;
 			entity.UserID = null;
 			entity.TextSubmitted = string.Format(GlobalStrings.UserLeftChannel, ChatChannelHelper.GetFormattedDisplayName(this.User));
-			entity.ChatSenderType = SenderType.SystemGeneratedMessage;
+			entity.ChatSenderType = (int)ChatChannelMessageEntity.ChatSenderTypes.FromSystem;
 			entity.Save();
 
-            ChatChannelEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatChannelLeft, channel, UserHelper.CurrentUser.UserID, InterfaceUsedTypes.Web, now);
+            ChatChannelEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatChannelLeft, channel, UserHelper.CurrentUser.UserID, InterfaceUsedTypes.AgentWebInterface, now);
 
             List<EventArgument> eventArgs = new List<EventArgument>();
             eventArgs.Add(new EventArgumentInt("agentid", UserHelper.CurrentUser.UserID));

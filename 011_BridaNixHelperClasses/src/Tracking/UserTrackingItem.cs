@@ -43,7 +43,7 @@ namespace BridaNix.HelperClasses.Tracking
             LastChatDateUTC = DateTime.MinValue;
             InviteLastSentDateUTC = DateTime.MinValue;
 
-            Action = (int)TrackingActions.Inserted;
+            Action = (int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.None;
             Languages = "";
             InitialPageTitle = "";
             CurrentPageTitle = "";

@@ -509,7 +509,7 @@ namespace BridaNix.HelperClasses.Tracking
 
 			lock (track)
 			{
-				track.ChatInvitationState = isAllow ? UserTrackingItem.ChatInviteState.Allowed : UserTrackingItem.ChatInviteState.Blocked;
+				track.ChatInvitationState = isAllow ? UserTrackingItem.ChatInviteState.None : UserTrackingItem.ChatInviteState.Rejected;
 			}
 		}
 

@@ -67,7 +67,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                         if ( userInGroup.IdleShouldHandoff )
                         {
                             var group = GroupCache.Get( userInGroup.GroupID );
-                            TicketHandling.RedistributeTickets( user.UserID, group, InterfaceUsedTypes.AutoLogout, false);
+                            TicketHandling.RedistributeTickets( user.UserID, group, InterfaceUsedTypes.BackgroundProcess, false);
                         }
                     }
                         

@@ -171,7 +171,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
             var e = new ReportConsoleEventArgs();
             switch (rpt.FrequencyType)
             {
-                case FrequencyType.DailyReport:
+                case (int)EmailReportEntity.FrequencyTypes.Daily:
                     var now = tz.ConvertFromUtc(DateTime.UtcNow);
                     end = now.Date;
                     // Covers the whole previous day in the user's time zone. Example: now is 10
@@ -180,7 +180,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                     e.StartDate = start;
                     e.EndDate = end;
                     break;
-                case FrequencyType.WeeklyReport:
+                case (int)EmailReportEntity.FrequencyTypes.Weekly:
                     now = tz.ConvertFromUtc(DateTime.UtcNow);
                     end = now.Date;
                     // Steps back to the most recent Sunday, which is today if today is Sunday,
@@ -191,7 +191,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                     e.StartDate = start;
                     e.EndDate = end;
                     break;
-                case FrequencyType.MonthlyReport:
+                case (int)EmailReportEntity.FrequencyTypes.Monthly:
                     now = tz.ConvertFromUtc(DateTime.UtcNow);
                     end = now.Date;
                     // Covers the whole previous calendar month. Example: now is 15 Apr, so the

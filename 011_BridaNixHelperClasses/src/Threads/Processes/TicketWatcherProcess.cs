@@ -167,7 +167,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                             // The ticket is assigned, then counted against the agent, then
                             // forwarded to them. The count comes before later picks in the same
                             // loop so that load is spread across agents.
-                            TicketAssignments.AssignTicket(ticketEntity, groupEntity.DepartmentID, groupEntity.GroupID, agentUserEntity.UserID, UserEntity.User_Queue, InterfaceUsedTypes.WindowsService);
+                            TicketAssignments.AssignTicket(ticketEntity, groupEntity.DepartmentID, groupEntity.GroupID, agentUserEntity.UserID, UserEntity.User_Queue, InterfaceUsedTypes.BackgroundProcess);
                             UserInGroupEntity.CountTicketAssigned(groupEntity.GroupID, agentUserEntity.UserID);
                             TicketHandling.SendForwardToAgent(ticketEntity);
                         }
@@ -205,7 +205,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                         // Status 3 is the value this job writes for a closed ticket. The save
                         // passes user 0 together with the service interface.
                         ticketEntity.TicketStatusID = 3;
-                        ticketEntity.Save(0, InterfaceUsedTypes.WindowsService);
+                        ticketEntity.Save(0, InterfaceUsedTypes.BackgroundProcess);
 
                         TicketDebugLog.Append("Auto-Close run for ticket number {0} - cutoff {1:G} - ticket waiting since {2:G}", ticketEntity.TicketNumber, cutoff, ticketEntity.IdleStartTimeUTC);
 
@@ -245,7 +245,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                     // These tickets are only marked deleted here. They are removed for good later
                     // by the purge job.
                     foreach (int ticketID in TicketEntity.GetTicketIDsToAutoDelete(cutoff, deptEntity.AutoDeleteIncludeResolvedTickets, deptEntity.DepartmentID))
-                        TicketHandling.MarkAsDeleted(ticketID, 0, false, InterfaceUsedTypes.WindowsService);
+                        TicketHandling.MarkAsDeleted(ticketID, 0, false, InterfaceUsedTypes.BackgroundProcess);
                 }
             }
 
