@@ -143,7 +143,7 @@ namespace BridaNix.HelperClasses.Indexing
                 foreach (ChatMessageEntity message in messages)
                 {
                     // Only customer and bot text is indexed; agent messages are skipped.
-                    if ((message.ChatSenderType == ChatMessageEntity.ChatSenderTypes.FromUser) || (message.ChatSenderType == ChatMessageEntity.ChatSenderTypes.FromSystem))
+                    if ((message.ChatSenderType == (int)ChatMessageEntity.ChatSenderTypes.FromUser) || (message.ChatSenderType == (int)ChatMessageEntity.ChatSenderTypes.FromSystem))
                     {
                         sb.AppendFormat("{0}\r\n", message.TextSubmitted);
                     }

@@ -81,7 +81,7 @@ namespace BridaNix.HelperClasses.Surveys.WebControls
             if (this.Question.IsRequired && textBox.Text == string.Empty)
             {
                 passes = false;
-                message = string.Format(QuestionControl.IsRequiredErrorFormat, this.Question.QuestionNumber);
+                message = string.Format(IsRequiredErrorFormat, this.Question.QuestionNumber);
             }
      
 

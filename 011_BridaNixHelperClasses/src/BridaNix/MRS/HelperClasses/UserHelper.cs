@@ -149,7 +149,7 @@ namespace BridaNix.MRS.HelperClasses
         /// <summary>
         /// Gets the users settings and timezones
         /// </summary>
-        public static TimeZoneInfo GetUsersTimeZone(UserEntity user)
+        public static EvbeDex.Common.TimeZone.TimeZoneInfo GetUsersTimeZone(UserEntity user)
         {
             if (user == null) return TimeZoneImporter.GetCurrentTimeZone();
             
@@ -159,7 +159,7 @@ namespace BridaNix.MRS.HelperClasses
                 return TimeZoneImporter.GetValidTimeZone(user.TimeZone, true);
         }
 
-        public static TimeZoneInfo GetDefaultTimeZone()
+        public static EvbeDex.Common.TimeZone.TimeZoneInfo GetDefaultTimeZone()
         {
             int defaultTimeZone = GlobalSettings.Settings.DB_DefaultTimeZoneIndex;
             return defaultTimeZone >= 0 ? TimeZoneImporter.GetValidTimeZone(defaultTimeZone, true) : TimeZoneImporter.GetCurrentTimeZone();
@@ -221,18 +221,18 @@ namespace BridaNix.MRS.HelperClasses
                 current = UserEntity.GetByUsername(Username);
                 if (current != null)
                 {
-                    if (current.AuthenticationType == UserEntity.AuthenticationTypeEntityEnum.BridaNix && current.Password != Password)
+                    if (current.AuthenticationType == (int)UserEntity.AuthenticationTypeEntityEnum.BridaNix && current.Password != Password)
                         return null;
 
-                    if (current.AuthenticationType == UserEntity.AuthenticationTypeEntityEnum.ActiveDirectory)
+                    if (current.AuthenticationType == (int)UserEntity.AuthenticationTypeEntityEnum.ActiveDirectory)
                         if (BridaNix.Data.LDAP.AuthenticateLogin(current.AuthenticationDomain, Username, Password, BridaNix.Data.LDAP.NetworkType.LDAP) != BridaNix.Data.LDAP.LDAPResult.Success)
                             return null;
                 }
             }
 
-            if (BridaNix.HelperClasses.CustomPage.HasEnterpriseFunctionality && GlobalSettings.Settings.DB_LoginProvider == "webservice")
+            if (CustomPage.HasEnterpriseFunctionality && GlobalSettings.Settings.DB_LoginProvider == "webservice")
             {
-                if (current == null || current.AuthenticationType == UserEntity.AuthenticationTypeEntityEnum.External)
+                if (current == null || current.AuthenticationType == (int)UserEntity.AuthenticationTypeEntityEnum.External)
                 {
                     string authResult = "FAIL";
                     string emailAddress = "";
@@ -273,7 +273,7 @@ namespace BridaNix.MRS.HelperClasses
                         {
                             //Create new account
                             current = new UserEntity();
-                            current.AuthenticationType = UserEntity.AuthenticationTypeEntityEnum.External;
+                            current.AuthenticationType = (int)UserEntity.AuthenticationTypeEntityEnum.External;
                             current.DateCreatedUTC = DateTime.UtcNow;
                             current.DateLastLoginUTC = DateTime.UtcNow;
                             current.DisplayName = String.IsNullOrEmpty(displayName) ? Username : displayName;

@@ -69,5 +69,12 @@ namespace BridaNix.MRS.HelperClasses.HTTPHandlers
         public override bool ValidateParameters(HttpContext context) {
             return true;
         }
+
+        /// <summary>
+        /// The tracking answers change on every call, so none is cached.
+        /// </summary>
+        public override void SetResponseCachePolicy(HttpCachePolicy cache) {
+            cache.SetCacheability(HttpCacheability.NoCache);
+        }
     }
 }
