@@ -81,11 +81,11 @@ namespace BridaNix.HelperClasses.BusinessLogic
 
 			try
 			{
-				if (UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.QC_Enabled, false))
+				if (UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.MonitorEnabled, false))
 				{
-					int percentage = UserSettingsCache.GetIntSetting(userID, UserSettingEntity.Keys.QC_Percentage, 1);
-					int counter = UserSettingsCache.GetIntSetting(userID, UserSettingEntity.Keys.QC_Counter, 0);
-					string qcEmail = UserSettingsCache.GetSetting(userID, UserSettingEntity.Keys.QC_EmailAddress);
+					int percentage = UserSettingsCache.GetIntSetting(userID, UserSettingEntity.Keys.MonitorFrequency, 1);
+					int counter = UserSettingsCache.GetIntSetting(userID, UserSettingEntity.Keys.MonitorCounter, 0);
+					string qcEmail = UserSettingsCache.GetSetting(userID, UserSettingEntity.Keys.MonitorEmailAddress);
 
 					// Make sure the QC address isn't a department POP address before incrementing the counter
 					if (!IsADepartmentPOPEmail(qcEmail))
@@ -107,7 +107,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
 							}
 						}
 
-						UserSettingEntity.SetSetting(userID, UserSettingEntity.Keys.QC_Counter, counter);
+						UserSettingEntity.SetSetting(userID, UserSettingEntity.Keys.MonitorCounter, counter);
 					}
 				}
 			}
@@ -641,9 +641,9 @@ namespace BridaNix.HelperClasses.BusinessLogic
 				return;
 			if (user.IsDeleted)
 				return;
-			if (!UserSettingsCache.GetBoolSetting(user.UserID, UserSettingEntity.Keys.Setting_AutoForwardEnabled, false))
+			if (!UserSettingsCache.GetBoolSetting(user.UserID, UserSettingEntity.Keys.ForwardingEnabled, false))
 				return;
-			string forwardAddress = UserSettingsCache.GetSetting(user.UserID, UserSettingEntity.Keys.Setting_AutoForward);
+			string forwardAddress = UserSettingsCache.GetSetting(user.UserID, UserSettingEntity.Keys.ForwardingAddress);
 			if (string.IsNullOrEmpty(forwardAddress))
 				return;
 			// Make sure that the forward address isn't a current department POP3 account

@@ -82,7 +82,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
 
                     // Only this bulk version records the current status in timing; the single
                     // group version above does not.
-                    UserTimingEntity.SetCurrentStatus(userID, userInGroup.DepartmentID, userInGroup.GroupID, userInGroup.IsActiveForTickets, userInGroup.IsActiveForChats, UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.IsAfk, false));
+                    UserTimingEntity.SetCurrentStatus(userID, userInGroup.DepartmentID, userInGroup.GroupID, userInGroup.IsActiveForTickets, userInGroup.IsActiveForChats, UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.AFK, false));
 
                     UserInGroupCache.Clear();
 
@@ -106,7 +106,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
         public static void SetReceivingChats(int departmentID, int groupID, int userID, bool receiving)
         {
             //Need to check the user's Afk settings, because it might be off and we have to turn it on so we don't recieve chats.
-            bool isAfk = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.IsAfk, false);
+            bool isAfk = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.AFK, false);
             
             UserInGroupEntity userInGroup = UserInGroupCache.GetByGroupAndUserID(groupID, userID);
             if (userInGroup != null)
@@ -136,7 +136,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
         /// </summary>
         public static void SetReceivingChats(int userID, bool receiving)
         {
-            bool isAfk = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.IsAfk, false);
+            bool isAfk = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.AFK, false);
 
             foreach (UserInGroupEntity userInGroup in UserInGroupCache.GetByUserID(userID))
             {
@@ -166,7 +166,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
         /// </summary>
         public static void SetReceivingAll(int userID, bool receiving)
         {
-            bool isAfk = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.IsAfk, false);
+            bool isAfk = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.AFK, false);
 
             foreach (UserInGroupEntity userInGroup in UserInGroupCache.GetByUserID(userID))
             {

@@ -121,7 +121,7 @@ namespace BridaNix.HelperClasses.Chat
         private static int GetMaxChatsAllowedForAgent(int userID)
         {
             // Defaults to 1 chat when the agent has no MaxNumberOfChats setting.
-            return userID.GetIntSetting(UserSettingEntity.Keys.MaxNumberOfChats, 1);
+            return userID.GetIntSetting(UserSettingEntity.Keys.MaxChats, 1);
         }
     }
 }

@@ -33,8 +33,8 @@ namespace BridaNix.HelperClasses.Interface
         {
             switch (pageID)
             {
-                case PageIDType.frmTickets: return UserSettingEntity.Keys.TicketGridColumns;
-                case PageIDType.frmChats: return UserSettingEntity.Keys.ChatGridColumns;
+                case PageIDType.frmTickets: return UserSettingEntity.Keys.TicketColumns;
+                case PageIDType.frmChats: return UserSettingEntity.Keys.ChatColumns;
                 case PageIDType.frmWhosOn: return UserSettingEntity.Keys.UserTimingGridColumns;
             }
             throw new Exception("Cannot save a user setting for this pageID");

@@ -60,7 +60,7 @@ namespace BridaNix.HelperClasses.Signatures
 			{
 				if (context.UserID != null)
 				{
-					string footerStuff = Data.Caching.UserSettingsCache.GetSetting((int)context.UserID, UserSettingEntity.Keys.CustomSignature);
+					string footerStuff = Data.Caching.UserSettingsCache.GetSetting((int)context.UserID, UserSettingEntity.Keys.Signature);
 
 					// This adds a break before the user's own footer unless the text already ends
 					// with one.

@@ -192,7 +192,7 @@ namespace BridaNix.HelperClasses.Threads
 							u.Password = was.Password;
 							u.Save();
 
-							UserSettingEntity.SetSetting(u.UserID, UserSettingEntity.Keys.Online_Visibility_WhosOn, was.IsWhosOnlineEnabled);
+							UserSettingEntity.SetSetting(u.UserID, UserSettingEntity.Keys.EnableWhosOnlineView, was.IsWhosOnlineEnabled);
 						}
 
 						// Every role and membership below is looked up before it is inserted, so

@@ -90,7 +90,7 @@ namespace BridaNix.HelperClasses.Tracking
 
             string args = Settings.FullWebPath + "Chat/frmClientChatWait.aspx?fromInvite=true&message=" + HttpUtility.UrlEncode(chatParams.Message.Replace("'", "%@SQUOTE@%").Replace("\"", "%@DQUOTE@%")) + GetChatQueryString(chatParams);
             // Defaults to false when the sending agent has no such setting.
-            bool showFromName = UserSettingsCache.GetBoolSetting(chatParams.SendingUser.UserID, UserSettingEntity.Keys.ShowAgentNameInChat, false);
+            bool showFromName = UserSettingsCache.GetBoolSetting(chatParams.SendingUser.UserID, UserSettingEntity.Keys.DisplayNameInChat, false);
 
             // do to the nature of the multiple ajax messages, unique IDs need to be set
             Random r = new Random(Environment.TickCount);

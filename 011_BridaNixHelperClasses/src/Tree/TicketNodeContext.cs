@@ -279,7 +279,7 @@ namespace BridaNix.HelperClasses.Tree
             // Waiting tickets count only when the signed-in management user has turned this
             // setting on; it defaults to false.
             bool showWaitingCounts = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID,
-                                                                              UserSettingEntity.Keys.Tickets_ShowWaitingCounts,
+                                                                              UserSettingEntity.Keys.ShowWaitingTicketCounters,
                                                                               false);
 
             // Sum the counts

@@ -48,7 +48,7 @@ namespace BridaNix.MRS.HelperClasses
             get
             {
                 // Stored page sizes outside 1 to 1000 fall back to 14, as does a missing setting.
-                int intSetting = BridaNix.Data.Caching.UserSettingsCache.GetIntSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.PageSize, 14);
+                int intSetting = BridaNix.Data.Caching.UserSettingsCache.GetIntSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.RowsPerPage, 14);
                 if ((intSetting >= 1) && (intSetting <= 0x3e8))
                 {
                     return intSetting;

@@ -370,7 +370,7 @@ namespace BridaNix.MRS.HelperClasses
             string skin = null;
             try
             {
-                skin = GlobalSettings.Settings.DB_AllowAgentSkinChanges ? UserSettingsCache.GetSetting(userid, UserSettingEntity.Keys.mnGeneral_OpSkin) : null;
+                skin = GlobalSettings.Settings.DB_AllowAgentSkinChanges ? UserSettingsCache.GetSetting(userid, UserSettingEntity.Keys.UserSkin) : null;
             }
             catch { }
             if (string.IsNullOrEmpty(skin))

@@ -64,7 +64,7 @@ namespace BridaNix.MRS.HelperClasses.HTTPHandlers
                 if (UserHelper.ManagementUser.UserData != null && UserHelper.ManagementUser.UserID != 0)
                 {
                     string fontFaceSettings = UserSettingsCache.GetSetting(UserHelper.ManagementUser.UserID,
-                                                                           UserSettingEntity.Keys.Appearance_WYSIWYGEditor_FontFace);
+                                                                           UserSettingEntity.Keys.DefaultFontFace);
                     if (fontFaceSettings != null && fontFaceSettings.Trim().Length > 0)
                         fontFace = fontFaceSettings;
                 }
@@ -85,7 +85,7 @@ namespace BridaNix.MRS.HelperClasses.HTTPHandlers
                 if (UserHelper.ManagementUser.UserData != null && UserHelper.ManagementUser.UserID != 0)
                 {
                     string fontSizeSettings = UserSettingsCache.GetSetting(UserHelper.ManagementUser.UserID,
-                                                                           UserSettingEntity.Keys.Appearance_WYSIWYGEditor_FontSize);
+                                                                           UserSettingEntity.Keys.DefaultFontSize);
                     if (fontSizeSettings != null && fontSizeSettings.Trim().Length > 0)
                         fontSize = fontSizeSettings;
                 }
