@@ -201,7 +201,7 @@ namespace BridaNix.HelperClasses.Threads
 						if (uir == null)
 						{
 							uir = new UserInRoleEntity();
-							uir.DateAddedUTC = Utilities.DateTimeProxy.UtcNow;
+							uir.DateAddedUTC = Data.Utilities.DateTimeProxy.UtcNow;
 							uir.UserID = u.UserID;
 							uir.RoleID = RoleEntity.Role_RegisteredUser;
 							uir.Save();
@@ -211,7 +211,7 @@ namespace BridaNix.HelperClasses.Threads
 						if (uir == null)
 						{
 							uir = new UserInRoleEntity();
-							uir.DateAddedUTC = Utilities.DateTimeProxy.UtcNow;
+							uir.DateAddedUTC = Data.Utilities.DateTimeProxy.UtcNow;
 							uir.UserID = u.UserID;
 							uir.RoleID = RoleEntity.Role_Agent;
 							uir.Save();
@@ -223,7 +223,7 @@ namespace BridaNix.HelperClasses.Threads
 							if (uir == null)
 							{
 								uir = new UserInRoleEntity();
-								uir.DateAddedUTC = Utilities.DateTimeProxy.UtcNow;
+								uir.DateAddedUTC = Data.Utilities.DateTimeProxy.UtcNow;
 								uir.UserID = u.UserID;
 								uir.RoleID = RoleEntity.Role_Management;
 								uir.Save();
@@ -236,7 +236,7 @@ namespace BridaNix.HelperClasses.Threads
 							if (uir == null)
 							{
 								uir = new UserInRoleEntity();
-								uir.DateAddedUTC = Utilities.DateTimeProxy.UtcNow;
+								uir.DateAddedUTC = Data.Utilities.DateTimeProxy.UtcNow;
 								uir.UserID = u.UserID;
 								uir.RoleID = RoleEntity.Role_SystemAdministrator;
 								uir.Save();
