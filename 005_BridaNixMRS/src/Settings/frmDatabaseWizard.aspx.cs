@@ -1,7 +1,6 @@
 #region
 
 using System;
-using System.System_ExtensionMethods7BCA73B06BAB478aA3AC6AC60979BA25;
 using System.Threading;
 using System.Web;
 using EvbeDex.Web.Controls;
@@ -36,6 +35,14 @@ namespace BridaNix.MRS.Settings {
         protected System.Web.UI.WebControls.Literal PercentageDone;
         protected System.Web.UI.WebControls.Literal ProgressText;
         protected System.Web.UI.Timer UpdateTimer1;
+
+        /// <summary>
+        /// The answer the create-database prompt hands back to this page, serialized as JSON.
+        /// </summary>
+        public class PromptObject {
+            public bool DoPrompt { get; set; }
+            public bool ShowMsgOnError { get; set; }
+        }
 
         /// <summary>
         /// The wizard is shown only when an upgrade is needed and none is already in progress.
