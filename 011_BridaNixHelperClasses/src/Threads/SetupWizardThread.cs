@@ -186,13 +186,13 @@ namespace BridaNix.HelperClasses.Threads
 							u = new UserEntity();
 							u.UserName = was.Username;
 							u.DisplayName = was.DisplayName;
-							u.AuthenticationType = (int)AuthenticationType.TrackAuthentication;
+							u.AuthenticationType = (int)UserEntity.AuthenticationTypeEntityEnum.BridaNix;
 							u.HourlyPayRate = 10.0;
 							u.TimeZone = -1;
 							u.Password = was.Password;
 							u.Save();
 
-							UserSettingEntity.SetSetting(u.UserID, UserSettingEntity.Keys.Online_Visibility_WhosOn, was.IsWhosOnlineEnabled);
+							UserSettingEntity.SetSetting(u.UserID, UserSettingEntity.Keys.EnableWhosOnlineView, was.IsWhosOnlineEnabled);
 						}
 
 						// Every role and membership below is looked up before it is inserted, so
@@ -201,7 +201,7 @@ namespace BridaNix.HelperClasses.Threads
 						if (uir == null)
 						{
 							uir = new UserInRoleEntity();
-							uir.DateAddedUTC = Utilities.DateTimeProxy.UtcNow;
+							uir.DateAddedUTC = Data.Utilities.DateTimeProxy.UtcNow;
 							uir.UserID = u.UserID;
 							uir.RoleID = RoleEntity.Role_RegisteredUser;
 							uir.Save();
@@ -211,7 +211,7 @@ namespace BridaNix.HelperClasses.Threads
 						if (uir == null)
 						{
 							uir = new UserInRoleEntity();
-							uir.DateAddedUTC = Utilities.DateTimeProxy.UtcNow;
+							uir.DateAddedUTC = Data.Utilities.DateTimeProxy.UtcNow;
 							uir.UserID = u.UserID;
 							uir.RoleID = RoleEntity.Role_Agent;
 							uir.Save();
@@ -223,7 +223,7 @@ namespace BridaNix.HelperClasses.Threads
 							if (uir == null)
 							{
 								uir = new UserInRoleEntity();
-								uir.DateAddedUTC = Utilities.DateTimeProxy.UtcNow;
+								uir.DateAddedUTC = Data.Utilities.DateTimeProxy.UtcNow;
 								uir.UserID = u.UserID;
 								uir.RoleID = RoleEntity.Role_Management;
 								uir.Save();
@@ -236,7 +236,7 @@ namespace BridaNix.HelperClasses.Threads
 							if (uir == null)
 							{
 								uir = new UserInRoleEntity();
-								uir.DateAddedUTC = Utilities.DateTimeProxy.UtcNow;
+								uir.DateAddedUTC = Data.Utilities.DateTimeProxy.UtcNow;
 								uir.UserID = u.UserID;
 								uir.RoleID = RoleEntity.Role_SystemAdministrator;
 								uir.Save();
@@ -413,7 +413,7 @@ namespace BridaNix.HelperClasses.Threads
 
 				TicketsEnabled = true,
 				TicketsRequireEmailVerification = false,
-				TicketsRequireRole = (short)TicketRequiredRole.Anonymous,
+				TicketsRequireRole = 0,
 
 				ChatEnabled = chat,
 				ChatAverageQueueWaitSeconds = 30,
