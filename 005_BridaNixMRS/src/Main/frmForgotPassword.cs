@@ -8,6 +8,7 @@ using BridaNix.MRS.UserControls;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;
 using BridaNix.HelperClasses.BusinessLogic;
+using Caching = BridaNix.Data.Caching;
 
 namespace BridaNix.MRS.Main
 {

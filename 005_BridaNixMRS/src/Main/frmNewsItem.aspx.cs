@@ -13,6 +13,7 @@ using BridaNix.MRS.Main.WebParts;
 using BridaNix.Data.Enums;
 using BridaNix.HelperClasses;
 using BridaNix.MRS.HelperClasses;
+using static BridaNix.MRS.HelperClasses.UserHelper;
 using BridaNix.MRS.Main;
 using EvbeDex.Web;
 using BridaNix.Data.Caching;

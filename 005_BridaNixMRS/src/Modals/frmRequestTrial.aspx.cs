@@ -1,6 +1,6 @@
 using System;
 using EvbeDex.Web.Controls;
-using static BridaNix.Data.Strings;
+using BridaNix.Data.Strings;
 using BridaNix.HelperClasses.Licensing;
 using BridaNix.MRS.HelperClasses;
 using EvbeDex.Common;

@@ -10,7 +10,7 @@ namespace BridaNix.MRS.Main.WebParts
     using BridaNix.MRS.HelperClasses;
     using BridaNix.Data;
     using BridaNix.HelperClasses;
-    using static Global;
+    using Global;
 
     /// <summary>
     /// Side panel that lists the visible child categories of ParentCategoryID as result rows inside

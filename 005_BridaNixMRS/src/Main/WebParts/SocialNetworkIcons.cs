@@ -8,6 +8,7 @@ using System.Web.UI.WebControls;
 using EvbeDex.HyperControls;
 using BridaNix.HelperClasses.SocialNetworks;
 using BridaNix.MRS.Common.Controls;
+using World = BridaNix.Data.World;
 namespace BridaNix.MRS.Main.WebParts
 {
     /// <summary>

@@ -12,7 +12,7 @@ namespace BridaNix.MRS.Main.WebParts
 {
     public class SocialNetworkPart : CustomerSidePanelBase
     {
-        public SocialNetworkIcons SocialNetworkIcons1 = new SocialNetworkIcons();
+        public UserControls.SocialNetworkIcons SocialNetworkIcons1 = new UserControls.SocialNetworkIcons();
 
         [WebBrowsable, Personalizable, Category("Functionality"), Bindable(true)]
         public int TableColumns
