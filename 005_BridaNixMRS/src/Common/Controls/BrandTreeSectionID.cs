@@ -1,5 +1,6 @@
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using World = BridaNix.Data.World;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses.Security;

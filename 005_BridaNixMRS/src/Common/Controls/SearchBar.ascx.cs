@@ -6,15 +6,8 @@ using EvbeDex.Web.Controls;
 using EvbeDex.Web;
 using EvbeDex.HyperControls;
 using BridaNix.Data;
-using BridaNix.HelperClasses.Tree.Menus;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.HelperClasses.Licensing;
 using BridaNix.HelperClasses.SessionDataClasses;
-using BridaNix.HelperClasses.Widgets;
-using BridaNix.HelperClasses.Messages;
-using BridaNix.HelperClasses.Widgets;
-using BridaNix.HelperClasses.Messages;
-using BridaNix.HelperClasses.Widgets;
 
 namespace BridaNix.MRS.Common.Controls
 {

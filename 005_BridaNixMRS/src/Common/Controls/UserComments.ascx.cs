@@ -8,6 +8,7 @@ using BridaNix.HelperClasses.Widgets;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
+using BridaNix.MRS.Common.MasterPages;
 using BridaNix.MRS.HelperClasses;
 
 namespace BridaNix.MRS.Common.Controls

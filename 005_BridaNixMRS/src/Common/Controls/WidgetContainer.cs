@@ -5,6 +5,7 @@ using System.Web;
 using System.ComponentModel;
 using System;
 using System.Drawing;
+using EvbeDex.HyperControls;
 
 namespace BridaNix.MRS.Common.Controls
 {
