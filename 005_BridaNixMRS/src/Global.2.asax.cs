@@ -163,7 +163,7 @@ namespace BridaNix.MRS
                     Settings.GlobalSettingsChanged += new GlobalSettings.GlobalSettingsChangedDelegate(Settings_GlobalSettingsLoaded);
                     // File-system settings load first, to obtain the connection string that
                     // decides whether database settings can be read at all.
-                    Settings.Load(GlobalSettings.SettingsLocation.FileSystemSettings);
+                    Settings.Load(GlobalSettings.SettingsLocation.File);
 
                     bool databaseValid = ConnectionString.IsValid(GlobalSettings.Settings.ConnectionString);
                     if (databaseValid)
@@ -171,7 +171,7 @@ namespace BridaNix.MRS
                         // Populate the db values, which will be overwritten later due to load order
                         // However, this code will help in the install scenario, where a user might start the install
                         // and not finish - so when they start again they will have their db settings found and populated
-                        try { Settings.Load(GlobalSettings.SettingsLocation.DatabaseSettings); }
+                        try { Settings.Load(GlobalSettings.SettingsLocation.Database); }
                         catch { }
                     }
 
@@ -230,7 +230,7 @@ namespace BridaNix.MRS
                         if (GlobalSettings.Settings.DB_VirtualEarthUrl.Trim().EqualsInvariant("http://dev.virtualearth.net/mapcontrol/mapcontrol.ashx?v=6.1"))
                         {
                             GlobalSettings.Settings.DB_VirtualEarthUrl = "http://ecn.dev.virtualearth.net/mapcontrol/mapcontrol.ashx?v=6.2"; //The API Key to access a higher version Bing API now requires the addition of ?v=6.2
-                            GlobalSettings.Settings.Save(GlobalSettings.SettingsLocation.DatabaseSettings); //Need to change these saved setting in ticket data.
+                            GlobalSettings.Settings.Save(GlobalSettings.SettingsLocation.Database); //Need to change these saved setting in ticket data.
                         }
                     }
 
@@ -515,8 +515,8 @@ namespace BridaNix.MRS
             {
                 // Database settings load first, then file-system settings, so file values override
                 // database values.
-                Settings.Load(GlobalSettings.SettingsLocation.DatabaseSettings);
-                Settings.Load(GlobalSettings.SettingsLocation.FileSystemSettings);
+                Settings.Load(GlobalSettings.SettingsLocation.Database);
+                Settings.Load(GlobalSettings.SettingsLocation.File);
 
                 // Ensure a channel and admin user are setup
                 DatabaseUpgrade.EnsureCommonObjectsLoaded(Settings.AdminUserName, Settings.AdminPassword);
@@ -528,11 +528,11 @@ namespace BridaNix.MRS
                     string aliasUrlAppPath = "/";
                     // The three URL candidates are joined by CRLF: the absolute path, "/" and the
                     // portal logo link.
-                    string relatedUrls = GlobalSettings.Settings.HttpAbsolutePath + "\r\n" + aliasUrlAppPath + "\r\n" + GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Portal, GlobalSettingEntity.SettingStrings.LogoHyperlink);
+                    string relatedUrls = GlobalSettings.Settings.HttpAbsolutePath + "\r\n" + aliasUrlAppPath + "\r\n" + GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Options, GlobalSettingEntity.Settings.LogoHyperlink);
                     BrandEntity.EnsureDefaultHasRelatedURLS(relatedUrls);
 
                     Settings.DB_DefaultBrandEntitySet = true;
-                    Settings.Save(GlobalSettings.SettingsLocation.DatabaseSettings);
+                    Settings.Save(GlobalSettings.SettingsLocation.Database);
                 }
             }
 

@@ -37,7 +37,7 @@ namespace BridaNix.MRS.Main
 			}
 
 			BreadcrumbsPanel1.AddBreadcrumb(GlobalString("~BreadCrumb_Home"), EvbeDex.Web.WebPath.VirtualAppPath + "Main/Default.aspx");
-            BreadcrumbsPanel1.AddBreadcrumb(GlobalString("~BreadCrumb_KnowledgeBase"), UrlFactory.KBCategoryPage());
+            BreadcrumbsPanel1.AddBreadcrumb(GlobalString("~BreadCrumb_KnowledgeBase"), UrlFactory.KBCategoryPage(null));
 			BreadcrumbsPanel1.AddBreadcrumb(GlobalString("~BreadCrumb_Search"), "");
 
 			string search = Request.QueryString["search"];

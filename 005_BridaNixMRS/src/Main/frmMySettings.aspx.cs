@@ -208,7 +208,7 @@ namespace BridaNix.MRS.Main
             RealNameLabel.Visible = !Global.Settings.DB_EnableRegisteredUsersToChangeDisplayName;
             EmailBox.Visible = Global.Settings.DB_EnableRegisteredUsersToChangeEmailAddress;
             EmailLabel.Visible = !Global.Settings.DB_EnableRegisteredUsersToChangeEmailAddress;
-            ChangePasswordPanel.Visible = (Global.Settings.DB_LoginProvider == "internal" || entity.AuthenticationType != AuthenticationType.Internal) && Global.Settings.DB_EnableRegisteredUsersToChangePasswords;
+            ChangePasswordPanel.Visible = (Global.Settings.DB_LoginProvider == "internal" || entity.AuthenticationType != (int)UserEntity.AuthenticationTypeEntityEnum.BridaNix) && Global.Settings.DB_EnableRegisteredUsersToChangePasswords;
         }
 
         /// <summary>

@@ -23,9 +23,8 @@ using BridaNix.HelperClasses.Translation;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.Main.WebParts;
 using BridaNix.MRS.Main.TicketPanels;
-using BridaNix.HelperClasses.Captcha.ImageBased;
+using EvbeDex.Web.HttpHandlers;
 using BridaNix.Business.Tickets;
-using BridaNix.Business.Departments;
 using CustomTicketProvider = BridaNix.HelperClasses.LoginProviderProxy;
 
 namespace BridaNix.MRS.Main
@@ -359,12 +358,12 @@ namespace BridaNix.MRS.Main
 			DepartmentEntity dept = DepartmentCache.Get(TicketInfo.DepartmentID);
 
 			//load pre ticket message
-			PreTicketMessage1.Text = TranslationHelper.GetTranslation(DepartmentSettingsCache.GetSetting(TicketInfo.DepartmentID, DepartmentSettingEntity.Keys.PreTicketMessage));
+			PreTicketMessage1.Text = TranslationHelper.GetTranslation(DepartmentSettingsCache.GetSetting(TicketInfo.DepartmentID, DepartmentSettingEntity.Keys.TicketPreSubmitText));
 			if (PreTicketMessage1.Text.Length > 0)
 				PreTicketMessage1.Text = "<div class=\"PaddedNoteNoTop\">" + PreTicketMessage1.Text + "</div>";
 
 			//load post ticket message
-			PostTicketMessage1.Text = TranslationHelper.GetTranslation(DepartmentSettingsCache.GetSetting(TicketInfo.DepartmentID, DepartmentSettingEntity.Keys.PostTicketMessage));
+			PostTicketMessage1.Text = TranslationHelper.GetTranslation(DepartmentSettingsCache.GetSetting(TicketInfo.DepartmentID, DepartmentSettingEntity.Keys.TicketPostSubmitText));
 			if (PostTicketMessage1.Text.Length > 0)
 				PostTicketMessage1.Text = "<div class=\"PaddedNoteNoTop\">" + PostTicketMessage1.Text + "</div>";
 
@@ -629,7 +628,7 @@ namespace BridaNix.MRS.Main
 				CustomDataSearchEntity cds = CustomDataSearchEntityBase.Get(int.Parse(SearchTypeDropDown.SelectedValue));
 
 				//If the CustomDataSearch does not have a SQL Query type, skip it
-				if (cds.QueryType == CustomDataSearchEntity.QueryTypes.DatabaseQuery)
+				if (cds.QueryType == CustomDataSearchEntity.QueryTypes.SqlQuery)
 				{
 					//Get the search inputs using the sort order
 					List<CustomDataSearchInputEntity> inputs = CustomDataSearchInputEntityBase.GetByCustomDataSearchID(cds.CustomDataSearchID, "SortOrder");
@@ -751,7 +750,7 @@ namespace BridaNix.MRS.Main
 
 				if (fc.IsRequired && fc.Visible)
 				{
-					if (fc.Field.DataType == CustomDataFieldEntity.DataTypes.Dropdown)
+					if (fc.Field.DataType == CustomDataFieldEntity.DataTypes.Choice)
 					{
 						Control control = fc.ddl.GetControl();
 						if (control == null)
@@ -958,7 +957,7 @@ namespace BridaNix.MRS.Main
 			ticket.TicketStatusID = 1;
 			ticket.UserID_Customer = UserHelper.PortalUser.UserID;
 			//Assign the ticket to the next agent
-			TicketAssignments.SaveAndAssignTicketToAvailableAgent(ticket, UserHelper.PortalUser.UserID, InterfaceUsedTypes.Web);
+			TicketAssignments.SaveAndAssignTicketToAvailableAgent(ticket, UserHelper.PortalUser.UserID, InterfaceUsedTypes.UserWebInterface);
 
 			//Create the message
 			TicketMessageEntity message = new TicketMessageEntity();
@@ -967,7 +966,7 @@ namespace BridaNix.MRS.Main
 			message.DeliveryStatus = 1;
 			message.FromAddress = ticket.CustomerEmailAddress;
 			message.ToAddress = TranslationHelper.GetTranslation(dept.DisplayName);
-			message.MessageDirection = MessageDirections.Inbound;
+			message.MessageDirection = TicketMessageEntity.Direction_FromCustomer;
 			message.Subject = ticket.Subject;
 			message.TicketID = ticket.TicketID;
 			message.ToCustomer = false;
@@ -976,8 +975,8 @@ namespace BridaNix.MRS.Main
 			message.ShowAllMessageContent = true;
 
 			//Save the ticket
-			ticket.Save(UserHelper.PortalUser.UserID, InterfaceUsedTypes.Web);
-			message.Save(UserHelper.PortalUser.UserID, InterfaceUsedTypes.Web, out ticket);
+			ticket.Save(UserHelper.PortalUser.UserID, InterfaceUsedTypes.UserWebInterface);
+			message.Save(UserHelper.PortalUser.UserID, InterfaceUsedTypes.UserWebInterface, out ticket);
 
 			//Save the custom fields in the ticket
 			foreach (UserFieldControl fc in TicketInfo.UserFieldControls)

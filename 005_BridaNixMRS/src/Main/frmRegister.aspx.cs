@@ -5,12 +5,13 @@ using System.Web.UI.WebControls;
 
 using BridaNix.Data;
 using BridaNix.HelperClasses.BusinessLogic;
-using BridaNix.HelperClasses.Captcha.ImageBased;
+using EvbeDex.Web.HttpHandlers;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.Main.WebParts;
 
 using EvbeDex.Common.Text;
 using EvbeDex.Common.TimeZone;
+using TimeZoneInfo = EvbeDex.Common.TimeZone.TimeZoneInfo;
 using EvbeDex.Web.Localization;
 
 using RegisterStrings = BridaNix.Data.Strings.Main.frmRegister;
@@ -231,8 +232,8 @@ namespace BridaNix.MRS.Main
 			UserEntity newUser = new UserEntity();
 			newUser.DisplayName = RealNameBox.Text.Trim();
 			newUser.UserName = UsernameBox.Text.Trim();
-			newUser.AuthenticationType = (int)AuthenticationTypeEnum.Internal;
-			newUser.PasswordFormat = (int)PasswordFormatEnum.Cleartext;
+			newUser.AuthenticationType = (int)UserEntity.AuthenticationTypeEntityEnum.BridaNix;
+			newUser.PasswordFormat = (int)UserEntity.UserPasswordFormat.Plaintext;
 			newUser.Password = PasswordBox1.Text;
 			newUser.Email = EmailBox.Text.Trim();
 			newUser.Language = Translation.CurrentTranslation.LanguageCode;

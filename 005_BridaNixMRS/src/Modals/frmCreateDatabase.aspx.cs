@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using EvbeDex.Common;
 using EvbeDex.Web;
 using EvbeDex.Web.Controls;
-using EvbeDex.Web.Controls.TextBoxes;
 using System.Data.SqlClient;
 using System.Web.Script.Serialization;
 using BridaNix.MRS.Settings;
@@ -59,7 +58,7 @@ namespace BridaNix.MRS.Modals
         protected void btnYes_Click(object sender, EventArgs e)
         {
             bool worked = false;
-            if (CS.DatabaseType == DataLayerGenerator_DatabaseType.MSSQLServer)
+            if (CS.DatabaseType == DataLayerGenerator_DatabaseType.SqlServer)
             {
                 worked = CreateSQLDatabase();
             }

@@ -21,8 +21,6 @@ namespace BridaNix.MRS.Main.KBPanels
 	using EvbeDex.Licensing;
 	using EvbeDex.Web;
 	using EvbeDex.Web.Controls;
-	using EvbeDex.Web.UserControls;
-	using EvbeDex.Collections;
 	using EvbeDex.Common.ExtensionMethods;
 
 	public class KBActionsPanel : KBArticleSideControlBase

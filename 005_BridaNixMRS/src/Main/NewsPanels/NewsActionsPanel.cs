@@ -21,8 +21,6 @@ namespace BridaNix.MRS.Main.NewsPanels
 
 	using EvbeDex.Licensing;
 	using EvbeDex.Web;
-	using EvbeDex.Web.UserControls;
-	using EvbeDex.Collections;
 
 	using Telerik.Web.UI;
 

@@ -12,7 +12,6 @@ using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.HelperClasses.Security;
 using EvbeDex.Common;
 using EvbeDex.Web.Controls;
-using EvbeDex.Web.CustomValidators;
 using EvbeDex.Web.ValidatedControls;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;

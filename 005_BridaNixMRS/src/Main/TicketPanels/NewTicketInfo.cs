@@ -10,6 +10,7 @@ using BridaNix.Business;
 using BridaNix.HelperClasses;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.UserControls;
+using LoginProviderProxy = BridaNix.HelperClasses.LoginProviderProxy;
 
 namespace BridaNix.MRS.Main.TicketPanels
 {

@@ -71,7 +71,7 @@ namespace BridaNix.MRS.Main.TicketPanels
 
             // The ticket is set to status 3.
             TheTicket.TicketStatusID = 3;
-            TheTicket.Save(UserHelper.PortalUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.Web);
+            TheTicket.Save(UserHelper.PortalUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.UserWebInterface);
             Business.Tickets.TicketDebugLog.Append("Ticket closed from customer portal - ticket number {0}", TheTicket.TicketNumber);
             // Goes back to the ticket page with the customer email and verification hash, adding
             // msg=closed; Redirect ends the request here.

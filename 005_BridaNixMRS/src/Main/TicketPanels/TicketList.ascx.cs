@@ -9,7 +9,6 @@ using BridaNix.Data;
 using BridaNix.HelperClasses.Security;
 using BridaNix.MRS.HelperClasses;using BridaNix.Data.Caching;
 using EvbeDex.HyperControls;
-using static BridaNix.Data.Strings;
 using BridaNix.MRS.Main.WebParts;
 
 

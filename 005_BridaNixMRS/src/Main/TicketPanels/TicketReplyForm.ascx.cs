@@ -164,7 +164,7 @@ namespace BridaNix.MRS.Main.TicketPanels
 			else
 			{
 				DepartmentEntity departmentEntity = DepartmentCache.Get( TheTicket.DepartmentID );
-				bool ticketIsActive = TheTicket.TicketStatusID == (int)TicketStatusIDs.Active;
+				bool ticketIsActive = TheTicket.TicketStatusID == (int)TicketStatusEntity.TicketStatusTypes.Open;
 
 				// Only the first message returned is inspected. It stays a "first message" when
 				// that message went to the customer, or when there are no messages at all.
@@ -172,7 +172,7 @@ namespace BridaNix.MRS.Main.TicketPanels
 				bool firstMessage = true;
 				foreach ( TicketMessageEntity message in messages )
 				{
-					if ( message.MessageDirection != (int)TicketMessageDirections.ToCustomer )
+					if ( message.MessageDirection != TicketMessageEntity.Direction_ToCustomer )
 					{
 						firstMessage = false;
 					}
@@ -196,20 +196,20 @@ namespace BridaNix.MRS.Main.TicketPanels
 				// searchable.
 				TheTicket.IsIndexed = false;
 				TheTicket.ReplyCountIn += 1;
-				TheTicket.TicketStatusID = (int)TicketStatusIDs.Active;
+				TheTicket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
 				// The ticket is saved before the message, and the message save replaces TheTicket
 				// through its out parameter. Later steps therefore work on the reloaded ticket.
-				TheTicket.Save( UserHelper.PortalUser.UserID, InterfaceUsedTypes.Portal );
+				TheTicket.Save( UserHelper.PortalUser.UserID, InterfaceUsedTypes.UserWebInterface );
 
 				TicketMessageEntity message2 = new TicketMessageEntity();
 				// The body is HTML-encoded before storing, because the message is shown as HTML
 				// content.
 				message2.BodyText = HttpUtility.HtmlEncode( BodyText.Text );
 				message2.DateReceivedUTC = DateTime.UtcNow;
-				message2.DeliveryStatus = (int)TicketMessageDeliveryStatusIDs.Success;
+				message2.DeliveryStatus = (int)BridaNix.HelperClasses.Email.MessageDeliveryStatus.Success;
 				message2.FromAddress = TheTicket.CustomerEmailAddress;
 				message2.ToAddress = BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation( departmentEntity.DisplayName );
-				message2.MessageDirection = (int)TicketMessageDirections.FromCustomer;
+				message2.MessageDirection = TicketMessageEntity.Direction_FromCustomer;
 				message2.Subject = TheTicket.Subject;
 				message2.TicketID = TheTicket.TicketID;
 				message2.ToCustomer = false;
@@ -217,7 +217,7 @@ namespace BridaNix.MRS.Main.TicketPanels
 				message2.IsFirstMessageOfTicket = false;
 				message2.ShowAllMessageContent = true;
 
-				message2.Save( UserHelper.PortalUser.UserID, InterfaceUsedTypes.Portal, out TheTicket );
+				message2.Save( UserHelper.PortalUser.UserID, InterfaceUsedTypes.UserWebInterface, out TheTicket );
 				// Attachments are saved after the message so they can reference its assigned
 				// TicketMessageID.
 				SaveAttachment( message2, UploadControl1 );
@@ -227,7 +227,7 @@ namespace BridaNix.MRS.Main.TicketPanels
 				SaveAttachment( message2, UploadControl5 );
 
 				// The ticket must have an owner before the forward is sent to the agent.
-				TicketHandling.EnsureTicketAssigned( TheTicket );
+				TicketHandling.EnsureTicketAssigned( TheTicket, null );
 				TicketHandling.SendForwardToAgent( TheTicket );
       
 				// Listeners are told only after a successful save; validation failures only set

@@ -94,18 +94,18 @@ namespace BridaNix.MRS.Main.WebParts
                                 visible = true;
                     }
 
-                    foreach (ExternalCustomFieldData field in ExternalCustomFieldData)
+                    foreach (ExternalCustomFieldData @field in ExternalCustomFieldData)
                     {
                         // External data is matched by display name, ignoring culture, not by field
                         // ID. When several entries match, the last one decides.
-                        if (field.CustomFieldName.EqualsInvariant(userField.DisplayName))
+                        if (@field.CustomFieldName.EqualsInvariant(userField.DisplayName))
                         {
-                            if (field.ChangeVisible)
-                                visible = field.NewVisibleValue;
-                            if (field.ChangeRequired)
-                                userField.IsRequired = field.NewRequiredValue;
+                            if (@field.ChangeVisible)
+                                visible = @field.NewVisibleValue;
+                            if (@field.ChangeRequired)
+                                userField.IsRequired = @field.NewRequiredValue;
 
-                            DisplayWithPre[userField.Field.CustomFieldID] = field.DisplayWithInformationLookup;
+                            DisplayWithPre[userField.Field.CustomFieldID] = @field.DisplayWithInformationLookup;
                         }
                     }
 
@@ -145,15 +145,15 @@ namespace BridaNix.MRS.Main.WebParts
                                 visible = true;
                     }
 
-                    foreach (ExternalCustomFieldData field in ExternalCustomFieldData)
+                    foreach (ExternalCustomFieldData @field in ExternalCustomFieldData)
                     {
-                        if (field.CustomFieldName.EqualsInvariant(userField.DisplayName))
+                        if (@field.CustomFieldName.EqualsInvariant(userField.DisplayName))
                         {
-                            if (field.ChangeVisible)
-                                visible = field.NewVisibleValue;
-                            DisplayWithPre[userField.Field.CustomFieldID] = field.DisplayWithInformationLookup;
-                            if (field.ChangeRequired)
-                                userField.IsRequired = field.NewRequiredValue;
+                            if (@field.ChangeVisible)
+                                visible = @field.NewVisibleValue;
+                            DisplayWithPre[userField.Field.CustomFieldID] = @field.DisplayWithInformationLookup;
+                            if (@field.ChangeRequired)
+                                userField.IsRequired = @field.NewRequiredValue;
                         }
                     }
 

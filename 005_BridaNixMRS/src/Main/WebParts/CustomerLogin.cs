@@ -164,7 +164,7 @@ namespace BridaNix.MRS.Main.WebParts
                 ((CustomPage)this.Page).ResultFailure = EvbeDex.Common.ResourceManager.GetGlobalResourceStringNoReplaceIfNotPresent(message);
 				return;
             }
-			((CustomPage)this.Page).RedirectFromLoginPage(CustomPage.RedirectType.CustomerSite, user);
+			((CustomPage)this.Page).RedirectFromLoginPage(CustomPage.RedirectType.Portal, user);
         }
 
         /// <summary>

@@ -233,7 +233,7 @@ using BridaNix.Data.Enums;
 			switch (sortMode[0].ToLowerInvariant())
 			{
 				case "datemodifiedutc":
-					c.SortMode = KBSearchQueries.KBViewResultsSummaryDataComparer.SortModes.DateModified;
+					c.SortMode = KBSearchQueries.KBViewResultsSummaryDataComparer.SortModes.DateModifiedUTC;
 					break;
 				case "subject":
 					c.SortMode = KBSearchQueries.KBViewResultsSummaryDataComparer.SortModes.Subject;

@@ -15,6 +15,7 @@ using BridaNix.HelperClasses.Security;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses;
+using KBArticleCache = BridaNix.HelperClasses.Caching.KBArticleCache;
 
 
 

@@ -26,10 +26,7 @@ namespace BridaNix.MRS.Main.WebParts
 	using EvbeDex.Licensing;
 	using EvbeDex.Web;
 	using EvbeDex.Web.Controls;
-	using EvbeDex.Web.Utilities;
-	using EvbeDex.Web.UserControls;
 	using EvbeDex.Web.ValidatedControls;
-	using EvbeDex.Collections;
 	using EvbeDex.Common;
 
 	using Telerik.Web.UI;
@@ -100,8 +97,8 @@ namespace BridaNix.MRS.Main.WebParts
 			// Clearing first means the two options never repeat if OnInit runs on a list that
 			// already has items.
 			SearchTypeList.Items.Clear();
-			SearchTypeList.Items.Add(new ListItem(Strings.Main.WebParts.KBSearch.ArticleContent, ((int) KBSearchResults.SearchTypes.ArticleContent).ToString()));
-			SearchTypeList.Items.Add(new ListItem(GlobalStrings.ArticleID, ((int) KBSearchResults.SearchTypes.ArticleID).ToString()));
+			SearchTypeList.Items.Add(new ListItem(Strings.Main.WebParts.KBSearch.ArticleContent, ((int) KBSearchResults.SearchTypes.Content).ToString()));
+			SearchTypeList.Items.Add(new ListItem(GlobalStrings.ArticleID, ((int) KBSearchResults.SearchTypes.ID).ToString()));
 
 			SearchStringBox.Mode = VTextBox.Modes.Both;
 			SearchStringBox.Button = SearchButton;

@@ -11,6 +11,7 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using EvbeDex.HyperControls;
 using BridaNix.Data;
+using Enums = BridaNix.Data.Enums;
 
 namespace BridaNix.MRS.Main.WebParts
 {
