@@ -74,9 +74,9 @@ namespace Telerik.Web.UI
 	/// parent item) with a text, a value and a link. Child items are the item's child controls of
 	/// the same kind; other child controls are the item's content.
 	/// </summary>
-	public abstract class NavigationItem : WebControl
+	public abstract class ControlItem : WebControl
 	{
-		protected NavigationItem() : base(HtmlTextWriterTag.Li)
+		protected ControlItem() : base(HtmlTextWriterTag.Li)
 		{
 		}
 
@@ -116,7 +116,7 @@ namespace Telerik.Web.UI
 			get
 			{
 				Control c = Parent;
-				while (c is NavigationItem)
+				while (c is ControlItem)
 					c = c.Parent;
 				return c;
 			}
@@ -128,43 +128,43 @@ namespace Telerik.Web.UI
 			get
 			{
 				string index = Index.ToString();
-				NavigationItem parent = Parent as NavigationItem;
+				ControlItem parent = Parent as ControlItem;
 				return parent == null ? index : parent.ItemPath + ":" + index;
 			}
 		}
 
-		internal static List<NavigationItem> ChildItemsOf(Control container)
+		internal static List<ControlItem> ChildItemsOf(Control container)
 		{
-			var list = new List<NavigationItem>();
+			var list = new List<ControlItem>();
 			foreach (Control c in container.Controls)
-				if (c is NavigationItem)
-					list.Add((NavigationItem)c);
+				if (c is ControlItem)
+					list.Add((ControlItem)c);
 			return list;
 		}
 
-		static int IndexAmongSiblings(NavigationItem item)
+		static int IndexAmongSiblings(ControlItem item)
 		{
 			int i = 0;
 			foreach (Control c in item.Parent.Controls)
 			{
 				if (c == item)
 					return i;
-				if (c is NavigationItem)
+				if (c is ControlItem)
 					i++;
 			}
 			return -1;
 		}
 
 		/// <summary>Finds the item that ItemPath named, under container.</summary>
-		internal static NavigationItem FindByPath(Control container, string path)
+		internal static ControlItem FindByPath(Control container, string path)
 		{
-			NavigationItem found = null;
+			ControlItem found = null;
 			foreach (string part in path.Split(':'))
 			{
 				int index;
 				if (!int.TryParse(part, out index))
 					return null;
-				List<NavigationItem> children = ChildItemsOf(container);
+				List<ControlItem> children = ChildItemsOf(container);
 				if (index < 0 || index >= children.Count)
 					return null;
 				found = children[index];
@@ -174,12 +174,12 @@ namespace Telerik.Web.UI
 		}
 
 		/// <summary>Every item under container, depth first.</summary>
-		internal static IEnumerable<NavigationItem> AllItemsOf(Control container)
+		internal static IEnumerable<ControlItem> AllItemsOf(Control container)
 		{
-			foreach (NavigationItem child in ChildItemsOf(container))
+			foreach (ControlItem child in ChildItemsOf(container))
 			{
 				yield return child;
-				foreach (NavigationItem grandChild in AllItemsOf(child))
+				foreach (ControlItem grandChild in AllItemsOf(child))
 					yield return grandChild;
 			}
 		}
@@ -213,7 +213,7 @@ namespace Telerik.Web.UI
 		}
 
 		/// <summary>Copies the item's own settings and attributes (not its child items) into copy.</summary>
-		protected void CopySettingsTo(NavigationItem copy)
+		protected void CopySettingsTo(ControlItem copy)
 		{
 			foreach (string key in ViewState.Keys)
 				copy.ViewState[key] = ViewState[key];
@@ -227,7 +227,7 @@ namespace Telerik.Web.UI
 		internal void RenderContent(HtmlTextWriter writer)
 		{
 			foreach (Control c in Controls)
-				if (!(c is NavigationItem))
+				if (!(c is ControlItem))
 					c.RenderControl(writer);
 		}
 

@@ -3,13 +3,17 @@
 // (URI-encoded by a one-line submit script into a hidden field, so the page's request validation
 // does not reject the markup).
 // Its tool groups (kept in ViewState) are rendered as drop-down lists above the text area;
-// choosing an entry of a drop-down appends the entry's value to the text. RadSpell: a spell-check button holder that
-// keeps no state and renders nothing of its own.
+// choosing an entry of a drop-down appends the entry's value to the text. Its image manager lists
+// the images its content provider finds under the view paths in one more drop-down, whose entries
+// append an <img> of the image. RadSpell: a spell-check button holder that keeps no state and
+// renders nothing of its own.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
+using Telerik.Web.UI.Widgets;
 
 namespace Telerik.Web.UI
 {
@@ -91,12 +95,63 @@ namespace Telerik.Web.UI
 		public List<EditorDropDown> Tools { get; private set; }
 	}
 
+	/// <summary>
+	/// Where the editor's image manager finds images: the content provider (a
+	/// FileBrowserContentProvider, named by its assembly-qualified type name) and the folders it may
+	/// show, upload into and delete from.
+	/// </summary>
+	public class ImageManagerSettings
+	{
+		public ImageManagerSettings()
+		{
+			SearchPatterns = new[] { "*.gif", "*.jpg", "*.jpeg", "*.png", "*.bmp" };
+			ViewPaths = UploadPaths = DeletePaths = new string[0];
+		}
+
+		public string ContentProviderTypeName { get; set; }
+
+		public string[] SearchPatterns { get; set; }
+
+		public string[] ViewPaths { get; set; }
+
+		public string[] UploadPaths { get; set; }
+
+		public string[] DeletePaths { get; set; }
+
+		/// <summary>The images in the view paths and their sub-folders; none while no provider is set.</summary>
+		internal List<FileItem> GetImages(HttpContext context)
+		{
+			var images = new List<FileItem>();
+			if (string.IsNullOrEmpty(ContentProviderTypeName))
+				return images;
+			var provider = (FileBrowserContentProvider)Activator.CreateInstance(Type.GetType(ContentProviderTypeName, true),
+				context, SearchPatterns, ViewPaths, UploadPaths, DeletePaths, "", "");
+			foreach (string path in ViewPaths)
+				AddFiles(provider.ResolveRootDirectoryAsTree(path), images);
+			return images;
+		}
+
+		static void AddFiles(DirectoryItem directory, List<FileItem> images)
+		{
+			if (directory == null)
+				return;
+			if (directory.Files != null)
+				images.AddRange(directory.Files);
+			if (directory.Directories != null)
+				foreach (DirectoryItem child in directory.Directories)
+					AddFiles(child, images);
+		}
+	}
+
 	public class RadEditor : SkinnedControl, IPostBackDataHandler
 	{
 		public RadEditor() : base(HtmlTextWriterTag.Div)
 		{
 			Tools = new List<EditorToolGroup>();
+			ImageManager = new ImageManagerSettings();
 		}
+
+		public ImageManagerSettings ImageManager { get; private set; }
 
 		/// <summary>The HTML being edited.</summary>
 		public string Content
@@ -196,6 +251,7 @@ namespace Telerik.Web.UI
 		protected override void RenderContents(HtmlTextWriter writer)
 		{
 			string areaId = ClientID + "_content";
+			string appendChosen = "if(this.selectedIndex>0){var t=document.getElementById('" + areaId + "');t.value+=this.value;this.selectedIndex=0;}";
 			foreach (EditorToolGroup group in Tools)
 			{
 				foreach (EditorDropDown tool in group.Tools)
@@ -204,14 +260,23 @@ namespace Telerik.Web.UI
 						continue;
 					foreach (KeyValuePair<string, string> attribute in tool.Attributes)
 						writer.AddAttribute("data-" + attribute.Key, attribute.Value);
-					writer.AddAttribute(HtmlTextWriterAttribute.Onchange,
-						"if(this.selectedIndex>0){var t=document.getElementById('" + areaId + "');t.value+=this.value;this.selectedIndex=0;}");
+					writer.AddAttribute(HtmlTextWriterAttribute.Onchange, appendChosen);
 					writer.RenderBeginTag(HtmlTextWriterTag.Select);
 					RenderOption(writer, tool.Text, "");
 					foreach (EditorDropDownItem item in tool.Items)
 						RenderOption(writer, item.Name, item.Value);
 					writer.RenderEndTag();
 				}
+			}
+			List<FileItem> images = ImageManager.GetImages(Context);
+			if (images.Count > 0)
+			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Onchange, appendChosen);
+				writer.RenderBeginTag(HtmlTextWriterTag.Select);
+				RenderOption(writer, "Insert image", "");
+				foreach (FileItem image in images)
+					RenderOption(writer, image.Name, "<img src=\"" + HttpUtility.HtmlAttributeEncode(image.Url) + "\" alt=\"" + HttpUtility.HtmlAttributeEncode(image.Name) + "\" />");
+				writer.RenderEndTag();
 			}
 			writer.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_value");

@@ -35,7 +35,7 @@ namespace Telerik.Web.UI
 	}
 
 	[ParseChildren(true)]
-	public class RadMenuItem : NavigationItem
+	public class RadMenuItem : ControlItem
 	{
 		public RadMenuItem()
 		{
@@ -144,7 +144,7 @@ namespace Telerik.Web.UI
 		public void RaisePostBackEvent(string eventArgument)
 		{
 			ValidatePostBack(eventArgument);
-			RadMenuItem item = NavigationItem.FindByPath(this, eventArgument ?? "") as RadMenuItem;
+			RadMenuItem item = ControlItem.FindByPath(this, eventArgument ?? "") as RadMenuItem;
 			if (item != null && item.Enabled && ItemClick != null)
 				ItemClick(this, new RadMenuEventArgs(item));
 		}

@@ -15,7 +15,7 @@ namespace Telerik.Web.UI
 	}
 
 	[ParseChildren(true)]
-	public class RadPanelItem : NavigationItem
+	public class RadPanelItem : ControlItem
 	{
 		public RadPanelItem()
 		{
@@ -80,7 +80,7 @@ namespace Telerik.Web.UI
 		public void RaisePostBackEvent(string eventArgument)
 		{
 			ValidatePostBack(eventArgument);
-			RadPanelItem item = NavigationItem.FindByPath(this, eventArgument ?? "") as RadPanelItem;
+			RadPanelItem item = ControlItem.FindByPath(this, eventArgument ?? "") as RadPanelItem;
 			if (item == null || !item.Enabled)
 				return;
 			item.Expanded = !item.Expanded;

@@ -16,7 +16,7 @@ namespace Telerik.Web.UI
 		}
 	}
 
-	public class RadTab : NavigationItem
+	public class RadTab : ControlItem
 	{
 		public RadTab()
 		{
@@ -115,7 +115,7 @@ namespace Telerik.Web.UI
 		public void RaisePostBackEvent(string eventArgument)
 		{
 			ValidatePostBack(eventArgument);
-			RadTab tab = NavigationItem.FindByPath(this, eventArgument ?? "") as RadTab;
+			RadTab tab = ControlItem.FindByPath(this, eventArgument ?? "") as RadTab;
 			if (tab == null || !tab.Enabled)
 				return;
 			tab.Selected = true;

@@ -39,7 +39,7 @@ namespace Telerik.Web.UI
 	}
 
 	[ParseChildren(true)]
-	public class RadTreeNode : NavigationItem
+	public class RadTreeNode : ControlItem
 	{
 		public RadTreeNode()
 		{
@@ -204,7 +204,7 @@ namespace Telerik.Web.UI
 		internal IList<RadTreeNode> GetAllNodes()
 		{
 			var list = new List<RadTreeNode>();
-			foreach (NavigationItem item in NavigationItem.AllItemsOf(this))
+			foreach (ControlItem item in ControlItem.AllItemsOf(this))
 				if (item is RadTreeNode)
 					list.Add((RadTreeNode)item);
 			return list;
@@ -224,7 +224,7 @@ namespace Telerik.Web.UI
 			ValidatePostBack(eventArgument);
 			if (eventArgument == null || eventArgument.Length < 3)
 				return;
-			RadTreeNode node = NavigationItem.FindByPath(this, eventArgument.Substring(2)) as RadTreeNode;
+			RadTreeNode node = ControlItem.FindByPath(this, eventArgument.Substring(2)) as RadTreeNode;
 			if (node == null)
 				return;
 			var args = new RadTreeNodeEventArgs(node);
