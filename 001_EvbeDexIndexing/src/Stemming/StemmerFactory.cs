@@ -6,6 +6,14 @@ namespace EvbeDex.Indexing.Stemming
     public class StemmerFactory
     {
         /// <summary>
+        /// Builds the stemmer of the default language, English
+        /// </summary>
+        public static IStemmer Create()
+        {
+            return Create("en-US");
+        }
+
+        /// <summary>
         /// Builds a stemmer appropriate for the specified language
         /// </summary>
         /// <param name="Language">Language to create a stemmer for</param>
