@@ -157,5 +157,19 @@ namespace EvbeDex.Tests
             Assert.Equal(new[] { "a", "", "b" }, " a ,, b".SplitAndTrim(','));
             Assert.Equal(new[] { "a", "b" }, " a , ,b".SplitAndTrim(StringSplitOptions.RemoveEmptyEntries, ','));
         }
+
+        [Fact]
+        public void EncryptedSettingsReadBackOnlyUnderTheirOwnKey()
+        {
+            string secret = "Server=db;Password=s3cr\u00e9t";
+            string stored = CryptographyHelper.EncodeToBase64(0, "KEY-A", secret);
+            Assert.DoesNotContain("s3cr", stored);
+            Assert.NotEqual(stored, CryptographyHelper.EncodeToBase64(0, "KEY-A", secret));
+            Assert.Equal(secret, CryptographyHelper.DecodeFromBase64(0, "KEY-A", stored));
+            string other = null;
+            try { other = CryptographyHelper.DecodeFromBase64(0, "KEY-B", stored); }
+            catch (System.Security.Cryptography.CryptographicException) { }
+            Assert.NotEqual(secret, other);
+        }
     }
 }

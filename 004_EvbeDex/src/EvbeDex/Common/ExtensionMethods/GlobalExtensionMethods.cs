@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
@@ -132,6 +133,14 @@ public static class String_ExtensionMethods
     public static string ToStringOrNA(this string value)
     {
         return string.IsNullOrEmpty(value) ? ResourceManager.GetGlobalResourceString("@NA") : value;
+    }
+
+    /// <summary>
+    /// The strings with separator between them: { "a", "b" }.Join(",") gives "a,b".
+    /// </summary>
+    public static string Join(this string[] values, string separator)
+    {
+        return string.Join(separator, values);
     }
 
     /// <summary>
@@ -305,12 +314,26 @@ public static class Web_ExtensionMethods
     }
 
     /// <summary>
-    /// Adds an item with the given text and value; the value is written with the invariant
-    /// culture.
+    /// Adds an item with the given text and value and returns it; the value is written with the
+    /// invariant culture.
     /// </summary>
-    public static void Add(this ListItemCollection items, string text, object value)
+    public static ListItem Add<T>(this ListItemCollection items, string text, T value)
     {
-        items.Add(new ListItem(text, Convert.ToString(value, CultureInfo.InvariantCulture)));
+        var item = new ListItem(text, Convert.ToString(value, CultureInfo.InvariantCulture));
+        items.Add(item);
+        return item;
+    }
+
+    /// <summary>
+    /// Fills the list from items: each item's textField property is shown and its valueField
+    /// property is the entry's value.
+    /// </summary>
+    public static void QuickBind(this ListControl list, IEnumerable items, string textField, string valueField)
+    {
+        list.DataSource = items;
+        list.DataTextField = textField;
+        list.DataValueField = valueField;
+        list.DataBind();
     }
 
     /// <summary>
@@ -366,6 +389,30 @@ namespace System.Data
         {
             object value = reader[column];
             return value == null || value is DBNull ? defaultValue : Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+    }
+}
+
+namespace System.Web.UI
+{
+    /// <summary>
+    /// Extensions of control collections. They stand in System.Web.UI, not in the global namespace,
+    /// so that a project without System.Web still reaches LINQ's All.
+    /// </summary>
+    public static class ControlCollection_ExtensionMethods
+    {
+        /// <summary>
+        /// Every control below the collection's owner, at any depth, each before its own
+        /// children. The walk is lazy: each enumeration sees the control tree as it is then.
+        /// </summary>
+        public static IEnumerable<Control> All(this ControlCollection controls)
+        {
+            foreach (Control control in controls)
+            {
+                yield return control;
+                foreach (Control child in control.Controls.All())
+                    yield return child;
+            }
         }
     }
 }
