@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Web.Services;
+using EvbeDex.Common.ExtensionMethods;
 using EvbeDex.HyperControls.Tests;
+using EvbeDex.Web.Utility;
 using Xunit;
 
 namespace EvbeDex.Web.Tests
@@ -34,6 +37,48 @@ namespace EvbeDex.Web.Tests
             Assert.Equal("True", seen["Checked"]);
             Assert.Contains("type='checkbox'", seen["Html"]);
             Assert.Contains("checked='checked'", seen["Html"]);
+        }
+
+        public struct SampleResult
+        {
+            [WSD("Whether it worked.")]
+            public bool Result;
+            [WSD("Where the ticket went.", "Open,Closed")]
+            public string Status;
+        }
+
+        [WebService(Description = "Ticket tools.")]
+        public class svcSample : WebService
+        {
+            [WebMethod(Description = "Moves a ticket.")]
+            [WebMethodInput("ticketNumber", "The ticket's number.")]
+            public SampleResult[] MoveTicket(string ticketNumber, [WSDOptional("A note.")] string note) { return null; }
+
+            public void NotAWebMethod() { }
+        }
+
+        [WebService]
+        public class svcInternal : WebService
+        {
+            [WebMethod]
+            public int Ping() { return 0; }
+        }
+
+        [Fact]
+        public void ServiceReferenceDescribesTheDescribedServicesTheirMethodsAndTypes()
+        {
+            string html = WebServiceDocumentation.GenerateDocumentation(typeof(WebTests).Assembly, "http://host/Services2/", null);
+
+            Assert.Contains("<a href=\"http://host/Services2/svcSample.asmx\">svcSample</a>", html);
+            Assert.Contains("<p>Ticket tools.</p>", html);
+            Assert.Contains("<p>Moves a ticket.</p>", html);
+            Assert.Contains("<tr><td>ticketNumber</td><td>string</td><td>The ticket's number.</td></tr>", html);
+            Assert.Contains("<tr><td>note</td><td>string</td><td>(optional) A note.</td></tr>", html);
+            Assert.Contains("<p>Returns: <a href=\"#t-SampleResult\">SampleResult</a>[]</p>", html);
+            Assert.Contains("<tr><td>Result</td><td>bool</td><td>Whether it worked.</td></tr>", html);
+            Assert.Contains("Where the ticket went.<ul><li>Open</li><li>Closed</li></ul>", html);
+            Assert.DoesNotContain("NotAWebMethod", html);
+            Assert.DoesNotContain("svcInternal", html);
         }
     }
 }
