@@ -38,14 +38,14 @@ namespace BridaNix.MRS.Settings
 			UserID = GetQueryInt("agentid");
 			// Only a system administrator may act for another agent through agentid. Anyone else,
 			// or a missing or zero agentid, always acts as themselves.
-			if (!UserHelper.IsSysAdmin || UserID == 0) UserID = UserHelper.UserID;
+			if (!UserHelper.ManagementUser.IsSysAdmin || UserID == 0) UserID = UserHelper.ManagementUser.UserID;
 
 			if (!IsPostBack)
 			{
 				GenerateGrid();
 			}
 
-			if (UserID != UserHelper.UserID)
+			if (UserID != UserHelper.ManagementUser.UserID)
 				Title = string.Format(Mode == Modes.Chat ? Strings.Settings.frmActiveGroupList.TitleChatWithAgent : Strings.Settings.frmActiveGroupList.TitleTicketWithAgent, UserCache.GetByUserID(UserID).UserName);
 			else
 				Title = Mode == Modes.Chat ? Strings.Settings.frmActiveGroupList.TitleChat : Strings.Settings.frmActiveGroupList.TitleTicket;
@@ -119,7 +119,7 @@ namespace BridaNix.MRS.Settings
 							}
 							if (!anyActive)
 							{
-								UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.IsAfk, false);
+								UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.AFK, false);
 								AFKStatusCache.InvalidateAFKStatuses();
 							}
 						}
@@ -135,7 +135,7 @@ namespace BridaNix.MRS.Settings
 			}
 
 			//Update the back link
-			BackIcon.Visible = UserHelper.IsSysAdmin && Request["back"] == "true";
+			BackIcon.Visible = UserHelper.ManagementUser.IsSysAdmin && Request["back"] == "true";
 			if (Mode == Modes.Chat)
 				BackIcon.NavigateURL = "frmActiveGroupLists.aspx?mode=chat";
 			else
@@ -151,7 +151,7 @@ namespace BridaNix.MRS.Settings
 			var groups = GroupCache.GetDictionary(true);
 			var depts = DepartmentCache.GetDictionary(true);
 
-			var afk = UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.IsAfk, false);
+			var afk = UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.AFK, false);
 
 			foreach (var uig in UserInGroupCache.GetByUserID(UserID))
 			{
@@ -326,7 +326,7 @@ namespace BridaNix.MRS.Settings
 			//Turn off AFK?
 			if (!anyActive)
 			{
-				UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.IsAfk, false);
+				UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.AFK, false);
 				AFKStatusCache.InvalidateAFKStatuses();
 			}
 		}
@@ -335,11 +335,11 @@ namespace BridaNix.MRS.Settings
 		{
 			// Pause is a toggle: it flips the agent's global away setting and mirrors it onto
 			// every group membership.
-			var currentlyAfk = UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.IsAfk, false);
+			var currentlyAfk = UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.AFK, false);
 			var setAfk = !currentlyAfk;
 
 			//Set global AFK
-			UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.IsAfk, setAfk);
+			UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.AFK, setAfk);
 			AFKStatusCache.InvalidateAFKStatuses();
 
 			//Set group specific AFK

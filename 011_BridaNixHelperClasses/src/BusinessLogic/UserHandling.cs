@@ -8,7 +8,6 @@ using BridaNix.Data.HelperClasses;
 using BridaNix.Data.SpecialQueries;
 using BridaNix.Business;
 using BridaNix.Business.Tickets;
-using BridaNix.Business.Chats;
 using BridaNix.MRS.HelperClasses;
 
 namespace BridaNix.HelperClasses.BusinessLogic
@@ -83,7 +82,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
 
                     // Only this bulk version records the current status in timing; the single
                     // group version above does not.
-                    UserTimingEntity.SetCurrentStatus(userID, userInGroup.DepartmentID, userInGroup.GroupID, userInGroup.IsActiveForTickets, userInGroup.IsActiveForChats, UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.IsAfk, false));
+                    UserTimingEntity.SetCurrentStatus(userID, userInGroup.DepartmentID, userInGroup.GroupID, userInGroup.IsActiveForTickets, userInGroup.IsActiveForChats, UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.AFK, false));
 
                     UserInGroupCache.Clear();
 
@@ -107,7 +106,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
         public static void SetReceivingChats(int departmentID, int groupID, int userID, bool receiving)
         {
             //Need to check the user's Afk settings, because it might be off and we have to turn it on so we don't recieve chats.
-            bool isAfk = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.IsAfk, false);
+            bool isAfk = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.AFK, false);
             
             UserInGroupEntity userInGroup = UserInGroupCache.GetByGroupAndUserID(groupID, userID);
             if (userInGroup != null)
@@ -137,7 +136,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
         /// </summary>
         public static void SetReceivingChats(int userID, bool receiving)
         {
-            bool isAfk = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.IsAfk, false);
+            bool isAfk = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.AFK, false);
 
             foreach (UserInGroupEntity userInGroup in UserInGroupCache.GetByUserID(userID))
             {
@@ -167,7 +166,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
         /// </summary>
         public static void SetReceivingAll(int userID, bool receiving)
         {
-            bool isAfk = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.IsAfk, false);
+            bool isAfk = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.AFK, false);
 
             foreach (UserInGroupEntity userInGroup in UserInGroupCache.GetByUserID(userID))
             {
@@ -259,7 +258,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
                     break;
 
                 // The assignment is recorded as made by the management user through a queue grab.
-                TicketAssignments.AssignTicket(ticket, group.DepartmentID, group.GroupID, agent.UserID, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.TicketQueueGrab);
+                TicketAssignments.AssignTicket(ticket, group.DepartmentID, group.GroupID, agent.UserID, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                 TicketHandling.SendForwardToAgent(ticket);
             }
         }
