@@ -21,7 +21,7 @@ namespace CoreLab.MySql
 		public MySqlParameter(string parameterName, object value)
 		{
 			Inner.ParameterName = parameterName;
-			Inner.Value = value;
+			Value = value;
 		}
 
 		public override DbType DbType
@@ -72,10 +72,18 @@ namespace CoreLab.MySql
 			set { Inner.SourceVersion = value; }
 		}
 
+		// The MySQL servers of CoreLab's day kept datetimes to the second and dropped a fraction
+		// sent with them, so a row keyed on a date is found again with the value it was written
+		// with. Newer servers compare the fraction, so it is dropped here.
 		public override object Value
 		{
 			get { return Inner.Value; }
-			set { Inner.Value = value; }
+			set { Inner.Value = value is DateTime ? WholeSeconds((DateTime)value) : value; }
+		}
+
+		static DateTime WholeSeconds(DateTime value)
+		{
+			return new DateTime(value.Ticks - value.Ticks % TimeSpan.TicksPerSecond, value.Kind);
 		}
 
 		public override void ResetDbType()
