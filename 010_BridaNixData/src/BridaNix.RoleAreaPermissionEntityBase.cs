@@ -56,9 +56,9 @@ namespace BridaNix.Data
             // SQL Server names are wrapped in the dbo schema and brackets; MySQL gets the bare
             // prefixed name because it does not accept bracket quoting.
             if (DataLayerGenerator_Settings.IsSqlServer)
-                return "[dbo].[" + EvbeDex.Common.Constants.DBPrefix + "RoleAreaPermissions]";
+                return "[dbo].[" + BridaNix.Data.Constants.DBPrefix + "RoleAreaPermissions]";
             else
-                return EvbeDex.Common.Constants.DBPrefix + "RoleAreaPermissions";
+                return BridaNix.Data.Constants.DBPrefix + "RoleAreaPermissions";
         }
     }
       

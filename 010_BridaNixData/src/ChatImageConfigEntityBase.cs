@@ -8,7 +8,6 @@ namespace BridaNix.Data
 	using System.Data.SqlClient;
 	using Microsoft.ApplicationBlocks.Data;
 	using System.Text;	
-	using BridaNix.Common;	
 	using CoreLab.MySql;
 	
 	[Serializable]

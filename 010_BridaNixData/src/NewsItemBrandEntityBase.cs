@@ -5,7 +5,6 @@ using Microsoft.ApplicationBlocks.Data;
 using System.Data.SqlClient;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using BridaNix.Common;
 using System.Data;
 using System.Data.Common;
 using CoreLab.MySql;

@@ -4,7 +4,6 @@ using Microsoft.ApplicationBlocks.Data;
 using System.Data.SqlClient;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using BridaNix.Common;
 
 namespace BridaNix.Data
 {

@@ -18,9 +18,7 @@ using EvbeDex.Data;
 using System.Diagnostics;
 using System.Web;
 using CoreLab.MySql;
-using EvbeDex.Common.Extensions;
 using EvbeDex.Common;
-using EvbeDex.Common.TelemetryClientUsageReporting;
 
 namespace BridaNix.Data
 {

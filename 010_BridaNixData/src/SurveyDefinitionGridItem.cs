@@ -81,12 +81,11 @@ namespace BridaNix.Data
             List<SurveyDefinitionGridItem> col = data as List<SurveyDefinitionGridItem>;
 
             SurveyDefinitionGridItem item = new SurveyDefinitionGridItem();
-            item.SurveyDefinitionID = reader.ReadInt32("SurveyDefinitionID").Value;
+            item.SurveyDefinitionID = reader.ReadInt32("SurveyDefinitionID");
             item.SurveyName = reader.ReadString("SurveyName");
-            // Both counts come from count expressions, which never yield null, so reading .Value
-            // here needs no null check.
-            item.SurveysAnswered = reader.ReadInt32("SurveysAnswered").Value;
-            item.SurveysOffered = reader.ReadInt32("SurveysOffered").Value;
+            // Both counts come from count expressions, which never yield null.
+            item.SurveysAnswered = reader.ReadInt32("SurveysAnswered");
+            item.SurveysOffered = reader.ReadInt32("SurveysOffered");
 
             if (col != null)
                 col.Add(item);

@@ -78,7 +78,7 @@ namespace BridaNix.Data.Caching
             List<ChatChannelEntity> inactiveChannels = new List<ChatChannelEntity>();
             List<ChatChannelEntity> allInactiveChannels = GetAll().Where(p => p.IsInactive && !p.IsDeleted && p.IsShortLivedChannel).ToList();
 
-            // With a userID, a channel is kept only if that user logged a ChatChannelInactive
+            // With a userID, a channel is kept only if that user logged a ChatChannel_Left
             // event on it; without one, every inactive channel is returned.
             if (userID != null)
             {
@@ -92,7 +92,7 @@ namespace BridaNix.Data.Caching
                     {
                         if (chatEvent.UserIDTakingAction != null)
                         {
-                            if (chatEvent.UserIDTakingAction.Value.Equals(userID.Value) && chatEvent.EventTypeID == Events.EventType.ChatChannelInactive)
+                            if (chatEvent.UserIDTakingAction.Value.Equals(userID.Value) && chatEvent.EventTypeID == (int)EventTypeEntity.EventTypes.ChatChannel_Left)
                             {
                                 inactiveChannels.Add(channel);
                                 foundQueue = true;
@@ -173,7 +173,7 @@ namespace BridaNix.Data.Caching
                 {
                     if (chatEvent.UserIDTakingAction != null)
                     {
-                        if (chatEvent.UserIDTakingAction.Value.Equals(userID) && chatEvent.EventTypeID == Events.EventType.ChatChannelInactive)
+                        if (chatEvent.UserIDTakingAction.Value.Equals(userID) && chatEvent.EventTypeID == (int)EventTypeEntity.EventTypes.ChatChannel_Left)
                             userCondition = true;
                     }
 
@@ -183,7 +183,7 @@ namespace BridaNix.Data.Caching
                     {
                         if (chatEvent.UserIDTakingAction != null)
                         {
-                            if (chatEvent.UserIDTakingAction.Value.Equals(agentID.Value) && chatEvent.EventTypeID == Events.EventType.ChatChannelInactive)
+                            if (chatEvent.UserIDTakingAction.Value.Equals(agentID.Value) && chatEvent.EventTypeID == (int)EventTypeEntity.EventTypes.ChatChannel_Left)
                                 agentCondition = true;
                         }
                     }

@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
-using EvbeDex.Common.CustomProvider;
 using EvbeDex.Common;
 using EvbeDex.Web;
 using System.Web.UI.WebControls;
@@ -273,6 +272,12 @@ namespace BridaNix.MRS.HelperClasses
 		/// The email address for our alerts
 		/// </summary>
 		public string AlertEmailAddress = String.Empty;
+
+		/// <summary>
+		/// System Wide
+		/// The address alert e-mails are sent from
+		/// </summary>
+		public string DB_Alert_FromAddress = "";
 
 		/// <summary>
 		/// File-based + System wide
@@ -656,6 +661,13 @@ namespace BridaNix.MRS.HelperClasses
 		/// Anonymous, a/u, verified, registered
 		/// </summary>
 		public RolePermissionTypes DB_WebSupportChatSystemRestriction = RolePermissionTypes.Anonymous;
+
+		/// <summary>
+		/// System Wide
+		/// The current web support knowledge base restriction:
+		/// Anonymous, a/u, verified, registered
+		/// </summary>
+		public RolePermissionTypes DB_WebSupportKBSystemRestriction = RolePermissionTypes.RegisteredUsers;
 
 		/// <summary>
 		/// System Wide
@@ -1517,6 +1529,15 @@ namespace BridaNix.MRS.HelperClasses
 									}
 									break;
 
+								case "notifications":
+									switch (strName)
+									{
+										case "alert_fromaddress":
+											DB_Alert_FromAddress = entity.SettingValue;
+											break;
+									}
+									break;
+
 								case "chat":
 									switch (strName)
 									{
@@ -1742,6 +1763,14 @@ namespace BridaNix.MRS.HelperClasses
 											try
 											{
 												DB_WebSupportChatSystemRestriction = (RolePermissionTypes)int.Parse(entity.SettingValue);
+											}
+											catch
+											{ }
+											break;
+										case "websupportkbsystemrestriction":
+											try
+											{
+												DB_WebSupportKBSystemRestriction = (RolePermissionTypes)int.Parse(entity.SettingValue);
 											}
 											catch
 											{ }
@@ -2407,6 +2436,8 @@ namespace BridaNix.MRS.HelperClasses
 					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "websupportnewticketrestriction", ((int)DB_WebSupportNewTicketRestriction).ToString());
 					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "websupportviewticketrestriction", ((int)DB_WebSupportViewTicketRestriction).ToString());
 					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "websupportchatsystemrestriction", ((int)DB_WebSupportChatSystemRestriction).ToString());
+					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "websupportkbsystemrestriction", ((int)DB_WebSupportKBSystemRestriction).ToString());
+					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Notifications, "alert_fromaddress", DB_Alert_FromAddress);
 					// Mirrors the load rule: values above 99999 are stored as 0.
 					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "kbstaledays", (DB_KBStaleDays > 99999 ? 0 : DB_KBStaleDays).ToString());
 					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "kbpopulararticledays", (DB_KBPopularArticleDays > 99999 ? 1 : DB_KBPopularArticleDays).ToString());
