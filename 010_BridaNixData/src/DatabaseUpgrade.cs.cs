@@ -360,6 +360,8 @@ namespace BridaNix.Data
                 SearchFieldInSearchTypeEntity.EnsureSearchTypesCreated();
                 TicketStatusEntity.EnsureTypesCreated();
                 TicketPriorityEntity.EnsureTypesCreated();
+                // The internal department takes the default brand, so the brand comes first.
+                BrandEntity.EnsureDefaultExists();
                 DepartmentEntity.EnsureTypesCreated();
                 GroupEntity.EnsureTypesCreated();
                 RoleEntity.EnsureTypesCreated();
@@ -368,9 +370,6 @@ namespace BridaNix.Data
                 UserEntity.EnsureTypesCreated(adminUsername, adminPassword);
                 EventProfileEntity.EnsureTypesCreated();
 
-                // The default brand is ensured before departments get a brand assigned in the next
-                // call.
-                BrandEntity.EnsureDefaultExists();
                 DepartmentEntity.EnsureAllDepartmentsHaveBrand();
                 SignatureEntity.EnsureBaseSignatureCreated();
 

@@ -474,7 +474,7 @@ namespace BridaNix.Data
 
             // NewsItems (NewsItemEntityBase.cs)
             task = new CreateTableTask(Constants.DBPrefix + "NewsItems");
-            task.AddColumn(new IntColumn("NewsItemID", PrimaryKey));
+            task.AddColumn(new IntColumn("NewsItemID", PrimaryKey, AutoNumber));
             task.AddColumn(new GuidColumn("NewsItemGuid", Nullable));
             task.AddColumn(new DateTimeColumn("EventDateUTC", Nullable));
             task.AddColumn(new VarCharColumn("Subject", 250, Nullable, Utf8));

@@ -1,40 +1,81 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using BridaNix.Data;
 using BridaNix.Data.Database;
+using BridaNix.Data.DynamicConfiguration;
+using BridaNix.Data.HelperClasses;
 using BridaNix.Data.SpecialQueries;
+using BridaNix.MRS.HelperClasses;
 using Xunit;
 
 namespace BridaNix.Data.Tests
 {
 	/// <summary>
-	/// The data layer on MariaDB through its MySQL path (and so through the CoreLab stand-in):
-	/// DatabaseUpgrade builds the schema on an empty database, then entities go in and out.
-	/// Each test class run gets its own fresh database.
+	/// One fresh MariaDB database per run, set up the way the program does it: the database
+	/// settings go into the settings file, the settings singleton loads it at start (prefix,
+	/// connection string, DatabaseType MYSQL), and the schema is made by the upgrade thread's
+	/// steps on the MySQL branch, then the common objects are ensured.
 	/// </summary>
-	public class MySqlDataLayerTests : IDisposable
+	public class DatabaseFixture : IDisposable
 	{
-		private static readonly string Host = Environment.GetEnvironmentVariable("HELPDESK_DB_HOST") ?? "127.0.0.1";
-		private static readonly string User = Environment.GetEnvironmentVariable("HELPDESK_DB_USER") ?? "helpdesk";
-		private static readonly string Password = Environment.GetEnvironmentVariable("HELPDESK_DB_PASSWORD") ?? "helpdesk";
-		private readonly string database = "bnd_test_" + Guid.NewGuid().ToString("N").Substring(0, 12);
+		public static readonly string Host = Environment.GetEnvironmentVariable("HELPDESK_DB_HOST") ?? "127.0.0.1";
+		public static readonly string User = Environment.GetEnvironmentVariable("HELPDESK_DB_USER") ?? "helpdesk";
+		public static readonly string Password = Environment.GetEnvironmentVariable("HELPDESK_DB_PASSWORD") ?? "helpdesk";
+		public readonly string Database = "bnd_test_" + Guid.NewGuid().ToString("N").Substring(0, 12);
+		public readonly string DataFolder = Path.Combine(Path.GetTempPath(), "bnd_test_" + Guid.NewGuid().ToString("N"));
+		/// <summary>Tasks that threw, as "index: message" (the thread reports them and goes on).</summary>
+		public readonly List<string> FailedTasks = new List<string>();
 
-		public MySqlDataLayerTests()
+		public DatabaseFixture()
 		{
-			Admin("CREATE DATABASE " + database + " CHARACTER SET utf8");
-			// As the settings file does it: prefix, connection string, DatabaseType MYSQL.
-			Constants.DBPrefix = "st_";
-			DataLayerGenerator_Settings.DBSTRING = new ConnectionString(DataLayerGenerator_DatabaseType.MySQLDirect, database, Host, User, Password, true).ToString();
-			DataLayerGenerator_Settings.type = DataLayerGenerator_DatabaseType.MySQLDirect;
-			RunUpgrade();
+			Admin("CREATE DATABASE " + Database + " CHARACTER SET utf8");
+
+			// The database settings page: settings written to the file.
+			GlobalSettings.DynamicSiteInfo = new DynamicSite();
+			GlobalSettings.DynamicSiteInfo.DirectoryMappings["UserData"] = DataFolder;
+			var wizard = new GlobalSettings { DatabaseType = "MYSQL", DBPrefix = "st_", AdminUserName = "admin" };
+			wizard.ConnectionString = new ConnectionString(DataLayerGenerator_DatabaseType.MySQLDirect, Database, Host, User, Password, true).ToString();
+			wizard.AdminPassword = "secret";
+			wizard.Save(GlobalSettings.SettingsLocation.File, true);
+
+			// Start: the settings are loaded from the file, then the upgrade thread runs.
+			GlobalSettings settings = GlobalSettings.Settings;
+			var props = new DBProperties { DatabaseType = DBTypes.SQLServer };
+			if (ConnectionString.Parse(settings.ConnectionString).DatabaseType == DataLayerGenerator_DatabaseType.MySQLDirect)
+			{
+				props.DatabaseType = DBTypes.MySQL;
+				var versions = new List<string>();
+				QueryRunner.ExecuteReader((reader, o) => versions.Add(reader["Value"].ToString()), null, "SHOW VARIABLES LIKE \"version\"");
+				props.DatabaseVersion = new Version(versions[0].Split('-')[0]);
+			}
+			DatabaseUpgrade.RefreshAllTasks();
+			int endID = DatabaseUpgrade.GetStopTaskIndex();
+			for (int i = DatabaseUpgrade.GetStartTaskIndex(); i <= endID; i++)
+			{
+				Task t = DatabaseUpgrade.UpgradeTasks[i];
+				try
+				{
+					t.RenderString(props);
+					t.Execute(props);
+					DatabaseUpgrade.SetTaskComplete(i);
+				}
+				catch (Exception ex)
+				{
+					FailedTasks.Add(i + ": " + ex.Message);
+				}
+			}
+			DatabaseUpgrade.EnsureCommonObjectsLoaded(settings.AdminUserName, settings.AdminPassword);
 		}
 
 		public void Dispose()
 		{
-			Admin("DROP DATABASE IF EXISTS " + database);
+			Admin("DROP DATABASE IF EXISTS " + Database);
+			if (Directory.Exists(DataFolder))
+				Directory.Delete(DataFolder, true);
 		}
 
-		private static void Admin(string sql)
+		private void Admin(string sql)
 		{
 			using (var conn = new CoreLab.MySql.MySqlConnection(new ConnectionString(DataLayerGenerator_DatabaseType.MySQLDirect, "mysql", Host, User, Password, false).ToString()))
 			{
@@ -43,62 +84,72 @@ namespace BridaNix.Data.Tests
 					cmd.ExecuteNonQuery();
 			}
 		}
+	}
 
-		/// <summary>The task loop of the upgrade thread, on the MySQL branch.</summary>
-		private static void RunUpgrade()
+	[CollectionDefinition("database")]
+	public class DatabaseCollection : ICollectionFixture<DatabaseFixture> { }
+
+	[Collection("database")]
+	public class MySqlDataLayerTests
+	{
+		private readonly DatabaseFixture db;
+
+		public MySqlDataLayerTests(DatabaseFixture db)
 		{
-			var props = new DBProperties { DatabaseType = DBTypes.MySQL, DatabaseVersion = new Version(5, 5) };
-			DatabaseUpgrade.RefreshAllTasks();
-			for (int i = DatabaseUpgrade.GetStartTaskIndex(); i <= DatabaseUpgrade.GetStopTaskIndex(); i++)
-			{
-				DatabaseUpgrade.UpgradeTasks[i].Execute(props);
-				DatabaseUpgrade.SetTaskComplete(i);
-			}
+			this.db = db;
 		}
 
 		[Fact]
-		public void Upgrade_BuildsTheSchemaAndRecordsItsVersion()
+		public void Upgrade_BuildsTheSchemaOnAnEmptyDatabase()
 		{
+			Assert.Empty(db.FailedTasks);
 			Assert.False(DatabaseUpgrade.NeedsUpgrade);
 			Assert.Equal(new Version(1, DatabaseUpgrade.GetStopTaskIndex()), DatabaseUpgrade.CurrentDBVersion);
-			// A column that a later task adds is there.
-			Assert.Equal(0, DataLayerShortcut.ExecuteScalar("select count(*) from " + TicketEntity.TableName + " where HoldStartReadUTC is not null"));
+			// The settings came back from the file, and the common objects are there.
+			Assert.Equal("st_", Constants.DBPrefix);
+			Assert.True(DataLayerGenerator_Settings.IsMySQLDirect);
+			Assert.NotNull(UserEntity.GetByUsername("admin"));
+			Assert.NotNull(DepartmentEntity.Get(DepartmentEntity.Department_InternalUnassigned));
 		}
 
 		[Fact]
 		public void TicketUserDepartment_SaveReadListDelete()
 		{
-			var dept = new DepartmentEntity { DepartmentID = 7, DisplayName = "Support", TicketsEnabled = true };
+			var dept = new DepartmentEntity { DepartmentID = DepartmentEntity.GetNewDepartmentID(), DisplayName = "Support", TicketsEnabled = true, BrandID = BrandEntity.GetDefaultBrand().BrandID };
 			dept.Save();
-			Assert.Equal("Support", DepartmentEntity.Get(7).DisplayName);
+			Assert.Equal("Support", DepartmentEntity.Get(dept.DepartmentID).DisplayName);
 
-			var user = new UserEntity { UserName = "Agent.One", DisplayName = "Agent One", Email = "One@Example.com" };
+			var user = new UserEntity { UserName = "Customer.One", DisplayName = "Customer One", Email = "One@Example.com" };
 			user.Save();
 			Assert.True(user.UserID > 0);
-			UserEntity byName = UserEntity.GetByUsername("agent.one");
+			UserEntity byName = UserEntity.GetByUsername("customer.one");
 			Assert.Equal(user.UserID, byName.UserID);
 			Assert.Equal("one@example.com", byName.LoweredEmail);
 
-			var ticket = new TicketEntity { TicketNumber = "T-1", Subject = "Printer", DepartmentID = 7, GroupID = 0, UserID_Customer = user.UserID, DateOpenedUTC = new DateTime(2020, 1, 2, 3, 4, 5) };
-			ticket.Save();
+			DateTime opened = DateTime.UtcNow.AddDays(-1);
+			opened = opened.AddTicks(-(opened.Ticks % TimeSpan.TicksPerSecond));
+			var ticket = new TicketEntity
+			{
+				TicketNumber = TicketEntity.GenerateTicketNumber(opened), Subject = "Printer", DepartmentID = dept.DepartmentID,
+				GroupID = GroupEntity.Group_InternalUnassigned, UserID = UserEntity.User_Queue, UserID_Customer = user.UserID,
+				TicketStatusID = 1, TicketPriorityID = 2, DateOpenedUTC = opened, IdleStartTimeUTC = opened, CustomerEmailAddress = user.Email
+			};
+			ticket.Save(0, InterfaceUsedTypes.AgentWebInterface);
 			TicketEntity read = TicketEntity.Get(ticket.TicketID);
 			Assert.Equal("Printer", read.Subject);
 			Assert.Equal(user.UserID, read.UserID_Customer);
-			Assert.Equal(new DateTime(2020, 1, 2, 3, 4, 5), read.DateOpenedUTC);
+			Assert.Equal(opened, read.DateOpenedUTC);
 
-			// A special query over the three tables.
-			List<string> subjects = QueryRunner.QueryStringList(
-				"select t.Subject from " + TicketEntity.TableName + " t inner join " + DepartmentEntity.TableName + " d on d.DepartmentID = t.DepartmentID" +
-				" inner join " + UserEntity.TableName + " u on u.UserID = t.UserID_Customer where u.LoweredUserName = @name",
-				new System.Data.SqlClient.SqlParameter("@name", "agent.one"));
-			Assert.Equal(new[] { "Printer" }, subjects);
+			// The ticket list's search, by department.
+			List<TicketEntity> listed = TicketLists.AdvancedSearch(new TicketSearchParameters { DepartmentID = dept.DepartmentID }, null);
+			Assert.Equal(new[] { ticket.TicketID }, listed.ConvertAll(t => t.TicketID));
 
 			TicketEntity.PurgeFromDatabase(ticket.TicketID);
 			UserEntity.Delete(user.UserID);
-			DepartmentEntity.DeleteDepartment(7);
+			DepartmentEntity.DeleteDepartment(dept.DepartmentID);
 			Assert.Null(TicketEntity.Get(ticket.TicketID));
 			Assert.Null(UserEntity.Get(user.UserID));
-			Assert.True(DepartmentEntity.Get(7).IsDeleted);
+			Assert.True(DepartmentEntity.Get(dept.DepartmentID).IsDeleted);
 		}
 	}
 }

@@ -38,6 +38,10 @@ namespace BridaNix.Data.Events
 
         public static void FireEvent(string uniquifier, EvreRaEventTypes eventType, string argumentHash, List<EventArgument> arguments, int totalSeconds)
         {
+            // With the event system switched off (or its setup failed) there is nothing to fire.
+            if (eventManager == null)
+                return;
+
             // A call is suppressed only when the same uniquifier fires the same event type and
             // hash again within totalSeconds of the previous fire on this thread; a new uniquifier
             // or a longer gap starts a fresh hash list.
