@@ -1,0 +1,99 @@
+using System;
+using System.Linq;
+using BridaNix.Data;
+using BridaNix.Data.Caching;
+using BridaNix.Data.Enums;
+using BridaNix.Data.HelperClasses;
+using BridaNix.MRS.HelperClasses;
+using Xunit;
+
+namespace BridaNix.Data.Tests
+{
+	/// <summary>
+	/// The rules the entity jobs rest on: change flags, caches cleared by saves, settings kept in
+	/// the database, and saves that fire events while the event system is off.
+	/// </summary>
+	[Collection("database")]
+	public class DataLayerRuleTests
+	{
+		public DataLayerRuleTests(DatabaseFixture db) { }
+
+		private static TicketEntity NewTicket(string subject)
+		{
+			var ticket = new TicketEntity
+			{
+				TicketNumber = TicketEntity.GenerateTicketNumber(DateTime.UtcNow), Subject = subject, DepartmentID = DepartmentEntity.Department_InternalUnassigned,
+				GroupID = GroupEntity.Group_InternalUnassigned, UserID = UserEntity.User_Queue, TicketStatusID = 1, TicketPriorityID = 2,
+				DateOpenedUTC = DateTime.UtcNow, IdleStartTimeUTC = DateTime.UtcNow
+			};
+			ticket.Save(UserEntity.User_PrimaryAdmin, InterfaceUsedTypes.AgentWebInterface);
+			return ticket;
+		}
+
+		[Fact]
+		public void TicketSave_ChangeFlagsDecideWhatIsLoggedAndAreClearedBySave()
+		{
+			TicketEntity ticket = NewTicket("Flags");
+			Assert.Single(TicketEventLogEntity.GetByTicketID(ticket.TicketID, EventTypeEntity.EventTypes.Ticket_Created, false));
+			int logged = TicketEventLogEntity.GetByTicketID(ticket.TicketID, null, false).Count;
+
+			// A copy loaded from the database starts with no change flags: saving it logs nothing.
+			TicketEntity copy = TicketEntity.Get(ticket.TicketID);
+			copy.Save(UserEntity.User_PrimaryAdmin, InterfaceUsedTypes.AgentWebInterface);
+			Assert.Equal(logged, TicketEventLogEntity.GetByTicketID(ticket.TicketID, null, false).Count);
+
+			// One status change is logged once, with the old and the new status.
+			copy.TicketStatusID = 3;
+			copy.Save(UserEntity.User_PrimaryAdmin, InterfaceUsedTypes.AgentWebInterface);
+			copy.Save(UserEntity.User_PrimaryAdmin, InterfaceUsedTypes.AgentWebInterface);
+			Assert.Equal(logged + 1, TicketEventLogEntity.GetByTicketID(ticket.TicketID, null, false).Count);
+			TicketEventLogEntity change = TicketEventLogEntity.GetByTicketID(ticket.TicketID, EventTypeEntity.EventTypes.Ticket_StatusChanged, false).Single(l => l.TicketStatusID == 3);
+			Assert.Equal(1, change.OldTicketStatusID);
+			Assert.Equal(3, TicketEntity.Get(ticket.TicketID).TicketStatusID);
+		}
+
+		[Fact]
+		public void CachedDepartmentsAndUsers_ShowWhatWasSaved()
+		{
+			var dept = new DepartmentEntity { DepartmentID = DepartmentEntity.GetNewDepartmentID(), DisplayName = "Before", BrandID = BrandEntity.GetDefaultBrand().BrandID };
+			dept.Save();
+			Assert.Equal("Before", DepartmentCache.Get(dept.DepartmentID).DisplayName);
+			dept.DisplayName = "After";
+			dept.Save();
+			Assert.Equal("After", DepartmentCache.Get(dept.DepartmentID).DisplayName);
+
+			var user = new UserEntity { UserName = "cached.user", DisplayName = "Before" };
+			user.Save();
+			Assert.Equal("Before", UserCache.GetByUserID(user.UserID).DisplayName);
+			user.DisplayName = "After";
+			user.Save();
+			Assert.Equal("After", UserCache.GetByUserID(user.UserID).DisplayName);
+		}
+
+		[Fact]
+		public void DatabaseSettings_AreReadBackUnderTheNamesTheyAreSavedUnder()
+		{
+			var saved = new GlobalSettings
+			{
+				DB_Alert_FromAddress = "alerts@example.com",
+				DB_WebSupportKBSystemRestriction = RolePermissionTypes.VerifiedUsers,
+				DB_WebSupportChatSystemRestriction = RolePermissionTypes.Agents
+			};
+			saved.Save(GlobalSettings.SettingsLocation.Database, true);
+
+			var loaded = new GlobalSettings();
+			loaded.Load(GlobalSettings.SettingsLocation.Database);
+			Assert.Equal("alerts@example.com", loaded.DB_Alert_FromAddress);
+			Assert.Equal(RolePermissionTypes.VerifiedUsers, loaded.DB_WebSupportKBSystemRestriction);
+			Assert.Equal(RolePermissionTypes.Agents, loaded.DB_WebSupportChatSystemRestriction);
+		}
+
+		[Fact]
+		public void KbArticleDelete_WorksWithTheEventSystemOff()
+		{
+			KbArticleEntity article = KbArticleEntity.GetAll().First();
+			article.MarkDeleted(UserEntity.Get(UserEntity.User_PrimaryAdmin), true);
+			Assert.True(KbArticleEntity.Get(article.KbArticleID).IsDeleted);
+		}
+	}
+}
