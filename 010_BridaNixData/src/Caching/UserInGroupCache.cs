@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace BridaNix.Data.Caching
@@ -10,9 +11,13 @@ namespace BridaNix.Data.Caching
     {
         private const string cachekey = "Data.Caching.UserInGroupCache";
 
+        /// <summary>When a membership last changed (the cache was last cleared), in UTC.</summary>
+        public static DateTime LastChanged { get; private set; } = DateTime.UtcNow;
+
         public static void Clear()
         {
             CacheObject.ClearStartingWith(cachekey);
+            LastChanged = DateTime.UtcNow;
         }
 
         public static List<UserInGroupEntity> GetAll()
@@ -35,6 +40,18 @@ namespace BridaNix.Data.Caching
         public static List<UserInGroupEntity> GetByUserID(int userID)
         {
             return GetAll().FindAll(p => p.UserID == userID);
+        }
+
+        /// <summary>The user's membership of the group, or null when the user is not in it.</summary>
+        public static UserInGroupEntity GetByGroupAndUserID(int groupID, int userID)
+        {
+            return GetAll().Find(p => p.GroupID == groupID && p.UserID == userID);
+        }
+
+        /// <summary>The memberships in which the user is an administrator of the group.</summary>
+        public static List<UserInGroupEntity> GetAdminGroupsByUser(int userID)
+        {
+            return GetAll().FindAll(p => p.UserID == userID && p.IsGroupAdmin);
         }
     }
 }
