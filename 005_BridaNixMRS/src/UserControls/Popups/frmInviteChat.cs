@@ -12,11 +12,9 @@ using BridaNix.Business;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses;
-using BridaNix.HelperClasses.Settings;
 using BridaNix.HelperClasses.Tracking;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.Data.Strings.UserControls.Popups;
 
 namespace BridaNix.MRS.UserControls.Popups
 {
@@ -95,7 +93,7 @@ namespace BridaNix.MRS.UserControls.Popups
                 string s;
                 
                 // Load invite message from settings.
-                s = TranslationHelper.GetTranslation(UserSettingsCache.GetSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DefaultInvite));
+                s = TranslationHelper.GetTranslation(UserSettingsCache.GetSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DefaultInvitationMessage));
                 txtMessage.Text = s;
             }
         }
@@ -144,7 +142,7 @@ namespace BridaNix.MRS.UserControls.Popups
                             {
                                 UserTrackingItemList.RecordLastAgentInfo(trackingID, user.UserID, group.GroupID, group.DepartmentID, txtMessage.Text);
                                 param.TrackingID = trackingID;
-                                UserTrackingItemList.SetAction(trackingID, UserTrackingAction.Invitation, param);
+                                UserTrackingItemList.SetAction(trackingID, UserTrackingItem.ActionToDo.Invite, param);
                             }
                         }
                         break;
@@ -155,7 +153,7 @@ namespace BridaNix.MRS.UserControls.Popups
                             {
                                 UserTrackingItemList.RecordLastAgentInfo(trackingID, user.UserID, group.GroupID, group.DepartmentID, txtMessage.Text);
                                 param.TrackingID = trackingID;
-                                UserTrackingItemList.SetAction(trackingID, UserTrackingAction.ForcedInvitation, param);
+                                UserTrackingItemList.SetAction(trackingID, UserTrackingItem.ActionToDo.Force, param);
                             }
                         }
                         break;
