@@ -23,6 +23,11 @@ namespace BridaNix.Data.Enums
         /// <summary>
         /// Do nothing and allow the ticket to end up in the general queue
         /// </summary>
-        CherryPicking = 3
+        CherryPicking = 3,
+
+        /// <summary>
+        /// The agent whose share of the group's open tickets is lowest against their share of the weight
+        /// </summary>
+        EvreRa2 = 4
     }
 }
