@@ -1,18 +1,12 @@
 namespace BridaNix.Business.Stats
 {
 	using System.Data.SqlClient;
-	using BridaNix.Business.Security;
 	using BridaNix.Data;
 	using BridaNix.Data.HelperClasses;
-	using BridaNix.Data.Queries;
 	using BridaNix.MRS.HelperClasses;
 	using System.Web;
-	using BridaNix.Data.Settings;
 	using BridaNix.Data.Enums;
-	using BridaNix.Business.Settings;
-	using BridaNix.Data.EntityCollections;
 	using EvbeDex.Common.Text;
-	using BridaNix.ComponentCore.Settings;
 	using EvbeDex.Common;
 
 static class QueriesForCannedReplies
@@ -21,46 +15,46 @@ static class QueriesForCannedReplies
 
 		internal static void DistinctCannedRepliesAddedQuery( QueryInput inputs )
 		{
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReplyAdded, "EL.CannedReplyID" );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReply_Created, "EL.CannedReplyID" );
 		}
 
 		internal static void DistinctCannedRepliesEditedQuery( QueryInput inputs )
 		{
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReplyEdited, "EL.CannedReplyID" );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReply_Modified, "EL.CannedReplyID" );
 		}
 
 		internal static void DistinctCannedRepliesFlaggedQuery( QueryInput inputs )
 		{
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReplyFlagged, "EL.CannedReplyID" );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReply_FlaggedForReview, "EL.CannedReplyID" );
 		}
 
 		internal static void DistinctCannedRepliesReviewedQuery( QueryInput inputs )
 		{
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReplyReviewed, "EL.CannedReplyID" );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReply_Reviewed, "EL.CannedReplyID" );
 		}
 
 		internal static void DistinctCannedRepliesDeletedQuery( QueryInput inputs )
 		{
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReplyDeleted, "EL.CannedReplyID" );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReply_Deleted, "EL.CannedReplyID" );
 		}
 
 		internal static void DistinctCannedRepliesInsertedIntoTicketsQuery( QueryInput inputs )
 		{
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedInsertedIntoTicket, "EL.CannedReplyID" );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReply_InsertedIntoTicket, "EL.CannedReplyID" );
 		}
 
 		internal static void CannedRepliesTimesUsedQuery( QueryInput inputs )
 		{
 			// Passing null for the distinct column counts every insertion event, so a template
 			// used five times counts five rather than one.
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedInsertedIntoTicket, null );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReply_InsertedIntoTicket, null );
 		}
 
 		internal static void CannedRepliesAgentsUsingQuery( QueryInput inputs )
 		{
 			// Counting distinct acting users gives the number of agents who inserted templates,
 			// not how many templates were used.
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedInsertedIntoTicket, "EL.UserIDTakingAction" );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.CannedReply_InsertedIntoTicket, "EL.UserIDTakingAction" );
 		}
 
 		#endregion
@@ -93,13 +87,13 @@ static class QueriesForCannedReplies
 			// Deleted templates are left out of the join, because their rows may no longer exist
 			// or are flagged deleted, so the inner join and the IsDeleted filter would drop every
 			// delete event.
-			if ( eventType != EventTypeEntity.EventTypes.CannedReplyDeleted )
+			if ( eventType != EventTypeEntity.EventTypes.CannedReply_Deleted )
 				inputs.CurrentQuery.AppendFormat( "inner join {0} CR on EL.CannedReplyID = CR.CannedReplyID ", CannedReplyEntityBase.TableName );
 
 			inputs.CurrentQuery.Append( "where EL.EventDateUTC between @dtStart and @dtEnd and EventTypeID = @ET " );
 			inputs.CurrentParameters.Add( new SqlParameter( "@ET", (int)eventType ) );
 
-			if ( eventType != EventTypeEntity.EventTypes.CannedReplyDeleted )
+			if ( eventType != EventTypeEntity.EventTypes.CannedReply_Deleted )
 				inputs.CurrentQuery.Append( "and CR.IsDeleted = 0 " );
 
 			// Must come last, because it appends further where clauses and the group by after the

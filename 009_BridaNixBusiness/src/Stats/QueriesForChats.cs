@@ -1,5 +1,6 @@
 using System.Data.SqlClient;
 using BridaNix.Data;
+using BridaNix.Data.HelperClasses;
 using EvbeDex.Common;
 using EvbeDex.Events.Results;
 
@@ -89,22 +90,22 @@ namespace BridaNix.Business.Stats
         /// </summary>
         internal static void TotalForcedChatsQuery(QueryInput inputs)
         {
-            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.ForceChatRequested, null, false);
+            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_ForcedChat, null, false);
         }
 
         internal static void TotalAcceptedChatsQuery(QueryInput inputs)
         {
-            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.AcceptChatRequested, null, false);
+            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_AcceptedChat, null, false);
         }
 
         internal static void ChatMessagesReceivedQuery(QueryInput inputs)
         {
-            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.ChatMessageReceived, null, false);
+            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_IncomingMessage, null, false);
         }
 
         internal static void ChatMessagesSentQuery(QueryInput inputs)
         {
-            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.ChatMessageSent, null, false);
+            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_OutgoingMessage, null, false);
         }
 
         /// <summary>
@@ -113,22 +114,22 @@ namespace BridaNix.Business.Stats
         /// </summary>
         internal static void OutgoingAvgChatMessagesReceivedPerChatQuery(QueryInput inputs)
         {
-            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.ChatMessageReceived, true, true);
+            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_IncomingMessage, true, true);
         }
 
         internal static void OutgoingAvgChatMessagesSentPerChatQuery(QueryInput inputs)
         {
-            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.ChatMessageSent, true, true);
+            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_OutgoingMessage, true, true);
         }
 
         internal static void IncomingChatMessagesReceivedQuery(QueryInput inputs)
         {
-            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.ChatMessageReceived, false, false);
+            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_IncomingMessage, false, false);
         }
 
         internal static void IncomingChatMessagesSentQuery(QueryInput inputs)
         {
-            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.ChatMessageSent, false, false);
+            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_OutgoingMessage, false, false);
         }
 
         /// <summary>
@@ -136,12 +137,12 @@ namespace BridaNix.Business.Stats
         /// </summary>
         internal static void AvgChatMessagesReceivedPerChatQuery(QueryInput inputs)
         {
-            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.ChatMessageReceived, false, true);
+            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_IncomingMessage, false, true);
         }
 
         internal static void AvgChatMessagesSentPerChatQuery(QueryInput inputs)
         {
-            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.ChatMessageSent, false, true);
+            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_OutgoingMessage, false, true);
         }
 
         internal static void ForcedChatsNoResponseQuery(QueryInput inputs)
@@ -174,7 +175,7 @@ namespace BridaNix.Business.Stats
             // range of 10:00 to 11:00.
             inputs.CurrentQuery.Append("where ((C.DateEndedUTC >= @dtStart and C.DateStartedUTC <= @dtEnd) or (C.DateEndedUTC is null and C.DateStartedUTC <= @dtEnd)) ");
             inputs.CurrentQuery.Append("and C.IsDeleted = 0 and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.ForceChatRequested));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Chat_ForcedChat));
             // "No response" means the chat has zero messages sent by an agent.
             // ForcedChatResponseQuery uses >0 here, so the two results split forced chats between
             // them.
@@ -202,7 +203,7 @@ namespace BridaNix.Business.Stats
             QueriesBase.AddOtherJoinsForChats(inputs, "EL");
             inputs.CurrentQuery.Append("where ((C.DateEndedUTC >= @dtStart and C.DateStartedUTC <= @dtEnd) or (C.DateEndedUTC is null and C.DateStartedUTC <= @dtEnd)) ");
             inputs.CurrentQuery.Append("and C.IsDeleted = 0 and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)BridaNix.Data.EventTypeEntity.EventTypes.ForceChatRequested));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)BridaNix.Data.EventTypeEntity.EventTypes.Chat_ForcedChat));
             // The counterpart of ForcedChatsNoResponseQuery: at least one agent message.
             inputs.CurrentQuery.Append("and (select count(*) from " + ChatMessageEntityBase.TableName + " CM where CM.ChatID = C.ChatID and CM.ChatSenderType=@CST)>0 ");
             inputs.CurrentParameters.Add(new SqlParameter("@CST", (int)EventSenderType.Agent));
@@ -228,7 +229,7 @@ namespace BridaNix.Business.Stats
             QueriesBase.AddOtherJoinsForChats(inputs, "EL");
             inputs.CurrentQuery.Append("where ((C.DateEndedUTC >= @dtStart and C.DateStartedUTC <= @dtEnd) or (C.DateEndedUTC is null and C.DateStartedUTC <= @dtEnd)) ");
             inputs.CurrentQuery.Append("and C.IsDeleted = 0 and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.AcceptChatRequested));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Chat_AcceptedChat));
             // Same rule as the forced pair, applied to AcceptChatRequested events.
             inputs.CurrentQuery.Append("and (select count(*) from " + ChatMessageEntityBase.TableName + " CM where CM.ChatID = C.ChatID and CM.ChatSenderType=@CST)=0 ");
             inputs.CurrentParameters.Add(new SqlParameter("@CST", (int)EventSenderType.Agent));
@@ -254,7 +255,7 @@ namespace BridaNix.Business.Stats
             QueriesBase.AddOtherJoinsForChats(inputs, "EL");
             inputs.CurrentQuery.Append("where ((C.DateEndedUTC >= @dtStart and C.DateStartedUTC <= @dtEnd) or (C.DateEndedUTC is null and C.DateStartedUTC <= @dtEnd)) ");
             inputs.CurrentQuery.Append("and C.IsDeleted = 0 and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.AcceptChatRequested));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Chat_AcceptedChat));
             inputs.CurrentQuery.Append("and (select count(*) from " + ChatMessageEntityBase.TableName + " CM where CM.ChatID = C.ChatID and CM.ChatSenderType=@CST)>0 ");
             inputs.CurrentParameters.Add(new SqlParameter("@CST", (int)EventSenderType.Agent));
 
@@ -295,7 +296,7 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.Append("and C.MessageCountIn > 0 and C.MessageCountOut = 0 ");
             // A ChatTransferred event with a UserID limits this to chats that reached an agent
             // before being abandoned.
-            inputs.CurrentQuery.AppendFormat("and EL.EventTypeID = {0} and EL.UserID is not null ", (int)EventTypeEntity.EventTypes.ChatTransferred);
+            inputs.CurrentQuery.AppendFormat("and EL.EventTypeID = {0} and EL.UserID is not null ", (int)EventTypeEntity.EventTypes.Chat_Transfer);
             // Only visitor-started chats are included. Agent invites are excluded.
             inputs.CurrentQuery.Append("and C.IsDeleted = 0 and C.IsFromAgentInvite = 0 ");
 
@@ -331,8 +332,8 @@ namespace BridaNix.Business.Stats
             // Only manual transfers are counted.
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
 
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.ChatTransferred));
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)ChatTransferAssignStyle.Manual));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Chat_Transfer));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
             
             inputs.CurrentQuery.Append("and C.IsDeleted = 0 ");
 
@@ -380,8 +381,8 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
 
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.ChatTransferred));
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)ChatTransferAssignStyle.Manual));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Chat_Transfer));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
             
             inputs.CurrentQuery.Append("and C.IsDeleted = 0 ");
 
@@ -425,8 +426,8 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
 
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.ChatDeleted));
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)ChatDeletedStyle.Manual));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Chat_Deleted));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
             
             inputs.CurrentQuery.Append("and C.IsDeleted = 0 ");
 

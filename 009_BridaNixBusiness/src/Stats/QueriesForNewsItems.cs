@@ -6,9 +6,6 @@ namespace BridaNix.Business.Stats
 	using BridaNix.Data.HelperClasses;
 	using BridaNix.Data.Enums;
 	using BridaNix.Data.Caching;
-	using BridaNix.Business.Security;
-	using BridaNix.ComponentCore.Settings;
-	using BridaNix.Data.Queries;
 
 	/// <summary>
 	/// Builds SQL for news-article statistics, covering event-log counts and counts taken from the
@@ -20,27 +17,27 @@ namespace BridaNix.Business.Stats
 
 		internal static void DistinctNewsItemsAddedQuery( QueryInput inputs )
 		{
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.NewsItemAdded, "EL.NewsItemID" );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.News_Created, "EL.NewsItemID" );
 		}
 
 		internal static void DistinctNewsItemsEditedQuery( QueryInput inputs )
 		{
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.NewsItemEdited, "EL.NewsItemID" );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.News_Modified, "EL.NewsItemID" );
 		}
 
 		internal static void DistinctNewsItemsFlaggedQuery( QueryInput inputs )
 		{
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.NewsItemFlagged, "EL.NewsItemID" );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.News_FlaggedForReview, "EL.NewsItemID" );
 		}
 
 		internal static void DistinctNewsItemsReviewedQuery( QueryInput inputs )
 		{
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.NewsItemReviewed, "EL.NewsItemID" );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.News_Reviewed, "EL.NewsItemID" );
 		}
 
 		internal static void DistinctNewsItemsDeletedQuery( QueryInput inputs )
 		{
-			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.NewsItemDeleted, "EL.NewsItemID" );
+			QueryEventLogCount( inputs, EventTypeEntity.EventTypes.News_Deleted, "EL.NewsItemID" );
 		}
 
 		/// <summary>
@@ -118,13 +115,13 @@ namespace BridaNix.Business.Stats
 
 			// Deleted items are not joined, because the inner join and the IsDeleted filter would
 			// otherwise exclude all delete events.
-			if ( eventType != EventTypeEntity.EventTypes.NewsItemDeleted )
+			if ( eventType != EventTypeEntity.EventTypes.News_Deleted )
 				inputs.CurrentQuery.AppendFormat( "inner join {0} NI on EL.NewsItemID = NI.NewsItemID ", NewsItemEntityBase.TableName );
 
 			inputs.CurrentQuery.Append( "where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET " );
 			inputs.CurrentParameters.Add( new SqlParameter( "@ET", (int)eventType ) );
 
-			if ( eventType != EventTypeEntity.EventTypes.NewsItemDeleted )
+			if ( eventType != EventTypeEntity.EventTypes.News_Deleted )
 				inputs.CurrentQuery.Append( "and NI.IsDeleted = 0 " );
 
 			

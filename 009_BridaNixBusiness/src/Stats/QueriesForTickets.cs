@@ -4,6 +4,7 @@ using System.Linq;
 using System.Data.SqlClient;
 
 using BridaNix.Data;
+using BridaNix.Data.HelperClasses;
 
 namespace BridaNix.Business.Stats
 {
@@ -97,7 +98,7 @@ namespace BridaNix.Business.Stats
             // The between test is inclusive at both ends, so an event stamped exactly at @dtEnd is
             // counted.
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketModified));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_StatusChanged));
             // All three conditions must hold. A ticket that was already locked (TS2.IsLocked = 1)
             // is not counted again.
             inputs.CurrentQuery.Append("and TS1.IsOpen = 0 and TS1.IsLocked = 1 and TS2.IsLocked = 0 ");
@@ -124,10 +125,10 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} T on EL.TicketID = T.TicketID ", TicketEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketMessageSent));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_OutgoingMessage));
             // The enum value is written into the SQL as a literal here, not passed as a parameter.
             // It is an integer from code, not caller input.
-            inputs.CurrentQuery.AppendFormat("and EL.InterfaceUsed != {0} ", (int)TicketEventLogEntity.UsedInterface.UnattendedTicketClosingService);
+            inputs.CurrentQuery.AppendFormat("and EL.InterfaceUsed != {0} ", (int)InterfaceUsedTypes.BackgroundProcess);
             inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
@@ -153,11 +154,11 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} TS2 on EL.OldTicketStatusID = TS2.TicketStatusID ", TicketStatusEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketModified));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_StatusChanged));
             // TS2 is the old status and TS1 the new one. This condition requires it to have been
             // open before and closed after.
             inputs.CurrentQuery.Append("and TS1.IsOpen = 0 and TS2.IsOpen = 1 ");
-            inputs.CurrentQuery.AppendFormat("and EL.InterfaceUsed != {0} ", (int)TicketEventLogEntity.UsedInterface.UnattendedTicketClosingService);
+            inputs.CurrentQuery.AppendFormat("and EL.InterfaceUsed != {0} ", (int)InterfaceUsedTypes.BackgroundProcess);
             inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
@@ -182,9 +183,9 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} TS2 on EL.OldTicketStatusID = TS2.TicketStatusID ", TicketStatusEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketModified));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_StatusChanged));
             inputs.CurrentQuery.Append("and TS1.IsOpen = 0 and TS2.IsOpen = 1 ");
-            inputs.CurrentQuery.AppendFormat("and EL.InterfaceUsed = {0} ", (int)TicketEventLogEntity.UsedInterface.UnattendedTicketClosingService);
+            inputs.CurrentQuery.AppendFormat("and EL.InterfaceUsed = {0} ", (int)InterfaceUsedTypes.BackgroundProcess);
             inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
@@ -204,9 +205,9 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("from {0} EL ", TicketEventLogEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketDeleted));
-            // Only deletions logged with the POP3Download interface value are counted.
-            inputs.CurrentQuery.AppendFormat("and EL.InterfaceUsed = {0} ", (int)TicketEventLogEntity.UsedInterface.POP3Download);
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_Deleted));
+            // Only deletions logged with the AgentWebInterface interface value are counted.
+            inputs.CurrentQuery.AppendFormat("and EL.InterfaceUsed = {0} ", (int)InterfaceUsedTypes.AgentWebInterface);
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
 
@@ -229,7 +230,7 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} TS2 on EL.OldTicketStatusID = TS2.TicketStatusID ", TicketStatusEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketModified));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_StatusChanged));
             // This is the reverse of the closed test: the new status is open and the old one was
             // not.
             inputs.CurrentQuery.Append("and TS1.IsOpen = 1 and TS2.IsOpen = 0 ");
@@ -238,7 +239,7 @@ namespace BridaNix.Business.Stats
         }
 
         /// <summary>
-        /// This is the reopened count limited to the POP3Download and ServiceAPI interface values.
+        /// This is the reopened count limited to the AgentWebInterface and WebService interface values.
         /// </summary>
         internal static void DistinctTicketsReopenedByAgentsQuery(QueryInput inputs)
         {
@@ -256,19 +257,19 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} TS2 on EL.OldTicketStatusID = TS2.TicketStatusID ", TicketStatusEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketModified));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_StatusChanged));
             // The parentheses around the OR are required. Without them, the second interface test
             // would escape the date, event type and status conditions.
             inputs.CurrentQuery.Append("and TS1.IsOpen = 1 and TS2.IsOpen = 0 and (EL.InterfaceUsed=@I1 or EL.InterfaceUsed=@I2) ");
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)TicketEventLogEntity.UsedInterface.POP3Download));
-            inputs.CurrentParameters.Add(new SqlParameter("@I2", (int)TicketEventLogEntity.UsedInterface.ServiceAPI));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
+            inputs.CurrentParameters.Add(new SqlParameter("@I2", (int)InterfaceUsedTypes.WebService));
             inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
 
         /// <summary>
-        /// This is the reopened count limited to the UnattendedTicketClosingService, EmailService
-        /// and ControlPanel interface values. These are disjoint from the two used in the by-agents
+        /// This is the reopened count limited to the BackgroundProcess, Email
+        /// and UserWebInterface interface values. These are disjoint from the two used in the by-agents
         /// query.
         /// </summary>
         internal static void DistinctTicketsReopenedByUsersQuery(QueryInput inputs)
@@ -287,13 +288,13 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} TS2 on EL.OldTicketStatusID = TS2.TicketStatusID ", TicketStatusEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketModified));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_StatusChanged));
             // Parameter names @I1 to @I3 are reused by other builders with different values, which
             // is one reason inputs must not be shared across builders.
             inputs.CurrentQuery.Append("and TS1.IsOpen = 1 and TS2.IsOpen = 0 and (EL.InterfaceUsed=@I1 or EL.InterfaceUsed=@I2 or EL.InterfaceUsed=@I3) ");
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)TicketEventLogEntity.UsedInterface.UnattendedTicketClosingService));
-            inputs.CurrentParameters.Add(new SqlParameter("@I2", (int)TicketEventLogEntity.UsedInterface.EmailService));
-            inputs.CurrentParameters.Add(new SqlParameter("@I3", (int)TicketEventLogEntity.UsedInterface.ControlPanel));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.BackgroundProcess));
+            inputs.CurrentParameters.Add(new SqlParameter("@I2", (int)InterfaceUsedTypes.Email));
+            inputs.CurrentParameters.Add(new SqlParameter("@I3", (int)InterfaceUsedTypes.UserWebInterface));
             inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
@@ -389,13 +390,13 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} T on EL.TicketID = T.TicketID ", TicketEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketCreated));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_Created));
             inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
 
         /// <summary>
-        /// This is the creation count limited to the POP3Download interface value.
+        /// This is the creation count limited to the AgentWebInterface interface value.
         /// </summary>
         internal static void NewTicketsByAgentsQuery(QueryInput inputs)
         {
@@ -411,16 +412,16 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} T on EL.TicketID = T.TicketID ", TicketEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketCreated));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_Created));
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)TicketEventLogEntity.UsedInterface.POP3Download));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
             inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
 
         /// <summary>
-        /// This is the creation count limited to the UnattendedTicketClosingService, ControlPanel
-        /// and ServiceAPI interface values.
+        /// This is the creation count limited to the BackgroundProcess, UserWebInterface
+        /// and WebService interface values.
         /// </summary>
         internal static void NewTicketsByUserInterfaceQuery(QueryInput inputs)
         {
@@ -436,17 +437,17 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} T on EL.TicketID = T.TicketID ", TicketEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketCreated));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_Created));
             inputs.CurrentQuery.Append("and (EL.InterfaceUsed = @I1 or EL.InterfaceUsed = @I2 or EL.InterfaceUsed = @I3) ");
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)TicketEventLogEntity.UsedInterface.UnattendedTicketClosingService));
-            inputs.CurrentParameters.Add(new SqlParameter("@I2", (int)TicketEventLogEntity.UsedInterface.ControlPanel));
-            inputs.CurrentParameters.Add(new SqlParameter("@I3", (int)TicketEventLogEntity.UsedInterface.ServiceAPI));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.BackgroundProcess));
+            inputs.CurrentParameters.Add(new SqlParameter("@I2", (int)InterfaceUsedTypes.UserWebInterface));
+            inputs.CurrentParameters.Add(new SqlParameter("@I3", (int)InterfaceUsedTypes.WebService));
             inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
 
         /// <summary>
-        /// This is the creation count limited to the EmailService interface value.
+        /// This is the creation count limited to the Email interface value.
         /// </summary>
         internal static void NewTicketsByEmailQuery(QueryInput inputs)
         {
@@ -462,16 +463,16 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} T on EL.TicketID = T.TicketID ", TicketEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketCreated));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_Created));
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)TicketEventLogEntity.UsedInterface.EmailService));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.Email));
             inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
 
         /// <summary>
         /// Counts transfers grouped by the department, group and user the ticket moved to. Only
-        /// events logged with the POP3Download interface value count.
+        /// events logged with the AgentWebInterface interface value count.
         /// </summary>
         internal static void TicketsTransferredFromOtherGroupsQuery(QueryInput inputs)
         {
@@ -487,9 +488,9 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} T on EL.TicketID = T.TicketID ", TicketEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketTransferred));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_Transfer));
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)TicketEventLogEntity.UsedInterface.POP3Download));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
             // The change filter follows the grouping view, so a transfer counts only if it changed
             // the level being reported on. For example, a move between two users in the same group
             // counts in the by-user view but not the by-group view. Any other view value adds no
@@ -533,9 +534,9 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} T on EL.TicketID = T.TicketID ", TicketEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketTransferred));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_Transfer));
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)TicketEventLogEntity.UsedInterface.POP3Download));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
             // This matches the switch in the transferred-from query. Keeping the two identical
             // makes the from and to totals describe the same set of events.
             switch (inputs.View)
@@ -575,7 +576,7 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} T on EL.TicketID = T.TicketID ", TicketEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketTransferred));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_Transfer));
             // @uidqueue carries the queue user's ID. The last test excludes transfer events that
             // leave the ticket on the queue user.
             inputs.CurrentQuery.Append("and EL.OldDepartmentID = EL.DepartmentID and EL.OldGroupID = EL.GroupID and EL.OldUserID = @uidqueue and EL.UserID != EL.OldUserID ");
@@ -615,12 +616,12 @@ namespace BridaNix.Business.Stats
         {
             // Passing null counts every message event, not distinct tickets, so two messages on
             // one ticket count as two.
-            QueryEventLogCount(inputs, EventTypeEntity.EventTypes.TicketMessageAdded, null);
+            QueryEventLogCount(inputs, EventTypeEntity.EventTypes.Ticket_IncomingMessage, null);
         }
 
         internal static void MessagesSentQuery(QueryInput inputs)
         {
-            QueryEventLogCount(inputs, EventTypeEntity.EventTypes.TicketMessageSent, null);
+            QueryEventLogCount(inputs, EventTypeEntity.EventTypes.Ticket_OutgoingMessage, null);
         }
 
         /// <summary>
@@ -656,7 +657,7 @@ namespace BridaNix.Business.Stats
             // This where clause already contains the deleted-ticket test, so no separate append
             // follows as in the other builders.
             inputs.CurrentQuery.Append(WhereClause);
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketMessageAdded));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_IncomingMessage));
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
 
@@ -686,7 +687,7 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.AppendFormat("inner join {0} T on EL.TicketID = T.TicketID ", TicketEntity.TableName);
             QueriesBase.AddOtherJoinsForTicket(inputs, "EL");
             inputs.CurrentQuery.Append(WhereClause);
-            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.TicketMessageSent));
+            inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_OutgoingMessage));
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
 

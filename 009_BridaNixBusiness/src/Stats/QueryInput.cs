@@ -131,7 +131,7 @@ namespace BridaNix.Business.Stats
 			{
 				// Database types other than MySQL and SQL Server get an empty string, and callers
 				// then add no grouping columns.
-				if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.MySql)
+				if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.MySQLDirect)
 					return GetMySQLGroupBy();
 				else
 					if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.SqlServer)
@@ -147,7 +147,7 @@ namespace BridaNix.Business.Stats
 		{
 			get
 			{
-				if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.MySql)
+				if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.MySQLDirect)
 					return GetMySQLSelect();
 				else
 					if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.SqlServer)

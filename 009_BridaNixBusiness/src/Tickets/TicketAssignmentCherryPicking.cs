@@ -1,6 +1,5 @@
 using BridaNix.Data;
 using BridaNix.MRS.HelperClasses;
-using EvbeDex.Utilities;
 
 namespace BridaNix.Business.Tickets
 {

@@ -28,7 +28,7 @@ namespace BridaNix.Business.Tickets
 				// When a group uses the Default method, the global default setting takes its
 				// place. Any failure, such as a missing group, is treated as having no best user.
 				TicketDistributionMethods ticketMethod = ( TicketDistributionMethods )GroupCache.Get(groupId).TicketDistributionMethod;
-				if (ticketMethod == TicketDistributionMethods.Default)
+				if (ticketMethod == TicketDistributionMethods.UseDefault)
 					ticketMethod = GlobalSettings.Settings.DB_TicketDistributionMethodDefault;
 				return GetBestUser(groupId, ticketMethod);
 			}
@@ -65,7 +65,7 @@ namespace BridaNix.Business.Tickets
 					break;
 				// Default, EvreRa2 and any unknown value all use the EvreRa2
 				// strategy.
-				case TicketDistributionMethods.Default:
+				case TicketDistributionMethods.UseDefault:
 				case TicketDistributionMethods.EvreRa2:
 				default:
 					ticketAssignment = new TicketAssignmentEvreRa2();

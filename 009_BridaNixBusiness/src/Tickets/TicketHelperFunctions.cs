@@ -11,7 +11,6 @@ namespace BridaNix.Business.Tickets
 	using BridaNix.MRS.HelperClasses;
 	using BridaNix.Data.HelperClasses;
 	using BridaNix.Data.Caching;
-	using BridaNix.Data.EntityClasses;
 	using BridaNix.Data.Enums;
     
     /// <summary>

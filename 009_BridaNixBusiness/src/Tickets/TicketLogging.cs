@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.Remoting.Lifetime;
-using EvbeDex.Diagnostics;
-using EvbeDex.Utilities;
 using BridaNix.Data.Caching;
 using BridaNix.Data;
 using BridaNix.Data.HelperClasses;

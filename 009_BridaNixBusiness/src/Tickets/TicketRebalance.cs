@@ -67,7 +67,7 @@ namespace BridaNix.Business.Tickets
 
 			int total;
 
-			List<TicketEntity> tickets = TicketLists.AdvancedSearch(parameters, 0, int.MaxValue, out total);
+			List<TicketEntity> tickets = TicketLists.AdvancedSearch(parameters, 0, int.MaxValue, out total, null);
 			foreach (TicketEntity entity in tickets)
 			{
 				AgentWeightStatus status = statusByUserId.GetValueOrDefault(entity.UserID);
@@ -214,7 +214,7 @@ namespace BridaNix.Business.Tickets
 				int userId = kvp.Value.UserID;
 
 
-				TicketAssignments.AssignTicket(TicketEntity.Get(ticketId), GroupCache.Get(rule.GroupID).DepartmentID, rule.GroupID, userId, UserEntity.User_Queue, Data.HelperClasses.InterfaceUsedTypes.WebApp);
+				TicketAssignments.AssignTicket(TicketEntity.Get(ticketId), GroupCache.Get(rule.GroupID).DepartmentID, rule.GroupID, userId, UserEntity.User_Queue, Data.HelperClasses.InterfaceUsedTypes.AutomatedRebalancing);
 
 			}
 
