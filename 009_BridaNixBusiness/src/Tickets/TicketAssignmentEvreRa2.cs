@@ -114,7 +114,7 @@ namespace BridaNix.Business.Tickets
         {
             // The cache result is dereferenced directly, so every active agent is expected to have
             // a membership entry for this group.
-            UserInGroupEntity uig = UserInGroupCache.GetByGroupAndUserID(groupId, userId);
+            UserInGroupEntity uig = UserInGroupEntity.GetByGroupAndUserID(groupId, userId);
             return uig.TicketWeight;
         }
 
