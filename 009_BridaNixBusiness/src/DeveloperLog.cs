@@ -20,6 +20,10 @@ namespace BridaNix.Business
             /// </summary>
             PopDownloadThread,
             /// <summary>
+            /// Logs the application start: database check and thread start
+            /// </summary>
+            AppStartRefactoring,
+            /// <summary>
             /// Used by some debug code.. putting names here, or adding new ones, should be done with the
             /// understanding that the code will never be run and they'll never be logged in production.
             /// </summary>
