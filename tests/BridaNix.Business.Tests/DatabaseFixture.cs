@@ -1,16 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using BridaNix.Data;
 using BridaNix.Data.Database;
 using BridaNix.Data.DynamicConfiguration;
+using BridaNix.Data.SpecialQueries;
 using BridaNix.MRS.HelperClasses;
 using Xunit;
 
 namespace BridaNix.Business.Tests
 {
 	/// <summary>
-	/// One fresh MariaDB database per run, as the data layer's tests make it: MySQL settings, the
-	/// upgrade thread's tasks on the MySQL branch, then the common objects.
+	/// One fresh MariaDB database per run, made as BridaNix.Data.Tests makes it: the settings file
+	/// written and loaded (MYSQL, prefix, connection string), the upgrade thread's tasks on the MySQL
+	/// branch, then the common objects.
 	/// </summary>
 	public class DatabaseFixture : IDisposable
 	{
@@ -25,22 +28,27 @@ namespace BridaNix.Business.Tests
 			Admin("CREATE DATABASE " + database + " CHARACTER SET utf8");
 			GlobalSettings.DynamicSiteInfo = new DynamicSite();
 			GlobalSettings.DynamicSiteInfo.DirectoryMappings["UserData"] = dataFolder;
-			Constants.DBPrefix = "st_";
-			DataLayerGenerator_Settings.DBSTRING = new ConnectionString(DataLayerGenerator_DatabaseType.MySQLDirect, database, Host, User, Password, true).ToString();
-			DataLayerGenerator_Settings.type = DataLayerGenerator_DatabaseType.MySQLDirect;
-			var props = new DBProperties { DatabaseType = DBTypes.MySQL, DatabaseVersion = new Version(5, 5) };
+			var wizard = new GlobalSettings { DatabaseType = "MYSQL", DBPrefix = "st_", AdminUserName = "admin", AdminPassword = "secret" };
+			wizard.ConnectionString = new ConnectionString(DataLayerGenerator_DatabaseType.MySQLDirect, database, Host, User, Password, true).ToString();
+			wizard.Save(GlobalSettings.SettingsLocation.File, true);
+
+			GlobalSettings settings = GlobalSettings.Settings;
+			var versions = new List<string>();
+			QueryRunner.ExecuteReader((reader, o) => versions.Add(reader["Value"].ToString()), null, "SHOW VARIABLES LIKE \"version\"");
+			var props = new DBProperties { DatabaseType = DBTypes.MySQL, DatabaseVersion = new Version(versions[0].Split('-')[0]) };
 			DatabaseUpgrade.RefreshAllTasks();
 			for (int i = DatabaseUpgrade.GetStartTaskIndex(); i <= DatabaseUpgrade.GetStopTaskIndex(); i++)
 			{
+				DatabaseUpgrade.UpgradeTasks[i].RenderString(props);
 				DatabaseUpgrade.UpgradeTasks[i].Execute(props);
 				DatabaseUpgrade.SetTaskComplete(i);
 			}
-			DatabaseUpgrade.EnsureCommonObjectsLoaded("admin", "secret");
+			DatabaseUpgrade.EnsureCommonObjectsLoaded(settings.AdminUserName, settings.AdminPassword);
 		}
 
 		public void Dispose()
 		{
-			if (Environment.GetEnvironmentVariable("KEEPDB") == null) Admin("DROP DATABASE IF EXISTS " + database);
+			Admin("DROP DATABASE IF EXISTS " + database);
 			if (Directory.Exists(dataFolder))
 				Directory.Delete(dataFolder, true);
 		}

@@ -20,7 +20,7 @@ namespace BridaNix.Business.Tests
 	{
 		static int names;
 
-		static GroupEntity NewGroup(TicketDistributionMethods method)
+		internal static GroupEntity NewGroup(TicketDistributionMethods method)
 		{
 			var dept = new DepartmentEntity { DepartmentID = DepartmentEntity.GetNewDepartmentID(), DisplayName = "Support", TicketsEnabled = true, BrandID = BrandEntity.GetDefaultBrand().BrandID };
 			dept.Save();
@@ -29,7 +29,7 @@ namespace BridaNix.Business.Tests
 			return group;
 		}
 
-		static int Agent(GroupEntity group, int weight, int recent = 0, DateTime? lastAssignedUtc = null, int maxTickets = 0, bool active = true)
+		internal static int Agent(GroupEntity group, int weight, int recent = 0, DateTime? lastAssignedUtc = null, int maxTickets = 0, bool active = true)
 		{
 			string name = "agent" + ++names;
 			var user = new UserEntity { UserName = name, DisplayName = name, Email = name + "@example.com" };
@@ -42,9 +42,9 @@ namespace BridaNix.Business.Tests
 			return user.UserID;
 		}
 
-		static TicketEntity Ticket(GroupEntity group, int userId, TicketStatusEntity.TicketStatusTypes status = TicketStatusEntity.TicketStatusTypes.Open)
+		internal static TicketEntity Ticket(GroupEntity group, int userId, TicketStatusEntity.TicketStatusTypes status = TicketStatusEntity.TicketStatusTypes.Open, DateTime? openedUtc = null)
 		{
-			DateTime now = DateTime.UtcNow;
+			DateTime now = openedUtc ?? DateTime.UtcNow;
 			var ticket = new TicketEntity
 			{
 				TicketNumber = TicketEntity.GenerateTicketNumber(now), Subject = "Printer", DepartmentID = group.DepartmentID, GroupID = group.GroupID,
@@ -56,14 +56,19 @@ namespace BridaNix.Business.Tests
 		}
 
 		/// <summary>A new ticket for the group, saved and given to the agent its method picks.</summary>
-		static int NewTicketGoesTo(GroupEntity group)
+		internal static TicketEntity NewTicket(GroupEntity group)
 		{
 			TicketEntity ticket = Ticket(group, UserEntity.User_Queue);
 			Assert.True(TicketAssignments.SaveAndAssignTicketToAvailableAgent(ticket, 0, InterfaceUsedTypes.UserWebInterface));
-			return TicketEntity.Get(ticket.TicketID).UserID;
+			return TicketEntity.Get(ticket.TicketID);
 		}
 
-		static List<StatValue> Stat(SummaryStatType type, QueryView view, GroupEntity group)
+		internal static int NewTicketGoesTo(GroupEntity group)
+		{
+			return NewTicket(group).UserID;
+		}
+
+		internal static List<StatValue> Stat(SummaryStatType type, QueryView view, GroupEntity group)
 		{
 			var input = new QueryInput(view) { StartUtc = DateTime.UtcNow.AddHours(-1), EndUtc = DateTime.UtcNow.AddHours(1), GroupID = group.GroupID };
 			input.TZ = new EvbeDex.Common.TimeZone.TimeZoneInfo(0, "UTC", TimeZoneInfo.Utc);
@@ -133,6 +138,20 @@ namespace BridaNix.Business.Tests
 
 			Assert.Equal(given.GroupBy(u => u).ToDictionary(g => g.Key, g => (double)g.Count()), perAgent.ToDictionary(s => s.UserID.Value, s => s.Value));
 			Assert.Equal(new[] { 1.0, 2.0 }, perAgent.Select(s => s.Value).OrderBy(v => v));
+		}
+
+		[Fact]
+		public void TicketsAssignedFromQueue_CountsTheQueuedTicketsAgentsTook()
+		{
+			GroupEntity group = NewGroup(TicketDistributionMethods.CherryPicking);
+			int a = Agent(group, 1);
+			TicketEntity taken = NewTicket(group), left = NewTicket(group);
+			TicketAssignments.TransferTicket(taken, a, group.DepartmentID, group.GroupID, a, InterfaceUsedTypes.AgentWebInterface, null);
+
+			StatValue byAgent = Stat(SummaryStatType.TicketsAssignedFromQueue, QueryView.ByUser, group).Single();
+			Assert.Equal(a, byAgent.UserID);
+			Assert.Equal(1, byAgent.Value);
+			Assert.Equal(UserEntity.User_Queue, TicketEntity.Get(left.TicketID).UserID);
 		}
 	}
 }

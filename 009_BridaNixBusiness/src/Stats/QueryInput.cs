@@ -234,9 +234,9 @@ namespace BridaNix.Business.Stats
 				// MySQL formats return zero-padded strings such as '03', while SQL Server datepart
 				// returns integers.
 				case QueryView.ByWeek: return string.Format(CultureInfo.InvariantCulture, "date_format(date_add({1}, interval {0} minute),'%Y'), date_format(date_add({1}, interval {0} minute),'%m'), date_format(date_add({1}, interval {0} minute),'%d')", MinuteOffsetFromUtc, DateField);
-				// %w numbers Sunday as 0, unlike SQL Server weekday, which starts at 1 with the
-				// default DATEFIRST.
-				case QueryView.ByDayOfWeek: return string.Format(CultureInfo.InvariantCulture, "date_format(date_add({1}, interval {0} minute),'%w')", MinuteOffsetFromUtc, DateField);
+				// dayofweek numbers Sunday as 1, as SQL Server weekday does with the default
+				// DATEFIRST.
+				case QueryView.ByDayOfWeek: return string.Format(CultureInfo.InvariantCulture, "dayofweek(date_add({1}, interval {0} minute))", MinuteOffsetFromUtc, DateField);
 				case QueryView.ByMonth: return string.Format(CultureInfo.InvariantCulture, "date_format(date_add({1}, interval {0} minute),'%Y'), date_format(date_add({1}, interval {0} minute),'%m')", MinuteOffsetFromUtc, DateField);
 				case QueryView.ByMonthOfYear: return string.Format(CultureInfo.InvariantCulture, "date_format(date_add({1}, interval {0} minute),'%m')", MinuteOffsetFromUtc, DateField);
 				case QueryView.ByQuarter: return string.Format(CultureInfo.InvariantCulture, "date_format(date_add({1}, interval {0} minute),'%Y'), date_format(date_add({1}, interval {0} minute),'%m')", MinuteOffsetFromUtc, DateField);
@@ -261,7 +261,7 @@ namespace BridaNix.Business.Stats
 				case QueryView.ByHourOfDay: return string.Format(CultureInfo.InvariantCulture, "date_format(date_add({1}, interval {0} minute),'%H') as TheHour", MinuteOffsetFromUtc, DateField);
 				case QueryView.ByDay:
 				case QueryView.ByWeek: return string.Format(CultureInfo.InvariantCulture, "date_format(date_add({1}, interval {0} minute),'%Y') as TheYear, date_format(date_add({1}, interval {0} minute),'%m') as TheMonth, date_format(date_add({1}, interval {0} minute),'%d') as TheDay", MinuteOffsetFromUtc, DateField);
-				case QueryView.ByDayOfWeek: return string.Format(CultureInfo.InvariantCulture, "date_format(date_add({1}, interval {0} minute),'%w') as TheDayOfWeek", MinuteOffsetFromUtc, DateField);
+				case QueryView.ByDayOfWeek: return string.Format(CultureInfo.InvariantCulture, "dayofweek(date_add({1}, interval {0} minute)) as TheDayOfWeek", MinuteOffsetFromUtc, DateField);
 				case QueryView.ByMonth: return string.Format(CultureInfo.InvariantCulture, "date_format(date_add({1}, interval {0} minute),'%Y') as TheYear, date_format(date_add({1}, interval {0} minute),'%m') as TheMonth", MinuteOffsetFromUtc, DateField);
 				case QueryView.ByMonthOfYear: return string.Format(CultureInfo.InvariantCulture, "date_format(date_add({1}, interval {0} minute),'%m') as TheMonth", MinuteOffsetFromUtc, DateField);
 				case QueryView.ByQuarter: return string.Format(CultureInfo.InvariantCulture, "date_format(date_add({1}, interval {0} minute),'%Y') as TheYear, date_format(date_add({1}, interval {0} minute),'%m') as TheMonth", MinuteOffsetFromUtc, DateField);

@@ -102,8 +102,10 @@ namespace BridaNix.Business.Tickets
             double userWeight = GetUserWeight(userId, groupId);
             double totalLoggedInWeight = GetTotalLoggedInGroupWeight(groupId);
 
-            // If any divisor is zero the ratio is 0.0, the lowest possible value, so such agents
-            // win over every agent with a real ratio.
+            // An agent without weight takes no share of the load, so it never wins.
+            if (userWeight == 0)
+                return double.PositiveInfinity;
+            // With no open tickets or no weight in the group the ratio is 0.0, and the agents tie.
             if (totalOpenTickets != 0 && userWeight != 0 && totalLoggedInWeight != 0)
                 return (userOpenTickets / totalOpenTickets) / (userWeight / totalLoggedInWeight);
             else

@@ -63,6 +63,9 @@ namespace BridaNix.Business.Tickets
 				IsDeleted = false,
 				IsOpen = true,
 				IsSpam = false,
+				// Every open ticket counts, however long idle: no date window.
+				DateStartUTC = null,
+				DateEndUTC = null,
 			};
 
 			int total;
