@@ -9,7 +9,7 @@ using static BridaNix.Business.Tests.TicketAssignmentTests;
 
 namespace BridaNix.Business.Tests
 {
-	/// <summary>Faults found in the rules that ticket assignment and the statistics rest on.</summary>
+	/// <summary>Faults found in the rules that ticket assignment, ticket mail and the statistics rest on.</summary>
 	[Collection("database")]
 	public class AssignmentRuleTests
 	{
@@ -22,6 +22,12 @@ namespace BridaNix.Business.Tests
 			Ticket(group, b);
 
 			Assert.Equal(b, NewTicketGoesTo(group));
+		}
+
+		[Fact]
+		public void StripDownEmailSubject_RemovesWholeTagsOnly()
+		{
+			Assert.Equal("Software: down", TicketHelperFunctions.StripDownEmailSubject("RE: Fwd: Software: down", false));
 		}
 
 		[Fact]

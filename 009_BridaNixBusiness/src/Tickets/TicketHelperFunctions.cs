@@ -21,10 +21,10 @@ namespace BridaNix.Business.Tickets
         #region Class Members
 
         /// <summary>
-        /// Only a tag followed by whitespace is removed, so "Re:Topic" is kept as it is, while
-        /// "RE[2]: Topic" becomes "Topic".
+        /// Only a whole tag followed by whitespace is removed, so "Re:Topic" and "Software: down"
+        /// are kept as they are, while "RE[2]: Topic" becomes "Topic".
         /// </summary>
-        private static readonly Regex rxRemoveForwardReplyTags = new Regex("(re(?:\\[\\d+\\])?:\\s|fw:\\s|fwd:\\s|SPAM-LOW:\\s|SPAM-MED:\\s|SPAM-HIGH:\\s)", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+        private static readonly Regex rxRemoveForwardReplyTags = new Regex("\\b(re(?:\\[\\d+\\])?:\\s|fw:\\s|fwd:\\s|SPAM-LOW:\\s|SPAM-MED:\\s|SPAM-HIGH:\\s)", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
         private static readonly Regex rxSpaces = new Regex("\\s+", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
         /// <summary>
         /// Matches bracketed ticket numbers shaped like 3-8-4 hex digits, for example
