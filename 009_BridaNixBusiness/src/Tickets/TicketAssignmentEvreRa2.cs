@@ -116,7 +116,7 @@ namespace BridaNix.Business.Tickets
         {
             // The cache result is dereferenced directly, so every active agent is expected to have
             // a membership entry for this group.
-            UserInGroupEntity uig = UserInGroupEntity.GetByGroupAndUserID(groupId, userId);
+            UserInGroupEntity uig = UserInGroupCache.GetByGroupAndUserID(groupId, userId);
             return uig.TicketWeight;
         }
 
