@@ -42,6 +42,7 @@ namespace BridaNix.Business.Tests
 			return user.UserID;
 		}
 
+		/// <summary>A ticket of the group held by the agent (saved), or for the queue (left for the assignment to save).</summary>
 		internal static TicketEntity Ticket(GroupEntity group, int userId, TicketStatusEntity.TicketStatusTypes status = TicketStatusEntity.TicketStatusTypes.Open, DateTime? openedUtc = null)
 		{
 			DateTime now = openedUtc ?? DateTime.UtcNow;
