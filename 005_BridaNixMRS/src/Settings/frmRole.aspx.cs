@@ -32,7 +32,7 @@ namespace BridaNix.MRS.Settings
             // The role id comes from the query string on every request, because nothing else
             // carries it across postbacks. A value of 0 means a new role. Saving replaces it with
             // the id of the stored role.
-            RoleId = Request.QueryInt("roleid");
+            RoleId = Request.QueryInt("roleid", 0);
 
             //Each drop down that controls the RolePageActionPermissionType needs to have the onchange event
             ReportPermissions.DropDownList.Attributes["onchange"] = "Dropdown_Changed(this, 'Reports')";
@@ -76,7 +76,7 @@ namespace BridaNix.MRS.Settings
         {
             // Only the Employee category counts as employee. Any other value, including no
             // selection, is treated as customer.
-            bool showEverything = RoleCategory.SelectedValueInt == (int)RoleCategoryEnum.Employee ? true : false;
+            bool showEverything = RoleCategory.SelectedValueInt == RoleEntity.RoleCategory_Employee ? true : false;
 
             TicketPermissions.Visible = showEverything;
             ReportPermissions.Visible = showEverything;
@@ -97,7 +97,7 @@ namespace BridaNix.MRS.Settings
 
             // A tab can be used only when its area's level is Custom. The KB and News tabs read
             // whichever dropdown variant matches the current category.
-            string customPermission = ((int)PagePermissionType.CustomPermission).ToString();
+            string customPermission = ((int)PagePermissionType.Custom).ToString();
 
             tabReports.Enabled = ReportPermissions.SelectedValue.EqualsInvariant(customPermission);
             tabKBArticles.Enabled = (showEverything && KbArticlePermissions_Employee.SelectedValue.EqualsInvariant(customPermission)) ||
@@ -116,7 +116,7 @@ namespace BridaNix.MRS.Settings
                 {
                     // A customer may only hold the View action. Every other action is disabled and
                     // unticked here, so a later save cannot store it for a customer role.
-                    item.Enabled = showEverything || item.Value == ((int)RoleAreaRolePageActionPermissionType.KnowledgeBaseArticle_View).ToString();
+                    item.Enabled = showEverything || item.Value == ((int)RolePageActionPermissionTypes.KbArticle_View).ToString();
 
                     if (!showEverything && !item.Enabled)
                     {
@@ -126,7 +126,7 @@ namespace BridaNix.MRS.Settings
             }
             foreach (ListItem item in chkNewsItems.Items)
             {
-                item.Enabled = showEverything || item.Value == ((int)RoleAreaRolePageActionPermissionType.NewsItem_View).ToString();
+                item.Enabled = showEverything || item.Value == ((int)RolePageActionPermissionTypes.NewsItem_View).ToString();
 
                 if (!showEverything && !item.Enabled)
                 {
@@ -190,8 +190,8 @@ namespace BridaNix.MRS.Settings
             // action type.
             List<KBCategoryWithChildren> cats = KBCategoryWithChildren.GetHeirarchy();
             
-            int rootId = Caching.KBCategoryCache.GetRoot().KbCategoryID;
-            List<RolePageActionPermissionTypeEntity> types = RolePageActionPermissionTypeEntity.GetByRolePermisisonsArea(RolePermissionsArea.KnowledgeBaseArticles);
+            int rootId = BridaNix.HelperClasses.Caching.KBCategoryCache.GetRoot().KbCategoryID;
+            List<RolePageActionPermissionTypeEntity> types = RolePageActionPermissionTypeEntity.GetByRolePermisisonsArea(RolePermissionsArea.KbArticles);
 
             List<KbArticleDisplay> displays = new List<KbArticleDisplay>();
 
@@ -349,8 +349,8 @@ namespace BridaNix.MRS.Settings
             FillDropdown(ManagePermissions);
 
             // End Users is added first, so it is the default category for a new role.
-            RoleCategory.Items.Add(GlobalStrings.EndUsers, (int)RoleCategoryEnum.CustomerUser);
-            RoleCategory.Items.Add(GlobalStrings.Employees, (int)RoleCategoryEnum.Employee);
+            RoleCategory.Items.Add(GlobalStrings.EndUsers, RoleEntity.RoleCategory_EndUser);
+            RoleCategory.Items.Add(GlobalStrings.Employees, RoleEntity.RoleCategory_Employee);
         }
 
         /// <summary>
@@ -426,51 +426,51 @@ namespace BridaNix.MRS.Settings
                 switch ((RolePermissionsArea)p.RolePermissionsArea)
                 {
                     // KB
-                    case RolePermissionsArea.KnowledgeBaseArticles:
+                    case RolePermissionsArea.KbArticles:
                         // KB and News levels go into the dropdown that matches the role's
                         // category, because only that one is visible and saved.
-                        if (role.RoleCategory == (int)RoleCategoryEnum.Employee)
+                        if (role.RoleCategory == RoleEntity.RoleCategory_Employee)
                         {
                             KbArticlePermissions_Employee.SelectedValue = p.PagePermissionType.ToString();
-                            tabKBArticles.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                            tabKBArticles.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         }
                         else
                         {
                             KbArticlePermissions_User.SelectedValue = p.PagePermissionType.ToString();
-                            tabKBArticles.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                            tabKBArticles.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         }
                         break;
 
                     //News
                     case RolePermissionsArea.NewsItems:
-                        if (role.RoleCategory == (int)RoleCategoryEnum.Employee)
+                        if (role.RoleCategory == RoleEntity.RoleCategory_Employee)
                         {
                             NewsItemPermissions_Employee.SelectedValue = p.PagePermissionType.ToString();
-                            tabNewsItems.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                            tabNewsItems.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         }
                         else
                         {
                             NewsItemPermissions_User.SelectedValue = p.PagePermissionType.ToString();
-                            tabNewsItems.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                            tabNewsItems.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         }
                         break;
 
                     //Reports
                     case RolePermissionsArea.Reports:
                         ReportPermissions.SelectedValue = p.PagePermissionType.ToString();
-                        tabReports.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                        tabReports.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         break;
 
                     //Tickets
                     case RolePermissionsArea.Tickets:
                         TicketPermissions.SelectedValue = p.PagePermissionType.ToString();
-                        tabTickets.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                        tabTickets.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         break;
 
                     //Management
                     case RolePermissionsArea.ManagementArea:
                         ManagePermissions.SelectedValue = p.PagePermissionType.ToString();
-                        tabManagementArea.Enabled = p.PagePermissionType == (int)PagePermissionType.CustomPermission;
+                        tabManagementArea.Enabled = p.PagePermissionType == (int)PagePermissionType.Custom;
                         break;
 
                     default: break;
@@ -570,7 +570,7 @@ namespace BridaNix.MRS.Settings
         /// </summary>
         private void LoadKBPermissions()
         {
-            List<RolePermissionEntity> rolePermissions = RolePermissionEntity.GetByRoleIDAndRolePermissionsArea(RoleId, RolePermissionsArea.KnowledgeBaseArticles);
+            List<RolePermissionEntity> rolePermissions = RolePermissionEntity.GetByRoleIDAndRolePermissionsArea(RoleId, RolePermissionsArea.KbArticles);
 
             //Go through every control, each KB control has an id like "chkKbPermissions_{id}"
             //Parse the ID out and see if it is an integer.  If it is, then the control must be a KB permissions checkbox list.
@@ -608,7 +608,7 @@ namespace BridaNix.MRS.Settings
             // and News: all five levels. Reports and Management: Full Control, None and Custom.
             // Tickets: Full Control, Modify and Custom.
             if (setting != KbArticlePermissions_User && setting != NewsItemPermissions_User)
-                dropDown.Items.Add(GlobalStrings.FullControl, (int)PagePermissionType.FullControl);
+                dropDown.Items.Add(GlobalStrings.FullControl, (int)PagePermissionType.Full_Control);
 
             if (setting != KbArticlePermissions_User && setting != NewsItemPermissions_User &&
                 setting != ReportPermissions && setting != ManagePermissions)
@@ -621,7 +621,7 @@ namespace BridaNix.MRS.Settings
                 dropDown.Items.Add(GlobalStrings.None, (int)PagePermissionType.None);
 
             // Custom is always offered, and it is always the last option.
-            dropDown.Items.Add(GlobalStrings.Custom, (int)PagePermissionType.CustomPermission);
+            dropDown.Items.Add(GlobalStrings.Custom, (int)PagePermissionType.Custom);
         }
 
         #region Save Permissions
@@ -647,7 +647,7 @@ namespace BridaNix.MRS.Settings
             roleAreaPermission = SetRoleAreaPermission(permissionsArea, roleAreaPermission, selectedRoleAreaPermission);
             
             //if there is a role associated with and its custom, get saving
-            if (selectedRoleAreaPermission != PagePermissionType.CustomPermission)
+            if (selectedRoleAreaPermission != PagePermissionType.Custom)
                 return;
 
             //delete all existing ones
@@ -713,7 +713,7 @@ namespace BridaNix.MRS.Settings
             roleAreaPermission = SetRoleAreaPermission(RolePermissionsArea.Tickets, roleAreaPermission, selectedRoleAreaPermission);
             
             //if there is a role associated with and its custom, get saving
-            if (selectedRoleAreaPermission != PagePermissionType.CustomPermission)
+            if (selectedRoleAreaPermission != PagePermissionType.Custom)
                 return;
 
             //delete all existing ones
@@ -748,7 +748,7 @@ namespace BridaNix.MRS.Settings
 
             roleAreaPermission = SetRoleAreaPermission(RolePermissionsArea.ManagementArea, roleAreaPermission, selectedRoleAreaPermission);
             //if there is a role associated with and its custom, get saving
-            if (selectedRoleAreaPermission != PagePermissionType.CustomPermission)
+            if (selectedRoleAreaPermission != PagePermissionType.Custom)
                 return;
 
             //delete all existing ones
@@ -781,7 +781,7 @@ namespace BridaNix.MRS.Settings
             // find out which access dropdown value is selected
             PagePermissionType selectedRoleAreaPermission;
             // The dropdown matching the chosen category supplies the level. This mirrors LoadAll.
-            if (RoleCategory.SelectedValueInt.GetValueOrDefault() == (int)RoleCategoryEnum.Employee)
+            if (RoleCategory.SelectedValueInt.GetValueOrDefault() == RoleEntity.RoleCategory_Employee)
                 selectedRoleAreaPermission = (PagePermissionType)NewsItemPermissions_Employee.SelectedValueInt.Value;
             else
                 selectedRoleAreaPermission = (PagePermissionType)NewsItemPermissions_User.SelectedValueInt.Value;
@@ -789,7 +789,7 @@ namespace BridaNix.MRS.Settings
             roleAreaPermission = SetRoleAreaPermission(RolePermissionsArea.NewsItems, roleAreaPermission, selectedRoleAreaPermission);
             
             //if there is a role associated with and its custom, get saving
-            if (selectedRoleAreaPermission != PagePermissionType.CustomPermission)
+            if (selectedRoleAreaPermission != PagePermissionType.Custom)
                 return;
 
             //delete all existing ones
@@ -817,25 +817,25 @@ namespace BridaNix.MRS.Settings
         private void SaveKbPermissions()
         {
             //get the main role permission area
-            RoleAreaPermissionEntity roleAreaPermission = RoleAreaPermissionEntity.GetByRolePermissionsAreaAndRoleID(this.RoleId, RolePermissionsArea.KnowledgeBaseArticles);
+            RoleAreaPermissionEntity roleAreaPermission = RoleAreaPermissionEntity.GetByRolePermissionsAreaAndRoleID(this.RoleId, RolePermissionsArea.KbArticles);
 
             // find out which access dropdown value is selected
             PagePermissionType selectedRoleAreaPermission;
             // The KB level comes from the dropdown that matches the category, as in
             // SaveNewsPermissions.
-            if (RoleCategory.SelectedValueInt.GetValueOrDefault() == (int)RoleCategoryEnum.Employee)
+            if (RoleCategory.SelectedValueInt.GetValueOrDefault() == RoleEntity.RoleCategory_Employee)
                 selectedRoleAreaPermission = (PagePermissionType)KbArticlePermissions_Employee.SelectedValueInt.Value;
             else
                 selectedRoleAreaPermission = (PagePermissionType)KbArticlePermissions_User.SelectedValueInt.Value;
 
-            roleAreaPermission = SetRoleAreaPermission(RolePermissionsArea.KnowledgeBaseArticles, roleAreaPermission, selectedRoleAreaPermission);
+            roleAreaPermission = SetRoleAreaPermission(RolePermissionsArea.KbArticles, roleAreaPermission, selectedRoleAreaPermission);
             
             //if there is a role associated with and its custom, get saving
-            if (selectedRoleAreaPermission != PagePermissionType.CustomPermission)
+            if (selectedRoleAreaPermission != PagePermissionType.Custom)
                 return;
 
             //delete all existing ones
-            RolePermissionEntity.DeleteAllForRoleIDAndRolePermissionArea(this.RoleId, RolePermissionsArea.KnowledgeBaseArticles);
+            RolePermissionEntity.DeleteAllForRoleIDAndRolePermissionArea(this.RoleId, RolePermissionsArea.KbArticles);
 
             // OfType skips any non-list child, unlike the casts in the load and show methods.
             IEnumerable<CheckBoxListSetting> kbCheckBoxSettings = scKbArticles.Controls.OfType<CheckBoxListSetting>();

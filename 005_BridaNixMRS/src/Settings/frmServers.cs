@@ -13,7 +13,7 @@ using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Licensing;
 using BridaNix.HelperClasses.Threads;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.Data.Strings.Settings;
+using MenuItem = EvbeDex.Web.WebControls.MenuItem;
 
 namespace BridaNix.MRS.Settings
 {

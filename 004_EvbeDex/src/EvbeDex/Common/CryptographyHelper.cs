@@ -5,58 +5,40 @@ using System.Text;
 namespace EvbeDex.Common
 {
     /// <summary>
-    /// Encrypts text under a key text and carries the result as Base64, for secrets kept in
-    /// settings and tables (passwords, connection strings, folder paths in links). Only the same
-    /// key text reads a value back; another one fails with a CryptographicException or gives
-    /// other text.
+    /// Encrypts text under a pass phrase (AES; key and IV derived from the phrase) and carries
+    /// the cipher text as Base64. The settings keep the admin password and the connection string
+    /// this way, the mail accounts their passwords (phrase + per-row salt).
     /// </summary>
     public static class CryptographyHelper
     {
-        private static readonly byte[] salt = Encoding.ASCII.GetBytes("EvbeDex.Common.CryptographyHelper");
-
-        /// <summary>
-        /// Algorithm 0, the only one, is AES-256 (CBC, PKCS7) under a key drawn from the key text
-        /// with PBKDF2; each value gets a random IV, written in front of the cipher text.
-        /// </summary>
-        public static string EncodeToBase64(int algorithm, string key, string text)
+        public static string EncodeToBase64(int method, string passPhrase, string text)
         {
-            using (Aes aes = CreateCipher(algorithm, key))
+            using (Aes aes = Create(passPhrase))
+            using (ICryptoTransform encryptor = aes.CreateEncryptor())
             {
-                aes.GenerateIV();
-                byte[] plain = Encoding.UTF8.GetBytes(text ?? "");
-                using (ICryptoTransform encryptor = aes.CreateEncryptor())
-                {
-                    byte[] cipher = encryptor.TransformFinalBlock(plain, 0, plain.Length);
-                    byte[] result = new byte[aes.IV.Length + cipher.Length];
-                    aes.IV.CopyTo(result, 0);
-                    cipher.CopyTo(result, aes.IV.Length);
-                    return Convert.ToBase64String(result);
-                }
+                byte[] plain = Encoding.UTF8.GetBytes(text ?? string.Empty);
+                return Convert.ToBase64String(encryptor.TransformFinalBlock(plain, 0, plain.Length));
             }
         }
 
-        public static string DecodeFromBase64(int algorithm, string key, string base64)
+        public static string DecodeFromBase64(int method, string passPhrase, string base64)
         {
-            byte[] data = Convert.FromBase64String(base64);
-            using (Aes aes = CreateCipher(algorithm, key))
+            using (Aes aes = Create(passPhrase))
+            using (ICryptoTransform decryptor = aes.CreateDecryptor())
             {
-                int ivLength = aes.BlockSize / 8;
-                if (data.Length < ivLength)
-                    throw new CryptographicException("The value is too short to be an encrypted text.");
-                byte[] iv = new byte[ivLength];
-                Array.Copy(data, iv, ivLength);
-                using (ICryptoTransform decryptor = aes.CreateDecryptor(aes.Key, iv))
-                    return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(data, ivLength, data.Length - ivLength));
+                byte[] cipher = Convert.FromBase64String(base64);
+                return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(cipher, 0, cipher.Length));
             }
         }
 
-        private static Aes CreateCipher(int algorithm, string key)
+        private static Aes Create(string passPhrase)
         {
-            if (algorithm != 0)
-                throw new ArgumentOutOfRangeException("algorithm", algorithm, "Only algorithm 0 (AES) is known.");
+            byte[] phrase = Encoding.UTF8.GetBytes(passPhrase ?? string.Empty);
             Aes aes = Aes.Create();
-            using (var derive = new Rfc2898DeriveBytes(key ?? "", salt, 1000))
-                aes.Key = derive.GetBytes(32);
+            using (SHA256 sha = SHA256.Create())
+                aes.Key = sha.ComputeHash(phrase);
+            using (MD5 md5 = MD5.Create())
+                aes.IV = md5.ComputeHash(phrase);
             return aes;
         }
     }
