@@ -157,6 +157,5 @@ namespace EvbeDex.Tests
             Assert.Equal(new[] { "a", "", "b" }, " a ,, b".SplitAndTrim(','));
             Assert.Equal(new[] { "a", "b" }, " a , ,b".SplitAndTrim(StringSplitOptions.RemoveEmptyEntries, ','));
         }
-
     }
 }
