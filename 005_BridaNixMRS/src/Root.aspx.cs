@@ -55,13 +55,13 @@ namespace BridaNix.MRS
         {
             bool newAFKStatus;
 
-            bool currentAFKStatus = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.IsAfk, false);
+            bool currentAFKStatus = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AFK, false);
             // The new status is the inverse of the cached setting, defaulting to not AFK when
             // unset.
             newAFKStatus = !currentAFKStatus;
 
             //Set the setting as well in order for it to persist
-            UserSettingEntity.SetSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.IsAfk, newAFKStatus);
+            UserSettingEntity.SetSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AFK, newAFKStatus);
             // The stored setting is written first and the caches cleared so later reads see the
             // new value.
             AFKStatusCache.InvalidateAFKStatuses();

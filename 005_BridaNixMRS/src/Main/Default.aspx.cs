@@ -28,11 +28,11 @@ namespace BridaNix.MRS.Main
                         // The warning links back here with resend=true, and only when some portal
                         // feature is blocked or needs verification. Otherwise an unverified user
                         // gets no prompt.
-                        if (Global.Settings.DB_WebSupportChatSystemRestriction == RolePermissionTypes.Disabled ||
+                        if (Global.Settings.DB_WebSupportChatSystemRestriction == RolePermissionTypes.Nobody ||
                             EffectiveRolePermissions.KBRequiresVerification() ||
                             EffectiveRolePermissions.NewsRequiresVerification() ||
-                            Global.Settings.DB_WebSupportNewTicketRestriction == RolePermissionTypes.Disabled || 
-                            Global.Settings.DB_WebSupportViewTicketRestriction == RolePermissionTypes.Disabled)
+                            Global.Settings.DB_WebSupportNewTicketRestriction == RolePermissionTypes.Nobody || 
+                            Global.Settings.DB_WebSupportViewTicketRestriction == RolePermissionTypes.Nobody)
                         {
                             ResultFailure = String.Format(Data.Strings.Main.Default.VerificationRequired, "default.aspx?resend=true");
                         }

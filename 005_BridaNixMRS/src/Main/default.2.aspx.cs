@@ -110,7 +110,7 @@ namespace BridaNix.MRS.Main
                 }
 
                 // Ensure permission to view article
-                if (!this.CurrentUser.HasPermission(RolePageActionPermissionTypes.KbArticle, article.KbCategoryID))
+                if (!this.CurrentUser.HasPermission(RolePageActionPermissionTypes.KbArticle_View, article.KbCategoryID))
                 {
                     Response.Redirect("~/Main/Default.aspx");
                 }

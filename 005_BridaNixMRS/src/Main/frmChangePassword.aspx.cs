@@ -4,19 +4,18 @@ using EvbeDex.Web.Controls;
 using EvbeDex.Web.ValidatedControls;
 using BridaNix.Data;
 using BridaNix.MRS.Main.WebParts;
-using static BridaNix.Data.Strings.Main;
-using BridaNix.MRS.HelperClasses;
+using BridaNix.Data.Strings.Main;
 using frmChangePasswordStrings = BridaNix.Data.Strings.Main.frmChangePassword;
 
 namespace BridaNix.MRS.Main
 {
-    public class frmChangePassword : CustomPage
+    public class frmChangePassword : CustomPortalPage
     {
 
         #region Control Variable Definitions
 
         protected RecentNews RecentNews1;
-        protected CustomPageTitle PageTitle1;
+        protected PageTitle PageTitle1;
         protected Label InstructionsLabel;
         protected GlobalizedLabel GlobalizedLabel3;
         protected VTextBox UserName;
@@ -24,9 +23,8 @@ namespace BridaNix.MRS.Main
         protected VTextBox NewPassword;
         protected GlobalizedLabel GlobalizedLabel2;
         protected VTextBox ConfirmPassword;
-        protected SimpleButton SubmitIcon;
-        protected SimpleButton CancelIcon;
-        protected BreadcrumbsPanel BreadCrumb;
+        protected PortalButton SubmitIcon;
+        protected PortalButton CancelIcon;
 
         #endregion
 

@@ -49,7 +49,7 @@ namespace BridaNix.MRS.Main
                 }
             }
 
-            if (!UserHelper.PortalUser.HasPermission(RolePageActionPermissionTypes.AccessWholeKBCategory, CategoryID))
+            if (!UserHelper.PortalUser.HasPermission(RolePageActionPermissionTypes.KbArticle_View, CategoryID))
             {
                 // Redirect ends the response here, so nothing below runs for users without access.
                 Response.Redirect("~/Main/Default.aspx");
@@ -99,7 +99,7 @@ namespace BridaNix.MRS.Main
                 // needs its own access permission.
                 if (c.IsPrivate && !UserHelper.PortalUser.IsLocalAgent)
                     continue;
-                else if (!UserHelper.PortalUser.HasPermission(RolePageActionPermissionTypes.AccessWholeKBCategory, c.KbCategoryID))
+                else if (!UserHelper.PortalUser.HasPermission(RolePageActionPermissionTypes.KbArticle_View, c.KbCategoryID))
                     continue;
 
                 // The brand comes from the request context and is the same for every subcategory,

@@ -30,7 +30,7 @@ namespace BridaNix.MRS.Main
 
 		protected void Page_Load(object sender, EventArgs e)
 		{
-			if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.KnowledgeBase, RolePageActionPermissionTypes.SearchKnowledgeBase))
+			if (!UserHelper.PortalUser.HasPermission(RolePermissionsArea.KbArticles, RolePageActionPermissionTypes.KbArticle_View))
 			{
 				// Users without the search permission are sent to the main page.
 				Response.Redirect("~/Main/Default.aspx");

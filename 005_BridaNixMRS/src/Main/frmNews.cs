@@ -41,8 +41,8 @@ namespace BridaNix.MRS.Main
         protected void Page_Load(object sender, EventArgs e)
         {
             // If this user can't view news, send them to the portal, which handles user feature permissions.
-            if (!UserHelper.PortalUser.HasPermission(RolePermissionsArea.MyRequestsPage,
-                                                     RolePageActionPermissionTypes.News))
+            if (!UserHelper.PortalUser.HasPermission(RolePermissionsArea.NewsItems,
+                                                     RolePageActionPermissionTypes.NewsItem_View))
             {
                 // Redirect ends the request, so users without the News permission never reach the
                 // code below.

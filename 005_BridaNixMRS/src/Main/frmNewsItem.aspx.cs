@@ -34,7 +34,7 @@ namespace BridaNix.MRS.Main
         {
             // Response.Redirect ends the request here, so no later code runs for users without the
             // view permission.
-            if (!PortalUser.HasPermission(RolePermissionsArea.Main, RolePageActionPermissionTypes.Main_ViewArticles))
+            if (!PortalUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_View))
                 Response.Redirect("~/Default.aspx");
 
             // GetQueryInt is taken to give 0 when the value is missing; then the cache lookup

@@ -132,7 +132,7 @@ namespace BridaNix.MRS.Common.Controls
         {
             // Names are translated for the sort and again for display, so the order follows the
             // translated text.
-            List<BrandEntity> brands = BrandEntity.Cache.GetAll().OrderBy(b => TranslationHelper.GetTranslation(b.BrandName)).ToList();
+            List<BrandEntity> brands = BridaNix.Data.Caching.BrandCache.GetAll().OrderBy(b => TranslationHelper.GetTranslation(b.BrandName)).ToList();
             foreach (BrandEntity brand in brands)
             {
                 // This changes the BrandName on the entities returned by the cache.

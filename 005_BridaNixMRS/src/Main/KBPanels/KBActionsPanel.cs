@@ -104,12 +104,12 @@ namespace BridaNix.MRS.Main.KBPanels
 				{
 					// Permissions here are checked against the article's own folder, not
 					// portal-wide as in the news panel.
-					if (UserHelper.GetCurrentUser(this.Context).HasPermission(RolePageActionPermissionTypes.CustomerPortalEditArticle, this.TheArticle.KbCategoryID) == false)
+					if (UserHelper.GetCurrentUser(this.Context).HasPermission(RolePageActionPermissionTypes.KbArticle_Modify, this.TheArticle.KbCategoryID) == false)
 						continue;
 				}
 				if (itemName == "markreviewed")
 				{
-					if (UserHelper.GetCurrentUser(this.Context).HasPermission(RolePageActionPermissionTypes.CustomerPortalMarkReviewed, this.TheArticle.KbCategoryID) == false)
+					if (UserHelper.GetCurrentUser(this.Context).HasPermission(RolePageActionPermissionTypes.KbArticle_MarkReviewed, this.TheArticle.KbCategoryID) == false)
 						continue;
 				}
 

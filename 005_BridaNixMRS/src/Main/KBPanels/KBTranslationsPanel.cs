@@ -59,7 +59,7 @@ namespace BridaNix.MRS.Main.KBPanels
 
 			foreach (KbArticleEntity nArticle in articles)
 			{
-				if (nArticle.KbArticleID != this.article.KbArticleID && UserHelper.PortalUser.HasPermission(Data.Enums.RolePageActionPermissionTypes.LoadKBCategoryPage, nArticle.KbCategoryID))
+				if (nArticle.KbArticleID != this.article.KbArticleID && UserHelper.PortalUser.HasPermission(Data.Enums.RolePageActionPermissionTypes.KbArticle_View, nArticle.KbCategoryID))
 				{
                     sb.Append("<tr><td>");
 					sb.AppendFormat(a, UrlFactory.KBArticlePage(nArticle.KbArticleID, nArticle.Subject), nArticle.Subject, nArticle.LanguageDisplayName(true));

@@ -100,12 +100,12 @@ namespace BridaNix.MRS.Main.NewsPanels
 				// Flagging for review needs the same permission as editing.
 				if (itemName == "edit" || itemName == "flagforreview")
 				{
-					if (UserHelper.PortalUser.HasPermission(RolePermissionsArea.CustomerPortalNews, RolePageActionPermissionTypes.CustomerPortalEditNewsItem) == false)
+					if (UserHelper.PortalUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_Modify) == false)
 						continue;
 				}
 				if (itemName == "markreviewed")
 				{
-					if (UserHelper.PortalUser.HasPermission(RolePermissionsArea.CustomerPortalNews, RolePageActionPermissionTypes.CustomerPortalMarkNewsItemReviewed) == false)
+					if (UserHelper.PortalUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_MarkReviewed) == false)
 						continue;
 				}
 				list.Add(itemName);

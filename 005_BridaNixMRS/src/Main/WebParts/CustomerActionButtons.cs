@@ -65,7 +65,7 @@ namespace BridaNix.MRS.Main.WebParts
                 // presence is checked before indexing.
                 if (allButtons.ContainsKey("kb"))
                 {
-                    if((UserHelper.PortalUser).HasPermission(RolePermissionsArea.KnowledgeBase,RolePageActionPermissionTypes.ViewArticle))
+                    if((UserHelper.PortalUser).HasPermission(RolePermissionsArea.KbArticles,RolePageActionPermissionTypes.KbArticle_View))
                     {
                         GridItems.Add(allButtons["kb"]);
                     }
@@ -93,7 +93,7 @@ namespace BridaNix.MRS.Main.WebParts
 				}
 				if (allButtons.ContainsKey("kb"))
 				{
-                    if ((UserHelper.PortalUser).HasPermission(RolePermissionsArea.KnowledgeBase, RolePageActionPermissionTypes.ViewArticle))
+                    if ((UserHelper.PortalUser).HasPermission(RolePermissionsArea.KbArticles, RolePageActionPermissionTypes.KbArticle_View))
                     {
 					    GridItems.Add(allButtons["kb"]);
                     }
@@ -150,7 +150,7 @@ namespace BridaNix.MRS.Main.WebParts
 
 		private bool IsNewsAvailable()
 		{
-            if (UserHelper.PortalUser.HasPermission(RolePermissionsArea.News, RolePageActionPermissionTypes.ViewNewsSummary))
+            if (UserHelper.PortalUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_View))
             {
                 // True as soon as one published, non-deleted item is visible: agents see private
                 // items, other users do not.
@@ -188,7 +188,7 @@ namespace BridaNix.MRS.Main.WebParts
             string registerSubTitle = Strings.Main.WebParts.CustomerActionButtons.RegisterSubTitleOptional;
             // When anonymous users may submit tickets, registration is presented with the
             // non-optional subtitle.
-            if (GlobalSettings.Settings.DB_WebSupportNewTicketRestriction == RolePermissionTypes.Allow || GlobalSettings.Settings.DB_WebSupportNewTicketRestriction == RolePermissionTypes.Over18Only)
+            if (GlobalSettings.Settings.DB_WebSupportNewTicketRestriction == RolePermissionTypes.Anonymous)
             {
                 registerSubTitle = Strings.Main.WebParts.CustomerActionButtons.RegisterSubTitle;
             }

@@ -131,7 +131,7 @@ using BridaNix.Data.Enums;
 			
             // The list stays empty when the user cannot view the parent category, so only the
             // per-article permission check below can add rows.
-            if (((UserBase)UserHelper.PortalUser).HasPermission(RolePageActionPermissionTypes.ViewArticle, ParentCategoryID))
+            if (((UserBase)UserHelper.PortalUser).HasPermission(RolePageActionPermissionTypes.KbArticle_View, ParentCategoryID))
             {
                 validCategoryIDs.Add(ParentCategoryID);
 			}
@@ -162,7 +162,7 @@ using BridaNix.Data.Enums;
 						if ((!article.IsDraft && !article.IsPrivate) || loadPrivateArticles)
 						{
                             //check role permission is for article's category
-                            if (((UserBase)UserHelper.PortalUser).HasPermission(RolePageActionPermissionTypes.ViewArticle, article.KbCategoryID) && !articlesAdded.Contains(article.KbArticleID))
+                            if (((UserBase)UserHelper.PortalUser).HasPermission(RolePageActionPermissionTypes.KbArticle_View, article.KbCategoryID) && !articlesAdded.Contains(article.KbArticleID))
 							{
 								KBSearchQueries.KBViewResultsSummaryData result = new KBSearchQueries.KBViewResultsSummaryData();
 								result.ArticleID = article.KbArticleID;

@@ -154,7 +154,7 @@ namespace BridaNix.MRS.Main.WebParts
                     var resultArticle = KbArticleEntity.Get(searchID);
 
                     // The permission check reads KbCategoryID before the null test below.
-                    if(!UserHelper.PortalUser.HasPermission(Data.Enums.RolePageActionPermissionTypes.Kb_View, resultArticle.KbCategoryID))
+                    if(!UserHelper.PortalUser.HasPermission(Data.Enums.RolePageActionPermissionTypes.KbArticle_View, resultArticle.KbCategoryID))
                         resultArticle = null;
 
                     if (resultArticle != null)

@@ -108,7 +108,7 @@ namespace BridaNix.MRS.Main.WebParts
             base.OnPreRender(e);
             // The part is hidden when the current page is empty or the user lacks the article-view
             // permission.
-            Visible = NewsItems != null && NewsItems.Count > 0 && HelperClasses.UserHelper.PortalUser.HasPermission(Enums.RolePermissionsArea.CUSTOMERPAGES, Enums.RolePageActionPermissionTypes.CP_ARTICLEVIEW);
+            Visible = NewsItems != null && NewsItems.Count > 0 && HelperClasses.UserHelper.PortalUser.HasPermission(Enums.RolePermissionsArea.NewsItems, Enums.RolePageActionPermissionTypes.NewsItem_View);
         }
 
         protected override void RenderChildren(HtmlTextWriter writer)

@@ -86,7 +86,7 @@ namespace BridaNix.MRS.Main.WebParts
 			// item passes the same per-item filter used when rendering.
 			this.Visible = false;
 
-			if ( ( NewsItems != null && NewsItems.Count > 0 && MRS.HelperClasses.UserHelper.PortalUser.HasPermission( Data.Enums.RolePermissionsArea.MRS_Popups_Settings_UserInterface, Data.Enums.RolePageActionPermissionTypes.Core_Popups_UserInterface_ManageNews ) ) )
+			if ( ( NewsItems != null && NewsItems.Count > 0 && MRS.HelperClasses.UserHelper.PortalUser.HasPermission( Data.Enums.RolePermissionsArea.NewsItems, Data.Enums.RolePageActionPermissionTypes.NewsItem_View ) ) )
 			{
 				foreach ( NewsItemEntity newsItem in NewsItems )
 				{

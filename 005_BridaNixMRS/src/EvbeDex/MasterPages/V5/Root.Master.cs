@@ -206,7 +206,7 @@ namespace EvbeDex.MasterPages.V5
             if (firstLoad)
             {
                 // Open popup window for Agent Status management on load
-                if (UserHelper.ManagementUser.IsAgent && UserSettingEntity.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.ShowAgentStatusWindowOnLogin, true) && UserInGroupCache.GetByUserID(UserHelper.ManagementUser.UserID).Count > 0)
+                if (UserHelper.ManagementUser.IsAgent && UserSettingEntity.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AgentStatusOnLogin, true) && UserInGroupCache.GetByUserID(UserHelper.ManagementUser.UserID).Count > 0)
                 {
                     string statusString = "var StatusPopupOnLoad = true; \r\n";
                     Page.ClientScript.RegisterClientScriptBlock(GetType(), "DoPopupStatus", statusString, true);
@@ -267,7 +267,7 @@ namespace EvbeDex.MasterPages.V5
 
             if (UserHelper.ManagementUser.IsAgent)
             {
-                HA.IsAFK = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.IsAfk, false);
+                HA.IsAFK = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AFK, false);
             }
 
             // Set all urls
@@ -306,7 +306,7 @@ namespace EvbeDex.MasterPages.V5
         {
             if (!UserHelper.ManagementUser.IsLocalAgent)
                 return;
-            bool showReminders = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.ShowReminders, true);
+            bool showReminders = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AutoPopupReminders, true);
             if (!showReminders)
                 return;
             int numReminders;
@@ -371,8 +371,8 @@ namespace EvbeDex.MasterPages.V5
             foreach (string item in section.PanelBarTemplates)
             {
                 // -=[ Do not show the news panel if the user does not have permissions to the news ]
-                if (item.EqualsInvariant("NewsPanel.ascx") && !UserHelper.ManagementUser.HasPermission(BridaNix.Data.Enums.RolePermissionsArea.NewsManagement,
-                                                                                                      BridaNix.Data.Enums.RolePageActionPermissionTypes.NewsUserManagement))
+                if (item.EqualsInvariant("NewsPanel.ascx") && !UserHelper.ManagementUser.HasPermission(BridaNix.Data.Enums.RolePermissionsArea.NewsItems,
+                                                                                                      BridaNix.Data.Enums.RolePageActionPermissionTypes.NewsItem_View))
                     continue;
 
                 // -=[ Do not show KB panels if the user does not have permission to them ]
@@ -384,7 +384,7 @@ namespace EvbeDex.MasterPages.V5
                     continue;
 
                 // -=[ Check the user's setting for showing who is online ]
-                if ((item.EqualsInvariant("WhosOnPanel.ascx") || item.EqualsInvariant("ManageWhosOnPanel.ascx")) && !UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.ShowWhosOnPanelOnLogin, true))
+                if ((item.EqualsInvariant("WhosOnPanel.ascx") || item.EqualsInvariant("ManageWhosOnPanel.ascx")) && !UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableWhosOnlineView, true))
                     continue;
 
                 // -=[ Make sure the user is an enterprise edition if they are trying to see the ViewQueue control ]
