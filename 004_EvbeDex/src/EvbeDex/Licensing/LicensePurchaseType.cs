@@ -5,7 +5,7 @@ namespace EvbeDex.Licensing
         Owned,
         Trial,
         Leased,
-        Lease,
+        Lease = Leased,
         OnlineLease,
         Subscription
     }
