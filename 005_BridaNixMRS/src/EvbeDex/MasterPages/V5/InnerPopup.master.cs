@@ -86,27 +86,27 @@ namespace EvbeDex.MasterPages.V5
       trTabStripBreak.Visible = TPH.HasControls();
       trTabStrip.Visible = TPH.HasControls();
 
-      // The popup style picks the content CSS class. IFrame also resets the button bar class, and
+      // The popup style picks the content CSS class. None also resets the button bar class, and
       // unknown styles fall back to plain ContentDiv.
       switch ( customPage.PopupStyle )
       {
-        case BridaNix.MRS.HelperClasses.CustomPage.PopupType.Actual:
+        case BridaNix.MRS.HelperClasses.CustomPage.PopupType.NoneBlueButtonBar:
           PopupDisplay.Attributes[ "class" ] = "";
           break;
-        case BridaNix.MRS.HelperClasses.CustomPage.PopupType.IFrame:
+        case BridaNix.MRS.HelperClasses.CustomPage.PopupType.None:
           PopupDisplay.Attributes[ "class" ] = "ContentDiv";
           Button.Attributes[ "class" ] = "PopupButtonBarNone";
           break;
-        case BridaNix.MRS.HelperClasses.CustomPage.PopupType.Confirm:
+        case BridaNix.MRS.HelperClasses.CustomPage.PopupType.Confirmation:
           PopupDisplay.Attributes[ "class" ] = "ContentDiv ContentDiv_PopupConf";
           break;
-        case BridaNix.MRS.HelperClasses.CustomPage.PopupType.Warn:
+        case BridaNix.MRS.HelperClasses.CustomPage.PopupType.Warning:
           PopupDisplay.Attributes[ "class" ] = "ContentDiv ContentDiv_PopupWarn";
           break;
-        case BridaNix.MRS.HelperClasses.CustomPage.PopupType.Data:
+        case BridaNix.MRS.HelperClasses.CustomPage.PopupType.DataEntry:
           PopupDisplay.Attributes[ "class" ] = "ContentDiv ContentDiv_PopupData";
           break;
-        case BridaNix.MRS.HelperClasses.CustomPage.PopupType.Info:
+        case BridaNix.MRS.HelperClasses.CustomPage.PopupType.Information:
           PopupDisplay.Attributes[ "class" ] = "ContentDiv ContentDiv_PopupInfo";
           break;
         default:
