@@ -8,7 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;
-using BridaNix.Data.Strings;
 
 namespace BridaNix.MRS.About
 {

@@ -14,7 +14,6 @@ using EvbeDex.Web.Controls;
 using BridaNix.HelperClasses;
 using System.Web.Services;
 using Telerik.Web.UI;
-using EvbeDex.Web.URL;
 using EvbeDex.Events;
 using BridaNix.Data;
 using BridaNix.Data.Events;

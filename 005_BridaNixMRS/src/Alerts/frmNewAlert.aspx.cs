@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using EvbeDex.Web;
 using EvbeDex.Web.Controls;
 using BridaNix.Data;
-using BridaNix.Data.Strings.Alerts;
+using static BridaNix.Data.Strings.Alerts;
 using BridaNix.HelperClasses;
 using BridaNix.MRS.HelperClasses;
 using System.Web.UI.WebControls;

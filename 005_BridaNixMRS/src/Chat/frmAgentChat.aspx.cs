@@ -1,6 +1,5 @@
 using System;
 using System.Web.UI;
-using BridaNix.Data.Global;
 using BridaNix.HelperClasses.Chat;
 using BridaNix.HelperClasses.ChatChannels;
 using Telerik.Web.UI;

@@ -8,7 +8,7 @@ using EvbeDex.Web;
 using EvbeDex.Web.Controls;
 using EvbeDex.MasterPages.V5;
 using BridaNix.Data;
-using BridaNix.Data.Strings;
+using static BridaNix.Data.Strings;
 using BridaNix.HelperClasses.Chat;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.UserControls;
@@ -17,7 +17,6 @@ using BridaNix.HelperClasses.Security;
 using BridaNix.Data.HelperClasses;
 using BridaNix.HelperClasses.ChatChannels;
 using System.Web.UI.WebControls;
-using SmarterNotify.Connector;
 using BridaNix.Data.Caching;
 using Telerik.Web.UI;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Web;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Strings.Chat;
+using static BridaNix.Data.Strings.Chat;
 using BridaNix.Data.Utilities;
 using BridaNix.HelperClasses.Chat;
 using BridaNix.HelperClasses.Email;

@@ -9,7 +9,6 @@ using System.Web.UI.WebControls;
 using EvbeDex.Common;
 using EvbeDex.Web.Controls;
 using EvbeDex.Web.ValidatedControls;
-using BridaNix.Business.BusinessProcesses.Caching;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses;

@@ -7,7 +7,7 @@ using System.Web.UI.WebControls;
 using EvbeDex.Web.Controls;
 using BridaNix.Data;
 using BridaNix.Data.SpecialQueries;
-using BridaNix.Data.Strings.Content;
+using static BridaNix.Data.Strings.Content;
 using BridaNix.HelperClasses.Searching;
 using BridaNix.MRS.HelperClasses;
 

@@ -6,17 +6,13 @@ using System.Web.UI.WebControls;
 
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Types;
 using BridaNix.Data.SpecialQueries;
-using BridaNix.Data.Organization;
-using BridaNix.Data.GlobalGraphSettings;
-using BridaNix.Data.GlobalGraphSettings.BaseTypes;
 using BridaNix.HelperClasses;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.Settings;
 using BridaNix.MRS.UserControls;
 using BridaNix.HelperClasses.Searching;
-using BridaNix.Data.Strings.Content;
+using static BridaNix.Data.Strings.Content;
 
 namespace BridaNix.MRS.Content
 {

@@ -10,8 +10,6 @@ using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.Content.Controls;
 using BridaNix.MRS.UserControls;
 using BridaNix.Data.Enums;
-using BridaNix.Business.CommunityManagers;
-using BridaNix.Business.Enums;
 
 namespace BridaNix.MRS.Content
 {

@@ -9,7 +9,7 @@ using System.Web.UI.WebControls.WebParts;
 using System.Collections.Generic;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Strings.Content;
+using static BridaNix.Data.Strings.Content;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.HelperClasses.Searching;
 using BridaNix.Data.SpecialQueries;

@@ -51,7 +51,7 @@ namespace BridaNix.MRS.Mobile
         }
         public string LanguageUsed
         {
-            get { return UserEntity.Cache.Get(OriginalUserID).Language; }
+            get { return BridaNix.Data.Caching.UserCache.GetByUserID(OriginalUserID).Language; }
         }
 
         public string AutoTranslateSource

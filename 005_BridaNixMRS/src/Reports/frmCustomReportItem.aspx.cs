@@ -10,7 +10,6 @@ using BridaNix.Data.Caching;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Security;
-using BridaNix.HelperClasses.Sql;
 using BridaNix.MRS.HelperClasses;
 
 namespace BridaNix.MRS.Reports

@@ -8,7 +8,6 @@ using BridaNix.Data.HelperClasses;
 using BridaNix.HelperClasses.Security;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;
-using BridaNix.Data.Linq;
 using EvbeDex.HyperControls;
 
 namespace BridaNix.MRS.Reports

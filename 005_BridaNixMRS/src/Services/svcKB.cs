@@ -8,8 +8,6 @@ using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Caching;
 using BridaNix.HelperClasses.Searching;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.MRS.AllCode;
-using BridaNix.MRS.AllCode.RichControls;
 using System.Xml.Serialization;
 
 namespace BridaNix.MRS.Services

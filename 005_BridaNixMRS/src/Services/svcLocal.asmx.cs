@@ -8,7 +8,6 @@ using BridaNix.MRS.HelperClasses;
 using BridaNix.HelperClasses.Tree;
 using BridaNix.HelperClasses.Security;
 using System.Web.Script.Services;
-using BridaNix.Data.Exceptions;
 using System.Collections;
 using System.Text;
 using BridaNix.Data;

@@ -11,7 +11,6 @@ using EvbeDex.Web;
 using EvbeDex.Common;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Translation;
-using BridaNix.MRS.ExceptionHandling;
 
 namespace BridaNix.MRS.Services
 {

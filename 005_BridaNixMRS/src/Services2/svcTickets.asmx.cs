@@ -7,10 +7,8 @@ using System.Web.Services;
 using EvbeDex.Common.ExtensionMethods;
 using BridaNix.Data;
 using EvbeDex.Web;
-using BridaNix.HelperClasses.Utility;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.HelperClasses;
-using BridaNix.HelperClasses.Connector;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.Business.Tickets;
 using BridaNix.MRS.HelperClasses;
@@ -77,7 +75,7 @@ namespace BridaNix.MRS.Services2
 
             try
             {
-                DepartmentEntity department = DepartmentEntity.Cache.Get(departmentID);
+                DepartmentEntity department = BridaNix.Data.Caching.DepartmentCache.Get(departmentID);
                 if (department == null)
                 {
                     return new StringRequestResult()
@@ -102,7 +100,7 @@ namespace BridaNix.MRS.Services2
                     }
                 }
 
-                GroupEntity group = GroupEntity.Cache.Get(groupId);
+                GroupEntity group = BridaNix.Data.Caching.GroupCache.Get(groupId);
                 if (group == null)
                 {
                     return new StringRequestResult()
@@ -118,7 +116,7 @@ namespace BridaNix.MRS.Services2
                 {
                     // Default behavior of web servive before Tigris is to assign to the specified user.
                     userToChargeToId = userIdOfAgent;
-                    UsersInGroupEntity agent = UsersInGroupEntity.Cache.GetByGroupAndUserID(group.GroupID, userIdOfAgent);
+                    UserInGroupEntity agent = BridaNix.Data.Caching.UserInGroupCache.GetByGroupAndUserID(group.GroupID, userIdOfAgent);
                     // With Tigris, if that user can't handle tickets for the group.  Assign to the queue now.
                     if (agent == null)
                     {
@@ -145,7 +143,7 @@ namespace BridaNix.MRS.Services2
 
                 if (!setWaiting)
                 {
-                   UsersInGroupEntity.CountTicketAssigned(group.GroupID, userToChargeToId);
+                   UserInGroupEntity.CountTicketAssigned(group.GroupID, userToChargeToId);
                    TicketAssignments.LogLastAssignedChange(userToChargeToId, "svcTickets.AddTicket");
                 }
 
@@ -249,7 +247,7 @@ namespace BridaNix.MRS.Services2
                 TicketDebugLog.Append("WebService AddMessageToTicket() called for ticket number {0}", ticketNumber);
 
                 TicketEntity parentTicket = TicketEntity.GetByTicketNumber(ticketNumber);
-                DepartmentEntity parentDepartment = DepartmentEntity.Cache.Get(parentTicket.DepartmentID);
+                DepartmentEntity parentDepartment = BridaNix.Data.Caching.DepartmentCache.Get(parentTicket.DepartmentID);
                 SmtpAccountEntity accountToUse = SmtpAccountEntity.Get(parentDepartment.SmtpAccountID);
                 if (sendEmail)
                 {
@@ -393,13 +391,13 @@ namespace BridaNix.MRS.Services2
         }
 
 
-        public static bool AgentCanModifyComment(UserEntity currentUser, TicketEntity ticket, TicketCommentEntity comment, List<UsersInGroupEntity> adminrelations)
+        public static bool AgentCanModifyComment(UserEntity currentUser, TicketEntity ticket, TicketCommentEntity comment, List<UserInGroupEntity> adminrelations)
         {
             if (currentUser.IsPrimaryAdmin || currentUser.UserID == comment.UserID)
             {
                 return true;
             }
-            UsersInGroupEntity adminRelation = adminrelations.Where(ac => ac.GroupID == ticket.GroupID).FirstOrDefault();
+            UserInGroupEntity adminRelation = adminrelations.Where(ac => ac.GroupID == ticket.GroupID).FirstOrDefault();
             if (adminRelation != null)
             {
                 return true;

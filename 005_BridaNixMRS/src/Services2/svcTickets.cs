@@ -1,16 +1,13 @@
 using System;
 using System.Linq;
 using System.Web.Services;
-using Keyoti.RapidSpell;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.Data.HelperClasses;
-using BridaNix.MRS.Business;
 using BridaNix.Business.Tickets;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.HelperClasses.Organization;
 using BridaNix.MRS.Services;
 using DataSorting = BridaNix.Data.HelperClasses.DataSorting;
 using EvbeDex.Common.ExtensionMethods;
@@ -185,7 +182,7 @@ namespace BridaNix.MRS.Services2
                                 // and no change was made. If the cache returns nothing for that
                                 // ID, reading DisplayName throws and the whole call fails with -2.
                                 // Any changes already saved by earlier lines are kept.
-                                TicketDebugLog.Append("Ticket status changed from web service - ticket number {0} - new status {1}", ticket.TicketNumber, TicketStatusEntity.Cache.Get(statusID).DisplayName);
+                                TicketDebugLog.Append("Ticket status changed from web service - ticket number {0} - new status {1}", ticket.TicketNumber, BridaNix.Data.Caching.TicketStatusCache.Get(statusID).DisplayName);
                             }
                             break;
                         case "toaddress":
@@ -271,7 +268,7 @@ namespace BridaNix.MRS.Services2
                     TicketHandling.AddComment(ticket.TicketID, mgtUserID, CommentTypeEntity.CommentTypes.Note, transferComment);
 
                 //Update the ticket
-                GroupEntity targetGroup = GroupEntity.Cache.Get(targetGroupID);
+                GroupEntity targetGroup = BridaNix.Data.Caching.GroupCache.Get(targetGroupID);
 
                 TicketAssignments.TransferTicket(ticket, mgtUserID, targetGroup.DepartmentID, targetGroupID, targetAgentID, InterfaceUsedTypes.Api);
 
@@ -369,7 +366,7 @@ namespace BridaNix.MRS.Services2
             {
                 // The caller's user record supplies the time zone passed to the transfer thread. A
                 // missing record returns -2 before anything is changed.
-                UserEntity adminUser = UserEntity.Cache.Get(mgtUserID);
+                UserEntity adminUser = BridaNix.Data.Caching.UserCache.GetByUserID(mgtUserID);
                 if (adminUser == null)
                 {
                     retResult.ResultCode = -2;
@@ -497,10 +494,10 @@ namespace BridaNix.MRS.Services2
                     // when both the department and its brand are found in the cache.
                     string webPath = EvbeDex.Web.WebPath.HttpAbsoluteRootPath;
 
-                    DepartmentEntity department = DepartmentEntity.Cache.Get(ticket.DepartmentID);
+                    DepartmentEntity department = BridaNix.Data.Caching.DepartmentCache.Get(ticket.DepartmentID);
                     if (department != null)
                     {
-                        BrandEntity brand = BrandEntity.Cache.Get(department.BrandID);
+                        BrandEntity brand = BridaNix.Data.Caching.BrandCache.Get(department.BrandID);
 
                         if (brand != null)
                         {

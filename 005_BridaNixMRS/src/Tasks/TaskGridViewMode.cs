@@ -1,7 +1,6 @@
 using System.Web.UI.WebControls;
 using EvbeDex.Common;
 using BridaNix.Data.HelperClasses;
-using BridaNix.Data.Pages.HelperClasses;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.SocialNetworks;
 using World = BridaNix.Data.World;

@@ -9,10 +9,7 @@ using System.Collections;
 using BridaNix.Data;
 using BridaNix.HelperClasses;
 using BridaNix.MRS;
-using BridaNix.MRS.Admin;
-using BridaNix.MRS.CustomFields;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.BusinessLayer;
 using EvbeDex.Common;
 using EvbeDex.Web.Controls;
 using EvbeDex.HyperControls;
@@ -21,7 +18,6 @@ using EvbeDex.Web.Controls;
 using Telerik.Web.UI;
 using BridaNix.MRS;
 using BridaNix.HelperClasses;
-using BridaNix.MRS.CustomFields;
 using BridaNix.MRS.HelperClasses;
 namespace BridaNix.MRS.Tickets
 {

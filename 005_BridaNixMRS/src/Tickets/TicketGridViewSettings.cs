@@ -1,14 +1,11 @@
 using System;
-using EvbeDex.Web.Security;
 using BridaNix.Data;
 using BridaNix.Business;
 using EvbeDex.Indexing;
-using EvbeDex.Web.Indexing;
 using Telerik.Web.UI;
 using System.Web;
 using System.Web.UI;
 using EvbeDex.Web.Controls;
-using BridaNix.MRS.Helpers;
 using System.Web.Script.Serialization;
 using System.Web.UI.WebControls;
 

@@ -4,7 +4,7 @@ using BridaNix.Data;
 using BridaNix.HelperClasses;
 using BridaNix.MRS.HelperClasses;
 using System.IO;
-using BridaNix.Data.Strings.Tickets;
+using static BridaNix.Data.Strings.Tickets;
 using EvbeDex.Common;
 using System.Web;
 using System.Text;

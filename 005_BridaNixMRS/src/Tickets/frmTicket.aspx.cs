@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using BridaNix.HelperClasses.Search;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.MRS.HelperClasses.Menu;
 using BridaNix.MRS.UserControls;
 using BridaNix.Data;
 using EvbeDex.Web.Controls;

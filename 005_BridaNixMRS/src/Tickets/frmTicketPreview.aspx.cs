@@ -6,7 +6,7 @@ using EvbeDex.MasterPages.V5;
 using EvbeDex.Web;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Strings.Tickets;
+using static BridaNix.Data.Strings.Tickets;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.HelperClasses.ChatChannels;

@@ -5,7 +5,7 @@ using EvbeDex.HyperControls;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.Data.SpecialQueries;
-using BridaNix.Data.Strings.Tickets;
+using static BridaNix.Data.Strings.Tickets;
 using BridaNix.HelperClasses.Searching;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.MRS.HelperClasses;

@@ -1,19 +1,16 @@
 namespace BridaNix.MRS.WhosOn
 {
 	using EvbeDex.Data;
-	using EvbeDex.Data.Entity;
 	using EvbeDex.HyperControls;
 	using EvbeDex.Licensing;
 	using EvbeDex.MasterPages.V5;
 	using EvbeDex.Web;
 	using EvbeDex.Web.Controls;
 	using Telerik.Web.UI;
-	using MivoVio.Connector;
 	using BridaNix.Business;
 	using BridaNix.Data;
 	using BridaNix.Data.Caching;
 	using BridaNix.HelperClasses.Interface;
-	using BridaNix.HelperClasses.Profile;
 	using BridaNix.HelperClasses.Security;
 	using BridaNix.HelperClasses.Tracking;
 	using BridaNix.MRS.HelperClasses;
@@ -22,7 +19,6 @@ namespace BridaNix.MRS.WhosOn
 	using System.Collections.Generic;
 	using System.Data;
 	using System.Linq;
-	using System.Linq.Dynamic;
 	using System.Web;
 	using System.Web.UI;
 	using System.Web.UI.HtmlControls;

@@ -15,7 +15,6 @@ using Telerik.Web.UI;
 using System.Linq;
 using BridaNix.MRS.UserControls;
 using System.Web.UI.WebControls;
-using BridaNix.HelperClasses.MaxMind;
 using BridaNix.HelperClasses;
 using BridaNix.MRS.UserControls.WhosOnControls;
 

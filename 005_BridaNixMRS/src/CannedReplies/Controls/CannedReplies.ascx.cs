@@ -3,7 +3,6 @@ using System.Web.UI;
 
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Security;
-using BridaNix.HelperClasses.Tree.Menus;
 using BridaNix.HelperClasses.Translation;
 
 using BridaNix.MRS;
@@ -15,8 +14,6 @@ using EvbeDex.HyperControls;
 using EvbeDex.Web;
 using EvbeDex.Web.Controls;
 using EvbeDex.Web.WebControls;
-using BridaNix.MRS.HelperClasses.Tree.Items;
-using BridaNix.HelperClasses.Settings;
 
 namespace BridaNix.MRS.CannedReplies.Controls
 {

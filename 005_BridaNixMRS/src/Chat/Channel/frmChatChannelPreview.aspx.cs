@@ -14,7 +14,7 @@ using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.ChatChannels;
 using BridaNix.HelperClasses.Tracking;
 using BridaNix.MRS.UserControls.ChatControls;
-using BridaNix.Data.Strings;
+using static BridaNix.Data.Strings;
 
 namespace BridaNix.MRS.Chat.Channel
 {

@@ -5,7 +5,6 @@ using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses.ChatChannels;
 using BridaNix.HelperClasses.Security;
-using BridaNix.HelperClasses.Settings;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.UserControls.ChatChannelControls;
 using EvbeDex.Web;
