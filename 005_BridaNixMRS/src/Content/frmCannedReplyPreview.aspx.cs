@@ -86,9 +86,9 @@ namespace BridaNix.MRS.Content
                 if (CannedReply.UserID == 0)
 						headerLabels[GlobalStrings.Owner] = GlobalStrings.Everyone;
                 else if (CannedReply.UserID != UserEntity.User_Queue)
-                    headerLabels[GlobalStrings.Owner] = Caching.UserCache.GetByUserID(CannedReply.UserID).DisplayName;
+                    headerLabels[GlobalStrings.Owner] = BridaNix.Data.Caching.UserCache.GetByUserID(CannedReply.UserID).DisplayName;
                 else if (CannedReply.DepartmentID != 0)
-                    headerLabels[GlobalStrings.Owner] = Caching.DepartmentCache.Get(CannedReply.DepartmentID).DisplayName;
+                    headerLabels[GlobalStrings.Owner] = BridaNix.Data.Caching.DepartmentCache.Get(CannedReply.DepartmentID).DisplayName;
 			}
 			catch {}
 			headerLabels[GlobalStrings.Title] = CannedReply.Subject;

@@ -110,7 +110,7 @@ namespace BridaNix.MRS.Content {
 
                         BrandList.CheckSelectedBrands(article.DisplayInAllBrands, selectedBrands);
                         
-                        if (UserHelper.GetCurrentUser(this.Context).HasPermission(Data.Enums.RolePermissionsArea.Knowledgebase, Data.Enums.RolePageActionPermissionTypes.Visible2))
+                        if (UserHelper.GetCurrentUser(this.Context).HasPermission(Data.Enums.RolePermissionsArea.KbArticles, Data.Enums.RolePageActionPermissionTypes.KbArticle_Delete))
                             DeleteIcon.Visible = true;
 
                         DeleteIcon.ClientSideScriptOnClick = "javascript:DeleteReportPopup('" + KbArticleID + "');";
@@ -150,26 +150,26 @@ namespace BridaNix.MRS.Content {
 
         private void EnforcePermissions() {
             if (KbArticleID == 0) {
-                if (!UserHelper.GetCurrentUser(this.Context).HasPermission(Data.Enums.RolePermissionsArea.Knowledgebase, Data.Enums.RolePageActionPermissionTypes.Visible0))
+                if (!UserHelper.GetCurrentUser(this.Context).HasPermission(Data.Enums.RolePermissionsArea.KbArticles, Data.Enums.RolePageActionPermissionTypes.KbArticle_Create))
                     Response.Redirect("~/default.aspx");
 
-                if (!UserHelper.GetCurrentUser(this.Context).HasPermission(Data.Enums.RolePermissionsArea.Knowledgebase, Data.Enums.RolePageActionPermissionTypes.Visible3))
+                if (!UserHelper.GetCurrentUser(this.Context).HasPermission(Data.Enums.RolePermissionsArea.KbArticles, Data.Enums.RolePageActionPermissionTypes.KbArticle_MarkReviewed))
                     chkNeedsReview.Enabled = false;
             } else {
                 var existingArticle = KbArticleEntityBase.Get(KbArticleID);
                 if (existingArticle != null)
                     KbCategoryID = existingArticle.KbCategoryID;
 
-                if (!UserHelper.GetCurrentUser(this.Context).HasPermission(Data.Enums.RolePageActionPermissionTypes.KBAccessView, KbCategoryID))
+                if (!UserHelper.GetCurrentUser(this.Context).HasPermission(Data.Enums.RolePageActionPermissionTypes.KbArticle_View, KbCategoryID))
                     Response.Redirect("~/default.aspx");
 
-                if (!UserHelper.GetCurrentUser(this.Context).HasPermission(Data.Enums.RolePageActionPermissionTypes.KBAccessEdit, KbCategoryID)) {
+                if (!UserHelper.GetCurrentUser(this.Context).HasPermission(Data.Enums.RolePageActionPermissionTypes.KbArticle_Modify, KbCategoryID)) {
                     SaveIcon.Visible = false;
                     AddTranslationIcon.Visible = false;
                     DeleteTranslationIcon.Visible = false;
                 }
 
-                if (!UserHelper.GetCurrentUser(this.Context).HasPermission(Data.Enums.RolePageActionPermissionTypes.KBAccessCreateAndDelete, KbCategoryID))
+                if (!UserHelper.GetCurrentUser(this.Context).HasPermission(Data.Enums.RolePageActionPermissionTypes.KbArticle_MarkReviewed, KbCategoryID))
                     chkNeedsReview.Enabled = false;
             }
         }

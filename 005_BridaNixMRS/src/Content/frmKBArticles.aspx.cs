@@ -8,7 +8,6 @@ using System.Web.UI.HtmlControls;
 using BridaNix.HelperClasses.Searching;
 using BridaNix.Data;
 using BridaNix.Data.Enums;
-using EvbeDex.Data;
 using BridaNix.HelperClasses.Caching;
 using BridaNix.Data.SpecialQueries;
 using System.Collections.Generic;
@@ -166,26 +165,26 @@ namespace BridaNix.MRS.Content
         {
             if (KbCategoryID == 0)
             {
-                if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.KBPage, RolePageActionPermissionTypes.View))
+                if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.KbArticles, RolePageActionPermissionTypes.KbArticle_View))
                     Response.Redirect("~/default.aspx");
 
-                if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.KBPage, RolePageActionPermissionTypes.Add))
+                if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.KbArticles, RolePageActionPermissionTypes.KbArticle_Create))
                     AddArticleIcon.Visible = false;
-                if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.KBPage, RolePageActionPermissionTypes.Edit))
+                if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.KbArticles, RolePageActionPermissionTypes.KbArticle_Modify))
                     EditIcon.Visible = false;
-                if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.KBPage, RolePageActionPermissionTypes.Delete))
+                if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.KbArticles, RolePageActionPermissionTypes.KbArticle_Delete))
                     DeleteIcon.Visible = false;
             }
             else
             {
-                if (!UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.View, KbCategoryID))
+                if (!UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.KbArticle_View, KbCategoryID))
                     Response.Redirect("~/default.aspx");
 
-                if (!UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.Add, KbCategoryID))
+                if (!UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.KbArticle_Create, KbCategoryID))
                     AddArticleIcon.Visible = false;
-                if (!UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.Edit, KbCategoryID))
+                if (!UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.KbArticle_Modify, KbCategoryID))
                     EditIcon.Visible = false;
-                if (!UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.Delete, KbCategoryID))
+                if (!UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.KbArticle_Delete, KbCategoryID))
                     DeleteIcon.Visible = false;
             }
 
@@ -206,7 +205,7 @@ namespace BridaNix.MRS.Content
                 DeleteIcon.Visible = false;
                 UndeleteIcon.Visible = true;
 
-                if (UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.Purge, KbCategoryID))
+                if (UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.KbArticle_PurgeDeleted, KbCategoryID))
                     PurgeIcon.Visible = true;
             }
             else
@@ -449,7 +448,7 @@ namespace BridaNix.MRS.Content
             HyperGrid1.PreviewUrlColumn = (EvbeDex.HyperControls.HGUrlColumn)HyperGrid1.Columns[0];
             HyperGrid1.PreviewPaneCallback = "NavPreviewPane";
 
-            if (UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.Edit, KbCategoryID))
+            if (UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.KbArticle_Modify, KbCategoryID))
                 HyperGrid1.DoubleClickUrlColumn = (EvbeDex.HyperControls.HGUrlColumn)HyperGrid1.Columns[1];
 
             if (Mode != Modes.Deleted)

@@ -29,7 +29,7 @@ namespace BridaNix.MRS.Content
 			// article's category ID.
 			LoadArticle();
 
-			if (!UserHelper.ManagementUser.HasPermission(Data.Enums.RolePageActionPermissionTypes.KBPreview, article.KbCategoryID))
+			if (!UserHelper.ManagementUser.HasPermission(Data.Enums.RolePageActionPermissionTypes.KbArticle_View, article.KbCategoryID))
 			{
                 Response.Redirect("~/default.aspx");
 			}

@@ -126,26 +126,26 @@ namespace BridaNix.MRS.Content
         protected void Page_Load(object sender, EventArgs e)
         {
 			NewsItemID = GetQueryInt("NewsItemID");
-            if (!UserHelper.GetCurrentUser(Context).HasPermission(Data.Enums.RolePermissionsArea.NewsItems, Data.Enums.RolePageActionPermissionTypes.Visible))
+            if (!UserHelper.GetCurrentUser(Context).HasPermission(Data.Enums.RolePermissionsArea.NewsItems, Data.Enums.RolePageActionPermissionTypes.NewsItem_View))
                 Response.Redirect("~/default.aspx");
 
             if (NewsItemID == 0)
             {
-                if (!UserHelper.GetCurrentUser(Context).HasPermission(Data.Enums.RolePermissionsArea.NewsItems, Data.Enums.RolePageActionPermissionTypes.Add))
+                if (!UserHelper.GetCurrentUser(Context).HasPermission(Data.Enums.RolePermissionsArea.NewsItems, Data.Enums.RolePageActionPermissionTypes.NewsItem_Create))
                 {
                     SaveIcon.Visible = false;
                     AddTranslationIcon.Visible = false;
                     DeleteTranslationIcon.Visible = false;
                 }
             }
-            else if (!UserHelper.GetCurrentUser(Context).HasPermission(Data.Enums.RolePermissionsArea.NewsItems, Data.Enums.RolePageActionPermissionTypes.Edit))
+            else if (!UserHelper.GetCurrentUser(Context).HasPermission(Data.Enums.RolePermissionsArea.NewsItems, Data.Enums.RolePageActionPermissionTypes.NewsItem_Modify))
             {
                     SaveIcon.Visible = false;
                     AddTranslationIcon.Visible = false;
                     DeleteTranslationIcon.Visible = false;
             }
 
-            if (!UserHelper.GetCurrentUser(Context).HasPermission(Data.Enums.RolePermissionsArea.NewsItems, Data.Enums.RolePageActionPermissionTypes.Flag))
+            if (!UserHelper.GetCurrentUser(Context).HasPermission(Data.Enums.RolePermissionsArea.NewsItems, Data.Enums.RolePageActionPermissionTypes.NewsItem_MarkReviewed))
                 chkNeedsReview.Enabled = false;
 
 			((EvbeDex.MasterPages.V5.Inner)Master).HideTitleBar = true;
@@ -170,7 +170,7 @@ namespace BridaNix.MRS.Content
                     LoadItem();
 
                     // Security
-                    if (UserHelper.GetCurrentUser(Context).HasPermission(Data.Enums.RolePermissionsArea.NewsItems, Data.Enums.RolePageActionPermissionTypes.Delete))
+                    if (UserHelper.GetCurrentUser(Context).HasPermission(Data.Enums.RolePermissionsArea.NewsItems, Data.Enums.RolePageActionPermissionTypes.NewsItem_Delete))
                         DeleteIcon.Visible = true;
                     DeleteIcon.ClientSideScriptOnClick = "javascript:DeleteReportPopup('" + NewsItemID + "');";
                 }

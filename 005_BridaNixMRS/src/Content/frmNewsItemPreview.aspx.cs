@@ -40,7 +40,7 @@ namespace BridaNix.MRS.Content
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Content_News, RolePageActionPermissionTypes.View))
+            if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_View))
             {
                 Response.Redirect("~/default.aspx");
             }

@@ -79,7 +79,7 @@ namespace BridaNix.MRS.Content
             RegisterKeyPressEvents();
             // Response.Redirect with one argument ends the response, so nothing below runs for a
             // user without view permission.
-            if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Content_News, RolePageActionPermissionTypes.View))
+            if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_View))
             {
                 Response.Redirect("~/default.aspx");
             }

@@ -129,16 +129,16 @@ namespace BridaNix.MRS.Content
 		/// </summary>
 		protected void Page_Load(object sender, EventArgs e)
 		{
-			if (! UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Content, RolePageActionPermissionTypes.CONTENT_NewsItems_View))
+			if (! UserHelper.ManagementUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_View))
 				Response.Redirect("~/default.aspx");
 
-			if (! UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Content, RolePageActionPermissionTypes.CONTENT_NewsItems_Create))
+			if (! UserHelper.ManagementUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_Create))
 				AddItemIcon.Visible = false;
 
-			if (! UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Content, RolePageActionPermissionTypes.CONTENT_NewsItems_Edit))
+			if (! UserHelper.ManagementUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_Modify))
 				btnEdit.Visible = false;
 
-			if (! UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Content, RolePageActionPermissionTypes.CONTENT_NewsItems_Delete))
+			if (! UserHelper.ManagementUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_Delete))
 				btnDelete.Visible = false;
 
 			HyperHelper.Setup(HyperPager1);
@@ -153,7 +153,7 @@ namespace BridaNix.MRS.Content
 				btnDelete.Visible = false;
 				UndeleteIcon.Visible = true;
 
-				if (UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Content, RolePageActionPermissionTypes.CONTENT_NewsItems_Purge))
+				if (UserHelper.ManagementUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_PurgeDeleted))
 					PurgeIcon.Visible = true;
 			}
 			else
@@ -205,7 +205,7 @@ namespace BridaNix.MRS.Content
 			HyperGrid1.PreviewUrlColumn = (HGUrlColumn)HyperGrid1.Columns[0];
 			HyperGrid1.PreviewPaneCallback = "NavPreviewPane";
 
-			if (UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Content, RolePageActionPermissionTypes.CONTENT_NewsItems_Edit))
+			if (UserHelper.ManagementUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_Modify))
 				HyperGrid1.DoubleClickUrlColumn = (HGUrlColumn)HyperGrid1.Columns[1];
 
 			if (Mode != Modes.Deleted)

@@ -43,7 +43,7 @@ namespace BridaNix.MRS.Reports
         FilterList.Items.Add(GlobalStrings.NoFilterSelected, "");
 
         // Add department filter options
-        if (value == FilterTypes.Email || value == FilterTypes.WhosOn || value == FilterTypes.Tickets)
+        if (value == FilterTypes.Departments || value == FilterTypes.DepartmentsAndGroups || value == FilterTypes.All)
         {
           // Adds a separator before each section that follows one with entries; the flag is reset
           // so an empty section adds no second separator.
@@ -64,7 +64,7 @@ namespace BridaNix.MRS.Reports
         }
 
         // Add Group filter options
-        if (value == FilterTypes.WhosOn || value == FilterTypes.ChatTranscripts || value == FilterTypes.ChatStatistics || value == FilterTypes.Tickets)
+        if (value == FilterTypes.Groups || value == FilterTypes.DepartmentsAndGroups || value == FilterTypes.GroupsAndAgents || value == FilterTypes.All)
         {
           if (stillItems)
             FilterList.Items.Add("----------------------", "");
@@ -83,7 +83,7 @@ namespace BridaNix.MRS.Reports
         }
 
         // Add agent list for Chat and Ticket report filters
-        if ((value == FilterTypes.NotificationEvents || value == FilterTypes.ChatStatistics || value == FilterTypes.Tickets) && UserHelper.ManagementUser.IsSysAdmin)
+        if ((value == FilterTypes.Agents || value == FilterTypes.GroupsAndAgents || value == FilterTypes.All) && UserHelper.ManagementUser.IsSysAdmin)
         {
           if (stillItems)
             FilterList.Items.Add("----------------------", "");

@@ -336,7 +336,7 @@ namespace BridaNix.MRS.Reports
 								if (!HasEnterpriseFunctionality)
 									continue;
 
-								foreach (CustomDataFieldEntity cdfEntity in Caching.CustomDataFieldCache.GetAll())
+								foreach (CustomDataFieldEntity cdfEntity in BridaNix.Data.Caching.CustomDataFieldCache.GetAll())
 								{
 									string displayName = GlobalStringNoReplaceIfNotPresent(cdfEntity.DisplayName);
 
@@ -375,7 +375,7 @@ namespace BridaNix.MRS.Reports
 
 										drpFilterBy.Items.Add(new ListItem(de.DisplayName, "D|" + de.DepartmentID));
 
-										foreach (GroupEntity ge in Caching.GroupCache.GetByDepartment(de.DepartmentID))
+										foreach (GroupEntity ge in BridaNix.Data.Caching.GroupCache.GetByDepartment(de.DepartmentID))
 										{
 											if (ge.IsInternal || ge.IsDeleted)
 												continue;
@@ -388,7 +388,7 @@ namespace BridaNix.MRS.Reports
 									}
 									break;
 								case "user":
-									foreach (UserEntity oUser in Caching.UserCache.GetAllAgents())
+									foreach (UserEntity oUser in BridaNix.Data.Caching.UserCache.GetAllAgents())
 									{
 										if (oUser.UserID == UserEntity.User_Queue || oUser.IsDeleted)
 											continue;

@@ -3,7 +3,6 @@ using EvbeDex.Common;
 using BridaNix.Data.HelperClasses;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.SocialNetworks;
-using World = BridaNix.Data.World;
 using System.Web.UI;
 using BridaNix.MRS.HelperClasses;
 using EvbeDex.HyperControls;

@@ -3,6 +3,7 @@ using System.Web.UI;
 
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Security;
+using BridaNix.HelperClasses.Tree.Menus;
 using BridaNix.HelperClasses.Translation;
 
 using BridaNix.MRS;
@@ -14,6 +15,8 @@ using EvbeDex.HyperControls;
 using EvbeDex.Web;
 using EvbeDex.Web.Controls;
 using EvbeDex.Web.WebControls;
+using BridaNix.MRS.HelperClasses.Tree.Items;
+using BridaNix.HelperClasses.Settings;
 
 namespace BridaNix.MRS.CannedReplies.Controls
 {

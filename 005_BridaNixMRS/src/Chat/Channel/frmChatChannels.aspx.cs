@@ -68,7 +68,7 @@ namespace BridaNix.MRS.Chat.Channel
         {
             get
             {
-                mode renderMode = mode.AdHocActive;
+                mode renderMode = mode.ActiveIM;
                 string modeString = Request.QueryString["mode"] ?? string.Empty;
                 if (string.IsNullOrEmpty(modeString))
                     return renderMode;
@@ -78,10 +78,10 @@ namespace BridaNix.MRS.Chat.Channel
                         renderMode = mode.ByAgent;
                         break;
                     case "ADHOCACTIVE":
-                        renderMode = mode.AdHocActive;
+                        renderMode = mode.ActiveIM;
                         break;
                     case "ADHOCINACTIVE":
-                        renderMode = mode.AdHocInactive;
+                        renderMode = mode.InactiveIM;
                         break;
                     case "DELETEDIMS":
                         renderMode = mode.DeletedIMs;
@@ -147,7 +147,7 @@ namespace BridaNix.MRS.Chat.Channel
             // set title, page buttons, side bar etc.
             if (ChatGrid.RenderMode == mode.DeletedIMs || ChatGrid.RenderMode == mode.DeletedPersistent)
                 SetupDeletedPage();
-            else if (ChatGrid.RenderMode == mode.AdHocInactive)
+            else if (ChatGrid.RenderMode == mode.InactiveIM)
                 SetupInactiveIMPage();
             else if (ChatGrid.RenderMode == mode.ActivePersistent)
                 SetupActivePersistentPage();
@@ -193,7 +193,7 @@ namespace BridaNix.MRS.Chat.Channel
                 }
             }
 
-            if (this.ChatGrid.RenderMode == mode.AdHocActive || this.ChatGrid.RenderMode == mode.AdHocInactive || this.ChatGrid.RenderMode == mode.DeletedIMs || this.ChatGrid.RenderMode == mode.ByAgent)
+            if (this.ChatGrid.RenderMode == mode.ActiveIM || this.ChatGrid.RenderMode == mode.InactiveIM || this.ChatGrid.RenderMode == mode.DeletedIMs || this.ChatGrid.RenderMode == mode.ByAgent)
             {
                 if (!Global.Settings.DB_EnableAgentInstantMessenger)
                 {

@@ -9,7 +9,9 @@ using BridaNix.Data;
 using BridaNix.Data.SpecialQueries;
 using BridaNix.HelperClasses.Indexing;
 using BridaNix.HelperClasses.Interface;
+using BridaNix.HelperClasses.Interface.Chats;
 using BridaNix.HelperClasses.Translation;
+using BridaNix.HelperClasses.Utilities;
 using BridaNix.MRS.HelperClasses;
 using EvbeDex.Web;
 
@@ -195,7 +197,7 @@ namespace BridaNix.MRS.Chat.Controls
                     else
                     {
                         //The jankiest implementation, but the table holds non related entries and joining it separately a mess.
-                        foreach (UserInGroupEntity userInGroup in BridaNix.Data.Caching.UserInGroupCache.GetByUserID(UserHelper.ManagementUser.UserID))
+                        foreach (UsersInGroupEntity userInGroup in UsersInGroupEntity.Cache.GetByUserID(UserHelper.ManagementUser.UserID))
                         {
                             int virtualCountTemp = 0;
                             search = new ChatSearchBaseParameters();
@@ -236,9 +238,9 @@ namespace BridaNix.MRS.Chat.Controls
 
 
             // Build dictionaries for lookup lists
-            Dictionary<int, string> groupLookup = BridaNix.Data.Caching.GroupCache.GetAll(false).DistinctBy(p => p.GroupID).ToDictionary(p => p.GroupID, p => TranslationHelper.GetTranslation(p.GroupName));
-            Dictionary<int, string> departmentLookup = BridaNix.Data.Caching.DepartmentCache.GetAll().DistinctBy(p => p.DepartmentID).ToDictionary(p => p.DepartmentID, p => TranslationHelper.GetTranslation(p.DisplayName));
-            Dictionary<int, UserEntity> userLookup = BridaNix.Data.Caching.UserCache.GetAllAgents(true).DistinctBy(p => p.UserID).ToDictionary(p => p.UserID, p => p);
+            Dictionary<int, string> groupLookup = GroupEntity.Cache.GetAll(false).DistinctBy(p => p.GroupID).ToDictionary(p => p.GroupID, p => TranslationHelper.GetTranslation(p.GroupName));
+            Dictionary<int, string> departmentLookup = DepartmentEntity.Cache.GetAll().DistinctBy(p => p.DepartmentID).ToDictionary(p => p.DepartmentID, p => TranslationHelper.GetTranslation(p.DisplayName));
+            Dictionary<int, UserEntity> userLookup = UserEntity.Cache.GetAllAgents(true).DistinctBy(p => p.UserID).ToDictionary(p => p.UserID, p => p);
 
 
             var lookup = new List<CustomDataFieldsInChatEntity>();

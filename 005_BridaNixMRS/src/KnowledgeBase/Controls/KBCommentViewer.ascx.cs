@@ -44,7 +44,7 @@ namespace BridaNix.MRS.KnowledgeBase.Controls {
         }
 
         public static bool AgentCanDeleteComment(KbAgentCommentEntity comment, int userID) {
-            if (userID == comment.UserID || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(userID, UserRoles.Admin) || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(userID, UserRoles.Manager)) {
+            if (userID == comment.UserID || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(userID, RoleEntity.Role_SystemAdministrator) || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(userID, RoleEntity.Role_Management)) {
                 return true;
             }
             return false;

@@ -5,6 +5,7 @@ using System.Web.UI.WebControls;
 
 using BridaNix.MRS.Common.Controls;
 using BridaNix.MRS.HelperClasses;
+using BridaNix.HelperClasses.Tree.Menus;
 
 namespace BridaNix.MRS.NewsItems.Controls
 {

@@ -6,6 +6,7 @@ using EvbeDex.Common;
 using EvbeDex.ReportEngine;
 using EvbeDex.ReportEngine.Definition;
 using BridaNix.Data;
+using BridaNix.HelperClasses.Interface.ItemSelection;
 using BridaNix.HelperClasses.Translation;
 
 namespace BridaNix.MRS.Reports.Controls
@@ -46,7 +47,7 @@ namespace BridaNix.MRS.Reports.Controls
                 // single row for the value itself.
                 if (v.EqualsInvariant("customfieldvalue"))
                 {
-                    foreach (var cdf in BridaNix.Data.Caching.CustomDataFieldCache.GetAll())
+                    foreach (var cdf in CustomDataFieldEntity.Cache.GetAll())
                     {
                         // Falls back to the raw display name when no resource string exists for
                         // it.
@@ -129,7 +130,7 @@ namespace BridaNix.MRS.Reports.Controls
                         case "department":
                             // Entries are ordered by report name, while internal and deleted
                             // departments are left out.
-                            foreach (var d in BridaNix.Data.Caching.DepartmentCache.GetAll().OrderBy(p => p.NameForReports))
+                            foreach (var d in DepartmentEntity.Cache.GetAll().OrderBy(p => p.NameForReports))
                             {
                                 if (!d.IsInternal && !d.IsDeleted)
                                 {
@@ -152,7 +153,7 @@ namespace BridaNix.MRS.Reports.Controls
                         // The group filter lists each department followed directly by its groups,
                         // so a department can be chosen as well as a single group within it.
                         case "group":
-                            foreach (var d in BridaNix.Data.Caching.DepartmentCache.GetAll().OrderBy(p => p.NameForReports))
+                            foreach (var d in DepartmentEntity.Cache.GetAll().OrderBy(p => p.NameForReports))
                             {
                                 if (!d.IsInternal && !d.IsDeleted)
                                 {
@@ -171,7 +172,7 @@ namespace BridaNix.MRS.Reports.Controls
                                     });
                                     // Groups are listed only under departments that passed the
                                     // internal and deleted check.
-                                    foreach (var g in BridaNix.Data.Caching.GroupCache.GetByDepartment(d.DepartmentID).OrderBy(p => p.NameForReports))
+                                    foreach (var g in GroupEntity.Cache.GetByDepartment(d.DepartmentID).OrderBy(p => p.NameForReports))
                                     {
                                         if (!g.IsInternal && !g.IsDeleted)
                                         {
@@ -194,7 +195,7 @@ namespace BridaNix.MRS.Reports.Controls
                             }
                             break;
                         case "user":
-                            foreach (var u in BridaNix.Data.Caching.UserCache.GetAllAgents().OrderBy(p => p.NameForReports))
+                            foreach (var u in UserEntity.Cache.GetAllAgents().OrderBy(p => p.NameForReports))
                             {
                                 // The queue pseudo-user and deleted agents are never offered.
                                 if (u.UserID != UserEntity.User_Queue && !u.IsDeleted)

@@ -6,7 +6,7 @@ using System.Web.UI.WebControls;
 using EvbeDex.Common;
 using EvbeDex.HyperControls;
 using BridaNix.Data;
-using static BridaNix.Data.SpecialQueries.EventLogDetailQueries;
+using BridaNix.Data.SpecialQueries.EventLogDetailQueries;
 using BridaNix.HelperClasses.Security;
 using BridaNix.MRS.HelperClasses;
 

@@ -59,7 +59,7 @@ namespace BridaNix.MRS.Tickets.Controls
 
                     if (ticket != null)
                     {
-                        List<CommentTypeEntity> allCommentTypes = BridaNix.Data.Caching.CommentTypeCache.GetAll();
+                        List<CommentTypeEntity> allCommentTypes = CommentTypeEntity.Cache.GetAll();
 
                         widgets.AddRange(GetComments(TicketComments, ticket, new List<CommentTypeEntity>(allCommentTypes.Where(p=>p.CommentTypeID ==(int)CommentTypeEntity.CommentTypes.Email))));
                         widgets.AddRange(GetComments(TicketComments, ticket, new List<CommentTypeEntity>(allCommentTypes.Where(p=>p.CommentTypeID !=(int)CommentTypeEntity.CommentTypes.Email))));

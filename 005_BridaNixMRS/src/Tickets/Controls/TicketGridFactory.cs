@@ -9,6 +9,7 @@ using BridaNix.Data.Utilities;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Indexing;
 using BridaNix.HelperClasses.Interface;
+using BridaNix.HelperClasses.Interface.Tickets;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.MRS.HelperClasses;
 using EvbeDex.Web;
@@ -223,13 +224,13 @@ namespace BridaNix.MRS.Tickets.Controls
                 ticketIDList.Add(ticket.TicketID);
             }
 
-            List<CustomDataFieldInTicketEntity> cfInTickets;
+            List<CustomDataFieldsInTicketEntity> cfInTickets;
             // Custom field values are fetched in one query for the whole page rather than per
             // ticket, then split by TicketID. When custom fields are hidden or the page is empty,
             // every row gets the same empty list.
             if (ticketIDList.Count > 0 && CustomFieldsVisible)
             {
-                cfInTickets = CustomDataFieldInTicketEntity.GetListFromTicketList(ticketIDList);
+                cfInTickets = CustomDataFieldsInTicketEntity.GetListFromTicketList(ticketIDList);
 
                 foreach (var ticket in tickets)
                 {
@@ -245,7 +246,7 @@ namespace BridaNix.MRS.Tickets.Controls
             }
             else
             {
-                cfInTickets = new List<CustomDataFieldInTicketEntity>();
+                cfInTickets = new List<CustomDataFieldsInTicketEntity>();
                 foreach (var ticket in tickets)
                 {
                     ticketRows.Add(GetTicketRow(ticket, cfInTickets));
@@ -255,26 +256,26 @@ namespace BridaNix.MRS.Tickets.Controls
             return ticketRows;
         }
 
-        private static TicketGridRow GetTicketRow(TicketEntity ticket, List<CustomDataFieldInTicketEntity> cfInTickets)
+        private static TicketGridRow GetTicketRow(TicketEntity ticket, List<CustomDataFieldsInTicketEntity> cfInTickets)
         {
             TicketGridRow retTicket = new TicketGridRow(ticket, cfInTickets);
 
             // Names come from entity caches; a missing agent, group or department leaves that name
             // unset on the row rather than failing.
-            UserEntity agent = BridaNix.Data.Caching.UserCache.GetByUserID(ticket.UserID);
+            UserEntity agent = UserEntity.Cache.Get(ticket.UserID);
             if (agent != null)
             {
                 retTicket.AgentName = agent.FullName;
             }
 
-            GroupEntity group = BridaNix.Data.Caching.GroupCache.Get(ticket.GroupID);
+            GroupEntity group = GroupEntity.Cache.Get(ticket.GroupID);
             if (group != null)
             {
                 // Group and department names pass through translation so stored keys show in the
                 // agent's language.
                 retTicket.GroupName = TranslationHelper.GetTranslation(group.GroupName);
             }
-            DepartmentEntity department = BridaNix.Data.Caching.DepartmentCache.Get(ticket.DepartmentID);
+            DepartmentEntity department = DepartmentEntity.Cache.Get(ticket.DepartmentID);
             if (department != null)
             {
                 retTicket.DepartmentName = TranslationHelper.GetTranslation(department.DisplayName);

@@ -106,7 +106,7 @@ namespace BridaNix.MRS.WhosOn.Controls
         {
             get
             {
-                return BridaNix.Data.Caching.BrandCache.GetCurrentBrandFromContext(this.Context);
+                return BrandEntity.Cache.GetCurrentBrandFromContext(this.Context);
             }
         }
 
