@@ -292,7 +292,7 @@ namespace BridaNix.MRS.Alerts
             if (!IsPostBack)
             {
                 // Play Sound
-                if (UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.PopupRemindersPlaySound, true) && Request.QueryString["auto"] == "true")
+                if (UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableSounds, true) && Request.QueryString["auto"] == "true")
                     ScriptManager.RegisterStartupScript(Page, GetType(), "playSound", " PlaySoundFlash('" + UserHelper.SelectedSkinVPath + "Sounds/NewReminder.mp3'); ", true);
 
                 SetupSnoozeList();

@@ -101,7 +101,7 @@ namespace BridaNix.MRS.Chat
 			PushPageIcon.Visible = false;
 			if (UserHelper.ManagementUser.UserData != null && IsActiveChat) //If the user is active
 			{
-				PushPageIcon.Visible = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AllowPushingPages);
+				PushPageIcon.Visible = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnablePagePushing);
 			}
 		
 			if (!IsPostBack)

@@ -158,7 +158,7 @@ namespace BridaNix.MRS.Chat
             // when it is unset.
             if (UserHelper.ManagementUser.UserData != null && IsActiveSession && !IsQueue)
             {
-                PushPageIcon.Visible = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.PushToChatCustomer, true);
+                PushPageIcon.Visible = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnablePagePushing, true);
             }
 
             PrintIcon.ClientSideScriptOnClick = @"javascript:PrintInNewWindow(" + TheChat.ChatID + ");";

@@ -51,7 +51,7 @@ namespace BridaNix.MRS.Mobile
         }
         public string LanguageUsed
         {
-            get { return BridaNix.Data.Caching.UserCache.GetByUserID(OriginalUserID).Language; }
+            get { return UserEntity.Cache.Get(OriginalUserID).Language; }
         }
 
         public string AutoTranslateSource

@@ -299,7 +299,7 @@ namespace BridaNix.MRS.Services
                 // See if agent has been updated since agent status changed
 
                 object status = Session["AgentAFKStatus"];
-                bool enabled = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AgentAFKStatus);
+                bool enabled = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AFK);
                 // On the first ping status is null, so the link text is always pushed once; after
                 // that it is pushed only when the setting flips.
                 if (status == null || (bool)status != enabled)
@@ -424,7 +424,7 @@ namespace BridaNix.MRS.Services
 
         private string GetAlertFunctions()
         {
-            bool alertsEnabled = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DisplayAlerts, true);
+            bool alertsEnabled = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AutoPopupReminders, true);
 
             return "";
         }
@@ -435,7 +435,7 @@ namespace BridaNix.MRS.Services
 
             // The who's-on counts are sent only while the user's WhosOnPanel setting is on, which
             // defaults to true when unset.
-            if (UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.WhosOnPanel, true))
+            if (UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableWhosOnlineView, true))
             {
                 // generate update tree functions
                 PanelTreeRadTreeViewMapper tree = new PanelTreeRadTreeViewMapper();
@@ -467,17 +467,17 @@ namespace BridaNix.MRS.Services
             {
                 // Status nodes get an icon change while chat nodes get a count change; a node
                 // matching neither is skipped.
-                if (node.Value is AgentChats.AgentChatStatusContext)
+                if (node.Value is BridaNix.HelperClasses.Tree.AgentChats.AgentChatStatusContext)
                 {
-                    AgentChats.AgentChatStatusContext ac = node.Value as AgentChats.AgentChatStatusContext;
+                    BridaNix.HelperClasses.Tree.AgentChats.AgentChatStatusContext ac = node.Value as BridaNix.HelperClasses.Tree.AgentChats.AgentChatStatusContext;
                     string image = ac.GetStatusImage();
 
                     if (!String.IsNullOrEmpty(image))
                         sb.AppendFormat("ChangeFolderListIcon('{0}','{1}');", node.Key, (UserHelper.SelectedSkinVPath + "Images/16x16/" + image));
                 }
-                else if (node.Value is AgentChats.AgentChatContext)
+                else if (node.Value is BridaNix.HelperClasses.Tree.AgentChats.AgentChatContext)
                 {
-                    AgentChats.AgentChatContext ac = node.Value as AgentChats.AgentChatContext;
+                    BridaNix.HelperClasses.Tree.AgentChats.AgentChatContext ac = node.Value as BridaNix.HelperClasses.Tree.AgentChats.AgentChatContext;
 
                     if (ac != null)
                         sb.Append(GetChangeTreeItemScript(node.Key, ac.NoCountText, ac.GetCount()));
@@ -503,29 +503,29 @@ namespace BridaNix.MRS.Services
             {
                 ChatManager.LogForDebugging("{0} - CHAT IN QUEUE - {1} normal, {2} new, {3} warning, {4} critical, {5} queue", UserHelper.ManagementUser.UserData.UserName, normalCount, newCount, warnCount, critCount, queueCount);
                 additionalScript = GenerateSoundScriptPlayNow(UserHelper.SelectedSkinVPath + "Sounds/Chat_NewChat.mp3",
-                        GlobalSettings.Settings.DB_ChatQueue_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DisableChatQueueSound, true),
+                        GlobalSettings.Settings.DB_ChatQueue_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableChatInQueueSound, true),
                         GlobalSettings.Settings.DB_ChatQueue_SoundRepeatFrequency) + "\r\n";
             }
 
             switch (chatWarningType)
             {
-                case ChatManager.ChatWarningType.Unanswered:
+                case ChatManager.ChatWarningType.UnansweredSession:
                     ChatManager.LogForDebugging("{0} - UNANSWERED CHAT - {1} normal, {2} new, {3} warning, {4} critical, {5} queue", UserHelper.ManagementUser.UserData.UserName, normalCount, newCount, warnCount, critCount, queueCount);
                     additionalScript += GenerateSoundScriptPlayNow(UserHelper.SelectedSkinVPath + "Sounds/Chat_White.mp3",
-                        GlobalSettings.Settings.DB_ChatUnanswered_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DisableChatUnansweredSound, true),
+                        GlobalSettings.Settings.DB_ChatUnanswered_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableChatSounds, true),
                         GlobalSettings.Settings.DB_ChatUnanswered_SoundRepeatFrequency) + "\r\n";
                     break;
-                case ChatManager.ChatWarningType.Notice:
+                case ChatManager.ChatWarningType.IdleSession1:
                     ChatManager.LogForDebugging("{0} - IDLE WARN - {1} normal, {2} new, {3} warning, {4} critical, {5} queue", UserHelper.ManagementUser.UserData.UserName, normalCount, newCount, warnCount, critCount, queueCount);
                     additionalScript += GenerateSoundScript(UserHelper.SelectedSkinVPath + "Sounds/Chat_Yellow.mp3",
-                        GlobalSettings.Settings.DB_ChatWarning_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DisableChatUnansweredSound, true),
+                        GlobalSettings.Settings.DB_ChatWarning_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableChatSounds, true),
                         GlobalSettings.Settings.DB_ChatWarning_SoundRepeatFrequency) + "\r\n";
                     useTitleFlash = true;
                     break;
-                case ChatManager.ChatWarningType.Critical:
+                case ChatManager.ChatWarningType.IdleSession2:
                     ChatManager.LogForDebugging("{0} - IDLE CRITICAL - {1} normal, {2} new, {3} warning, {4} critical, {5} queue", UserHelper.ManagementUser.UserData.UserName, normalCount, newCount, warnCount, critCount, queueCount);
                     additionalScript += GenerateSoundScript(UserHelper.SelectedSkinVPath + "Sounds/Chat_Red.mp3",
-                        GlobalSettings.Settings.DB_ChatCritical_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DisableChatUnansweredSound, true),
+                        GlobalSettings.Settings.DB_ChatCritical_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableChatSounds, true),
                         GlobalSettings.Settings.DB_ChatCritical_SoundRepeatFrequency) + "\r\n";
                     useTitleFlash = true;
                     break;
@@ -565,7 +565,7 @@ namespace BridaNix.MRS.Services
             try
             {
                 int userID = UserHelper.ManagementUser.UserID;
-                bool renderChatWindow = UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.DisplayChatPopouts, true);
+                bool renderChatWindow = UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.AutoPopupChat, true);
 
                 if (!renderChatWindow) return "";
 
@@ -638,7 +638,7 @@ namespace BridaNix.MRS.Services
         {
             try
             {
-                bool alertsEnabled = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DisplayAlerts, true);
+                bool alertsEnabled = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AutoPopupReminders, true);
 
                 if (!alertsEnabled)
                     return "";

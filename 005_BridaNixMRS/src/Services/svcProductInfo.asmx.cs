@@ -160,7 +160,7 @@ namespace BridaNix.MRS.Services
                     
                     // The settings are saved before the database user is touched. If that update
                     // fails afterwards, the new credentials still stand in the config.
-                    Global.Settings.Save(GlobalSettings.SettingsLocation.WebConfig);
+                    Global.Settings.Save(GlobalSettings.SettingsLocation.File);
                     // Drops the cache entry for the old username and password, so they stop being
                     // honoured from cache.
                     HttpRuntime.Cache.Remove("{7558AF61-C453-4efc-B1AF-1890E06E7EAF}" + prevUsername + prevPW);
@@ -259,7 +259,7 @@ namespace BridaNix.MRS.Services
                 {
                     // Loads the current config first, so the Save below writes back the existing
                     // settings plus these changes.
-                    Global.Settings.Load(GlobalSettings.SettingsLocation.WebConfig);
+                    Global.Settings.Load(GlobalSettings.SettingsLocation.File);
 
                     var connString = GenerateConnectionStringSql(serverName, catalogName, useIntegratedAuthentication, dbUsername, dbPassword);
 
@@ -284,14 +284,14 @@ namespace BridaNix.MRS.Services
                    Constants.DBPrefix = Global.Settings.DBPrefix;
 
 
-                    Global.Settings.Save(GlobalSettings.SettingsLocation.WebConfig, true);
+                    Global.Settings.Save(GlobalSettings.SettingsLocation.File, true);
 
                     //Reload all settings to ensure everything is in order
                     try
                     {
                         // A failed reload is ignored, so the call can still succeed with only the
                         // web.config settings applied.
-                        Global.Settings.Load(GlobalSettings.SettingsLocation.UserConfig2);
+                        Global.Settings.Load(GlobalSettings.SettingsLocation.File);
                     }
                     catch (Exception) { }
 
@@ -511,7 +511,7 @@ namespace BridaNix.MRS.Services
                 try
                 {
                     if (success)
-                        GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.User, "LastActivationResult", "Success");
+                        GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Licensing, "LastActivationResult", "Success");
                 }
                 catch { }
                 Global.RefreshApplicationFriendlyName();

@@ -108,13 +108,13 @@ namespace BridaNix.MRS.Services
             {
                 UserEntity user = UserCache.GetByUserID(userID);
                 TicketEntity ticketEntity = TicketEntity.GetByTicketNumber(ticketNumber);
-                ticketEntity.TicketStatusID = TicketStatusEntity.TicketStatuses.Closed;
+                ticketEntity.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Closed;
                 if (closingComment.Trim() != "")
                 {
 					string messageText = string.Format("This ticket has been closed by {0} through web services.", user.DisplayName);
 					AddNote(user.UserID, ticketEntity.TicketID, messageText + "\r\n\r\nMessage: " + closingComment, "note", false);
                 }
-                ticketEntity.Save(user.UserID, InterfaceUsedTypes.Win);
+                ticketEntity.Save(user.UserID, InterfaceUsedTypes.WebService);
             }
             catch (Exception ex)
             {
@@ -203,11 +203,11 @@ namespace BridaNix.MRS.Services
                 ticket.DateOpenedUTC = DateTime.UtcNow;
                 ticket.IdleStartTimeUTC = ticket.DateOpenedUTC;
                 ticket.Subject = subject;
-                ticket.TicketStatusID = TicketStatusEntity.TicketStatuses.Open;
+                ticket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
                 ticket.CustomerEmailAddress = fromAddress;
                 ticket.ReplyCountIn = 1;
-                ticket.TicketPriorityID = TicketPriorityEntity.TicketPriorities.Normal;
-                TicketAssignments.SaveAndAssignTicketToAvailableAgent(ticket, userID, InterfaceUsedTypes.Win);
+                ticket.TicketPriorityID = (int)TicketPriorityEntity.TicketPriorityTypes.Normal;
+                TicketAssignments.SaveAndAssignTicketToAvailableAgent(ticket, userID, InterfaceUsedTypes.WebService);
 
                 TicketHelperFunctions.CreateDefaultTicketFields(ticket.TicketID, fromAddress);
 
@@ -231,8 +231,8 @@ namespace BridaNix.MRS.Services
                 tm.ToCustomer = false;
                 tm.TicketID = ticket.TicketID;
                 tm.IsFirstMessageOfTicket = true;
-                ticket.Save(userID, InterfaceUsedTypes.Win);
-                tm.Save(userID, InterfaceUsedTypes.Win, out ticket);
+                ticket.Save(userID, InterfaceUsedTypes.WebService);
+                tm.Save(userID, InterfaceUsedTypes.WebService, out ticket);
                 ticket.SetToUnindexed();
                 if (sendAutoResponder)
                     TicketHandling.SendAutoResponderIfNeeded(department, tm, "");
@@ -325,12 +325,12 @@ namespace BridaNix.MRS.Services
                 ticket.DateOpenedUTC = dateOpened;
                 ticket.IdleStartTimeUTC = dateOpened;
                 ticket.Subject = subject;
-                ticket.TicketStatusID = setWaiting ? TicketStatusEntity.TicketStatuses.Waiting : TicketStatusEntity.TicketStatuses.Open;
+                ticket.TicketStatusID = setWaiting ? (int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer : (int)TicketStatusEntity.TicketStatusTypes.Open;
                 ticket.CustomerEmailAddress = toAddress;
                 ticket.ReplyCountOut = 1;
                 ticket.UserID = assignedUserID;
-                ticket.TicketPriorityID = TicketPriorityEntity.TicketPriorities.Normal;
-                ticket.Save(userID, InterfaceUsedTypes.Win);
+                ticket.TicketPriorityID = (int)TicketPriorityEntity.TicketPriorityTypes.Normal;
+                ticket.Save(userID, InterfaceUsedTypes.WebService);
                 TicketDebugLog.Append(" - ticket number {0}", ticket.TicketNumber);
 
                 UserInGroupEntity.CountTicketAssigned(group.GroupID, assignedUserID);
@@ -349,8 +349,8 @@ namespace BridaNix.MRS.Services
                 tm.ToCustomer = true;
                 tm.TicketID = ticket.TicketID;
                 tm.IsFirstMessageOfTicket = true;
-                ticket.Save(userID, InterfaceUsedTypes.Win);
-                tm.Save(userID, InterfaceUsedTypes.Win, out ticket);
+                ticket.Save(userID, InterfaceUsedTypes.WebService);
+                tm.Save(userID, InterfaceUsedTypes.WebService, out ticket);
 
                 // Now format like an email and send it
                 Encoding enc = GlobalSettings.Settings.EmailTextEncoding;
@@ -367,42 +367,28 @@ namespace BridaNix.MRS.Services
                     bodyHtml = bodyHtmlResult.text;
                 }
 
-                Abderaware.Net.Mime.Message message;
+                MimeKit.MimeEntity messageBody;
                 if (isHtml)
                 {
-                    message = new Abderaware.Net.Mime.Message("multipart", "alternative");
-
-                    Abderaware.Net.Mime.Part textPart = new Abderaware.Net.Mime.Part("text", "plain");
-                    textPart.Body = body2;
-                    textPart.ContentSubtypeParameters.Remove("charset");
-                    textPart.ContentSubtypeParameters.Add("charset", bodyEncodedResult.encoding.BodyName);
-                    textPart.Headers["Content-Transfer-Encoding"] = new Abderaware.Net.Mime.Header("Content-Transfer-Encoding", (bodyEncodedResult.transferEncoding == EvbeDex.Common.Text.EncodedResult.TransferEncodings.QuotedPrintable) ? "quoted-printable" : "7bit");
-                    message.Parts.Add(textPart);
-
-                    Abderaware.Net.Mime.Part htmlPart = new Abderaware.Net.Mime.Part("text", "html");
-                    htmlPart.Body = bodyHtml;
-                    htmlPart.ContentSubtypeParameters.Remove("charset");
-                    htmlPart.ContentSubtypeParameters.Add("charset", bodyHtmlResult.encoding.BodyName);
-                    htmlPart.Headers["Content-Transfer-Encoding"] = new Abderaware.Net.Mime.Header("Content-Transfer-Encoding", (bodyHtmlResult.transferEncoding == EvbeDex.Common.Text.EncodedResult.TransferEncodings.QuotedPrintable) ? "quoted-printable" : "7bit");
-                    message.Parts.Add(htmlPart);
+                    MimeKit.Multipart alternative = new MimeKit.Multipart("alternative");
+                    alternative.Add(EncodedTextPart("plain", body2, bodyEncodedResult));
+                    alternative.Add(EncodedTextPart("html", bodyHtml, bodyHtmlResult));
+                    messageBody = alternative;
                 }
                 else
                 {
-                    message = new Abderaware.Net.Mime.Message("text", "plain");
-                    message.Body = body2;
-                    message.ContentSubtypeParameters.Remove("charset");
-                    message.ContentSubtypeParameters.Add("charset", bodyEncodedResult.encoding.BodyName);
-                    message.Headers["Content-Transfer-Encoding"] = new Abderaware.Net.Mime.Header("Content-Transfer-Encoding", (bodyEncodedResult.transferEncoding == EvbeDex.Common.Text.EncodedResult.TransferEncodings.QuotedPrintable) ? "quoted-printable" : "7bit");
+                    messageBody = EncodedTextPart("plain", body2, bodyEncodedResult);
                 }
+                MimeKit.MimeMessage message = new MimeKit.MimeMessage() { Body = messageBody };
 
                 EvbeDex.Common.Text.EncodedResult subjectResult = EvbeDex.Common.Text.Encoder.EncodeHeaderString(subject, enc, "Subject: ");
-                message.Subject = string.Format("[{0}] {1}", ticket.TicketNumber, subjectResult.text);
+                message.Headers.Replace(EncodedHeader("Subject", string.Format("[{0}] {1}", ticket.TicketNumber, subjectResult.text)));
 
                 EvbeDex.Common.Text.EncodedResult displayNameResult = EvbeDex.Common.Text.Encoder.EncodeHeaderString(smtpAccount.FromFriendlyName, enc, "From: \"", false);
-                message.From = StringUtilities.ToFriendlyEmail(smtpAccount.FromAddress, displayNameResult.text, new string[] { "", "" });
-                message.ReplyTo = StringUtilities.ToFriendlyEmail(smtpAccount.FromAddress, displayNameResult.text);
-                message.To = MailHelper.GetEmails(emailsTo);
-                message.Date = Abderaware.Net.Mime.Rfc822DateTime.ToString(DateTime.Now);
+                message.Headers.Replace(EncodedHeader("From", StringUtilities.ToFriendlyEmail(smtpAccount.FromAddress, displayNameResult.text, new string[] { "", "" })));
+                message.Headers.Replace(EncodedHeader("Reply-To", StringUtilities.ToFriendlyEmail(smtpAccount.FromAddress, displayNameResult.text)));
+                message.Headers.Replace(EncodedHeader("To", MailHelper.GetEmails(emailsTo)));
+                message.Headers.Replace(EncodedHeader("Date", MimeKit.Utils.DateUtils.FormatDate(DateTimeOffset.Now)));
 
                 string domainInFromAddress = "";
                 try
@@ -415,18 +401,14 @@ namespace BridaNix.MRS.Services
                     domainInFromAddress = "";
                 }
 
-                Abderaware.Net.Mime.Header messageIDHeader = new Abderaware.Net.Mime.Header()
-                { Name = "Message-ID", Value = string.Format("<{0}{1}>", Guid.NewGuid().ToString().Replace("-", ""), domainInFromAddress) };
-
-                message.Headers.Add(messageIDHeader);
-                message.Headers.Add(new Abderaware.Net.Mime.Header("x-st-department", department.DepartmentID.ToString()));
-                message.Headers.Add(new Abderaware.Net.Mime.Header("x-st-recipients", GetRecipientsXHeaderValue(emailsTo, "", "")));
-                message.Headers.Add(new Abderaware.Net.Mime.Header("x-st-replyid", tm.TicketMessageID.ToString()));
+                message.Headers.Replace(EncodedHeader("Message-ID", string.Format("<{0}{1}>", Guid.NewGuid().ToString().Replace("-", ""), domainInFromAddress)));
+                message.Headers.Add(EncodedHeader("x-st-department", department.DepartmentID.ToString()));
+                message.Headers.Add(EncodedHeader("x-st-recipients", GetRecipientsXHeaderValue(emailsTo, "", "")));
+                message.Headers.Add(EncodedHeader("x-st-replyid", tm.TicketMessageID.ToString()));
 
                 string randomFileName = Guid.NewGuid().ToString().Replace("-", "") + ".eml";
                 string filePath = System.IO.Path.Combine(GlobalSettings.DynamicSiteInfo.SpoolDirectoryOut, randomFileName);
-                message.WriteToFile(filePath);
-                message.Dispose();
+                message.WriteTo(filePath);
 
                 result.RequestResult = ticket.TicketNumber;
             }
@@ -446,6 +428,30 @@ namespace BridaNix.MRS.Services
             string[] emails = new string[] { emailsTo, emailsCC, emailsBCC };
             List<string> recipientEmailAddresses = MailHelper.ExtractEmailAddresses(emails);
             return MailHelper.GetXRecipientHeaderValue(recipientEmailAddresses);
+        }
+
+        /// <summary>
+        /// A text part whose body the Encoder has already encoded: it is written as it is, with the
+        /// charset and transfer encoding the Encoder chose.
+        /// </summary>
+        private static MimeKit.MimePart EncodedTextPart(string subtype, string encodedText, EvbeDex.Common.Text.EncodedResult encoded)
+        {
+            MimeKit.ContentEncoding transferEncoding = (encoded.transferEncoding == EvbeDex.Common.Text.EncodedResult.TransferEncodings.QuotedPrintable) ? MimeKit.ContentEncoding.QuotedPrintable : MimeKit.ContentEncoding.SevenBit;
+            MimeKit.MimePart part = new MimeKit.MimePart("text", subtype);
+            part.ContentType.Charset = encoded.encoding.BodyName;
+            part.ContentTransferEncoding = transferEncoding;
+            part.Content = new MimeKit.MimeContent(new System.IO.MemoryStream(System.Text.Encoding.ASCII.GetBytes(encodedText)), transferEncoding);
+            return part;
+        }
+
+        /// <summary>
+        /// A header whose value is already encoded (RFC 2047 words, addresses): it is written as it is.
+        /// </summary>
+        private static MimeKit.Header EncodedHeader(string name, string value)
+        {
+            MimeKit.Header header = new MimeKit.Header(name, string.Empty);
+            header.SetRawValue(System.Text.Encoding.ASCII.GetBytes(" " + value + "\r\n"));
+            return header;
         }
 
         [WebMethod(Description = "Returns the total number of open tickets for the specified agent")]
@@ -570,8 +576,8 @@ namespace BridaNix.MRS.Services
                 else
                     ticket.ReplyCountIn += 1;
                 ticket.IdleStartTimeUTC = DateTime.UtcNow;
-                ticket.Save(userID, InterfaceUsedTypes.Win);
-                tm.Save(userID, InterfaceUsedTypes.Win, out ticket);
+                ticket.Save(userID, InterfaceUsedTypes.WebService);
+                tm.Save(userID, InterfaceUsedTypes.WebService, out ticket);
                 ticket.SetToUnindexed();
                 TicketHandling.EnsureTicketAssigned(ticket, null);
             }
@@ -1039,8 +1045,8 @@ namespace BridaNix.MRS.Services
                             break;
                     }
 
-                    ticket.Save(userID, InterfaceUsedTypes.Win);
-                    tm.Save(userID, InterfaceUsedTypes.Win, out ticket);
+                    ticket.Save(userID, InterfaceUsedTypes.WebService);
+                    tm.Save(userID, InterfaceUsedTypes.WebService, out ticket);
                     ticket.SetToUnindexed();
                 }
             }
@@ -1079,18 +1085,18 @@ namespace BridaNix.MRS.Services
                     TicketHandling.AddComment(ticket.TicketID, userID, CommentTypeEntity.CommentTypes.TransferNote, transferComment);
                 GroupEntity targetGroup = GroupCache.Get(targetGroupID);
 
-                TicketAssignments.TransferTicket(ticket, userID, targetGroup.DepartmentID, targetGroupID, targetAgentID, InterfaceUsedTypes.Win);
+                TicketAssignments.TransferTicket(ticket, userID, targetGroup.DepartmentID, targetGroupID, targetAgentID, InterfaceUsedTypes.WebService, null);
                 int intTicketStatus = -1;
                 switch (ticketStatus.ToLowerInvariant())
                 {
                     case "open":
-                        intTicketStatus = TicketStatusEntity.TicketStatuses.Open;
+                        intTicketStatus = (int)TicketStatusEntity.TicketStatusTypes.Open;
                         break;
                     case "waiting":
-                        intTicketStatus = TicketStatusEntity.TicketStatuses.Waiting;
+                        intTicketStatus = (int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer;
                         break;
                     case "closed":
-                        intTicketStatus = TicketStatusEntity.TicketStatuses.Closed;
+                        intTicketStatus = (int)TicketStatusEntity.TicketStatusTypes.Closed;
                         TicketDebugLog.Append("Ticket closed during web service transfer call - ticket number {0}", ticket.TicketNumber);
                         break;
                 }
@@ -1099,7 +1105,7 @@ namespace BridaNix.MRS.Services
                 {
                     ticket = TicketEntity.Get(ticket.TicketID);
                     ticket.TicketStatusID = intTicketStatus;
-                    ticket.Save(userID, InterfaceUsedTypes.Win);
+                    ticket.Save(userID, InterfaceUsedTypes.WebService);
                 }
                 if (ticket.UserID != oldAgentID)
                     TicketHandling.SendForwardToAgent(ticket);

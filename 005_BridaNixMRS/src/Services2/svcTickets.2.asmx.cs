@@ -55,6 +55,14 @@ namespace BridaNix.MRS.Services2
             /// </summary>
             [WebServiceDescription("The date and time the part was created, in GMT.")]
             public DateTime CreationDateUtc;
+
+            /// <summary>
+            /// The values of Type.
+            /// </summary>
+            public static class PartType
+            {
+                public const int Message = 1;
+            }
         }
 
         /// <summary>

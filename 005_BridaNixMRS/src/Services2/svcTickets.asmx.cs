@@ -6,6 +6,7 @@ using System.Net.Mail;
 using System.Web.Services;
 using EvbeDex.Common.ExtensionMethods;
 using BridaNix.Data;
+using BridaNix.Data.HelperClasses;
 using EvbeDex.Web;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.HelperClasses;
@@ -106,7 +107,7 @@ namespace BridaNix.MRS.Services2
                     return new StringRequestResult()
                     {
                         ResultCode = -3,
-                        Message = "Department " + department.DisplayName.GetTranslation() + " must have a front-line group to use this web service",
+                        Message = "Department " + TranslationHelper.GetTranslation(department.DisplayName) + " must have a front-line group to use this web service",
                         Result = false
                     };
                 }
@@ -127,18 +128,18 @@ namespace BridaNix.MRS.Services2
                 // We will start by creating the ticket header
                 DateTime now = DateTime.UtcNow;
                 TicketEntity newTicket = new TicketEntity();
-                newTicket.TicketNumber = BridaNix.HelperClasses.RandomNumberFactory.GenerateNumber();
+                newTicket.TicketNumber = TicketEntity.GenerateTicketNumber(now);
                 newTicket.DepartmentID = group.DepartmentID;
                 newTicket.GroupID = group.GroupID;
                 newTicket.DateOpenedUTC = dateOpenedUTC ?? now;
                 newTicket.IdleStartTimeUTC = dateIdleStartTime ?? now;
                 newTicket.Subject = subject;
-                newTicket.TicketStatusID = setWaiting ? TicketStatus.ID_Holding : TicketStatus.ID_Open;
+                newTicket.TicketStatusID = setWaiting ? (int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer : (int)TicketStatusEntity.TicketStatusTypes.Open;
                 newTicket.CustomerEmailAddress = toAddress;
                 newTicket.ReplyCountOut = 1;
                 newTicket.UserID = userToChargeToId;
-                newTicket.TicketPriorityID = TicketPriority.ID_Default;
-                newTicket.Save(userId);
+                newTicket.TicketPriorityID = (int)TicketPriorityEntity.TicketPriorityTypes.Normal;
+                newTicket.Save(userId, InterfaceUsedTypes.WebService);
                 TicketDebugLog.Append(" - ticket number {0}", newTicket.TicketNumber);
 
                 if (!setWaiting)
@@ -153,7 +154,7 @@ namespace BridaNix.MRS.Services2
                 TicketMessageEntity newMessage = new TicketMessageEntity();
                 newMessage.DateReceivedUTC = dateFirstMessageReceived ?? now;
                 newMessage.Subject = subject;
-                newMessage.FromAddress = department.DisplayName.GetTranslation();
+                newMessage.FromAddress = TranslationHelper.GetTranslation(department.DisplayName);
                 newMessage.UserID_From = userId;
                 newMessage.ShowAllMessageContent = true;
                 newMessage.ToAddress = toAddress;
@@ -165,7 +166,7 @@ namespace BridaNix.MRS.Services2
                 // So just save it in its raw format in one field and the plain text it puts in the other field.
                 if (isHtml)
                 {
-                    newMessage.BodyText = HtmlConverter.HtmlToPlainText(body, false);
+                    newMessage.BodyText = HtmlConverter.HtmlToPlainText(body);
                     newMessage.BodyHtml = body;
                 }
                 else
@@ -175,8 +176,8 @@ namespace BridaNix.MRS.Services2
                 }
 
                 // Save the ticket and message
-                newTicket.Save(userId);
-                newMessage.Save(userId, ref newTicket);
+                newTicket.Save(userId, InterfaceUsedTypes.WebService);
+                newMessage.Save(userId, InterfaceUsedTypes.WebService, out newTicket);
 
                 // Go ahead and attempt to send the message out
                 if (sendEmail)
@@ -284,7 +285,7 @@ namespace BridaNix.MRS.Services2
                 // So just save it in its raw format in one field and the plain text it puts in the other field.
                 if (isHtml)
                 {
-                    newMessage.BodyText = HtmlConverter.HtmlToPlainText(body, false);
+                    newMessage.BodyText = HtmlConverter.HtmlToPlainText(body);
                     newMessage.BodyHtml = body;
                 }
                 else
@@ -307,13 +308,13 @@ namespace BridaNix.MRS.Services2
                 parentTicket.IdleStartTimeUTC = DateTime.UtcNow;
 
                 // Save the items to the DB
-                parentTicket.Save(userId);
-                newMessage.Save(userId, ref parentTicket);
+                parentTicket.Save(userId, InterfaceUsedTypes.WebService);
+                newMessage.Save(userId, InterfaceUsedTypes.WebService, out parentTicket);
 
                 // when the external body of a ticket part changes, the ticket needs to be updated in the ticket index
                 parentTicket.SetToUnindexed();
                 // Make sure that the ticket is assigned to the correct agent since assignments are customer triggered.
-                TicketHandling.EnsureTicketAssigned(parentTicket, true);
+                TicketHandling.EnsureTicketAssigned(parentTicket, null);
 
                 if (sendEmail)
                 {
@@ -371,19 +372,16 @@ namespace BridaNix.MRS.Services2
             switch (messageType.ToLowerInvariant())
             {
                 case "note":
-                    currentNote.CommentTypeID = TicketCommentType.Note;
+                    currentNote.CommentTypeID = (int)CommentTypeEntity.CommentTypes.Note;
                     break;
                 case "resolution":
-                    currentNote.CommentTypeID = TicketCommentType.Resolution;
+                    currentNote.CommentTypeID = (int)CommentTypeEntity.CommentTypes.Resolution;
                     break;
                 case "transfernote":
-                    currentNote.CommentTypeID = TicketCommentType.TransferNote;
-                    break;
-                case "followup":
-                    currentNote.CommentTypeID = TicketCommentType.FollowUp;
+                    currentNote.CommentTypeID = (int)CommentTypeEntity.CommentTypes.TransferNote;
                     break;
                 default:
-                    currentNote.CommentTypeID = TicketCommentType.Note;
+                    currentNote.CommentTypeID = (int)CommentTypeEntity.CommentTypes.Note;
                     break;
             }
             currentNote.IsIndexed = false;
@@ -406,6 +404,18 @@ namespace BridaNix.MRS.Services2
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Sends a message of the ticket to its recipients through the outgoing spool, from the
+        /// given SMTP account of the ticket's department.
+        /// </summary>
+        private static void SendTicketResponseEmail(TicketEntity ticket, TicketMessageEntity message, SmtpAccountEntity smtpAccount, bool isHtml)
+        {
+            DepartmentEntity department = BridaNix.Data.Caching.DepartmentCache.Get(ticket.DepartmentID);
+            string from = BridaNix.Data.Utilities.StringUtilities.ToFriendlyEmail(smtpAccount.FromAddress, smtpAccount.FromFriendlyName);
+            BridaNix.HelperClasses.Email.MailHelper.AddMessageToSpool(ticket.TicketNumber, message.TicketMessageID.ToString(), department, message.ToAddress, from,
+                message.Subject, message.CcAddresses, string.Empty, isHtml ? message.BodyHtml : message.BodyText, isHtml, (TicketAttachmentEntity[])null, BridaNix.HelperClasses.Email.MessageType.TicketReply);
         }
 
         /// <summary>

@@ -9,7 +9,6 @@ using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.Services;
-using DataSorting = BridaNix.Data.HelperClasses.DataSorting;
 using EvbeDex.Common.ExtensionMethods;
 using EvbeDex.Common.TimeZone;
 
@@ -203,11 +202,11 @@ namespace BridaNix.MRS.Services2
                     // The saves run once per key/value line, not once after the loop. Ten property
                     // lines cause ten ticket saves, ten message saves and ten unindex calls. Each
                     // save persists every change applied so far in this call.
-                    ticket.Save(mgtUserID, InterfaceUsedTypes.Api);
+                    ticket.Save(mgtUserID, InterfaceUsedTypes.WebService);
                     // The ticket is passed by ref, so this save may replace the local ticket
                     // reference. Later lines in the loop then edit whatever instance this call
                     // leaves behind.
-                    message.Save(mgtUserID, InterfaceUsedTypes.Api, ref ticket, false, null);
+                    message.Save(mgtUserID, InterfaceUsedTypes.WebService, ref ticket, false, null);
                     // Each write marks the ticket unindexed so its stored content is indexed again
                     // from the new values.
                     ticket.SetToUnindexed();
@@ -270,7 +269,7 @@ namespace BridaNix.MRS.Services2
                 //Update the ticket
                 GroupEntity targetGroup = BridaNix.Data.Caching.GroupCache.Get(targetGroupID);
 
-                TicketAssignments.TransferTicket(ticket, mgtUserID, targetGroup.DepartmentID, targetGroupID, targetAgentID, InterfaceUsedTypes.Api);
+                TicketAssignments.TransferTicket(ticket, mgtUserID, targetGroup.DepartmentID, targetGroupID, targetAgentID, InterfaceUsedTypes.WebService, null);
 
                 int toTicketStatusID = -1;
                 // Status names are matched ignoring case, and "active" is accepted as a synonym
@@ -300,7 +299,7 @@ namespace BridaNix.MRS.Services2
                     // earlier.
                     ticket = TicketEntity.Get(ticket.TicketID);
                     ticket.TicketStatusID = toTicketStatusID;
-                    ticket.Save(mgtUserID, InterfaceUsedTypes.Api);
+                    ticket.Save(mgtUserID, InterfaceUsedTypes.WebService);
                 }
 
                 // If the agent has changed, send a forward to the new agent
@@ -391,12 +390,12 @@ namespace BridaNix.MRS.Services2
                 // The ticket is moved to status 4 locally before the background transfer starts.
                 // The original status is kept so the thread receives it. If the status change is
                 // refused, nothing is transferred and the call still reports success.
-                bool updateSuccess       = ticket.ChangeStatus(4, TicketEntity.StatusChangeType.AutomaticAfterMessageProcess);
+                bool updateSuccess       = ticket.ChangeStatus(4, TicketEntity.StatusChangeType.Agent);
                 if (updateSuccess)
                 {
                     // This save is attributed to the management user, not the caller. The caller's
                     // ID goes to the thread as UserID.
-                    ticket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Api);
+                    ticket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.WebService);
 
                     int toTicketStatusID = -1;
                     // A null ticketStatus throws here, after the ticket has already been saved

@@ -11,7 +11,9 @@ using System.Web.Services;
 using System.Web.Services.Protocols;
 using BridaNix.Data;
 using BridaNix.HelperClasses;
+using BridaNix.HelperClasses.AsyncNotifications;
 using BridaNix.HelperClasses.BusinessLogic;
+using BridaNix.HelperClasses.Licensing;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.HelperClasses.HTTPHandlers;
 using EvbeDex.Common.ExtensionMethods;
@@ -364,14 +366,14 @@ namespace BridaNix.MRS.Services2
             // Add them to the list first since they won't change and should be simple
             foreach (var group in groups)
             {
-                var department = BridaNix.Data.Caching.DepartmentCache.Get(group.DepartmentID);
+                var department = DepartmentEntity.Cache.Get(group.DepartmentID);
 
                 result.Contacts.Add(new ContactItem { CountryCode = "", DisplayName = department.DisplayName + " / " + group.GroupName, Extension = group.VoipExtension.GetValueOrDefault().ToInvariantString(), IsGroup = true, PhoneNumber = "", UserID = null, GroupID = group.GroupID, VoipAccountGuid = null, IsAvailable = true, IsBusy = false });
             }
 
             foreach (var voipAccount in VoipAccountEntityBase.GetAll().OrderBy(p => p.PublicExtension))
             {
-                var user = BridaNix.Data.Caching.UserCache.GetByUserID(voipAccount.UserID);
+                var user = UserEntity.Cache.Get(voipAccount.UserID);
 
                 if (user != null)
                     result.Contacts.Add(new ContactItem
@@ -385,7 +387,7 @@ namespace BridaNix.MRS.Services2
                         GroupID = voipAccount.GroupID,
                         VoipAccountGuid = voipAccount.VoipAccountGuid,
                         IsAvailable = voipAccount.IsAvailable,
-                        IsBusy = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(voipAccount.UserID, UserSettingEntity.Keys.IsAFK, false) || voipAccount.IsBusy
+                        IsBusy = UserSettingEntity.Cache.GetBoolSetting(voipAccount.UserID, UserSettingEntity.Keys.IsAFK, false) || voipAccount.IsBusy
                     });
             }
             #endregion
@@ -450,12 +452,12 @@ namespace BridaNix.MRS.Services2
                     DepartmentID = voipAccount.DepartmentID,
                     GroupID = voipAccount.GroupID,
                     IsAvailable = voipAccount.IsAvailable,
-                    IsBusy = BridaNix.Data.Caching.UserSettingsCache.GetBoolSetting(securityUser.UserID, UserSettingEntity.Keys.IsAFK, false) || voipAccount.IsBusy
+                    IsBusy = UserSettingEntity.Cache.GetBoolSetting(securityUser.UserID, UserSettingEntity.Keys.IsAFK, false) || voipAccount.IsBusy
                 };
 
                 #region Get the main contact(logo) associated with the agent.
-                DepartmentEntity department = BridaNix.Data.Caching.DepartmentCache.Get(voipAccount.DepartmentID);
-                BrandEntity brand = department != null ? BridaNix.Data.Caching.BrandCache.Get(department.BrandID) : null;
+                DepartmentEntity department = DepartmentEntity.Cache.Get(voipAccount.DepartmentID);
+                BrandEntity brand = department != null ? BrandEntity.Cache.Get(department.BrandID) : null;
                 int? logoID = brand != null ? brand.PublicSiteLogoFileID : 0;
                 #endregion
 
@@ -616,10 +618,10 @@ namespace BridaNix.MRS.Services2
 
             VoipAccountEntity.UpdateAvailability(securityUser.UserID, !goAFK);
 
-            BridaNix.Data.Caching.AFKStatusCache.InvalidateAFKStatuses(); //clear the cache so it has to reload all afk statuses
+            UserEntity.AFKStatusCache.Clear(); //clear the cache so it has to reload all afk statuses
 
             // Set user in groups
-            foreach (var userInGroup in BridaNix.Data.Caching.UserInGroupCache.GetByUserID(securityUser.UserID))
+            foreach (var userInGroup in UsersInGroupEntity.Cache.GetByUserID(securityUser.UserID))
             {
                 if (goAFK)
                 {
@@ -641,7 +643,7 @@ namespace BridaNix.MRS.Services2
                 UserTimingEntity.SetCurrentStatus(userInGroup.UserID, userInGroup.DepartmentID, userInGroup.GroupID, userInGroup.IsActiveForTickets, userInGroup.IsActiveForChats, goAFK);
             }
 
-            BridaNix.Data.Caching.UserInGroupCache.Clear(); //clear the cache so it has to reload all users in groups
+            UsersInGroupEntity.Cache.Clear(); //clear the cache so it has to reload all users in groups
 
             // Clear Caches
             ChatScriptingHandler.ResetChatStatusCache();    
