@@ -280,7 +280,7 @@ namespace BridaNix.MRS.Alerts
             HyperContextMenuUser.CreateMenu(HyperGridUser, null, btnDismiss);
             HyperContextMenuSystem.CreateMenu(HyperGridSystem, null, btnDismiss);
             TabStrip.MultiPageID = MP1.UniqueID;
-            PopupStyle = PopupType.NoSelect;
+            PopupStyle = PopupType.None;
 
             if (Master is EvbeDex.MasterPages.V5.InnerPopup)
             {

@@ -21,7 +21,7 @@ namespace BridaNix.MRS.Alerts
         {
             base.OnInit(e);
 
-            this.PopupStyle = PopupType.AjaxModalPopup;
+            this.PopupStyle = PopupType.None;
             this.isSystemLevel = Request.QueryString["level"] != null && Request.QueryString["level"] == "system";
             this.CategorySetting.SelectedIndexChanged += this.CategorySetting_SelectedIndexChanged;
             this.OkButton.Click += this.OkButton_Click;

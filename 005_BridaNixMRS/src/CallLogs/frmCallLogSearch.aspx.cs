@@ -13,6 +13,8 @@ using BridaNix.MRS.Common.Controls;
 using System.Web;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.HelperClasses.Indexing;
+using BridaNix.Common;
+using BridaNix.Data.Enumerations;
 
 namespace BridaNix.MRS.CallLogs
 {
@@ -164,7 +166,7 @@ namespace BridaNix.MRS.CallLogs
         {
             FieldControls.Clear();
             // Don't want to show blank required fields in the search fields, the values are only warnings in that case
-            var customDataFieldEntities = BridaNix.Data.Caching.CustomDataFieldCache.GetAll();
+            var customDataFieldEntities = CustomDataFieldEntity.Cache.GetAll();
             // Each field is cloned and its default is blanked. This keeps a search field from
             // starting with a default value and filtering on it without the agent choosing it.
             foreach (var customField in customDataFieldEntities)
@@ -186,8 +188,8 @@ namespace BridaNix.MRS.CallLogs
             // and group IDs.
             ddlGroup.Items.Add(new ListItem(GlobalStrings.AllGroups, ""));
 
-            List<DepartmentEntity> departments = BridaNix.Data.Caching.DepartmentCache.GetAll();
-            List<GroupEntity> groups = BridaNix.Data.Caching.GroupCache.GetViewableByUser(UserHelper.ManagementUser.UserID, UserHelper.ManagementUser.IsSysAdmin);
+            List<DepartmentEntity> departments = DepartmentEntity.Cache.GetAll();
+            List<GroupEntity> groups = GroupEntity.Cache.GetViewableByUser(UserHelper.ManagementUser.UserID, UserHelper.ManagementUser.IsSysAdmin);
             // Departments and groups are sorted by name, ignoring case in the current culture. A
             // group is listed only under its own department, and deleted or internal ones are
             // skipped at both levels.
@@ -231,7 +233,7 @@ namespace BridaNix.MRS.CallLogs
             ddlAgent.Items.Add(new ListItem(GlobalStrings.QueueUser, UserEntity.User_Queue.ToString()));
 
             // Get All Agents & Sys Admins...
-            List<UserEntity> allUsers = BridaNix.Data.Caching.UserCache.GetAllAgents();
+            List<UserEntity> allUsers = UserEntity.Cache.GetAllAgents();
             foreach (UserEntity user in allUsers.OrderBy(p => p.DisplayName, StringComparer.CurrentCultureIgnoreCase))
             {
                 ListItem newItem = new ListItem(user.FullName, user.UserID.ToString());
@@ -505,7 +507,7 @@ namespace BridaNix.MRS.CallLogs
         public void RegisterGroupListScript()
         {
             StringBuilder optGroupFormat = new StringBuilder("$(function() { ");
-            List<DepartmentEntity> departments = BridaNix.Data.Caching.DepartmentCache.GetAll();
+            List<DepartmentEntity> departments = DepartmentEntity.Cache.GetAll();
             foreach (DepartmentEntity department in departments)
             {
                 if (department.IsInternal || department.IsDeleted)

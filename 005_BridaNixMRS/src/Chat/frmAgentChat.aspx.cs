@@ -180,7 +180,7 @@ namespace BridaNix.MRS.Chat
 			{
 				if (TheChat.ChatNumber.Length > 0)
 				{
-					ScriptManager.RegisterClientScriptBlock(Page, GetType(), "OpenInviteWindow", "parent." + ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Manual, TheChat.ChatNumber), true);
+					ScriptManager.RegisterClientScriptBlock(Page, GetType(), "OpenInviteWindow", "parent." + ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Private, TheChat.ChatNumber), true);
 				}
 			}
 		}
@@ -319,7 +319,7 @@ namespace BridaNix.MRS.Chat
 		private void EndChatIcon_Click(object sender, EventArgs e)
 		{
 			var chat = ChatEntity.GetFromNumber(ChatNumber);
-			ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatEnded, chat, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Web);
+			ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatEnded, chat, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
 			ChatManager.CloseSession(UserHelper.ManagementUser.UserID, ChatNumber);
 			EndChatIcon.Visible = false;
 			PushPageIcon.Visible = false;
@@ -345,7 +345,7 @@ namespace BridaNix.MRS.Chat
 				oldUserID = TheChat.UserID;
 			}
 
-            ChatHelper.TakeOwnership(ChatNumber, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Web);
+            ChatHelper.TakeOwnership(ChatNumber, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
 			TakeOwnershipIcon.Visible = false;
 			var chatEntry = GetTakeOwnerShipChatEntry(oldUserID, UserHelper.ManagementUser.UserID);
 			ChatManager.SubmitChatEntry(UserHelper.ManagementUser.UserID, string.Empty, ChatNumber, chatEntry, ChatParticpantType.Agent);
@@ -371,7 +371,7 @@ namespace BridaNix.MRS.Chat
 			var oldUser = UserCache.GetByUserID(oldUserID);
 			var newUser = UserCache.GetByUserID(newUserID);
 			var msgBody = string.Format(Data.Strings.Chat.frmAgentChat.ChatOwnershipTaken, newUser.DisplayNameForChat, oldUser.DisplayNameForChat);
-			return new ChatEntry(string.Empty, msgBody, ChatMessageEntity.ChatSenderTypes.Community) { viewRestriction = ChatViewRestriction.GroupOnly };
+			return new ChatEntry(string.Empty, msgBody, ChatMessageEntity.ChatSenderTypes.FromAgent) { viewRestriction = ChatViewRestriction.Agent };
 		}
 	}
 }

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Web;
 using BridaNix.Data;
-using static BridaNix.Data.Strings;
+using BridaNix.Data.Strings;
 using BridaNix.HelperClasses;
 using BridaNix.MRS.Services;
 using EvbeDex.Web;
@@ -11,6 +11,9 @@ using EvbeDex.Web.Controls;
 using EvbeDex.Events;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.Main.WebParts;
+using EvbeDex.Web.Controls.ContentDisplay;
+using BridaNix.HelperClasses.ContentDisplay;
+using BridaNix.Data.HelperClasses.Indexing;
 using System.Text;
 
 namespace BridaNix.MRS.Chat

@@ -306,7 +306,7 @@ namespace BridaNix.MRS.Chat
             {
                 //Open the window to invite an agent to help in this chat
                 ScriptManager.RegisterClientScriptBlock(Page, GetType(), "OpenInviteWindow", "parent.parent." + ChatChannelScriptHelper.GetInvitePopupScript(
-                 ChatChannelInviteEntity.InvitationTypes.ChatTarget, TheChat.ChatNumber), true);
+                 ChatChannelInviteEntity.InvitationTypes.ChatRelated, TheChat.ChatNumber), true);
             }
         }
 
@@ -453,7 +453,7 @@ namespace BridaNix.MRS.Chat
             // The chat is read again so the stop event is logged against its current state. The
             // event is stored before the session closes.
             var currenChat = ChatEntity.GetFromNumber(ChatNumber);
-            ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatSessionStop, currenChat, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Desktop);
+            ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatSessionStop, currenChat, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
             ChatManager.CloseSession(UserHelper.ManagementUser.UserID, ChatNumber);
             EndChatIcon.Visible = false;
             PushPageIcon.Visible = false;
@@ -478,11 +478,11 @@ namespace BridaNix.MRS.Chat
             {
                 currentAssignedUserID = TheChat.UserID;
             }
-            ChatHelper.TakeOwnership(ChatNumber, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Desktop);
+            ChatHelper.TakeOwnership(ChatNumber, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
             TakeOwnershipIcon.Visible = false;
             // User 0, or any user not found in the cache, is shown as the queue in the message.
             ChatEntry chatEntry = GetTakeOwnerShipChatEntry(currentAssignedUserID, UserHelper.ManagementUser.UserID);
-            ChatManager.SubmitChatEntry(UserHelper.ManagementUser.UserID, "", ChatNumber, chatEntry, ChatParticpantType.User);
+            ChatManager.SubmitChatEntry(UserHelper.ManagementUser.UserID, "", ChatNumber, chatEntry, ChatParticpantType.Agent);
 
             // TheChat was loaded before the ownership change, so the UserID sent to the client
             // comes from that copy.
@@ -533,8 +533,8 @@ namespace BridaNix.MRS.Chat
             string message = string.Format(
                 Strings.Chat.frmChatPreview.ChatOwnershipTaken,
                 newUserName, oldUserName);
-			ChatEntry takeOwnerShipChatEntry = new ChatEntry("", message, ChatMessageEntity.ChatSenderTypes.System);
-			takeOwnerShipChatEntry.viewRestriction = ChatViewRestriction.OwnersAndStaff;
+			ChatEntry takeOwnerShipChatEntry = new ChatEntry("", message, ChatMessageEntity.ChatSenderTypes.FromSystem);
+			takeOwnerShipChatEntry.viewRestriction = ChatViewRestriction.Agent;
             return takeOwnerShipChatEntry;
         }
     }

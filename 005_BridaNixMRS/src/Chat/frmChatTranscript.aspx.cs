@@ -89,7 +89,7 @@ namespace BridaNix.MRS.Chat
 
         // The local string shadows the bool? field here; it holds the friendly From address.
         if (email != string.Empty)
-          MailHelper.AddMessageToSpool(chatNumber, string.Empty, null, dept, chat.CustomerEmailAddress, email, string.Format(TranscriptStrings.SubjectFormat, chat.ChatNumber), null, null, results.MainChatHtml.ToString(), true, new System.IO.FileInfo[0], MessageType.BccCopy);
+          MailHelper.AddMessageToSpool(chatNumber, string.Empty, null, dept, chat.CustomerEmailAddress, email, string.Format(TranscriptStrings.SubjectFormat, chat.ChatNumber), null, null, results.MainChatHtml.ToString(), true, new System.IO.FileInfo[0], MessageType.Admin);
 
         ResultSuccess = string.Format(TranscriptStrings.EmailSent, chat.CustomerEmailAddress);
       }

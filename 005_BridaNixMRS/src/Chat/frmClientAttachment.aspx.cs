@@ -27,7 +27,7 @@ namespace BridaNix.MRS.Chat
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            BrandEntity brand = BridaNix.Data.Caching.BrandCache.GetCurrentBrandFromContext(this.Context);
+            BrandEntity brand = BrandEntity.Cache.GetCurrentBrandFromContext(this.Context);
             if (brand != null)
             {
                 string mainColor = brand.PortalColor;
@@ -90,7 +90,7 @@ namespace BridaNix.MRS.Chat
             }
             #endregion
 
-            UserEntity TheUser = (BridaNix.Data.Caching.UserCache.GetByUserID(TheChat.UserID));
+            UserEntity TheUser = (UserEntity.Cache.Get(TheChat.UserID));
             if (TheChat.ChatID == 0 || TheUser == null || TheUser.IsQueue)
             {
                 ChatMessageEntity attachmentWithInvalidRecipient = new ChatMessageEntity()

@@ -148,11 +148,11 @@ namespace BridaNix.MRS.Chat
 
 										// The index is shown one-based to match the tab titles.
 										string closeEntryBody = string.Format(GlobalStrings.UserClosedTab, currentSession.CustomerDisplayName, (index + 1), urlValue);
-										ChatEntry closeEntry = new ChatEntry("", closeEntryBody, ChatMessageEntity.ChatSenderTypes.System);
+										ChatEntry closeEntry = new ChatEntry("", closeEntryBody, ChatMessageEntity.ChatSenderTypes.FromSystem);
 										// The notice is restricted to the MRS view, so the closure
 										// is reported to staff through the chat.
-										closeEntry.viewRestriction = ChatViewRestriction.MRS;
-										ChatManager.SubmitChatEntry(UserHelper.PortalUser.UserID, "", currentSession.ChatNumber, closeEntry, ChatParticpantType.Pusher);
+										closeEntry.viewRestriction = ChatViewRestriction.Agent;
+										ChatManager.SubmitChatEntry(UserHelper.PortalUser.UserID, "", currentSession.ChatNumber, closeEntry, ChatParticpantType.Client);
 									}
 									PushedWebPageTracking.RemovePage(ChatNumber, index);
 									PushedWebPageTracking.ChangePage(ChatNumber, availableIndex);
@@ -186,9 +186,9 @@ namespace BridaNix.MRS.Chat
 			ChatSession currentSession = this.CurrentSession;
 			if (currentSession != null) {
 				string closeEntryBody = string.Format(GlobalStrings.UserClosedBrowser, currentSession.CustomerDisplayName);
-				ChatEntry closeEntry = new ChatEntry("", closeEntryBody, ChatMessageEntity.ChatSenderTypes.System);
-				closeEntry.viewRestriction = ChatViewRestriction.MRS;
-				ChatManager.SubmitChatEntry(UserHelper.PortalUser.UserID, "", currentSession.ChatNumber, closeEntry, ChatParticpantType.Pusher);
+				ChatEntry closeEntry = new ChatEntry("", closeEntryBody, ChatMessageEntity.ChatSenderTypes.FromSystem);
+				closeEntry.viewRestriction = ChatViewRestriction.Agent;
+				ChatManager.SubmitChatEntry(UserHelper.PortalUser.UserID, "", currentSession.ChatNumber, closeEntry, ChatParticpantType.Client);
 			}
 			ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), "CloseWindow", "window.close();", true);
 		}

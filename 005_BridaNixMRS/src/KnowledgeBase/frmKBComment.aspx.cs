@@ -90,7 +90,7 @@ namespace BridaNix.MRS.KnowledgeBase
         // not in the cache, the name entered with the comment is shown.
         if (TheComment.UserID != null)
         {
-          UserEntity user = BridaNix.Data.Caching.UserCache.GetByUserID(TheComment.UserID.Value);
+          UserEntity user = UserEntity.Cache.Get(TheComment.UserID.Value);
           if (user != null)
             userName = user.FullName;
         }
@@ -109,7 +109,7 @@ namespace BridaNix.MRS.KnowledgeBase
           // The list is requested ordered by DateReportedUTC, so the last entry is taken as the
           // latest report. It is only read when at least one report exists.
           lastReport = reportCollection.Last();
-          UserEntity reportingUser = BridaNix.Data.Caching.UserCache.GetByUserID(lastReport.UserID);
+          UserEntity reportingUser = UserEntity.Cache.Get(lastReport.UserID);
           if (reportingUser != null)
             reportedBy = reportingUser.FullName;
         }
@@ -121,10 +121,10 @@ namespace BridaNix.MRS.KnowledgeBase
         string articleSubject = GlobalStrings.NA;
         string folderName = GlobalStrings.NA;
         // If the article or its folder is no longer in the cache, N/A is shown instead of failing.
-        KbArticleEntity article = BridaNix.Data.Caching.KBArticleCache.Get(TheComment.KbArticleID);
+        KbArticleEntity article = KbArticleEntity.Cache.Get(TheComment.KbArticleID);
         if (article != null)
         {
-          KbCategoryEntity category = BridaNix.Data.Caching.KbCategoryCache.Get(article.KbCategoryID);
+          KbCategoryEntity category = KbCategoryEntity.Cache.Get(article.KbCategoryID);
           articleSubject = article.Subject;
           if (category != null)
             folderName = category.CategoryName;

@@ -2,17 +2,21 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Linq.Dynamic;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using BridaNix.Business;
+using BridaNix.Connector;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.Data.HelperClasses;
 using BridaNix.HelperClasses;
+using BridaNix.HelperClasses.Report;
 using BridaNix.HelperClasses.Security;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.Services;
+using BridaNix.Ticket;
 using EvbeDex.Events;
 using EvbeDex.HyperControls;
 using EvbeDex.MasterPages.V5;
@@ -163,7 +167,7 @@ namespace BridaNix.MRS.KnowledgeBase
                     // once.
                     foreach (KbArticleRatingEntity article in KbArticleRatingEntityBase.GetByUserID(userId, null))
                     {
-                        KbArticleEntity kbart = BridaNix.Data.Caching.KBArticleCache.Get(article.KbArticleID);
+                        KbArticleEntity kbart = KbArticleEntity.Cache.Get(article.KbArticleID);
                         if (kbart != null)
                         {
                             kbart.Recalculate(excludedUsers);

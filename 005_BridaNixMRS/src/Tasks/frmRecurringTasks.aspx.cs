@@ -113,7 +113,7 @@ namespace BridaNix.MRS.Tasks
             public string Subject { get { return recurringTask.Subject; } }
             public string RecurringTaskID { get { return recurringTask.RecurringTaskID.ToString(); } }
             public string StartDateUTC { get { return recurringTask.StartDateUTC.ToLocalTime().ToShortDateAndTimeString(true); } }
-            public string Owner { get { return BridaNix.Data.Caching.UserCache.GetByUserID(recurringTask.UserID).FullName; } }
+            public string Owner { get { return UserEntity.Cache.Get(recurringTask.UserID).FullName; } }
             public string Frequency
             {
                 get 

@@ -167,7 +167,7 @@ namespace BridaNix.MRS.Tickets
             TicketSearchResolutionsLinkButton.Click += TicketSearchResolutionsLinkButton_Click;
             btnGetAssistance.Click += btnGetAssistance_Click;
             TicketReplyPanel1.DepartmentSelected += TicketReplyPanel1_DepartmentSelected;
-            ((Inner)Master).HideTitleBar = Request.QueryBool("popup");
+            ((Inner)Master).HideTitleBar = Request.QueryBool("popup", false);
             TabStrip.MultiPageID = MP1.UniqueID;
             NotesLinkButton.Click += NotesLinkButton_Click;
             ReplyAllIcon.Click += ReplyAllIcon_Click;
@@ -252,8 +252,8 @@ namespace BridaNix.MRS.Tickets
 
             if (TicketID != 0)
             {
-                DeleteIcon.Visible = UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Management, RolePageActionPermissionTypes.DeleteTicket);
-                SpamIcon.Visible = UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Management, RolePageActionPermissionTypes.SpamTicket);
+                DeleteIcon.Visible = UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Tickets, RolePageActionPermissionTypes.Ticket_MarkAsDeleted);
+                SpamIcon.Visible = UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Tickets, RolePageActionPermissionTypes.Ticket_MarkAsSpam);
                 DeleteIcon.ClientSideScriptOnClick = "javascript:DeleteFunc('" + TicketID + "');";
                 SpamIcon.ClientSideScriptOnClick = "javascript:SpamFunc('" + TicketID + "');";
                 PrintIcon.Visible = true;
@@ -344,7 +344,7 @@ namespace BridaNix.MRS.Tickets
         {
             if (TheTicket != null)
             {
-                ScriptManager.RegisterClientScriptBlock(Page, GetType(), "OpenChatInvite", "parent." + ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Ticket, TheTicket.TicketNumber), true);
+                ScriptManager.RegisterClientScriptBlock(Page, GetType(), "OpenChatInvite", "parent." + ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.TicketRelated, TheTicket.TicketNumber), true);
             }
         }
 
@@ -815,7 +815,7 @@ namespace BridaNix.MRS.Tickets
 
         protected void SendIcon_Click(object sender, EventArgs e)
         {
-            int newTicketId = SendFunction(TicketStatusEntity.TicketStatusTypes.Replied);
+            int newTicketId = SendFunction(TicketStatusEntity.TicketStatusTypes.WaitingForCustomer);
             if (newTicketId != 0)
             {
                 HandleWindowClose(newTicketId);
@@ -875,7 +875,7 @@ namespace BridaNix.MRS.Tickets
                 int cannedReplyId;
                 if (int.TryParse(cannedReply, out cannedReplyId))
                 {
-                    CannedReplyEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.CannedReplySent, cannedReplyId, UserHelper.ManagementUser.UserID, ticket.DepartmentID, ticket.GroupID);
+                    CannedReplyEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.CannedReply_InsertedIntoTicket, cannedReplyId, UserHelper.ManagementUser.UserID, ticket.DepartmentID, ticket.GroupID);
                 }
             }
 
@@ -934,7 +934,7 @@ namespace BridaNix.MRS.Tickets
             };
 
             // Perform the change
-            if (!ticket.ChangeStatus(ticketStatusID, TicketEntity.StatusChangeType.Normal, out message, status_param))
+            if (!ticket.ChangeStatus(ticketStatusID, TicketEntity.StatusChangeType.Agent, out message, status_param))
             {
                 return new PrepResult()
                 {
@@ -1004,7 +1004,7 @@ namespace BridaNix.MRS.Tickets
             }
 
             // Perform the change
-            if (!ticket.ChangeStatus(ticketStatusID, TicketEntity.StatusChangeType.Normal, out message, status_param))
+            if (!ticket.ChangeStatus(ticketStatusID, TicketEntity.StatusChangeType.Agent, out message, status_param))
             {
                 return new PrepResult()
                 {
@@ -1112,7 +1112,7 @@ namespace BridaNix.MRS.Tickets
                 if (actionName.StartsWith("markasstatus"))
                 {
                     errorMessage = string.Empty;
-                    bool succeeded = TheTicket.ChangeStatus(int.Parse(actionName.Substring("markasstatus".Length)), TicketEntity.StatusChangeType.Normal, out errorMessage);
+                    bool succeeded = TheTicket.ChangeStatus(int.Parse(actionName.Substring("markasstatus".Length)), TicketEntity.StatusChangeType.Agent, out errorMessage);
                     if (!succeeded)
                     {
                         ResultFailure = errorMessage;

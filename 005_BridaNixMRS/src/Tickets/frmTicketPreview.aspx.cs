@@ -151,7 +151,7 @@ namespace BridaNix.MRS.Tickets
                     "OpenChatInvite",
                     "parent.parent." +
                     ChatChannelScriptHelper.GetInvitePopupScript(
-                        ChatChannelInviteEntity.InvitationTypes.SendInviteEmailFromReference,
+                        ChatChannelInviteEntity.InvitationTypes.TicketRelated,
                         TheTicket.TicketNumber),
                     true);
             }

@@ -19,6 +19,7 @@ namespace BridaNix.MRS.WhosOn
 	using System.Collections.Generic;
 	using System.Data;
 	using System.Linq;
+	using System.Linq.Dynamic.Core;
 	using System.Web;
 	using System.Web.UI;
 	using System.Web.UI.HtmlControls;
@@ -737,7 +738,7 @@ namespace BridaNix.MRS.WhosOn
 			HyperGrid1.Columns.Add(new HGCheckBoxColumn("Key"));
 			HyperGrid1.Columns.Add(new HGImageColumn("StatusImage", UserHelper.SelectedSkinVPath + "Images/16x16/{0}"));
 
-			foreach (HGDataColumn c in GridColumnFactory.GenerateColumns(PageIDType.Common))
+			foreach (HGDataColumn c in GridColumnFactory.GenerateColumns(PageIDType.frmWhosOn))
 			{
 				HyperGrid1.AddColumn(c);
 			}

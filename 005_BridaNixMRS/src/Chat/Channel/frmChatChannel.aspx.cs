@@ -69,7 +69,7 @@ namespace BridaNix.MRS.Chat.Channel
 
     public ChatChannelInviteEntity.InvitationTypes InvitationType
     {
-      get { return ChatChannelInviteEntity.InvitationTypes.ChatChannel; }
+      get { return ChatChannelInviteEntity.InvitationTypes.Public; }
     }
 
     public string VPath
@@ -265,8 +265,8 @@ namespace BridaNix.MRS.Chat.Channel
               RelatedChatNumber = string.Empty,
               RelatedTicketNumber = string.Empty,
               ChatChannelID = ChatChannel.ChatChannelID,
-              InviteType = (int)ChatChannelInviteEntity.InvitationTypes.ChatChannel,
-              InviteStatus = (int)ChatChannelInviteEntity.Statuses.Pending,
+              InviteType = (int)ChatChannelInviteEntity.InvitationTypes.Public,
+              InviteStatus = (int)ChatChannelInviteEntity.InviteStatusTypes.Sent,
               IsAutoPopup = true
             };
 
@@ -295,7 +295,7 @@ namespace BridaNix.MRS.Chat.Channel
           Self.Save();
 
           // The last agent leaving an instant message closes it; rooms stay open when empty.
-          if (AgentTrackingItemList.GetCurrent(AgentTrackingItemList.SearchType.ChatChannel, ChatChannel.ChatChannelID).Count == 0 &&
+          if (AgentTrackingItemList.GetCurrent(AgentTrackingItemList.SearchType.Inner, ChatChannel.ChatChannelID).Count == 0 &&
             ChatChannel.IsShortLivedChannel && !ChatChannel.IsInactive)
           {
             ChatChannelEntity.CloseChatChannel(ChatChannel.ChatChannelID);

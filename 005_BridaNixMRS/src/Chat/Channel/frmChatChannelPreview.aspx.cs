@@ -426,7 +426,7 @@ namespace BridaNix.MRS.Chat.Channel
                 return (Master as EvbeDex.MasterPages.V5.InnerPreview).SearchRowClientID;
             }
         }
-        public ChatChannelInviteEntity.InvitationTypes InvitationType => ChatChannelInviteEntity.InvitationTypes.Agent;
+        public ChatChannelInviteEntity.InvitationTypes InvitationType => ChatChannelInviteEntity.InvitationTypes.Private;
 
         public string VPath
         {

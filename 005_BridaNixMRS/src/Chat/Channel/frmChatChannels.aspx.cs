@@ -334,12 +334,12 @@ namespace BridaNix.MRS.Chat.Channel
             string script = string.Empty;
             if (UserID != null && RenderMode == mode.ByAgent)
             {
-                script = ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Manual, null, null, UserID.Value.ToString());
+                script = ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Private, null, null, UserID.Value.ToString());
             }
             else if (RenderMode == mode.ActivePersistent || RenderMode == mode.InactivePersistent || RenderMode == mode.DeletedPersistent)
                 script = "javascript:OpenNewMessage('" + WebPath.VirtualAppPath + "Settings/frmChatChannelSettings.aspx', 800, 600);";
             else
-                script = ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Manual);
+                script = ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Private);
 
             ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), "OpenInvite", script, true);
             GenerateChatGrid();

@@ -44,7 +44,7 @@ namespace BridaNix.MRS.KnowledgeBase.Controls {
         }
 
         public static bool AgentCanDeleteComment(KbAgentCommentEntity comment, int userID) {
-            if (userID == comment.UserID || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(userID, RoleEntity.Role_SystemAdministrator) || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(userID, RoleEntity.Role_Management)) {
+            if (userID == comment.UserID || UsersInRoleEntity.Cache.IsUserInRole(userID, UserRoles.Admin) || UsersInRoleEntity.Cache.IsUserInRole(userID, UserRoles.Manager)) {
                 return true;
             }
             return false;

@@ -33,7 +33,7 @@ namespace BridaNix.MRS.KnowledgeBase.Controls {
 
         private List<Widget> GetNotes(KbArticleEntity article) {
             List<Widget> widgets = new List<Widget>();
-            BridaNix.Data.Caching.CommentTypeCache.GetDictionary(); //This builds a cache tied to this thread for comment types for reporting purposes. Can't cross threads!
+            CommentTypeEntity.Cache.GetDictionary(); //This builds a cache tied to this thread for comment types for reporting purposes. Can't cross threads!
             List<KbArticleCommentEntity> notes = KbArticleCommentEntity.GetByKbArticleID(article.KbArticleID);
             bool canDelete = false;
             foreach (KbArticleCommentEntity note in notes) {
@@ -45,7 +45,7 @@ namespace BridaNix.MRS.KnowledgeBase.Controls {
         }
 
         public static bool AgentCanDeleteComment(KbArticleCommentEntity comment, int userID) {
-            if (userID == comment.UserID || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(userID, RoleEntity.Role_SystemAdministrator) || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(userID, RoleEntity.Role_Management)) {
+            if (userID == comment.UserID || UsersInRoleEntity.Cache.IsUserInRole(userID, UserRoles.Admin) || UsersInRoleEntity.Cache.IsUserInRole(userID, UserRoles.Manager)) {
                 return true;
             }
             return false;

@@ -76,7 +76,7 @@ namespace BridaNix.MRS.KnowledgeBase.Controls
                 List<int> articleIDs = (List<int>)Session["TranslationAssociations"];
                 foreach (int articleID in articleIDs)
                 {
-                    KbArticleEntity article = BridaNix.Data.Caching.KBArticleCache.Get(articleID);
+                    KbArticleEntity article = KbArticleEntity.Cache.Get(articleID);
                     if(article != null)
                         relatedArticles.Add(article);
                 }
