@@ -319,7 +319,7 @@ namespace BridaNix.MRS.Chat
 		private void EndChatIcon_Click(object sender, EventArgs e)
 		{
 			var chat = ChatEntity.GetFromNumber(ChatNumber);
-			ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatEnded, chat, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
+			ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.Chat_Ended, chat, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
 			ChatManager.CloseSession(UserHelper.ManagementUser.UserID, ChatNumber);
 			EndChatIcon.Visible = false;
 			PushPageIcon.Visible = false;

@@ -453,7 +453,7 @@ namespace BridaNix.MRS.Chat
             // The chat is read again so the stop event is logged against its current state. The
             // event is stored before the session closes.
             var currenChat = ChatEntity.GetFromNumber(ChatNumber);
-            ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatSessionStop, currenChat, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
+            ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.Chat_ClosedByAgent, currenChat, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
             ChatManager.CloseSession(UserHelper.ManagementUser.UserID, ChatNumber);
             EndChatIcon.Visible = false;
             PushPageIcon.Visible = false;

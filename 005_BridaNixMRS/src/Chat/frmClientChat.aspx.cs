@@ -213,10 +213,10 @@ namespace BridaNix.MRS.Chat
             ChatEntity entity = ChatEntity.GetFromNumber(ChatNumber);
             // The close event is written before the session is closed. The entity is looked up
             // from the same ChatNumber.
-            ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatSessionClosed,
+            ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.Chat_ClosedByUser,
                         entity,
                         UserHelper.ManagementUser.UserID,
-                        BridaNix.Data.HelperClasses.InterfaceUsedTypes.User);
+                        BridaNix.Data.HelperClasses.InterfaceUsedTypes.UserWebInterface);
 
             ChatManager.CloseSession(UserHelper.ManagementUser.UserID, ChatNumber);
             // The visitor is redirected to the post-chat page with the same chat number, matching

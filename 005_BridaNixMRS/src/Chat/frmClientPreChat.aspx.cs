@@ -611,7 +611,7 @@ namespace BridaNix.MRS.Chat {
 			try {
 				//do a lookup on the data
 				var search = CustomDataSearchEntity.Get(Int32.Parse(SearchTypeDropDown.SelectedValue));
-				if (search.QueryType == CustomDataSearchEntity.QueryTypes.IntranetDB) {
+				if (search.QueryType == CustomDataSearchEntity.QueryTypes.SqlQuery) {
 					var inputEntities = CustomDataSearchInputEntity.GetByCustomDataSearchID(search.CustomDataSearchID, "SortOrder");
 					var inputBoxes = new[] {SearchBox1, SearchBox2, SearchBox3};
 					var inputParams = new List<SqlParameter>();
@@ -817,7 +817,7 @@ namespace BridaNix.MRS.Chat {
 				DepartmentList.Focus();
 				return;
 			}
-			PreChatMessage1.Text = TranslationHelper.GetTranslation(DepartmentSettingsCache.GetSetting(TheDepartment.DepartmentID, DepartmentSettingEntity.Keys.CHT_PreChatText));
+			PreChatMessage1.Text = TranslationHelper.GetTranslation(DepartmentSettingsCache.GetSetting(TheDepartment.DepartmentID, DepartmentSettingEntity.Keys.ChatPreSubmitText));
 			// The generic field blurb shows only when the department has no pre-chat text.
 			CustomFieldBlurb.Visible = PreChatMessage1.Text.Length == 0;
 			// The template must be set before the fields are initialized, since that loads the
@@ -920,7 +920,7 @@ namespace BridaNix.MRS.Chat {
 			var depts = DepartmentCache.GetAll();
 			var deptsForChat = new List<DepartmentEntity>(); //temp variable
 			foreach (var dept in depts) {
-				if (dept.ChatEnabled && dept.BrandID == GlobalSettings.CurrentBrand.BrandID) {
+				if (dept.ChatEnabled && dept.BrandID == BrandCache.GetCurrentBrandFromContext(Context).BrandID) {
 					var found = false;
 					if (LiveChatConfigID == 0) {
 						found = true;

@@ -239,7 +239,7 @@ namespace BridaNix.MRS.Reports
                 CustomReportEntity custom = new CustomReportEntity();
                 custom.DisplayName = txtName.Text;
                 custom.DateRange = drpDateRange.SelectedValue;
-                custom.UserID = UserHelper.UserID;
+                custom.UserID = UserHelper.ManagementUser.UserID;
                 custom.Save();
                 // A new report gets its ID from the save. This lets the Add and Edit redirects
                 // that follow pass a real customID.

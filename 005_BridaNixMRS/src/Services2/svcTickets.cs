@@ -206,7 +206,7 @@ namespace BridaNix.MRS.Services2
                     // The ticket is passed by ref, so this save may replace the local ticket
                     // reference. Later lines in the loop then edit whatever instance this call
                     // leaves behind.
-                    message.Save(mgtUserID, InterfaceUsedTypes.WebService, ref ticket, false, null);
+                    message.Save(mgtUserID, InterfaceUsedTypes.WebService, out ticket);
                     // Each write marks the ticket unindexed so its stored content is indexed again
                     // from the new values.
                     ticket.SetToUnindexed();

@@ -206,8 +206,8 @@ namespace BridaNix.MRS.Tickets
                 TheTicket.IsSpam = false;
                 
                 TheTicket.TicketStatusID = 1;
-                TheTicket.Save(UserHelper.ManagementUser.UserID);
-                TicketHandling.EnsureTicketAssigned(TheTicket);
+                TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
+                TicketHandling.EnsureTicketAssigned(TheTicket, null);
             }
             //Added to destroy this window...
             ScriptManager.RegisterClientScriptBlock(this, GetType(), "CloseWindow", "window.close();", true);
@@ -375,7 +375,7 @@ namespace BridaNix.MRS.Tickets
             if (showReply && TheTicket != null)
             {
                 TheTicket.HoldStartComposeUTC = DateTime.UtcNow;
-                TheTicket.Save(UserHelper.ManagementUser.UserID);
+                TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
             }
 
             TabStrip.CssClass = showReply ? "FirstTabColored" : "";
@@ -404,7 +404,7 @@ namespace BridaNix.MRS.Tickets
                 if (TheTicket.UserID == UserHelper.ManagementUser.UserID)
                 {
                     TheTicket.HoldStartReadUTC = DateTime.UtcNow;
-                    TheTicket.Save(UserHelper.ManagementUser.UserID);
+                    TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                 }
 
                 if (!this.IsPostBack)
@@ -574,7 +574,7 @@ namespace BridaNix.MRS.Tickets
                     if (theTicket != null)
                     {
                         theTicket.TicketStatusID = 4;
-                        theTicket.Save(UserHelper.ManagementUser.UserID);
+                        theTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                     }
                 }
             }
@@ -945,7 +945,7 @@ namespace BridaNix.MRS.Tickets
             }
 
             // Saving - important to save ticket before others due to assigning ticket IDs to child items.
-            ticket.Save(UserHelper.ManagementUser.UserID);
+            ticket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
 
             // Update assigned ticket count on group ==> user
             UserInGroupEntity.CountTicketAssigned(group.GroupID, ticket.UserID);
@@ -1015,7 +1015,7 @@ namespace BridaNix.MRS.Tickets
             }
 
             // Saving
-            ticket.Save(UserHelper.ManagementUser.UserID);
+            ticket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
 
             itemResult.Success = true;
             itemResult.ErrorMessage = message;
@@ -1118,25 +1118,25 @@ namespace BridaNix.MRS.Tickets
                         ResultFailure = errorMessage;
                         return;
                     }
-                    TheTicket.Save(UserHelper.ManagementUser.UserID);
+                    TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                     BridaNix.Business.Tickets.TicketDebugLog.Append("Ticket status changed by agent - ticket number {0} - new status {1}", TheTicket.TicketNumber, TicketStatusCache.Get(TheTicket.TicketStatusID).DisplayName);
                     return;
                 }
                 if (actionName.StartsWith("markaspriority"))
                 {
                     TheTicket.TicketPriorityID = int.Parse(actionName.Substring("markaspriority".Length));
-                    TheTicket.Save(UserHelper.ManagementUser.UserID);
+                    TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                     return;
                 }
                 switch (actionName)
                 {
                     case "pinticket":
                         TheTicket.IsPinnedToAgent = true;
-                        TheTicket.Save(UserHelper.ManagementUser.UserID);
+                        TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                         return;
                     case "unpinticket":
                         TheTicket.IsPinnedToAgent = false;
-                        TheTicket.Save(UserHelper.ManagementUser.UserID);
+                        TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                         return;
                     case "sendandtransfer":
                         TicketReplyPanel1.UploadAttachment();

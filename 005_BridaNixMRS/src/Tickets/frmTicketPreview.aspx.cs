@@ -98,7 +98,7 @@ namespace BridaNix.MRS.Tickets
                 if (TheTicket.UserID == UserHelper.ManagementUser.UserID)
                 {
                     TheTicket.HoldStartReadUTC = DateTime.UtcNow;
-                    TheTicket.Save(UserHelper.ManagementUser.UserID);
+                    TheTicket.Save(UserHelper.ManagementUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.AgentWebInterface);
                 }
 
                 HeaderLabels.Add(BridaNix.Data.GlobalStrings.TicketNumber, TheTicket.TicketNumber);

@@ -47,7 +47,7 @@ namespace BridaNix.MRS.Tickets
                 if (TheTicket.UserID == UserHelper.ManagementUser.UserID)
                 {
                     TheTicket.HoldStartReadUTC = DateTime.UtcNow;
-                    TheTicket.Save(UserHelper.ManagementUser.UserID);
+                    TheTicket.Save(UserHelper.ManagementUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.AgentWebInterface);
                 }
 
                 TicketViewer1.LoadData(TheTicket, 0, TicketViewer.VisibilityFlags.Emails, default(TicketViewer.VisibilityFlags), TicketViewer.VisibilityFlags.Resolutions);
