@@ -5,8 +5,6 @@ namespace BridaNix.MRS.Settings
     using EvbeDex.Web.Controls;
     using BridaNix.Business;
     using BridaNix.Data;
-    using BridaNix.Data.Modules;
-    using BridaNix.Data.Strings.Settings;
     using BridaNix.MRS.HelperClasses;
     using System;
     using System.Collections.Generic;
@@ -130,7 +128,7 @@ namespace BridaNix.MRS.Settings
                         DateSubmittedUTC = DateTime.UtcNow,
                         UserID = null,
                         TextSubmitted = GlobalStrings.ChatRoomDeactivated,
-                        ChatSenderType = BridaNix.Data.ChatSenderTypes.Alert
+                        ChatSenderType = (int)ChatChannelMessageEntity.ChatSenderTypes.FromSystem
                     };
                     chatMess.Save();
                 }
@@ -143,7 +141,7 @@ namespace BridaNix.MRS.Settings
                         DateSubmittedUTC = DateTime.UtcNow,
                         UserID = null,
                         TextSubmitted = GlobalStrings.ChatRoomRestarted,
-                        ChatSenderType = BridaNix.Data.ChatSenderTypes.Alert
+                        ChatSenderType = (int)ChatChannelMessageEntity.ChatSenderTypes.FromSystem
                     };
                     chatMess.Save();
                 }

@@ -8,7 +8,6 @@ using EvbeDex.Web.ValidatedControls;
 using BridaNix.Data;
 using BridaNix.MRS.HelperClasses;
 using EvbeDex.Common;
-using BridaNix.Business.SettingsData;
 
 namespace BridaNix.MRS.UserControls
 {
@@ -89,7 +88,7 @@ namespace BridaNix.MRS.UserControls
             // checkbox.
             switch (Field.DataType)
             {
-                case CustomDataFieldEntity.DataTypes.List:
+                case CustomDataFieldEntity.DataTypes.Choice:
                     return ddl;
                 case CustomDataFieldEntity.DataTypes.Boolean:
                     if (!InSearchPage)
@@ -107,7 +106,7 @@ namespace BridaNix.MRS.UserControls
             switch (Field.DataType)
             {
                 case CustomDataFieldEntity.DataTypes.Boolean:
-                case CustomDataFieldEntity.DataTypes.List:
+                case CustomDataFieldEntity.DataTypes.Choice:
                     if (Field.DataType == CustomDataFieldEntity.DataTypes.Boolean && !InSearchPage)
                     {
                         // On a normal page a boolean is a checkbox. Only these five spellings,
@@ -180,7 +179,7 @@ namespace BridaNix.MRS.UserControls
                     // On a search page a boolean is a three-way dropdown, so an empty value means
                     // "any" and does not mean false.
                     return ddl.SelectedValue;
-                case CustomDataFieldEntity.DataTypes.List:
+                case CustomDataFieldEntity.DataTypes.Choice:
                     return ddl.SelectedValue;
                 default:
                     return theBox.Text;
@@ -233,7 +232,7 @@ namespace BridaNix.MRS.UserControls
                         inputCell.Controls.Add(ddl);
                     }
                     break;
-                case CustomDataFieldEntity.DataTypes.List:
+                case CustomDataFieldEntity.DataTypes.Choice:
                     ddl.ID = ID + "ctrl";
                     ddl.Items.Add(new ListItem(GlobalStrings.ChooseOne, ""));
                     foreach (string s in FieldOptions)
@@ -253,14 +252,14 @@ namespace BridaNix.MRS.UserControls
                     }
                     inputCell.Controls.Add(ddl);
                     break;
-                case CustomDataFieldEntity.DataTypes.MultiLine_Text:
+                case CustomDataFieldEntity.DataTypes.MultipleLineText:
                     theBox.ID = ID + "ctrl";
                     theBox.Rows = 3;
                     theBox.TextMode = TextBoxMode.MultiLine;
                     // Multi-line text takes the default value even when IgnoreDefaultValue is set,
                     // unlike every other type.
                     theBox.Text = Field.DefaultValue;
-                    theBox.Mode = VTextBox.Modes.StartsWith;
+                    theBox.Mode = VTextBox.Modes.Text;
                     inputCell.Controls.Add(theBox);
                     break;
                 case CustomDataFieldEntity.DataTypes.Date:
@@ -292,7 +291,7 @@ namespace BridaNix.MRS.UserControls
                             theBox.Text = Field.DefaultValue;
                         }
                     }
-                    theBox.Mode = VTextBox.Modes.StartsWith;
+                    theBox.Mode = VTextBox.Modes.Text;
                     // AutoFill runs after the default is set, so a user's name or email overrides
                     // any default. It only does so when user data is present; otherwise the
                     // default stays.
@@ -311,16 +310,14 @@ namespace BridaNix.MRS.UserControls
                     }
                     inputCell.Controls.Add(theBox);
                     break;
-                case CustomDataFieldEntity.DataTypes.PhoneNumber:
-                case CustomDataFieldEntity.DataTypes.Currency:
                 case CustomDataFieldEntity.DataTypes.Number:
-                case CustomDataFieldEntity.DataTypes.SingleLine_Text:
+                case CustomDataFieldEntity.DataTypes.SingleLineText:
                     theBox.ID = ID + "ctrl";
                     if (!Field.IgnoreDefaultValue)
                     {
                         theBox.Text = Field.DefaultValue;
                     }
-                    theBox.Mode = VTextBox.Modes.StartsWith;
+                    theBox.Mode = VTextBox.Modes.Text;
                     if (AutoFill)
                     {
                         if (Field.SpecialMapping == "UserDisplayName")
@@ -342,7 +339,7 @@ namespace BridaNix.MRS.UserControls
                     {
                         theBox.Text = Field.DefaultValue;
                     }
-                    theBox.Mode = VTextBox.Modes.StartsWith;
+                    theBox.Mode = VTextBox.Modes.Text;
                     if (AutoFill)
                     {
                         if (Field.SpecialMapping == "UserDisplayName")
