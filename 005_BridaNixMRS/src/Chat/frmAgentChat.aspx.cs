@@ -218,7 +218,7 @@ namespace BridaNix.MRS.Chat
 			if (!IsPostBack)
 			{
 				//See if any of the pre-loaded setting are applicable and load from there
-				var preLoadAll = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.ChatPreloadAllTabs, true);
+				var preLoadAll = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.UseAjaxTabLoading, true);
 				if (!preLoadAll)
 				{
 					ChatDetailsLinkButton_Click(this, null);

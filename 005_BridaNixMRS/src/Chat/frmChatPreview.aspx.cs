@@ -289,7 +289,7 @@ namespace BridaNix.MRS.Chat
             // The panes are loaded up front only on the first request and only when the user's
             // setting is false; the setting defaults to true when unset. Otherwise they load when
             // their link buttons are clicked.
-            if (!IsPostBack && !UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.ChatViewerShowSecondaryPanesByDefault, true))
+            if (!IsPostBack && !UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.UseAjaxTabLoading, true))
             {
                 ChatDetailsLinkButton_Click(this, null);
                 ChatSearchKBLinkButton_Click(this, null);

@@ -183,7 +183,7 @@ namespace BridaNix.MRS.Chat
             }
             btnPrint.Text = Strings.ButtonBar.Print;
             btnClose.Text = Strings.ButtonBar.EndChat;
-            CommonCssHandler.RegisterCommonCssFile(Master, StringList.SV5_TabControlPanel, StringList.SV5_TextToolbar);
+            CommonCssHandler.RegisterCommonCssFile(Master, "SV5_TabControlPanel;SV5_TextToolbar");
             Title = GlobalStrings.LiveChat;
             txtReply.Focus();            
             

@@ -223,7 +223,7 @@ namespace BridaNix.MRS.Content
 
             foreach (LanguageEntity l in langs)
             {
-                lstLanguage.Items.Add(l.DisplayName(false), l.LanguageID);
+                lstLanguage.Items.Add(l.DisplayName, l.LanguageID);
             }
 
             try

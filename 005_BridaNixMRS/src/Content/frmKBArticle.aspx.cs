@@ -279,7 +279,7 @@ namespace BridaNix.MRS.Content {
 
             var languages = LanguageEntity.GetAll(true);
             foreach (var language in languages) {
-                lstLanguage.Items.Add(language.DisplayName(false), language.LanguageID);
+                lstLanguage.Items.Add(language.DisplayName, language.LanguageID);
             }
             try {
                 if (KbArticleID != 0) {

@@ -237,7 +237,7 @@ namespace BridaNix.MRS.Content
             lstLanguage.Items.Add(Data.GlobalStrings.AllLanguages, 0);
             IList<Data.LanguageEntity> items = Data.LanguageEntity.GetAll(true);
             foreach (Data.LanguageEntity item in items)
-                lstLanguage.Items.Add(item.DisplayName(false), item.LanguageID);
+                lstLanguage.Items.Add(item.DisplayName, item.LanguageID);
             try
             {
                 if (NewsItemID != 0)

@@ -410,10 +410,9 @@ namespace BridaNix.MRS.Services
         {
             StringBuilder sb = new StringBuilder();
 
-            // Only the unread count reaches the client; the text parameter goes into CountInfo but
-            // is not sent in the script.
-            CountInfo ci = new CountInfo(id, text, count, CountInfo.CountTypes.Other);
-            sb.AppendFormat("_CFL(\"{0}\",{1});\r\n", id, ci.Unread);
+            // Only the unread count reaches the client; the text parameter is not sent in the
+            // script.
+            sb.AppendFormat("_CFL(\"{0}\",{1});\r\n", id, count);
             return sb.ToString();
         }
 

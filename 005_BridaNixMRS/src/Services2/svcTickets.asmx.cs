@@ -145,7 +145,6 @@ namespace BridaNix.MRS.Services2
                 if (!setWaiting)
                 {
                    UserInGroupEntity.CountTicketAssigned(group.GroupID, userToChargeToId);
-                   TicketAssignments.LogLastAssignedChange(userToChargeToId, "svcTickets.AddTicket");
                 }
 
                 // Go setup the ticket fields which the customer is required to enter.
@@ -184,8 +183,6 @@ namespace BridaNix.MRS.Services2
                 {
                     SendTicketResponseEmail(newTicket, newMessage, smtpAccount, isHtml);
                 }
-
-                TicketNotificationServerSide.TicketWasCreated(newTicket.TicketNumber);
 
                 result.RequestResult = newTicket.TicketNumber;
                 return result;
@@ -303,7 +300,6 @@ namespace BridaNix.MRS.Services2
                 {
                     parentTicket.ReplyCountIn++;
                 }
-                parentTicket.ShowInFollowUpView = false;
                 // Here we bump up the idle time since we know there is new activity.
                 parentTicket.IdleStartTimeUTC = DateTime.UtcNow;
 
@@ -320,8 +316,6 @@ namespace BridaNix.MRS.Services2
                 {
                     SendTicketResponseEmail(parentTicket, newMessage, accountToUse, isHtml);
                 }
-
-                TicketNotificationServerSide.TicketPartWasCreated();
 
                 result.Part = new TicketPartInfo()
                 {

@@ -13,6 +13,9 @@ using EvbeDex.Web;
 using BridaNix.Data;
 using BridaNix.HelperClasses;
 using EvbeDex.HyperControls;
+using EvbeDex.UserInterface;
+using EvbeDex.Communications;
+using BridaNix.ApplicationSpecificClasses;
 
 namespace BridaNix.MRS.Tickets
 {

@@ -409,7 +409,7 @@ namespace BridaNix.MRS.Tickets
 
                 if (!this.IsPostBack)
                 {
-                    if (!UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.TicketWindowAutoLoadTabs, true))
+                    if (!UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.UseAjaxTabLoading, true))
                     {
                         this.TicketDetailsLinkButton_Click(this, null);
                         this.TicketSearchResolutionsLinkButton_Click(this, null);

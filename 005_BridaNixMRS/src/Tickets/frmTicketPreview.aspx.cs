@@ -122,7 +122,7 @@ namespace BridaNix.MRS.Tickets
                 // When the user opts out of opening all tabs on demand, the lazy panes are filled
                 // up front on first load by calling their click handlers directly with a null
                 // EventArgs.
-                if (!IsPostBack && !UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.OpenAllPaneTabsOnTicketPreview, true))
+                if (!IsPostBack && !UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.UseAjaxTabLoading, true))
                 {
                     TicketDetailsLinkButton_Click(this, null);
                     TicketSearchResolutionsLinkButton_Click(this, null);
@@ -191,11 +191,10 @@ namespace BridaNix.MRS.Tickets
 
         private void SetReplyButtonFunctionality()
         {
-            string settingValue = UserSettingsCache.GetSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EditTicketLinksOpenIn);
-            // "frame" opens the reply editor in the parent frame; any other value, including an
-            // unset one, opens a popup window keyed by ticket id, so repeated replies to the same
-            // ticket reuse one window.
-            if (settingValue.EqualsInvariant("frame"))
+            // False opens the reply editor in the parent frame; true, or an unset value, opens a
+            // popup window keyed by ticket id, so repeated replies to the same ticket reuse one
+            // window.
+            if (!UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.ReplyModePopup, true))
             {
                 ReplyIcon.ClientSideScriptOnClick = string.Format("parent.location.href='frmTicket.aspx?ticketid={0}&reply=true'", TicketID);
                 ReplyAllIcon.ClientSideScriptOnClick = string.Format("parent.location.href='frmTicket.aspx?ticketid={0}&replyall=true'", TicketID);
