@@ -367,28 +367,42 @@ namespace BridaNix.MRS.Services
                     bodyHtml = bodyHtmlResult.text;
                 }
 
-                MimeKit.MimeEntity messageBody;
+                Abderaware.Net.Mime.Message message;
                 if (isHtml)
                 {
-                    MimeKit.Multipart alternative = new MimeKit.Multipart("alternative");
-                    alternative.Add(EncodedTextPart("plain", body2, bodyEncodedResult));
-                    alternative.Add(EncodedTextPart("html", bodyHtml, bodyHtmlResult));
-                    messageBody = alternative;
+                    message = new Abderaware.Net.Mime.Message("multipart", "alternative");
+
+                    Abderaware.Net.Mime.Part textPart = new Abderaware.Net.Mime.Part("text", "plain");
+                    textPart.Body = body2;
+                    textPart.ContentSubtypeParameters.Remove("charset");
+                    textPart.ContentSubtypeParameters.Add("charset", bodyEncodedResult.encoding.BodyName);
+                    textPart.Headers["Content-Transfer-Encoding"] = new Abderaware.Net.Mime.Header("Content-Transfer-Encoding", (bodyEncodedResult.transferEncoding == EvbeDex.Common.Text.EncodedResult.TransferEncodings.QuotedPrintable) ? "quoted-printable" : "7bit");
+                    message.Parts.Add(textPart);
+
+                    Abderaware.Net.Mime.Part htmlPart = new Abderaware.Net.Mime.Part("text", "html");
+                    htmlPart.Body = bodyHtml;
+                    htmlPart.ContentSubtypeParameters.Remove("charset");
+                    htmlPart.ContentSubtypeParameters.Add("charset", bodyHtmlResult.encoding.BodyName);
+                    htmlPart.Headers["Content-Transfer-Encoding"] = new Abderaware.Net.Mime.Header("Content-Transfer-Encoding", (bodyHtmlResult.transferEncoding == EvbeDex.Common.Text.EncodedResult.TransferEncodings.QuotedPrintable) ? "quoted-printable" : "7bit");
+                    message.Parts.Add(htmlPart);
                 }
                 else
                 {
-                    messageBody = EncodedTextPart("plain", body2, bodyEncodedResult);
+                    message = new Abderaware.Net.Mime.Message("text", "plain");
+                    message.Body = body2;
+                    message.ContentSubtypeParameters.Remove("charset");
+                    message.ContentSubtypeParameters.Add("charset", bodyEncodedResult.encoding.BodyName);
+                    message.Headers["Content-Transfer-Encoding"] = new Abderaware.Net.Mime.Header("Content-Transfer-Encoding", (bodyEncodedResult.transferEncoding == EvbeDex.Common.Text.EncodedResult.TransferEncodings.QuotedPrintable) ? "quoted-printable" : "7bit");
                 }
-                MimeKit.MimeMessage message = new MimeKit.MimeMessage() { Body = messageBody };
 
                 EvbeDex.Common.Text.EncodedResult subjectResult = EvbeDex.Common.Text.Encoder.EncodeHeaderString(subject, enc, "Subject: ");
-                message.Headers.Replace(EncodedHeader("Subject", string.Format("[{0}] {1}", ticket.TicketNumber, subjectResult.text)));
+                message.Subject = string.Format("[{0}] {1}", ticket.TicketNumber, subjectResult.text);
 
                 EvbeDex.Common.Text.EncodedResult displayNameResult = EvbeDex.Common.Text.Encoder.EncodeHeaderString(smtpAccount.FromFriendlyName, enc, "From: \"", false);
-                message.Headers.Replace(EncodedHeader("From", StringUtilities.ToFriendlyEmail(smtpAccount.FromAddress, displayNameResult.text, new string[] { "", "" })));
-                message.Headers.Replace(EncodedHeader("Reply-To", StringUtilities.ToFriendlyEmail(smtpAccount.FromAddress, displayNameResult.text)));
-                message.Headers.Replace(EncodedHeader("To", MailHelper.GetEmails(emailsTo)));
-                message.Headers.Replace(EncodedHeader("Date", MimeKit.Utils.DateUtils.FormatDate(DateTimeOffset.Now)));
+                message.From = StringUtilities.ToFriendlyEmail(smtpAccount.FromAddress, displayNameResult.text, new string[] { "", "" });
+                message.ReplyTo = StringUtilities.ToFriendlyEmail(smtpAccount.FromAddress, displayNameResult.text);
+                message.To = MailHelper.GetEmails(emailsTo);
+                message.Date = Abderaware.Net.Mime.Rfc822DateTime.ToString(DateTime.Now);
 
                 string domainInFromAddress = "";
                 try
@@ -401,14 +415,18 @@ namespace BridaNix.MRS.Services
                     domainInFromAddress = "";
                 }
 
-                message.Headers.Replace(EncodedHeader("Message-ID", string.Format("<{0}{1}>", Guid.NewGuid().ToString().Replace("-", ""), domainInFromAddress)));
-                message.Headers.Add(EncodedHeader("x-st-department", department.DepartmentID.ToString()));
-                message.Headers.Add(EncodedHeader("x-st-recipients", GetRecipientsXHeaderValue(emailsTo, "", "")));
-                message.Headers.Add(EncodedHeader("x-st-replyid", tm.TicketMessageID.ToString()));
+                Abderaware.Net.Mime.Header messageIDHeader = new Abderaware.Net.Mime.Header()
+                { Name = "Message-ID", Value = string.Format("<{0}{1}>", Guid.NewGuid().ToString().Replace("-", ""), domainInFromAddress) };
+
+                message.Headers.Add(messageIDHeader);
+                message.Headers.Add(new Abderaware.Net.Mime.Header("x-st-department", department.DepartmentID.ToString()));
+                message.Headers.Add(new Abderaware.Net.Mime.Header("x-st-recipients", GetRecipientsXHeaderValue(emailsTo, "", "")));
+                message.Headers.Add(new Abderaware.Net.Mime.Header("x-st-replyid", tm.TicketMessageID.ToString()));
 
                 string randomFileName = Guid.NewGuid().ToString().Replace("-", "") + ".eml";
                 string filePath = System.IO.Path.Combine(GlobalSettings.DynamicSiteInfo.SpoolDirectoryOut, randomFileName);
-                message.WriteTo(filePath);
+                message.WriteToFile(filePath);
+                message.Dispose();
 
                 result.RequestResult = ticket.TicketNumber;
             }
@@ -428,30 +446,6 @@ namespace BridaNix.MRS.Services
             string[] emails = new string[] { emailsTo, emailsCC, emailsBCC };
             List<string> recipientEmailAddresses = MailHelper.ExtractEmailAddresses(emails);
             return MailHelper.GetXRecipientHeaderValue(recipientEmailAddresses);
-        }
-
-        /// <summary>
-        /// A text part whose body the Encoder has already encoded: it is written as it is, with the
-        /// charset and transfer encoding the Encoder chose.
-        /// </summary>
-        private static MimeKit.MimePart EncodedTextPart(string subtype, string encodedText, EvbeDex.Common.Text.EncodedResult encoded)
-        {
-            MimeKit.ContentEncoding transferEncoding = (encoded.transferEncoding == EvbeDex.Common.Text.EncodedResult.TransferEncodings.QuotedPrintable) ? MimeKit.ContentEncoding.QuotedPrintable : MimeKit.ContentEncoding.SevenBit;
-            MimeKit.MimePart part = new MimeKit.MimePart("text", subtype);
-            part.ContentType.Charset = encoded.encoding.BodyName;
-            part.ContentTransferEncoding = transferEncoding;
-            part.Content = new MimeKit.MimeContent(new System.IO.MemoryStream(System.Text.Encoding.ASCII.GetBytes(encodedText)), transferEncoding);
-            return part;
-        }
-
-        /// <summary>
-        /// A header whose value is already encoded (RFC 2047 words, addresses): it is written as it is.
-        /// </summary>
-        private static MimeKit.Header EncodedHeader(string name, string value)
-        {
-            MimeKit.Header header = new MimeKit.Header(name, string.Empty);
-            header.SetRawValue(System.Text.Encoding.ASCII.GetBytes(" " + value + "\r\n"));
-            return header;
         }
 
         [WebMethod(Description = "Returns the total number of open tickets for the specified agent")]
