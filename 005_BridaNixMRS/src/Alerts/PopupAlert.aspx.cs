@@ -280,7 +280,7 @@ namespace BridaNix.MRS.Alerts
             HyperContextMenuUser.CreateMenu(HyperGridUser, null, btnDismiss);
             HyperContextMenuSystem.CreateMenu(HyperGridSystem, null, btnDismiss);
             TabStrip.MultiPageID = MP1.UniqueID;
-            PopupStyle = PopupType.NoSelect;
+            PopupStyle = PopupType.None;
 
             if (Master is EvbeDex.MasterPages.V5.InnerPopup)
             {
@@ -292,7 +292,7 @@ namespace BridaNix.MRS.Alerts
             if (!IsPostBack)
             {
                 // Play Sound
-                if (UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.PopupRemindersPlaySound, true) && Request.QueryString["auto"] == "true")
+                if (UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableSounds, true) && Request.QueryString["auto"] == "true")
                     ScriptManager.RegisterStartupScript(Page, GetType(), "playSound", " PlaySoundFlash('" + UserHelper.SelectedSkinVPath + "Sounds/NewReminder.mp3'); ", true);
 
                 SetupSnoozeList();

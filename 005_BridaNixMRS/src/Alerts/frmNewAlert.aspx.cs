@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using EvbeDex.Web;
 using EvbeDex.Web.Controls;
 using BridaNix.Data;
-using BridaNix.Data.Strings.Alerts;
+using static BridaNix.Data.Strings.Alerts;
 using BridaNix.HelperClasses;
 using BridaNix.MRS.HelperClasses;
 using System.Web.UI.WebControls;
@@ -21,7 +21,7 @@ namespace BridaNix.MRS.Alerts
         {
             base.OnInit(e);
 
-            this.PopupStyle = PopupType.AjaxModalPopup;
+            this.PopupStyle = PopupType.None;
             this.isSystemLevel = Request.QueryString["level"] != null && Request.QueryString["level"] == "system";
             this.CategorySetting.SelectedIndexChanged += this.CategorySetting_SelectedIndexChanged;
             this.OkButton.Click += this.OkButton_Click;
