@@ -108,13 +108,13 @@ namespace BridaNix.MRS.Services
             {
                 UserEntity user = UserCache.GetByUserID(userID);
                 TicketEntity ticketEntity = TicketEntity.GetByTicketNumber(ticketNumber);
-                ticketEntity.TicketStatusID = TicketStatusEntity.TicketStatuses.Closed;
+                ticketEntity.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Closed;
                 if (closingComment.Trim() != "")
                 {
 					string messageText = string.Format("This ticket has been closed by {0} through web services.", user.DisplayName);
 					AddNote(user.UserID, ticketEntity.TicketID, messageText + "\r\n\r\nMessage: " + closingComment, "note", false);
                 }
-                ticketEntity.Save(user.UserID, InterfaceUsedTypes.Win);
+                ticketEntity.Save(user.UserID, InterfaceUsedTypes.WebService);
             }
             catch (Exception ex)
             {
@@ -203,11 +203,11 @@ namespace BridaNix.MRS.Services
                 ticket.DateOpenedUTC = DateTime.UtcNow;
                 ticket.IdleStartTimeUTC = ticket.DateOpenedUTC;
                 ticket.Subject = subject;
-                ticket.TicketStatusID = TicketStatusEntity.TicketStatuses.Open;
+                ticket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
                 ticket.CustomerEmailAddress = fromAddress;
                 ticket.ReplyCountIn = 1;
-                ticket.TicketPriorityID = TicketPriorityEntity.TicketPriorities.Normal;
-                TicketAssignments.SaveAndAssignTicketToAvailableAgent(ticket, userID, InterfaceUsedTypes.Win);
+                ticket.TicketPriorityID = (int)TicketPriorityEntity.TicketPriorityTypes.Normal;
+                TicketAssignments.SaveAndAssignTicketToAvailableAgent(ticket, userID, InterfaceUsedTypes.WebService);
 
                 TicketHelperFunctions.CreateDefaultTicketFields(ticket.TicketID, fromAddress);
 
@@ -231,8 +231,8 @@ namespace BridaNix.MRS.Services
                 tm.ToCustomer = false;
                 tm.TicketID = ticket.TicketID;
                 tm.IsFirstMessageOfTicket = true;
-                ticket.Save(userID, InterfaceUsedTypes.Win);
-                tm.Save(userID, InterfaceUsedTypes.Win, out ticket);
+                ticket.Save(userID, InterfaceUsedTypes.WebService);
+                tm.Save(userID, InterfaceUsedTypes.WebService, out ticket);
                 ticket.SetToUnindexed();
                 if (sendAutoResponder)
                     TicketHandling.SendAutoResponderIfNeeded(department, tm, "");
@@ -325,12 +325,12 @@ namespace BridaNix.MRS.Services
                 ticket.DateOpenedUTC = dateOpened;
                 ticket.IdleStartTimeUTC = dateOpened;
                 ticket.Subject = subject;
-                ticket.TicketStatusID = setWaiting ? TicketStatusEntity.TicketStatuses.Waiting : TicketStatusEntity.TicketStatuses.Open;
+                ticket.TicketStatusID = setWaiting ? (int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer : (int)TicketStatusEntity.TicketStatusTypes.Open;
                 ticket.CustomerEmailAddress = toAddress;
                 ticket.ReplyCountOut = 1;
                 ticket.UserID = assignedUserID;
-                ticket.TicketPriorityID = TicketPriorityEntity.TicketPriorities.Normal;
-                ticket.Save(userID, InterfaceUsedTypes.Win);
+                ticket.TicketPriorityID = (int)TicketPriorityEntity.TicketPriorityTypes.Normal;
+                ticket.Save(userID, InterfaceUsedTypes.WebService);
                 TicketDebugLog.Append(" - ticket number {0}", ticket.TicketNumber);
 
                 UserInGroupEntity.CountTicketAssigned(group.GroupID, assignedUserID);
@@ -349,8 +349,8 @@ namespace BridaNix.MRS.Services
                 tm.ToCustomer = true;
                 tm.TicketID = ticket.TicketID;
                 tm.IsFirstMessageOfTicket = true;
-                ticket.Save(userID, InterfaceUsedTypes.Win);
-                tm.Save(userID, InterfaceUsedTypes.Win, out ticket);
+                ticket.Save(userID, InterfaceUsedTypes.WebService);
+                tm.Save(userID, InterfaceUsedTypes.WebService, out ticket);
 
                 // Now format like an email and send it
                 Encoding enc = GlobalSettings.Settings.EmailTextEncoding;
@@ -570,8 +570,8 @@ namespace BridaNix.MRS.Services
                 else
                     ticket.ReplyCountIn += 1;
                 ticket.IdleStartTimeUTC = DateTime.UtcNow;
-                ticket.Save(userID, InterfaceUsedTypes.Win);
-                tm.Save(userID, InterfaceUsedTypes.Win, out ticket);
+                ticket.Save(userID, InterfaceUsedTypes.WebService);
+                tm.Save(userID, InterfaceUsedTypes.WebService, out ticket);
                 ticket.SetToUnindexed();
                 TicketHandling.EnsureTicketAssigned(ticket, null);
             }
@@ -1039,8 +1039,8 @@ namespace BridaNix.MRS.Services
                             break;
                     }
 
-                    ticket.Save(userID, InterfaceUsedTypes.Win);
-                    tm.Save(userID, InterfaceUsedTypes.Win, out ticket);
+                    ticket.Save(userID, InterfaceUsedTypes.WebService);
+                    tm.Save(userID, InterfaceUsedTypes.WebService, out ticket);
                     ticket.SetToUnindexed();
                 }
             }
@@ -1079,18 +1079,18 @@ namespace BridaNix.MRS.Services
                     TicketHandling.AddComment(ticket.TicketID, userID, CommentTypeEntity.CommentTypes.TransferNote, transferComment);
                 GroupEntity targetGroup = GroupCache.Get(targetGroupID);
 
-                TicketAssignments.TransferTicket(ticket, userID, targetGroup.DepartmentID, targetGroupID, targetAgentID, InterfaceUsedTypes.Win);
+                TicketAssignments.TransferTicket(ticket, userID, targetGroup.DepartmentID, targetGroupID, targetAgentID, InterfaceUsedTypes.WebService, null);
                 int intTicketStatus = -1;
                 switch (ticketStatus.ToLowerInvariant())
                 {
                     case "open":
-                        intTicketStatus = TicketStatusEntity.TicketStatuses.Open;
+                        intTicketStatus = (int)TicketStatusEntity.TicketStatusTypes.Open;
                         break;
                     case "waiting":
-                        intTicketStatus = TicketStatusEntity.TicketStatuses.Waiting;
+                        intTicketStatus = (int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer;
                         break;
                     case "closed":
-                        intTicketStatus = TicketStatusEntity.TicketStatuses.Closed;
+                        intTicketStatus = (int)TicketStatusEntity.TicketStatusTypes.Closed;
                         TicketDebugLog.Append("Ticket closed during web service transfer call - ticket number {0}", ticket.TicketNumber);
                         break;
                 }
@@ -1099,7 +1099,7 @@ namespace BridaNix.MRS.Services
                 {
                     ticket = TicketEntity.Get(ticket.TicketID);
                     ticket.TicketStatusID = intTicketStatus;
-                    ticket.Save(userID, InterfaceUsedTypes.Win);
+                    ticket.Save(userID, InterfaceUsedTypes.WebService);
                 }
                 if (ticket.UserID != oldAgentID)
                     TicketHandling.SendForwardToAgent(ticket);

@@ -6,11 +6,10 @@ using System.Net.Mail;
 using System.Web.Services;
 using EvbeDex.Common.ExtensionMethods;
 using BridaNix.Data;
+using BridaNix.Data.HelperClasses;
 using EvbeDex.Web;
-using BridaNix.HelperClasses.Utility;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.HelperClasses;
-using BridaNix.HelperClasses.Connector;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.Business.Tickets;
 using BridaNix.MRS.HelperClasses;
@@ -77,7 +76,7 @@ namespace BridaNix.MRS.Services2
 
             try
             {
-                DepartmentEntity department = DepartmentEntity.Cache.Get(departmentID);
+                DepartmentEntity department = BridaNix.Data.Caching.DepartmentCache.Get(departmentID);
                 if (department == null)
                 {
                     return new StringRequestResult()
@@ -102,13 +101,13 @@ namespace BridaNix.MRS.Services2
                     }
                 }
 
-                GroupEntity group = GroupEntity.Cache.Get(groupId);
+                GroupEntity group = BridaNix.Data.Caching.GroupCache.Get(groupId);
                 if (group == null)
                 {
                     return new StringRequestResult()
                     {
                         ResultCode = -3,
-                        Message = "Department " + department.DisplayName.GetTranslation() + " must have a front-line group to use this web service",
+                        Message = "Department " + TranslationHelper.GetTranslation(department.DisplayName) + " must have a front-line group to use this web service",
                         Result = false
                     };
                 }
@@ -118,7 +117,7 @@ namespace BridaNix.MRS.Services2
                 {
                     // Default behavior of web servive before Tigris is to assign to the specified user.
                     userToChargeToId = userIdOfAgent;
-                    UsersInGroupEntity agent = UsersInGroupEntity.Cache.GetByGroupAndUserID(group.GroupID, userIdOfAgent);
+                    UserInGroupEntity agent = BridaNix.Data.Caching.UserInGroupCache.GetByGroupAndUserID(group.GroupID, userIdOfAgent);
                     // With Tigris, if that user can't handle tickets for the group.  Assign to the queue now.
                     if (agent == null)
                     {
@@ -129,24 +128,23 @@ namespace BridaNix.MRS.Services2
                 // We will start by creating the ticket header
                 DateTime now = DateTime.UtcNow;
                 TicketEntity newTicket = new TicketEntity();
-                newTicket.TicketNumber = BridaNix.HelperClasses.RandomNumberFactory.GenerateNumber();
+                newTicket.TicketNumber = TicketEntity.GenerateTicketNumber(now);
                 newTicket.DepartmentID = group.DepartmentID;
                 newTicket.GroupID = group.GroupID;
                 newTicket.DateOpenedUTC = dateOpenedUTC ?? now;
                 newTicket.IdleStartTimeUTC = dateIdleStartTime ?? now;
                 newTicket.Subject = subject;
-                newTicket.TicketStatusID = setWaiting ? TicketStatus.ID_Holding : TicketStatus.ID_Open;
+                newTicket.TicketStatusID = setWaiting ? (int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer : (int)TicketStatusEntity.TicketStatusTypes.Open;
                 newTicket.CustomerEmailAddress = toAddress;
                 newTicket.ReplyCountOut = 1;
                 newTicket.UserID = userToChargeToId;
-                newTicket.TicketPriorityID = TicketPriority.ID_Default;
-                newTicket.Save(userId);
+                newTicket.TicketPriorityID = (int)TicketPriorityEntity.TicketPriorityTypes.Normal;
+                newTicket.Save(userId, InterfaceUsedTypes.WebService);
                 TicketDebugLog.Append(" - ticket number {0}", newTicket.TicketNumber);
 
                 if (!setWaiting)
                 {
-                   UsersInGroupEntity.CountTicketAssigned(group.GroupID, userToChargeToId);
-                   TicketAssignments.LogLastAssignedChange(userToChargeToId, "svcTickets.AddTicket");
+                   UserInGroupEntity.CountTicketAssigned(group.GroupID, userToChargeToId);
                 }
 
                 // Go setup the ticket fields which the customer is required to enter.
@@ -155,7 +153,7 @@ namespace BridaNix.MRS.Services2
                 TicketMessageEntity newMessage = new TicketMessageEntity();
                 newMessage.DateReceivedUTC = dateFirstMessageReceived ?? now;
                 newMessage.Subject = subject;
-                newMessage.FromAddress = department.DisplayName.GetTranslation();
+                newMessage.FromAddress = TranslationHelper.GetTranslation(department.DisplayName);
                 newMessage.UserID_From = userId;
                 newMessage.ShowAllMessageContent = true;
                 newMessage.ToAddress = toAddress;
@@ -167,7 +165,7 @@ namespace BridaNix.MRS.Services2
                 // So just save it in its raw format in one field and the plain text it puts in the other field.
                 if (isHtml)
                 {
-                    newMessage.BodyText = HtmlConverter.HtmlToPlainText(body, false);
+                    newMessage.BodyText = HtmlConverter.HtmlToPlainText(body);
                     newMessage.BodyHtml = body;
                 }
                 else
@@ -177,16 +175,14 @@ namespace BridaNix.MRS.Services2
                 }
 
                 // Save the ticket and message
-                newTicket.Save(userId);
-                newMessage.Save(userId, ref newTicket);
+                newTicket.Save(userId, InterfaceUsedTypes.WebService);
+                newMessage.Save(userId, InterfaceUsedTypes.WebService, out newTicket);
 
                 // Go ahead and attempt to send the message out
                 if (sendEmail)
                 {
                     SendTicketResponseEmail(newTicket, newMessage, smtpAccount, isHtml);
                 }
-
-                TicketNotificationServerSide.TicketWasCreated(newTicket.TicketNumber);
 
                 result.RequestResult = newTicket.TicketNumber;
                 return result;
@@ -249,7 +245,7 @@ namespace BridaNix.MRS.Services2
                 TicketDebugLog.Append("WebService AddMessageToTicket() called for ticket number {0}", ticketNumber);
 
                 TicketEntity parentTicket = TicketEntity.GetByTicketNumber(ticketNumber);
-                DepartmentEntity parentDepartment = DepartmentEntity.Cache.Get(parentTicket.DepartmentID);
+                DepartmentEntity parentDepartment = BridaNix.Data.Caching.DepartmentCache.Get(parentTicket.DepartmentID);
                 SmtpAccountEntity accountToUse = SmtpAccountEntity.Get(parentDepartment.SmtpAccountID);
                 if (sendEmail)
                 {
@@ -286,7 +282,7 @@ namespace BridaNix.MRS.Services2
                 // So just save it in its raw format in one field and the plain text it puts in the other field.
                 if (isHtml)
                 {
-                    newMessage.BodyText = HtmlConverter.HtmlToPlainText(body, false);
+                    newMessage.BodyText = HtmlConverter.HtmlToPlainText(body);
                     newMessage.BodyHtml = body;
                 }
                 else
@@ -304,25 +300,22 @@ namespace BridaNix.MRS.Services2
                 {
                     parentTicket.ReplyCountIn++;
                 }
-                parentTicket.ShowInFollowUpView = false;
                 // Here we bump up the idle time since we know there is new activity.
                 parentTicket.IdleStartTimeUTC = DateTime.UtcNow;
 
                 // Save the items to the DB
-                parentTicket.Save(userId);
-                newMessage.Save(userId, ref parentTicket);
+                parentTicket.Save(userId, InterfaceUsedTypes.WebService);
+                newMessage.Save(userId, InterfaceUsedTypes.WebService, out parentTicket);
 
                 // when the external body of a ticket part changes, the ticket needs to be updated in the ticket index
                 parentTicket.SetToUnindexed();
                 // Make sure that the ticket is assigned to the correct agent since assignments are customer triggered.
-                TicketHandling.EnsureTicketAssigned(parentTicket, true);
+                TicketHandling.EnsureTicketAssigned(parentTicket, null);
 
                 if (sendEmail)
                 {
                     SendTicketResponseEmail(parentTicket, newMessage, accountToUse, isHtml);
                 }
-
-                TicketNotificationServerSide.TicketPartWasCreated();
 
                 result.Part = new TicketPartInfo()
                 {
@@ -373,19 +366,16 @@ namespace BridaNix.MRS.Services2
             switch (messageType.ToLowerInvariant())
             {
                 case "note":
-                    currentNote.CommentTypeID = TicketCommentType.Note;
+                    currentNote.CommentTypeID = (int)CommentTypeEntity.CommentTypes.Note;
                     break;
                 case "resolution":
-                    currentNote.CommentTypeID = TicketCommentType.Resolution;
+                    currentNote.CommentTypeID = (int)CommentTypeEntity.CommentTypes.Resolution;
                     break;
                 case "transfernote":
-                    currentNote.CommentTypeID = TicketCommentType.TransferNote;
-                    break;
-                case "followup":
-                    currentNote.CommentTypeID = TicketCommentType.FollowUp;
+                    currentNote.CommentTypeID = (int)CommentTypeEntity.CommentTypes.TransferNote;
                     break;
                 default:
-                    currentNote.CommentTypeID = TicketCommentType.Note;
+                    currentNote.CommentTypeID = (int)CommentTypeEntity.CommentTypes.Note;
                     break;
             }
             currentNote.IsIndexed = false;
@@ -393,13 +383,13 @@ namespace BridaNix.MRS.Services2
         }
 
 
-        public static bool AgentCanModifyComment(UserEntity currentUser, TicketEntity ticket, TicketCommentEntity comment, List<UsersInGroupEntity> adminrelations)
+        public static bool AgentCanModifyComment(UserEntity currentUser, TicketEntity ticket, TicketCommentEntity comment, List<UserInGroupEntity> adminrelations)
         {
             if (currentUser.IsPrimaryAdmin || currentUser.UserID == comment.UserID)
             {
                 return true;
             }
-            UsersInGroupEntity adminRelation = adminrelations.Where(ac => ac.GroupID == ticket.GroupID).FirstOrDefault();
+            UserInGroupEntity adminRelation = adminrelations.Where(ac => ac.GroupID == ticket.GroupID).FirstOrDefault();
             if (adminRelation != null)
             {
                 return true;
@@ -408,6 +398,18 @@ namespace BridaNix.MRS.Services2
             {
                 return false;
             }
+        }
+
+        /// <summary>
+        /// Sends a message of the ticket to its recipients through the outgoing spool, from the
+        /// given SMTP account of the ticket's department.
+        /// </summary>
+        private static void SendTicketResponseEmail(TicketEntity ticket, TicketMessageEntity message, SmtpAccountEntity smtpAccount, bool isHtml)
+        {
+            DepartmentEntity department = BridaNix.Data.Caching.DepartmentCache.Get(ticket.DepartmentID);
+            string from = BridaNix.Data.Utilities.StringUtilities.ToFriendlyEmail(smtpAccount.FromAddress, smtpAccount.FromFriendlyName);
+            BridaNix.HelperClasses.Email.MailHelper.AddMessageToSpool(ticket.TicketNumber, message.TicketMessageID.ToString(), department, message.ToAddress, from,
+                message.Subject, message.CcAddresses, string.Empty, isHtml ? message.BodyHtml : message.BodyText, isHtml, (TicketAttachmentEntity[])null, BridaNix.HelperClasses.Email.MessageType.TicketReply);
         }
 
         /// <summary>

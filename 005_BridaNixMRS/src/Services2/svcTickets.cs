@@ -1,18 +1,14 @@
 using System;
 using System.Linq;
 using System.Web.Services;
-using Keyoti.RapidSpell;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.Data.HelperClasses;
-using BridaNix.MRS.Business;
 using BridaNix.Business.Tickets;
 using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.HelperClasses.Organization;
 using BridaNix.MRS.Services;
-using DataSorting = BridaNix.Data.HelperClasses.DataSorting;
 using EvbeDex.Common.ExtensionMethods;
 using EvbeDex.Common.TimeZone;
 
@@ -185,7 +181,7 @@ namespace BridaNix.MRS.Services2
                                 // and no change was made. If the cache returns nothing for that
                                 // ID, reading DisplayName throws and the whole call fails with -2.
                                 // Any changes already saved by earlier lines are kept.
-                                TicketDebugLog.Append("Ticket status changed from web service - ticket number {0} - new status {1}", ticket.TicketNumber, TicketStatusEntity.Cache.Get(statusID).DisplayName);
+                                TicketDebugLog.Append("Ticket status changed from web service - ticket number {0} - new status {1}", ticket.TicketNumber, BridaNix.Data.Caching.TicketStatusCache.Get(statusID).DisplayName);
                             }
                             break;
                         case "toaddress":
@@ -206,11 +202,11 @@ namespace BridaNix.MRS.Services2
                     // The saves run once per key/value line, not once after the loop. Ten property
                     // lines cause ten ticket saves, ten message saves and ten unindex calls. Each
                     // save persists every change applied so far in this call.
-                    ticket.Save(mgtUserID, InterfaceUsedTypes.Api);
+                    ticket.Save(mgtUserID, InterfaceUsedTypes.WebService);
                     // The ticket is passed by ref, so this save may replace the local ticket
                     // reference. Later lines in the loop then edit whatever instance this call
                     // leaves behind.
-                    message.Save(mgtUserID, InterfaceUsedTypes.Api, ref ticket, false, null);
+                    message.Save(mgtUserID, InterfaceUsedTypes.WebService, out ticket);
                     // Each write marks the ticket unindexed so its stored content is indexed again
                     // from the new values.
                     ticket.SetToUnindexed();
@@ -271,9 +267,9 @@ namespace BridaNix.MRS.Services2
                     TicketHandling.AddComment(ticket.TicketID, mgtUserID, CommentTypeEntity.CommentTypes.Note, transferComment);
 
                 //Update the ticket
-                GroupEntity targetGroup = GroupEntity.Cache.Get(targetGroupID);
+                GroupEntity targetGroup = BridaNix.Data.Caching.GroupCache.Get(targetGroupID);
 
-                TicketAssignments.TransferTicket(ticket, mgtUserID, targetGroup.DepartmentID, targetGroupID, targetAgentID, InterfaceUsedTypes.Api);
+                TicketAssignments.TransferTicket(ticket, mgtUserID, targetGroup.DepartmentID, targetGroupID, targetAgentID, InterfaceUsedTypes.WebService, null);
 
                 int toTicketStatusID = -1;
                 // Status names are matched ignoring case, and "active" is accepted as a synonym
@@ -303,7 +299,7 @@ namespace BridaNix.MRS.Services2
                     // earlier.
                     ticket = TicketEntity.Get(ticket.TicketID);
                     ticket.TicketStatusID = toTicketStatusID;
-                    ticket.Save(mgtUserID, InterfaceUsedTypes.Api);
+                    ticket.Save(mgtUserID, InterfaceUsedTypes.WebService);
                 }
 
                 // If the agent has changed, send a forward to the new agent
@@ -369,7 +365,7 @@ namespace BridaNix.MRS.Services2
             {
                 // The caller's user record supplies the time zone passed to the transfer thread. A
                 // missing record returns -2 before anything is changed.
-                UserEntity adminUser = UserEntity.Cache.Get(mgtUserID);
+                UserEntity adminUser = BridaNix.Data.Caching.UserCache.GetByUserID(mgtUserID);
                 if (adminUser == null)
                 {
                     retResult.ResultCode = -2;
@@ -394,12 +390,12 @@ namespace BridaNix.MRS.Services2
                 // The ticket is moved to status 4 locally before the background transfer starts.
                 // The original status is kept so the thread receives it. If the status change is
                 // refused, nothing is transferred and the call still reports success.
-                bool updateSuccess       = ticket.ChangeStatus(4, TicketEntity.StatusChangeType.AutomaticAfterMessageProcess);
+                bool updateSuccess       = ticket.ChangeStatus(4, TicketEntity.StatusChangeType.Agent);
                 if (updateSuccess)
                 {
                     // This save is attributed to the management user, not the caller. The caller's
                     // ID goes to the thread as UserID.
-                    ticket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Api);
+                    ticket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.WebService);
 
                     int toTicketStatusID = -1;
                     // A null ticketStatus throws here, after the ticket has already been saved
@@ -497,10 +493,10 @@ namespace BridaNix.MRS.Services2
                     // when both the department and its brand are found in the cache.
                     string webPath = EvbeDex.Web.WebPath.HttpAbsoluteRootPath;
 
-                    DepartmentEntity department = DepartmentEntity.Cache.Get(ticket.DepartmentID);
+                    DepartmentEntity department = BridaNix.Data.Caching.DepartmentCache.Get(ticket.DepartmentID);
                     if (department != null)
                     {
-                        BrandEntity brand = BrandEntity.Cache.Get(department.BrandID);
+                        BrandEntity brand = BridaNix.Data.Caching.BrandCache.Get(department.BrandID);
 
                         if (brand != null)
                         {

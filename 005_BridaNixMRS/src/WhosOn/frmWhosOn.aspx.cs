@@ -1,19 +1,16 @@
 namespace BridaNix.MRS.WhosOn
 {
 	using EvbeDex.Data;
-	using EvbeDex.Data.Entity;
 	using EvbeDex.HyperControls;
 	using EvbeDex.Licensing;
 	using EvbeDex.MasterPages.V5;
 	using EvbeDex.Web;
 	using EvbeDex.Web.Controls;
 	using Telerik.Web.UI;
-	using MivoVio.Connector;
 	using BridaNix.Business;
 	using BridaNix.Data;
 	using BridaNix.Data.Caching;
 	using BridaNix.HelperClasses.Interface;
-	using BridaNix.HelperClasses.Profile;
 	using BridaNix.HelperClasses.Security;
 	using BridaNix.HelperClasses.Tracking;
 	using BridaNix.MRS.HelperClasses;
@@ -22,7 +19,7 @@ namespace BridaNix.MRS.WhosOn
 	using System.Collections.Generic;
 	using System.Data;
 	using System.Linq;
-	using System.Linq.Dynamic;
+	using System.Linq.Dynamic.Core;
 	using System.Web;
 	using System.Web.UI;
 	using System.Web.UI.HtmlControls;
@@ -741,7 +738,7 @@ namespace BridaNix.MRS.WhosOn
 			HyperGrid1.Columns.Add(new HGCheckBoxColumn("Key"));
 			HyperGrid1.Columns.Add(new HGImageColumn("StatusImage", UserHelper.SelectedSkinVPath + "Images/16x16/{0}"));
 
-			foreach (HGDataColumn c in GridColumnFactory.GenerateColumns(PageIDType.Common))
+			foreach (HGDataColumn c in GridColumnFactory.GenerateColumns(PageIDType.frmWhosOn))
 			{
 				HyperGrid1.AddColumn(c);
 			}

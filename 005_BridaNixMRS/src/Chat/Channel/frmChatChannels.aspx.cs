@@ -5,7 +5,6 @@ using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses.ChatChannels;
 using BridaNix.HelperClasses.Security;
-using BridaNix.HelperClasses.Settings;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.UserControls.ChatChannelControls;
 using EvbeDex.Web;
@@ -69,7 +68,7 @@ namespace BridaNix.MRS.Chat.Channel
         {
             get
             {
-                mode renderMode = mode.AdHocActive;
+                mode renderMode = mode.ActiveIM;
                 string modeString = Request.QueryString["mode"] ?? string.Empty;
                 if (string.IsNullOrEmpty(modeString))
                     return renderMode;
@@ -79,10 +78,10 @@ namespace BridaNix.MRS.Chat.Channel
                         renderMode = mode.ByAgent;
                         break;
                     case "ADHOCACTIVE":
-                        renderMode = mode.AdHocActive;
+                        renderMode = mode.ActiveIM;
                         break;
                     case "ADHOCINACTIVE":
-                        renderMode = mode.AdHocInactive;
+                        renderMode = mode.InactiveIM;
                         break;
                     case "DELETEDIMS":
                         renderMode = mode.DeletedIMs;
@@ -148,7 +147,7 @@ namespace BridaNix.MRS.Chat.Channel
             // set title, page buttons, side bar etc.
             if (ChatGrid.RenderMode == mode.DeletedIMs || ChatGrid.RenderMode == mode.DeletedPersistent)
                 SetupDeletedPage();
-            else if (ChatGrid.RenderMode == mode.AdHocInactive)
+            else if (ChatGrid.RenderMode == mode.InactiveIM)
                 SetupInactiveIMPage();
             else if (ChatGrid.RenderMode == mode.ActivePersistent)
                 SetupActivePersistentPage();
@@ -194,7 +193,7 @@ namespace BridaNix.MRS.Chat.Channel
                 }
             }
 
-            if (this.ChatGrid.RenderMode == mode.AdHocActive || this.ChatGrid.RenderMode == mode.AdHocInactive || this.ChatGrid.RenderMode == mode.DeletedIMs || this.ChatGrid.RenderMode == mode.ByAgent)
+            if (this.ChatGrid.RenderMode == mode.ActiveIM || this.ChatGrid.RenderMode == mode.InactiveIM || this.ChatGrid.RenderMode == mode.DeletedIMs || this.ChatGrid.RenderMode == mode.ByAgent)
             {
                 if (!Global.Settings.DB_EnableAgentInstantMessenger)
                 {
@@ -335,12 +334,12 @@ namespace BridaNix.MRS.Chat.Channel
             string script = string.Empty;
             if (UserID != null && RenderMode == mode.ByAgent)
             {
-                script = ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Manual, null, null, UserID.Value.ToString());
+                script = ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Private, null, null, UserID.Value.ToString());
             }
             else if (RenderMode == mode.ActivePersistent || RenderMode == mode.InactivePersistent || RenderMode == mode.DeletedPersistent)
                 script = "javascript:OpenNewMessage('" + WebPath.VirtualAppPath + "Settings/frmChatChannelSettings.aspx', 800, 600);";
             else
-                script = ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Manual);
+                script = ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Private);
 
             ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), "OpenInvite", script, true);
             GenerateChatGrid();
