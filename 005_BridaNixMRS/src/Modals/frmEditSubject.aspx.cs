@@ -11,6 +11,8 @@ using BridaNix.MRS.HelperClasses;
 using EvbeDex.Common;
 using EvbeDex.Web;
 using EvbeDex.Web.Controls;
+using EvbeDex.Web.Controls.TextBoxes;
+using EvbeDex.Common.CustomTypes;
 
 namespace BridaNix.MRS.Modals
 {
@@ -78,7 +80,7 @@ namespace BridaNix.MRS.Modals
                 else if (TheTicket.Subject.Trim() != txtSubject.Text)
                 {
                     TheTicket.Subject = txtSubject.Text;
-                    TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface, true);
+                    TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.WebInterface, true);
                 }
             }
 

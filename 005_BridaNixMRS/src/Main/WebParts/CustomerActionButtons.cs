@@ -132,7 +132,7 @@ namespace BridaNix.MRS.Main.WebParts
                         (wc.RoleID == RoleEntity.Role_SystemAdministrator && !(UserHelper.PortalUser).IsSysAdmin))
                         continue;
 
-                    gridItem action = new gridItem(ClientID + "_" + iconIndex, "FE_Forums.png", wc.Title.GetTranslation(), wc.Description.GetTranslation(),
+                    gridItem action = new gridItem(ClientID + "_" + iconIndex, "FE_Forums.png", TranslationHelper.GetTranslation(wc.Title), TranslationHelper.GetTranslation(wc.Description),
                                                    wc.LinkUrl);
 
                     if (wc.FileID_Icon != null)

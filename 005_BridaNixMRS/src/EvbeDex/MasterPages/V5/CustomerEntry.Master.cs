@@ -216,7 +216,7 @@ namespace EvbeDex.MasterPages.V5
 			string portalTabText = GlobalStrings.Portal;
 			if (brand != null)
 			{
-				portalTabText = brand.PublicPortalTabText.GetTranslation();
+				portalTabText = TranslationHelper.GetTranslation(brand.PublicPortalTabText);
 				// A single leading "@" marks a resource key to look up; "@@" is left as literal
 				// text.
 				if (portalTabText.StartsWith("@") && portalTabText.StartsWith("@@") == false)
@@ -255,7 +255,7 @@ namespace EvbeDex.MasterPages.V5
                 if(entity.LinkTarget.HasValue() && entity.LinkTarget != "_self")
                     target = " target=\"" + entity.LinkTarget + "\" ";
                 builder.AppendFormat("<a href='{1}'{0}>", target , entity.LinkUrl);
-                builder.AppendFormat("<span class='sbOut'><span class='sbIn'><span class='sbText'>{0}</span></span></span></a>", entity.Title.GetTranslation());
+                builder.AppendFormat("<span class='sbOut'><span class='sbIn'><span class='sbText'>{0}</span></span></span></a>", TranslationHelper.GetTranslation(entity.Title));
             }
 
             builder.Append("<div class='LanguageBar'>");
