@@ -246,13 +246,35 @@ namespace BridaNix.Data
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		protected bool changeFlag_RelatedURLs;
 
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private string _PublicPortalTabText = string.Empty;
+		/// <summary>
+		/// The text of the portal's own tab on the public site; a leading "@" names a resource text
+		/// </summary>
+		public string PublicPortalTabText
+		{
+			[DebuggerStepThrough]
+			get { return this._PublicPortalTabText; }
+			[DebuggerStepThrough]
+			set 
+			{
+				if (!changeFlag_PublicPortalTabText && value != this._PublicPortalTabText)
+				{
+					changeFlag_PublicPortalTabText = true;
+				}
+				this._PublicPortalTabText = value; 
+			}
+		}
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		protected bool changeFlag_PublicPortalTabText;
+
 		#endregion
 		
 		#region Public Helper Methods
 		
 		public static string GetColumnNames(string tableNameToUse)
 		{
-			return string.Format(@"{0}[BrandID],{0}[BrandName],{0}[HostHeaderValue],{0}[IsDefaultBrand],{0}[PublicSiteTitle],{0}[PublicSiteLogoFileID],{0}[PublicSiteLogoNavigateUrl],{0}[PublicSiteLogoEnabled],{0}[SmtpAccountID],{0}[DisplayPortalTrafficForWhosOn],{0}[RelatedURLs]",
+			return string.Format(@"{0}[BrandID],{0}[BrandName],{0}[HostHeaderValue],{0}[IsDefaultBrand],{0}[PublicSiteTitle],{0}[PublicSiteLogoFileID],{0}[PublicSiteLogoNavigateUrl],{0}[PublicSiteLogoEnabled],{0}[SmtpAccountID],{0}[DisplayPortalTrafficForWhosOn],{0}[RelatedURLs],{0}[PublicPortalTabText]",
 				string.IsNullOrEmpty(tableNameToUse) ? "" : tableNameToUse + ".");
 		}
 		
@@ -281,6 +303,7 @@ namespace BridaNix.Data
 			this.SmtpAccountID = null;
 			this.DisplayPortalTrafficForWhosOn = false;
 			this.RelatedURLs = string.Empty;
+			this.PublicPortalTabText = string.Empty;
 			this.ClearChangedFlags();
 			this.IsNewRow = true;
 		}
@@ -298,6 +321,7 @@ namespace BridaNix.Data
 			changeFlag_SmtpAccountID = false;
 			changeFlag_DisplayPortalTrafficForWhosOn = false;
 			changeFlag_RelatedURLs = false;
+			changeFlag_PublicPortalTabText = false;
 		}
 
 		/// <summary>
@@ -353,7 +377,7 @@ namespace BridaNix.Data
 			{
 				SqlDataReader reader = 
 					Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteReader(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, 
-					"insert into " + TableName + " ([BrandName], [HostHeaderValue], [IsDefaultBrand], [PublicSiteTitle], [PublicSiteLogoFileID], [PublicSiteLogoNavigateUrl], [PublicSiteLogoEnabled], [SmtpAccountID], [DisplayPortalTrafficForWhosOn], [RelatedURLs]) values (@BrandName, @HostHeaderValue, @IsDefaultBrand, @PublicSiteTitle, @PublicSiteLogoFileID, @PublicSiteLogoNavigateUrl, @PublicSiteLogoEnabled, @SmtpAccountID, @DisplayPortalTrafficForWhosOn, @RelatedURLs); " + 
+					"insert into " + TableName + " ([BrandName], [HostHeaderValue], [IsDefaultBrand], [PublicSiteTitle], [PublicSiteLogoFileID], [PublicSiteLogoNavigateUrl], [PublicSiteLogoEnabled], [SmtpAccountID], [DisplayPortalTrafficForWhosOn], [RelatedURLs], [PublicPortalTabText]) values (@BrandName, @HostHeaderValue, @IsDefaultBrand, @PublicSiteTitle, @PublicSiteLogoFileID, @PublicSiteLogoNavigateUrl, @PublicSiteLogoEnabled, @SmtpAccountID, @DisplayPortalTrafficForWhosOn, @RelatedURLs, @PublicPortalTabText); " + 
 					" select Scope_Identity() as BrandID;",
 					new SqlParameter("@BrandName", BrandName),
 					new SqlParameter("@HostHeaderValue", HostHeaderValue),
@@ -364,7 +388,8 @@ namespace BridaNix.Data
 					new SqlParameter("@PublicSiteLogoEnabled", PublicSiteLogoEnabled),
 					SmtpAccountID == null ? new SqlParameter("@SmtpAccountID", DBNull.Value) : new SqlParameter("@SmtpAccountID", SmtpAccountID.Value),
 					new SqlParameter("@DisplayPortalTrafficForWhosOn", DisplayPortalTrafficForWhosOn),
-					new SqlParameter("@RelatedURLs", RelatedURLs));
+					new SqlParameter("@RelatedURLs", RelatedURLs),
+					new SqlParameter("@PublicPortalTabText", PublicPortalTabText));
 
 				try
 				{
@@ -381,7 +406,7 @@ namespace BridaNix.Data
 			else
 			{
 				Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, 
-					"update " + TableName + " set [BrandName]=@BrandName, [HostHeaderValue]=@HostHeaderValue, [IsDefaultBrand]=@IsDefaultBrand, [PublicSiteTitle]=@PublicSiteTitle, [PublicSiteLogoFileID]=@PublicSiteLogoFileID, [PublicSiteLogoNavigateUrl]=@PublicSiteLogoNavigateUrl, [PublicSiteLogoEnabled]=@PublicSiteLogoEnabled, [SmtpAccountID]=@SmtpAccountID, [DisplayPortalTrafficForWhosOn]=@DisplayPortalTrafficForWhosOn, [RelatedURLs]=@RelatedURLs where [BrandID] = @BrandID", 
+					"update " + TableName + " set [BrandName]=@BrandName, [HostHeaderValue]=@HostHeaderValue, [IsDefaultBrand]=@IsDefaultBrand, [PublicSiteTitle]=@PublicSiteTitle, [PublicSiteLogoFileID]=@PublicSiteLogoFileID, [PublicSiteLogoNavigateUrl]=@PublicSiteLogoNavigateUrl, [PublicSiteLogoEnabled]=@PublicSiteLogoEnabled, [SmtpAccountID]=@SmtpAccountID, [DisplayPortalTrafficForWhosOn]=@DisplayPortalTrafficForWhosOn, [RelatedURLs]=@RelatedURLs, [PublicPortalTabText]=@PublicPortalTabText where [BrandID] = @BrandID", 
 					new SqlParameter("@BrandName", BrandName),
 					new SqlParameter("@HostHeaderValue", HostHeaderValue),
 					new SqlParameter("@IsDefaultBrand", IsDefaultBrand),
@@ -392,6 +417,7 @@ namespace BridaNix.Data
 					SmtpAccountID == null ? new SqlParameter("@SmtpAccountID", DBNull.Value) : new SqlParameter("@SmtpAccountID", SmtpAccountID.Value),
 					new SqlParameter("@DisplayPortalTrafficForWhosOn", DisplayPortalTrafficForWhosOn),
 					new SqlParameter("@RelatedURLs", RelatedURLs),
+					new SqlParameter("@PublicPortalTabText", PublicPortalTabText),
 					new SqlParameter("@BrandID", BrandID));
 			}
 		}
@@ -409,7 +435,7 @@ namespace BridaNix.Data
 						conn = new CoreLab.MySql.MySqlConnection(DataLayerGenerator_Settings.DBSTRING);
 						conn.Open();
 
-						cmd = new CoreLab.MySql.MySqlCommand("insert into " + TableName + " (BrandName, HostHeaderValue, IsDefaultBrand, PublicSiteTitle, PublicSiteLogoFileID, PublicSiteLogoNavigateUrl, PublicSiteLogoEnabled, SmtpAccountID, DisplayPortalTrafficForWhosOn, RelatedURLs) values (@BrandName, @HostHeaderValue, @IsDefaultBrand, @PublicSiteTitle, @PublicSiteLogoFileID, @PublicSiteLogoNavigateUrl, @PublicSiteLogoEnabled, @SmtpAccountID, @DisplayPortalTrafficForWhosOn, @RelatedURLs)", conn);
+						cmd = new CoreLab.MySql.MySqlCommand("insert into " + TableName + " (BrandName, HostHeaderValue, IsDefaultBrand, PublicSiteTitle, PublicSiteLogoFileID, PublicSiteLogoNavigateUrl, PublicSiteLogoEnabled, SmtpAccountID, DisplayPortalTrafficForWhosOn, RelatedURLs, PublicPortalTabText) values (@BrandName, @HostHeaderValue, @IsDefaultBrand, @PublicSiteTitle, @PublicSiteLogoFileID, @PublicSiteLogoNavigateUrl, @PublicSiteLogoEnabled, @SmtpAccountID, @DisplayPortalTrafficForWhosOn, @RelatedURLs, @PublicPortalTabText)", conn);
 						cmd.CommandType = CommandType.Text;
 
 						cmd.Parameters.Add("@BrandName", BrandName);
@@ -422,6 +448,7 @@ namespace BridaNix.Data
 						if (SmtpAccountID == null) cmd.Parameters.Add("@SmtpAccountID", DBNull.Value); else cmd.Parameters.Add("@SmtpAccountID", SmtpAccountID.Value);
 						cmd.Parameters.Add("@DisplayPortalTrafficForWhosOn", DisplayPortalTrafficForWhosOn == true ? 1 : 0);
 						cmd.Parameters.Add("@RelatedURLs", RelatedURLs);
+						cmd.Parameters.Add("@PublicPortalTabText", PublicPortalTabText);
 						cmd.ExecuteNonQuery();
 						this.BrandID = Convert.ToInt32(cmd.InsertId);
 					}
@@ -433,7 +460,7 @@ namespace BridaNix.Data
 					conn = new CoreLab.MySql.MySqlConnection(DataLayerGenerator_Settings.DBSTRING);
 					conn.Open();
 
-					cmd = new CoreLab.MySql.MySqlCommand("update " + TableName + " set BrandName=@BrandName, HostHeaderValue=@HostHeaderValue, IsDefaultBrand=@IsDefaultBrand, PublicSiteTitle=@PublicSiteTitle, PublicSiteLogoFileID=@PublicSiteLogoFileID, PublicSiteLogoNavigateUrl=@PublicSiteLogoNavigateUrl, PublicSiteLogoEnabled=@PublicSiteLogoEnabled, SmtpAccountID=@SmtpAccountID, DisplayPortalTrafficForWhosOn=@DisplayPortalTrafficForWhosOn, RelatedURLs=@RelatedURLs where BrandID = @BrandID", conn);
+					cmd = new CoreLab.MySql.MySqlCommand("update " + TableName + " set BrandName=@BrandName, HostHeaderValue=@HostHeaderValue, IsDefaultBrand=@IsDefaultBrand, PublicSiteTitle=@PublicSiteTitle, PublicSiteLogoFileID=@PublicSiteLogoFileID, PublicSiteLogoNavigateUrl=@PublicSiteLogoNavigateUrl, PublicSiteLogoEnabled=@PublicSiteLogoEnabled, SmtpAccountID=@SmtpAccountID, DisplayPortalTrafficForWhosOn=@DisplayPortalTrafficForWhosOn, RelatedURLs=@RelatedURLs, PublicPortalTabText=@PublicPortalTabText where BrandID = @BrandID", conn);
 					cmd.CommandType = CommandType.Text;
 
 
@@ -448,6 +475,7 @@ namespace BridaNix.Data
 					if (SmtpAccountID == null) cmd.Parameters.Add("@SmtpAccountID", DBNull.Value); else cmd.Parameters.Add("@SmtpAccountID", SmtpAccountID.Value);
 					cmd.Parameters.Add("@DisplayPortalTrafficForWhosOn", DisplayPortalTrafficForWhosOn == true ? 1 : 0);
 					cmd.Parameters.Add("@RelatedURLs", RelatedURLs);
+					cmd.Parameters.Add("@PublicPortalTabText", PublicPortalTabText);
 					cmd.ExecuteNonQuery();
 				}
 			}
@@ -649,6 +677,15 @@ namespace BridaNix.Data
 			else
 			{
 				this.RelatedURLs = oValue.ToString();
+			}
+			oValue = reader["PublicPortalTabText"];
+			if (oValue == DBNull.Value)
+			{
+				this.PublicPortalTabText = string.Empty;
+			}
+			else
+			{
+				this.PublicPortalTabText = oValue.ToString();
 			}
 
 			this.IsNewRow = false;

@@ -157,4 +157,37 @@ namespace BridaNix.Data
 			}
 		}
 	}
+
+	/// <summary>
+	/// Turns the languages kept in the database into the site's translation entries.
+	/// </summary>
+	public static class LanguageEntityExtensions
+	{
+		/// <summary>
+		/// One translation per language: its lower-case culture code, with the culture's English and
+		/// native names (the code itself where the culture is unknown), as the translation files give
+		/// them.
+		/// </summary>
+		public static List<EvbeDex.Web.Localization.Translation> ToTranslationList(this List<LanguageEntity> languages)
+		{
+			var list = new List<EvbeDex.Web.Localization.Translation>();
+			foreach (LanguageEntity language in languages)
+			{
+				var t = new EvbeDex.Web.Localization.Translation();
+				t.LanguageCode = language.FullCultureName.ToLowerInvariant();
+				t.NativeName = t.EnglishName = t.LanguageCode;
+				try
+				{
+					CultureInfo culture = CultureInfo.GetCultureInfo(language.FullCultureName);
+					t.NativeName = culture.NativeName;
+					t.EnglishName = culture.EnglishName;
+				}
+				catch (CultureNotFoundException)
+				{
+				}
+				list.Add(t);
+			}
+			return list;
+		}
+	}
 }

@@ -874,6 +874,54 @@ namespace BridaNix.Data {
             }
 
             /// <summary>
+            ///   This class represents resources which are found in the Reports.frmEditCustomReport folder from the Global resource file;
+            /// </summary>
+            public static class frmEditCustomReport {
+    
+                /// <summary>
+                ///   Looks up the Reports.frmEditCustomReport_NoNameText localized string;
+                /// </summary>
+                public static string NoNameText {
+                    get {
+                        return global::EvbeDex.Common.ResourceManager.GetGlobalResourceString("Reports.frmEditCustomReport_NoNameText");
+                    }
+                }
+    
+                /// <summary>
+                ///   Looks up the Reports.frmEditCustomReport_ReportItem localized string;
+                /// </summary>
+                public static string ReportItem {
+                    get {
+                        return global::EvbeDex.Common.ResourceManager.GetGlobalResourceString("Reports.frmEditCustomReport_ReportItem");
+                    }
+                }
+            }
+
+            /// <summary>
+            ///   This class represents resources which are found in the Reports.frmEditCustomReportItem folder from the Global resource file;
+            /// </summary>
+            public static class frmEditCustomReportItem {
+    
+                /// <summary>
+                ///   Looks up the Reports.frmEditCustomReportItem_ErrorNoReport localized string;
+                /// </summary>
+                public static string ErrorNoReport {
+                    get {
+                        return global::EvbeDex.Common.ResourceManager.GetGlobalResourceString("Reports.frmEditCustomReportItem_ErrorNoReport");
+                    }
+                }
+    
+                /// <summary>
+                ///   Looks up the Reports.frmEditCustomReportItem_ErrorReportNoName localized string;
+                /// </summary>
+                public static string ErrorReportNoName {
+                    get {
+                        return global::EvbeDex.Common.ResourceManager.GetGlobalResourceString("Reports.frmEditCustomReportItem_ErrorReportNoName");
+                    }
+                }
+            }
+
+            /// <summary>
             ///   This class represents resources which are found in the Reports.frmFavoriteReports folder from the Global resource file;
             /// </summary>
             public static class frmFavoriteReports {

@@ -24,6 +24,8 @@ namespace BridaNix.Data
 			public static class frmActiveGroupList
 			{
 				public static string ActiveAFK { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmActiveGroupList_ActiveAFK"); } }
+				public static string ActiveNo { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmActiveGroupList_ActiveNo"); } }
+				public static string ActiveYes { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmActiveGroupList_ActiveYes"); } }
 				public static string AFK { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmActiveGroupList_AFK"); } }
 				public static string ChatGroups { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmActiveGroupList_ChatGroups"); } }
 				public static string StatusChat { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmActiveGroupList_StatusChat"); } }
@@ -36,7 +38,9 @@ namespace BridaNix.Data
 				/// </summary>
 				public static string Title { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmActiveGroupList_Title"); } }
 				public static string TitleChat { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmActiveGroupList_TitleChat"); } }
+				public static string TitleChatWithAgent { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmActiveGroupList_TitleChatWithAgent"); } }
 				public static string TitleTicket { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmActiveGroupList_TitleTicket"); } }
+				public static string TitleTicketWithAgent { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmActiveGroupList_TitleTicketWithAgent"); } }
 			}
 			public static class frmActiveGroupLists
 			{
@@ -195,6 +199,7 @@ namespace BridaNix.Data
 			public static class frmEditEmailReport
 			{
 				public static string EmailErrorString { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmEditEmailReport_EmailErrorString"); } }
+				public static string ScheduledEmailReports { get { return EvbeDex.Common.ResourceManager.GetGlobalResourceString("Settings.frmEditEmailReport_ScheduledEmailReports"); } }
 			}
 			public static class frmEditEmailReports
 			{

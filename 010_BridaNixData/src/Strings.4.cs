@@ -48,6 +48,7 @@ namespace BridaNix.Data
                 public static class frmKBCategory
                 {
                     public static string NoParent => ResourceManager.GetGlobalResourceString("UserControls.Popups.frmKBCategory_NoParent");
+                    public static string WindowTitle => ResourceManager.GetGlobalResourceString("UserControls.Popups.frmKBCategory_WindowTitle");
                 }
 
                 /// <summary>

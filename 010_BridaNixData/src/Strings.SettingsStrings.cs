@@ -532,6 +532,57 @@ namespace BridaNix.Data
                 }
             }
 
+            /// <summary>
+            /// Results of writing the sitemap and of submitting it to each search engine.
+            /// </summary>
+            public static class frmSitemap
+            {
+                public static string AvailableSearchEngines
+                {
+                    get { return ResourceManager.GetGlobalResourceString("Settings.frmSitemap_AvailableSearchEngines"); }
+                }
+
+                public static string SitemapDoesNotExist
+                {
+                    get { return ResourceManager.GetGlobalResourceString("Settings.frmSitemap_SitemapDoesNotExist"); }
+                }
+
+                public static string SitemapFailure
+                {
+                    get { return ResourceManager.GetGlobalResourceString("Settings.frmSitemap_SitemapFailure"); }
+                }
+
+                public static string SitemapSuccess
+                {
+                    get { return ResourceManager.GetGlobalResourceString("Settings.frmSitemap_SitemapSuccess"); }
+                }
+
+                public static string SitemapSuccessAsk
+                {
+                    get { return ResourceManager.GetGlobalResourceString("Settings.frmSitemap_SitemapSuccessAsk"); }
+                }
+
+                public static string SitemapSuccessBing
+                {
+                    get { return ResourceManager.GetGlobalResourceString("Settings.frmSitemap_SitemapSuccessBing"); }
+                }
+
+                public static string SitemapSuccessGoogle
+                {
+                    get { return ResourceManager.GetGlobalResourceString("Settings.frmSitemap_SitemapSuccessGoogle"); }
+                }
+
+                public static string SitemapSuccessYahoo
+                {
+                    get { return ResourceManager.GetGlobalResourceString("Settings.frmSitemap_SitemapSuccessYahoo"); }
+                }
+
+                public static string SpecificSitemapFailure
+                {
+                    get { return ResourceManager.GetGlobalResourceString("Settings.frmSitemap_SpecificSitemapFailure"); }
+                }
+            }
+
             public static class frmSocialNetworkingSettings
             {
                 public static string Title

@@ -1017,6 +1017,14 @@ namespace BridaNix.Data
 
             }
 
+            public static class frmWhosOn
+            {
+                public static string ErrorFailedToLoad
+                {
+                    get { return ResourceManager.GetGlobalResourceString("Chat.frmWhosOn_ErrorFailedToLoad"); }
+                }
+            }
+
         }
         
         public static partial class Content

@@ -26,6 +26,8 @@ namespace BridaNix.Data
         {
             Agent,
             User,
+            /// <summary> A change the system makes itself: neither the agents' nor the users' required fields apply </summary>
+            Machine,
         }
         /// <summary> Types of errors set by ChangeStatus() </summary>
         public enum StatusErrorType
@@ -111,6 +113,14 @@ namespace BridaNix.Data
         /// </summary>
         [Obsolete("Use Save(int userDoingAction) instead", true)]
         public new void Save() { }
+        /// <summary>
+        /// Save the ticket object to the database, as an action made in the agent web interface
+        /// </summary>
+        /// <param name="userDoingAction">Specify the agent doing this action, or actionless user (0) for the queue agent.</param>
+        public void Save(int userDoingAction)
+        {
+            Save(userDoingAction, InterfaceUsedTypes.AgentWebInterface);
+        }
         /// <summary>
         /// Save the ticket object to the database
         /// </summary>

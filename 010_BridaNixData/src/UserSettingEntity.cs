@@ -14,6 +14,8 @@ namespace BridaNix.Data
         /// </summary>
         public enum Keys
         {
+            /// <summary>Further addresses of the agent, separated by ";", that mail from the agent may come from besides ForwardingAddress</summary>
+            AdditionalPersonalEmailAddresses,
             AFK,
             AgentStatusOnLogin,
             AlertAddress,
@@ -51,6 +53,8 @@ namespace BridaNix.Data
             ShowWaitingTicketCounters,
             Signature,
             TextEncoding,
+            /// <summary>Whether the global ticket list shows tickets of every status, not only the active ones</summary>
+            Ticket_GlobalSearchAllStatus,
             TicketColumns,
             UseAjaxTabLoading,
             UserSkin,

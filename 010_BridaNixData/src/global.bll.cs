@@ -17,6 +17,7 @@ namespace BridaNix.Data
 		/// lookup returned.
 		/// </summary>
 		public static string AboutBridaNix { get { return ResourceManager.GetGlobalResourceString("@AboutBridaNix"); } }
+		public static string AboutThisProduct { get { return ResourceManager.GetGlobalResourceString("@AboutThisProduct"); } }
 		public static string Accept { get { return ResourceManager.GetGlobalResourceString("@Accept"); } }
 		public static string Accepted { get { return ResourceManager.GetGlobalResourceString("@Accepted"); } }
 		public static string Access { get { return ResourceManager.GetGlobalResourceString("@Access"); } }
@@ -84,6 +85,7 @@ namespace BridaNix.Data
 		public static string AlreadyInvited { get { return ResourceManager.GetGlobalResourceString("@AlreadyInvited"); } }
 		public static string and { get { return ResourceManager.GetGlobalResourceString("@and"); } }
 		public static string AnonymousUser { get { return ResourceManager.GetGlobalResourceString("@AnonymousUser"); } }
+		public static string Answer { get { return ResourceManager.GetGlobalResourceString("@Answer"); } }
 		public static string Apply { get { return ResourceManager.GetGlobalResourceString("@Apply"); } }
 		public static string Area_3D_ { get { return ResourceManager.GetGlobalResourceString("@Area(3D)"); } }
 		public static string Area_Flat_ { get { return ResourceManager.GetGlobalResourceString("@Area(Flat)"); } }
@@ -184,6 +186,7 @@ namespace BridaNix.Data
 		public static string Closed { get { return ResourceManager.GetGlobalResourceString("@Closed"); } }
 		public static string CoChat { get { return ResourceManager.GetGlobalResourceString("@CoChat"); } }
 		public static string CoChatIndicator { get { return ResourceManager.GetGlobalResourceString("@CoChatIndicator"); } }
+		public static string Code { get { return ResourceManager.GetGlobalResourceString("@Code"); } }
 		public static string Columns { get { return ResourceManager.GetGlobalResourceString("@Columns"); } }
 		public static string Comment { get { return ResourceManager.GetGlobalResourceString("@Comment"); } }
 		public static string CommentBy { get { return ResourceManager.GetGlobalResourceString("@CommentBy"); } }
@@ -210,6 +213,7 @@ namespace BridaNix.Data
 		public static string Copyright1 { get { return ResourceManager.GetGlobalResourceString("@Copyright1"); } }
 		public static string CostReports { get { return ResourceManager.GetGlobalResourceString("@CostReports"); } }
 		public static string Country { get { return ResourceManager.GetGlobalResourceString("@Country"); } }
+		public static string CreateDBMessage { get { return ResourceManager.GetGlobalResourceString("@CreateDBMessage"); } }
 		public static string CreatedBy { get { return ResourceManager.GetGlobalResourceString("@CreatedBy"); } }
 		public static string CreationDate { get { return ResourceManager.GetGlobalResourceString("@CreationDate"); } }
 		public static string Criteria { get { return ResourceManager.GetGlobalResourceString("@Criteria"); } }
@@ -265,6 +269,7 @@ namespace BridaNix.Data
 		public static string DefaultTicketDepartmentBlurb { get { return ResourceManager.GetGlobalResourceString("@DefaultTicketDepartmentBlurb"); } }
 		public static string DefaultTicketTemplate { get { return ResourceManager.GetGlobalResourceString("@DefaultTicketTemplate"); } }
 		public static string DefaultTokenFormat { get { return ResourceManager.GetGlobalResourceString("@DefaultTokenFormat"); } }
+		public static string DeferredScript { get { return ResourceManager.GetGlobalResourceString("@DeferredScript"); } }
 		public static string DefinitionNotFound { get { return ResourceManager.GetGlobalResourceString("@DefinitionNotFound"); } }
 		public static string Delete { get { return ResourceManager.GetGlobalResourceString("@Delete"); } }
 		public static string DeleteConfirm { get { return ResourceManager.GetGlobalResourceString("@DeleteConfirm"); } }
@@ -421,6 +426,8 @@ namespace BridaNix.Data
 		public static string Filename { get { return ResourceManager.GetGlobalResourceString("@Filename"); } }
 		public static string FilenameAutoDate { get { return ResourceManager.GetGlobalResourceString("@FilenameAutoDate"); } }
 		public static string Files { get { return ResourceManager.GetGlobalResourceString("@Files"); } }
+		public static string FileTypeInvalid { get { return ResourceManager.GetGlobalResourceString("@FileTypeInvalid"); } }
+		public static string FileUploadNoFile { get { return ResourceManager.GetGlobalResourceString("@FileUploadNoFile"); } }
 		public static string Filter { get { return ResourceManager.GetGlobalResourceString("@Filter"); } }
 		public static string FilterBy { get { return ResourceManager.GetGlobalResourceString("@FilterBy"); } }
 		public static string FilterEnabled { get { return ResourceManager.GetGlobalResourceString("@FilterEnabled"); } }
@@ -581,6 +588,7 @@ namespace BridaNix.Data
 		public static string Login_ErrorNoDBSetup { get { return ResourceManager.GetGlobalResourceString("@Login_ErrorNoDBSetup"); } }
 		public static string Login_ErrorNotActivated { get { return ResourceManager.GetGlobalResourceString("@Login_ErrorNotActivated"); } }
 		public static string Login_ErrorOverUserLimit { get { return ResourceManager.GetGlobalResourceString("@Login_ErrorOverUserLimit"); } }
+		public static string LoginRequired { get { return ResourceManager.GetGlobalResourceString("@LoginRequired"); } }
 		public static string Logout { get { return ResourceManager.GetGlobalResourceString("@Logout"); } }
 		public static string Manage { get { return ResourceManager.GetGlobalResourceString("@Manage"); } }
 		public static string ManagementArea { get { return ResourceManager.GetGlobalResourceString("@ManagementArea"); } }
@@ -592,6 +600,7 @@ namespace BridaNix.Data
 		public static string MarkAsPrivate { get { return ResourceManager.GetGlobalResourceString("@MarkAsPrivate"); } }
 		public static string MaxFrequency { get { return ResourceManager.GetGlobalResourceString("@MaxFrequency"); } }
 		public static string MaxResults { get { return ResourceManager.GetGlobalResourceString("@MaxResults"); } }
+		public static string MaxScore { get { return ResourceManager.GetGlobalResourceString("@MaxScore"); } }
 		public static string MB { get { return ResourceManager.GetGlobalResourceString("@MB"); } }
 		public static string Message { get { return ResourceManager.GetGlobalResourceString("@Message"); } }
 		public static string MessageMustHaveValue { get { return ResourceManager.GetGlobalResourceString("@MessageMustHaveValue"); } }
@@ -649,6 +658,7 @@ namespace BridaNix.Data
 		public static string None { get { return ResourceManager.GetGlobalResourceString("@None"); } }
 		public static string NoReferrer { get { return ResourceManager.GetGlobalResourceString("@NoReferrer"); } }
 		public static string NoReportItems { get { return ResourceManager.GetGlobalResourceString("@NoReportItems"); } }
+		public static string NormalScript { get { return ResourceManager.GetGlobalResourceString("@NormalScript"); } }
 		public static string NoShowAgain { get { return ResourceManager.GetGlobalResourceString("@NoShowAgain"); } }
 		public static string NoShowLogin { get { return ResourceManager.GetGlobalResourceString("@NoShowLogin"); } }
 		public static string NoSubject { get { return ResourceManager.GetGlobalResourceString("@NoSubject"); } }
@@ -704,11 +714,13 @@ namespace BridaNix.Data
 		public static string PoweredByEvbeDex { get { return ResourceManager.GetGlobalResourceString("@PoweredByEvbeDex"); } }
 		public static string Preferences { get { return ResourceManager.GetGlobalResourceString("@Preferences"); } }
 		public static string PreferredLanguage { get { return ResourceManager.GetGlobalResourceString("@PreferredLanguage"); } }
+		public static string Preview { get { return ResourceManager.GetGlobalResourceString("@Preview"); } }
 		public static string PrimaryAdministrationAccount { get { return ResourceManager.GetGlobalResourceString("@PrimaryAdministrationAccount"); } }
 		public static string Print { get { return ResourceManager.GetGlobalResourceString("@Print"); } }
 		public static string PrintPreview { get { return ResourceManager.GetGlobalResourceString("@PrintPreview"); } }
 		public static string PrintThisPage { get { return ResourceManager.GetGlobalResourceString("@PrintThisPage"); } }
 		public static string Priority { get { return ResourceManager.GetGlobalResourceString("@Priority"); } }
+		public static string Processing { get { return ResourceManager.GetGlobalResourceString("@Processing"); } }
 		public static string Professional { get { return ResourceManager.GetGlobalResourceString("@Professional"); } }
 		public static string Purge { get { return ResourceManager.GetGlobalResourceString("@Purge"); } }
 		public static string PurgeConfirm { get { return ResourceManager.GetGlobalResourceString("@PurgeConfirm"); } }
@@ -904,6 +916,7 @@ namespace BridaNix.Data
 		public static string SaveFolder_ErrorInvalidCharacters { get { return ResourceManager.GetGlobalResourceString("@SaveFolder_ErrorInvalidCharacters"); } }
 		public static string Says { get { return ResourceManager.GetGlobalResourceString("@Says"); } }
 		public static string ScheduledEmailReports { get { return ResourceManager.GetGlobalResourceString("@ScheduledEmailReports"); } }
+		public static string Score { get { return ResourceManager.GetGlobalResourceString("@Score"); } }
 		public static string Script { get { return ResourceManager.GetGlobalResourceString("@Script"); } }
 		public static string ScriptGenerated { get { return ResourceManager.GetGlobalResourceString("@ScriptGenerated"); } }
 		public static string ScriptLoadedOnDemand { get { return ResourceManager.GetGlobalResourceString("@ScriptLoadedOnDemand"); } }
@@ -929,6 +942,7 @@ namespace BridaNix.Data
 		public static string SettingsSaved { get { return ResourceManager.GetGlobalResourceString("@SettingsSaved"); } }
 		public static string SettingsSection { get { return ResourceManager.GetGlobalResourceString("@SettingsSection"); } }
 		public static string ShowSnoozed { get { return ResourceManager.GetGlobalResourceString("@ShowSnoozed"); } }
+		public static string Sitemap { get { return ResourceManager.GetGlobalResourceString("@Sitemap"); } }
 		public static string Size { get { return ResourceManager.GetGlobalResourceString("@Size"); } }
 		public static string Skin { get { return ResourceManager.GetGlobalResourceString("@Skin"); } }
 		public static string BridaNix { get { return ResourceManager.GetGlobalResourceString("@BridaNix"); } }
@@ -945,6 +959,7 @@ namespace BridaNix.Data
 		public static string SnoozedUntil { get { return ResourceManager.GetGlobalResourceString("@SnoozedUntil"); } }
 		public static string Sort { get { return ResourceManager.GetGlobalResourceString("@Sort"); } }
 		public static string SortBy { get { return ResourceManager.GetGlobalResourceString("@SortBy"); } }
+		public static string Source { get { return ResourceManager.GetGlobalResourceString("@Source"); } }
 		public static string SpamTickets { get { return ResourceManager.GetGlobalResourceString("@SpamTickets"); } }
 		public static string SpellCheck { get { return ResourceManager.GetGlobalResourceString("@SpellCheck"); } }
 		public static string Spool { get { return ResourceManager.GetGlobalResourceString("@Spool"); } }
@@ -961,6 +976,7 @@ namespace BridaNix.Data
 		public static string STCheckUp { get { return ResourceManager.GetGlobalResourceString("@STCheckUp"); } }
 		public static string StopTracking { get { return ResourceManager.GetGlobalResourceString("@StopTracking"); } }
 		public static string Subject { get { return ResourceManager.GetGlobalResourceString("@Subject"); } }
+		public static string SubjectBlank { get { return ResourceManager.GetGlobalResourceString("@SubjectBlank"); } }
 		public static string Submit { get { return ResourceManager.GetGlobalResourceString("@Submit"); } }
 		public static string SubmitTicket { get { return ResourceManager.GetGlobalResourceString("@SubmitTicket"); } }
 		public static string Summary { get { return ResourceManager.GetGlobalResourceString("@Summary"); } }
@@ -971,6 +987,7 @@ namespace BridaNix.Data
 		public static string SurveyName { get { return ResourceManager.GetGlobalResourceString("@SurveyName"); } }
 		public static string SurveyOfferNotAvailable { get { return ResourceManager.GetGlobalResourceString("@SurveyOfferNotAvailable"); } }
 		public static string SurveyRating { get { return ResourceManager.GetGlobalResourceString("@SurveyRating"); } }
+		public static string SurveyResults { get { return ResourceManager.GetGlobalResourceString("@SurveyResults"); } }
 		public static string Surveys { get { return ResourceManager.GetGlobalResourceString("@Surveys"); } }
 		public static string SurveyToOffer { get { return ResourceManager.GetGlobalResourceString("@SurveyToOffer"); } }
 		public static string SurveyWhosOnMessage { get { return ResourceManager.GetGlobalResourceString("@SurveyWhosOnMessage"); } }
@@ -1107,6 +1124,7 @@ namespace BridaNix.Data
 		public static string WeekToDate { get { return ResourceManager.GetGlobalResourceString("@WeekToDate"); } }
 		public static string Weight { get { return ResourceManager.GetGlobalResourceString("@Weight"); } }
 		public static string WelcomeMessage { get { return ResourceManager.GetGlobalResourceString("@WelcomeMessage"); } }
+		public static string WelcomeText { get { return ResourceManager.GetGlobalResourceString("@WelcomeText"); } }
 		public static string WhosOn { get { return ResourceManager.GetGlobalResourceString("@WhosOn"); } }
 		public static string WhosOnFilters { get { return ResourceManager.GetGlobalResourceString("@WhosOnFilters"); } }
 		public static string WhosOnSettings { get { return ResourceManager.GetGlobalResourceString("@WhosOnSettings"); } }

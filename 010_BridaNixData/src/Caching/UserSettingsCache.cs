@@ -6,9 +6,10 @@ namespace BridaNix.Data.Caching
 {
     /// <summary>
     /// An object representing the Web.UserSetting
-    /// table in the database with a cache.
+    /// table in the database with a cache. The int and long readers also serve as extensions on a
+    /// user ID (userID.GetIntSetting(key, default)).
     /// </summary>
-    public class UserSettingsCache
+    public static class UserSettingsCache
     {
         #region Variables
 
@@ -128,7 +129,7 @@ namespace BridaNix.Data.Caching
         /// <param name="setting"></param>
         /// <param name="defaultVal"></param>
         /// <returns></returns>
-        public static int GetIntSetting(int userID, UserSettingEntity.Keys setting, int defaultVal)
+        public static int GetIntSetting(this int userID, UserSettingEntity.Keys setting, int defaultVal)
         {
             string strVal;
             // Parse failures, including values outside the int range, return defaultVal instead of
@@ -152,7 +153,7 @@ namespace BridaNix.Data.Caching
         /// <param name="userID"></param>
         /// <param name="setting"></param>
         /// <returns></returns>
-        public static int GetIntSetting(int userID, UserSettingEntity.Keys setting)
+        public static int GetIntSetting(this int userID, UserSettingEntity.Keys setting)
         {
             return GetIntSetting(userID, setting, 0);
         }
@@ -164,7 +165,7 @@ namespace BridaNix.Data.Caching
         /// <param name="setting"></param>
         /// <param name="defaultVal"></param>
         /// <returns></returns>
-        public static long GetLongSetting(int userID, UserSettingEntity.Keys setting, long defaultVal)
+        public static long GetLongSetting(this int userID, UserSettingEntity.Keys setting, long defaultVal)
         {
             string strVal;
             // A missing key or an unparsable or out-of-range value returns defaultVal.
@@ -187,7 +188,7 @@ namespace BridaNix.Data.Caching
         /// <param name="userID"></param>
         /// <param name="setting"></param>
         /// <returns></returns>
-        public static long GetLongSetting(int userID, UserSettingEntity.Keys setting)
+        public static long GetLongSetting(this int userID, UserSettingEntity.Keys setting)
         {
             return GetLongSetting(userID, setting, 0);
         }
