@@ -65,6 +65,14 @@ namespace BridaNix.Data {
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		protected bool changeFlag_IsIndexed = false;
 		
+		/// <summary>
+		/// Column names of the table, for building queries against it
+		/// </summary>
+		public static class _FieldNames
+		{
+			public const string TicketCommentID = "TicketCommentID";
+		}
+
 		public static string TableName { 
 			get { 
 				// SQL Server gets a schema-qualified, bracketed name, while MySQL gets the plain

@@ -27,6 +27,14 @@ namespace BridaNix.Data
 		#region Class Properties
 		
 		/// <summary>
+		/// Column names of the table, for building queries against it
+		/// </summary>
+		public static class _FieldNames
+		{
+			public const string ChatID = "ChatID";
+		}
+
+		/// <summary>
 		/// SQL Server gets the schema-qualified, bracketed name; MySQL gets the bare prefixed name,
 		/// because it does not accept square brackets around identifiers.
 		/// </summary>

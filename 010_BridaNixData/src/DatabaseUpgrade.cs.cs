@@ -326,10 +326,6 @@ namespace BridaNix.Data
             UpgradeTasks.Add(new NoOpTask());
 
 			UpgradeTasks.Add(new NoOpTask());
-
-            a = new AlterTableTask(Constants.DBPrefix + "Brands");
-            a.ColumnsToAdd.Add(new TextColumn("PublicPortalTabText", Nullable, Utf8));
-            UpgradeTasks.Add(a);
 		}
 
 		/// <summary>

@@ -12,6 +12,16 @@ namespace BridaNix.Data
 	[Serializable]
 	public class KbArticleEntityBase : EntityBase
 	{
+		/// <summary>
+		/// Column names of the table, for building queries against it
+		/// </summary>
+		public static class _FieldNames
+		{
+			public const string KbArticleID = "KbArticleID";
+			public const string KbCategoryID = "KbCategoryID";
+			public const string LanguageID = "LanguageID";
+		}
+
 		public static string TableName
 		{
 			get

@@ -18,6 +18,18 @@ namespace BridaNix.Data
 		
 		#region Public Properties
 		
+		/// <summary>
+		/// Column names of the table, for building queries against it
+		/// </summary>
+		public static class _FieldNames
+		{
+			public const string TicketID = "TicketID";
+			public const string DateOpenedUTC = "DateOpenedUTC";
+			public const string IdleStartTimeUTC = "IdleStartTimeUTC";
+			public const string ReplyCountIn = "ReplyCountIn";
+			public const string ReplyCountOut = "ReplyCountOut";
+		}
+
 		public static string TableName
 		{
 			get 

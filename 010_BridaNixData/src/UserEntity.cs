@@ -156,6 +156,53 @@ namespace BridaNix.Data
 			return dict;
 		}
 
+		/// <summary>
+		/// One page of the users list, with the filters of the users page. A role of null lists
+		/// users in any role, 0 those in no role, and any other value those in that role; with
+		/// deleted set, only deleted users are listed and role 0 means any role. User and display
+		/// names match from their start, e-mail anywhere, all ignoring case. The queue user is left
+		/// out unless internal users are asked for. The sort is a column list of the users table.
+		/// </summary>
+		public static List<UserEntity> GetAllWithPaging(int pageIndex, int pageSize, short? roleID, bool? emailVerified, string userName,
+			string displayName, string email, bool? lockedOut, string sort, out int totalRows, bool deleted, bool includeInternalUsers)
+		{
+			var where = new List<string> { deleted ? "u.IsDeleted = 1" : "u.IsDeleted = 0" };
+			var parms = new List<SqlParameter>();
+			string inRole = "select * from " + UserInRoleEntityBase.TableName + " r where r.UserID = u.UserID";
+			if (roleID > 0)
+			{
+				where.Add("exists (" + inRole + " and r.RoleID = @roleid)");
+				parms.Add(new SqlParameter("@roleid", roleID.Value));
+			}
+			else if (roleID == 0 && !deleted)
+				where.Add("not exists (" + inRole + ")");
+			if (emailVerified.HasValue)
+				where.Add(emailVerified.Value ? "u.IsEmailVerified = 1" : "u.IsEmailVerified = 0");
+			if (lockedOut.HasValue)
+				where.Add(lockedOut.Value ? "u.IsLockedOut = 1" : "u.IsLockedOut = 0");
+			if (!includeInternalUsers)
+				where.Add("u.IsQueue = 0");
+			if (!string.IsNullOrEmpty(userName))
+			{
+				where.Add("u.LoweredUserName like @username");
+				parms.Add(new SqlParameter("@username", userName.ToLowerInvariant() + "%"));
+			}
+			if (!string.IsNullOrEmpty(displayName))
+			{
+				where.Add("u.DisplayName like @displayname");
+				parms.Add(new SqlParameter("@displayname", displayName + "%"));
+			}
+			if (!string.IsNullOrEmpty(email))
+			{
+				where.Add("u.LoweredEmail like @email");
+				parms.Add(new SqlParameter("@email", "%" + email.ToLowerInvariant() + "%"));
+			}
+			// The sort goes into the SQL text, so it may only name columns.
+			if (string.IsNullOrEmpty(sort) || !System.Text.RegularExpressions.Regex.IsMatch(sort, @"^\s*\w+(\s+(asc|desc))?(\s*,\s*\w+(\s+(asc|desc))?)*\s*$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
+				sort = "UserName";
+			return GetListByPage(pageIndex, pageSize, "u.*", TableName + " u", sort, string.Join(" and ", where), out totalRows, parms.ToArray());
+		}
+
 		public static List<UserEntity> GetAllAgents()
 		{
 			return UserCache.GetAllAgents();
