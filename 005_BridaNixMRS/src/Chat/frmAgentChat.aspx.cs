@@ -1,6 +1,5 @@
 using System;
 using System.Web.UI;
-using BridaNix.Data.Global;
 using BridaNix.HelperClasses.Chat;
 using BridaNix.HelperClasses.ChatChannels;
 using Telerik.Web.UI;
@@ -102,7 +101,7 @@ namespace BridaNix.MRS.Chat
 			PushPageIcon.Visible = false;
 			if (UserHelper.ManagementUser.UserData != null && IsActiveChat) //If the user is active
 			{
-				PushPageIcon.Visible = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AllowPushingPages);
+				PushPageIcon.Visible = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnablePagePushing);
 			}
 		
 			if (!IsPostBack)
@@ -181,7 +180,7 @@ namespace BridaNix.MRS.Chat
 			{
 				if (TheChat.ChatNumber.Length > 0)
 				{
-					ScriptManager.RegisterClientScriptBlock(Page, GetType(), "OpenInviteWindow", "parent." + ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Manual, TheChat.ChatNumber), true);
+					ScriptManager.RegisterClientScriptBlock(Page, GetType(), "OpenInviteWindow", "parent." + ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Private, TheChat.ChatNumber), true);
 				}
 			}
 		}
@@ -219,7 +218,7 @@ namespace BridaNix.MRS.Chat
 			if (!IsPostBack)
 			{
 				//See if any of the pre-loaded setting are applicable and load from there
-				var preLoadAll = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.ChatPreloadAllTabs, true);
+				var preLoadAll = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.UseAjaxTabLoading, true);
 				if (!preLoadAll)
 				{
 					ChatDetailsLinkButton_Click(this, null);
@@ -320,7 +319,7 @@ namespace BridaNix.MRS.Chat
 		private void EndChatIcon_Click(object sender, EventArgs e)
 		{
 			var chat = ChatEntity.GetFromNumber(ChatNumber);
-			ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatEnded, chat, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Web);
+			ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.Chat_Ended, chat, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
 			ChatManager.CloseSession(UserHelper.ManagementUser.UserID, ChatNumber);
 			EndChatIcon.Visible = false;
 			PushPageIcon.Visible = false;
@@ -346,7 +345,7 @@ namespace BridaNix.MRS.Chat
 				oldUserID = TheChat.UserID;
 			}
 
-            ChatHelper.TakeOwnership(ChatNumber, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Web);
+            ChatHelper.TakeOwnership(ChatNumber, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
 			TakeOwnershipIcon.Visible = false;
 			var chatEntry = GetTakeOwnerShipChatEntry(oldUserID, UserHelper.ManagementUser.UserID);
 			ChatManager.SubmitChatEntry(UserHelper.ManagementUser.UserID, string.Empty, ChatNumber, chatEntry, ChatParticpantType.Agent);
@@ -372,7 +371,7 @@ namespace BridaNix.MRS.Chat
 			var oldUser = UserCache.GetByUserID(oldUserID);
 			var newUser = UserCache.GetByUserID(newUserID);
 			var msgBody = string.Format(Data.Strings.Chat.frmAgentChat.ChatOwnershipTaken, newUser.DisplayNameForChat, oldUser.DisplayNameForChat);
-			return new ChatEntry(string.Empty, msgBody, ChatMessageEntity.ChatSenderTypes.Community) { viewRestriction = ChatViewRestriction.GroupOnly };
+			return new ChatEntry(string.Empty, msgBody, ChatMessageEntity.ChatSenderTypes.FromAgent) { viewRestriction = ChatViewRestriction.Agent };
 		}
 	}
 }

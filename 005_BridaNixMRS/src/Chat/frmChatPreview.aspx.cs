@@ -8,7 +8,7 @@ using EvbeDex.Web;
 using EvbeDex.Web.Controls;
 using EvbeDex.MasterPages.V5;
 using BridaNix.Data;
-using BridaNix.Data.Strings;
+using static BridaNix.Data.Strings;
 using BridaNix.HelperClasses.Chat;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.UserControls;
@@ -17,7 +17,6 @@ using BridaNix.HelperClasses.Security;
 using BridaNix.Data.HelperClasses;
 using BridaNix.HelperClasses.ChatChannels;
 using System.Web.UI.WebControls;
-using SmarterNotify.Connector;
 using BridaNix.Data.Caching;
 using Telerik.Web.UI;
 
@@ -159,7 +158,7 @@ namespace BridaNix.MRS.Chat
             // when it is unset.
             if (UserHelper.ManagementUser.UserData != null && IsActiveSession && !IsQueue)
             {
-                PushPageIcon.Visible = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.PushToChatCustomer, true);
+                PushPageIcon.Visible = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnablePagePushing, true);
             }
 
             PrintIcon.ClientSideScriptOnClick = @"javascript:PrintInNewWindow(" + TheChat.ChatID + ");";
@@ -290,7 +289,7 @@ namespace BridaNix.MRS.Chat
             // The panes are loaded up front only on the first request and only when the user's
             // setting is false; the setting defaults to true when unset. Otherwise they load when
             // their link buttons are clicked.
-            if (!IsPostBack && !UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.ChatViewerShowSecondaryPanesByDefault, true))
+            if (!IsPostBack && !UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.UseAjaxTabLoading, true))
             {
                 ChatDetailsLinkButton_Click(this, null);
                 ChatSearchKBLinkButton_Click(this, null);
@@ -307,7 +306,7 @@ namespace BridaNix.MRS.Chat
             {
                 //Open the window to invite an agent to help in this chat
                 ScriptManager.RegisterClientScriptBlock(Page, GetType(), "OpenInviteWindow", "parent.parent." + ChatChannelScriptHelper.GetInvitePopupScript(
-                 ChatChannelInviteEntity.InvitationTypes.ChatTarget, TheChat.ChatNumber), true);
+                 ChatChannelInviteEntity.InvitationTypes.ChatRelated, TheChat.ChatNumber), true);
             }
         }
 
@@ -454,7 +453,7 @@ namespace BridaNix.MRS.Chat
             // The chat is read again so the stop event is logged against its current state. The
             // event is stored before the session closes.
             var currenChat = ChatEntity.GetFromNumber(ChatNumber);
-            ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatSessionStop, currenChat, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Desktop);
+            ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.Chat_ClosedByAgent, currenChat, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
             ChatManager.CloseSession(UserHelper.ManagementUser.UserID, ChatNumber);
             EndChatIcon.Visible = false;
             PushPageIcon.Visible = false;
@@ -479,11 +478,11 @@ namespace BridaNix.MRS.Chat
             {
                 currentAssignedUserID = TheChat.UserID;
             }
-            ChatHelper.TakeOwnership(ChatNumber, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.Desktop);
+            ChatHelper.TakeOwnership(ChatNumber, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
             TakeOwnershipIcon.Visible = false;
             // User 0, or any user not found in the cache, is shown as the queue in the message.
             ChatEntry chatEntry = GetTakeOwnerShipChatEntry(currentAssignedUserID, UserHelper.ManagementUser.UserID);
-            ChatManager.SubmitChatEntry(UserHelper.ManagementUser.UserID, "", ChatNumber, chatEntry, ChatParticpantType.User);
+            ChatManager.SubmitChatEntry(UserHelper.ManagementUser.UserID, "", ChatNumber, chatEntry, ChatParticpantType.Agent);
 
             // TheChat was loaded before the ownership change, so the UserID sent to the client
             // comes from that copy.
@@ -534,8 +533,8 @@ namespace BridaNix.MRS.Chat
             string message = string.Format(
                 Strings.Chat.frmChatPreview.ChatOwnershipTaken,
                 newUserName, oldUserName);
-			ChatEntry takeOwnerShipChatEntry = new ChatEntry("", message, ChatMessageEntity.ChatSenderTypes.System);
-			takeOwnerShipChatEntry.viewRestriction = ChatViewRestriction.OwnersAndStaff;
+			ChatEntry takeOwnerShipChatEntry = new ChatEntry("", message, ChatMessageEntity.ChatSenderTypes.FromSystem);
+			takeOwnerShipChatEntry.viewRestriction = ChatViewRestriction.Agent;
             return takeOwnerShipChatEntry;
         }
     }

@@ -8,7 +8,6 @@ using BridaNix.MRS.HelperClasses;
 using BridaNix.HelperClasses.Tree;
 using BridaNix.HelperClasses.Security;
 using System.Web.Script.Services;
-using BridaNix.Data.Exceptions;
 using System.Collections;
 using System.Text;
 using BridaNix.Data;
@@ -300,7 +299,7 @@ namespace BridaNix.MRS.Services
                 // See if agent has been updated since agent status changed
 
                 object status = Session["AgentAFKStatus"];
-                bool enabled = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AgentAFKStatus);
+                bool enabled = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AFK);
                 // On the first ping status is null, so the link text is always pushed once; after
                 // that it is pushed only when the setting flips.
                 if (status == null || (bool)status != enabled)
@@ -411,10 +410,9 @@ namespace BridaNix.MRS.Services
         {
             StringBuilder sb = new StringBuilder();
 
-            // Only the unread count reaches the client; the text parameter goes into CountInfo but
-            // is not sent in the script.
-            CountInfo ci = new CountInfo(id, text, count, CountInfo.CountTypes.Other);
-            sb.AppendFormat("_CFL(\"{0}\",{1});\r\n", id, ci.Unread);
+            // Only the unread count reaches the client; the text parameter is not sent in the
+            // script.
+            sb.AppendFormat("_CFL(\"{0}\",{1});\r\n", id, count);
             return sb.ToString();
         }
 
@@ -425,7 +423,7 @@ namespace BridaNix.MRS.Services
 
         private string GetAlertFunctions()
         {
-            bool alertsEnabled = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DisplayAlerts, true);
+            bool alertsEnabled = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AutoPopupReminders, true);
 
             return "";
         }
@@ -436,7 +434,7 @@ namespace BridaNix.MRS.Services
 
             // The who's-on counts are sent only while the user's WhosOnPanel setting is on, which
             // defaults to true when unset.
-            if (UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.WhosOnPanel, true))
+            if (UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableWhosOnlineView, true))
             {
                 // generate update tree functions
                 PanelTreeRadTreeViewMapper tree = new PanelTreeRadTreeViewMapper();
@@ -468,17 +466,17 @@ namespace BridaNix.MRS.Services
             {
                 // Status nodes get an icon change while chat nodes get a count change; a node
                 // matching neither is skipped.
-                if (node.Value is AgentChats.AgentChatStatusContext)
+                if (node.Value is BridaNix.HelperClasses.Tree.AgentChats.AgentChatStatusContext)
                 {
-                    AgentChats.AgentChatStatusContext ac = node.Value as AgentChats.AgentChatStatusContext;
+                    BridaNix.HelperClasses.Tree.AgentChats.AgentChatStatusContext ac = node.Value as BridaNix.HelperClasses.Tree.AgentChats.AgentChatStatusContext;
                     string image = ac.GetStatusImage();
 
                     if (!String.IsNullOrEmpty(image))
                         sb.AppendFormat("ChangeFolderListIcon('{0}','{1}');", node.Key, (UserHelper.SelectedSkinVPath + "Images/16x16/" + image));
                 }
-                else if (node.Value is AgentChats.AgentChatContext)
+                else if (node.Value is BridaNix.HelperClasses.Tree.AgentChats.AgentChatContext)
                 {
-                    AgentChats.AgentChatContext ac = node.Value as AgentChats.AgentChatContext;
+                    BridaNix.HelperClasses.Tree.AgentChats.AgentChatContext ac = node.Value as BridaNix.HelperClasses.Tree.AgentChats.AgentChatContext;
 
                     if (ac != null)
                         sb.Append(GetChangeTreeItemScript(node.Key, ac.NoCountText, ac.GetCount()));
@@ -504,29 +502,29 @@ namespace BridaNix.MRS.Services
             {
                 ChatManager.LogForDebugging("{0} - CHAT IN QUEUE - {1} normal, {2} new, {3} warning, {4} critical, {5} queue", UserHelper.ManagementUser.UserData.UserName, normalCount, newCount, warnCount, critCount, queueCount);
                 additionalScript = GenerateSoundScriptPlayNow(UserHelper.SelectedSkinVPath + "Sounds/Chat_NewChat.mp3",
-                        GlobalSettings.Settings.DB_ChatQueue_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DisableChatQueueSound, true),
+                        GlobalSettings.Settings.DB_ChatQueue_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableChatInQueueSound, true),
                         GlobalSettings.Settings.DB_ChatQueue_SoundRepeatFrequency) + "\r\n";
             }
 
             switch (chatWarningType)
             {
-                case ChatManager.ChatWarningType.Unanswered:
+                case ChatManager.ChatWarningType.UnansweredSession:
                     ChatManager.LogForDebugging("{0} - UNANSWERED CHAT - {1} normal, {2} new, {3} warning, {4} critical, {5} queue", UserHelper.ManagementUser.UserData.UserName, normalCount, newCount, warnCount, critCount, queueCount);
                     additionalScript += GenerateSoundScriptPlayNow(UserHelper.SelectedSkinVPath + "Sounds/Chat_White.mp3",
-                        GlobalSettings.Settings.DB_ChatUnanswered_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DisableChatUnansweredSound, true),
+                        GlobalSettings.Settings.DB_ChatUnanswered_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableChatSounds, true),
                         GlobalSettings.Settings.DB_ChatUnanswered_SoundRepeatFrequency) + "\r\n";
                     break;
-                case ChatManager.ChatWarningType.Notice:
+                case ChatManager.ChatWarningType.IdleSession1:
                     ChatManager.LogForDebugging("{0} - IDLE WARN - {1} normal, {2} new, {3} warning, {4} critical, {5} queue", UserHelper.ManagementUser.UserData.UserName, normalCount, newCount, warnCount, critCount, queueCount);
                     additionalScript += GenerateSoundScript(UserHelper.SelectedSkinVPath + "Sounds/Chat_Yellow.mp3",
-                        GlobalSettings.Settings.DB_ChatWarning_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DisableChatUnansweredSound, true),
+                        GlobalSettings.Settings.DB_ChatWarning_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableChatSounds, true),
                         GlobalSettings.Settings.DB_ChatWarning_SoundRepeatFrequency) + "\r\n";
                     useTitleFlash = true;
                     break;
-                case ChatManager.ChatWarningType.Critical:
+                case ChatManager.ChatWarningType.IdleSession2:
                     ChatManager.LogForDebugging("{0} - IDLE CRITICAL - {1} normal, {2} new, {3} warning, {4} critical, {5} queue", UserHelper.ManagementUser.UserData.UserName, normalCount, newCount, warnCount, critCount, queueCount);
                     additionalScript += GenerateSoundScript(UserHelper.SelectedSkinVPath + "Sounds/Chat_Red.mp3",
-                        GlobalSettings.Settings.DB_ChatCritical_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DisableChatUnansweredSound, true),
+                        GlobalSettings.Settings.DB_ChatCritical_EnableSound && UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableChatSounds, true),
                         GlobalSettings.Settings.DB_ChatCritical_SoundRepeatFrequency) + "\r\n";
                     useTitleFlash = true;
                     break;
@@ -566,7 +564,7 @@ namespace BridaNix.MRS.Services
             try
             {
                 int userID = UserHelper.ManagementUser.UserID;
-                bool renderChatWindow = UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.DisplayChatPopouts, true);
+                bool renderChatWindow = UserSettingsCache.GetBoolSetting(userID, UserSettingEntity.Keys.AutoPopupChat, true);
 
                 if (!renderChatWindow) return "";
 
@@ -639,7 +637,7 @@ namespace BridaNix.MRS.Services
         {
             try
             {
-                bool alertsEnabled = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.DisplayAlerts, true);
+                bool alertsEnabled = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.AutoPopupReminders, true);
 
                 if (!alertsEnabled)
                     return "";
