@@ -429,6 +429,7 @@ namespace BridaNix.Data
 		public static string FileTypeInvalid { get { return ResourceManager.GetGlobalResourceString("@FileTypeInvalid"); } }
 		public static string FileUploadNoFile { get { return ResourceManager.GetGlobalResourceString("@FileUploadNoFile"); } }
 		public static string Filter { get { return ResourceManager.GetGlobalResourceString("@Filter"); } }
+		public static string FilterBarSearchString { get { return ResourceManager.GetGlobalResourceString("@FilterBarSearchString"); } }
 		public static string FilterBy { get { return ResourceManager.GetGlobalResourceString("@FilterBy"); } }
 		public static string FilterEnabled { get { return ResourceManager.GetGlobalResourceString("@FilterEnabled"); } }
 		public static string FilterName { get { return ResourceManager.GetGlobalResourceString("@FilterName"); } }
