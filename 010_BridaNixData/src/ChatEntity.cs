@@ -53,15 +53,6 @@ namespace BridaNix.Data
         }
 
         /// <summary>
-        /// Saves the changes as an action made in the agent web interface.
-        /// </summary>
-        /// <param name="userDoingAction">What user made the change.</param>
-        public void Save(int userDoingAction)
-        {
-            Save(userDoingAction, InterfaceUsedTypes.AgentWebInterface);
-        }
-
-        /// <summary>
         /// Saves the changes made in this entity to the database and performs the customized action.
         /// </summary>
         /// <param name="userDoingAction">What user made the change.</param>

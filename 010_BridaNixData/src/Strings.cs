@@ -1017,14 +1017,6 @@ namespace BridaNix.Data
 
             }
 
-            public static class frmWhosOn
-            {
-                public static string ErrorFailedToLoad
-                {
-                    get { return ResourceManager.GetGlobalResourceString("Chat.frmWhosOn_ErrorFailedToLoad"); }
-                }
-            }
-
         }
         
         public static partial class Content

@@ -6,10 +6,9 @@ namespace BridaNix.Data.Caching
 {
     /// <summary>
     /// An object representing the Web.UserSetting
-    /// table in the database with a cache. The int and long readers also serve as extensions on a
-    /// user ID (userID.GetIntSetting(key, default)).
+    /// table in the database with a cache.
     /// </summary>
-    public static class UserSettingsCache
+    public class UserSettingsCache
     {
         #region Variables
 
@@ -129,7 +128,7 @@ namespace BridaNix.Data.Caching
         /// <param name="setting"></param>
         /// <param name="defaultVal"></param>
         /// <returns></returns>
-        public static int GetIntSetting(this int userID, UserSettingEntity.Keys setting, int defaultVal)
+        public static int GetIntSetting(int userID, UserSettingEntity.Keys setting, int defaultVal)
         {
             string strVal;
             // Parse failures, including values outside the int range, return defaultVal instead of
@@ -153,7 +152,7 @@ namespace BridaNix.Data.Caching
         /// <param name="userID"></param>
         /// <param name="setting"></param>
         /// <returns></returns>
-        public static int GetIntSetting(this int userID, UserSettingEntity.Keys setting)
+        public static int GetIntSetting(int userID, UserSettingEntity.Keys setting)
         {
             return GetIntSetting(userID, setting, 0);
         }
@@ -165,7 +164,7 @@ namespace BridaNix.Data.Caching
         /// <param name="setting"></param>
         /// <param name="defaultVal"></param>
         /// <returns></returns>
-        public static long GetLongSetting(this int userID, UserSettingEntity.Keys setting, long defaultVal)
+        public static long GetLongSetting(int userID, UserSettingEntity.Keys setting, long defaultVal)
         {
             string strVal;
             // A missing key or an unparsable or out-of-range value returns defaultVal.
@@ -188,7 +187,7 @@ namespace BridaNix.Data.Caching
         /// <param name="userID"></param>
         /// <param name="setting"></param>
         /// <returns></returns>
-        public static long GetLongSetting(this int userID, UserSettingEntity.Keys setting)
+        public static long GetLongSetting(int userID, UserSettingEntity.Keys setting)
         {
             return GetLongSetting(userID, setting, 0);
         }
