@@ -5,7 +5,7 @@ using EvbeDex.Common.Text;
 using EvbeDex.Web;
 using EvbeDex.Web.Localization;
 using BridaNix.Data;
-using BridaNix.Data.Strings.Main;
+using static BridaNix.Data.Strings.Main;
 using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.MRS.HelperClasses;
 using MySettingsStrings = BridaNix.Data.Strings.Main.frmMySettings;
@@ -208,7 +208,7 @@ namespace BridaNix.MRS.Main
             RealNameLabel.Visible = !Global.Settings.DB_EnableRegisteredUsersToChangeDisplayName;
             EmailBox.Visible = Global.Settings.DB_EnableRegisteredUsersToChangeEmailAddress;
             EmailLabel.Visible = !Global.Settings.DB_EnableRegisteredUsersToChangeEmailAddress;
-            ChangePasswordPanel.Visible = (Global.Settings.DB_LoginProvider == "internal" || entity.AuthenticationType != AuthenticationType.Internal) && Global.Settings.DB_EnableRegisteredUsersToChangePasswords;
+            ChangePasswordPanel.Visible = (Global.Settings.DB_LoginProvider == "internal" || entity.AuthenticationType != (int)UserEntity.AuthenticationTypeEntityEnum.BridaNix) && Global.Settings.DB_EnableRegisteredUsersToChangePasswords;
         }
 
         /// <summary>

@@ -12,12 +12,10 @@ using BridaNix.HelperClasses.BusinessLogic;
 using BridaNix.HelperClasses.Security;
 using EvbeDex.Common;
 using EvbeDex.Web.Controls;
-using EvbeDex.Web.CustomValidators;
 using EvbeDex.Web.ValidatedControls;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
-using BridaNix.Data.DatabaseSpecific;
 using BridaNix.Data.Enums;
 using EvbeDex.Web.Localization;
  

@@ -14,9 +14,7 @@ using EvbeDex.Web.Localization;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.Data.Caching;
-using BridaNix.Data.Extensions;
 using BridaNix.HelperClasses.Caching;
-using BridaNix.MRS.Data;
 using BridaNix.HelperClasses.Interface;
 using BridaNix.MRS.Main.WebParts;
 using BridaNix.HelperClasses.Tracking;
@@ -92,6 +90,12 @@ namespace EvbeDex.MasterPages.V5
                 return _TopTabs;
             }
         }
+
+        /// <summary>
+        /// Set by the portal's sign-in page, which a page that needs a signed-in visitor sends
+        /// them to.
+        /// </summary>
+        public bool IsRedirectionForm { get; set; }
 
         public bool HasMultipleTabs
         {
@@ -212,7 +216,7 @@ namespace EvbeDex.MasterPages.V5
 			string portalTabText = GlobalStrings.Portal;
 			if (brand != null)
 			{
-				portalTabText = brand.PublicPortalTabText.GetTranslation();
+				portalTabText = TranslationHelper.GetTranslation(brand.PublicPortalTabText);
 				// A single leading "@" marks a resource key to look up; "@@" is left as literal
 				// text.
 				if (portalTabText.StartsWith("@") && portalTabText.StartsWith("@@") == false)
@@ -251,7 +255,7 @@ namespace EvbeDex.MasterPages.V5
                 if(entity.LinkTarget.HasValue() && entity.LinkTarget != "_self")
                     target = " target=\"" + entity.LinkTarget + "\" ";
                 builder.AppendFormat("<a href='{1}'{0}>", target , entity.LinkUrl);
-                builder.AppendFormat("<span class='sbOut'><span class='sbIn'><span class='sbText'>{0}</span></span></span></a>", entity.Title.GetTranslation());
+                builder.AppendFormat("<span class='sbOut'><span class='sbIn'><span class='sbText'>{0}</span></span></span></a>", TranslationHelper.GetTranslation(entity.Title));
             }
 
             builder.Append("<div class='LanguageBar'>");
