@@ -82,7 +82,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
         {
             ChatEntity chatEntity = ChatEntity.GetFromNumber(chatNum);
             chatEntity.IsDeleted = false;
-            chatEntity.Save(userID);
+            chatEntity.Save(userID, Data.HelperClasses.InterfaceUsedTypes.AgentWebInterface);
         }
     }
 }

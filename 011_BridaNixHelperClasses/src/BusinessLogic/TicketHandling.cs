@@ -137,13 +137,13 @@ namespace BridaNix.HelperClasses.BusinessLogic
 			GroupEntity targetGroup = GroupCache.Get(targetGroupID);
 
 			// log a handoff event for this request
-			UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.HandoffTicketRequest, targetUserID, userID, targetGroup.DepartmentID, targetGroup.GroupID);
+			UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_HandoffTickets, targetUserID, userID, targetGroup.DepartmentID, targetGroup.GroupID);
 
 			// handoff the tickets
 			foreach (TicketEntity ticketEntity in TicketEntity.GetOpenByUser(userID, groupID, true))
 			{
 				if (includePinned || !ticketEntity.IsPinnedToAgent)
-					BridaNix.Business.Tickets.TicketAssignments.TransferTicket(ticketEntity, userID, ticketEntity.DepartmentID, ticketEntity.GroupID, 0, InterfaceUsedTypes.AgentWebInterface, TicketDistributionMethods.HandOffDistributed);
+					BridaNix.Business.Tickets.TicketAssignments.TransferTicket(ticketEntity, userID, ticketEntity.DepartmentID, ticketEntity.GroupID, 0, InterfaceUsedTypes.AgentWebInterface, null);
 			}
 		}
 
@@ -390,7 +390,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
 
 							if (searchresults.Count > 0)
 							{
-								GlobalSettings.Settings.Load(GlobalSettings.SettingsLocation.DatabaseOnly);
+								GlobalSettings.Settings.Load(GlobalSettings.SettingsLocation.Database);
 
 								results.Append("<ol>");
 								foreach (var entity in searchresults)
@@ -717,7 +717,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
 			MailHelper.AddMessageToSpool(ticket.TicketNumber, "", assignedDept, forwardAddress, from, subject, string.Empty, string.Empty, contents, true, attachments.ToArray(), MessageType.TicketReply);
 
 			// Log the event
-			TicketEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.AutomaticForwardSent, ticket, user.UserID, InterfaceUsedTypes.Email);
+			TicketEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.Ticket_ForwardSent, ticket, user.UserID, InterfaceUsedTypes.Email);
 		}
 
 		public static void EnsureTicketAssigned(TicketEntity ticket, TicketDistributionMethods? method)
@@ -770,8 +770,8 @@ namespace BridaNix.HelperClasses.BusinessLogic
 				{
 					try
 					{
-						BridaNix.Business.Tickets.TicketAssignments.TransferTicket(ticket, UserID, group.DepartmentID, group.GroupID, 0, interfaceType, TicketDistributionMethods.HandOffDistributed);
-						EnsureTicketAssigned(ticket, TicketDistributionMethods.HandOffDistributed);
+						BridaNix.Business.Tickets.TicketAssignments.TransferTicket(ticket, UserID, group.DepartmentID, group.GroupID, 0, interfaceType, null);
+						EnsureTicketAssigned(ticket, null);
 						SendForwardToAgent(ticket);
 					}
 					catch (Exception ex)

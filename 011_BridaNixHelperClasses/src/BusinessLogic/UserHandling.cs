@@ -35,9 +35,9 @@ namespace BridaNix.HelperClasses.BusinessLogic
                     userInGroup.Save();
 
                     if (receiving == true)
-                        UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserStatusTicketsActivated, userID, userID, departmentID, groupID);
+                        UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_StartReceivingTickets, userID, userID, departmentID, groupID);
                     else
-                        UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserStatusTicketsDeactivated, userID, userID, departmentID, groupID);
+                        UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_StopReceivingTickets, userID, userID, departmentID, groupID);
 
                     // The cache is cleared before rebalancing, so the checks below read the newly
                     // saved state.
@@ -75,9 +75,9 @@ namespace BridaNix.HelperClasses.BusinessLogic
                     userInGroup.Save();
 
                     if (receiving == true)
-                        UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserStatusTicketsActivated, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
+                        UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_StartReceivingTickets, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
                     else
-                        UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserStatusTicketsDeactivated, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
+                        UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_StopReceivingTickets, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
 
 
                     // Only this bulk version records the current status in timing; the single
@@ -122,9 +122,9 @@ namespace BridaNix.HelperClasses.BusinessLogic
                     if (isAfk == false)
                     {
                         if (receiving == true)
-                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserStatusChatsActivated, userID, userID, departmentID, groupID);
+                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_StartReceivingChats, userID, userID, departmentID, groupID);
                         else
-                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserStatusChatsDeactivated, userID, userID, departmentID, groupID);
+                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_StopReceivingChats, userID, userID, departmentID, groupID);
                     }
                 }
             }
@@ -149,9 +149,9 @@ namespace BridaNix.HelperClasses.BusinessLogic
                     if (isAfk == false)
                     {
                         if (receiving == true)
-                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserStatusChatsActivated, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
+                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_StartReceivingChats, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
                         else
-                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserStatusChatsDeactivated, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
+                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_StopReceivingChats, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
                     }
 
                     UserTimingEntity.SetCurrentStatus(userID, userInGroup.DepartmentID, userInGroup.GroupID, userInGroup.IsActiveForTickets, userInGroup.IsActiveForChats, isAfk);
@@ -185,17 +185,17 @@ namespace BridaNix.HelperClasses.BusinessLogic
                     if (chatChanged && isAfk == false)
                     {
                         if (receiving == true)
-                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserStatusChatsActivated, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
+                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_StartReceivingChats, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
                         else
-                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserStatusChatsDeactivated, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
+                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_StopReceivingChats, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
                     }
 
                     if (ticketChanged == true)
                     {
                         if (userInGroup.IsActiveForTickets == true)
-                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserStatusTicketsActivated, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
+                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_StartReceivingTickets, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
                         else
-                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserStatusTicketsDeactivated, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
+                            UserEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.UserInGroup_StopReceivingTickets, userID, userID, userInGroup.DepartmentID, userInGroup.GroupID);
                     }
 
                     UserTimingEntity.SetCurrentStatus(userID, userInGroup.DepartmentID, userInGroup.GroupID, userInGroup.IsActiveForTickets, userInGroup.IsActiveForChats, isAfk);

@@ -75,7 +75,7 @@ namespace BridaNix.HelperClasses.Caching
             List<int> categoryIDs = GetSearchableCategoryIDs(catIDRoot, includePrivate);
             var catIDStrings = from s in categoryIDs
                                where
-                               ((UserHelper.CurrentUser != null) ? UserHelper.CurrentUser.HasPermission(RolePageActionPermissionTypes.View, s) : Security.EffectiveRolePermissions.HasKBPermission(RoleEntity.Role_Everyone, RolePageActionPermissionTypes.View, s))
+                               ((UserHelper.CurrentUser != null) ? UserHelper.CurrentUser.HasPermission(RolePageActionPermissionTypes.KbArticle_View, s) : Security.EffectiveRolePermissions.HasKBPermission(RoleEntity.Role_Everyone, RolePageActionPermissionTypes.KbArticle_View, s))
                                orderby s
                                select s.ToString();
 
@@ -226,7 +226,7 @@ namespace BridaNix.HelperClasses.Caching
 				return false;
             foreach(int i in roles)
             {
-                if(Security.EffectiveRolePermissions.HasKBPermission(i, RolePageActionPermissionTypes.View, kbCategoryID))
+                if(Security.EffectiveRolePermissions.HasKBPermission(i, RolePageActionPermissionTypes.KbArticle_View, kbCategoryID))
                     return true;
             }
 			return false;

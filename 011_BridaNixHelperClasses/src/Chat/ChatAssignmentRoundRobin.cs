@@ -17,7 +17,7 @@ namespace BridaNix.HelperClasses.Chat
             List<UserInGroupEntity> agentGroups = ChatAssignments.GetAvailableUserGroups(new[] { groupId });
             // Only agents tied at the lowest load ratio are ranked. Among them the lowest
             // ChatAssignmentCount wins, and OrderBy keeps input order on a tie.
-            UserInGroupEntity nextAgent = FindAgentCandidates(agentGroups).OrderBy(p => p.UserID.GetLongSetting(UserSettingEntity.Keys.ChatAssignmentCount)).FirstOrDefault();
+            UserInGroupEntity nextAgent = FindAgentCandidates(agentGroups).OrderBy(p => UserSettingsCache.GetLongSetting(p.UserID, UserSettingEntity.Keys.ChatAssignmentCount)).FirstOrDefault();
 
             // No candidate means every agent is at or over capacity, or none is available, so null
             // is returned.
@@ -121,7 +121,7 @@ namespace BridaNix.HelperClasses.Chat
         private static int GetMaxChatsAllowedForAgent(int userID)
         {
             // Defaults to 1 chat when the agent has no MaxNumberOfChats setting.
-            return userID.GetIntSetting(UserSettingEntity.Keys.MaxChats, 1);
+            return UserSettingsCache.GetIntSetting(userID, UserSettingEntity.Keys.MaxChats, 1);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace BridaNix.HelperClasses.Chat
                 case ChatDistributionMethods.RoundRobin:
                     assigner = new ChatAssignmentRoundRobin();
                     break;
-                case ChatDistributionMethods.CherryPick:
+                case ChatDistributionMethods.CherryPicking:
                     assigner = new ChatAssignmentCherryPicking();
                     break;
                 default:

@@ -120,7 +120,7 @@ namespace BridaNix.HelperClasses.Chat
 				                                      IsHTML = false,
 				                                      TextSubmitted = string.Format(GlobalStrings.AgentChatTransferMessage, targetUser.DisplayName + " (" + targetUser.UserName + ")"),
 				                                      UserID = 1,
-				                                      ViewRestriction = ChatViewRestriction.Internal
+				                                      ViewRestriction = ChatViewRestriction.Agent
 			                                      };
 
 			chatMessageEntity.Save();
@@ -293,11 +293,11 @@ namespace BridaNix.HelperClasses.Chat
 					customerDisplayName = chatEntry.sender;
 
 				// Skip this entry if it is admin only
-				if (chatEntry.viewRestriction == ChatViewRestriction.Internal && chatRequester.requesterType != ChatEntryUserType.Agent)
+				if (chatEntry.viewRestriction == ChatViewRestriction.Agent && chatRequester.requesterType != ChatEntryUserType.Agent)
 					continue;
 
 				// Skip entries only viewable by the client if the requester isn't the client
-				if (chatEntry.viewRestriction == ChatViewRestriction.Public && chatRequester.requesterType != ChatEntryUserType.Client)
+				if (chatEntry.viewRestriction == ChatViewRestriction.Customer && chatRequester.requesterType != ChatEntryUserType.Client)
 					continue;
 
 				// Get text before replacements to determine if the message starts with @
@@ -322,7 +322,7 @@ namespace BridaNix.HelperClasses.Chat
 
 					const string template = "<div class='chatLineAgent'>{2}<span class='chatLineName'>{0}</span>{3}: {1}</div>\r\n";
 					string agentDisplayName = HttpUtility.HtmlEncode(agentEntity.DisplayNameForChat);
-					if (chatEntry.viewRestriction == ChatViewRestriction.Internal)
+					if (chatEntry.viewRestriction == ChatViewRestriction.Agent)
 					{
 						chatResults.CoChatHtml.AppendFormat(template, agentDisplayName, text, dateEntered, string.Empty);
 						chatResults.AllChatHtml.AppendFormat(template, agentDisplayName, text, dateEntered, " <span class='chatLineCoChat'>" + GlobalStrings.CoChatIndicator + "</span>");

@@ -964,9 +964,9 @@ namespace BridaNix.HelperClasses.Chat
                             continue;
                         }
 
-                        // Queued chats are only auto-assigned under the LeastActive distribution
+                        // Queued chats are only auto-assigned under the RoundRobin distribution
                         // method. Under any other method they stay in the queue here.
-                        if (GlobalSettings.Settings.DB_ChatDistributionMethod == BridaNix.Data.Enums.ChatDistributionMethods.LeastActive)
+                        if (GlobalSettings.Settings.DB_ChatDistributionMethod == BridaNix.Data.Enums.ChatDistributionMethods.RoundRobin)
                         {
                             // Get the best agent for the department
                             int groupId = 0;
@@ -1144,7 +1144,7 @@ namespace BridaNix.HelperClasses.Chat
             ChatEventLogEntity logItem = new ChatEventLogEntity
                                              {
                                                  EventDateUTC = DateTime.UtcNow,
-                                                 EventTypeID = (int)ChatEventLogEntity.EventTypes.ChatSessionClosed,
+                                                 EventTypeID = (int)EventTypeEntity.EventTypes.Chat_DisconnectedFromUser,
                                                  ChatID = chatSession.ChatID,
                                                  UserIDTakingAction = 0,
                                                  InterfaceUsed = (int)BridaNix.Data.HelperClasses.InterfaceUsedTypes.UserWebInterface,

@@ -566,7 +566,7 @@ namespace BridaNix.HelperClasses.Chat
 
                 var log = new ChatEventLogEntity
                               {
-                                  EventTypeID = (int)EventTypeEntity.EventTypes.ChatAssignment,
+                                  EventTypeID = (int)EventTypeEntity.EventTypes.Chat_Transfer,
                                   EventDateUTC = DateTime.UtcNow,
                                   ChatID = chat.ChatID,
                                   UserIDTakingAction = userIDDoingAction,
@@ -696,7 +696,7 @@ namespace BridaNix.HelperClasses.Chat
                 switch (chatEntry.userType)
                 {
                     case ChatEntryUserType.Agent:
-                        if (chatEntry.viewRestriction != ChatViewRestriction.AgentsOnly)
+                        if (chatEntry.viewRestriction != ChatViewRestriction.Agent)
                         {
                             idleTime = DateTime.UtcNow - lastEntryDateForIdleUTC;
                             idleTimeList.Add((int)idleTime.TotalSeconds);
@@ -729,7 +729,7 @@ namespace BridaNix.HelperClasses.Chat
                 // truncates to 0, and the next visible agent entry will overwrite it.
                 if (initialResponseTime == 0)
                 {
-                    if (chatEntry.userType == ChatEntryUserType.Agent && chatEntry.viewRestriction != ChatViewRestriction.AgentsOnly)
+                    if (chatEntry.userType == ChatEntryUserType.Agent && chatEntry.viewRestriction != ChatViewRestriction.Agent)
                     {
                         TimeSpan irt = DateTime.UtcNow - DateStartedUTC;
                         initialResponseTime = (int)irt.TotalSeconds;
@@ -870,17 +870,17 @@ namespace BridaNix.HelperClasses.Chat
             {
                 ChatEntity chat = ChatEntity.Get(ChatID);
                 // Agent-only notes are saved and logged but are not counted as outgoing messages.
-                if (chatEntry.viewRestriction != ChatViewRestriction.AgentsOnly)
+                if (chatEntry.viewRestriction != ChatViewRestriction.Agent)
                     chat.MessageCountOut++;
                 chat.Save(0, InterfaceUsedTypes.BackgroundProcess);
-                ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatAgentText, ChatEntity.Get(ChatID), chatEntry.UserID, InterfaceUsedTypes.AgentWebInterface);
+                ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.Chat_OutgoingMessage, ChatEntity.Get(ChatID), chatEntry.UserID, InterfaceUsedTypes.AgentWebInterface);
             }
             else if (chatEntry.SenderType == (int)ChatMessageEntity.ChatSenderTypes.FromUser)
             {
                 ChatEntity chat = ChatEntity.Get(ChatID);
                 chat.MessageCountIn++;
                 chat.Save(0, InterfaceUsedTypes.BackgroundProcess);
-                ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatClientText, ChatEntity.Get(ChatID), chatEntry.UserID, InterfaceUsedTypes.UserWebInterface);
+                ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.Chat_IncomingMessage, ChatEntity.Get(ChatID), chatEntry.UserID, InterfaceUsedTypes.UserWebInterface);
             }
 
             //Assigns the originating agent if it was not done already

@@ -39,7 +39,7 @@ namespace BridaNix.HelperClasses.ChatChannels
             switch (mode)
             {
                 case Mode.Manager:
-                    return ChatChannelCache.GetAllPersistent();
+                    return ChatChannelCache.GetAllPersistent(null);
                 case Mode.ByAgent:
                     if (userId.HasValue)
                         channels = ChatChannelCache.GetShortLivedByUserID(userId.Value, !isGlobal ? UserHelper.ManagementUser.UserID : (int?)null);
@@ -108,7 +108,7 @@ namespace BridaNix.HelperClasses.ChatChannels
                 // Dashes are removed so the value can be part of the popup window name, for
                 // example "A-12-3" gives "chatA123".
                 var anchorID = relatedItem.RelatedContext.Replace("-", string.Empty);                
-                if (relatedItem.Type == ChatChannelInviteEntity.InvitationTypes.Chat)
+                if (relatedItem.Type == ChatChannelInviteEntity.InvitationTypes.ChatRelated)
                 {
                     string anchor = string.Format("<a style=\"cursor: pointer;\" onclick=\"window.open('{0}Chat/frmAgentChat.aspx?chatNumber={1}&popup=true', 'chat{2}', 'width=750, height=500, resizable=yes');\">{1}</a>", EvbeDex.Web.WebPath.VirtualAppPath, relatedItem.RelatedContext, anchorID);
                     systemMessage.TextSubmitted = string.Format(GlobalStrings.RelatedChatNumberDisplay, anchor);

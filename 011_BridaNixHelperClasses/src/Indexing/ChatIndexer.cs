@@ -149,8 +149,8 @@ namespace BridaNix.HelperClasses.Indexing
                     }
                 }
                 Dictionary<string, int> tokenDictionary = GetWordList(sb.ToString(), true, false);
-                // All chat text goes under the Content search field.
-                IndexTokens(chat, tokenDictionary, fields[(int)SearchFieldEntity.SearchFields.Content], dt);
+                // All chat text goes under the Chat_Body search field.
+                IndexTokens(chat, tokenDictionary, fields[(int)SearchFieldEntity.SearchFields.Chat_Body], dt);
             }
             catch (Exception)
             {

@@ -41,24 +41,24 @@ namespace BridaNix.HelperClasses.Reporting
 			string key = "";
 			switch (input.View)
 			{
-				case QueryView.Department:
+				case QueryView.ByDepartment:
 					key = value.DepartmentID.GetValueOrDefault().ToString();
 					break;
-				case QueryView.Group:
+				case QueryView.ByGroup:
 					// The group key includes the department, so the same group ID under two
 					// departments gives two rows. Example: department 3, group 7 gives "3|7".
 					key = value.DepartmentID.GetValueOrDefault() + "|" + value.GroupID.GetValueOrDefault();
 					break;
-				case QueryView.User:
+				case QueryView.ByUser:
 					key = value.UserID.GetValueOrDefault().ToString();
 					break;
-				case QueryView.UserGroup:
+				case QueryView.ByUserWithGroup:
 					// UserGroup keys on department, group and user together, so one user in two
 					// groups gets two rows. Example: department 3, group 7, user 12 gives
 					// "3|7|12".
 					key = value.DepartmentID.GetValueOrDefault() + "|" + value.GroupID.GetValueOrDefault() + "|" + value.UserID.GetValueOrDefault();
 					break;
-				case QueryView.CustomFieldValue:
+				case QueryView.ByCustomField:
 					key = value.CustomFieldValue.Trim();
 					break;
 				default:
@@ -72,28 +72,28 @@ namespace BridaNix.HelperClasses.Reporting
 				dr = data.DT.NewRow();
 				switch (input.View)
 				{
-					case QueryView.Department:
+					case QueryView.ByDepartment:
 						// Reading Value here throws when the ID is null, though the key above
 						// treated null as zero; the exception reaches the per-column catch.
 						DepartmentEntity dept = Data.Caching.DepartmentCache.Get(value.DepartmentID.Value);
 						if (dept != null)
 							dr["Department"] = dept.NameForReports;
 						break;
-					case QueryView.Group:
+					case QueryView.ByGroup:
 						GroupEntity group = Data.Caching.GroupCache.Get(value.GroupID.Value);
 						if (group != null)
 							dr["Group"] = group.NameForReports;
 						break;
-					case QueryView.User:
+					case QueryView.ByUser:
 						UserEntity user = Data.Caching.UserCache.GetByUserID(value.UserID.Value);
 						if (user != null)
 							dr["User"] = user.NameForReports;
 						break;
-					case QueryView.CustomFieldValue:
+					case QueryView.ByCustomField:
 						dr["CustomFieldValue"] = value.CustomFieldValue.Trim();
 						break;
 					// UserGroup rows get no name column filled in here.
-					case QueryView.UserGroup:
+					case QueryView.ByUserWithGroup:
 						break;
 					default:
 						break;
@@ -133,28 +133,28 @@ namespace BridaNix.HelperClasses.Reporting
 
 			switch (input.View)
 			{
-				case QueryView.SummaryDaily:
+				case QueryView.ByDay:
 					dr["Daily"] = value.Date;
 					break;
-				case QueryView.SummaryDayOfWeek:
+				case QueryView.ByDayOfWeek:
 					dr["DayWeek"] = value.Date;
 					break;
-				case QueryView.SummaryHourly:
+				case QueryView.ByHour:
 					dr["Hourly"] = value.Date;
 					break;
-				case QueryView.SummaryHourOfDay:
+				case QueryView.ByHourOfDay:
 					dr["HourDay"] = value.Date;
 					break;
-				case QueryView.SummaryMonthly:
+				case QueryView.ByMonth:
 					dr["Monthly"] = value.Date;
 					break;
-				case QueryView.SummaryMonthOfYear:
+				case QueryView.ByMonthOfYear:
 					dr["MonthYear"] = value.Date;
 					break;
-				case QueryView.SummaryQuarterly:
+				case QueryView.ByQuarter:
 					dr["Quarterly"] = value.Date;
 					break;
-				case QueryView.SummaryWeekly:
+				case QueryView.ByWeek:
 					dr["Weekly"] = value.Date;
 					break;
 				default:
@@ -174,58 +174,58 @@ namespace BridaNix.HelperClasses.Reporting
 		{
 			// This is the routine that gets called by the report engine to create a "AutoCreated" query table
 			bool isTrend = false;
-			QueryInput input = new QueryInput(QueryView.Group);
+			QueryInput input = new QueryInput(QueryView.ByGroup);
 			input.TZ = e.TimeZone; // Pass TimeZone through from report eventargs
 			if (e.GroupBy != null)
 			{
 				switch (e.GroupBy.ToLowerInvariant().Split(new char[] { '|' })[0])
 				{
 					case "daily":
-						input.View = QueryView.SummaryDaily;
+						input.View = QueryView.ByDay;
 						isTrend = true;
 						break;
 					case "dayweek":
-						input.View = QueryView.SummaryDayOfWeek;
+						input.View = QueryView.ByDayOfWeek;
 						isTrend = true;
 						break;
 					case "hourly":
-						input.View = QueryView.SummaryHourly;
+						input.View = QueryView.ByHour;
 						isTrend = true;
 						break;
 					case "hourday":
-						input.View = QueryView.SummaryHourOfDay;
+						input.View = QueryView.ByHourOfDay;
 						isTrend = true;
 						break;
 					case "monthly":
-						input.View = QueryView.SummaryMonthly;
+						input.View = QueryView.ByMonth;
 						isTrend = true;
 						break;
 					case "monthyear":
-						input.View = QueryView.SummaryMonthOfYear;
+						input.View = QueryView.ByMonthOfYear;
 						isTrend = true;
 						break;
 					case "quarterly":
-						input.View = QueryView.SummaryQuarterly;
+						input.View = QueryView.ByQuarter;
 						isTrend = true;
 						break;
 					case "weekly":
-						input.View = QueryView.SummaryWeekly;
+						input.View = QueryView.ByWeek;
 						isTrend = true;
 						break;
 					case "department":
-						input.View = QueryView.Department;
+						input.View = QueryView.ByDepartment;
 						isTrend = false;
 						break;
 					case "group":
-						input.View = QueryView.Group;
+						input.View = QueryView.ByGroup;
 						isTrend = false;
 						break;
 					case "user":
-						input.View = QueryView.User;
+						input.View = QueryView.ByUser;
 						isTrend = false;
 						break;
 					case "customfieldvalue":
-						input.View = QueryView.CustomFieldValue;
+						input.View = QueryView.ByCustomField;
 						int customFieldID;
 						// A group-by such as "customfieldvalue|15" selects field 15; without a
 						// numeric second part, the field from the event args is used.
@@ -277,7 +277,7 @@ namespace BridaNix.HelperClasses.Reporting
 						// Cost is never queried; the column is computed by the DataTable from the
 						// TicketCost and ChatCost columns, so the table needs both columns for the
 						// expression to resolve.
-						if (statTypeVal == SummaryStatType.Cost)
+						if (statTypeVal == SummaryStatType.TotalCost)
 							dc.Expression = "[TicketCost] + [ChatCost]";
 						else
 						foreach (StatValue sv in SummaryStatItems.QueryStat(statType.Value, input))
@@ -285,8 +285,8 @@ namespace BridaNix.HelperClasses.Reporting
 							// Only these four views are clipped to the report's local start and
 							// end dates; values outside the range are skipped rather than added to
 							// a row.
-							if (input.View == QueryView.SummaryDaily || input.View == QueryView.SummaryHourly
-								|| input.View == QueryView.SummaryWeekly || input.View == QueryView.SummaryMonthly)
+							if (input.View == QueryView.ByDay || input.View == QueryView.ByHour
+								|| input.View == QueryView.ByWeek || input.View == QueryView.ByMonth)
 							{
 								if (sv.Date < e.StartDate.Date)
 									continue;

@@ -95,7 +95,7 @@ namespace BridaNix.HelperClasses.Searching
                     return results;
 
                 IndexerBase indexer = new IndexerBase();
-                string[] queryTokens = indexer.Clean(searchString).Split(SearchResultItem.split_space, StringSplitOptions.RemoveEmptyEntries);
+                string[] queryTokens = indexer.Clean(searchString, false).Split(SearchResultItem.split_space, StringSplitOptions.RemoveEmptyEntries);
                 IStemmer stemmer = StemmerFactory.Create();
                 Dictionary<string, int> tokens = new Dictionary<string, int>();
 
@@ -541,7 +541,7 @@ namespace BridaNix.HelperClasses.Searching
                 {
                     // Both cleaning modes are concatenated so words from either pass can be
                     // searched.
-                    var tempstring = indexer.Clean(c.TextSubmitted) + " " + indexer.Clean(c.TextSubmitted, true);
+                    var tempstring = indexer.Clean(c.TextSubmitted, false) + " " + indexer.Clean(c.TextSubmitted, true);
                     sb.Append(" ");
                     sb.Append(tempstring);
                     if (sb.Length > 1000)
@@ -563,7 +563,7 @@ namespace BridaNix.HelperClasses.Searching
         {
             IndexerBase indexer = new IndexerBase();
             StringBuilder sb = new StringBuilder();
-            var tm = TicketMessageEntity.GetByTicket(ticket.TicketID);
+            var tm = TicketMessageEntity.GetByTicket(ticket.TicketID, false);
             for (int i = tm.Count - 1; i >= 0; i--)
             {
                 //i = 0 condition was added so the first message in the ticket will always be used
@@ -578,7 +578,7 @@ namespace BridaNix.HelperClasses.Searching
                     if (body.IsNullOrEmpty())
                         body = tm[i].BodyContent;
                     string fullText = tm[i].Subject + " " + body;
-                    var tempstring = indexer.Clean(fullText) + " " + indexer.Clean(fullText, true);
+                    var tempstring = indexer.Clean(fullText, false) + " " + indexer.Clean(fullText, true);
                     sb.Append(" ");
                     sb.Append(tempstring);
                     if (sb.Length > 1000)
@@ -603,7 +603,7 @@ namespace BridaNix.HelperClasses.Searching
                 return results;
 
             IndexerBase indexer = new IndexerBase();
-            string[] queryTokens = indexer.Clean(searchString).Split(SearchResultItem.split_space, StringSplitOptions.RemoveEmptyEntries);
+            string[] queryTokens = indexer.Clean(searchString, false).Split(SearchResultItem.split_space, StringSplitOptions.RemoveEmptyEntries);
             IStemmer stemmer = StemmerFactory.Create();
             List<int> tokenIDList;
             string tokenids = GetTokenList(queryTokens, stemmer, out tokenIDList);

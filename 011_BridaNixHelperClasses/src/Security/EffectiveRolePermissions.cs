@@ -126,37 +126,31 @@ namespace BridaNix.HelperClasses.Security
         static bool ActionInPermissionSet(PagePermissionType perm, RolePageActionPermissionTypes action)
         {
             // User has full access - no restrictions
-            if (perm == PagePermissionType.Admin)
+            if (perm == PagePermissionType.Full_Control)
                 return true;
             // No access to anything
-            if (perm == PagePermissionType.Blocked || perm == PagePermissionType.PerSpecificRequest)
+            if (perm == PagePermissionType.None || perm == PagePermissionType.Custom)
                 return false;
-            // Submit only - no delete or edit
-            if (perm == PagePermissionType.SubmitOnly)
+            // Modify - no delete or purge
+            if (perm == PagePermissionType.Modify)
             {
-                // SubmitOnly allows every action except KB edit, delete, professional view and
-                // security view.
                 switch (action)
                 {
-                    case RolePageActionPermissionTypes.KbEdit:
-                    case RolePageActionPermissionTypes.KbDelete:
-                    case RolePageActionPermissionTypes.KbProfessionalView:
-                    case RolePageActionPermissionTypes.KbSecurityView:
+                    case RolePageActionPermissionTypes.KbArticle_Delete:
+                    case RolePageActionPermissionTypes.KbArticle_PurgeDeleted:
                         return false;
                     default:
                         return true;
                 }
             }
             // Only view
-            if (perm == PagePermissionType.ViewOnly)
+            if (perm == PagePermissionType.ReadOnly)
             {
-                // ViewOnly also allows NewsSubmit, which is what lets a view-only role submit
-                // news.
                 switch (action)
                 {
-                    case RolePageActionPermissionTypes.KbView:
-                    case RolePageActionPermissionTypes.NewsSubmit:
-                    case RolePageActionPermissionTypes.ReportView:
+                    case RolePageActionPermissionTypes.KbArticle_View:
+                    case RolePageActionPermissionTypes.NewsItem_View:
+                    case RolePageActionPermissionTypes.Report_View:
                         return true;
                     default:
                         return false;
@@ -186,7 +180,7 @@ namespace BridaNix.HelperClasses.Security
         /// <param name="kbCategoryID">KB Category ID to check</param>
         public static bool HasKBPermission(int roleID, RolePageActionPermissionTypes action, int kbCategoryID)
         {
-            return HasPermission(roleID, RolePermissionsArea.KnowledgeBase, action, kbCategoryID, null);
+            return HasPermission(roleID, RolePermissionsArea.KbArticles, action, kbCategoryID, null);
         }
 
         /// <summary>
@@ -197,7 +191,7 @@ namespace BridaNix.HelperClasses.Security
         /// <returns></returns>
         public static bool HasReportPermission(int roleID, string reportGuid)
         {
-            return HasPermission(roleID, RolePermissionsArea.Reports, RolePageActionPermissionTypes.ReportView, null, reportGuid);
+            return HasPermission(roleID, RolePermissionsArea.Reports, RolePageActionPermissionTypes.Report_View, null, reportGuid);
         }
 
         /// <summary>
@@ -255,7 +249,7 @@ namespace BridaNix.HelperClasses.Security
                 {
                     if (ActionInPermissionSet(areaPerm, action))
                         perm = true;
-                    else if (areaPerm == PagePermissionType.PerSpecificRequest)
+                    else if (areaPerm == PagePermissionType.Custom)
                         checkspecificpermission = true;
                 }
 
@@ -307,9 +301,9 @@ namespace BridaNix.HelperClasses.Security
                 // enough.
                 if (PermissionAreasByRole.TryGetValue(roleID, out var permsByArea) && permsByArea != null && permsByArea.TryGetValue(RolePermissionsArea.Reports, out var areaPerm))
                 {
-                    if (ActionInPermissionSet(areaPerm, RolePageActionPermissionTypes.ReportView))
+                    if (ActionInPermissionSet(areaPerm, RolePageActionPermissionTypes.Report_View))
                         retVal = true;
-                    else if (areaPerm == PagePermissionType.PerSpecificRequest)
+                    else if (areaPerm == PagePermissionType.Custom)
                         checkspecificpermission = true;
                 }
 
@@ -317,7 +311,7 @@ namespace BridaNix.HelperClasses.Security
                 {
                     if (PermissionSpecificsByRole.TryGetValue(roleID, out var permsforRole))
                     {
-                        var perms = permsforRole.Where(p => p.RolePageActionPermissionTypeID == (int)RolePageActionPermissionTypes.ReportView);
+                        var perms = permsforRole.Where(p => p.RolePageActionPermissionTypeID == (int)RolePageActionPermissionTypes.Report_View);
                         foreach (var permEntry in perms)
                         {
                             if (permEntry.IsAllowed)
@@ -351,13 +345,13 @@ namespace BridaNix.HelperClasses.Security
         public static bool NewsRequiresVerification()
         {
             // True only when registered users cannot submit news but verified users can.
-            return !HasPermission((int)RoleEntity.Role_RegisteredUser, RolePermissionsArea.News, RolePageActionPermissionTypes.NewsSubmit) && 
-                HasPermission((int)RoleEntity.Role_VerifiedUser, RolePermissionsArea.News, RolePageActionPermissionTypes.NewsSubmit);
+            return !HasPermission((int)RoleEntity.Role_RegisteredUser, RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_Create) && 
+                HasPermission((int)RoleEntity.Role_VerifiedUser, RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_Create);
         }
 
         public static bool HasReportPermissionNoSession(int userId, string reportGuid)
         {
-            return HasPermissionNoSession(userId, RolePermissionsArea.Reports, RolePageActionPermissionTypes.ReportView, null, reportGuid);
+            return HasPermissionNoSession(userId, RolePermissionsArea.Reports, RolePageActionPermissionTypes.Report_View, null, reportGuid);
         }
 
         /// <summary>
@@ -409,11 +403,11 @@ namespace BridaNix.HelperClasses.Security
 
                 PermissionAreasByRoleLocker.AcquireReaderLock(-1);
 
-                if (PermissionAreasByRole.TryGetValue(roleID, out var permsByArea) && permsByArea != null && permsByArea.TryGetValue(RolePermissionsArea.KnowledgeBase, out var areaPerm))
+                if (PermissionAreasByRole.TryGetValue(roleID, out var permsByArea) && permsByArea != null && permsByArea.TryGetValue(RolePermissionsArea.KbArticles, out var areaPerm))
                 {
-                    if (ActionInPermissionSet(areaPerm, RolePageActionPermissionTypes.KbView))
+                    if (ActionInPermissionSet(areaPerm, RolePageActionPermissionTypes.KbArticle_View))
                         retVal = true;
-                    else if (areaPerm == PagePermissionType.PerSpecificRequest)
+                    else if (areaPerm == PagePermissionType.Custom)
                         checkspecificpermission = true;
                 }
 
@@ -423,7 +417,7 @@ namespace BridaNix.HelperClasses.Security
                     {
                         // Any one allowed specific KbView entry, whatever its category, counts as
                         // access.
-                        var perms = permsforRole.Where(p => p.RolePageActionPermissionTypeID == (int)RolePageActionPermissionTypes.KbView);
+                        var perms = permsforRole.Where(p => p.RolePageActionPermissionTypeID == (int)RolePageActionPermissionTypes.KbArticle_View);
                         foreach(var permEntry in perms)
                         {
                             if(permEntry.IsAllowed)

@@ -209,17 +209,17 @@ namespace BridaNix.HelperClasses.Security
                 {
                     switch (category)
                     {
-                        case RoleCategoryTypes.ALL:
+                        case RoleCategoryTypes.NoRestriction:
                             roles.Add(uir.RoleID);
                             break;
-                        case RoleCategoryTypes.ManagementApp:
+                        case RoleCategoryTypes.Employees:
                             RoleEntity role = RoleEntity.Get(uir.RoleID);
-                            if (role != null && role.RoleCategory == RoleCategoryTypes.ManagementApp)
+                            if (role != null && role.RoleCategory == RoleEntity.RoleCategory_Employee)
                                 roles.Add(uir.RoleID);
                             break;
-                        case RoleCategoryTypes.WebApp:
+                        case RoleCategoryTypes.EndUsers:
                             RoleEntity role2 = RoleEntity.Get(uir.RoleID);
-                            if (role2 != null && role2.RoleCategory == RoleCategoryTypes.WebApp)
+                            if (role2 != null && role2.RoleCategory == RoleEntity.RoleCategory_EndUser)
                                 roles.Add(uir.RoleID);
                             break;
                     }
@@ -235,7 +235,7 @@ namespace BridaNix.HelperClasses.Security
 
             bool retVal = false;
 
-            List<int> roles = this.GetRolesForUser(RoleCategoryTypes.ALL);
+            List<int> roles = this.GetRolesForUser(RoleCategoryTypes.NoRestriction);
             foreach (int role in roles)
             {
                 if (role != 0 && EffectiveRolePermissions.HasOneOrMoreReports(role))

@@ -191,7 +191,7 @@ namespace BridaNix.HelperClasses.Security
                 {
                     switch (category)
                     {
-                        case RoleCategoryTypes.All:
+                        case RoleCategoryTypes.NoRestriction:
                             ret.Add(id);
                             break;
                         case RoleCategoryTypes.Employees:
@@ -204,7 +204,7 @@ namespace BridaNix.HelperClasses.Security
                                 }
                             }
                             break;
-                        case RoleCategoryTypes.Endusers:
+                        case RoleCategoryTypes.EndUsers:
                             {
                                 // look up role data
                                 RoleEntity rolen = RoleEntity.Get((short)id);

@@ -151,22 +151,22 @@ namespace BridaNix.HelperClasses.Security
 
             switch (perm)
             {
-                case RolePermissionTypes.Anonymous:
+                case RolePermissionTypes.Nobody:
                     retVal = false;
                     break;
-                case RolePermissionTypes.RegisteredUser:
+                case RolePermissionTypes.RegisteredUsers:
                     retVal = IsRegisteredUser;
                     break;
-                case RolePermissionTypes.EmailVerified:
+                case RolePermissionTypes.VerifiedUsers:
                     retVal = (IsRegisteredUser && this.UserData != null && this.UserData.IsEmailVerified);
                     break;
-                case RolePermissionTypes.SysAdmin:
+                case RolePermissionTypes.SystemAdmins:
                     retVal = IsSysAdmin;
                     break;
-                case RolePermissionTypes.Agent: 
+                case RolePermissionTypes.Agents: 
                     retVal = IsLocalAgent;
                     break;
-                case RolePermissionTypes.Public:
+                case RolePermissionTypes.Anonymous:
                 default:
                     break;
             }
@@ -404,7 +404,7 @@ namespace BridaNix.HelperClasses.Security
         /// <param name="action">the action to check permission against</param>
         public bool HasPermission(RolePermissionsArea area, RolePageActionPermissionTypes action)
         {
-            return this.HasPermission(RoleCategoryTypes.ALL, area, action, null, null);
+            return this.HasPermission(RoleCategoryTypes.NoRestriction, area, action, null, null);
         }
 
         /// <summary>
@@ -415,7 +415,7 @@ namespace BridaNix.HelperClasses.Security
         /// <param name="kbCategoryID">the CategoryID</param>
         public bool HasPermission(RolePageActionPermissionTypes action, int kbCategoryID)
         {
-            return this.HasPermission(RoleCategoryTypes.ALL, RolePermissionsArea.KnowledgeBase, action, kbCategoryID, null);
+            return this.HasPermission(RoleCategoryTypes.NoRestriction, RolePermissionsArea.KbArticles, action, kbCategoryID, null);
         }
 
         /// <summary>
@@ -425,7 +425,7 @@ namespace BridaNix.HelperClasses.Security
         /// <param name="reportGuid">the ItemGuid to check permission against</param>
         public bool HasPermission(string reportGuid)
         {
-            return this.HasPermissionNoSession(RolePermissionsArea.Reporting, RolePageActionPermissionTypes.View, null, reportGuid);
+            return this.HasPermissionNoSession(RolePermissionsArea.Reports, RolePageActionPermissionTypes.Report_View, null, reportGuid);
         }
 
         /// <summary>
@@ -486,7 +486,7 @@ namespace BridaNix.HelperClasses.Security
         /// </summary>
         public bool CanSeeManageArea()
         {
-            return this.HasPermission(RoleCategoryTypes.ManagementApp, RolePermissionsArea.ManageApplication, RolePageActionPermissionTypes.FullAccess);
+            return this.HasPermission(RoleCategoryTypes.Employees, RolePermissionsArea.ManagementArea, RolePageActionPermissionTypes.ManagementArea_ViewManageTab);
         }
 
         public bool IsInRole(string rolename)
@@ -510,7 +510,7 @@ namespace BridaNix.HelperClasses.Security
             if (rolename.EqualsInvariant("registereduser") && this.IsVerifiedUser)
                 return true;
 
-            foreach (int roleid in this.GetRolesForUser(RoleCategoryTypes.ALL))
+            foreach (int roleid in this.GetRolesForUser(RoleCategoryTypes.NoRestriction))
             {
                 RoleEntity r = RoleEntity.Get((short)roleid);
                 if (r.RoleName.EqualsInvariant(rolename))

@@ -342,7 +342,7 @@ namespace BridaNix.HelperClasses.Threads
                     // Stored in three-part form, for example "4.2.1", so the same release does not
                     // raise a second notice.
                     GlobalSettings.Settings.DB_LastVersionUpdated = latestVersion.ToString(3);
-                    GlobalSettings.Settings.Save(GlobalSettings.SettingsLocation.DB);
+                    GlobalSettings.Settings.Save(GlobalSettings.SettingsLocation.Database);
 
                     EventReminderEntity notifyEvent = new EventReminderEntity
                     {

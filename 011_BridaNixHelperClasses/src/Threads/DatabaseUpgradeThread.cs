@@ -163,7 +163,7 @@ namespace BridaNix.HelperClasses.Threads
                     dbProps.DatabaseVersion = new Version(5, 0); // Default to very old SQL server.
 
                     ConnectionString connectString = ConnectionString.Parse(GlobalSettings.Settings.ConnectionString);
-                    if (connectString.DatabaseType == Data.DataLayerGenerator_DatabaseType.MySQL)
+                    if (connectString.DatabaseType == Data.DataLayerGenerator_DatabaseType.MySQLDirect)
                     {
                         dbProps.DatabaseType = DBTypes.MySQL;
                         dbProps.DatabaseVersion = GetMySQLVersion();

@@ -82,7 +82,7 @@ namespace BridaNix.HelperClasses.Threads
 					PercentageDone = 1;
 					// Loads the config file and then the database, so both sources are current
 					// before any setting is changed and saved back.
-					GlobalSettings.Settings.Load(GlobalSettings.SettingsLocation.AppConfig);
+					GlobalSettings.Settings.Load(GlobalSettings.SettingsLocation.File);
 					GlobalSettings.Settings.Load(GlobalSettings.SettingsLocation.Database);
 
 					// A SkipStep above zero keeps the existing licence, admin, site settings and
@@ -104,7 +104,7 @@ namespace BridaNix.HelperClasses.Threads
 
 						GlobalSettings.Settings.HttpAbsolutePath = Settings.BridaNixUrl;
 						GlobalSettings.Settings.DB_DefaultTimeZoneIndex = Settings.TimeZoneID;
-						GlobalSettings.Settings.Save(GlobalSettings.SettingsLocation.AppConfig);
+						GlobalSettings.Settings.Save(GlobalSettings.SettingsLocation.File);
 						GlobalSettings.Settings.Save(GlobalSettings.SettingsLocation.Database);
 
 						//Create the brand if it does not yet exist
@@ -359,23 +359,23 @@ namespace BridaNix.HelperClasses.Threads
 		/// <param name="newBrand">Brand to update</param>
 		private void CreateBrandsSmtpAlertSettings(BrandEntity newBrand)
 		{
-			string fromAddress = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Alerts, "Alert_FromAddress");
-			string fromName = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Alerts, "Alert_FromName");
+			string fromAddress = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Notifications, "Alert_FromAddress");
+			string fromName = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Notifications, "Alert_FromName");
 			// True only when a global alert from-address exists and the wizard gave no SMTP
 			// server. The port, authentication and SSL then come from the global alert settings as
 			// a set, while the text fields fall back one by one.
 			bool hasEmailAlertSettings = (!String.IsNullOrEmpty(fromAddress) && String.IsNullOrEmpty(Settings.SMTPServer));
 			bool smtpAuth = false;
-			bool.TryParse(GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Alerts, "Alert_SmtpAuthEnabled"), out smtpAuth);
+			bool.TryParse(GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Notifications, "Alert_SmtpAuthEnabled"), out smtpAuth);
 			int smtpPort = 0;
 			// A missing or unparsable port leaves smtpPort at 0, and an unparsable flag leaves it
 			// false.
-			Int32.TryParse(GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Alerts, "Alert_SMTPPort"), out smtpPort);
-			string smtpPassword = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Alerts, "Alert_SmtpAuthPassword");
-			string smtpUsername = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Alerts, "Alert_SmtpAuthUsername");
-			string smtpServer = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Alerts, "Alert_SMTPServer");
+			Int32.TryParse(GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Notifications, "Alert_SMTPPort"), out smtpPort);
+			string smtpPassword = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Notifications, "Alert_SmtpAuthPassword");
+			string smtpUsername = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Notifications, "Alert_SmtpAuthUsername");
+			string smtpServer = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Notifications, "Alert_SMTPServer");
 			bool useSsl = false;
-			bool.TryParse(GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Alerts, "Alert_UseSSL"), out useSsl);
+			bool.TryParse(GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Notifications, "Alert_UseSSL"), out useSsl);
 
 			// Each wizard value wins when it is not empty. Otherwise the global alert value is
 			// used.

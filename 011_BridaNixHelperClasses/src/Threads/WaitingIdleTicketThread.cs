@@ -81,7 +81,7 @@ namespace BridaNix.HelperClasses.Threads
                 int pageSize = int.MaxValue;
 
                 IList<TicketEntity> list;
-                list = TicketLists.AdvancedSearch(idleSearchParams, currentPage, pageSize, out count);
+                list = TicketLists.AdvancedSearch(idleSearchParams, currentPage, pageSize, out count, null);
                 foreach (TicketEntity e in list)
                 {
                     var args = e.GetStandardEventSystemArguments(0);

@@ -28,8 +28,8 @@ namespace BridaNix.HelperClasses.Tracking
         /// </summary>
         public AgentRelatedChannelItem()
         {
-            // By default the invitation type is Team and there is no related context.
-            Type = ChatChannelInviteEntity.InvitationTypes.Team;
+            // By default the invitation type is Unknown and there is no related context.
+            Type = ChatChannelInviteEntity.InvitationTypes.Unknown;
             RelatedContext = null;
         }
     }

@@ -73,7 +73,7 @@ namespace BridaNix.HelperClasses.Tracking
 
 			ChatChannelHelper.CreateChannelPermission(invite.ChatChannelID, this.User.UserID);
             CurrentInvitations.Enqueue(queueItem);
-            ChatChannelEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatChannelInvited, channel, invite.UserID_To, InterfaceUsedTypes.AgentWebInterface, DateTime.UtcNow);
+            ChatChannelEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatChannel_Invited, channel, invite.UserID_To, InterfaceUsedTypes.AgentWebInterface, DateTime.UtcNow);
 
             List<EventArgument> eventArgs = new List<EventArgument>();
             eventArgs.Add(new EventArgumentInt("agentid", invite.UserID_To));
@@ -155,7 +155,7 @@ namespace BridaNix.HelperClasses.Tracking
 			entity.ChatSenderType = (int)ChatChannelMessageEntity.ChatSenderTypes.FromSystem;
 			entity.Save();
 
-            ChatChannelEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatChannelJoined, channel, UserHelper.CurrentUser.UserID, InterfaceUsedTypes.AgentWebInterface, now);
+            ChatChannelEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatChannel_Joined, channel, UserHelper.CurrentUser.UserID, InterfaceUsedTypes.AgentWebInterface, now);
 
             List<EventArgument> eventArgs = new List<EventArgument>();
             eventArgs.Add(new EventArgumentInt("agentid", UserHelper.CurrentUser.UserID));
@@ -260,7 +260,7 @@ namespace BridaNix.HelperClasses.Tracking
 			entity.ChatSenderType = (int)ChatChannelMessageEntity.ChatSenderTypes.FromSystem;
 			entity.Save();
 
-            ChatChannelEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatChannelLeft, channel, UserHelper.CurrentUser.UserID, InterfaceUsedTypes.AgentWebInterface, now);
+            ChatChannelEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.ChatChannel_Left, channel, UserHelper.CurrentUser.UserID, InterfaceUsedTypes.AgentWebInterface, now);
 
             List<EventArgument> eventArgs = new List<EventArgument>();
             eventArgs.Add(new EventArgumentInt("agentid", UserHelper.CurrentUser.UserID));

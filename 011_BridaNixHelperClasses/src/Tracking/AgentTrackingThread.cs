@@ -85,13 +85,13 @@ namespace BridaNix.HelperClasses.Tracking
                     if (now.Subtract(agentItem.LastAsyncHitDateUTC).TotalSeconds >= 60)
                     {
                         // Pending invites to an agent silent for 60 seconds or more are marked
-                        // NoResponse with the check time, so inviters stop waiting.
+                        // Ignored with the check time, so inviters stop waiting.
                         var invites = ChatChannelInviteEntity.GetByUserID_To(agentItem.User.UserID);
                         foreach (ChatChannelInviteEntity invite in invites)
                         {
-                            if (invite.InviteStatusType == ChatChannelInviteEntity.InviteStatusTypes.Pending)
+                            if (invite.InviteStatusType == ChatChannelInviteEntity.InviteStatusTypes.Sent)
                             {
-                                invite.InviteStatusType = ChatChannelInviteEntity.InviteStatusTypes.NoResponse;
+                                invite.InviteStatusType = ChatChannelInviteEntity.InviteStatusTypes.Ignored;
                                 invite.DateRespondedUTC = now;
                             }
                         }

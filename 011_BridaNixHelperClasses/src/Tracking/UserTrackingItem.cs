@@ -770,14 +770,14 @@ namespace BridaNix.HelperClasses.Tracking
 
             // Values are the same localized display strings the list shows. Filters therefore
             // compare against translated and culture-formatted text, not raw data.
-            retValue[WhosOnFilterTypes.ConditionColumns.VisitorStatus] = StatusString;
-            retValue[WhosOnFilterTypes.ConditionColumns.IPAddress] = ClientIPString;
+            retValue[WhosOnFilterTypes.ConditionColumns.TrackingStatus] = StatusString;
+            retValue[WhosOnFilterTypes.ConditionColumns.ClientIP] = ClientIPString;
             // DateTime.ToString and TimeSpan.ToString follow the current thread culture and
             // default formats. A filter value written in another format will not match.
-            retValue[WhosOnFilterTypes.ConditionColumns.FirstHitDate] = FirstHitDateLocal.ToString();
-            retValue[WhosOnFilterTypes.ConditionColumns.ResolvedHostname] = ResolvedHostName;
-            retValue[WhosOnFilterTypes.ConditionColumns.ResolvedHostroot] = ResolvedHostRoot;
-            retValue[WhosOnFilterTypes.ConditionColumns.PageViews] = PageViews.ToString();
+            retValue[WhosOnFilterTypes.ConditionColumns.StartedAt] = FirstHitDateLocal.ToString();
+            retValue[WhosOnFilterTypes.ConditionColumns.HostName] = ResolvedHostName;
+            retValue[WhosOnFilterTypes.ConditionColumns.HostDomain] = ResolvedHostRoot;
+            retValue[WhosOnFilterTypes.ConditionColumns.Hits] = PageViews.ToString();
             retValue[WhosOnFilterTypes.ConditionColumns.Duration] = Duration.ToString();
             retValue[WhosOnFilterTypes.ConditionColumns.Idle] = Idle.ToString();
             retValue[WhosOnFilterTypes.ConditionColumns.City] = City;
@@ -785,10 +785,10 @@ namespace BridaNix.HelperClasses.Tracking
             retValue[WhosOnFilterTypes.ConditionColumns.Country] = Country;
             // Only the full language name is offered for filtering. The short form is not
             // included.
-            retValue[WhosOnFilterTypes.ConditionColumns.LanguageFull] = LanguageFull;
+            retValue[WhosOnFilterTypes.ConditionColumns.LanguageLocale] = LanguageFull;
             retValue[WhosOnFilterTypes.ConditionColumns.Browser] = Browser;
-            retValue[WhosOnFilterTypes.ConditionColumns.OS] = OS;
-            retValue[WhosOnFilterTypes.ConditionColumns.InviteStatus] = InviteStatus;
+            retValue[WhosOnFilterTypes.ConditionColumns.OperatingSystem] = OS;
+            retValue[WhosOnFilterTypes.ConditionColumns.ChatStatus] = InviteStatus;
             retValue[WhosOnFilterTypes.ConditionColumns.InitialPage] = InitialPage;
             retValue[WhosOnFilterTypes.ConditionColumns.InitialVirtualPage] = InitialVirtualPage;
             retValue[WhosOnFilterTypes.ConditionColumns.InitialPageTitle] = InitialPageTitle;
@@ -801,13 +801,13 @@ namespace BridaNix.HelperClasses.Tracking
             retValue[WhosOnFilterTypes.ConditionColumns.ChatInvitesRejected] = ChatInvitesRejected.ToString();
             retValue[WhosOnFilterTypes.ConditionColumns.ChatInvitesAccepted] = ChatInvitesAccepted.ToString();
             retValue[WhosOnFilterTypes.ConditionColumns.ChatInvitesIgnored] = ChatInvitesIgnored.ToString();
-            retValue[WhosOnFilterTypes.ConditionColumns.ChatInvitesForced] = ChatInvitesForced.ToString();
-            retValue[WhosOnFilterTypes.ConditionColumns.InviteLastSentDate] = InviteLastSentDate;
+            retValue[WhosOnFilterTypes.ConditionColumns.ChatsForced] = ChatInvitesForced.ToString();
+            retValue[WhosOnFilterTypes.ConditionColumns.InvitationLastSentDate] = InviteLastSentDate;
             retValue[WhosOnFilterTypes.ConditionColumns.LastChatDate] = LastChatDate;
             retValue[WhosOnFilterTypes.ConditionColumns.FirstChatDate] = FirstChatDate;
-            retValue[WhosOnFilterTypes.ConditionColumns.LastAgent] = LastAgent;
-            retValue[WhosOnFilterTypes.ConditionColumns.LastGroup] = LastGroup;
-            retValue[WhosOnFilterTypes.ConditionColumns.LastDept] = LastDepartment;
+            retValue[WhosOnFilterTypes.ConditionColumns.LastAgentToChat] = LastAgent;
+            retValue[WhosOnFilterTypes.ConditionColumns.LastGroupToChat] = LastGroup;
+            retValue[WhosOnFilterTypes.ConditionColumns.LastDepartmentToChat] = LastDepartment;
             return retValue;
         }
 

@@ -77,7 +77,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                 _LastKBStaleCheckDateUTC = value;
                 GlobalSettings.Settings.DB_Events_KBStaleLastCheck = _LastKBStaleCheckDateUTC;
                 if (_LastKBStaleCheckDateUTC.HasValue)
-                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Events, "Events_KBStaleLastCheck", _LastKBStaleCheckDateUTC.Value.ToString("r"));
+                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "Events_KBStaleLastCheck", _LastKBStaleCheckDateUTC.Value.ToString("r"));
 
             }
         }
@@ -211,7 +211,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                 // Stamped only after the whole response has been applied, so a failed call leaves
                 // the refresh due.
                 GlobalSettings.Settings.Content_LastUpdatedUTC = DateTime.UtcNow;
-                GlobalSettings.Settings.Save();
+                GlobalSettings.Settings.Save(GlobalSettings.SettingsLocation.File);
             }
             catch
             {
@@ -228,7 +228,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
             List<KbArticleEntity> kbs = KbArticleEntity.GetArticlesWithinStalePeriod(GlobalSettings.Settings.DB_KBStaleDays, LastKBStaleCheckDateUTC);
             foreach (KbArticleEntity kb in kbs)
             {
-                List<EventArgument> args = kb.GetStandardEventSystemArguments();
+                List<EventArgument> args = kb.GetStandardEventSystemArguments(0);
                 Data.Events.EventRoot.FireEvent(kb.KbArticleID, EvreRaEventTypes.KnowledgebaseArticleSetStale, "", args);
             }
 
@@ -269,10 +269,10 @@ namespace BridaNix.HelperClasses.Threads.Processes
         private static DateTime RunIdleCheck(TicketSearchParameters sp)
         {
             int recordCount;
-            List<TicketEntity> tickets = TicketLists.AdvancedSearch(sp, 0, int.MaxValue, out recordCount);
+            List<TicketEntity> tickets = TicketLists.AdvancedSearch(sp, 0, int.MaxValue, out recordCount, null);
             foreach (TicketEntity ticket in tickets)
             {
-                List<EventArgument> args = ticket.GetStandardEventSystemArguments();
+                List<EventArgument> args = ticket.GetStandardEventSystemArguments(0);
                 Data.Events.EventRoot.FireEvent(string.Format("T{0}", ticket.TicketID), EvreRaEventTypes.TicketIdle, "", args);
             }
             return DateTime.UtcNow; //No previous settings to remember

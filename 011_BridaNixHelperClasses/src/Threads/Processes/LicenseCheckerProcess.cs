@@ -186,7 +186,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                             // The settings are saved after each new ID, so reminders already
                             // handled stay recorded even if a later one throws.
                             GlobalSettings.Settings.DB_ExternallyFiredReminderIDs.Add(reminder.ReminderID);
-                            GlobalSettings.Settings.Save(GlobalSettings.SettingsLocation.DB);
+                            GlobalSettings.Settings.Save(GlobalSettings.SettingsLocation.Database);
                         }
                     }
                 }
@@ -432,7 +432,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                     if (success)
                     {
                         ActivationLogger("Success");
-                        GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.BridaNix, "LastActivationResult", "Success");
+                        GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Licensing, "LastActivationResult", "Success");
                         break;
                     }
                     
@@ -442,11 +442,11 @@ namespace BridaNix.HelperClasses.Threads.Processes
                         errorMsg = "Failed to connect to EvbeDex activation server.";
 
                     ActivationLogger("Failed: " + errorMsg);
-                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.BridaNix, "LastActivationResult", string.Format(@"Error: {0}", errorMsg));
+                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Licensing, "LastActivationResult", string.Format(@"Error: {0}", errorMsg));
                 }
                 catch (Exception ex)
                 {
-                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.BridaNix, "LastActivationResult", string.Format(@"Error: {0}", ex.Message));
+                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Licensing, "LastActivationResult", string.Format(@"Error: {0}", ex.Message));
                     errorMsg = String.Format(@"Error: {0}", ex.Message);
                     ActivationLogger(errorMsg);
                 }

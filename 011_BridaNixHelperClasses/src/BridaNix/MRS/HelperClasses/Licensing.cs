@@ -177,7 +177,7 @@ namespace BridaNix.MRS.HelperClasses
                         // Reads the setting only once, then keeps it until Refresh or the setter
                         // replaces it.
                         if (Licensing._lkey == "NOT YET RETRIEVED")
-                            Licensing._lkey = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.General, "LicenseKey");
+                            Licensing._lkey = GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Licensing, "LicenseKey");
                     }
                 }
                 catch
@@ -193,7 +193,7 @@ namespace BridaNix.MRS.HelperClasses
                 lock (Licensing._lkeylocker)
                 {
                     Licensing._lkey = value;
-                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.General, "LicenseKey", value);
+                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Licensing, "LicenseKey", value);
                     GlobalSettings.Settings.DB_LicenseKey = value;
                     // Setting an empty key switches the cached license to the free one right away;
                     // a non-empty key leaves the cached license in place.
@@ -210,7 +210,7 @@ namespace BridaNix.MRS.HelperClasses
             {
                 try
                 {
-                    return GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.General, "ActivationKey");
+                    return GlobalSettingEntity.GetSetting(GlobalSettingEntity.Categories.Licensing, "ActivationKey");
                 }
                 catch
                 {
@@ -219,7 +219,7 @@ namespace BridaNix.MRS.HelperClasses
             }
             set
             {
-                GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.General, "ActivationKey", value);
+                GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Licensing, "ActivationKey", value);
                 GlobalSettings.Settings.DB_ActivationKey = value;
                 // An empty license key makes the activation key unused and the free license is
                 // cached instead.

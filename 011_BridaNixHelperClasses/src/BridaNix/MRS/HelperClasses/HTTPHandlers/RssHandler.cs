@@ -170,7 +170,7 @@ namespace BridaNix.MRS.HelperClasses.HTTPHandlers
 
                 if (!isLocalAgent && KBCategoryCache.IsPrivateOrParentPrivate(item.KbCategoryID))
                     continue;
-                if (!currentUser.HasPermission(RolePageActionPermissionTypes.KbArticleRead, item.KbCategoryID))
+                if (!currentUser.HasPermission(RolePageActionPermissionTypes.KbArticle_View, item.KbCategoryID))
                     continue;
                 // Articles with language 0 appear in every language.
                 if (item.LanguageID != languageID && item.LanguageID != 0)
