@@ -278,7 +278,12 @@ namespace BridaNix.HelperClasses.Email
 
 			MimeMessage message = new MimeMessage();
 			foreach (var header in RoutingHeaders(replyID, brand, dept, ExtractEmailAddresses(to, cc, bcc), messageType))
-				message.Headers.Add(header.Key, header.Value);
+			{
+				// Written as they stand: SmtpSession reads the raw values, and MimeKit would encode a long one.
+				Header field = new Header(header.Key, "");
+				field.SetRawValue(System.Text.Encoding.UTF8.GetBytes(" " + header.Value + "\r\n"));
+				message.Headers.Add(field);
+			}
 
 			InternetAddressList fromList;
 			if (InternetAddressList.TryParse(from ?? "", out fromList) && fromList.Count > 0)

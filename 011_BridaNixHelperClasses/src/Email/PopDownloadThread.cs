@@ -214,7 +214,7 @@ namespace BridaNix.HelperClasses.Email
                 popClient.UserData = userData;
 
                 // Attach event handlers and download messages
-                popClient.logEvent += new EvbeDex.Common.POP3Client.LogDelegate(Pop_OnLogEvent);
+                popClient.logEvent += Pop_OnLogEvent;
                 popClient.sessionCompletedEvent += new SessionCompletedEvent(Pop_OnSessionCompleted);
 
                 try
