@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using System.Linq;
+using BridaNix.Business.Tests;
+using BridaNix.Data;
+using BridaNix.Data.Caching;
+using BridaNix.HelperClasses.Email;
+using BridaNix.MRS.HelperClasses;
+using Xunit;
+
+namespace BridaNix.HelperClasses.Tests
+{
+	/// <summary>
+	/// Messages that the POP download left in an account's inbound spool (IN-{account}), taken in by
+	/// the mail import thread's work for the account.
+	/// </summary>
+	[Collection("database")]
+	public class MailRetrievalTests
+	{
+		public MailRetrievalTests(DatabaseFixture db) { }
+
+		internal static PopAccountEntity Account()
+		{
+			var dept = new DepartmentEntity { DepartmentID = DepartmentEntity.GetNewDepartmentID(), DisplayName = "Mail desk", TicketsEnabled = true, BrandID = BrandEntity.GetDefaultBrand().BrandID };
+			dept.Save();
+			new GroupEntity { DepartmentID = dept.DepartmentID, GroupID = GroupEntity.GetNewGroupID(), GroupName = "Mail line", IsFrontLine = true }.Save();
+			var pop = new PopAccountEntity { DepartmentID = dept.DepartmentID, ServerName = "pop.example.com", ServerPort = 110, LoginName = "desk", AllowNewTickets = true, IsEnabled = true };
+			pop.Save();
+			return pop;
+		}
+
+		/// <summary>Spools the message for the account and runs the import; the problems it reports are returned.</summary>
+		internal static string Import(PopAccountEntity pop, string from, string subject, string body)
+		{
+			string spool = Path.Combine(GlobalSettings.DynamicSiteInfo.SpoolDirectory, "IN-" + pop.PopAccountID);
+			Directory.CreateDirectory(spool);
+			string file = Path.Combine(spool, Guid.NewGuid().ToString("n") + ".eml");
+			File.WriteAllText(file, "From: " + from + "\r\nTo: desk@example.com\r\nSubject: " + subject + "\r\nMessage-ID: <" + Guid.NewGuid().ToString("n") + "@example.com>\r\n" +
+				"Date: Mon, 2 Mar 2020 10:00:00 +0000\r\nMIME-Version: 1.0\r\nContent-Type: text/plain; charset=us-ascii\r\n\r\n" + body + "\r\n");
+			// Written a minute ago: files younger than the delivery delay wait for the next round.
+			File.SetCreationTimeUtc(file, DateTime.UtcNow.AddMinutes(-1));
+			File.SetLastWriteTimeUtc(file, DateTime.UtcNow.AddMinutes(-1));
+			int failures;
+			string problems = new EmlFileImportThread().ImportFromEmail(pop, out failures);
+			Assert.Equal(0, failures);
+			Assert.False(File.Exists(file), problems);
+			return problems;
+		}
+
+		[Fact]
+		public void EmailMessage_BecomesANewTicketWithTheMessage()
+		{
+			PopAccountEntity pop = Account();
+			Import(pop, "Ann Customer <ann@example.com>", "Printer on fire", "The printer in room 4 is on fire.");
+
+			TicketEntity ticket = TicketEntity.GetListFromQuery("select * from " + TicketEntity.TableName + " where Subject = 'Printer on fire'").Single();
+			Assert.Equal(pop.DepartmentID, ticket.DepartmentID);
+			Assert.Contains("ann@example.com", ticket.CustomerEmailAddress);
+			Assert.Equal((int)TicketStatusEntity.TicketStatusTypes.Open, ticket.TicketStatusID);
+			TicketMessageEntity message = TicketMessageEntity.GetByTicket(ticket.TicketID, false).Single();
+			Assert.Contains("room 4 is on fire", message.BodyText);
+			Assert.Equal(TicketMessageEntity.Direction_FromCustomer, message.MessageDirection);
+		}
+	}
+}
