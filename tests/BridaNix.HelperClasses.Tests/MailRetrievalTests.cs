@@ -6,6 +6,7 @@ using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses.Email;
 using BridaNix.MRS.HelperClasses;
+using EvbeDex.SmarterMail.Mime;
 using Xunit;
 
 namespace BridaNix.HelperClasses.Tests
@@ -61,5 +62,29 @@ namespace BridaNix.HelperClasses.Tests
 			Assert.Contains("room 4 is on fire", message.BodyText);
 			Assert.Equal(TicketMessageEntity.Direction_FromCustomer, message.MessageDirection);
 		}
+
+		[Fact]
+		public void MailRules_RepliesJoinTheirTicketAndSpooledMailKeepsItsRecipients()
+		{
+			PopAccountEntity pop = Account();
+			Import(pop, "bob@example.com", "Login fails", "I cannot log in.");
+			TicketEntity ticket = TicketEntity.GetListFromQuery("select * from " + TicketEntity.TableName + " where Subject = 'Login fails'").Single();
+
+			// A message naming the ticket number in its subject is added to that ticket.
+			Import(pop, "Bob <bob@example.com>", "RE: [" + ticket.TicketNumber + "] Login fails", "Still failing.");
+			Assert.Equal(new[] { "I cannot log in.", "Still failing." }, TicketMessageEntity.GetByTicket(ticket.TicketID, false).Select(m => m.BodyText));
+			Assert.Equal(2, TicketEntity.Get(ticket.TicketID).ReplyCountIn);
+
+			// Mail spooled for many recipients carries each of them in the routing header, as the
+			// delivery session reads it.
+			string[] to = Enumerable.Range(1, 8).Select(i => "customer.number" + i + "@example.com").ToArray();
+			string outbox = GlobalSettings.DynamicSiteInfo.SpoolDirectoryOut;
+			int before = Directory.Exists(outbox) ? Directory.GetFiles(outbox, "*.eml").Length : 0;
+			MailHelper.AddMessageToSpool(ticket.TicketNumber, "", string.Join(", ", to), "desk@example.com", "Your login", "", "", "Try again now.", false, null);
+			string spooled = new DirectoryInfo(outbox).GetFiles("*.eml").OrderBy(f => f.LastWriteTimeUtc).Last().FullName;
+			Assert.Equal(before + 1, Directory.GetFiles(outbox, "*.eml").Length);
+			Assert.Equal(to, new MimeReader(spooled).Header["x-st-recipients"].Trim().Split(';'));
+		}
+
 	}
 }

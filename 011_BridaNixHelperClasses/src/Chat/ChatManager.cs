@@ -741,9 +741,7 @@ namespace BridaNix.HelperClasses.Chat
 
                     for (int index = 0; index < chatList.Count; ++index)
                     {
-                        // The dictionary key is stored in upper case, but this list match uses the
-                        // chat number exactly as passed in.
-                        if (chatList[index].ChatNumber == chatNumber)
+                        if (string.Equals(chatList[index].ChatNumber, chatNumber, StringComparison.OrdinalIgnoreCase))
                         {
                             chatList.RemoveAt(index);
                             break;

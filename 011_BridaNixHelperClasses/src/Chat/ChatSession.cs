@@ -705,6 +705,8 @@ namespace BridaNix.HelperClasses.Chat
 
                             lastEntryDateForIdleUTC = DateTime.UtcNow;
                             LastSenderType = ChatMessageEntity.ChatSenderTypes.FromAgent;
+                            HasAgentReplied = true;
+                            DateLastAgentActionUTC = DateTime.UtcNow;
                         }
                         break;
                     case ChatEntryUserType.Client:
