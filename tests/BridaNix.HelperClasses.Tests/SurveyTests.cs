@@ -24,7 +24,7 @@ namespace BridaNix.HelperClasses.Tests
 	{
 		public SurveyTests(DatabaseFixture db) { }
 
-		internal static SurveyDefinitionEntity Definition(string name)
+		internal static SurveyDefinitionEntity Definition(string name, bool optionalRating = false)
 		{
 			var definition = new SurveyDefinitionEntity { SurveyName = name, HeaderText = "Tell us", ThankYouText = "Thanks" };
 			definition.Save();
@@ -32,6 +32,12 @@ namespace BridaNix.HelperClasses.Tests
 			rating.Save();
 			new SurveyQuestionPredefinedAnswerEntity { SurveyQuestionID = rating.SurveyQuestionID, AnswerText = "1-5" }.Save();
 			new SurveyQuestionEntity { SurveyDefinitionID = definition.SurveyDefinitionID, QuestionNumber = 2, QuestionType = (int)QuestionType.ShortText, Question = "Anything else?", QuestionAdded = DateTime.UtcNow }.Save();
+			if (optionalRating)
+			{
+				var speed = new SurveyQuestionEntity { SurveyDefinitionID = definition.SurveyDefinitionID, QuestionNumber = 3, QuestionType = (int)QuestionType.Rating, Question = "How fast were we?", Weight = 1, QuestionAdded = DateTime.UtcNow };
+				speed.Save();
+				new SurveyQuestionPredefinedAnswerEntity { SurveyQuestionID = speed.SurveyQuestionID, AnswerText = "1-5" }.Save();
+			}
 			return definition;
 		}
 
@@ -62,7 +68,8 @@ namespace BridaNix.HelperClasses.Tests
 			control.FailedSubmit += (s, e) => failure = e.ErrorMessage;
 			typeof(Control).GetMethod("InitRecursive", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { null });
 
-			foreach (RadioButton button in All(control).OfType<RadioButton>())
+			// The rating is picked for the first question; any further rating question is left alone.
+			foreach (RadioButton button in All(control).OfType<RatingRadioButtonList>().Take(1).SelectMany(l => All(l).OfType<RadioButton>()))
 				button.Checked = button.Attributes["value"] == rating;
 			foreach (TextBox box in All(control).OfType<TextBox>())
 				box.Text = text;
@@ -103,6 +110,22 @@ namespace BridaNix.HelperClasses.Tests
 			Assert.Equal(1, Convert.ToInt32(conversion["SurveysOffered"]));
 			Assert.Equal(1, Convert.ToInt32(conversion["SurveysAnswered"]));
 			Assert.Equal(100.0, Convert.ToDouble(conversion["SurveyConversionRate"]));
+		}
+
+		[Fact]
+		public void SurveyRules_RequiredAnswersAndUnansweredRatings()
+		{
+			// A required rating left open fails the submit and stores nothing.
+			Guid refused = Offer(Definition("Refused"));
+			Assert.NotNull(Answer(refused, null, "No rating"));
+			SurveyOfferedEntity notAnswered = SurveyOfferedEntity.GetBySurveyGuid(refused);
+			Assert.Null(notAnswered.AnsweredAt);
+			Assert.Null(notAnswered.Rating);
+
+			// An optional rating left open does not count as the lowest rating.
+			Guid guid = Offer(Definition("Optional speed", true));
+			Assert.Null(Answer(guid, "4", ""));
+			Assert.Equal(4.0, SurveyOfferedEntity.GetBySurveyGuid(guid).Rating);
 		}
 	}
 }

@@ -56,8 +56,8 @@ namespace BridaNix.HelperClasses.Surveys.WebControls
 		{
 			get
 			{
-				// Convert.ToInt32 turns a null selection into 0.
-				return Convert.ToInt32(radioButtons.SelectedValue);
+				// No selection counts as no answer (-1), as N/A does.
+				return radioButtons.SelectedValue == null ? -1 : Convert.ToInt32(radioButtons.SelectedValue);
 			}
 		}
 
