@@ -44,5 +44,38 @@ namespace BridaNix.HelperClasses.Tests
 			Assert.Equal(UserTrackingItem.TrackingState.Active, item.LiveTrackingState);
 			Assert.Contains(item, UserTrackingItemList.GetCurrent());
 		}
+
+		[Fact]
+		public void TrackingRules_RemovedRestoredAndTimedOutVisitors()
+		{
+			string removed = Guid.NewGuid().ToString("n"), silent = Guid.NewGuid().ToString("n");
+			Hit(removed, "http://shop.example.com/", "Home", true);
+			Hit(silent, "http://shop.example.com/", "Home", true);
+
+			// An agent removes a visitor: the visitor leaves the current list but stays as removed,
+			// and the page check-ins of a removed visitor no longer count.
+			UserTrackingItemList.SetAction(removed, (int)SiteTrackingHandler.ImgHeightActions.DisableAsyncCallback);
+			Hit(removed, "http://shop.example.com/", "Home", false);
+			UserTrackingItem item = UserTrackingItemList.GetTrackingItem(removed);
+			Assert.DoesNotContain(item, UserTrackingItemList.GetCurrent());
+			Assert.Contains(item, UserTrackingItemList.GetRemovedUsers());
+			Assert.Equal(UserTrackingItem.TrackingState.Removed, item.LiveTrackingState);
+
+			// Restored, the visitor waits as pending until the next check-in makes it active again.
+			UserTrackingItemList.SetAction(removed, (int)SiteTrackingHandler.ImgHeightActions.EnableAsyncCallback);
+			Assert.True(item.CallbackPending);
+			Assert.DoesNotContain(item, UserTrackingItemList.GetRemovedUsers());
+
+			// A visitor who stops checking in is dropped by the sweep, an invitation still out
+			// counted as ignored.
+			UserTrackingItem gone = UserTrackingItemList.GetTrackingItem(silent);
+			UserTrackingItemList.SetAction(silent, (int)SiteTrackingHandler.ImgHeightActions.InviteChat);
+			gone.LastAsyncHitDateUTC = DateTime.UtcNow.AddSeconds(-UserTrackingItemList.SessionTimeout - 1);
+			UserTrackingItemList.UpdateItems();
+			Assert.Null(UserTrackingItemList.GetTrackingItem(silent));
+			Assert.Equal(1, gone.ChatInvitesSent);
+			Assert.Equal(1, gone.ChatInvitesIgnored);
+			Assert.NotNull(UserTrackingItemList.GetTrackingItem(removed));
+		}
 	}
 }
