@@ -10,8 +10,6 @@ using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.Content.Controls;
 using BridaNix.MRS.UserControls;
 using BridaNix.Data.Enums;
-using BridaNix.Business.CommunityManagers;
-using BridaNix.Business.Enums;
 
 namespace BridaNix.MRS.Content
 {
@@ -42,7 +40,7 @@ namespace BridaNix.MRS.Content
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Content_News, RolePageActionPermissionTypes.View))
+            if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.NewsItems, RolePageActionPermissionTypes.NewsItem_View))
             {
                 Response.Redirect("~/default.aspx");
             }

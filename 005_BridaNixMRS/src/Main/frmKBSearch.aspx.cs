@@ -30,14 +30,14 @@ namespace BridaNix.MRS.Main
 
 		protected void Page_Load(object sender, EventArgs e)
 		{
-			if (!UserHelper.ManagementUser.HasPermission(RolePermissionsArea.KnowledgeBase, RolePageActionPermissionTypes.SearchKnowledgeBase))
+			if (!UserHelper.PortalUser.HasPermission(RolePermissionsArea.KbArticles, RolePageActionPermissionTypes.KbArticle_View))
 			{
 				// Users without the search permission are sent to the main page.
 				Response.Redirect("~/Main/Default.aspx");
 			}
 
 			BreadcrumbsPanel1.AddBreadcrumb(GlobalString("~BreadCrumb_Home"), EvbeDex.Web.WebPath.VirtualAppPath + "Main/Default.aspx");
-            BreadcrumbsPanel1.AddBreadcrumb(GlobalString("~BreadCrumb_KnowledgeBase"), UrlFactory.KBCategoryPage());
+            BreadcrumbsPanel1.AddBreadcrumb(GlobalString("~BreadCrumb_KnowledgeBase"), UrlFactory.KBCategoryPage(null));
 			BreadcrumbsPanel1.AddBreadcrumb(GlobalString("~BreadCrumb_Search"), "");
 
 			string search = Request.QueryString["search"];

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Web;
-using BridaNix.HelperClasses.Search;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.MRS.HelperClasses.Menu;
 using BridaNix.MRS.UserControls;
 using BridaNix.Data;
 using EvbeDex.Web.Controls;
@@ -169,7 +167,7 @@ namespace BridaNix.MRS.Tickets
             TicketSearchResolutionsLinkButton.Click += TicketSearchResolutionsLinkButton_Click;
             btnGetAssistance.Click += btnGetAssistance_Click;
             TicketReplyPanel1.DepartmentSelected += TicketReplyPanel1_DepartmentSelected;
-            ((Inner)Master).HideTitleBar = Request.QueryBool("popup");
+            ((Inner)Master).HideTitleBar = Request.QueryBool("popup", false);
             TabStrip.MultiPageID = MP1.UniqueID;
             NotesLinkButton.Click += NotesLinkButton_Click;
             ReplyAllIcon.Click += ReplyAllIcon_Click;
@@ -208,8 +206,8 @@ namespace BridaNix.MRS.Tickets
                 TheTicket.IsSpam = false;
                 
                 TheTicket.TicketStatusID = 1;
-                TheTicket.Save(UserHelper.ManagementUser.UserID);
-                TicketHandling.EnsureTicketAssigned(TheTicket);
+                TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
+                TicketHandling.EnsureTicketAssigned(TheTicket, null);
             }
             //Added to destroy this window...
             ScriptManager.RegisterClientScriptBlock(this, GetType(), "CloseWindow", "window.close();", true);
@@ -254,8 +252,8 @@ namespace BridaNix.MRS.Tickets
 
             if (TicketID != 0)
             {
-                DeleteIcon.Visible = UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Management, RolePageActionPermissionTypes.DeleteTicket);
-                SpamIcon.Visible = UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Management, RolePageActionPermissionTypes.SpamTicket);
+                DeleteIcon.Visible = UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Tickets, RolePageActionPermissionTypes.Ticket_MarkAsDeleted);
+                SpamIcon.Visible = UserHelper.ManagementUser.HasPermission(RolePermissionsArea.Tickets, RolePageActionPermissionTypes.Ticket_MarkAsSpam);
                 DeleteIcon.ClientSideScriptOnClick = "javascript:DeleteFunc('" + TicketID + "');";
                 SpamIcon.ClientSideScriptOnClick = "javascript:SpamFunc('" + TicketID + "');";
                 PrintIcon.Visible = true;
@@ -346,7 +344,7 @@ namespace BridaNix.MRS.Tickets
         {
             if (TheTicket != null)
             {
-                ScriptManager.RegisterClientScriptBlock(Page, GetType(), "OpenChatInvite", "parent." + ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Ticket, TheTicket.TicketNumber), true);
+                ScriptManager.RegisterClientScriptBlock(Page, GetType(), "OpenChatInvite", "parent." + ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.TicketRelated, TheTicket.TicketNumber), true);
             }
         }
 
@@ -377,7 +375,7 @@ namespace BridaNix.MRS.Tickets
             if (showReply && TheTicket != null)
             {
                 TheTicket.HoldStartComposeUTC = DateTime.UtcNow;
-                TheTicket.Save(UserHelper.ManagementUser.UserID);
+                TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
             }
 
             TabStrip.CssClass = showReply ? "FirstTabColored" : "";
@@ -406,12 +404,12 @@ namespace BridaNix.MRS.Tickets
                 if (TheTicket.UserID == UserHelper.ManagementUser.UserID)
                 {
                     TheTicket.HoldStartReadUTC = DateTime.UtcNow;
-                    TheTicket.Save(UserHelper.ManagementUser.UserID);
+                    TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                 }
 
                 if (!this.IsPostBack)
                 {
-                    if (!UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.TicketWindowAutoLoadTabs, true))
+                    if (!UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.UseAjaxTabLoading, true))
                     {
                         this.TicketDetailsLinkButton_Click(this, null);
                         this.TicketSearchResolutionsLinkButton_Click(this, null);
@@ -576,7 +574,7 @@ namespace BridaNix.MRS.Tickets
                     if (theTicket != null)
                     {
                         theTicket.TicketStatusID = 4;
-                        theTicket.Save(UserHelper.ManagementUser.UserID);
+                        theTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                     }
                 }
             }
@@ -817,7 +815,7 @@ namespace BridaNix.MRS.Tickets
 
         protected void SendIcon_Click(object sender, EventArgs e)
         {
-            int newTicketId = SendFunction(TicketStatusEntity.TicketStatusTypes.Replied);
+            int newTicketId = SendFunction(TicketStatusEntity.TicketStatusTypes.WaitingForCustomer);
             if (newTicketId != 0)
             {
                 HandleWindowClose(newTicketId);
@@ -877,7 +875,7 @@ namespace BridaNix.MRS.Tickets
                 int cannedReplyId;
                 if (int.TryParse(cannedReply, out cannedReplyId))
                 {
-                    CannedReplyEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.CannedReplySent, cannedReplyId, UserHelper.ManagementUser.UserID, ticket.DepartmentID, ticket.GroupID);
+                    CannedReplyEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.CannedReply_InsertedIntoTicket, cannedReplyId, UserHelper.ManagementUser.UserID, ticket.DepartmentID, ticket.GroupID);
                 }
             }
 
@@ -936,7 +934,7 @@ namespace BridaNix.MRS.Tickets
             };
 
             // Perform the change
-            if (!ticket.ChangeStatus(ticketStatusID, TicketEntity.StatusChangeType.Normal, out message, status_param))
+            if (!ticket.ChangeStatus(ticketStatusID, TicketEntity.StatusChangeType.Agent, out message, status_param))
             {
                 return new PrepResult()
                 {
@@ -947,7 +945,7 @@ namespace BridaNix.MRS.Tickets
             }
 
             // Saving - important to save ticket before others due to assigning ticket IDs to child items.
-            ticket.Save(UserHelper.ManagementUser.UserID);
+            ticket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
 
             // Update assigned ticket count on group ==> user
             UserInGroupEntity.CountTicketAssigned(group.GroupID, ticket.UserID);
@@ -1006,7 +1004,7 @@ namespace BridaNix.MRS.Tickets
             }
 
             // Perform the change
-            if (!ticket.ChangeStatus(ticketStatusID, TicketEntity.StatusChangeType.Normal, out message, status_param))
+            if (!ticket.ChangeStatus(ticketStatusID, TicketEntity.StatusChangeType.Agent, out message, status_param))
             {
                 return new PrepResult()
                 {
@@ -1017,7 +1015,7 @@ namespace BridaNix.MRS.Tickets
             }
 
             // Saving
-            ticket.Save(UserHelper.ManagementUser.UserID);
+            ticket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
 
             itemResult.Success = true;
             itemResult.ErrorMessage = message;
@@ -1114,31 +1112,31 @@ namespace BridaNix.MRS.Tickets
                 if (actionName.StartsWith("markasstatus"))
                 {
                     errorMessage = string.Empty;
-                    bool succeeded = TheTicket.ChangeStatus(int.Parse(actionName.Substring("markasstatus".Length)), TicketEntity.StatusChangeType.Normal, out errorMessage);
+                    bool succeeded = TheTicket.ChangeStatus(int.Parse(actionName.Substring("markasstatus".Length)), TicketEntity.StatusChangeType.Agent, out errorMessage);
                     if (!succeeded)
                     {
                         ResultFailure = errorMessage;
                         return;
                     }
-                    TheTicket.Save(UserHelper.ManagementUser.UserID);
+                    TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                     BridaNix.Business.Tickets.TicketDebugLog.Append("Ticket status changed by agent - ticket number {0} - new status {1}", TheTicket.TicketNumber, TicketStatusCache.Get(TheTicket.TicketStatusID).DisplayName);
                     return;
                 }
                 if (actionName.StartsWith("markaspriority"))
                 {
                     TheTicket.TicketPriorityID = int.Parse(actionName.Substring("markaspriority".Length));
-                    TheTicket.Save(UserHelper.ManagementUser.UserID);
+                    TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                     return;
                 }
                 switch (actionName)
                 {
                     case "pinticket":
                         TheTicket.IsPinnedToAgent = true;
-                        TheTicket.Save(UserHelper.ManagementUser.UserID);
+                        TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                         return;
                     case "unpinticket":
                         TheTicket.IsPinnedToAgent = false;
-                        TheTicket.Save(UserHelper.ManagementUser.UserID);
+                        TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                         return;
                     case "sendandtransfer":
                         TicketReplyPanel1.UploadAttachment();

@@ -14,7 +14,7 @@ using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.ChatChannels;
 using BridaNix.HelperClasses.Tracking;
 using BridaNix.MRS.UserControls.ChatControls;
-using BridaNix.Data.Strings;
+using static BridaNix.Data.Strings;
 
 namespace BridaNix.MRS.Chat.Channel
 {
@@ -426,7 +426,7 @@ namespace BridaNix.MRS.Chat.Channel
                 return (Master as EvbeDex.MasterPages.V5.InnerPreview).SearchRowClientID;
             }
         }
-        public ChatChannelInviteEntity.InvitationTypes InvitationType => ChatChannelInviteEntity.InvitationTypes.Agent;
+        public ChatChannelInviteEntity.InvitationTypes InvitationType => ChatChannelInviteEntity.InvitationTypes.Private;
 
         public string VPath
         {

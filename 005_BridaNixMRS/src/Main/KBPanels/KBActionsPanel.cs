@@ -12,7 +12,6 @@ namespace BridaNix.MRS.Main.KBPanels
 	using System.Web.UI.WebControls;
 	using System.Web.UI.WebControls.WebParts;
 
-	using BridaNix.Business.Exceptions;
 	using BridaNix.Data;
 	using BridaNix.Data.Enums;
 	using BridaNix.HelperClasses.Security;
@@ -22,8 +21,6 @@ namespace BridaNix.MRS.Main.KBPanels
 	using EvbeDex.Licensing;
 	using EvbeDex.Web;
 	using EvbeDex.Web.Controls;
-	using EvbeDex.Web.UserControls;
-	using EvbeDex.Collections;
 	using EvbeDex.Common.ExtensionMethods;
 
 	public class KBActionsPanel : KBArticleSideControlBase
@@ -107,12 +104,12 @@ namespace BridaNix.MRS.Main.KBPanels
 				{
 					// Permissions here are checked against the article's own folder, not
 					// portal-wide as in the news panel.
-					if (UserHelper.GetCurrentUser(this.Context).HasPermission(RolePageActionPermissionTypes.CustomerPortalEditArticle, this.TheArticle.KbCategoryID) == false)
+					if (UserHelper.GetCurrentUser(this.Context).HasPermission(RolePageActionPermissionTypes.KbArticle_Modify, this.TheArticle.KbCategoryID) == false)
 						continue;
 				}
 				if (itemName == "markreviewed")
 				{
-					if (UserHelper.GetCurrentUser(this.Context).HasPermission(RolePageActionPermissionTypes.CustomerPortalMarkReviewed, this.TheArticle.KbCategoryID) == false)
+					if (UserHelper.GetCurrentUser(this.Context).HasPermission(RolePageActionPermissionTypes.KbArticle_MarkReviewed, this.TheArticle.KbCategoryID) == false)
 						continue;
 				}
 

@@ -7,11 +7,10 @@ using System.Web.UI.WebControls;
 
 using BridaNix.Data;
 using BridaNix.Business;
-using BridaNix.Business.DataViews;
 using BridaNix.HelperClasses;
-using BridaNix.MRS.Display;
 using BridaNix.MRS.HelperClasses;
 using BridaNix.MRS.UserControls;
+using LoginProviderProxy = BridaNix.HelperClasses.LoginProviderProxy;
 
 namespace BridaNix.MRS.Main.TicketPanels
 {

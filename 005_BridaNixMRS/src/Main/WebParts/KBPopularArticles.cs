@@ -13,9 +13,9 @@ using BridaNix.MRS.HelperClasses;
 using EvbeDex.Web.Localization;
 using BridaNix.HelperClasses.Security;
 using BridaNix.Data;
-using BridaNix.Data.Localization;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses;
+using KBArticleCache = BridaNix.HelperClasses.Caching.KBArticleCache;
 
 
 

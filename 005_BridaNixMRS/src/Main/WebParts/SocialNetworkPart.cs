@@ -6,13 +6,13 @@ using BridaNix.Data;
 using BridaNix.HelperClasses;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
-using BridaNix.Data.Strings.Main.WebParts;
+using static BridaNix.Data.Strings.Main.WebParts;
 
 namespace BridaNix.MRS.Main.WebParts
 {
     public class SocialNetworkPart : CustomerSidePanelBase
     {
-        public SocialNetworkIcons SocialNetworkIcons1 = new SocialNetworkIcons();
+        public UserControls.SocialNetworkIcons SocialNetworkIcons1 = new UserControls.SocialNetworkIcons();
 
         [WebBrowsable, Personalizable, Category("Functionality"), Bindable(true)]
         public int TableColumns
