@@ -569,7 +569,7 @@ namespace BridaNix.HelperClasses.Chat
 
             // Records chat activity for the agent who is losing the chat, so the agent pool treats
             // that agent as inactive on the next assignment round.
-            UserSettingEntity.SetSetting(userId, UserSettingEntity.Keys.LastChatActivityTS, true);
+            UserSettingEntity.SetSetting(userId, UserSettingEntity.Keys.AFK, true);
             #endregion
 
             // Unassign chat - the round robin will pick it up, if possible.
@@ -840,7 +840,7 @@ namespace BridaNix.HelperClasses.Chat
             // for an empty assignment.
             if (chatSession.UserID != 0 && chatSession.UserID != UserEntity.User_Queue)
             {
-                UserSettingEntity.SetSetting(chatSession.UserID, UserSettingEntity.Keys.LastChatActivityUTC, DateTime.UtcNow.Ticks.ToString());
+                UserSettingEntity.SetSetting(chatSession.UserID, UserSettingEntity.Keys.LastChatEnded, DateTime.UtcNow.Ticks.ToString());
             }
         }
 

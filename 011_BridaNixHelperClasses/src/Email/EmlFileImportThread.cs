@@ -400,11 +400,11 @@ namespace BridaNix.HelperClasses.Email
             if (!info.IsNewTicket && foundAgent && !info.FromAddressCleaned.EqualsInvariant(CleanEmail(info.TheTicket.CustomerEmailAddress)))
             {
                 //only pass the message through to the customer when the agent's setting allows it
-                if (UserSettingsCache.GetBoolSetting(theAgent.UserID, UserSettingEntity.Keys.AgentCollaboration_PassThroughMessagesToCustomers, false))
+                if (UserSettingsCache.GetBoolSetting(theAgent.UserID, UserSettingEntity.Keys.ForwardingReplies, false))
                 {
                     //see if the agent's personal emails have it in them by parsing out their additionalemailaddress and personal email address appended together
                     bool foundEmail = false;
-                    string agentemails = theAgent.Email + ";" + UserSettingsCache.GetSetting(theAgent.UserID, UserSettingEntity.Keys.PersonalEmailAddress) + ";" + UserSettingsCache.GetSetting(theAgent.UserID, UserSettingEntity.Keys.AdditionalPersonalEmailAddresses);
+                    string agentemails = theAgent.Email + ";" + UserSettingsCache.GetSetting(theAgent.UserID, UserSettingEntity.Keys.ForwardingAddress) + ";" + UserSettingsCache.GetSetting(theAgent.UserID, UserSettingEntity.Keys.AdditionalPersonalEmailAddresses);
                     foreach (var address in EmailParser.GetEmailAddressesWithRegex(agentemails))
                     {
                         if (info.FromAddressCleaned.EqualsInvariant(address))
@@ -887,7 +887,7 @@ namespace BridaNix.HelperClasses.Email
                     }
 
                     //see if the agent's personal emails have it in them by parsing out their additionalemailaddress and personal email address appended together
-                    string agentemails = UserSettingsCache.GetSetting(ent.UserID, UserSettingEntity.Keys.PersonalEmailAddress) + ";" + UserSettingsCache.GetSetting(ent.UserID, UserSettingEntity.Keys.AdditionalPersonalEmailAddresses);
+                    string agentemails = UserSettingsCache.GetSetting(ent.UserID, UserSettingEntity.Keys.ForwardingAddress) + ";" + UserSettingsCache.GetSetting(ent.UserID, UserSettingEntity.Keys.AdditionalPersonalEmailAddresses);
                     foreach (var address in EmailParser.GetEmailAddressesWithRegex(agentemails))
                     {
                         if (fromaddressCleaned.EqualsInvariant(address))

@@ -35,7 +35,7 @@ namespace BridaNix.HelperClasses.Interface
             {
                 case PageIDType.frmTickets: return UserSettingEntity.Keys.TicketColumns;
                 case PageIDType.frmChats: return UserSettingEntity.Keys.ChatColumns;
-                case PageIDType.frmWhosOn: return UserSettingEntity.Keys.UserTimingGridColumns;
+                case PageIDType.frmWhosOn: return UserSettingEntity.Keys.WhosOnColumns;
             }
             throw new Exception("Cannot save a user setting for this pageID");
         }

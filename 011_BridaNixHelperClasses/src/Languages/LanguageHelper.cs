@@ -41,6 +41,26 @@ namespace BridaNix.HelperClasses.Languages
         private SortedList<string, System.Globalization.CultureInfo> _languages;
 
         /// <summary>
+        /// The language's English name, followed by its native name when asked for and the culture
+        /// has one of its own.
+        /// </summary>
+        public static string DisplayName(LanguageEntity language, bool includeNativeName)
+        {
+            string name = language.DisplayName;
+            if (!includeNativeName || language.LanguageID == 0)
+                return name;
+            try
+            {
+                string native = System.Globalization.CultureInfo.GetCultureInfo(language.FullCultureName).NativeName;
+                return native == name ? name : name + " (" + native + ")";
+            }
+            catch (System.Globalization.CultureNotFoundException)
+            {
+                return name;
+            }
+        }
+
+        /// <summary>
         /// Determines the list of what languages are available on the system
         /// </summary>
         /// <param name="loadMajors">Load all major language supported?  If false, will return specific cultures (ex.  fr-CA and fr-FR instead of just fr)</param>

@@ -100,12 +100,12 @@ namespace BridaNix.HelperClasses.Translation
                         cultureName = language.CultureName.ToLowerInvariant();
                         break;
 
-                    // A "zh" culture name becomes "zh-TW" unless LanguageString is "zh-cn" or
+                    // A "zh" culture name becomes "zh-TW" unless FullCultureName is "zh-cn" or
                     // "zh".
                     case "zh":
                         // assumes CN, if just ZH
-                        if (language.LanguageString().ToLowerInvariant() == "zh-cn" ||
-                            language.LanguageString().ToLowerInvariant() == "zh")
+                        if (language.FullCultureName.ToLowerInvariant() == "zh-cn" ||
+                            language.FullCultureName.ToLowerInvariant() == "zh")
                         {
                             cultureName = "zh-CN";    
                         }

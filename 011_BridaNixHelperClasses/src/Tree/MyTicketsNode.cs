@@ -21,7 +21,7 @@ namespace BridaNix.HelperClasses.Tree
         {
             // The closed-tickets setting is read for the signed-in management user, not for
             // UserID, so the filter follows the viewer's preference.
-            bool includeClosed = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.IncludeClosedTicketsInDefaultFilters, false);
+            bool includeClosed = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.MyRecentTickets_ShowClosed, false);
             return new TicketNodeContext(Text, null, null, null, UserID, (includeClosed ? TicketStatus.All : TicketStatus.Active), false, ID);
         }
 

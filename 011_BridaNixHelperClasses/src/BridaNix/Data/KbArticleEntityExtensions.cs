@@ -12,7 +12,7 @@ namespace BridaNix.Data
         public static string LanguageDisplayName(this KbArticleEntity article, bool includeNatvieName)
         {
             LanguageEntity l = LanguageCache.Get(article.LanguageID);
-            return l.DisplayName(includeNatvieName);
+            return BridaNix.HelperClasses.Languages.LanguageHelper.DisplayName(l, includeNatvieName);
         }
     }
 }

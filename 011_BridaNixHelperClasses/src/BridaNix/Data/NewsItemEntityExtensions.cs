@@ -20,7 +20,7 @@ namespace BridaNix.Data
             // This assumes the language id is in the cache; a missing entry would fail on the next
             // line.
             LanguageEntity language = LanguageCache.Get(newsItem.LanguageID);
-            return language.DisplayName(includeNatvieName);
+            return BridaNix.HelperClasses.Languages.LanguageHelper.DisplayName(language, includeNatvieName);
         }
     }
 }

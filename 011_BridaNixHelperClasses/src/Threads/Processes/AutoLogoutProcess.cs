@@ -82,7 +82,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                         // Runs only when the agent was active for tickets or chats in this group,
                         // and records the pre-logout flags.
                         UserTimingEntity.SetCurrentStatus( user.UserID, userInGroup.DepartmentID, userInGroup.GroupID, userInGroup.IsActiveForTickets, userInGroup.IsActiveForChats,
-                            UserSettingsCache.GetBoolSetting( user.UserID, UserSettingEntity.Keys.PopupManualBreakOnLogin, false ) );
+                            UserSettingsCache.GetBoolSetting( user.UserID, UserSettingEntity.Keys.AFK, false ) );
                     }
 
                     //send the notification email, if necessary
