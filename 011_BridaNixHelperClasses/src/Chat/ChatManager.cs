@@ -569,7 +569,7 @@ namespace BridaNix.HelperClasses.Chat
 
             // Records chat activity for the agent who is losing the chat, so the agent pool treats
             // that agent as inactive on the next assignment round.
-            UserSettingEntity.SetSetting(userId, UserSettingEntity.Keys.LastChatActivityTS, true);
+            UserSettingEntity.SetSetting(userId, UserSettingEntity.Keys.AFK, true);
             #endregion
 
             // Unassign chat - the round robin will pick it up, if possible.
@@ -741,9 +741,7 @@ namespace BridaNix.HelperClasses.Chat
 
                     for (int index = 0; index < chatList.Count; ++index)
                     {
-                        // The dictionary key is stored in upper case, but this list match uses the
-                        // chat number exactly as passed in.
-                        if (chatList[index].ChatNumber == chatNumber)
+                        if (string.Equals(chatList[index].ChatNumber, chatNumber, StringComparison.OrdinalIgnoreCase))
                         {
                             chatList.RemoveAt(index);
                             break;
@@ -842,7 +840,7 @@ namespace BridaNix.HelperClasses.Chat
             // for an empty assignment.
             if (chatSession.UserID != 0 && chatSession.UserID != UserEntity.User_Queue)
             {
-                UserSettingEntity.SetSetting(chatSession.UserID, UserSettingEntity.Keys.LastChatActivityUTC, DateTime.UtcNow.Ticks.ToString());
+                UserSettingEntity.SetSetting(chatSession.UserID, UserSettingEntity.Keys.LastChatEnded, DateTime.UtcNow.Ticks.ToString());
             }
         }
 
@@ -964,9 +962,9 @@ namespace BridaNix.HelperClasses.Chat
                             continue;
                         }
 
-                        // Queued chats are only auto-assigned under the LeastActive distribution
+                        // Queued chats are only auto-assigned under the RoundRobin distribution
                         // method. Under any other method they stay in the queue here.
-                        if (GlobalSettings.Settings.DB_ChatDistributionMethod == BridaNix.Data.Enums.ChatDistributionMethods.LeastActive)
+                        if (GlobalSettings.Settings.DB_ChatDistributionMethod == BridaNix.Data.Enums.ChatDistributionMethods.RoundRobin)
                         {
                             // Get the best agent for the department
                             int groupId = 0;
@@ -1144,7 +1142,7 @@ namespace BridaNix.HelperClasses.Chat
             ChatEventLogEntity logItem = new ChatEventLogEntity
                                              {
                                                  EventDateUTC = DateTime.UtcNow,
-                                                 EventTypeID = (int)ChatEventLogEntity.EventTypes.ChatSessionClosed,
+                                                 EventTypeID = (int)EventTypeEntity.EventTypes.Chat_DisconnectedFromUser,
                                                  ChatID = chatSession.ChatID,
                                                  UserIDTakingAction = 0,
                                                  InterfaceUsed = (int)BridaNix.Data.HelperClasses.InterfaceUsedTypes.UserWebInterface,
