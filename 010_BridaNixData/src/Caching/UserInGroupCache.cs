@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace BridaNix.Data.Caching
 {
@@ -52,6 +53,66 @@ namespace BridaNix.Data.Caching
         public static List<UserInGroupEntity> GetAdminGroupsByUser(int userID)
         {
             return GetAll().FindAll(p => p.UserID == userID && p.IsGroupAdmin);
+        }
+
+        /// <summary>An agent's state across the groups they belong to, as the navigation icons show it.</summary>
+        public enum ActiveStatuses
+        {
+            Unknown,
+            Offline,
+            NotActive,
+            ActiveSome,
+            Active,
+            Away
+        }
+
+        /// <summary>
+        /// Which memberships count: Global and DateLoggedOut count an agent active in a group for
+        /// tickets or chats, ActiveInAll for tickets, FilterInactive for chats and leaves out agents
+        /// active in no group. All but ActiveInAll show an agent marked away (AFK) as Away.
+        /// </summary>
+        public enum ActiveStatusFilterType
+        {
+            Global,
+            ActiveInAll,
+            FilterInactive,
+            DateLoggedOut
+        }
+
+        /// <summary>The status of each agent with a membership, by user ID.</summary>
+        public static Dictionary<int, ActiveStatuses> GetActiveStatusIndicators(ActiveStatusFilterType filter)
+        {
+            var statuses = new Dictionary<int, ActiveStatuses>();
+            foreach (var memberships in GetAll().GroupBy(p => p.UserID))
+            {
+                int total = memberships.Count();
+                int active = memberships.Count(p => filter == ActiveStatusFilterType.ActiveInAll ? p.IsActiveForTickets
+                    : filter == ActiveStatusFilterType.FilterInactive ? p.IsActiveForChats
+                    : p.IsActiveForTickets || p.IsActiveForChats);
+                if (active == 0 && filter == ActiveStatusFilterType.FilterInactive)
+                    continue;
+                ActiveStatuses status = active == 0 ? ActiveStatuses.NotActive : active == total ? ActiveStatuses.Active : ActiveStatuses.ActiveSome;
+                if (active > 0 && filter != ActiveStatusFilterType.ActiveInAll && UserSettingsCache.GetBoolSetting(memberships.Key, UserSettingEntity.Keys.AFK, false))
+                    status = ActiveStatuses.Away;
+                statuses[memberships.Key] = status;
+            }
+            return statuses;
+        }
+
+        /// <summary>The icon file for a status, as the active group lists draw them.</summary>
+        public static string IconForActiveStatus(ActiveStatuses status)
+        {
+            switch (status)
+            {
+                case ActiveStatuses.Active:
+                    return "AgentStatusActiveAll.gif";
+                case ActiveStatuses.ActiveSome:
+                    return "AgentStatusActiveSome.gif";
+                case ActiveStatuses.Away:
+                    return "AgentStatusAFK.gif";
+                default:
+                    return "AgentStatusInactive.gif";
+            }
         }
     }
 }

@@ -7,7 +7,7 @@ namespace BridaNix.HelperClasses.Chat
 {
     /// <summary>
     /// Round-robin assignment: among available agents in a group, picks one with spare chat
-    /// capacity and the lowest assignment count.
+    /// capacity and whose last chat ended longest ago.
     /// </summary>
     class ChatAssignmentRoundRobin : IChatAssignment
     {
@@ -15,9 +15,10 @@ namespace BridaNix.HelperClasses.Chat
         {
             UserEntity agent = null;
             List<UserInGroupEntity> agentGroups = ChatAssignments.GetAvailableUserGroups(new[] { groupId });
-            // Only agents tied at the lowest load ratio are ranked. Among them the lowest
-            // ChatAssignmentCount wins, and OrderBy keeps input order on a tie.
-            UserInGroupEntity nextAgent = FindAgentCandidates(agentGroups).OrderBy(p => UserSettingsCache.GetLongSetting(p.UserID, UserSettingEntity.Keys.ChatAssignmentCount)).FirstOrDefault();
+            // Only agents tied at the lowest load ratio are ranked. Among them the agent whose last
+            // chat ended longest ago (ChatManager records it at chat end) wins, and OrderBy keeps
+            // input order on a tie.
+            UserInGroupEntity nextAgent = FindAgentCandidates(agentGroups).OrderBy(p => UserSettingsCache.GetLongSetting(p.UserID, UserSettingEntity.Keys.LastChatEnded)).FirstOrDefault();
 
             // No candidate means every agent is at or over capacity, or none is available, so null
             // is returned.
