@@ -45,7 +45,7 @@ namespace BridaNix.MRS.Settings
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            ChatGrid.RenderMode = ChatChannelHelper.Mode.View;
+            ChatGrid.RenderMode = ChatChannelHelper.Mode.Manager;
 
             // The menu is wired to the inner grid on every load. The grid itself is built here
             // only on first load.

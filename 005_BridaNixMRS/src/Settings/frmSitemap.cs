@@ -98,7 +98,7 @@ namespace BridaNix.MRS.Settings
 
             // The sitemap handler lives under the brand's root address, which is expected to end
             // with a slash.
-            var rootAddress = brand.GetLongestRootUrl(UrlFactory.GetWebPath());
+            var rootAddress = brand.GetLongestRootUrl(GlobalSettings.Settings.FullWebPath);
             txtURL.Text = rootAddress + "Sitemap.ashx";
         }
 

@@ -276,7 +276,7 @@ namespace BridaNix.MRS.WhosOn
 		{
 			try
 			{
-				SetAction((int)UserTrackingActionTypes.Track);
+				SetAction((int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.EnableAsyncCallback);
 			}
 			catch
 			{ }
@@ -377,7 +377,7 @@ namespace BridaNix.MRS.WhosOn
 				foreach (string key in HyperGrid1.CheckedRows)
 				{
 					UserTrackingItemList.LogVisitorRemoved(key);
-					UserTrackingItemList.SetAction(key, (int)BridaNix.Data.UserTrackingActionTypes.Purge);
+					UserTrackingItemList.SetAction(key, (int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.RemoveFromList);
 				}
 
 				UpdatePreviewStatus();
@@ -393,7 +393,7 @@ namespace BridaNix.MRS.WhosOn
 		/// </summary>
 		protected void btnSendClientInfo_Click(object sender, EventArgs e)
 		{
-			 SetAction((int)UserTrackingActionTypes.SendClientInfo);
+			 SetAction((int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.SendClientLocation);
 		}
 
 		/// <summary>

@@ -36,7 +36,7 @@ namespace BridaNix.MRS.Main.TicketPanels
 			this.Controls.Add(SendButton);
 			
 			base.BodyClass = "cBody3";
-			this.EmailAddressBox.Mode = VTextBox.Modes.Email;
+			this.EmailAddressBox.Mode = VTextBox.Modes.Text;
 			// Links the text box to the button, so validation of the address applies when this
 			// button is clicked.
 			EmailAddressBox.Button = SendButton;

@@ -41,7 +41,7 @@ namespace BridaNix.MRS.Main.TicketPanels
             ClosingComment = new EvbeDex.Web.ValidatedControls.VTextBox();
             ClosingComment.Width = Unit.Percentage(100);
             ClosingComment.Rows = 4;
-            ClosingComment.Mode = EvbeDex.Web.ValidatedControls.VTextBox.Modes.OneLineTrailingSpace;
+            ClosingComment.Mode = EvbeDex.Web.ValidatedControls.VTextBox.Modes.Text;
             ClosingComment.TextMode = TextBoxMode.MultiLine;
             Controls.Add(ClosingComment);
 

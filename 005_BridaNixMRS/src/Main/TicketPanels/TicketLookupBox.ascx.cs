@@ -36,10 +36,10 @@ namespace BridaNix.MRS.Main.TicketPanels
 			Controls.Add(TicketNumberBox);
 			Controls.Add(EmailAddressBox);
 			Controls.Add(SearchButton);
-			TicketNumberBox.Mode = VTextBox.Modes.Required;
+			TicketNumberBox.Mode = VTextBox.Modes.TicketNumber;
 			TicketNumberBox.Button = SearchButton;
 			BodyClass = "cBody3";
-			EmailAddressBox.Mode = VTextBox.Modes.Required;
+			EmailAddressBox.Mode = VTextBox.Modes.Text;
 			EmailAddressBox.Button = SearchButton;
 			SearchButton.Text = GlobalStrings.Search;
 			SearchButton.Click += SearchButton_Click;

@@ -76,7 +76,7 @@ namespace BridaNix.MRS.Main.WebParts
 
             // Email address input
             this.EmailAddressBox = new VTextBox();
-            this.EmailAddressBox.Mode = VTextBox.Modes.Templated;
+            this.EmailAddressBox.Mode = VTextBox.Modes.Text;
             this.EmailAddressBox.AutoCompleteType = AutoCompleteType.Email;
             this.EmailAddressBox.EnableViewState = false;
             this.EmailAddressBox.Button = this.LoginButton;
@@ -84,7 +84,7 @@ namespace BridaNix.MRS.Main.WebParts
 
             // Password input
             this.PasswordBox = new VTextBox();
-            this.PasswordBox.Mode = VTextBox.Modes.Templated;
+            this.PasswordBox.Mode = VTextBox.Modes.Password;
             this.PasswordBox.AutoCompleteType = AutoCompleteType.Disabled;
             this.PasswordBox.TextMode = TextBoxMode.Password;
             this.PasswordBox.EnableViewState = false;

@@ -100,7 +100,7 @@ namespace BridaNix.MRS.Main.WebParts
 			SearchTypeList.Items.Add(new ListItem(Strings.Main.WebParts.KBSearch.ArticleContent, ((int) KBSearchResults.SearchTypes.Content).ToString()));
 			SearchTypeList.Items.Add(new ListItem(GlobalStrings.ArticleID, ((int) KBSearchResults.SearchTypes.ID).ToString()));
 
-			SearchStringBox.Mode = VTextBox.Modes.Both;
+			SearchStringBox.Mode = VTextBox.Modes.Text;
 			SearchStringBox.Button = SearchButton;
 			this.CategoryList.Attributes.Add("OnKeyPress", "return EnterHandler(event, function(){ __doPostBack('SearchButton', ''); });");
 			this.SearchTypeList.Attributes.Add("OnKeyPress", "return EnterHandler(event, function(){ __doPostBack('SearchButton', ''); });");

@@ -83,17 +83,17 @@ namespace BridaNix.MRS.Settings.CustomFields
         /// </summary>
         private void InitDropDowns()
         {
-            AddDataType(CustomDataFieldEntity.DataTypes.Integer);
-            AddDataType(CustomDataFieldEntity.DataTypes.Decimal);
-            AddDataType(CustomDataFieldEntity.DataTypes.PickList);
-            AddDataType(CustomDataFieldEntity.DataTypes.MultiSelectList);
-            AddDataType(CustomDataFieldEntity.DataTypes.String);
+            AddDataType(CustomDataFieldEntity.DataTypes.Number);
+            AddDataType(CustomDataFieldEntity.DataTypes.URL);
+            AddDataType(CustomDataFieldEntity.DataTypes.Choice);
+            AddDataType(CustomDataFieldEntity.DataTypes.ChoiceWithFillIn);
+            AddDataType(CustomDataFieldEntity.DataTypes.SingleLineText);
             AddDataType(CustomDataFieldEntity.DataTypes.Date);
             AddDataType(CustomDataFieldEntity.DataTypes.Time);
             AddDataType(CustomDataFieldEntity.DataTypes.DateTime);
-            AddDataType(CustomDataFieldEntity.DataTypes.Bool);
-            AddDataType(CustomDataFieldEntity.DataTypes.MultiLineText);
-            AddDataType(CustomDataFieldEntity.DataTypes.Currency);
+            AddDataType(CustomDataFieldEntity.DataTypes.Boolean);
+            AddDataType(CustomDataFieldEntity.DataTypes.MultipleLineText);
+            AddDataType(CustomDataFieldEntity.DataTypes.PictureURL);
 
             ddlDefaultValueBool.Items.Add(GlobalStrings.ChooseOne, "");
             ddlDefaultValueBool.Items.Add(GlobalStrings.Yes, "true");
@@ -119,7 +119,7 @@ namespace BridaNix.MRS.Settings.CustomFields
                     // other value leaves the box unchecked.
                     chkDefaultUseCurrentDate.Checked = TheColumn.DefaultValue == "DateTime.Now";
                     break;
-                case CustomDataFieldEntity.DataTypes.Bool:
+                case CustomDataFieldEntity.DataTypes.Boolean:
                     ddlDefaultValueBool.SelectedValue = TheColumn.DefaultValue;
                     break;
                 default:
@@ -152,7 +152,7 @@ namespace BridaNix.MRS.Settings.CustomFields
                 case CustomDataFieldEntity.DataTypes.DateTime:
                     TheColumn.DefaultValue = chkDefaultUseCurrentDate.Checked ? "DateTime.Now" : "";
                     break;
-                case CustomDataFieldEntity.DataTypes.Bool:
+                case CustomDataFieldEntity.DataTypes.Boolean:
                     TheColumn.DefaultValue = ddlDefaultValueBool.SelectedValue;
                     break;
                 default:
@@ -161,7 +161,7 @@ namespace BridaNix.MRS.Settings.CustomFields
                     break;
             }
             TheColumn.IsGlobal = chkIsOrganizational.Checked;
-            // Options are read only while the options box is shown (pick lists). Lines are split
+            // Options are read only while the options box is shown (choice types). Lines are split
             // on CR or LF, blanks dropped, and joined with CRLF, e.g. "a\n\nb" becomes "a\r\nb".
             if (txtDataOptions.Visible) TheColumn.Options = TextHelper.JoinStrings(txtDataOptions.Text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries), "\r\n");
             var OptionTexts = new List<string>();
@@ -183,13 +183,13 @@ namespace BridaNix.MRS.Settings.CustomFields
         }
         protected void ddlDataType_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Options apply only to PickList and MultiSelectList.
-            txtDataOptions.Visible = (ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.PickList).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.MultiSelectList).ToString());
-            // MultiSelectList has no default value input, while PickList takes a free-text
+            // Options apply only to the two choice types.
+            txtDataOptions.Visible = (ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.Choice).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.ChoiceWithFillIn).ToString());
+            // A choice with fill-in has no default value input, while a plain choice takes a free-text
             // default.
-            txtDefaultValueText.Visible = (ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.String).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.Integer).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.Decimal).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.PickList).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.MultiLineText).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.Currency).ToString());
+            txtDefaultValueText.Visible = (ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.SingleLineText).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.Number).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.URL).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.Choice).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.MultipleLineText).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.PictureURL).ToString());
             chkDefaultUseCurrentDate.Visible = (ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.Date).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.Time).ToString() || ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.DateTime).ToString());
-            ddlDefaultValueBool.Visible = (ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.Bool).ToString());
+            ddlDefaultValueBool.Visible = (ddlDataType.SelectedValue == ((int)CustomDataFieldEntity.DataTypes.Boolean).ToString());
         }
     }
 }

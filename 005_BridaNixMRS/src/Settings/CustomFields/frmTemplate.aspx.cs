@@ -532,7 +532,7 @@ namespace BridaNix.MRS.Settings.CustomFields
                 headerLabel.ID = ID + "headerLabel";
                 displayName.EnableViewState = false;
                 displayName.ID = ID + "displayName";
-                displayName.Mode = VTextBox.Modes.NotUnique;
+                displayName.Mode = VTextBox.Modes.Text;
                 visible.EnableViewState = false;
                 visible.ID = ID + "visible";
                 visible.Text = Data.GlobalStrings.Visible;

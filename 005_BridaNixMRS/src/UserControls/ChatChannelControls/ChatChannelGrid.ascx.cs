@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using EvbeDex.HyperControls;
+using EvbeDex.Web;
 using EvbeDex.Web.Controls;
 using BridaNix.Data;
 using BridaNix.HelperClasses.ChatChannels;
@@ -39,7 +40,7 @@ namespace BridaNix.MRS.UserControls.ChatChannelControls
 
                 oList.Add(new ListItem(GlobalStrings.ChannelName, "Name"));
                 oList.Add(new ListItem(GlobalStrings.DateCreated, "DateCreated"));
-                if (RenderMode == ChatChannelHelper.Mode.All)
+                if (RenderMode == ChatChannelHelper.Mode.Manager)
                 {
                     oList.Add(new ListItem(GlobalStrings.DateModified, "DateModified"));
                     oList.Add(new ListItem(GlobalStrings.Enabled, "EnabledText"));
@@ -60,7 +61,7 @@ namespace BridaNix.MRS.UserControls.ChatChannelControls
 
                 oList.Add(new ListItem(GlobalStrings.StartedBy, "StartedBy"));
                 oList.Add(new ListItem(GlobalStrings.DateCreated, "DateCreated"));
-                if (RenderMode == ChatChannelHelper.Mode.All)
+                if (RenderMode == ChatChannelHelper.Mode.Manager)
                 {
                     oList.Add(new ListItem(GlobalStrings.DateModified, "DateModified"));
                     oList.Add(new ListItem(GlobalStrings.Enabled, "EnabledText"));
@@ -128,10 +129,10 @@ namespace BridaNix.MRS.UserControls.ChatChannelControls
         protected void Page_Load(object sender, EventArgs e)
         {
             // RenderMode is not stored in view state, so on postbacks it keeps whatever the
-            // hosting page assigned; only the first request is forced to Both here.
+            // hosting page assigned; only the first request is forced to ActiveIM here.
             if (!IsPostBack)
             {
-                RenderMode = ChatChannelHelper.Mode.Both;
+                RenderMode = ChatChannelHelper.Mode.ActiveIM;
             }
         }
 
@@ -195,13 +196,13 @@ namespace BridaNix.MRS.UserControls.ChatChannelControls
             // Modes focused on who started a channel show StartedBy in the second text column,
             // while the remaining modes show the channel name, so the column set depends on
             // RenderMode being set before this call.
-            if (RenderMode == ChatChannelHelper.Mode.Both || RenderMode == ChatChannelHelper.Mode.MyAndCommon || RenderMode == ChatChannelHelper.Mode.Inactive || RenderMode == ChatChannelHelper.Mode.None)
+            if (RenderMode == ChatChannelHelper.Mode.ActiveIM || RenderMode == ChatChannelHelper.Mode.ByAgent || RenderMode == ChatChannelHelper.Mode.InactiveIM || RenderMode == ChatChannelHelper.Mode.DeletedIMs)
                 HyperGrid1.Columns.Add(new HGDataColumn("StartedBy", GlobalStrings.StartedBy));
             else
                 HyperGrid1.Columns.Add(new HGDataColumn("Name", GlobalStrings.ChannelName));
             // Inactive channels have no live participants, so the count column is omitted in that
             // mode.
-            if (RenderMode != ChatChannelHelper.Mode.Inactive)
+            if (RenderMode != ChatChannelHelper.Mode.InactiveIM)
             {
                 HyperGrid1.Columns.Add(new HGNumberColumn("Participants", GlobalStrings.Participants)
                 {
@@ -215,13 +216,13 @@ namespace BridaNix.MRS.UserControls.ChatChannelControls
                 TimeZone = ((BridaNix.HelperClasses.Security.UserBase)HelperClasses.UserHelper.ManagementUser).TimeZone,
                 DataFormatString = "{0:d} {0:t}"
             });
-            if (RenderMode == ChatChannelHelper.Mode.All)
+            if (RenderMode == ChatChannelHelper.Mode.Manager)
             {
                 HyperGrid1.Columns.Add(new HGDateTimeColumn("DateModifiedUTC", GlobalStrings.DateModified) { TimeZone = ((BridaNix.HelperClasses.Security.UserBase)HelperClasses.UserHelper.ManagementUser).TimeZone, DataFormatString = "{0:d} {0:t}" });
                 HyperGrid1.Columns.Add(new HGDataColumn("EnabledText", GlobalStrings.Enabled));
                 HyperGrid1.LastColumn.HorizontalAlign = HorizontalAlign.Center;
             }
-            if (RenderMode == ChatChannelHelper.Mode.Inactive)
+            if (RenderMode == ChatChannelHelper.Mode.InactiveIM)
             {
                 HyperGrid1.Columns.Add(new HGDateTimeColumn("DateDeletedUTC", GlobalStrings.DateEnded) { TimeZone = ((BridaNix.HelperClasses.Security.UserBase)HelperClasses.UserHelper.ManagementUser).TimeZone, DataFormatString = "{0:d} {0:t}" });
             }
@@ -237,7 +238,7 @@ namespace BridaNix.MRS.UserControls.ChatChannelControls
 
             // The preview column is added after the visible columns so it is the last one and is
             // used only to feed the preview pane.
-            if (RenderMode != ChatChannelHelper.Mode.All)
+            if (RenderMode != ChatChannelHelper.Mode.Manager)
             {
                 HGUrlColumn colUrl;
                 colUrl = new HGUrlColumn("Key", WebPath.VirtualAppPath + "Chat/Channel/frmChatChannelPreview.aspx?channelId={0}");
@@ -298,7 +299,7 @@ namespace BridaNix.MRS.UserControls.ChatChannelControls
                     oResult.StartedBy = String.IsNullOrEmpty(o.StartedBy) ? GlobalStrings.Unknown : o.StartedBy;
                     // The participant count is the number of agents currently tracked in this
                     // channel, so it reflects live state rather than stored data.
-                    oResult.Participants = BridaNix.HelperClasses.Tracking.AgentTrackingItemList.GetCurrent(BridaNix.HelperClasses.Tracking.AgentTrackingItemList.SearchType.ChatChannelID, o.ChatChannelID).Count;
+                    oResult.Participants = BridaNix.HelperClasses.Tracking.AgentTrackingItemList.GetCurrent(BridaNix.HelperClasses.Tracking.AgentTrackingItemList.SearchType.Inner, o.ChatChannelID).Count;
                     oResult.DateCreatedUTC = o.DateCreatedUTC;
                     oResult.DateModifiedUTC = o.DateModifiedUTC;
                     // DateDeletedUTC is filled from the creation date, so the Date Ended column in

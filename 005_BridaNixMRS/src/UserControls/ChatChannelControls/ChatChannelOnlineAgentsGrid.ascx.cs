@@ -42,9 +42,8 @@ namespace BridaNix.MRS.UserControls.ChatChannelControls
             HyperGrid1.Columns.Add(new HGDateTimeColumn("LoggedInUTC", GlobalStrings.LoggedIn) { DataFormatString = "{0:d} {0:t}", DashOnEmpty = true, TimeZone = UserHelper.ManagementUser.TimeZone });
 
             var gridSource = new List<GIOnlineAgent>();
-            // Short-lived channels track agents by active queue notes, and others by active chat,
-            // for the same channel ID.
-            List<AgentTrackingItem> atItems = ((chatChannel.IsShortLivedChannel) ? AgentTrackingItemList.GetCurrent(AgentTrackingItemList.SearchType.ActiveQueueNotes, chatChannel.ChatChannelID) : AgentTrackingItemList.GetCurrent(AgentTrackingItemList.SearchType.ActiveChat, chatChannel.ChatChannelID));
+            // Short-lived and persistent channels alike list the agents taking part in the channel.
+            List<AgentTrackingItem> atItems = AgentTrackingItemList.GetCurrent(AgentTrackingItemList.SearchType.Inner, chatChannel.ChatChannelID);
             
             foreach (AgentTrackingItem online in atItems)
             {

@@ -93,7 +93,7 @@ namespace BridaNix.MRS.UserControls.Popups
                 HiddenField hidTranslatedID = e.Item.FindControl("hidTranslatedID") as HiddenField;
 
                 // The label shows the English name of the culture for each language.
-                CultureInfo culture = CultureInfo.GetCultureInfo(language.LanguageString());
+                CultureInfo culture = CultureInfo.GetCultureInfo(language.FullCultureName);
 
                 lbl.Text = culture.EnglishName;
 

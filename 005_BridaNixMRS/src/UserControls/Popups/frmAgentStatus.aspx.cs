@@ -61,7 +61,7 @@ namespace BridaNix.MRS.UserControls.Popups
                     chkDoNotShow.Visible = true;
                     // The setting stores "show", defaulting to true, so the box is its inverse: it
                     // starts unchecked when nothing is saved.
-                    chkDoNotShow.Checked = !UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.ShowAgentStatusPopup, true);
+                    chkDoNotShow.Checked = !UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.AgentStatusOnLogin, true);
                 }
                 else
                 {
@@ -108,9 +108,9 @@ namespace BridaNix.MRS.UserControls.Popups
                         StartChats(gID);
                     }
                 }
-               // The user-level ActiveForChats setting is passed with the per-group flags,
+               // The user-level away (AFK) setting is passed with the per-group flags,
                // defaulting to false when unset.
-               UserTimingEntity.SetCurrentStatus(UserID, dID, gID, uig.IsActiveForTickets, uig.IsActiveForChats, UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.ActiveForChats, false));
+               UserTimingEntity.SetCurrentStatus(UserID, dID, gID, uig.IsActiveForTickets, uig.IsActiveForChats, UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.AFK, false));
             }
 
             //This is so if we are trying to start up chats we will be able to see our chats that we have lines in!
@@ -126,15 +126,15 @@ namespace BridaNix.MRS.UserControls.Popups
                 if (uig.IsActiveForChats == true)
                     tempIsActiveForChats = true;
             }
-            // With no group left active for chats, the user-level flag is cleared too. AFK
+            // With no group left active for chats, away (AFK) is cleared too. AFK
             // statuses are then invalidated so they are not built from the old flag.
             if (tempIsActiveForChats == false)
             {
-                UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.ActiveForChats, false);
+                UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.AFK, false);
                 AFKStatusCache.InvalidateAFKStatuses();
             }
             // Saved as the inverse of the checkbox, matching how it was loaded.
-            UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.ShowAgentStatusPopup, !chkDoNotShow.Checked);
+            UserSettingEntity.SetSetting(UserID, UserSettingEntity.Keys.AgentStatusOnLogin, !chkDoNotShow.Checked);
 
             ScriptManager.RegisterStartupScript(Page, GetType(), "CloseWindow", "ClosePopup();", true);
         }

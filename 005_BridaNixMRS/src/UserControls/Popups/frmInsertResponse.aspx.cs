@@ -81,7 +81,7 @@ namespace BridaNix.MRS.UserControls.Popups
             FilterOn.Items.Add(GlobalStrings.AllLanguages, 0);
             foreach (LanguageEntity lang in languages)
             {
-                FilterOn.Items.Add(lang.DisplayName(false), lang.LanguageID);
+                FilterOn.Items.Add(lang.DisplayName, lang.LanguageID);
             }
 
             DepartmentEntity department = DepartmentCache.Get(Request.QueryInt("did", 0));

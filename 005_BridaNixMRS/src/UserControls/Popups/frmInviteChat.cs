@@ -142,7 +142,7 @@ namespace BridaNix.MRS.UserControls.Popups
                             {
                                 UserTrackingItemList.RecordLastAgentInfo(trackingID, user.UserID, group.GroupID, group.DepartmentID, txtMessage.Text);
                                 param.TrackingID = trackingID;
-                                UserTrackingItemList.SetAction(trackingID, UserTrackingItem.ActionToDo.Invite, param);
+                                UserTrackingItemList.SetAction(trackingID, (int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.InviteChat, param);
                             }
                         }
                         break;
@@ -153,7 +153,7 @@ namespace BridaNix.MRS.UserControls.Popups
                             {
                                 UserTrackingItemList.RecordLastAgentInfo(trackingID, user.UserID, group.GroupID, group.DepartmentID, txtMessage.Text);
                                 param.TrackingID = trackingID;
-                                UserTrackingItemList.SetAction(trackingID, UserTrackingItem.ActionToDo.Force, param);
+                                UserTrackingItemList.SetAction(trackingID, (int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.ForceChat, param);
                             }
                         }
                         break;

@@ -43,9 +43,9 @@ namespace BridaNix.MRS.UserControls.Popups
             ddlTransferToGroup.AutoPostBack = true;
             ddlTransferToGroup.SelectedIndexChanged += new EventHandler(ddlTransferToGroup_SelectedIndexChanged);
             txtNewStatus.Items.Clear();
-            txtNewStatus.Items.Add(new ListItem(GlobalStrings.Active, ((int)TicketStatusEntity.StatusTypes.Active).ToString()));
-            txtNewStatus.Items.Add(new ListItem(GlobalStrings.Waiting, ((int)TicketStatusEntity.StatusTypes.Waiting).ToString()));
-            txtNewStatus.Items.Add(new ListItem(GlobalStrings.Closed, ((int)TicketStatusEntity.StatusTypes.Closed).ToString()));
+            txtNewStatus.Items.Add(new ListItem(GlobalStrings.Active, ((int)TicketStatusEntity.TicketStatusTypes.Open).ToString()));
+            txtNewStatus.Items.Add(new ListItem(GlobalStrings.Waiting, ((int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer).ToString()));
+            txtNewStatus.Items.Add(new ListItem(GlobalStrings.Closed, ((int)TicketStatusEntity.TicketStatusTypes.Closed).ToString()));
         }
 
         /// <summary>

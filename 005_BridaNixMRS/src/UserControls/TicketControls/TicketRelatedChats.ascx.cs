@@ -451,7 +451,7 @@ namespace BridaNix.MRS.UserControls.TicketControls
             if (UserHelper.ManagementUser.UserData != null)
                 userId = UserHelper.ManagementUser.UserID;
 
-            if (!ticketToAttach.ChangeStatus(4, BridaNix.Data.TicketEntity.StatusChangeType.TicketAttachedOnProduction))
+            if (!ticketToAttach.ChangeStatus(4, BridaNix.Data.TicketEntity.StatusChangeType.Machine))
             {
                 ((CustomPage)this.Page).ResultFailure = GlobalStrings.TicketAttachError;
                 return;

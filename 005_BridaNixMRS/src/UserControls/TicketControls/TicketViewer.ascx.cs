@@ -1007,9 +1007,9 @@ namespace BridaNix.MRS.UserControls.TicketControls
                                  TheReply.TicketID,
                                  TheReply.TicketMessageID);
 
-                string setting = UserSettingsCache.GetSetting(UserHelper.CurrentUser.UserID, UserSettingEntity.Keys.ReplyLink);
-                // A "frame" setting navigates the parent window; any other value, including none,
-                // opens a popup.
+                string setting = UserSettingsCache.GetBoolSetting(UserHelper.CurrentUser.UserID, UserSettingEntity.Keys.ReplyModePopup, true) ? "popup" : "frame";
+                // The reply mode set to frame (popup off) navigates the parent window; otherwise,
+                // including when unset, a popup opens.
                 switch (setting)
                 {
                     case "frame":
