@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="BridaNix.MRS.DefaultPage" CodeBehind="DefaultPage.aspx.cs" %>
