@@ -545,9 +545,10 @@ namespace BridaNix.MRS.Settings
             if (ValidateSettings() == false)
                 return;
 
-            // Agent names may be separated by new lines, commas, pipes or semicolons; empty
-            // entries are removed, but the names are not trimmed.
-            string[] names = txtAgentUsernames.Text.Split(new char[] { '\r', '\n', ',', '|', ';' }, StringSplitOptions.RemoveEmptyEntries);
+            // Agent names may be separated by new lines, tabs, commas, pipes or semicolons; empty
+            // entries are removed, but the names are not trimmed. (Mono writes the text box's
+            // indenting tabs into its text.)
+            string[] names = txtAgentUsernames.Text.Split(new char[] { '\r', '\n', '\t', ',', '|', ';' }, StringSplitOptions.RemoveEmptyEntries);
             List<string> agents = new List<string>();
 
             foreach(string name in names)

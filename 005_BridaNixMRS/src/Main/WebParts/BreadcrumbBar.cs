@@ -22,6 +22,12 @@ namespace BridaNix.MRS.Main.WebParts
     public class BreadcrumbBar : WebPart
 	{
 
+		/// <summary>
+		/// Mono's WebPart leaves Direction unimplemented (it throws when the part's tag is
+		/// written); the part keeps the page's direction.
+		/// </summary>
+		public override ContentDirection Direction { get { return ContentDirection.NotSet; } set { } }
+
 		#region Properties
 		/// <summary>
 		/// Gets or sets the image used for the breadcrumb separator

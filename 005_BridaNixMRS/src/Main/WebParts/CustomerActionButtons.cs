@@ -31,6 +31,12 @@ namespace BridaNix.MRS.Main.WebParts
 	/// </summary>
 	public class CustomerActionButtons : WebPart
 	{
+		/// <summary>
+		/// Mono's WebPart leaves Direction unimplemented (it throws when the part's tag is
+		/// written); the part keeps the page's direction.
+		/// </summary>
+		public override ContentDirection Direction { get { return ContentDirection.NotSet; } set { } }
+
 		private List<gridItem> GridItems;
 
         public int CurrentBrandID

@@ -173,6 +173,9 @@ namespace BridaNix.MRS.Main.WebParts
         /// <param name="e">The <see cref="T:System.EventArgs"></see> object that contains the event data.</param>
         protected override void OnLoad(EventArgs e)
         {
+            // The boxes read below are made in CreateChildControls, which has not run yet on a
+            // first request.
+            EnsureChildControls();
             if (!Global.Settings.DB_EnablePortalLogin)
             {
                 this.Visible = false;

@@ -12,6 +12,12 @@ namespace BridaNix.MRS.Main.WebParts
     /// </summary>
     public class TipTextPanel : WebPart
     {
+        /// <summary>
+        /// Mono's WebPart leaves Direction unimplemented (it throws when the part's tag is
+        /// written); the part keeps the page's direction.
+        /// </summary>
+        public override ContentDirection Direction { get { return ContentDirection.NotSet; } set { } }
+
         protected BridaNix.MRS.HelperClasses.CustomPage cp;
 
         protected override void OnLoad(EventArgs e)
