@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+
+namespace Site.Tests
+{
+    /// <summary>
+    /// Talks to the site as a browser would: keeps its cookies, follows redirects, and posts a page's
+    /// form back with the fields the page rendered (view state included), the values given and the
+    /// control that posts back as __EVENTTARGET.
+    /// </summary>
+    public class Browser : IDisposable
+    {
+        private readonly HttpClient client;
+
+        public Uri Url { get; private set; }
+        public string Html { get; private set; }
+
+        public Browser(Uri root)
+        {
+            client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true })
+            {
+                BaseAddress = root,
+                Timeout = TimeSpan.FromMinutes(5)
+            };
+        }
+
+        public void Dispose()
+        {
+            client.Dispose();
+        }
+
+        public string Path
+        {
+            get { return Url.AbsolutePath; }
+        }
+
+        public void Get(string path)
+        {
+            Read(client.GetAsync(path).Result);
+        }
+
+        /// <summary>
+        /// Posts the form back. Names are given by their end ("SaveIcon" stands for
+        /// "ctl00$BPH$SaveIcon"), as the page's naming containers make the rest.
+        /// </summary>
+        public void Post(string eventTarget, params string[] nameValuePairs)
+        {
+            var fields = Fields();
+            for (int i = 0; i < nameValuePairs.Length; i += 2)
+                fields[Name(nameValuePairs[i])] = nameValuePairs[i + 1];
+            fields["__EVENTTARGET"] = eventTarget == null ? "" : Name(eventTarget);
+            fields["__EVENTARGUMENT"] = "";
+            string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
+            Read(client.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(fields)).Result);
+        }
+
+        /// <summary>The full name of the field or control whose name ends with the given one.</summary>
+        public string Name(string end)
+        {
+            var match = Regex.Match(Html, @"(?<![\w$])(?:\w+\$)*" + Regex.Escape(end) + @"(?![\w$])");
+            if (!match.Success)
+                throw new InvalidOperationException("No " + end + " on " + Url + ":\n" + Html);
+            return match.Value;
+        }
+
+        /// <summary>The values the page's form would send: inputs, checked boxes, selections, text areas.</summary>
+        public Dictionary<string, string> Fields()
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (Match input in Regex.Matches(Html, "<input\\b[^>]*>"))
+            {
+                string name = Attribute(input.Value, "name"), type = (Attribute(input.Value, "type") ?? "text").ToLowerInvariant();
+                if (name == null || type == "submit" || type == "image" || type == "button" || type == "file")
+                    continue;
+                if ((type == "checkbox" || type == "radio") && !input.Value.Contains("checked"))
+                    continue;
+                fields[name] = Attribute(input.Value, "value") ?? (type == "checkbox" ? "on" : "");
+            }
+            foreach (Match select in Regex.Matches(Html, "<select\\b[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+            {
+                var options = Regex.Matches(select.Groups[2].Value, "<option([^>]*)>").Cast<Match>().ToList();
+                var chosen = options.FirstOrDefault(o => o.Groups[1].Value.Contains("selected")) ?? options.FirstOrDefault();
+                if (chosen != null)
+                    fields[WebUtility.HtmlDecode(select.Groups[1].Value)] = Attribute(chosen.Value, "value");
+            }
+            foreach (Match area in Regex.Matches(Html, "<textarea\\b[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</textarea>", RegexOptions.Singleline))
+            {
+                // A browser drops the line break that opens a text area's content.
+                string text = WebUtility.HtmlDecode(area.Groups[2].Value);
+                fields[WebUtility.HtmlDecode(area.Groups[1].Value)] = text.StartsWith("\r\n") ? text.Substring(2) : text.StartsWith("\n") ? text.Substring(1) : text;
+            }
+            return fields;
+        }
+
+        private static string Attribute(string tag, string name)
+        {
+            var match = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
+            return match.Success ? WebUtility.HtmlDecode(match.Groups[1].Value) : null;
+        }
+
+        private void Read(HttpResponseMessage response)
+        {
+            Url = response.RequestMessage.RequestUri;
+            Html = response.Content.ReadAsStringAsync().Result;
+            if (!response.IsSuccessStatusCode)
+                throw new InvalidOperationException((int)response.StatusCode + " from " + Url + ":\n" + Html);
+        }
+    }
+}
