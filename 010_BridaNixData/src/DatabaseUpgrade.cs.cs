@@ -326,6 +326,15 @@ namespace BridaNix.Data
             UpgradeTasks.Add(new NoOpTask());
 
 			UpgradeTasks.Add(new NoOpTask());
+
+            //CREATE: TransferServers (other installations that tickets are handed on to)
+            CreateTableTask task = new CreateTableTask(Constants.DBPrefix + "TransferServers");
+            task.AddColumn(new IntColumn("TransferServerID", PrimaryKey, AutoNumber));
+            task.AddColumn(new VarCharColumn("DisplayName", 250, Nullable, Utf8));
+            task.AddColumn(new VarCharColumn("ServerUrl", 500, Nullable));
+            task.AddColumn(new VarCharColumn("Username", 250, Nullable, Utf8));
+            task.AddColumn(new VarCharColumn("Password", 250, Nullable, Utf8));
+            UpgradeTasks.Add(task);
 		}
 
 		/// <summary>

@@ -377,7 +377,7 @@ namespace BridaNix.MRS.Services2
                 // Get the ticket
                 TicketEntity ticket       = TicketEntity.GetByTicketNumber(ticketNumber);
 
-                TransferServerEntity transferServer = TransferServerEntity.Cache.Get(transferServerID);
+                TransferServerEntity transferServer = TransferServerEntity.Get(transferServerID);
                 if (transferServer == null)
                 {
                     retResult.ResultCode = -2;
