@@ -371,7 +371,7 @@ namespace BridaNix.MRS.WhosOn
 		{
 			try
 			{
-				// Removal only marks each visitor with the Purge action and keeps the record, so
+				// Removal only marks each visitor with the remove-from-list action and keeps the record, so
 				// it can still be restored. The purge handler is the one that deletes the entry
 				// from the list.
 				foreach (string key in HyperGrid1.CheckedRows)
