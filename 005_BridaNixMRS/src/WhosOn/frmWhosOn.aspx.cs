@@ -276,7 +276,7 @@ namespace BridaNix.MRS.WhosOn
 		{
 			try
 			{
-				SetAction((int)UserTrackingActionTypes.Track);
+				SetAction((int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.EnableAsyncCallback);
 			}
 			catch
 			{ }
@@ -371,13 +371,13 @@ namespace BridaNix.MRS.WhosOn
 		{
 			try
 			{
-				// Removal only marks each visitor with the Purge action and keeps the record, so
+				// Removal only marks each visitor with the remove-from-list action and keeps the record, so
 				// it can still be restored. The purge handler is the one that deletes the entry
 				// from the list.
 				foreach (string key in HyperGrid1.CheckedRows)
 				{
 					UserTrackingItemList.LogVisitorRemoved(key);
-					UserTrackingItemList.SetAction(key, (int)BridaNix.Data.UserTrackingActionTypes.Purge);
+					UserTrackingItemList.SetAction(key, (int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.RemoveFromList);
 				}
 
 				UpdatePreviewStatus();
@@ -393,7 +393,7 @@ namespace BridaNix.MRS.WhosOn
 		/// </summary>
 		protected void btnSendClientInfo_Click(object sender, EventArgs e)
 		{
-			 SetAction((int)UserTrackingActionTypes.SendClientInfo);
+			 SetAction((int)MRS.HelperClasses.HTTPHandlers.SiteTrackingHandler.ImgHeightActions.SendClientLocation);
 		}
 
 		/// <summary>
