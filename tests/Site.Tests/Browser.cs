@@ -45,15 +45,16 @@ namespace Site.Tests
 
         /// <summary>
         /// Posts the form back. Names are given by their end ("SaveIcon" stands for
-        /// "ctl00$BPH$SaveIcon"), as the page's naming containers make the rest.
+        /// "ctl00$BPH$SaveIcon"), as the page's naming containers make the rest; "__EVENTARGUMENT"
+        /// gives the argument of the post back.
         /// </summary>
         public void Post(string eventTarget, params string[] nameValuePairs)
         {
             var fields = Fields();
-            for (int i = 0; i < nameValuePairs.Length; i += 2)
-                fields[Name(nameValuePairs[i])] = nameValuePairs[i + 1];
             fields["__EVENTTARGET"] = eventTarget == null ? "" : Name(eventTarget);
             fields["__EVENTARGUMENT"] = "";
+            for (int i = 0; i < nameValuePairs.Length; i += 2)
+                fields[Name(nameValuePairs[i])] = nameValuePairs[i + 1];
             string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
             Read(client.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(fields)).Result);
         }

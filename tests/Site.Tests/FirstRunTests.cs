@@ -93,6 +93,11 @@ namespace Site.Tests
                 // The side bar's section navigator: a tree whose nodes open pages in the main frame.
                 Assert.Matches("id=\"\\w*_Nav\"", browser.Html);
                 Assert.Contains("UpdateFrame(", browser.Html);
+
+                // A section chosen on the top bar (posted back as "section|page") brings its own tree.
+                browser.Post("lnkUpdate", "__EVENTARGUMENT", "Settings|");
+                Assert.Contains("/Settings/frmGeneralSettings.aspx", browser.Html);
+                Assert.DoesNotContain("/WhosOn/frmWhosOn.aspx", browser.Html);
             }
         }
     }
