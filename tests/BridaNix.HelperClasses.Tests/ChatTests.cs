@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using BridaNix.Business.Tests;
+using BridaNix.Data.Tests;
 using BridaNix.Data;
 using BridaNix.HelperClasses.Chat;
 using Xunit;

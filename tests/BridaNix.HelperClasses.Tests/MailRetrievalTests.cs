@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using BridaNix.Business.Tests;
+using BridaNix.Data.Tests;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses.Email;

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Reflection;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using BridaNix.Business.Tests;
+using BridaNix.Data.Tests;
 using BridaNix.Data;
 using BridaNix.Data.HelperClasses;
 using BridaNix.HelperClasses.Reporting;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Web;
-using BridaNix.Business.Tests;
+using BridaNix.Data.Tests;
 using BridaNix.HelperClasses.Tracking;
 using BridaNix.MRS.HelperClasses.HTTPHandlers;
 using Xunit;
