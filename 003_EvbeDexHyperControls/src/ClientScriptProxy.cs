@@ -4,7 +4,7 @@ using System.Web.UI;
 namespace EvbeDex.HyperControls
 {
     /// <summary>
-    /// Registers startup script through the page's ScriptManager when it has one, so that the
+    /// Registers startup script and script includes through the page's ScriptManager when it has one, so that the
     /// script also reaches partial (update panel) renders, and through the page's
     /// ClientScriptManager otherwise.
     /// </summary>
@@ -23,6 +23,14 @@ namespace EvbeDex.HyperControls
                 ScriptManager.RegisterStartupScript(control, type, key, script, addScriptTags);
             else
                 control.Page.ClientScript.RegisterStartupScript(type, key, script, addScriptTags);
+        }
+
+        public void RegisterClientScriptInclude(Control control, Type type, string key, string url)
+        {
+            if (ScriptManager.GetCurrent(control.Page) != null)
+                ScriptManager.RegisterClientScriptInclude(control, type, key, url);
+            else
+                control.Page.ClientScript.RegisterClientScriptInclude(type, key, url);
         }
     }
 }

@@ -7,7 +7,7 @@ using System.Text;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using EvbeDex.ReportEngine.CSProxyHelp;
+using EvbeDex.HyperControls;
 
 namespace EvbeDex.ReportEngine
 {

@@ -10,7 +10,7 @@ using System.Web;
 using System.Web.UI;
 using System.Xml;
 using EvbeDex.ReportEngine.Charts;
-using EvbeDex.ReportEngine.CSProxyHelp;
+using EvbeDex.HyperControls;
 using EvbeDex.ReportEngine.Rendering;
 
 using Nev = Nevron;

@@ -1,8 +1,0 @@
-namespace EvbeDex.ReportEngine
-{
-    /// <summary>
-    /// A function of one argument, used by the chart helpers to pick a label or a value out of
-    /// each data item.
-    /// </summary>
-    public delegate TResult EvbeDexFunc<T, TResult>(T arg);
-}
