@@ -320,7 +320,7 @@ namespace BridaNix.MRS.Settings
                     actvChts = openChats.GetValueOrDefault(userID);
                     return;
                 }
-                var usersInGroup = UserInGroupEntity.Cache.GetByUserID(userID);
+                var usersInGroup = UsersInGroupEntity.Cache.GetByUserID(userID);
                 foreach (var uig in usersInGroup)
                 {
                     // Every membership adds to maxTktGrps. Only those with a nonzero ChatWeight

@@ -31,10 +31,10 @@ namespace BridaNix.MRS.Settings
         {
             ActiveChats = ChatEntity.GetActiveChatCountsByDepartment();
             ActiveTickets = TicketEntity.GetOpenTicketsByDepartment();
-            TotalTicketAgents = UserInGroupEntity.GetTotalTicketAgentsByDepartment();
-            TotalChatAgents = UserInGroupEntity.GetTotalChatAgentsByDepartment();
-            ActiveTicketAgents = UserInGroupEntity.GetActiveTicketAgentsByDepartment();
-            ActiveChatAgents = UserInGroupEntity.GetActiveChatAgentsByDepartment();
+            TotalTicketAgents = UsersInGroupEntity.GetTotalTicketAgentsByDepartment();
+            TotalChatAgents = UsersInGroupEntity.GetTotalChatAgentsByDepartment();
+            ActiveTicketAgents = UsersInGroupEntity.GetActiveTicketAgentsByDepartment();
+            ActiveChatAgents = UsersInGroupEntity.GetActiveChatAgentsByDepartment();
             HyperGrid1.CssClass += " static";
 
             base.OnInit(e);
@@ -66,7 +66,7 @@ namespace BridaNix.MRS.Settings
             SetupGrid();
 
             List<gridData> results = new List<gridData>();
-            List<DepartmentEntity> deps = BridaNix.Data.Caching.DepartmentCache.GetAll();
+            List<DepartmentEntity> deps = DepartmentEntity.Cache.GetAll();
 
             foreach (var d in deps)
             {

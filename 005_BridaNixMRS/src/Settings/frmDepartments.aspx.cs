@@ -12,7 +12,6 @@ using BridaNix.MRS.HelperClasses;
 using BridaNix.Data;
 using BridaNix.HelperClasses.Translation;
 using BridaNix.Data.SpecialQueries;
-using MenuItem = EvbeDex.Web.WebControls.MenuItem;
 
 namespace BridaNix.MRS.Settings
 {
@@ -152,7 +151,7 @@ namespace BridaNix.MRS.Settings
 			}
 			readonly DepartmentEntity TheDepartment;
 			public int DepartmentID { get { return TheDepartment.DepartmentID; } }
-			public string DisplayName { get { return TranslationHelper.GetTranslation(TheDepartment.DisplayName); } }
+			public string DisplayName { get { return TheDepartment.DisplayName.GetTranslation(); } }
 			public int Users { get; set; }
 			public int Tickets { get; set; }
 			public int Chats { get; set; }
@@ -187,7 +186,7 @@ namespace BridaNix.MRS.Settings
 			var activeChatsDict = Counts.GetAllActiveChatsByDepartment();
 			// Deleted and internal departments are never listed. The delete handler uses the same
 			// filter when it counts departments.
-			foreach (var d in BridaNix.Data.Caching.DepartmentCache.GetAll().Where(p => !p.IsDeleted && !p.IsInternal))
+			foreach (var d in DepartmentEntity.Cache.GetAll().Where(p => !p.IsDeleted && !p.IsInternal))
 			{
 				var g = new gridItem(d);
 				var tmpValue = 0;
@@ -257,7 +256,7 @@ namespace BridaNix.MRS.Settings
 					break;
 			}
 
-			(Master as EvbeDex.MasterPages.V5.Inner).SetSecondaryTitle(string.Format(GlobalStrings.GridCounter, items.Count));
+			((Master as EvbeDex.MasterPages.V5.Inner).SetSecondaryTitle(string.Format(GlobalStrings.GridCounter, items.Count)));
 
 			HyperGrid1.QuickBind(items);
 		}
@@ -290,7 +289,7 @@ namespace BridaNix.MRS.Settings
 				return;
 			}
 
-			var depts = BridaNix.Data.Caching.DepartmentCache.GetAll().Where(p => !p.IsInternal && !p.IsDeleted);
+			var depts = DepartmentEntity.Cache.GetAll().Where(p => !p.IsInternal && !p.IsDeleted);
 			// With more than one visible department, the transfer window opens so the deleted
 			// department's work can be moved elsewhere. With one or none, there is nothing to move
 			// it to, so a plain confirmation is shown instead.

@@ -174,7 +174,7 @@ namespace BridaNix.MRS.Settings
             {
                 // A field already placed on a custom template cannot become organisational; the
                 // save stops before any other value is changed.
-                if (CustomDataFieldInCustomTemplateEntity.GetByCustomFieldID(TheColumn.CustomFieldID).Count == 0)
+                if (CustomDataFieldsInCustomTemplateEntity.GetByCustomFieldID(TheColumn.CustomFieldID).Count == 0)
                 {
                     TheColumn.IsGlobal = true;
                 }
@@ -236,7 +236,7 @@ namespace BridaNix.MRS.Settings
             
             // The shared cache is cleared after each save so that other pages reload the changed
             // definition.
-            BridaNix.Data.Caching.CustomDataFieldCache.Clear();
+            CustomDataFieldEntity.Cache.Clear();
             ClientScript.RegisterStartupScript(GetType(), "saveUrl", "ClosePopup();", true);
         }
 

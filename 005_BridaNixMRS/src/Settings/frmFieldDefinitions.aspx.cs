@@ -99,13 +99,13 @@ namespace BridaNix.MRS.Settings
                 if (string.IsNullOrEmpty(customDataField.SpecialMapping) == false)
                 {
                     ResultFailure = Strings.Settings.frmFieldDefinitions.Error_CannotDeleteBuiltInField;
-                    BridaNix.Data.Caching.CustomDataFieldCache.Clear();
+                    CustomDataFieldEntity.Cache.Clear();
                     GenerateTicketAndChatGrid();
                     return;
                 }
 
                 //Get the list of templates on which the field is used
-                List<CustomDataFieldInCustomTemplateEntity> customDataFieldsInCustomTemplates = CustomDataFieldInCustomTemplateEntity.GetByCustomFieldID(customDataField.CustomFieldID);
+                List<CustomDataFieldsInCustomTemplateEntity> customDataFieldsInCustomTemplates = CustomDataFieldsInCustomTemplateEntity.GetByCustomFieldID(customDataField.CustomFieldID);
                 // The first DeleteByCustomField call can set dbCon through ref, and later calls
                 // reuse that connection; it is closed only if it was opened.
                 System.Data.IDbConnection dbCon = null;
@@ -116,13 +116,13 @@ namespace BridaNix.MRS.Settings
                 CustomDataFieldsForDepartmentEntity.DeleteByCustomField(ref dbCon, customDataField.CustomFieldID);
                 CustomDataFieldsForGroupEntity.DeleteByCustomField(ref dbCon, customDataField.CustomFieldID);
                 CustomDataFieldsForUserEntity.DeleteByCustomField(ref dbCon, customDataField.CustomFieldID);
-                CustomDataFieldInTicketEntity.DeleteByCustomField(ref dbCon, customDataField.CustomFieldID);
+                CustomDataFieldsInTicketEntity.DeleteByCustomField(ref dbCon, customDataField.CustomFieldID);
                 CustomDataFieldsInChatEntity.DeleteByCustomField(ref dbCon, customDataField.CustomFieldID);
                 CustomDataFieldsInCallLogEntity.DeleteByCustomField(ref dbCon, customDataField.CustomFieldID);
 
-                foreach (CustomDataFieldInCustomTemplateEntity customDataFieldsInCustomTemplate in customDataFieldsInCustomTemplates)
+                foreach (CustomDataFieldsInCustomTemplateEntity customDataFieldsInCustomTemplate in customDataFieldsInCustomTemplates)
                 {
-                    CustomDataFieldInCustomTemplateEntity.Delete(ref dbCon, customDataFieldsInCustomTemplate.CustomTemplateID, customDataField.CustomFieldID);
+                    CustomDataFieldsInCustomTemplateEntity.Delete(ref dbCon, customDataFieldsInCustomTemplate.CustomTemplateID, customDataField.CustomFieldID);
                 }
 
                 if (dbCon != null)
@@ -140,7 +140,7 @@ namespace BridaNix.MRS.Settings
             }
 
             // Remove the item from the grid, refresh it, and clear the cache
-            BridaNix.Data.Caching.CustomDataFieldCache.Clear();
+            CustomDataFieldEntity.Cache.Clear();
             GenerateTicketAndChatGrid();
         }
 

@@ -111,12 +111,12 @@ namespace BridaNix.MRS.Settings
 
 			public string GroupName
 			{
-				get { return TranslationHelper.GetTranslation(TheGroup.GroupName); }
+				get { return TheGroup.GroupName.GetTranslation(); }
 			}
 
 			public string DepartmentName
 			{
-				get { return TranslationHelper.GetTranslation(TheDepartment.DisplayName); }
+				get { return TheDepartment.DisplayName.GetTranslation(); }
 			}
 
 			public bool IsRoundRobin { get; set; }
@@ -189,13 +189,13 @@ namespace BridaNix.MRS.Settings
 			Dictionary<int, int> ticketCounts = Counts.GetAllActiveTicketsByGroup();
 			Dictionary<int, int> chatCounts = Counts.GetAllActiveChatsByGroup();
 
-			foreach (DepartmentEntity dept in BridaNix.Data.Caching.DepartmentCache.GetAll())
+			foreach (DepartmentEntity dept in DepartmentEntity.Cache.GetAll())
 			{
 				// Deleted and internal departments are skipped with all their groups, so a live
 				// group under such a department is never listed.
 				if (dept.IsDeleted || dept.IsInternal)
 					continue;
-				foreach (GroupEntity group in BridaNix.Data.Caching.GroupCache.GetByDepartment(dept.DepartmentID))
+				foreach (GroupEntity group in GroupEntity.Cache.GetByDepartment(dept.DepartmentID))
 				{
 					if (group.IsDeleted || group.IsInternal)
 						continue;
@@ -286,7 +286,7 @@ namespace BridaNix.MRS.Settings
 				return;
 			}
 
-			GroupEntity entity = BridaNix.Data.Caching.GroupCache.Get(Checks[0]);
+			GroupEntity entity = GroupEntity.Cache.Get(Checks[0]);
 			// Front line groups cannot be deleted, so the transfer dialog is never opened for
 			// them.
 			if (entity.IsFrontLine)
@@ -309,13 +309,13 @@ namespace BridaNix.MRS.Settings
 			{
 				// A missing or empty session value is written back as "Default", so later reads
 				// see a value.
-				string @field = (Session["GroupsSortField"] ?? "") as string;
-				if (@field.IsNullOrEmpty())
+				string field = (Session["GroupsSortField"] ?? "") as string;
+				if (field.IsNullOrEmpty())
 				{
 					Session["GroupsSortField"] = "Default";
 					return "Default";
 				}
-				return @field;
+				return field;
 			}
 			set { Session["GroupsSortField"] = value; }
 		}

@@ -13,7 +13,7 @@ using BridaNix.HelperClasses;
 using BridaNix.HelperClasses.Licensing;
 using BridaNix.HelperClasses.Threads;
 using BridaNix.MRS.HelperClasses;
-using MenuItem = EvbeDex.Web.WebControls.MenuItem;
+using BridaNix.Data.Strings.Settings;
 
 namespace BridaNix.MRS.Settings
 {

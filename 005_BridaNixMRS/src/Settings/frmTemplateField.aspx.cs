@@ -13,9 +13,9 @@ namespace BridaNix.MRS.Settings
     /// Edits one field entry of a template held in the session; nothing is written to the database
     /// here, the parent template page persists the session children.
     /// </summary>
-    public class frmTemplateField : BridaNix.HelperClasses.SessionPage<CustomTemplateEntity, CustomDataFieldInCustomTemplateEntity>
+    public class frmTemplateField : HelperClasses.SessionPage<CustomTemplateEntity, CustomDataFieldsInCustomTemplateEntity>
     {
-        private CustomDataFieldInCustomTemplateEntity _FieldInTemplate;
+        private CustomDataFieldsInCustomTemplateEntity _FieldInTemplate;
         private CustomDataFieldEntity _Field;
 
         protected EvbeDex.Web.WebControls.MenuBar menuBarTemplateField;
@@ -42,7 +42,7 @@ namespace BridaNix.MRS.Settings
         /// <summary>
         /// The CustomDataFieldInTemplate from the session, or a new one if not applicable.
         /// </summary>
-        public CustomDataFieldInCustomTemplateEntity FieldInTemplate
+        public CustomDataFieldsInCustomTemplateEntity FieldInTemplate
         {
             get
             {
@@ -51,7 +51,7 @@ namespace BridaNix.MRS.Settings
                 if (_FieldInTemplate != null)
                     return _FieldInTemplate;
 
-                CustomDataFieldInCustomTemplateEntity child = new CustomDataFieldInCustomTemplateEntity();
+                CustomDataFieldsInCustomTemplateEntity child = new CustomDataFieldsInCustomTemplateEntity();
                 // With no child id in the query string this is a new entry whose CustomFieldID
                 // stays 0 until save.
                 if (QSSessionChildID != null)
@@ -134,7 +134,7 @@ namespace BridaNix.MRS.Settings
                         bool canUseField = true;
                         // A field already in the template and not marked deleted is left out, so
                         // one field is never added twice; a removed field can be added again.
-                        foreach (KeyValuePair<int, CustomDataFieldInCustomTemplateEntity> entry in SessionChildren)
+                        foreach (KeyValuePair<int, CustomDataFieldsInCustomTemplateEntity> entry in SessionChildren)
                         {
                             if (entry.Value.CustomFieldID == custom.CustomFieldID && !entry.Value.SessionDeleted)
                             {

@@ -5,8 +5,10 @@ using System.Web.UI;
 using EvbeDex.Web;
 using BridaNix.Data;
 using System.Web.UI.WebControls;
+using BridaNix.Data.Strings.Settings;
 using BridaNix.MRS.HelperClasses;
-using BridaNix.MRS.Settings.Organization;
+using BridaNix.MRS.HelperClasses.Controls;
+using BridaNix.HelperClasses.Extensions;
 
 namespace BridaNix.MRS.Settings
 {
@@ -153,7 +155,7 @@ namespace BridaNix.MRS.Settings
 			ddlAgent.Items.Clear();
 			ddlAgent.Items.Add(GlobalStrings.ChooseOne, "");
 
-			foreach (UserEntity u in BridaNix.Data.Caching.UserCache.GetByRoleID(RoleEntity.Role_Agent))
+			foreach (UserEntity u in UserEntity.Cache.GetByRoleID((short)Role.Agent))
 			{
 				// In edit mode the edited agent is already in existingUsers, so it is added here
 				// to keep it selectable. The queue user is never offered.
@@ -178,7 +180,7 @@ namespace BridaNix.MRS.Settings
 				ddlAgent.SelectedValue = user.ToString();
 				try
 				{
-					UserInGroupEntity u = UGContainer.user;
+					UsersInGroupEntity u = UGContainer.user;
 					if (u != null)
 					{
 						// A TicketWeight of 0 means the agent is out of rotation, whatever
@@ -236,7 +238,7 @@ namespace BridaNix.MRS.Settings
 
 		private void Save()
 		{
-			UserInGroupEntity ug;
+			UsersInGroupEntity ug;
 			if (IsEditMode)
 			{
 				ug = UGContainer.user;
@@ -247,7 +249,7 @@ namespace BridaNix.MRS.Settings
 			else
 			{
 				int user = Convert.ToInt32(ddlAgent.SelectedValue);
-				ug = new UserInGroupEntity { DepartmentID = Instance.group.DepartmentID, GroupID = Instance.group.GroupID, UserID = user };
+				ug = new UsersInGroupEntity { DepartmentID = Instance.group.DepartmentID, GroupID = Instance.group.GroupID, UserID = user };
 				var container = new frmGroup.UsersInGroupContainer
 				{
 					user = ug,

@@ -67,7 +67,7 @@ namespace BridaNix.MRS.Settings
 			ddlAgent.Items.Clear();
 			ddlAgent.Items.Add(GlobalStrings.ChooseOne, (string)null);
 
-			List<UserEntity> agents = BridaNix.Data.Caching.UserCache.GetAllAgents(false);
+			List<UserEntity> agents = UserEntity.Cache.GetAllAgents(false);
 
 			foreach (UserEntity u in agents.OrderBy(p => p.FullName))
 			{
@@ -96,8 +96,8 @@ namespace BridaNix.MRS.Settings
 			ddlDepartmentOrGroup.Items.Clear();
 			ddlDepartmentOrGroup.Items.Add(GlobalStrings.ChooseOne, (string)null);
 
-			List<DepartmentEntity> departments = BridaNix.Data.Caching.DepartmentCache.GetAll(false);
-			List<GroupEntity> groups = BridaNix.Data.Caching.GroupCache.GetAll(false);
+			List<DepartmentEntity> departments = DepartmentEntity.Cache.GetAll(false);
+			List<GroupEntity> groups = GroupEntity.Cache.GetAll(false);
 
 			// With no agent chosen, userId is -1 and every non-internal group is listed; otherwise
 			// only groups that contain the agent.
@@ -115,7 +115,7 @@ namespace BridaNix.MRS.Settings
 							if (userId != -1)
 							{
 								bool found = false;
-								foreach (UserEntity user in BridaNix.Data.Caching.UserCache.GetByGroup(g.GroupID))
+								foreach (UserEntity user in UserEntity.Cache.GetByGroup(g.GroupID))
 								{
 									if (user.UserID == userId)
 									{
@@ -256,7 +256,7 @@ namespace BridaNix.MRS.Settings
 
 			// The department comes from the group's own record, not from the "d" part of the
 			// value.
-			GroupEntity group = BridaNix.Data.Caching.GroupCache.Get(voipAccount.GroupID);
+			GroupEntity group = GroupEntity.Cache.Get(voipAccount.GroupID);
 			if (group != null)
 			{
 				voipAccount.DepartmentID = group.DepartmentID;
@@ -272,7 +272,7 @@ namespace BridaNix.MRS.Settings
 		{
 			StringBuilder groupsContent = new StringBuilder("$(function() { ");
 
-			foreach (DepartmentEntity department in BridaNix.Data.Caching.DepartmentCache.GetAll())
+			foreach (DepartmentEntity department in DepartmentEntity.Cache.GetAll())
 			{
 				if (department.IsInternal || department.IsDeleted)
 					continue;

@@ -81,7 +81,7 @@ namespace BridaNix.MRS.Settings
             List<VoipAccountEntity> accounts = VoipAccountEntity.GetAll(null);
             // The group name is looked up from the cache per account. The agent's name is resolved
             // later, row by row, through GridData.
-            List<GridData> theGrid = accounts.Select(i => new GridData { VoipAccountID = i.VoipAccountID, PhoneNumberFormatted = i.PhoneNumberFormatted, GroupID = i.GroupID, UserID = i.UserID, Group = BridaNix.Data.Caching.GroupCache.Get(i.GroupID).GroupName }).ToList();
+            List<GridData> theGrid = accounts.Select(i => new GridData { VoipAccountID = i.VoipAccountID, PhoneNumberFormatted = i.PhoneNumberFormatted, GroupID = i.GroupID, UserID = i.UserID, Group = GroupEntity.Cache.Get(i.GroupID).GroupName }).ToList();
             AccountsGrid.Columns.Clear();
             // The ID column turns each row into a link that opens the edit window.
             AccountsGrid.Columns.Add(new HGUrlColumn("VoipAccountID", "javascript:SpawnEditWindow('{0}');"));
@@ -133,7 +133,7 @@ namespace BridaNix.MRS.Settings
             {
                 get
                 {
-                    UserEntity agent = BridaNix.Data.Caching.UserCache.GetSpecificAgent(this.UserID);
+                    UserEntity agent = UserEntity.Cache.GetSpecificAgent(this.UserID);
                     if (agent != null)
                         return agent.FullName;
                     else
