@@ -61,7 +61,7 @@ namespace BridaNix.MRS.Services
             t.Start();
         }
 
-        public void DoWork()
+        private void DoWork()
         {
             try
             {
@@ -77,10 +77,9 @@ namespace BridaNix.MRS.Services
         }
 
         /// <summary>
-        /// Makes the ticket in the other installation and returns its number there; throws when the
-        /// other side refuses a step.
+        /// Makes the ticket in the other installation; throws when the other side refuses a step.
         /// </summary>
-        public string Transfer()
+        private void Transfer()
         {
             var client = new TicketService(transferServer.ServerUrl.TrimEnd('/') + "/Services/svcTickets.asmx");
             string user = transferServer.Username, password = transferServer.Password;
@@ -119,7 +118,6 @@ namespace BridaNix.MRS.Services
             if (!string.IsNullOrEmpty(TransferNote))
                 note += "\r\n\r\n" + TransferNote;
             TicketHandling.AddComment(ticket.TicketID, UserID, CommentTypeEntity.CommentTypes.TransferNote, note);
-            return number;
         }
 
         private static void Check(bool result, string message)
