@@ -21,7 +21,7 @@ namespace Site.Tests
 
         public Browser(Uri root)
         {
-            client = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = true })
+            client = new HttpClient(new HttpClientHandler())
             {
                 BaseAddress = root,
                 Timeout = TimeSpan.FromMinutes(5)
@@ -60,7 +60,7 @@ namespace Site.Tests
         }
 
         /// <summary>The full name of the field or control whose name ends with the given one.</summary>
-        public string Name(string end)
+        private string Name(string end)
         {
             var match = Regex.Match(Html, @"(?<![\w$])(?:\w+\$)*" + Regex.Escape(end) + @"(?![\w$])");
             if (!match.Success)
@@ -69,7 +69,7 @@ namespace Site.Tests
         }
 
         /// <summary>The values the page's form would send: inputs, checked boxes, selections, text areas.</summary>
-        public Dictionary<string, string> Fields()
+        private Dictionary<string, string> Fields()
         {
             var fields = new Dictionary<string, string>();
             foreach (Match input in Regex.Matches(Html, "<input\\b[^>]*>"))

@@ -40,7 +40,7 @@ namespace Site.Tests
 
             SiteFolder = Path.Combine(Folder, "site");
             string serverFolder = Path.Combine(Folder, "server");
-            Copy(site, SiteFolder, Path.Combine("App_Data", "Config"), Path.Combine("App_Data", "Logs"), Path.Combine("App_Data", "Spool"), Path.Combine("App_Data", "Temp"));
+            Copy(site, SiteFolder, new[] { "Config", "Logs", "Spool", "Temp" }.Select(d => Path.Combine(site, "App_Data", d)).ToArray());
             Copy(server, serverFolder);
 
             int port = FreePort();
@@ -160,12 +160,8 @@ namespace Site.Tests
             foreach (string file in Directory.GetFiles(from))
                 File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
             foreach (string dir in Directory.GetDirectories(from))
-            {
-                string name = Path.GetFileName(dir);
-                if (name == "obj" || skipped.Any(s => Path.GetFullPath(Path.Combine(from, s)) == Path.GetFullPath(dir)))
-                    continue;
-                Copy(dir, Path.Combine(to, name), skipped.Where(s => s.StartsWith(name + Path.DirectorySeparatorChar)).Select(s => s.Substring(name.Length + 1)).ToArray());
-            }
+                if (!skipped.Contains(dir))
+                    Copy(dir, Path.Combine(to, Path.GetFileName(dir)), skipped);
         }
 
         private static int FreePort()
