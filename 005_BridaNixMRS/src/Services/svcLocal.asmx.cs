@@ -432,8 +432,8 @@ namespace BridaNix.MRS.Services
         {
             StringBuilder sb = new StringBuilder();
 
-            // The who's-on counts are sent only while the user's WhosOnPanel setting is on, which
-            // defaults to true when unset.
+            // The who's-on counts are sent only while the user's EnableWhosOnlineView setting is on,
+            // which defaults to true when unset.
             if (UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableWhosOnlineView, true))
             {
                 // generate update tree functions
@@ -546,8 +546,8 @@ namespace BridaNix.MRS.Services
                 if (critCount > 0)
                     flashPageTitle = string.Format(Strings.Services.svcLocal.CriticalChats, critCount);
 
-                // The title flashes only for Notice or Critical warnings that also have critical
-                // chats; a Notice with no critical chats gets a plain title.
+                // The title flashes only for IdleSession1 or IdleSession2 warnings that also have
+                // critical chats; an IdleSession1 with no critical chats gets a plain title.
                 if (useTitleFlash && flashPageTitle != "")
                     sb.AppendFormat("SetPageTitleFlashing('{0}','{1}',1000);\r\n", TextHelper.EscapeString(pageTitle), TextHelper.EscapeString(flashPageTitle));
                 else

@@ -290,7 +290,7 @@ namespace BridaNix.MRS.Services
                     try
                     {
                         // A failed reload is ignored, so the call can still succeed with only the
-                        // web.config settings applied.
+                        // settings file's values applied.
                         Global.Settings.Load(GlobalSettings.SettingsLocation.File);
                     }
                     catch (Exception) { }

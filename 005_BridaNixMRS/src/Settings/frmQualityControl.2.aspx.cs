@@ -65,7 +65,7 @@ namespace BridaNix.MRS.Settings
             var items = new List<gridItem>();
             foreach (var user in UserCache.GetAllAgents())
             {
-                // Only agents whose QualityAssurance setting is true get a row; a missing setting
+                // Only agents whose MonitorEnabled setting is true get a row; a missing setting
                 // counts as false and a missing frequency as 1.
                 if (UserSettingEntity.GetBoolSetting(user.UserID, UserSettingEntity.Keys.MonitorEnabled, false))
                     items.Add(new gridItem(user){
