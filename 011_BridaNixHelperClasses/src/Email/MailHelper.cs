@@ -142,24 +142,14 @@ namespace BridaNix.HelperClasses.Email
 			return rexForwardSuffixText.Replace(text ?? "", "");
 		}
 
-		private static readonly Regex rexQuotedHeadersHtml = new Regex(@"<HR align=center width=""100%"" SIZE=2>", RegexOptions.IgnoreCase);
-		private const string QuotedHeadersText = "________________________________";
-
 		/// <summary>
 		/// A reply to an existing ticket is cut where the quoted copy of the earlier messages starts
-		/// (the header block that outgoing replies carry, see TicketHelperFunctions); a new ticket
+		/// (the first of the break lines in TicketMessageEntity.DB_EmailBreakLines); a new ticket
 		/// keeps its whole body.
 		/// </summary>
 		public static string TrimBodyContent(string body, bool isNewTicket)
 		{
-			body = (body ?? "").Trim();
-			if (isNewTicket)
-				return body;
-			Match m = rexQuotedHeadersHtml.Match(body);
-			int cut = m.Success ? m.Index : body.IndexOf(QuotedHeadersText, StringComparison.Ordinal);
-			if (cut > 0)
-				body = body.Substring(0, cut).Trim();
-			return body;
+			return TicketMessageEntity.TrimBodyContentHtml((body ?? "").Trim(), isNewTicket).Trim();
 		}
 
 		#endregion
