@@ -898,8 +898,8 @@ namespace BridaNix.MRS.HelperClasses
             Information,
             Warning,
             // Styles that pages choose and the popup master shows with its plain content class.
-            AjaxModalPopup, AutoScroll, BridaNixSurveys, CloseWindowOnly, ComboOptionOK, ConfirmPopup, ConfirmSimple, Dialog, DiscludeButtons,
-            DontResize, Fixed, H2cPopup, IFRAME, JavaScript, JustTheText, Large, Medium, MiddleTemplate, NoSelect,
+            AutoScroll, BridaNixSurveys, CloseWindowOnly, ComboOptionOK, ConfirmPopup, ConfirmSimple, Dialog, DiscludeButtons,
+            DontResize, Fixed, H2cPopup, IFRAME, JavaScript, JustTheText, Large, Medium, MiddleTemplate,
             NoTabStripLeftMargin, Normal, Overflow, Partial, Popup, Public, RadWindow, Remote, ResponseBox, Simple,
             SlidingSettings, Small, SmallAutoSize, SmallMessage, Standard, TouchScreen, WithoutBottomButtons,
             WithoutClose, Wizard, Wizard1HidingCancel
