@@ -121,8 +121,8 @@ namespace BridaNix.HelperClasses
 
         /// <summary>
         /// Translates the node texts ("@key" and "#key" are global resources, "$key" a page string)
-        /// and hides the nodes whose "Requires" features are off or whose "Roles" the user holds
-        /// none of.
+        /// and hides the nodes whose "Requires" features are off ("Roles" are checked by
+        /// SetupURLsForFrame).
         /// </summary>
         public static void TranslateTree(RadTreeView tree, CustomPage page)
         {

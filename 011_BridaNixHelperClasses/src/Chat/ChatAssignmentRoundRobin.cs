@@ -121,7 +121,7 @@ namespace BridaNix.HelperClasses.Chat
 
         private static int GetMaxChatsAllowedForAgent(int userID)
         {
-            // Defaults to 1 chat when the agent has no MaxNumberOfChats setting.
+            // Defaults to 1 chat when the agent has no MaxChats setting.
             return UserSettingsCache.GetIntSetting(userID, UserSettingEntity.Keys.MaxChats, 1);
         }
     }

@@ -567,8 +567,8 @@ namespace BridaNix.HelperClasses.Chat
             if (userId == 0)
                 return;
 
-            // Records chat activity for the agent who is losing the chat, so the agent pool treats
-            // that agent as inactive on the next assignment round.
+            // Marks the agent who is losing the chat as away (AFK), so the agent pool treats that
+            // agent as inactive on the next assignment round.
             UserSettingEntity.SetSetting(userId, UserSettingEntity.Keys.AFK, true);
             #endregion
 

@@ -825,7 +825,7 @@ namespace BridaNix.HelperClasses.Events
             // caller.
             TicketEntity te = TicketEntity.Get(tid);
             te.TicketPriorityID = pid;
-            // Changes are saved as the queue user through the Event interface, so they show as
+            // Changes are saved as the queue user by a background process, so they show as
             // automated rather than made by an agent.
             te.Save(UserEntity.User_Queue, InterfaceUsedTypes.BackgroundProcess);
             

@@ -176,7 +176,7 @@ namespace BridaNix.HelperClasses.Security
         /// Returns if the given role has permission to perform the specified action on a particular KB category
         /// </summary>
         /// <param name="roleID">RoleID to check</param>
-        /// <param name="action">Action to perform - KbView, KbSubmit, KbEdit, KbDelete, KbSecurityView, KbProfessionalView</param>
+        /// <param name="action">Action to perform - one of the KbArticle_ actions, such as KbArticle_View</param>
         /// <param name="kbCategoryID">KB Category ID to check</param>
         public static bool HasKBPermission(int roleID, RolePageActionPermissionTypes action, int kbCategoryID)
         {
@@ -415,7 +415,7 @@ namespace BridaNix.HelperClasses.Security
                 {
                     if (PermissionSpecificsByRole.TryGetValue(roleID, out var permsforRole))
                     {
-                        // Any one allowed specific KbView entry, whatever its category, counts as
+                        // Any one allowed specific KbArticle_View entry, whatever its category, counts as
                         // access.
                         var perms = permsforRole.Where(p => p.RolePageActionPermissionTypeID == (int)RolePageActionPermissionTypes.KbArticle_View);
                         foreach(var permEntry in perms)

@@ -203,7 +203,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                         //Load the ticket and mark it as closed.  
                         TicketEntity ticketEntity = TicketEntity.Get(ticketID);
                         // Status 3 is the value this job writes for a closed ticket. The save
-                        // passes user 0 together with the service interface.
+                        // passes user 0 together with the background-process interface.
                         ticketEntity.TicketStatusID = 3;
                         ticketEntity.Save(0, InterfaceUsedTypes.BackgroundProcess);
 
