@@ -304,7 +304,7 @@ namespace BridaNix.HelperClasses.ChatChannels
             {
                 nodes.Add(new BridaNix.HelperClasses.Tree.AgentChats.ChatRoomNode(channel, isManage)
                 {
-                    Roles = new BridaNix.HelperClasses.Tree.TreeNodeRoles[] { BridaNix.HelperClasses.Tree.TreeNodeRoles.Agent, BridaNix.HelperClasses.Tree.TreeNodeRoles.Agent },
+                    Roles = new BridaNix.HelperClasses.Tree.TreeNodeRoles[] { BridaNix.HelperClasses.Tree.TreeNodeRoles.Agent },
                     ContainingPage = page
                 });
             }
