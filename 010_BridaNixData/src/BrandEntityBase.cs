@@ -14,12 +14,6 @@ namespace BridaNix.Data
 	[Serializable]
 	public class BrandEntityBase : EntityBase
 	{
-		#region Constants
-
-		public const int DBNOKEY = 0;
-
-		#endregion Constants
-		
 		#region Public Properties
 		
 		public static string TableName
@@ -271,24 +265,6 @@ namespace BridaNix.Data
 		#endregion
 		
 		#region Public Helper Methods
-		
-		public static string GetColumnNames(string tableNameToUse)
-		{
-			return string.Format(@"{0}[BrandID],{0}[BrandName],{0}[HostHeaderValue],{0}[IsDefaultBrand],{0}[PublicSiteTitle],{0}[PublicSiteLogoFileID],{0}[PublicSiteLogoNavigateUrl],{0}[PublicSiteLogoEnabled],{0}[SmtpAccountID],{0}[DisplayPortalTrafficForWhosOn],{0}[RelatedURLs],{0}[PublicPortalTabText]",
-				string.IsNullOrEmpty(tableNameToUse) ? "" : tableNameToUse + ".");
-		}
-		
-		public object GetCustomField(string fieldName)
-		{
-			object value = null;
-			this.htExtras.TryGetValue(fieldName, out value);
-			return value;
-		}
-		
-		public void AddCustomField(string fieldName, object fieldValue)
-		{
-			this.htExtras[fieldName] = fieldValue;
-		}
 		
 		public void Clear()
 		{
@@ -778,23 +754,6 @@ namespace BridaNix.Data
 			return rtnList;
 		}
 		
-		public static List<BrandEntity> GetListFromQueryWithCustomFields(string query, string[] extras, params SqlParameter[] parameters)
-		{
-			List<BrandEntity> outList;
-			using (DataLayerImpersonate tempObject = new DataLayerImpersonate()) 
-			{
-				if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.MySQLDirect)
-				{
-					outList = GetListFromQuery_MySQLDirect(query, extras, parameters);
-				}
-				else
-				{
-					outList = GetListFromQuery_SQL(query, extras, parameters);
-				}
-			}
-			return outList;
-		}
-		
 		#endregion
 		
 		#region Get Item Methods
@@ -818,33 +777,13 @@ namespace BridaNix.Data
 			return tempList[0];
 		}
 		#endregion
-		#region Get All, Paged, Dictionary, and Delegate
+		#region Get All
 		
 		public static List<BrandEntity> GetAll()
 		{
-			return GetAll(null);
+			return GetListFromQuery("select * from " + TableName);
 		}
 		
-		public static List<BrandEntity> GetAll(string orderby)
-		{
-			string orderClause = "";
-			if (!string.IsNullOrEmpty(orderby))
-			{
-				orderClause = " order by " + orderby;
-			}
-			return GetListFromQuery("select * from " + TableName + orderClause);
-		}
-		
-		public static Dictionary<int, BrandEntity> GetDictionary()
-		{
-			Dictionary<int, BrandEntity> rtn = new Dictionary<int, BrandEntity>();
-			List<BrandEntity> list = GetAll();
-			foreach (BrandEntity item in list)
-			{
-				rtn[item.BrandID] = item;
-			}
-			return rtn;
-		}
 		#endregion
 		
 		#endregion

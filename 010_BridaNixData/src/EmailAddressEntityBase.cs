@@ -9,17 +9,11 @@ namespace BridaNix.Data
 {
 	/// <summary>
 	/// Base entity for one row of the EmailAddresses table, in the generated pattern of the other entity
-	/// bases: a change flag per column, and Get/Save/Delete on both database paths.
+	/// bases: a change flag per column, and Save and query reads on both database paths.
 	/// </summary>
 	[Serializable]
 	public class EmailAddressEntityBase : EntityBase
 	{
-		#region Constants
-
-		public const int DBNOKEY = 0;
-
-		#endregion Constants
-		
 		#region Public Properties
 		
 		public static string TableName
@@ -79,32 +73,6 @@ namespace BridaNix.Data
 		
 		#region Public Helper Methods
 		
-		public static string GetColumnNames(string tableNameToUse)
-		{
-			return string.Format(@"{0}[EmailAddressID],{0}[Address]",
-				string.IsNullOrEmpty(tableNameToUse) ? "" : tableNameToUse + ".");
-		}
-		
-		public object GetCustomField(string fieldName)
-		{
-			object value = null;
-			this.htExtras.TryGetValue(fieldName, out value);
-			return value;
-		}
-		
-		public void AddCustomField(string fieldName, object fieldValue)
-		{
-			this.htExtras[fieldName] = fieldValue;
-		}
-		
-		public void Clear()
-		{
-			this.EmailAddressID = 0;
-			this.Address = string.Empty;
-			this.ClearChangedFlags();
-			this.IsNewRow = true;
-		}
-		
 		public void ClearChangedFlags()
 		{
 			changeFlag_EmailAddressID = false;
@@ -126,20 +94,6 @@ namespace BridaNix.Data
 		
 		#endregion
 		
-		#region Public Static Methods
-
-		protected static void Delete(int EmailAddressID_In)
-		{
-			DataLayerShortcut.ExecuteNonQuery(
-				"delete from " + TableName +
-				" where EmailAddressID=@emailaddressid",
-				new SqlParameter("@emailaddressid", EmailAddressID_In)
-				);
-		}
-
-
-		#endregion
-
 		#region SaveAndLoad
 
 		virtual public void Save()
@@ -233,96 +187,6 @@ namespace BridaNix.Data
 			}
 		}
 
-		private bool Load(int EmailAddressID_In)
-		{
-			bool rval = false;
-			using (DataLayerImpersonate tempObject = new DataLayerImpersonate())
-			{
-				if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.SqlServer)
-				{
-					rval = Load_SQL(EmailAddressID_In);
-				}
-				else if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.MySQLDirect)
-				{
-					rval = Load_MySQLDirect(EmailAddressID_In);
-				}
-			}
-
-			ClearChangedFlags();
-			return rval;
-		}
-
-		private bool Load_SQL(int EmailAddressID_In)
-		{
-			SqlDataReader reader =
-				Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteReader(DataLayerGenerator_Settings.DBSTRING, CommandType.Text,
-				"select * from " + TableName + " where [EmailAddressID] = @EmailAddressID", new SqlParameter("@EmailAddressID", EmailAddressID_In));
-			try
-			{
-				if (!reader.Read())
-				{
-					return false;
-				}
-
-				this.Clear();
-				this.FillRow(reader);
-			}
-			finally
-			{
-				if (reader != null) reader.Dispose();
-			}
-
-			return true;
-		}
-		
-		private bool Load_MySQLDirect(int EmailAddressID_In)
-		{
-			CoreLab.MySql.MySqlConnection conn = null;
-			CoreLab.MySql.MySqlCommand cmd = null;
-			CoreLab.MySql.MySqlDataReader reader = null;
-			try 
-			{
-				conn = new CoreLab.MySql.MySqlConnection(DataLayerGenerator_Settings.DBSTRING);
-				conn.Open();
-
-				cmd = new CoreLab.MySql.MySqlCommand("select * from " + TableName + " where EmailAddressID = @EmailAddressID", conn);
-				cmd.CommandType = CommandType.Text;
-
-				FillMySQLParams(cmd,
-					new CoreLab.MySql.MySqlParameter("@EmailAddressID", EmailAddressID_In));
-
-				reader = cmd.ExecuteReader();
-
-				if (reader == null)
-				{
-					return false;
-				}
-		
-				if (!reader.Read())
-				{
-					return false;
-				}
-
-				this.Clear();
-				this.FillRow(reader);
-			}
-			finally
-			{
-				if (reader != null) { reader.Close(); reader.Dispose(); }
-				if (cmd != null) cmd.Dispose();
-				if (conn != null) { conn.Close(); conn.Dispose(); }
-			}
-
-			return true;
-		}
-		
-		public static EmailAddressEntity Get(int EmailAddressID_In)
-		{
-			EmailAddressEntity rtnObj = new EmailAddressEntity();
-			if (!rtnObj.Load(EmailAddressID_In)) rtnObj = null;
-			return rtnObj;
-		}
-		
 		public void FillRow(IDataReader reader)
 		{
 			object oValue;
@@ -354,23 +218,6 @@ namespace BridaNix.Data
 		#region Get Methods
 		
 		#region Get List Methods
-		
-		public static List<EmailAddressEntity> GetListFromQuery(string query, params SqlParameter[] parameters)
-		{
-			List<EmailAddressEntity> outList;
-			using (DataLayerImpersonate tempObject = new DataLayerImpersonate()) 
-			{
-				if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.MySQLDirect)
-				{
-					outList = GetListFromQuery_MySQLDirect(query, new string[]{}, parameters);
-				}
-				else
-				{
-					outList = GetListFromQuery_SQL(query, new string[]{}, parameters);
-				}
-			}
-			return outList;
-		}
 		
 		public static List<EmailAddressEntity> GetListFromQuery_SQL(string query, string[] extras, params SqlParameter[] parameters)
 		{
@@ -435,23 +282,6 @@ namespace BridaNix.Data
 			return rtnList;
 		}
 		
-		public static List<EmailAddressEntity> GetListFromQueryWithCustomFields(string query, string[] extras, params SqlParameter[] parameters)
-		{
-			List<EmailAddressEntity> outList;
-			using (DataLayerImpersonate tempObject = new DataLayerImpersonate()) 
-			{
-				if (DataLayerGenerator_Settings.type == DataLayerGenerator_DatabaseType.MySQLDirect)
-				{
-					outList = GetListFromQuery_MySQLDirect(query, extras, parameters);
-				}
-				else
-				{
-					outList = GetListFromQuery_SQL(query, extras, parameters);
-				}
-			}
-			return outList;
-		}
-		
 		#endregion
 		
 		#region Get Item Methods
@@ -475,35 +305,6 @@ namespace BridaNix.Data
 			return tempList[0];
 		}
 		#endregion
-		#region Get All, Paged, Dictionary, and Delegate
-		
-		public static List<EmailAddressEntity> GetAll()
-		{
-			return GetAll(null);
-		}
-		
-		public static List<EmailAddressEntity> GetAll(string orderby)
-		{
-			string orderClause = "";
-			if (!string.IsNullOrEmpty(orderby))
-			{
-				orderClause = " order by " + orderby;
-			}
-			return GetListFromQuery("select * from " + TableName + orderClause);
-		}
-		
-		public static Dictionary<int, EmailAddressEntity> GetDictionary()
-		{
-			Dictionary<int, EmailAddressEntity> rtn = new Dictionary<int, EmailAddressEntity>();
-			List<EmailAddressEntity> list = GetAll();
-			foreach (EmailAddressEntity item in list)
-			{
-				rtn[item.EmailAddressID] = item;
-			}
-			return rtn;
-		}
-		#endregion
-		
 		#endregion
 
 		#region Protected Members
