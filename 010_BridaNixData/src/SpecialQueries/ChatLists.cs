@@ -114,7 +114,7 @@ namespace BridaNix.Data.SpecialQueries
 
             if (inputs.SearchStringTokenList != null)
             {
-                string tokens = FormatTokenList(inputs.SearchStringTokenList);
+                string tokens = TicketLists.FormatTokenList(inputs.SearchStringTokenList);
                 where.AppendFormat(" and SS.ChatID in (select ChatID from {0} where SearchTokenID in ({2}) union select ChatID from {1} where SearchTokenID in ({2}))",
                     SearchTokenInChatEntity.TableName, SearchTokenInChatCommentEntity.TableName, tokens);
             }
@@ -124,7 +124,7 @@ namespace BridaNix.Data.SpecialQueries
 
             // A caller's sort order goes into the SQL text, so only plain column lists are used.
             string sortOrder = inputs.SortOrder;
-            if (string.IsNullOrEmpty(sortOrder) || !System.Text.RegularExpressions.Regex.IsMatch(sortOrder, @"^[\w\.\s,\[\]]+$"))
+            if (string.IsNullOrEmpty(sortOrder) || !TicketLists.IsSafeSortOrder(sortOrder))
                 sortOrder = "SS.DateStartedUTC desc, SS.ChatID desc";
 
             long skip = Math.Min((long)pageIndex * pageSize, int.MaxValue);
@@ -135,22 +135,6 @@ namespace BridaNix.Data.SpecialQueries
             if (inputs.MaxResults.HasValue)
                 totalItems = Math.Min(totalItems, inputs.MaxResults.Value);
             return chats;
-        }
-
-        /// <summary>
-        /// Keeps only the parts that are whole numbers; with none, "null" makes IN (null) match
-        /// nothing.
-        /// </summary>
-        private static string FormatTokenList(string tokenList)
-        {
-            List<string> ids = new List<string>();
-            foreach (string part in tokenList.Split(','))
-            {
-                int id;
-                if (int.TryParse(part.Trim(), out id))
-                    ids.Add(id.ToString());
-            }
-            return ids.Count > 0 ? string.Join(",", ids.ToArray()) : "null";
         }
     }
 }

@@ -497,7 +497,7 @@ namespace BridaNix.Data.SpecialQueries
         /// parses, it returns "null", so IN (null) matches no rows and the SQL is still
         /// well-formed.
         /// </summary>
-        private static string FormatTokenList(string tokenList)
+        internal static string FormatTokenList(string tokenList)
         {
             StringBuilder sb = new StringBuilder();
             foreach (string part in tokenList.Split(','))
@@ -516,7 +516,7 @@ namespace BridaNix.Data.SpecialQueries
         /// Allows letters, digits, underscore, dot, comma, space and square brackets. That is
         /// enough for "SS.Col desc, [Other]" and rejects anything else.
         /// </summary>
-        private static bool IsSafeSortOrder(string sortOrder)
+        internal static bool IsSafeSortOrder(string sortOrder)
         {
             foreach (char c in sortOrder)
             {
