@@ -14,9 +14,7 @@ namespace BridaNix.Data
 		{
 			Unknown,
 			Sql2000,
-			Sql2005,
-			Sql2008,
-			Sql2008OrLater
+			Sql2005OrLater
 		}
 
 		private static string checkedConString;
@@ -35,14 +33,7 @@ namespace BridaNix.Data
 				Version v;
 				if (val != null && Version.TryParse(val.ToString(), out v))
 				{
-					if (v.Major <= 8)
-						found = SqlServerVersions.Sql2000;
-					else if (v.Major == 9)
-						found = SqlServerVersions.Sql2005;
-					else if (v.Major == 10)
-						found = SqlServerVersions.Sql2008;
-					else
-						found = SqlServerVersions.Sql2008OrLater;
+					found = v.Major <= 8 ? SqlServerVersions.Sql2000 : SqlServerVersions.Sql2005OrLater;
 				}
 			}
 			catch

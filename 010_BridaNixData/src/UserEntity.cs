@@ -219,21 +219,21 @@ namespace BridaNix.Data
 		/// <summary>The undeleted agents of a group who are active for tickets.</summary>
 		public static List<UserEntity> GetActiveByGroup(int groupID)
 		{
-			return GetActiveInGroup(groupID, "IsActiveForTickets", false);
+			return GetActiveInGroup(groupID, false, false);
 		}
 
 		/// <summary>The undeleted agents of a group who are active for chats.</summary>
 		public static List<UserEntity> GetActiveForChatByGroupID(int groupID, bool includeAfk)
 		{
-			return GetActiveInGroup(groupID, "IsActiveForChats", includeAfk);
+			return GetActiveInGroup(groupID, true, includeAfk);
 		}
 
-		private static List<UserEntity> GetActiveInGroup(int groupID, string activeColumn, bool includeAfk)
+		private static List<UserEntity> GetActiveInGroup(int groupID, bool forChats, bool includeAfk)
 		{
 			var list = new List<UserEntity>();
 			foreach (UserInGroupEntity uig in UserInGroupCache.GetByGroupID(groupID))
 			{
-				bool active = activeColumn == "IsActiveForChats" ? uig.IsActiveForChats : uig.IsActiveForTickets;
+				bool active = forChats ? uig.IsActiveForChats : uig.IsActiveForTickets;
 				if (!active || (uig.IsAfk && !includeAfk))
 					continue;
 				UserEntity u = UserCache.GetByUserID(uig.UserID);
