@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using BridaNix.Data;
-using BridaNix.Data.Database;
-using BridaNix.Data.DynamicConfiguration;
 using BridaNix.Data.HelperClasses;
 using BridaNix.Data.SpecialQueries;
-using BridaNix.MRS.HelperClasses;
 using Xunit;
 
 namespace BridaNix.Data.Tests
