@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using BridaNix.Data.Caching;
+using BridaNix.Data.SpecialQueries;
 using BridaNix.Data.Utilities;
 
 namespace BridaNix.Data
@@ -198,9 +199,7 @@ namespace BridaNix.Data
 				parms.Add(new SqlParameter("@email", "%" + email.ToLowerInvariant() + "%"));
 			}
 			// The sort goes into the SQL text, so it may only name columns.
-			if (string.IsNullOrEmpty(sort) || !System.Text.RegularExpressions.Regex.IsMatch(sort, @"^\s*\w+(\s+(asc|desc))?(\s*,\s*\w+(\s+(asc|desc))?)*\s*$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
-				sort = "UserName";
-			return GetListByPage(pageIndex, pageSize, "u.*", TableName + " u", sort, string.Join(" and ", where), out totalRows, parms.ToArray());
+			return GetListByPage(pageIndex, pageSize, "u.*", TableName + " u", UserQueries.SafeOrderBy(sort, "UserName"), string.Join(" and ", where), out totalRows, parms.ToArray());
 		}
 
 		public static List<UserEntity> GetAllAgents()

@@ -17,7 +17,7 @@ namespace BridaNix.Data.SpecialQueries
         /// <summary>
         /// Null or non-matching input gives the fallback column instead.
         /// </summary>
-        private static string SafeOrderBy(string orderby, string fallback)
+        internal static string SafeOrderBy(string orderby, string fallback)
         {
             if (orderby != null && OrderByPattern.IsMatch(orderby))
                 return orderby;
