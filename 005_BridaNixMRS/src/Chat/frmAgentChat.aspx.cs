@@ -180,7 +180,7 @@ namespace BridaNix.MRS.Chat
 			{
 				if (TheChat.ChatNumber.Length > 0)
 				{
-					ScriptManager.RegisterClientScriptBlock(Page, GetType(), "OpenInviteWindow", "parent." + ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.Private, TheChat.ChatNumber), true);
+					ScriptManager.RegisterClientScriptBlock(Page, GetType(), "OpenInviteWindow", "parent." + ChatChannelScriptHelper.GetInvitePopupScript(ChatChannelInviteEntity.InvitationTypes.ChatRelated, TheChat.ChatNumber), true);
 				}
 			}
 		}
