@@ -65,25 +65,5 @@ namespace EvbeDex.Web
 
 			return "";
 		}
-
-		/// <summary>
-		/// Sets one entry of the hash cookie read by GetCookieHashValue, keeping its other entries.
-		/// </summary>
-		public static void SetCookieHashValue(HttpContext context, string name, string value)
-		{
-			Dictionary<string, string> cookieHash = null;
-			JavaScriptSerializer jss = new JavaScriptSerializer();
-			HttpCookie cookie = context.Request.Cookies["STHashCookie"];
-			try
-			{
-				if (cookie != null && cookie.Value != null)
-					cookieHash = jss.Deserialize<Dictionary<string, string>>(cookie.Value);
-			}
-			catch { }
-			if (cookieHash == null)
-				cookieHash = new Dictionary<string, string>();
-			cookieHash[name] = value;
-			context.Response.Cookies.Set(new HttpCookie("STHashCookie", jss.Serialize(cookieHash)) { Path = "/" });
-		}
 	}
 }

@@ -5,7 +5,7 @@ using System.Web.UI.WebControls;
 namespace EvbeDex.Web.WebControls
 {
     /// <summary>
-    /// A multi-line editor whose text, Content, is posted back with the form. When the page names
+    /// A multi-line editor whose text is posted back with the form. When the page names
     /// a preview element and a hidden field, typing copies the text into both.
     /// </summary>
     [ToolboxData("<{0}:Editor runat=server></{0}:Editor>")]
@@ -14,12 +14,6 @@ namespace EvbeDex.Web.WebControls
         public Editor()
         {
             TextMode = TextBoxMode.MultiLine;
-        }
-
-        public string Content
-        {
-            get { return Text; }
-            set { Text = value; }
         }
 
         /// <summary>

@@ -23,24 +23,6 @@ namespace EvbeDex.Web.WebControls
     [ToolboxData("<{0}:MenuBar runat=server></{0}:MenuBar>")]
     public class MenuBar : HyperMenu
     {
-        public enum Modes
-        {
-            Normal,
-            Simple
-        }
-
-        /// <summary>
-        /// A simple bar shows its items without the bar's frame.
-        /// </summary>
-        public Modes Mode { get; set; }
-
-        protected override void Render(HtmlTextWriter writer)
-        {
-            if (Mode == Modes.Simple && !(" " + CssClass + " ").Contains(" hmSimple "))
-                CssClass += " hmSimple";
-            base.Render(writer);
-        }
-
         public new event MenuClickedEventHandler Clicked;
 
         protected override void OnClicked(EvbeDex.HyperControls.MenuClickedEventArgs e)
@@ -55,14 +37,10 @@ namespace EvbeDex.Web.WebControls
     }
 
     /// <summary>
-    /// A small menu of a page part, drawn without the bar's frame.
+    /// A small menu of a page part.
     /// </summary>
     [ToolboxData("<{0}:LiteMenu runat=server></{0}:LiteMenu>")]
     public class LiteMenu : MenuBar
     {
-        public LiteMenu()
-        {
-            Mode = Modes.Simple;
-        }
     }
 }
