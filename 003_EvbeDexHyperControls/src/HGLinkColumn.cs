@@ -15,7 +15,6 @@ namespace EvbeDex.HyperControls
         public String NavigateUrlField = String.Empty;
         public String NavigateUrlFormatString = "{0}";
         public String NavigateTarget = String.Empty;
-        public Boolean UrlEncode = false;
 
         public HGLinkColumn() : base()
         {
@@ -32,10 +31,7 @@ namespace EvbeDex.HyperControls
         {
             List<object> results = new List<object>();
             foreach (String field in NavigateUrlField.Split(','))
-            {
-                object value = DataBinder.GetPropertyValue(dataItem, field);
-                results.Add(UrlEncode ? HttpUtility.UrlEncode(Convert.ToString(value)) : value);
-            }
+                results.Add(DataBinder.GetPropertyValue(dataItem, field));
             return String.Format(NavigateUrlFormatString, results.ToArray());
         }
 

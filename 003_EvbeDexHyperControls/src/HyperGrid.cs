@@ -105,12 +105,6 @@ namespace EvbeDex.HyperControls
         public bool IsStaticGrid { get; set; }
         public bool UseAutoSelect { get; set; }
         public bool UseAutoFocus { get; set; }
-
-        /// <summary>
-        /// An icon above the grid that runs GridSetupScript, to choose the grid's columns.
-        /// </summary>
-        public string GridSetupIcon { get; set; }
-        public string GridSetupScript { get; set; }
         public int SelectedIndex { get; set; }
 
         public string SortString
@@ -478,9 +472,6 @@ namespace EvbeDex.HyperControls
                     selected = 0;
             }
 
-            if (GridSetupIcon.HasValue() && !IsStaticGrid)
-                writer.WriteLine("<div class=\"hgSetup\"><a href=\"#\" onclick=\"{0} return false;\"><img src=\"{1}\" alt=\"\" /></a></div>",
-                    HttpUtility.HtmlAttributeEncode(GridSetupScript ?? ""), HttpUtility.HtmlAttributeEncode(GridSetupIcon));
             writer.Write("<table id=\"{0}_t\" class=\"hgTable\" cellspacing=\"0\"", ClientID);
             if (!IsStaticGrid)
             {

@@ -29,12 +29,7 @@ namespace EvbeDex.HyperControls
          PersistenceMode(PersistenceMode.InnerProperty)]
         public HyperMenuItemCollection Items
         {
-            get { return items ?? (items = CreateItems()); }
-        }
-
-        protected virtual HyperMenuItemCollection CreateItems()
-        {
-            return new HyperMenuItemCollection(this);
+            get { return items ?? (items = new HyperMenuItemCollection(this)); }
         }
 
         public HyperMenuItem Clone()
@@ -46,15 +41,9 @@ namespace EvbeDex.HyperControls
         /// Copies the item without its sub-items; keepID also copies the ID, so a copy placed in
         /// another menu still names the original item.
         /// </summary>
-        public virtual HyperMenuItem Clone(bool keepID)
+        public HyperMenuItem Clone(bool keepID)
         {
             HyperMenuItem item = new HyperMenuItem();
-            CopyTo(item, keepID);
-            return item;
-        }
-
-        protected void CopyTo(HyperMenuItem item, bool keepID)
-        {
             if (keepID)
                 item.ID = ID;
             item.Text = Text;
@@ -62,12 +51,13 @@ namespace EvbeDex.HyperControls
             item.NavigateUrl = NavigateUrl;
             item.Value = Value;
             item.Visible = Visible;
+            return item;
         }
 
         /// <summary>
         /// The script run on click: the client-side command, or a postback to the owning menu.
         /// </summary>
-        protected virtual string GetClickScript()
+        private string GetClickScript()
         {
             if (!string.IsNullOrEmpty(ClientSideCommand))
                 return ClientSideCommand;

@@ -9,7 +9,7 @@ namespace EvbeDex.HyperControls
     /// Ordered list of menu items that also keeps each item registered as a child control of the
     /// owning control, so items take part in the page's control tree.
     /// </summary>
-    public class HyperMenuItemCollection : CollectionBase
+    public sealed class HyperMenuItemCollection : CollectionBase
     {
         #region Member Variables
         private Control Parent;

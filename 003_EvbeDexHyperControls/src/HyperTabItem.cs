@@ -39,11 +39,6 @@ namespace EvbeDex.HyperControls
 
         public string PageViewID { get; set; }
 
-        /// <summary>
-        /// A number shown after the text, such as the count of the tab's rows; none when null.
-        /// </summary>
-        public int? Count { get; set; }
-
 
 
 
@@ -103,8 +98,6 @@ namespace EvbeDex.HyperControls
 
             // A resource ID, when set, overrides Text.
             string t = ResourceID.HasValue() ? EvbeDex.Common.ResourceManager.GetGlobalResourceString(ResourceID) : Text;
-            if (Count.HasValue)
-                t += string.Format(" <span class='htsCount'>({0})</span>", Count.Value);
             // The label text is inserted without encoding, so it is emitted as markup.
             string s = string.Format("<li class='{2}' id='{1}'><a class='htsA' href='#'><span class='htsOuter'><span class='htsInner'>{0}</span></span></a></li>",
             t,

@@ -55,13 +55,6 @@ namespace EvbeDex.HyperControls
 
         public string CssClass { get; set; }
 
-        /// <summary>
-        /// The key under which the tree's expanded nodes are remembered; nodes get their own keys
-        /// from it (see SmarterPanelItem.PerformTreeToggle) and it is written on the tree for the
-        /// client to report toggles.
-        /// </summary>
-        public string TTUID { get; set; }
-
         public event TreeClickedEventHandler Clicked;
 
         public HyperTreeViewNode FindSelectedNode()
@@ -79,7 +72,7 @@ namespace EvbeDex.HyperControls
 
             writer.WriteLine();
             writer.WriteLine("<!-- HyperTreeView -->");
-            writer.WriteLine("<div class='{1}'><ul class='htvRoot' id='{0}' name='{2}' data-ttuid='{3}'>", ClientID, CssClass, UniqueID, HttpUtility.HtmlAttributeEncode(TTUID ?? ""));
+            writer.WriteLine("<div class='{1}'><ul class='htvRoot' id='{0}' name='{2}'>", ClientID, CssClass, UniqueID);
             writer.Indent++;
             nodes.Render(writer);
             writer.Indent--;

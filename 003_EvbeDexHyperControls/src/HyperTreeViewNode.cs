@@ -29,11 +29,6 @@ namespace EvbeDex.HyperControls
 		public string Value { get; set; }
         public bool Expanded { get; set; }
 
-        /// <summary>
-        /// False for a node that only groups its children and cannot be selected.
-        /// </summary>
-        public bool IsSelectable { get; set; }
-
         public HyperTreeViewNode ParentNode { get; set; }
 
         public Dictionary<string, string> Attributes { get; private set; }
@@ -79,7 +74,6 @@ namespace EvbeDex.HyperControls
             : base()
         {
             ParentNode = null;
-            IsSelectable = true;
             Attributes = new Dictionary<string, string>();
             // The child collection is owned by this node from construction, so Nodes is never
             // null.
@@ -92,14 +86,13 @@ namespace EvbeDex.HyperControls
         /// </summary>
         public void Render(HtmlTextWriter writer, int pos)
         {
-            string noSelect = IsSelectable ? "" : " htvNoSelect";
             if (pos == 2)
             {
-                writer.Write("<li class='htvNode htvBottom{1}' id='{0}'", ClientID, noSelect);
+                writer.Write("<li class='htvNode htvBottom' id='{0}'", ClientID);
             }
             else
             {
-                writer.Write("<li class='htvNode{1}' id='{0}'", ClientID, noSelect);
+                writer.Write("<li class='htvNode' id='{0}'", ClientID);
             }
             // Attribute values are encoded, but keys are written as given, so keys must be valid
             // attribute names.

@@ -31,12 +31,6 @@ namespace EvbeDex.HyperControls
         public bool PreviewPaneFixed { get; set; }
 
         /// <summary>
-        /// Gives the ids of the rows from start to end, or of all rows, in grid order; used when
-        /// the browser posts that all rows are checked.
-        /// </summary>
-        public GetUidsDelegate GetUidsFunc { get; set; }
-
-        /// <summary>
         /// The row the browser had scrolled to, as posted back.
         /// </summary>
         public int VisibleRow { get; set; }
@@ -48,22 +42,12 @@ namespace EvbeDex.HyperControls
             get { return StartRow; }
         }
 
-        public void ClearInternalCheckedRows()
-        {
-            CheckedRows.Clear();
-        }
-
         protected override void ReadPostedRows(NameValueCollection form)
         {
             base.ReadPostedRows(form);
             int visible;
             if (int.TryParse(form[ClientID + "_VisibleRow"], out visible))
                 VisibleRow = visible;
-            if (form[ClientID + "_CheckAll"] == "true" && GetUidsFunc != null)
-            {
-                CheckedRows.Clear();
-                CheckedRows.AddRange(GetUidsFunc(null, null, true));
-            }
         }
 
         protected override void BuildRows(List<object> items)
