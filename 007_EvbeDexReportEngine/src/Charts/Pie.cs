@@ -13,12 +13,6 @@ namespace EvbeDex.ReportEngine.Charts
         private bool isLegendValues;
         private bool chartSetup;
 
-        public Pie() : base()
-        {
-            isLegendValues = false;
-            chartSetup = false;
-        }
-
         /// <param name="isLegendValues">Whether each legend entry shows the slice's value after its label.</param>
         public Pie(bool isChart3D, string chartTitle, ChartSeries chartSeries, bool isLegendValues)
             : base(isChart3D, chartTitle, chartSeries)
