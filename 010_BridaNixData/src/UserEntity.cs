@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using BridaNix.Data.Caching;
+using BridaNix.Data.SpecialQueries;
 using BridaNix.Data.Utilities;
 
 namespace BridaNix.Data
@@ -198,9 +199,7 @@ namespace BridaNix.Data
 				parms.Add(new SqlParameter("@email", "%" + email.ToLowerInvariant() + "%"));
 			}
 			// The sort goes into the SQL text, so it may only name columns.
-			if (string.IsNullOrEmpty(sort) || !System.Text.RegularExpressions.Regex.IsMatch(sort, @"^\s*\w+(\s+(asc|desc))?(\s*,\s*\w+(\s+(asc|desc))?)*\s*$", System.Text.RegularExpressions.RegexOptions.IgnoreCase))
-				sort = "UserName";
-			return GetListByPage(pageIndex, pageSize, "u.*", TableName + " u", sort, string.Join(" and ", where), out totalRows, parms.ToArray());
+			return GetListByPage(pageIndex, pageSize, "u.*", TableName + " u", UserQueries.SafeOrderBy(sort, "UserName"), string.Join(" and ", where), out totalRows, parms.ToArray());
 		}
 
 		public static List<UserEntity> GetAllAgents()
@@ -219,21 +218,21 @@ namespace BridaNix.Data
 		/// <summary>The undeleted agents of a group who are active for tickets.</summary>
 		public static List<UserEntity> GetActiveByGroup(int groupID)
 		{
-			return GetActiveInGroup(groupID, "IsActiveForTickets", false);
+			return GetActiveInGroup(groupID, false, false);
 		}
 
 		/// <summary>The undeleted agents of a group who are active for chats.</summary>
 		public static List<UserEntity> GetActiveForChatByGroupID(int groupID, bool includeAfk)
 		{
-			return GetActiveInGroup(groupID, "IsActiveForChats", includeAfk);
+			return GetActiveInGroup(groupID, true, includeAfk);
 		}
 
-		private static List<UserEntity> GetActiveInGroup(int groupID, string activeColumn, bool includeAfk)
+		private static List<UserEntity> GetActiveInGroup(int groupID, bool forChats, bool includeAfk)
 		{
 			var list = new List<UserEntity>();
 			foreach (UserInGroupEntity uig in UserInGroupCache.GetByGroupID(groupID))
 			{
-				bool active = activeColumn == "IsActiveForChats" ? uig.IsActiveForChats : uig.IsActiveForTickets;
+				bool active = forChats ? uig.IsActiveForChats : uig.IsActiveForTickets;
 				if (!active || (uig.IsAfk && !includeAfk))
 					continue;
 				UserEntity u = UserCache.GetByUserID(uig.UserID);
