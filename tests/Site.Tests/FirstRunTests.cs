@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -50,11 +52,16 @@ namespace Site.Tests
 
                 // The progress page polls with its timer until the upgrade is done, then goes on
                 // to the main screen, which sends a visitor who has not signed in to the login.
-                for (int i = 0; i < 300 && browser.Path == "/Settings/frmDatabaseWizard.aspx"; i++)
+                // Until the upgrade thread has ended, pages send the visitor to Upgrading.aspx,
+                // which reloads the page it was for.
+                for (int i = 0; i < 300 && (browser.Path == "/Settings/frmDatabaseWizard.aspx" || browser.Path == "/Upgrading.aspx"); i++)
                 {
                     Assert.DoesNotContain("TipTextFailure", browser.Html);
                     Thread.Sleep(1000);
-                    browser.Post("UpdateTimer1");
+                    if (browser.Path == "/Upgrading.aspx")
+                        browser.Get(WebUtility.HtmlDecode(Regex.Match(browser.Html, "url=([^\"]+)").Groups[1].Value));
+                    else
+                        browser.Post("UpdateTimer1");
                 }
                 Assert.Equal("/Login.aspx", browser.Path);
                 Assert.NotNull(server.Scalar("SELECT SettingValue FROM st_GlobalSettings WHERE SettingCategory = 'Database' AND SettingName = 'Schema Version'"));
