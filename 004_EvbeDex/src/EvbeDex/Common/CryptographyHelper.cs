@@ -14,17 +14,31 @@ namespace EvbeDex.Common
         public static string EncodeToBase64(int method, string passPhrase, string text)
         {
             using (Aes aes = Create(passPhrase))
-            using (ICryptoTransform encryptor = aes.CreateEncryptor())
-            {
-                byte[] plain = Encoding.UTF8.GetBytes(text ?? string.Empty);
-                return Convert.ToBase64String(encryptor.TransformFinalBlock(plain, 0, plain.Length));
-            }
+                return EncodeToBase64(aes.CreateEncryptor(), text ?? string.Empty);
         }
 
         public static string DecodeFromBase64(int method, string passPhrase, string base64)
         {
             using (Aes aes = Create(passPhrase))
-            using (ICryptoTransform decryptor = aes.CreateDecryptor())
+                return DecodeFromBase64(aes.CreateDecryptor(), base64);
+        }
+
+        /// <summary>
+        /// The UTF-8 text run through the encryptor, as Base64; the encryptor is disposed. Shared
+        /// with the DES helper of the licensing code.
+        /// </summary>
+        internal static string EncodeToBase64(ICryptoTransform encryptor, string text)
+        {
+            using (encryptor)
+            {
+                byte[] plain = Encoding.UTF8.GetBytes(text);
+                return Convert.ToBase64String(encryptor.TransformFinalBlock(plain, 0, plain.Length));
+            }
+        }
+
+        internal static string DecodeFromBase64(ICryptoTransform decryptor, string base64)
+        {
+            using (decryptor)
             {
                 byte[] cipher = Convert.FromBase64String(base64);
                 return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(cipher, 0, cipher.Length));

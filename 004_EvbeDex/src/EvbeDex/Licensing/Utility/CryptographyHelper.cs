@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Security.Cryptography;
-using System.Text;
 
 namespace EvbeDex.Licensing.Utility
 {
@@ -23,21 +20,13 @@ namespace EvbeDex.Licensing.Utility
         public string EncodeToBase64(string text)
         {
             using (DES des = DES.Create())
-            using (ICryptoTransform encryptor = des.CreateEncryptor(key, iv))
-            {
-                byte[] plain = Encoding.UTF8.GetBytes(text);
-                return Convert.ToBase64String(encryptor.TransformFinalBlock(plain, 0, plain.Length));
-            }
+                return Common.CryptographyHelper.EncodeToBase64(des.CreateEncryptor(key, iv), text);
         }
 
         public string DecodeFromBase64(string base64)
         {
             using (DES des = DES.Create())
-            using (ICryptoTransform decryptor = des.CreateDecryptor(key, iv))
-            {
-                byte[] cipher = Convert.FromBase64String(base64);
-                return Encoding.UTF8.GetString(decryptor.TransformFinalBlock(cipher, 0, cipher.Length));
-            }
+                return Common.CryptographyHelper.DecodeFromBase64(des.CreateDecryptor(key, iv), base64);
         }
     }
 }
