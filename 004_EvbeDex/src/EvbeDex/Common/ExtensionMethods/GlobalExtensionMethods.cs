@@ -84,24 +84,6 @@ public static class String_ExtensionMethods
     }
 
     /// <summary>
-    /// Replaces every occurrence of oldValue, found whatever its case, with newValue.
-    /// </summary>
-    public static string ReplaceInvariant(this string value, string oldValue, string newValue)
-    {
-        if (string.IsNullOrEmpty(value) || string.IsNullOrEmpty(oldValue))
-            return value;
-        var sb = new System.Text.StringBuilder();
-        int start = 0;
-        int found;
-        while ((found = value.IndexOf(oldValue, start, StringComparison.InvariantCultureIgnoreCase)) >= 0)
-        {
-            sb.Append(value, start, found - start).Append(newValue);
-            start = found + oldValue.Length;
-        }
-        return sb.Append(value, start, value.Length - start).ToString();
-    }
-
-    /// <summary>
     /// Splits at any of the separators and trims each part; empty parts are kept.
     /// </summary>
     public static string[] SplitAndTrim(this string value, params char[] separators)
@@ -186,11 +168,6 @@ public static class Object_ExtensionMethods
     {
         TValue value;
         return key != null && dictionary.TryGetValue(key, out value) ? value : defaultValue;
-    }
-
-    public static string ToInvariantString(this int value)
-    {
-        return value.ToString(CultureInfo.InvariantCulture);
     }
 
     public static string ToInvariantString(this double value)
@@ -302,15 +279,6 @@ public static class Web_ExtensionMethods
     {
         Guid value;
         return Guid.TryParse(request.QueryString[name], out value) ? value : (Guid?)null;
-    }
-
-    /// <summary>
-    /// The selected value as a number; 0 when nothing is selected or it is not a number.
-    /// </summary>
-    public static int SelectedValueInt(this ListControl list)
-    {
-        int value;
-        return int.TryParse(list.SelectedValue, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : 0;
     }
 
     /// <summary>

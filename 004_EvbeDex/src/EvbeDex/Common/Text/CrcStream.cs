@@ -5,25 +5,18 @@ namespace EvbeDex.Common.Text
 {
     /// <summary>
     /// A stream that passes reads and writes through to another stream and keeps the CRC-32
-    /// (IEEE 802.3) of the bytes read and of the bytes written.
+    /// (IEEE 802.3) of the bytes written.
     /// </summary>
     public class CrcStream : Stream
     {
         private static readonly uint[] table = MakeTable();
 
         private readonly Stream stream;
-        private uint readCrc = 0xFFFFFFFF;
         private uint writeCrc = 0xFFFFFFFF;
 
         public CrcStream(Stream stream)
         {
             this.stream = stream;
-        }
-
-        /// <summary>The CRC-32 of every byte read so far.</summary>
-        public uint ReadCrc
-        {
-            get { return readCrc ^ 0xFFFFFFFF; }
         }
 
         /// <summary>The CRC-32 of every byte written so far.</summary>
@@ -34,9 +27,7 @@ namespace EvbeDex.Common.Text
 
         public override int Read(byte[] buffer, int offset, int count)
         {
-            int read = stream.Read(buffer, offset, count);
-            readCrc = Update(readCrc, buffer, offset, read);
-            return read;
+            return stream.Read(buffer, offset, count);
         }
 
         public override void Write(byte[] buffer, int offset, int count)

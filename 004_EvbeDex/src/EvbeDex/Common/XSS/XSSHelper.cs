@@ -64,17 +64,6 @@ namespace EvbeDex.Common.XSS
         }
 
         /// <summary>
-        /// Encodes a value for a query string inside an href (e.g. after "?radfile="): every
-        /// character that could end the attribute or the query value is percent-encoded.
-        /// </summary>
-        public static string SanitizeForAHref(string value)
-        {
-            if (string.IsNullOrEmpty(value))
-                return string.Empty;
-            return HttpUtility.UrlEncode(value);
-        }
-
-        /// <summary>
         /// Escapes a value for a quoted JavaScript string inside an HTML attribute or an inline
         /// script: backslashes, quotes and line breaks are escaped and &lt; &gt; &amp; are
         /// written as \x3C, \x3E and \x26, so the value can neither end the string nor the
