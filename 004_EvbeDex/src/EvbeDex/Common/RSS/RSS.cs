@@ -99,9 +99,7 @@ namespace EvbeDex.Common.RSS
                 result.Add(new RSSItem
                 {
                     Title = Text(node, "title"),
-                    Link = Text(node, "link"),
                     Description = Text(node, "description"),
-                    Guid = Text(node, "guid"),
                     PubDate = Date(Text(node, "pubDate")),
                 });
             }

@@ -9,9 +9,7 @@ namespace EvbeDex.Common.RSS
     public class RSSItem
     {
         public string Title { get; set; }
-        public string Link { get; set; }
         public string Description { get; set; }
-        public string Guid { get; set; }
 
         /// <summary>
         /// The item's pubDate, or null when the feed gives none or one that cannot be read.
