@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 
 namespace EvbeDex.Common
 {
@@ -18,11 +17,7 @@ namespace EvbeDex.Common
 
         public override string ToString()
         {
-            TimeSpan value = ts.Duration();
-            string text = string.Format(CultureInfo.InvariantCulture, "{0:00}:{1:00}", value.Hours, value.Minutes);
-            if (value.Days > 0)
-                text = value.Days.ToString(CultureInfo.InvariantCulture) + "." + text;
-            return ts < TimeSpan.Zero ? "-" + text : text;
+            return ts.ToDurationString();
         }
     }
 }
