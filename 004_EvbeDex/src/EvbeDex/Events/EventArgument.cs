@@ -56,11 +56,14 @@ namespace EvbeDex.Events
         internal override object TypedValue { get { return value; } }
     }
 
-    public class EventArgumentInt : EventArgument
+    /// <summary>
+    /// An argument carrying a value of type T; its text is the value's ToString.
+    /// </summary>
+    public abstract class EventArgument<T> : EventArgument
     {
-        private readonly int value;
+        private readonly T value;
 
-        public EventArgumentInt(string key, int value) : base("", key)
+        protected EventArgument(string descriptionResourceId, string key, T value) : base(descriptionResourceId, key)
         {
             this.value = value;
         }
@@ -70,47 +73,25 @@ namespace EvbeDex.Events
         internal override object TypedValue { get { return value; } }
     }
 
-    public class EventArgumentDouble : EventArgument
+    public class EventArgumentInt : EventArgument<int>
     {
-        private readonly double value;
-
-        public EventArgumentDouble(string key, double value) : base("", key)
-        {
-            this.value = value;
-        }
-
-        public override string GetValue() { return value.ToString(); }
-
-        internal override object TypedValue { get { return value; } }
+        public EventArgumentInt(string key, int value) : base("", key, value) { }
     }
 
-    public class EventArgumentBool : EventArgument
+    public class EventArgumentDouble : EventArgument<double>
     {
-        private readonly bool value;
-
-        public EventArgumentBool(string key, bool value) : base("", key)
-        {
-            this.value = value;
-        }
-
-        public override string GetValue() { return value.ToString(); }
-
-        internal override object TypedValue { get { return value; } }
+        public EventArgumentDouble(string key, double value) : base("", key, value) { }
     }
 
-    public class EventArgumentDateTime : EventArgument
+    public class EventArgumentBool : EventArgument<bool>
     {
-        private readonly DateTime value;
+        public EventArgumentBool(string key, bool value) : base("", key, value) { }
+    }
 
+    public class EventArgumentDateTime : EventArgument<DateTime>
+    {
         public EventArgumentDateTime(string key, DateTime value) : this("", key, value) { }
 
-        public EventArgumentDateTime(string descriptionResourceId, string key, DateTime value) : base(descriptionResourceId, key)
-        {
-            this.value = value;
-        }
-
-        public override string GetValue() { return value.ToString(); }
-
-        internal override object TypedValue { get { return value; } }
+        public EventArgumentDateTime(string descriptionResourceId, string key, DateTime value) : base(descriptionResourceId, key, value) { }
     }
 }
