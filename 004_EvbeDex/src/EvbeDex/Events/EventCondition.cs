@@ -46,9 +46,12 @@ namespace EvbeDex.Events
         }
 
         /// <summary>
-        /// The comparisons this kind of condition offers.
+        /// The comparisons this kind of condition offers; by default the orderings that Compare makes.
         /// </summary>
-        public abstract List<string> GetConditions();
+        public virtual List<string> GetConditions()
+        {
+            return new List<string> { "Equals", "NotEquals", "GreaterThan", "LessThan", "Between", "Outside" };
+        }
 
         public string GetCondition()
         {

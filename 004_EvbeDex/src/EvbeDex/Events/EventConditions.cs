@@ -10,11 +10,6 @@ namespace EvbeDex.Events
     {
         public EventConditionInt(string descriptionResourceId, string key) : base(descriptionResourceId, key) { }
 
-        public override List<string> GetConditions()
-        {
-            return new List<string> { "Equals", "NotEquals", "GreaterThan", "LessThan", "Between", "Outside" };
-        }
-
         protected override Type ValueType { get { return typeof(int); } }
 
         protected override object Parse(string text)
@@ -31,11 +26,6 @@ namespace EvbeDex.Events
     {
         public EventConditionDouble(string descriptionResourceId, string key) : base(descriptionResourceId, key) { }
 
-        public override List<string> GetConditions()
-        {
-            return new List<string> { "Equals", "NotEquals", "GreaterThan", "LessThan", "Between", "Outside" };
-        }
-
         protected override Type ValueType { get { return typeof(double); } }
 
         protected override object Parse(string text)
@@ -51,11 +41,6 @@ namespace EvbeDex.Events
     public class EventConditionDateTime : EventCondition
     {
         public EventConditionDateTime(string descriptionResourceId, string key) : base(descriptionResourceId, key) { }
-
-        public override List<string> GetConditions()
-        {
-            return new List<string> { "Equals", "NotEquals", "GreaterThan", "LessThan", "Between", "Outside" };
-        }
 
         protected override Type ValueType { get { return typeof(DateTime); } }
 
