@@ -244,7 +244,7 @@ namespace Telerik.Web.UI
 			}
 			SelectedDates.Dates = dates;
 			if (SelectionChanged != null)
-				SelectionChanged(this, new SelectedDatesEventArgs(SelectedDates));
+				SelectionChanged(this, new SelectedDatesEventArgs());
 		}
 
 		static bool TryParseDay(string value, out DateTime day)
@@ -365,11 +365,5 @@ namespace Telerik.Web.UI.Calendar
 
 	public class SelectedDatesEventArgs : EventArgs
 	{
-		public SelectedDatesEventArgs(RadDateCollection selectedDates)
-		{
-			SelectedDates = selectedDates;
-		}
-
-		public RadDateCollection SelectedDates { get; private set; }
 	}
 }

@@ -1,26 +1,18 @@
 // Stand-in for Telerik's ASP.NET control library (Telerik.Web.UI), which no registry serves.
-// RadComboBox: a text input (with the "_Input" id the site's script focuses) whose text posts back
-// into Text. The drop-down behaviour settings are kept for the page but change nothing here.
+// RadComboBox: a text input (with the "_Input" id the site's script focuses). The drop-down
+// behaviour settings are kept for the page but change nothing here.
 using System;
-using System.Collections.Specialized;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
 namespace Telerik.Web.UI
 {
-	public class RadComboBox : SkinnedControl, IPostBackDataHandler
+	public class RadComboBox : SkinnedControl
 	{
 		public RadComboBox() : base(HtmlTextWriterTag.Span)
 		{
 			ExpandAnimation = new AnimationSettings();
 			CollapseAnimation = new AnimationSettings();
-		}
-
-		/// <summary>The text typed or chosen; with AutoCompleteSeparator it may hold several entries.</summary>
-		public string Text
-		{
-			get { return (string)ViewState["Text"] ?? ""; }
-			set { ViewState["Text"] = value; }
 		}
 
 		public bool AllowCustomText { get; set; }
@@ -50,25 +42,11 @@ namespace Telerik.Web.UI
 
 		public AnimationSettings CollapseAnimation { get; private set; }
 
-		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
-		{
-			string posted = postCollection[postDataKey];
-			if (posted == null || posted == Text)
-				return false;
-			Text = posted;
-			return true;
-		}
-
-		public void RaisePostDataChangedEvent()
-		{
-		}
-
 		protected override void RenderContents(HtmlTextWriter writer)
 		{
 			writer.AddAttribute(HtmlTextWriterAttribute.Type, "text");
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, ClientID + "_Input");
 			writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
-			writer.AddAttribute(HtmlTextWriterAttribute.Value, Text);
 			if (!IsEnabled)
 				writer.AddAttribute(HtmlTextWriterAttribute.Disabled, "disabled");
 			writer.RenderBeginTag(HtmlTextWriterTag.Input);

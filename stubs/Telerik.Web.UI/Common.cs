@@ -285,12 +285,6 @@ namespace Telerik.Web.UI
 			owner.Controls.Add(item);
 		}
 
-		public void AddRange(IEnumerable<T> items)
-		{
-			foreach (T item in new List<T>(items))
-				Add(item);
-		}
-
 		public void Insert(int index, T item)
 		{
 			List<T> items = Items;

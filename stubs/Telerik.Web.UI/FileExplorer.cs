@@ -87,15 +87,11 @@ namespace Telerik.Web.UI.Widgets
 		public FileItem(string name, string extension, long length, string location, string url, string tag, PathPermissions permissions)
 		{
 			Name = name;
-			Length = length;
 			Url = url;
-			Permissions = permissions;
 		}
 
 		public string Name { get; private set; }
-		public long Length { get; private set; }
 		public string Url { get; private set; }
-		public PathPermissions Permissions { get; private set; }
 	}
 
 	/// <summary>A folder as a provider describes it, with its files and sub-folders.</summary>
@@ -103,16 +99,10 @@ namespace Telerik.Web.UI.Widgets
 	{
 		public DirectoryItem(string name, string location, string fullPath, string tag, PathPermissions permissions, FileItem[] files, DirectoryItem[] directories)
 		{
-			Name = name;
-			FullPath = fullPath;
-			Permissions = permissions;
 			Files = files;
 			Directories = directories;
 		}
 
-		public string Name { get; private set; }
-		public string FullPath { get; private set; }
-		public PathPermissions Permissions { get; private set; }
 		public FileItem[] Files { get; private set; }
 		public DirectoryItem[] Directories { get; private set; }
 	}
