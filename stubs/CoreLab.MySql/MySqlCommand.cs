@@ -17,11 +17,6 @@ namespace CoreLab.MySql
 		{
 		}
 
-		public MySqlCommand(string commandText)
-		{
-			inner.CommandText = commandText;
-		}
-
 		public MySqlCommand(string commandText, MySqlConnection connection)
 		{
 			inner.CommandText = commandText;
@@ -82,8 +77,6 @@ namespace CoreLab.MySql
 
 		/// <summary>The AUTO_INCREMENT value that the last insert of this command made.</summary>
 		public long InsertId { get { return inner.LastInsertedId; } }
-
-		public long LastInsertedId { get { return inner.LastInsertedId; } }
 
 		void HandOverParameters()
 		{

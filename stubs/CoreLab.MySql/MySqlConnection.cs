@@ -12,10 +12,6 @@ namespace CoreLab.MySql
 		internal readonly MySqlConnector.MySqlConnection Inner = new MySqlConnector.MySqlConnection();
 		string connectionString = "";
 
-		public MySqlConnection()
-		{
-		}
-
 		public MySqlConnection(string connectionString)
 		{
 			ConnectionString = connectionString;
