@@ -37,17 +37,9 @@ namespace Telerik.Web.UI
 		}
 
 		/// <summary>Kept for the page; this stand-in embeds no skins or style sheets of its own.</summary>
-		public bool EnableEmbeddedSkins
-		{
-			get { return (bool?)ViewState["EnableEmbeddedSkins"] ?? true; }
-			set { ViewState["EnableEmbeddedSkins"] = value; }
-		}
+		public bool EnableEmbeddedSkins { get; set; }
 
-		public bool EnableEmbeddedBaseStylesheet
-		{
-			get { return (bool?)ViewState["EnableEmbeddedBaseStylesheet"] ?? true; }
-			set { ViewState["EnableEmbeddedBaseStylesheet"] = value; }
-		}
+		public bool EnableEmbeddedBaseStylesheet { get; set; }
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{

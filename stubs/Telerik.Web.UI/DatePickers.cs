@@ -31,11 +31,7 @@ namespace Telerik.Web.UI
 			set { ViewState["ImageUrl"] = value; }
 		}
 
-		public string HoverImageUrl
-		{
-			get { return (string)ViewState["HoverImageUrl"] ?? ""; }
-			set { ViewState["HoverImageUrl"] = value; }
-		}
+		public string HoverImageUrl { get; set; }
 
 		protected override void AddAttributesToRender(HtmlTextWriter writer)
 		{
@@ -62,14 +58,6 @@ namespace Telerik.Web.UI
 	/// <summary>The list of times a time picker offers.</summary>
 	public class RadTimeView
 	{
-		public RadTimeView()
-		{
-			StartTime = TimeSpan.Zero;
-			EndTime = new TimeSpan(23, 59, 59);
-			Interval = new TimeSpan(1, 0, 0);
-			Columns = 3;
-		}
-
 		public TimeSpan StartTime { get; set; }
 
 		public TimeSpan EndTime { get; set; }

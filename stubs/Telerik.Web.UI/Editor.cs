@@ -5,8 +5,8 @@
 // Its tool groups (kept in ViewState) are rendered as drop-down lists above the text area;
 // choosing an entry of a drop-down appends the entry's value to the text. Its image manager lists
 // the images its content provider finds under the view paths in one more drop-down, whose entries
-// append an <img> of the image. RadSpell: a spell-check button holder that keeps no state and
-// renders nothing of its own.
+// append an <img> of the image. RadSpell: a spell-check button holder that renders nothing of
+// its own.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -168,30 +168,14 @@ namespace Telerik.Web.UI
 		/// <summary>The tool groups added in code; kept in ViewState, so groups added on the first request stay.</summary>
 		public List<EditorToolGroup> Tools { get; private set; }
 
-		public bool EnableResize
-		{
-			get { return (bool?)ViewState["EnableResize"] ?? true; }
-			set { ViewState["EnableResize"] = value; }
-		}
+		public bool EnableResize { get; set; }
 
-		public string ToolsFile
-		{
-			get { return (string)ViewState["ToolsFile"] ?? ""; }
-			set { ViewState["ToolsFile"] = value; }
-		}
+		public string ToolsFile { get; set; }
 
-		public string DialogsCssFile
-		{
-			get { return (string)ViewState["DialogsCssFile"] ?? ""; }
-			set { ViewState["DialogsCssFile"] = value; }
-		}
+		public string DialogsCssFile { get; set; }
 
 		/// <summary>Name of the page's client function called before a tool's command runs.</summary>
-		public string OnClientCommandExecuting
-		{
-			get { return (string)ViewState["OnClientCommandExecuting"] ?? ""; }
-			set { ViewState["OnClientCommandExecuting"] = value; }
-		}
+		public string OnClientCommandExecuting { get; set; }
 
 		protected override object SaveViewState()
 		{
@@ -319,24 +303,12 @@ namespace Telerik.Web.UI
 		}
 
 		/// <summary>Client ID of the text box to check.</summary>
-		public string ControlToCheck
-		{
-			get { return (string)ViewState["ControlToCheck"] ?? ""; }
-			set { ViewState["ControlToCheck"] = value; }
-		}
+		public string ControlToCheck { get; set; }
 
-		public string HandlerUrl
-		{
-			get { return (string)ViewState["HandlerUrl"] ?? ""; }
-			set { ViewState["HandlerUrl"] = value; }
-		}
+		public string HandlerUrl { get; set; }
 
 		/// <summary>Folder of the dictionary files.</summary>
-		public string DictionaryPath
-		{
-			get { return (string)ViewState["DictionaryPath"] ?? ""; }
-			set { ViewState["DictionaryPath"] = value; }
-		}
+		public string DictionaryPath { get; set; }
 
 		public string DictionaryLanguage
 		{
@@ -344,11 +316,7 @@ namespace Telerik.Web.UI
 			set { ViewState["DictionaryLanguage"] = value; }
 		}
 
-		public SpellCheckProvider SpellCheckProvider
-		{
-			get { return (SpellCheckProvider?)ViewState["SpellCheckProvider"] ?? SpellCheckProvider.PhoneticProvider; }
-			set { ViewState["SpellCheckProvider"] = value; }
-		}
+		public SpellCheckProvider SpellCheckProvider { get; set; }
 
 		protected override void Render(HtmlTextWriter writer)
 		{

@@ -26,17 +26,9 @@ namespace Telerik.Web.UI
 		{
 		}
 
-		public bool DisplayCancelButton
-		{
-			get { return (bool?)ViewState["DisplayCancelButton"] ?? true; }
-			set { ViewState["DisplayCancelButton"] = value; }
-		}
+		public bool DisplayCancelButton { get; set; }
 
-		public Upload.ProgressIndicators ProgressIndicators
-		{
-			get { return (Upload.ProgressIndicators?)ViewState["ProgressIndicators"] ?? Upload.ProgressIndicators.TotalProgressBar; }
-			set { ViewState["ProgressIndicators"] = value; }
-		}
+		public Upload.ProgressIndicators ProgressIndicators { get; set; }
 	}
 
 	/// <summary>A file received by an upload.</summary>

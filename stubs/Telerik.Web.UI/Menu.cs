@@ -118,25 +118,13 @@ namespace Telerik.Web.UI
 
 		public AnimationSettings CollapseAnimation { get; private set; }
 
-		public bool EnableScreenBoundaryDetection
-		{
-			get { return (bool?)ViewState["EnableScreenBoundaryDetection"] ?? true; }
-			set { ViewState["EnableScreenBoundaryDetection"] = value; }
-		}
+		public bool EnableScreenBoundaryDetection { get; set; }
 
 		/// <summary>Milliseconds before a group opens.</summary>
-		public int ExpandDelay
-		{
-			get { return (int?)ViewState["ExpandDelay"] ?? 0; }
-			set { ViewState["ExpandDelay"] = value; }
-		}
+		public int ExpandDelay { get; set; }
 
 		/// <summary>Milliseconds before a group closes.</summary>
-		public int CollapseDelay
-		{
-			get { return (int?)ViewState["CollapseDelay"] ?? 0; }
-			set { ViewState["CollapseDelay"] = value; }
-		}
+		public int CollapseDelay { get; set; }
 
 		public event RadMenuEventHandler ItemClick;
 

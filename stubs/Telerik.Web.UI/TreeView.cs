@@ -181,17 +181,9 @@ namespace Telerik.Web.UI
 			}
 		}
 
-		public bool EnableDragAndDrop
-		{
-			get { return (bool?)ViewState["EnableDragAndDrop"] ?? false; }
-			set { ViewState["EnableDragAndDrop"] = value; }
-		}
+		public bool EnableDragAndDrop { get; set; }
 
-		public bool AllowNodeEditing
-		{
-			get { return (bool?)ViewState["AllowNodeEditing"] ?? false; }
-			set { ViewState["AllowNodeEditing"] = value; }
-		}
+		public bool AllowNodeEditing { get; set; }
 
 		/// <summary>Folder that relative node image URLs are taken from; none here.</summary>
 		internal virtual string ImageBaseDir

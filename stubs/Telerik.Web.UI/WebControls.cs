@@ -96,11 +96,7 @@ namespace Telerik.WebControls
 		}
 
 		/// <summary>Folder of the skin's style sheets.</summary>
-		public string SkinsPath
-		{
-			get { return (string)ViewState["SkinsPath"] ?? ""; }
-			set { ViewState["SkinsPath"] = value; }
-		}
+		public string SkinsPath { get; set; }
 
 		/// <summary>Folder that relative node image URLs are taken from.</summary>
 		public string ImagesBaseDir
@@ -125,11 +121,7 @@ namespace Telerik.WebControls
 
 	public class RadPanelbar : Telerik.Web.UI.RadPanelBar
 	{
-		public string SkinsPath
-		{
-			get { return (string)ViewState["SkinsPath"] ?? ""; }
-			set { ViewState["SkinsPath"] = value; }
-		}
+		public string SkinsPath { get; set; }
 	}
 
 	public class RadPanelItem : Telerik.Web.UI.RadPanelItem

@@ -28,29 +28,13 @@ namespace Telerik.Web.UI
 		}
 
 		/// <summary>Name of the client function called when the window's page has loaded.</summary>
-		public string OnClientPageLoad
-		{
-			get { return (string)ViewState["OnClientPageLoad"] ?? ""; }
-			set { ViewState["OnClientPageLoad"] = value; }
-		}
+		public string OnClientPageLoad { get; set; }
 
-		public WindowBehaviors Behaviors
-		{
-			get { return (WindowBehaviors?)ViewState["Behaviors"] ?? WindowBehaviors.Default; }
-			set { ViewState["Behaviors"] = value; }
-		}
+		public WindowBehaviors Behaviors { get; set; }
 
-		public bool VisibleStatusbar
-		{
-			get { return (bool?)ViewState["VisibleStatusbar"] ?? true; }
-			set { ViewState["VisibleStatusbar"] = value; }
-		}
+		public bool VisibleStatusbar { get; set; }
 
-		public bool ShowContentDuringLoad
-		{
-			get { return (bool?)ViewState["ShowContentDuringLoad"] ?? true; }
-			set { ViewState["ShowContentDuringLoad"] = value; }
-		}
+		public bool ShowContentDuringLoad { get; set; }
 
 		public string NavigateUrl
 		{
@@ -96,10 +80,6 @@ namespace Telerik.Web.UI
 		[PersistenceMode(PersistenceMode.InnerProperty)]
 		public ITemplate PromptTemplate { get; set; }
 
-		public bool ShowContentDuringLoad
-		{
-			get { return (bool?)ViewState["ShowContentDuringLoad"] ?? true; }
-			set { ViewState["ShowContentDuringLoad"] = value; }
-		}
+		public bool ShowContentDuringLoad { get; set; }
 	}
 }
