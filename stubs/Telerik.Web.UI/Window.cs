@@ -17,8 +17,7 @@ namespace Telerik.Web.UI
 		Pin = 8,
 		Maximize = 16,
 		Move = 32,
-		Reload = 64,
-		Default = Resize | Minimize | Close | Pin | Maximize | Move | Reload
+		Reload = 64
 	}
 
 	public class RadWindow : SkinnedControl
