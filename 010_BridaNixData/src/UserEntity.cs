@@ -249,7 +249,7 @@ namespace BridaNix.Data
 
 		/// <summary>
 		/// Makes sure the primary administrator exists with the given account, in the
-		/// administrator and agent roles.
+		/// administrator roles; agents are made by the setup wizard, which refuses the administrator.
 		/// </summary>
 		public static void EnsureTypesCreated(string adminUsername, string adminPassword)
 		{
@@ -269,7 +269,7 @@ namespace BridaNix.Data
 			admin.Save();
 			User_PrimaryAdmin = admin.UserID;
 
-			foreach (short role in new short[] { RoleEntity.Role_SystemAdministrator, RoleEntity.Role_DatabaseAdministrator, RoleEntity.Role_Agent })
+			foreach (short role in new short[] { RoleEntity.Role_SystemAdministrator, RoleEntity.Role_DatabaseAdministrator })
 			{
 				if (UserInRoleEntity.Get(admin.UserID, role) == null)
 					new UserInRoleEntity { UserID = admin.UserID, RoleID = role }.Save();
