@@ -743,15 +743,15 @@ namespace BridaNix.MRS
                             if (!CustomPage.HasEnterpriseFunctionality)
                             {
                                 sidebars = sidebars.Replace(",SurveyPanel.ascx", string.Empty)
-                                                   .Replace(",ManageInstantMessengerPanel.ascx,ManageAgentChatsPanel.ascx", string.Empty)
-                                                   .Replace(",InstantMessengerPanel.ascx,AgentChatsPanel.ascx", string.Empty);
+                                                   .Replace(",ManageInstantMessenger.ascx,ManageAgentChats.ascx", string.Empty)
+                                                   .Replace(",AgentChats.ascx", string.Empty);
                             }
                             else
                             {
                                 if (!Settings.DB_EnableAgentChatRooms)
-                                    sidebars = sidebars.Replace(",AgentChatsPanel.ascx", string.Empty).Replace(",ManageAgentChatsPanel.ascx", string.Empty);
+                                    sidebars = sidebars.Replace(",AgentChats.ascx", string.Empty).Replace(",ManageAgentChats.ascx", string.Empty);
                                 if (!Settings.DB_EnableAgentInstantMessenger)
-                                    sidebars = sidebars.Replace(",InstantMessengerPanel.ascx", string.Empty).Replace(",ManageInstantMessengerPanel.ascx", string.Empty);
+                                    sidebars = sidebars.Replace(",ManageInstantMessenger.ascx", string.Empty);
                             }
 
                             NavigationSection ns = new NavigationSection(title, id, userType, "", sidebars);

@@ -182,7 +182,8 @@ namespace Telerik.Web.UI
 			RenderLink(writer, postBackLink, null);
 		}
 
-		/// <summary>As RenderLink; a relative ImageUrl is taken under imageBaseDir when one is given.</summary>
+		/// <summary>As RenderLink; a relative ImageUrl is taken under imageBaseDir when one is given. The text is
+		/// markup (as Telerik writes it), so a tree node's label can carry its count.</summary>
 		internal void RenderLink(HtmlTextWriter writer, string postBackLink, string imageBaseDir)
 		{
 			if (NavigateUrl.Length > 0)
@@ -200,7 +201,7 @@ namespace Telerik.Web.UI
 				writer.RenderBeginTag(HtmlTextWriterTag.Img);
 				writer.RenderEndTag();
 			}
-			writer.WriteEncodedText(Text);
+			writer.Write(Text);
 			writer.RenderEndTag();
 		}
 

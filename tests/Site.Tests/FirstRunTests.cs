@@ -17,8 +17,8 @@ namespace Site.Tests
         }
 
         /// <summary>
-        /// A wrong password is refused; the administrator's new one opens the main screen with its
-        /// navigation tree, and a section chosen on the top bar brings its own tree.
+        /// A wrong password is refused; the administrator's new one opens the main screen on the
+        /// management section's tree, and a section chosen on the top bar brings its own tree.
         /// </summary>
         [Fact]
         public void TheAdministratorSignsIn()
@@ -33,8 +33,8 @@ namespace Site.Tests
 
                 browser.Post("LoginImageButton", "txtUserName", "admin", "txtPassword", SiteFixture.AdminPassword);
                 Assert.Equal("/Root.aspx", browser.Path);
-                // The side bar's section navigator: a tree whose nodes open pages in the main frame.
-                Assert.Matches("id=\"\\w*_Nav\"", browser.Html);
+                // The side bar's management tree, whose nodes open pages in the main frame.
+                Assert.Matches("id=\"\\w*_ManageNav\"", browser.Html);
                 Assert.Contains("UpdateFrame(", browser.Html);
 
                 // A section chosen on the top bar (posted back as "section|page") brings its own tree.

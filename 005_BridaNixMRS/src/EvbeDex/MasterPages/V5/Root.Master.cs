@@ -346,7 +346,7 @@ namespace EvbeDex.MasterPages.V5
                     if (ShowLogoutWindow)
                         ShowGenericRadWindow('{0}UserControls/Popups/frmLogout.aspx', 280, 350, null);
                     else
-                        location.href = '{0}Logout.aspx';
+                        location.href = '{0}UserControls/Popups/frmLogout.aspx';
 			    }}",
                             WebPath.VirtualAppPath,
                             helpUrl),
@@ -371,7 +371,7 @@ namespace EvbeDex.MasterPages.V5
             foreach (string item in section.PanelBarTemplates)
             {
                 // -=[ Do not show the news panel if the user does not have permissions to the news ]
-                if (item.EqualsInvariant("NewsPanel.ascx") && !UserHelper.ManagementUser.HasPermission(BridaNix.Data.Enums.RolePermissionsArea.NewsItems,
+                if (item.EqualsInvariant("UserNewsPanel.ascx") && !UserHelper.ManagementUser.HasPermission(BridaNix.Data.Enums.RolePermissionsArea.NewsItems,
                                                                                                       BridaNix.Data.Enums.RolePageActionPermissionTypes.NewsItem_View))
                     continue;
 
@@ -384,11 +384,11 @@ namespace EvbeDex.MasterPages.V5
                     continue;
 
                 // -=[ Check the user's setting for showing who is online ]
-                if ((item.EqualsInvariant("WhosOnPanel.ascx") || item.EqualsInvariant("ManageWhosOnPanel.ascx")) && !UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableWhosOnlineView, true))
+                if ((item.EqualsInvariant("WhosOn.ascx") || item.EqualsInvariant("ManageWhosOn.ascx")) && !UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnableWhosOnlineView, true))
                     continue;
 
                 // -=[ Make sure the user is an enterprise edition if they are trying to see the ViewQueue control ]
-                if ((item.EqualsInvariant("AgentChats.ascx") || item.EqualsInvariant("ManageAgentChatsPanel.ascx")) && (!UserHelper.ManagementUser.IsLocalAgent || !CustomPage.HasEnterpriseFunctionality))
+                if ((item.EqualsInvariant("AgentChats.ascx") || item.EqualsInvariant("ManageAgentChats.ascx")) && (!UserHelper.ManagementUser.IsLocalAgent || !CustomPage.HasEnterpriseFunctionality))
                     continue;
 
                 sidebarItems.Add(item);
