@@ -518,11 +518,12 @@ namespace EvbeDex.HyperControls
                 preview = ((string[])rows[selected])[2];
             else if (PreviewPaneCallback.HasValue() && previewUrlDefault.HasValue() && !IsStaticGrid)
                 preview = string.Format("{0}('{1}');", PreviewPaneCallback, HttpUtility.JavaScriptStringEncode(previewUrlDefault));
-            if (script.HasValue() || preview.Length > 0 || (UseAutoFocus && !IsStaticGrid))
+            if (script.HasValue() || preview.Length > 0 || !IsStaticGrid)
             {
+                // The grid's client object (HyperGrid in the site's script) answers the button
+                // bar's questions about the selected rows and holds the URL columns.
                 writer.Write("<script type=\"text/javascript\">");
-                if (script.HasValue())
-                    writer.Write("var {0} = window.{0} || {{ AddUrlColumn: function(n, a) {{ this[n] = a; }} }};{1}", ClientID, script);
+                writer.Write("var {0} = window.{0} || new HyperGrid('{0}');{1}", ClientID, script);
                 writer.Write(preview);
                 if (UseAutoFocus && !IsStaticGrid)
                     writer.Write("document.getElementById('{0}_t').focus();", ClientID);

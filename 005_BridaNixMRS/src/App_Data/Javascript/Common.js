@@ -267,6 +267,105 @@ function SetChecked(formName, checked, prefix) {
     $('input[type=checkbox]').filter(function () { return this.name && this.name.indexOf(prefix) >= 0; }).prop('checked', checked);
 }
 
+/* ---- The controls of the HyperControls and Web parts ---- */
+
+/* A HyperGrid's client object (written by the grid after its table): the rows a user ticked, or else the
+ * row last clicked, and the grid's URL columns (arrays by row number, added by AddUrlColumn). */
+function HyperGrid(id) {
+    this.id = id;
+    this.urlColumns = [];
+    $('#' + id + '_t > tbody > tr').click(function () {
+        $(this).addClass('hgSelected').siblings().removeClass('hgSelected');
+    });
+}
+HyperGrid.prototype.InitializeGrid = function () {
+};
+HyperGrid.prototype.AddUrlColumn = function (name, urls) {
+    this[name] = urls;
+    this.urlColumns.push(urls);
+};
+HyperGrid.prototype.GetSelectedRows = function () {
+    var rows = $('#' + this.id + '_t > tbody > tr');
+    var ticked = rows.filter(function () { return $(this).find('input[type=checkbox]:checked').length > 0; });
+    return (ticked.length > 0 ? ticked : rows.filter('.hgSelected')).map(function () {
+        return parseInt(this.id.substring(this.id.lastIndexOf('_r') + 2), 10);
+    }).get();
+};
+HyperGrid.prototype.GetSelectedRowCount = function () {
+    return this.GetSelectedRows().length;
+};
+HyperGrid.prototype.GetUrlForSelectedRow = function () {
+    var rows = this.GetSelectedRows();
+    return rows.length == 1 && this.urlColumns.length > 0 ? this.urlColumns[0][rows[0]] : null;
+};
+HyperGrid.prototype.DoDoubleClick = function (grid, row) {
+    $('#' + this.id + '_r' + row).dblclick();
+};
+
+/* The delete icon's confirmation: the question (its {0} the number of items), then the delete. */
+function ShowConfirmRadWindow(text, count, dontShowAgainKey, onConfirm) {
+    if (confirm($('<div/>').html(text.replace('{0}', count)).text()))
+        onConfirm();
+    return false;
+}
+
+/* $find for the controls that the Telerik stand-ins render as plain elements: a context menu is shown at
+ * the mouse until the next click. */
+if (window.$find) {
+    var ComponentFind = $find;
+    $find = function (id, parent) {
+        var component = ComponentFind(id, parent);
+        var element = document.getElementById(id);
+        if (component || !element)
+            return component;
+        return {
+            element: element,
+            get_element: function () { return element; },
+            show: function (evt) {
+                $(element).css({ position: 'absolute', left: evt.pageX, top: evt.pageY }).show();
+                setTimeout(function () { $(document).one('click', function () { $(element).hide(); }); }, 0);
+            }
+        };
+    };
+}
+
+/* A menu item that carries a client-side command runs it instead of posting back. */
+$(document).on('click', 'li[clientsidecommand] > a', function () {
+    eval($(this).parent().attr('clientsidecommand'));
+    return false;
+});
+
+/* Date and time pickers are text boxes: their pop-up buttons move to the box. */
+function CalendarPopup(picker, mode) {
+    if (picker)
+        $(picker.get_element()).find('input:text').first().focus();
+    return false;
+}
+
+/* Settings' browser checks ($vc): each setting's value is checked when it changes, against the modules the
+ * server listed (the texts of their messages stand in modules[name + '_txt']); the server checks again. */
+var modules = {};
+var ValidationChecks = {
+    vmNotBlank: function (v) { return $.trim(v).length > 0; },
+    vmEmail: function (v) { return /^[^@\s]+@[^@\s]+\.[^@\s]+$/.test($.trim(v)); },
+    vmNotEmail: function (v) { return v.indexOf('@') < 0; },
+    vmNumber: function (v) { return /^-?\d+$/.test($.trim(v)); },
+    vmFloat: function (v) { return !isNaN(parseFloat(v)) && isFinite(v); }
+};
+function $vc(settings, focus) {
+    var element = $('#' + settings.vcID);
+    element.change(function () {
+        var value = element.val() || '';
+        var optional = $.inArray('vmOptional', settings.VMs) >= 0 && $.trim(value).length == 0;
+        var failed = optional ? null : $.grep(settings.VMs, function (vm) { return ValidationChecks[vm] && !ValidationChecks[vm](value); })[0];
+        element.nextAll('.ValidationMessage').remove();
+        if (failed)
+            element.after($('<span class="ValidationMessage"/>').text(' ' + (modules[failed + '_txt'] || '')));
+    });
+    if (focus)
+        element.focus();
+}
+
 /* ---- Tickets ---- */
 
 /* ---- Portal ---- */
