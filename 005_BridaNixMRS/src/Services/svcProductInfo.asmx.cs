@@ -161,9 +161,9 @@ namespace BridaNix.MRS.Services
                     // The settings are saved before the database user is touched. If that update
                     // fails afterwards, the new credentials still stand in the config.
                     Global.Settings.Save(GlobalSettings.SettingsLocation.File);
-                    // Drops the cache entry for the old username and password, so they stop being
-                    // honoured from cache.
-                    HttpRuntime.Cache.Remove("{7558AF61-C453-4efc-B1AF-1890E06E7EAF}" + prevUsername + prevPW);
+                    // Drops the cache entry for the old username and password (keyed as
+                    // UserVerification keys it), so they stop being honoured from cache.
+                    HttpRuntime.Cache.Remove("{7558AF61-C453-4efc-B1AF-1890E06E7EAF}" + (prevUsername ?? string.Empty).Length + ":" + prevUsername + prevPW);
 
                     // A failure here is swallowed on purpose. The config save above already
                     // succeeded, so the call still reports success.

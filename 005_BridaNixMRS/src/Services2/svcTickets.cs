@@ -54,7 +54,7 @@ namespace BridaNix.MRS.Services2
                 // Only the first message returned for the ticket is edited, so message-level keys
                 // such as BodyHtml or ToAddress change that one message. A ticket with no messages
                 // makes the index throw, and the catch below reports it as result code -2.
-                TicketMessageEntity message = TicketMessageEntity.GetByTicketID(ticket.TicketID, null)[0];
+                TicketMessageEntity message = TicketMessageEntity.GetByTicketID(ticket.TicketID)[0];
 
                 foreach (string line in ticketPropertyValues)
                 {

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="BridaNix.MRS.Services.svcOrganization" CodeBehind="svcOrganization.asmx.cs" %>

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="BridaNix.MRS.Services.svcProductInfo" CodeBehind="svcProductInfo.asmx.cs" %>
