@@ -244,14 +244,12 @@ namespace BridaNix.HelperClasses.Email
         
         /// <summary>
         /// Moves the finished downloads from the "downloading" subfolder to its parent. For
-        /// "...\in-7\downloading", k points at "download" and Substring(0, k - 1) drops the
-        /// backslash, giving "...\in-7".
+        /// "...\IN-7\downloading", k points at "download" and Substring(0, k - 1) drops the
+        /// backslash, giving "...\IN-7".
         /// </summary>
         private static void Pop_OnSessionCompleted(POP3Client popClient)
         {
-            // Lower-cased so the "download" search matches regardless of case; the destination
-            // path is lower-cased too.
-            string storeFolder = popClient.StoreFolder.Trim().ToLower();
+            string storeFolder = popClient.StoreFolder.Trim();
             int k = storeFolder.IndexOf("download");
             if (k == -1)
                 return;

@@ -229,9 +229,7 @@ namespace BridaNix.HelperClasses.Email
 		}
 
 		/// <summary>
-		/// Records the outcome on the ticket message. A clean send only sets Sent in memory and
-		/// returns before the save at the end; failures also keep a copy of the raw message and are
-		/// saved.
+		/// Records the outcome on the ticket message; failures also keep a copy of the raw message.
 		/// </summary>
 		private static void UpdateReplyDeliveryStatus(SmtpDeliverySession smtpDeliverySession, long replyID, string filePathIn)
 		{
@@ -241,6 +239,7 @@ namespace BridaNix.HelperClasses.Email
 			if (smtpDeliverySession.messageAccepted && smtpDeliverySession.rejectedRecipientCount == 0)
 			{
 				entity.DeliveryStatus = (int)MessageDeliveryStatus.Success;
+				entity.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.BackgroundProcess);
 				return;
 			}
 			else
@@ -270,7 +269,7 @@ namespace BridaNix.HelperClasses.Email
 					string newFileName = Guid.NewGuid().ToString().Replace("-", "") + ".eml"; //Use eml extension to differentiate raw mime messages
 					string newFilePath = Path.Combine(DynamicSiteInfo.RawContentDirectory, newFileName);
 
-					if (maxKB == Int32.MaxValue) //Simple file system move
+					if (maxKB == Int32.MaxValue) //Whole file
 						File.Copy(filePathIn, newFilePath);
 					else //Truncate content to apply limitations
 					{
@@ -298,10 +297,6 @@ namespace BridaNix.HelperClasses.Email
 								fs.Dispose();
 						}
 					}
-
-					// The outgoing file is removed once copied, so this session cannot send it
-					// again.
-					File.Delete(filePathIn); //Guess we are finished with this now
 
 					FileEntity fe = new FileEntity
 								  {

@@ -323,6 +323,7 @@ namespace BridaNix.HelperClasses.Events
             // twice per event.
             EventActions.DebugPrintEvent += new ActionEvent(EventActionHelper.DebugPrintAction);
             EventActions.AlertEvent += new ActionEvent(EventActionHelper.AlertAction);
+            EventActions.AlertUserEvent += new ActionEvent(EventActionHelper.AlertUserAction);
             EventActions.LogEvent += new ActionEvent(EventActionHelper.LogAction);
             EventActions.EmailEvent += new ActionEvent(EventActionHelper.EmailAction);
             EventActions.TicketSetPriorityEvent += new ActionEvent(EventActionHelper.TicketSetPriorityAction);

@@ -94,7 +94,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                         if ( defBrand.SmtpAccountID == null ) continue;
                         var smtpAccount = SmtpAccountEntity.Get( defBrand.SmtpAccountID.Value );
                         var group = GroupCache.Get( userInGroup.GroupID );
-                        MailHelper.SendWithSettings( "", "", smtpAccount.FromAddress, smtpAccount.FromFriendlyName,
+                        MailHelper.SendWithSettings( "", "", smtpAccount.FromAddress, Data.Utilities.StringUtilities.ToFriendlyEmail( smtpAccount.FromAddress, smtpAccount.FromFriendlyName ),
                                                      string.Format( "Auto-logout completed for agent {0}", user.DisplayName ), "", "",
                                                      string.Format(
                                                          "The agent {0} ({1}) has been idle in the group {2} for over {3} minutes and has been automatically logged out.  {4}",

@@ -164,7 +164,8 @@ namespace BridaNix.HelperClasses.Threads.Processes
                 // Purge old inbound failed emails
                 try
                 {
-                    DirectoryInfo di = new DirectoryInfo(Path.Combine(GlobalSettings.DynamicSiteInfo.SpoolDirectory, "In-Failed"));
+                    // The importer moves them to each account's IN-{id}\Failed folder.
+                    foreach (DirectoryInfo di in new DirectoryInfo(GlobalSettings.DynamicSiteInfo.SpoolDirectory).GetDirectories("IN-*").Select(d => new DirectoryInfo(Path.Combine(d.FullName, "Failed"))))
                     if (di.Exists)
                     {
                         foreach (FileSystemInfo fsi in di.GetFileSystemInfos("*.eml"))
