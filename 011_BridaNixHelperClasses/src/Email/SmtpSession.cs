@@ -239,7 +239,7 @@ namespace BridaNix.HelperClasses.Email
 			if (smtpDeliverySession.messageAccepted && smtpDeliverySession.rejectedRecipientCount == 0)
 			{
 				entity.DeliveryStatus = (int)MessageDeliveryStatus.Success;
-				entity.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.BackgroundProcess);
+				entity.Save(0, InterfaceUsedTypes.BackgroundProcess);
 				return;
 			}
 			else
@@ -313,7 +313,7 @@ namespace BridaNix.HelperClasses.Email
 				{ }
 			}
 
-			entity.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.BackgroundProcess);
+			entity.Save(0, InterfaceUsedTypes.BackgroundProcess);
 		}
 
 		private void smtpDeliverySession_logEvent(string logLine)

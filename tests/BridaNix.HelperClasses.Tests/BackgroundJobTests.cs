@@ -1,0 +1,291 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using BridaNix.Data;
+using BridaNix.Data.Caching;
+using BridaNix.Data.Events;
+using BridaNix.Data.HelperClasses;
+using BridaNix.Data.Tests;
+using BridaNix.HelperClasses.Email;
+using BridaNix.HelperClasses.Events;
+using BridaNix.HelperClasses.Threads.Processes;
+using BridaNix.MRS.HelperClasses;
+using EvbeDex.Common.POP3Client;
+using EvbeDex.Events;
+using EvbeDex.SmarterMail.Mime;
+using Xunit;
+
+namespace BridaNix.HelperClasses.Tests
+{
+	/// <summary>
+	/// The background jobs' work, run once each, with the mail servers of this machine
+	/// (.ci/mail-servers: SMTP on 127.0.0.1:2525 delivers to each recipient's mailbox, POP3 on
+	/// 127.0.0.1:1110 reads it with the password "helpdesk").
+	/// </summary>
+	[Collection("database")]
+	public class BackgroundJobTests
+	{
+		private const int SmtpPort = 2525, PopPort = 1110;
+
+		public BackgroundJobTests(DatabaseFixture db) { }
+
+		private static string NewAddress(string name)
+		{
+			return name + "-" + Guid.NewGuid().ToString("n").Substring(0, 10) + "@example.com";
+		}
+
+		private static SmtpAccountEntity Smtp(string from, int port)
+		{
+			var account = new SmtpAccountEntity { ServerName = "127.0.0.1", ServerPort = port, FromAddress = from, FromFriendlyName = "Help Desk" };
+			account.Save();
+			return account;
+		}
+
+		/// <summary>The messages in the address's mailbox, fetched with the program's own POP3 client.</summary>
+		private static List<string> Mailbox(string address)
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "mailbox-" + Guid.NewGuid().ToString("n"));
+			Directory.CreateDirectory(folder);
+			try
+			{
+				new POP3Client(new POP3ClientAccountSettings("127.0.0.1", PopPort, address, "helpdesk"), folder).DoPOPRetrieval();
+				return Directory.GetFiles(folder, "*.eml").Select(File.ReadAllText).ToList();
+			}
+			finally
+			{
+				Directory.Delete(folder, true);
+				File.Delete(folder + ".uidl");
+			}
+		}
+
+		private static List<string> WaitForMail(string address)
+		{
+			for (int i = 0; i < 20; i++)
+			{
+				List<string> mail = Mailbox(address);
+				if (mail.Count > 0)
+					return mail;
+				Thread.Sleep(500);
+			}
+			return new List<string>();
+		}
+
+		private static string NewestSpoolFile()
+		{
+			return new DirectoryInfo(GlobalSettings.DynamicSiteInfo.SpoolDirectoryOut).GetFiles("*.eml").OrderBy(f => f.LastWriteTimeUtc).Last().FullName;
+		}
+
+		private static SmtpSession Deliver(string file, List<string> log)
+		{
+			var session = new SmtpSession(file);
+			session.logException += log.Add;
+			session.Start();
+			for (int i = 0; i < 300 && !session.IsFinished; i++)
+				Thread.Sleep(100);
+			Assert.True(session.IsFinished);
+			return session;
+		}
+
+		private static int ClosedPort()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+
+		/// <summary>
+		/// A spooled ticket reply goes out through its department's SMTP account and the reply is
+		/// marked delivered; when the server cannot be reached, the reply is marked failed with the
+		/// error and a raw copy, and the spool file stays for the delivery thread's retries.
+		/// </summary>
+		[Fact]
+		public void TicketReply_IsDeliveredThroughTheDepartmentAccount_AndAFailureKeepsItsSpoolFile()
+		{
+			PopAccountEntity pop = MailRetrievalTests.Account();
+			string desk = NewAddress("desk"), customer = NewAddress("customer");
+			SmtpAccountEntity account = Smtp(desk, SmtpPort);
+			DepartmentEntity dept = DepartmentEntity.Get(pop.DepartmentID);
+			dept.SmtpAccountID = account.SmtpAccountID;
+			dept.Save();
+			MailRetrievalTests.Import(pop, customer, "Printer jammed", "Paper everywhere.");
+			TicketEntity ticket = TicketEntity.GetListFromQuery("select * from " + TicketEntity.TableName + " where Subject = 'Printer jammed'").Single();
+			TicketMessageEntity message = TicketMessageEntity.GetByTicket(ticket.TicketID, false).Single();
+
+			MailHelper.AddMessageToSpool(ticket.TicketNumber, message.TicketMessageID.ToString(), dept, customer, desk, "Printer jammed", "", "", "Open the tray.", false, null, MessageType.TicketReply);
+			var log = new List<string>();
+			Assert.True(Deliver(NewestSpoolFile(), log).SuccessfullyDelivered, string.Join("\n", log));
+			Assert.Equal((int)MessageDeliveryStatus.Success, TicketMessageEntity.GetByTicketMessageID(message.TicketMessageID).DeliveryStatus);
+			string mail = WaitForMail(customer).Single();
+			Assert.Contains("Subject: [" + ticket.TicketNumber + "] Printer jammed", mail);
+			Assert.Contains("Open the tray.", mail);
+			Assert.DoesNotContain("x-st-", mail);
+
+			account.ServerPort = ClosedPort();
+			account.Save();
+			MailHelper.AddMessageToSpool(ticket.TicketNumber, message.TicketMessageID.ToString(), dept, customer, desk, "Printer jammed", "", "", "Second try.", false, null, MessageType.TicketReply);
+			string file = NewestSpoolFile();
+			Assert.False(Deliver(file, log).SuccessfullyDelivered);
+			TicketMessageEntity failed = TicketMessageEntity.GetByTicketMessageID(message.TicketMessageID);
+			Assert.Equal((int)MessageDeliveryStatus.Failed, failed.DeliveryStatus);
+			Assert.NotEmpty(failed.LastDeliveryError);
+			Assert.NotEqual(0, failed.FileIDRawContent);
+			Assert.True(File.Exists(file));
+			File.Delete(file);
+		}
+
+		/// <summary>
+		/// An agent idle past the group's limit is taken off tickets, and the administrator is told
+		/// by mail sent directly through the administrator's SMTP settings, to and from the default
+		/// brand's account address.
+		/// </summary>
+		[Fact]
+		public void AutoLogout_TakesAnIdleAgentOffTickets_AndMailsTheBrandAddress()
+		{
+			PopAccountEntity pop = MailRetrievalTests.Account();
+			GroupEntity group = GroupCache.GetFrontLineGroup(pop.DepartmentID);
+			string name = "idle" + Guid.NewGuid().ToString("n").Substring(0, 8);
+			var agent = new UserEntity { UserName = name, DisplayName = name, Email = name + "@example.com" };
+			agent.Save();
+			new UserInRoleEntity { UserID = agent.UserID, RoleID = RoleEntity.Role_Agent }.Save();
+			new UserInGroupEntity
+			{
+				DepartmentID = group.DepartmentID, GroupID = group.GroupID, UserID = agent.UserID, TicketWeight = 1,
+				IsActiveForTickets = true, IdleLogoffMinutes = 5, IdleShouldAlertAdmin = true
+			}.Save();
+			UserCache.Clear();
+			UserInGroupCache.Clear();
+
+			string admin = NewAddress("admin");
+			BrandEntity brand = BrandEntity.GetDefaultBrand();
+			brand.SmtpAccountID = Smtp(admin, SmtpPort).SmtpAccountID;
+			brand.Save();
+			BrandCache.Clear();
+			GlobalSettings.Settings.SmtpServer = "127.0.0.1";
+			GlobalSettings.Settings.SmtpPort = SmtpPort;
+			GlobalSettings.Settings.AlertEmailAddress = "alerts@example.com";
+
+			new AutoLogoutProcess(0).DoWork();
+
+			Assert.False(UserInGroupEntity.GetByUserID(agent.UserID).Single().IsActiveForTickets);
+			string mail = WaitForMail(admin).Single();
+			Assert.Contains("Subject: Auto-logout completed for agent " + name, mail);
+			Assert.Contains("From: Help Desk <" + admin + ">", mail);
+		}
+
+		/// <summary>
+		/// The cleaner purges messages that the importer set aside in an account's failed folder
+		/// once they are older than the setting's days, and leaves newer ones.
+		/// </summary>
+		[Fact]
+		public void Cleaner_PurgesOldMessagesFromTheAccountsFailedFolders()
+		{
+			string failed = Path.Combine(GlobalSettings.DynamicSiteInfo.SpoolDirectory, "IN-" + new Random().Next(100000, 999999), "Failed");
+			Directory.CreateDirectory(failed);
+			string old = Path.Combine(failed, "old.eml"), recent = Path.Combine(failed, "recent.eml");
+			File.WriteAllText(old, "Subject: old\r\n\r\n");
+			File.WriteAllText(recent, "Subject: recent\r\n\r\n");
+			DateTime longAgo = DateTime.UtcNow.AddDays(-GlobalSettings.Settings.DB_AutoDeleteFailedEmailDays - 1);
+			File.SetCreationTimeUtc(old, longAgo);
+			File.SetLastWriteTimeUtc(old, longAgo);
+
+			new CleanerProcess(0).DoWork();
+
+			Assert.False(File.Exists(old));
+			Assert.True(File.Exists(recent));
+		}
+
+		/// <summary>
+		/// The ticket watcher closes a ticket that has waited for the customer longer than its
+		/// department's auto-close hours and spools the closing mail, and hands a queued ticket to
+		/// the group's active agent.
+		/// </summary>
+		[Fact]
+		public void TicketWatcher_AutoClosesWithItsMail_AndAssignsQueuedTickets()
+		{
+			PopAccountEntity pop = MailRetrievalTests.Account();
+			string desk = NewAddress("desk");
+			DepartmentEntity dept = DepartmentEntity.Get(pop.DepartmentID);
+			dept.SmtpAccountID = Smtp(desk, SmtpPort).SmtpAccountID;
+			dept.AutoCloseEnabled = true;
+			dept.AutoCloseHours = 2;
+			dept.AutoCloseSendEmailToClient = true;
+			dept.Save();
+			MailRetrievalTests.Import(pop, "waiting@example.com", "Waiting ticket", "Any news?");
+			TicketEntity waiting = TicketEntity.GetListFromQuery("select * from " + TicketEntity.TableName + " where Subject = 'Waiting ticket'").Single();
+			waiting.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer;
+			waiting.Save(0, InterfaceUsedTypes.BackgroundProcess);
+			DataLayerShortcut.ExecuteNonQuery("update " + TicketEventLogEntity.TableName + " set EventDateUTC = @old where TicketID = @id",
+				new System.Data.SqlClient.SqlParameter("@old", DateTime.UtcNow.AddHours(-3)), new System.Data.SqlClient.SqlParameter("@id", waiting.TicketID));
+
+			// Imported while no agent was active, the second ticket waits in the queue.
+			MailRetrievalTests.Import(pop, "queued@example.com", "Queued ticket", "Hello?");
+			TicketEntity queued = TicketEntity.GetListFromQuery("select * from " + TicketEntity.TableName + " where Subject = 'Queued ticket'").Single();
+			Assert.Equal(UserEntity.User_Queue, queued.UserID);
+			GroupEntity group = GroupCache.GetFrontLineGroup(pop.DepartmentID);
+			string name = "active" + Guid.NewGuid().ToString("n").Substring(0, 8);
+			var agent = new UserEntity { UserName = name, DisplayName = name, Email = name + "@example.com" };
+			agent.Save();
+			new UserInGroupEntity { DepartmentID = group.DepartmentID, GroupID = group.GroupID, UserID = agent.UserID, TicketWeight = 1, IsActiveForTickets = true }.Save();
+			UserCache.Clear();
+			UserInGroupCache.Clear();
+			int spooled = Directory.CreateDirectory(GlobalSettings.DynamicSiteInfo.SpoolDirectoryOut).GetFiles("*.eml").Length;
+
+			new TicketWatcherProcess(0).DoWork();
+
+			Assert.Equal((int)TicketStatusEntity.TicketStatusTypes.Closed, TicketEntity.Get(waiting.TicketID).TicketStatusID);
+			Assert.Equal(spooled + 1, Directory.GetFiles(GlobalSettings.DynamicSiteInfo.SpoolDirectoryOut, "*.eml").Length);
+			var closing = new MimeReader(NewestSpoolFile());
+			Assert.Equal("waiting@example.com", closing.Header["x-st-recipients"].Trim());
+			Assert.Equal(agent.UserID, TicketEntity.Get(queued.TicketID).UserID);
+		}
+
+		/// <summary>
+		/// A hook on new tickets with the agent alert action gives the agent a pop-up reminder and
+		/// spools an alert mail to the address of the agent's default alert profile.
+		/// </summary>
+		[Fact]
+		public void Events_ANewTicketAlertsTheAgent_WithAReminderAndAMail()
+		{
+			string name = "alerted" + Guid.NewGuid().ToString("n").Substring(0, 8), address = NewAddress("alerted");
+			var agent = new UserEntity { UserName = name, DisplayName = name, Email = address };
+			agent.Save();
+			new EventProfileEntity { UserID = agent.UserID, Name = "Default", IsDefaultProfile = true, DoPopup = true, DoEmail = true, EmailAddress = address }.Save();
+
+			string folder = Path.Combine(Path.GetTempPath(), "events-" + Guid.NewGuid().ToString("n"));
+			EventActionHelper.SetupEventActions();
+			EventRoot.Setup(folder, (text, level) => { });
+			try
+			{
+				EventAction possible = EventRoot.eventManager.GetAction("AlertUserAction");
+				var action = new EventAction(possible.Key, possible.ResourceID) { ConstraintKey = possible.ConstraintKey };
+				action.Inputs.Add(new ActionInput("@EventInput_Owner", "alertowner", agent.UserID.ToString(), true));
+				action.Inputs.Add(new ActionInput("@EventInput_EmailFrom", "alertfrom", "alerts@example.com"));
+				action.Inputs.Add(new ActionInput("@EventInput_EmailSubject", "alertsubject", "New ticket in"));
+				action.Inputs.Add(new ActionInput("@EventInput_EmailBody", "alertbody", "A ticket came in."));
+				var hook = new EventHook { Guid = Guid.NewGuid().ToString("n"), Name = "new tickets", EventGuid = (int)EvreRaEventTypes.Ticket_Created, Owner = agent.UserID.ToString() };
+				hook.SetActions(new List<EventAction> { action });
+				hook.SetConditions(new List<EventCondition>());
+				EventRoot.AddEventHook(hook);
+
+				MailRetrievalTests.Import(MailRetrievalTests.Account(), "someone@example.com", "Alert me", "New.");
+
+				EventReminderEntity reminder = EventReminderEntity.GetActiveRemindersForUser(agent.UserID).Single();
+				Assert.Equal("New ticket in", reminder.Subject);
+				var mail = new MimeReader(NewestSpoolFile());
+				Assert.Equal(address, mail.Header["x-st-recipients"].Trim());
+				Assert.Equal("alert", mail.Header["x-st-messagetype"].Trim());
+			}
+			finally
+			{
+				EventRoot.eventManager = null;
+				Directory.Delete(folder, true);
+			}
+		}
+	}
+}
