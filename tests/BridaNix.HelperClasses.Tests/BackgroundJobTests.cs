@@ -287,5 +287,65 @@ namespace BridaNix.HelperClasses.Tests
 				Directory.Delete(folder, true);
 			}
 		}
+
+		/// <summary>
+		/// A due e-mailed report is spooled to its recipients and its next date moved on; the
+		/// delivery thread's session sends it through the default brand's account. (Its report items
+		/// are the reports' own; this one has none.)
+		/// </summary>
+		[Fact]
+		public void Reporting_SendsADueEmailReport()
+		{
+			string to = NewAddress("manager");
+			BrandEntity brand = BrandEntity.GetDefaultBrand();
+			brand.SmtpAccountID = Smtp(NewAddress("reports"), SmtpPort).SmtpAccountID;
+			brand.Save();
+			BrandCache.Clear();
+			var report = new EmailReportEntity
+			{
+				UserID = UserEntity.User_PrimaryAdmin, IsEnabled = true, FrequencyType = (int)EmailReportEntity.FrequencyTypes.Daily,
+				DateNextSendUTC = DateTime.UtcNow.AddMinutes(-1), EmailTo = to, EmailCc = "", EmailSubject = "Daily figures", EmailBody = "Here they are."
+			};
+			report.Save();
+
+			new ReportingProcess(0).DoWork();
+
+			Assert.True(EmailReportEntity.Get(report.EmailReportID).DateNextSendUTC > DateTime.UtcNow);
+			var log = new List<string>();
+			Assert.True(Deliver(NewestSpoolFile(), log).SuccessfullyDelivered, string.Join("\n", log));
+			string mail = WaitForMail(to).Single();
+			Assert.Contains("Subject: Daily figures", mail);
+		}
+
+		/// <summary>
+		/// A new ticket by mail is answered by the department's auto-responder with the ticket
+		/// number, delivered through the department's account; a bounce naming the ticket becomes a
+		/// note on it instead of a message.
+		/// </summary>
+		[Fact]
+		public void PopImport_AutoRespondsToANewTicket_AndABounceBecomesANote()
+		{
+			PopAccountEntity pop = MailRetrievalTests.Account();
+			string desk = NewAddress("desk"), customer = NewAddress("customer");
+			var responder = new AutoResponderEntity { Body = "We have your ticket [#TICKETNUMBER#].", IsHtml = false, KbSearchMaxResults = 5 };
+			responder.Save();
+			DepartmentEntity dept = DepartmentEntity.Get(pop.DepartmentID);
+			dept.SmtpAccountID = Smtp(desk, SmtpPort).SmtpAccountID;
+			dept.AutoResponderID = responder.AutoResponderID;
+			dept.IsAutoResponderEnabled = true;
+			dept.Save();
+
+			MailRetrievalTests.Import(pop, customer, "Screen flickers", "It flickers.");
+			TicketEntity ticket = TicketEntity.GetListFromQuery("select * from " + TicketEntity.TableName + " where Subject = 'Screen flickers'").Single();
+			var log = new List<string>();
+			Assert.True(Deliver(NewestSpoolFile(), log).SuccessfullyDelivered, string.Join("\n", log));
+			string answer = WaitForMail(customer).Single();
+			Assert.Contains("Subject: re: [" + ticket.TicketNumber + "] Screen flickers", answer);
+			Assert.Contains("We have your ticket [" + ticket.TicketNumber + "].", answer);
+
+			MailRetrievalTests.Import(pop, "", "Undeliverable: [" + ticket.TicketNumber + "] Screen flickers", "Your message could not be delivered.");
+			Assert.Single(TicketMessageEntity.GetByTicket(ticket.TicketID, false));
+			Assert.Single(TicketCommentEntity.GetByTicketIDWithSecondaries(ticket.TicketID), c => c.CommentText.Contains("rawcontent"));
+		}
 	}
 }
