@@ -347,5 +347,28 @@ namespace BridaNix.HelperClasses.Tests
 			Assert.Single(TicketMessageEntity.GetByTicket(ticket.TicketID, false));
 			Assert.Single(TicketCommentEntity.GetByTicketIDWithSecondaries(ticket.TicketID), c => c.CommentText.Contains("rawcontent"));
 		}
+
+		/// <summary>
+		/// The ticket indexer takes a new ticket's message in, and a ticket search finds it by a
+		/// word of its body.
+		/// </summary>
+		[Fact]
+		public void Indexing_ANewTicketIsFoundBySearch()
+		{
+			string word = new string(Guid.NewGuid().ToString("n").Where(char.IsLetter).Take(4).Select(c => (char)(c - 'a' + 'k')).ToArray()) + "quokka";
+			MailRetrievalTests.Import(MailRetrievalTests.Account(), "reader@example.com", "Odd animal", "A " + word + " sits on my keyboard.");
+			TicketEntity ticket = TicketEntity.GetListFromQuery("select * from " + TicketEntity.TableName + " where Subject = 'Odd animal'").Last();
+			Assert.Empty(Searching.SearchHelper.SearchTickets(word, 10, false, DateTime.MinValue, DateTime.MaxValue));
+
+			// The indexer leaves tickets alone for 30 seconds while their messages are written.
+			DataLayerShortcut.ExecuteNonQuery("update " + TicketEntity.TableName + " set IdleStartTimeUTC = @old where TicketID = @id",
+				new System.Data.SqlClient.SqlParameter("@old", DateTime.UtcNow.AddMinutes(-1)), new System.Data.SqlClient.SqlParameter("@id", ticket.TicketID));
+			var indexer = new Indexing.TicketIndexer();
+			for (int i = 0; i < 20 && indexer.Next(); i++)
+			{
+			}
+
+			Assert.Contains(ticket.TicketID, Searching.SearchHelper.SearchTickets(word, 10, false, DateTime.MinValue, DateTime.MaxValue).Select(r => r.TicketID));
+		}
 	}
 }
