@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.IO;
 using System.Web.UI.WebControls;
 using Nevron.Chart;
 using Nevron.GraphicsCore;
@@ -96,7 +97,10 @@ namespace Nevron.Chart.WebForm
 				bitmap.SetResolution(resolution.Dpi, resolution.Dpi);
 				using (Graphics g = Graphics.FromImage(bitmap))
 					new ChartRenderer(control, g, bitmap.Width, bitmap.Height, resolution.Dpi).Draw();
-				bitmap.Save(path, ImageFormat.Png);
+				// Written through a file stream, so that the file system's path mapping applies
+				// (the site names its folders with Windows separators).
+				using (FileStream file = File.Create(path))
+					bitmap.Save(file, ImageFormat.Png);
 			}
 		}
 	}
