@@ -99,7 +99,8 @@ namespace EvbeDex.HyperControls
             reason = string.Empty;
             if (ReadOnly || !Visible || !IsInValidationGroup(validationGroup))
                 return true;
-            if (RequiresValue && string.IsNullOrEmpty(SelectedValue))
+            // A list's "Choose one" entry has the value -1.
+            if (RequiresValue && (string.IsNullOrEmpty(SelectedValue) || SelectedValue == "-1"))
             {
                 reason = string.Format(GlobalString("@Validation_NotBlank"), GlobalString(LabelResourceID));
                 return false;

@@ -294,6 +294,8 @@ namespace EvbeDex.HyperControls
             if (column != null)
             {
                 string url = column.GetUrl(item);
+                if (url.StartsWith("~/"))
+                    url = ResolveUrl(url);
                 if (url.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
                     return url.Substring(11);
                 return string.Format("window.location.href='{0}';", HttpUtility.JavaScriptStringEncode(url));

@@ -336,6 +336,9 @@ namespace BridaNix.Data
             // kept.
             lock (RoleCacheLocker)
             {
+                // The role's page permissions go first: on MySQL their key to the role's area
+                // permissions, which the role's row deletes with it, would refuse the delete.
+                DataLayerShortcut.ExecuteNonQuery("delete from " + RolePermissionEntityBase.TableName + " where RoleID = @roleid", new SqlParameter("@roleid", RoleID));
                 RoleEntityBase.Delete(RoleID);
                 RoleCache = null;
             }

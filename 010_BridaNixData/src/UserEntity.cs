@@ -120,9 +120,13 @@ namespace BridaNix.Data
 			Save();
 		}
 
+		/// <summary>
+		/// Marks the user deleted: the row stays for the tickets, chats and reports that name it,
+		/// and the users page lists it among the deleted users.
+		/// </summary>
 		public static new void Delete(int UserID_In)
 		{
-			UserEntityBase.Delete(UserID_In);
+			DataLayerShortcut.ExecuteNonQuery("update " + TableName + " set IsDeleted = 1 where UserID = @userid", new SqlParameter("@userid", UserID_In));
 			UserCache.Clear();
 		}
 

@@ -35,6 +35,11 @@ namespace BridaNix.HelperClasses
             SetSkin(tabStrip, page);
             if (tabStrip != null && multiPage != null)
                 tabStrip.MultiPageID = multiPage.ID;
+            // Tab texts given as resource keys show their text, as the trees' node texts do.
+            if (tabStrip != null)
+                foreach (RadTab tab in tabStrip.Tabs)
+                    if (tab.Text.Length > 1 && (tab.Text[0] == '@' || tab.Text[0] == '#'))
+                        tab.Text = ResourceManager.GetGlobalResourceString(tab.Text[0] == '#' ? tab.Text.Substring(1) : tab.Text);
         }
 
         public static void Setup(RadCalendar control, Page page) { SetSkin(control, page); }

@@ -66,7 +66,7 @@ namespace BridaNix.Data.Tests
 			UserEntity.Delete(user.UserID);
 			DepartmentEntity.DeleteDepartment(dept.DepartmentID);
 			Assert.Null(TicketEntity.Get(ticket.TicketID));
-			Assert.Null(UserEntity.Get(user.UserID));
+			Assert.True(UserEntity.Get(user.UserID).IsDeleted);
 			Assert.True(DepartmentEntity.Get(dept.DepartmentID).IsDeleted);
 		}
 	}

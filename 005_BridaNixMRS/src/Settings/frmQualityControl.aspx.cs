@@ -54,9 +54,8 @@ namespace BridaNix.MRS.Settings
 					ddlAgent.Items.Add(GlobalStrings.ChooseOne, "");
 					foreach (UserEntity user in users)
 					{
-						// The primary admin and agents that test true on the forward-email setting
-						// are left out of the list.
-						if (!UserSettingEntity.GetBoolSetting(user.UserID, UserSettingEntity.Keys.MonitorEmailAddress, false) &&
+						// The primary admin and agents already under review are left out of the list.
+						if (!UserSettingEntity.GetBoolSetting(user.UserID, UserSettingEntity.Keys.MonitorEnabled, false) &&
 							user.UserID != UserEntity.User_PrimaryAdmin)
 						{
 							string name = user.DisplayName;

@@ -208,7 +208,8 @@ namespace BridaNix.MRS.Settings.Organization
             // Deletion is handed to a client-side popup carrying the single checked DepartmentID,
             // so the transfer target is chosen there; this handler removes nothing itself and only
             // rebuilds the grid.
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "TransferWindow", string.Format("ShowDeleteTransferWindow('{0}');", WebPath.VirtualAppPath + "UserControls/Popups/frmDeleteTransfer.aspx?type=department&id=" + checkIDs[0]), true);
+            // A startup script, so that the site's script that opens the pop-up is loaded by then.
+            ScriptManager.RegisterStartupScript(this, GetType(), "TransferWindow", string.Format("ShowDeleteTransferWindow('{0}');", WebPath.VirtualAppPath + "UserControls/Popups/frmDeleteTransfer.aspx?type=department&id=" + checkIDs[0]), true);
             GenerateGrid();
         }
     }

@@ -237,7 +237,8 @@ namespace BridaNix.MRS.Settings.Organization
             }
 
             // Call the pop up to find a new owner of the selected groups
-            ScriptManager.RegisterClientScriptBlock(this, GetType(), "TransferWindow",
+            // A startup script, so that the site's script that opens the pop-up is loaded by then.
+            ScriptManager.RegisterStartupScript(this, GetType(), "TransferWindow",
                                                     string.Format("ShowDeleteTransferWindow('{0}');",
                                                                   WebPath.VirtualAppPath +
                                                                   "UserControls/Popups/frmDeleteTransfer.aspx?type=group&id=" +

@@ -92,7 +92,10 @@ namespace BridaNix.MRS.Settings.Organization
                 if (_userInGroupIndex == -2)
                 {
                     string sid = Request.QueryString["user"] ?? "-1";
-                    if (!Int32.TryParse(sid, out _userInGroupIndex))
+                    // The users-in-groups list names the user by userid: its place in the group.
+                    if (Request.QueryString["user"] == null && GetQueryInt("userid") != 0)
+                        _userInGroupIndex = Array.FindIndex(Instance.UsersInGroup, c => c.user.UserID == GetQueryInt("userid"));
+                    else if (!Int32.TryParse(sid, out _userInGroupIndex))
                     {
                         _userInGroupIndex = -1;
                     }
@@ -133,7 +136,18 @@ namespace BridaNix.MRS.Settings.Organization
         {
             // The session group settings are cached per request so all reads share one instance
             // and see entries added by Save.
-            get { return _instance ?? (_instance = frmGroup.SessionGroupSettings.GetInstance(InstanceID)); }
+            get
+            {
+                if (_instance == null)
+                {
+                    _instance = frmGroup.SessionGroupSettings.GetInstance(InstanceID);
+                    // Opened from the users-in-groups list (groupid and userid, no sguid): the
+                    // group is read into this form's session, as its group page does.
+                    if (_instance.group == null && GetQueryInt("groupid") != 0)
+                        _instance.LoadFromDatabase(GetQueryInt("groupid"));
+                }
+                return _instance;
+            }
         }
 
 

@@ -256,6 +256,7 @@ namespace BridaNix.MRS.HelperClasses
                         break;
 
                     case "Telerik.Web.UI.RadTabStrip":
+                    case "Telerik.WebControls.RadTabStrip":
                         BridaNix.HelperClasses.STRadHelper.Setup(control as RadTabStrip, (control as RadTabStrip).MultiPage, base.Page);
                         descend = false;
                         break;
