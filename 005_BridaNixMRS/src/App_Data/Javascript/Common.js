@@ -281,6 +281,34 @@ function SetChecked(formName, checked, prefix) {
 
 /* ---- Settings: organization ---- */
 
+/* Deleting a department or group (frmDepartments, frmGroups): the transfer pop-up asks where its
+ * tickets and chats go; the list is shown again when it closes. */
+function ShowDeleteTransferWindow(url) {
+    ShowGenericRadWindow(url, 250, 500, function () { location.href = location.href; });
+}
+
+/* The brand delete pop-up has closed: the brands list's refresh link (the pop-up's element) posts back. */
+function DeleteWindowClosed(popup) {
+    if (popup.element)
+        popup.element.click();
+}
+
+/* An agent's status (the active group lists), in a pop-up. */
+function ShowAgentStatusPopup(url) {
+    ShowGenericRadWindow(url, 400, 600);
+}
+
+/* A role's permission list (frmRole): choosing Custom, always its last entry, shows the area's
+ * check boxes (its page view) here, as the tab of the area is opened by the server only later. */
+function Dropdown_Changed(dropdown, area) {
+    if (dropdown.selectedIndex != dropdown.options.length - 1)
+        return;
+    var id = ('PageView' + area).toLowerCase();
+    $(dropdown).closest('[id$=MP1]').children().each(function () {
+        $(this).toggle(this.id.toLowerCase().slice(-id.length) == id);
+    });
+}
+
 /* ---- Settings: system ---- */
 
 /* ---- Web services and handlers ---- */

@@ -1,0 +1,5 @@
+<%@ Control Language="C#" Inherits="BridaNix.MRS.Common.Controls.ChooseBrandsList" CodeBehind="ChooseBrandsList.ascx.cs" %>
+<hc:SettingsContainer ID="BrandsListSettings" runat="server">
+    <hc:CheckBoxSetting ID="chkAllBrands" runat="server" LabelResourceID="@Brands" CheckBoxResourceID="@AllBrands" />
+    <hc:CheckBoxListSetting ID="chklistBrands" runat="server" />
+</hc:SettingsContainer>
