@@ -42,7 +42,7 @@ namespace BridaNix.MRS.UserControls.Popups
         {
             // A nonzero "sid" takes the save-and-close path; Save has an empty body, so this only
             // closes the popup.
-            if (Request.QueryInt("sid") != 0)
+            if (Request.QueryInt("sid", 0) != 0)
             {
                 Save();
 

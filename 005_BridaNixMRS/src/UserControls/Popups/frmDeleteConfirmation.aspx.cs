@@ -185,8 +185,8 @@ namespace BridaNix.MRS.UserControls.Popups
 		}
 		private void PrepareToDeleteNewsItem()
 		{
-			KbArticleEntity kb = KbArticleEntity.Get(PassedID);
-			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.NewsItemDeleteMessage, ((KbArticleEntity) kb).Subject);
+			NewsItemEntity item = NewsItemEntity.Get(PassedID);
+			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.NewsItemDeleteMessage, item.Subject);
 		}
 
 		private void PrepareToDeleteCategory()
