@@ -11,6 +11,12 @@ namespace BridaNix.MRS.Content.Controls
 {
     public class CannedReplyStatisticsPanel : System.Web.UI.WebControls.WebParts.WebPart
     {
+        /// <summary>
+        /// Mono's WebPart leaves Direction unimplemented (it throws when the part's tag is
+        /// written); the part keeps the page's direction.
+        /// </summary>
+        public override System.Web.UI.WebControls.ContentDirection Direction { get { return System.Web.UI.WebControls.ContentDirection.NotSet; } set { } }
+
         public CannedReplyEntity TheCannedReply { get; set; }
         public HyperGrid HyperGridStatSummary = new HyperGrid();
 

@@ -16,6 +16,12 @@ namespace BridaNix.MRS.Content.Controls
     public class KBStatisticsPanel : WebPart
     {
         /// <summary>
+        /// Mono's WebPart leaves Direction unimplemented (it throws when the part's tag is
+        /// written); the part keeps the page's direction.
+        /// </summary>
+        public override System.Web.UI.WebControls.ContentDirection Direction { get { return System.Web.UI.WebControls.ContentDirection.NotSet; } set { } }
+
+        /// <summary>
         /// Gets or sets the knowledge base article to display the statistics for
         /// </summary>
         public KbArticleEntity TheArticle { get; set; }

@@ -14,6 +14,12 @@ namespace BridaNix.MRS.Content.Controls
     public class NewsStatisticsPanel : WebPart
     {
         /// <summary>
+        /// Mono's WebPart leaves Direction unimplemented (it throws when the part's tag is
+        /// written); the part keeps the page's direction.
+        /// </summary>
+        public override System.Web.UI.WebControls.ContentDirection Direction { get { return System.Web.UI.WebControls.ContentDirection.NotSet; } set { } }
+
+        /// <summary>
         /// Gets or sets the news item to display the statistics for
         /// </summary>
         public NewsItemEntity TheNewsItem { get; set; }
