@@ -277,6 +277,104 @@ function SetChecked(formName, checked, prefix) {
 
 /* ---- Content: knowledge base, news, canned replies ---- */
 
+/* A list with a preview pane (InnerSplit master) shows the chosen row's page in the pane (once
+ * the page is loaded: the grid names its first row before the pane). */
+function NavPreviewPane(url) {
+    $(function () {
+        var pane = $('[id$=PreviewPane]');
+        var frame = pane.children('iframe');
+        if (!frame.length)
+            frame = $('<iframe style="width:100%;height:100%;border:0"></iframe>').appendTo(pane);
+        frame.attr('src', url);
+    });
+}
+
+/* An edit window that has saved calls this on the list that opened it: the list shows its grid
+ * again through its Refresh icon. */
+function UpdateGrid() {
+    $('[id$=RefreshIcon] a').click();
+}
+
+/* The folder trees of the Content section's panels: the KB panel's (its mini button bar calls
+ * OpenAddWindow and the like) and the canned replies panel's (OpenAddWindow2 ...). A folder node
+ * carries its folder's id (cid) and whether it may be edited or deleted; the node clicked last is
+ * the chosen folder, and the bar offers only what that folder allows. */
+function FolderBar(key) {
+    return $('.MiniButtonBar').has('a[onclick^="OpenAddWindow' + key + '("]');
+}
+
+function ChosenFolder(key) {
+    return FolderBar(key).nextAll('div').first().find('li.rtSelected');
+}
+
+function SetButtonVisibility(key) {
+    var folder = ChosenFolder(key), id = FolderBar(key).attr('id');
+    $.each({ Edit: 'canEdit', Delete: 'canDelete' }, function (button, attribute) {
+        var allowed = folder.attr(attribute) == 'true';
+        $('#' + id + '_' + button + '_Enabled').toggle(allowed);
+        $('#' + id + '_' + button + '_Disabled').toggle(!allowed);
+    });
+}
+
+$(document).on('click', '.MiniButtonBar ~ div li > a:not(.rtToggle)', function () {
+    var tree = $(this).closest('.MiniButtonBar ~ div');
+    var key = (tree.prevAll('.MiniButtonBar').first().find('a[onclick^="OpenAddWindow"]').attr('onclick') || '').match(/^OpenAddWindow(2?)\(/);
+    if (!key)
+        return;
+    tree.find('li.rtSelected').removeClass('rtSelected');
+    $(this).parent().addClass('rtSelected');
+    SetButtonVisibility(key[1]);
+});
+
+$(function () {
+    if (FolderBar('').length) SetButtonVisibility('');
+    if (FolderBar('2').length) SetButtonVisibility('2');
+});
+
+/* Opens a folder pop-up of the main screen for the chosen folder (query names its id); adding
+ * needs none (the new folder goes under the chosen one, or else the root). */
+function OpenFolderWindow(key, page, query) {
+    var id = ChosenFolder(key).attr('cid');
+    if (id || query == 'rootid')
+        OpenPopup(page + (id ? (page.indexOf('?') < 0 ? '?' : '&') + query + '=' + id : ''), 250, 500);
+}
+
+function OpenAddWindow() { OpenFolderWindow('', 'UserControls/Popups/frmKBCategory.aspx', 'rootid'); }
+function OpenEditWindow() { OpenFolderWindow('', 'UserControls/Popups/frmKBCategory.aspx', 'categoryid'); }
+function OpenDeleteWindow() { OpenFolderWindow('', 'UserControls/Popups/frmDeleteConfirmation.aspx?type=kbcategory', 'id'); }
+function OpenAddWindow2() { OpenFolderWindow('2', 'UserControls/Popups/frmCannedReplyCategory.aspx', 'rootid'); }
+function OpenEditWindow2() { OpenFolderWindow('2', 'UserControls/Popups/frmCannedReplyCategory.aspx', 'categoryid'); }
+function OpenDeleteWindow2() { OpenFolderWindow('2', 'UserControls/Popups/frmDeleteConfirmation.aspx?type=responsecategory', 'id'); }
+
+/* The edit windows of an article, a news item and a canned reply (Content/frmKBArticle.aspx,
+ * frmNewsItem.aspx, frmCannedReply.aspx). */
+function ContentItemType() {
+    var page = location.pathname.toLowerCase();
+    return page.indexOf('frmnewsitem') >= 0 ? 'newsitem' : page.indexOf('frmcannedreply') >= 0 ? 'cannedreply' : 'kbarticle';
+}
+
+/* Asks in a pop-up whether to delete the item; once it is deleted, the pop-up calls UpdateGrid on
+ * this window, which then updates the list that opened it and closes. */
+function DeleteReportPopup(id) {
+    window.UpdateGrid = function () {
+        try { if (window.opener && window.opener.UpdateGrid) window.opener.UpdateGrid(); } catch (e) { }
+        window.close();
+    };
+    OpenPopup('../UserControls/Popups/frmDeleteConfirmation.aspx?type=' + ContentItemType() + '&id=' + id, 200, 450);
+}
+
+/* Picks translations to link in a pop-up, which hands their ids back in the hidden field; the
+ * page then adds them to its list. */
+function AddTranslationPopup(id) {
+    var field = $('[id$=TranslationToAddField]')[0];
+    field.value = '';
+    var page = ContentItemType() == 'newsitem' ? 'frmAddNewsItemTranslationAssociation.aspx' : 'frmAddTranslationAssociation.aspx';
+    ShowGenericRadWindowByElement('../UserControls/Popups/' + page + '?id=' + id, 450, 600, field, function () {
+        if (field.value)
+            $('[id$=RefreshHiddenField]')[0].click();
+    });
+}
+
 /* ---- Reports and alerts ---- */
 
 /* ---- Settings: organization ---- */

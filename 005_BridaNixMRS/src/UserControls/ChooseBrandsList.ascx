@@ -1,0 +1,5 @@
+<%@ Control Language="C#" Inherits="BridaNix.MRS.UserControls.ChooseBrandsList" CodeBehind="ChooseBrandsList.ascx.cs" %>
+<hc:SettingsContainer ID="BrandsListSettings" runat="server">
+    <hc:CheckBoxSetting ID="chkAllBrands" runat="server" CheckBoxResourceID="@AllBrands" />
+    <hc:CheckBoxListSetting ID="chklistBrands" runat="server" LabelResourceID="@Brands" />
+</hc:SettingsContainer>
