@@ -302,6 +302,24 @@ HyperGrid.prototype.DoDoubleClick = function (grid, row) {
     $('#' + this.id + '_r' + row).dblclick();
 };
 
+/* A list with a preview pane (InnerSplit master) shows the chosen row's page in the pane (once
+ * the page is loaded: the grid names its first row before the pane). */
+function NavPreviewPane(url) {
+    $(function () {
+        var pane = $('[id$=PreviewPane]');
+        var frame = pane.children('iframe');
+        if (!frame.length)
+            frame = $('<iframe style="width:100%;height:100%;border:0"></iframe>').appendTo(pane);
+        frame.attr('src', url);
+    });
+}
+
+/* An edit window that has saved calls this on the list that opened it: the list shows its grid
+ * again through its Refresh icon. */
+function UpdateGrid() {
+    $('[id$=RefreshIcon] a').click();
+}
+
 /* The delete icon's confirmation: the question (its {0} the number of items), then the delete. */
 function ShowConfirmRadWindow(text, count, dontShowAgainKey, onConfirm) {
     if (confirm($('<div/>').html(text.replace('{0}', count)).text()))
@@ -375,24 +393,6 @@ function $vc(settings, focus) {
 /* ---- Who's On ---- */
 
 /* ---- Content: knowledge base, news, canned replies ---- */
-
-/* A list with a preview pane (InnerSplit master) shows the chosen row's page in the pane (once
- * the page is loaded: the grid names its first row before the pane). */
-function NavPreviewPane(url) {
-    $(function () {
-        var pane = $('[id$=PreviewPane]');
-        var frame = pane.children('iframe');
-        if (!frame.length)
-            frame = $('<iframe style="width:100%;height:100%;border:0"></iframe>').appendTo(pane);
-        frame.attr('src', url);
-    });
-}
-
-/* An edit window that has saved calls this on the list that opened it: the list shows its grid
- * again through its Refresh icon. */
-function UpdateGrid() {
-    $('[id$=RefreshIcon] a').click();
-}
 
 /* The folder trees of the Content section's panels: the KB panel's (its mini button bar calls
  * OpenAddWindow and the like) and the canned replies panel's (OpenAddWindow2 ...). A folder node
