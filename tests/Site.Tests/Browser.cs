@@ -103,6 +103,15 @@ namespace Site.Tests
             return match.Success ? WebUtility.HtmlDecode(match.Groups[1].Value) : null;
         }
 
+        /// <summary>
+        /// Calls a script service's method (a web service's or a page's) as the page's script proxy
+        /// does, with the arguments as JSON; Html holds the JSON answer.
+        /// </summary>
+        public void PostJson(string path, string json)
+        {
+            Read(client.PostAsync(path, new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result);
+        }
+
         private void Read(HttpResponseMessage response)
         {
             Url = response.RequestMessage.RequestUri;

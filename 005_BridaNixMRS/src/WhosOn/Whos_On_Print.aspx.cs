@@ -91,7 +91,8 @@ namespace BridaNix.MRS.WhosOn
             else
             {
                 tmr1.Enabled = false;
-                SetupForm();
+                if (CurrentSnapshot != null)
+                    SetupForm();
 
                 ScriptManager.RegisterClientScriptBlock(this.Page, GetType(), "CloseWindow", "window.close();", true);
             }

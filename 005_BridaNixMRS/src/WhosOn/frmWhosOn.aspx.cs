@@ -631,7 +631,6 @@ namespace BridaNix.MRS.WhosOn
 				bool Column = false;
 
 				// Column keys must match the values added to drpColumns in Page_Load.
-				// "ResolvedHostName" is added there, but this switch tests "HOSTNAME".
 				switch (mmd.TheSearch.SearchColumn.ToUpperInvariant())
 				{
 					case "INITIALPAGE":
@@ -881,7 +880,7 @@ namespace BridaNix.MRS.WhosOn
 				this.drpColumns.Items.Add(GlobalStrings.ChatStatus, "InviteStatus");
 				this.drpColumns.Items.Add(GlobalStrings.Country, "Country");				
 				this.drpColumns.Items.Add(GlobalStrings.CurrentPage, "CurrentPage");
-				this.drpColumns.Items.Add(GlobalStrings.HostName, "ResolvedHostName");
+				this.drpColumns.Items.Add(GlobalStrings.HostName, "HostName");
 				this.drpColumns.Items.Add(GlobalStrings.InitialPage, "InitialPage");
 				this.drpColumns.Items.Add(GlobalStrings.IPAddress, "IP");
 				this.drpColumns.Items.Add(GlobalStrings.Language, "Language");

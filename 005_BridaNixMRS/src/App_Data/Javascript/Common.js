@@ -374,6 +374,167 @@ function $vc(settings, focus) {
 
 /* ---- Who's On ---- */
 
+/* A SuperHyperGrid (the grid of a long list: the Who's On visitors) is the HyperGrid that reads its rows
+ * again from its web service (data-webservice, such as svcLocalGrid.GetData, with its data-key and
+ * data-session) every SuperHyperGridRefreshMS, so that new rows show: the rows from data-start are drawn
+ * again, keeping the ticked boxes and the chosen row, and the counter label (data-counter) is updated. */
+var SuperHyperGridRefreshMS = 10000;
+
+function SuperHyperGrid(id) {
+    HyperGrid.call(this, id);
+    var grid = this;
+    setTimeout(function () { grid.Refresh(); }, SuperHyperGridRefreshMS);
+}
+SuperHyperGrid.prototype = Object.create(HyperGrid.prototype);
+SuperHyperGrid.prototype.Refresh = function () {
+    var grid = this, element = $('#' + this.id), method = window, names = (element.attr('data-webservice') || '').split('.');
+    for (var i = 0; i < names.length && method; i++)
+        method = method[names[i]];
+    var next = function () { setTimeout(function () { grid.Refresh(); }, SuperHyperGridRefreshMS); };
+    if (!element.length || typeof method != 'function')
+        return;
+    var start = parseInt(element.attr('data-start'), 10) || 0;
+    method(element.attr('data-key'), element.attr('data-session'), start, start + 125, '', '', -1,
+        function (data) { grid.ShowRows(data); next(); }, next);
+};
+SuperHyperGrid.prototype.ShowRows = function (data) {
+    if (!data || !data.rows)
+        return;
+    var id = this.id, urls = this.urlColumns, body = $('#' + id + '_t > tbody'), selected = $('#' + id + '_SelectedRow');
+    var ticked = body.find('input:checkbox:checked').map(function () { return this.name; }).get();
+    body.empty();
+    $.each(data.rows, function (i, row) {
+        var tr = $('<tr/>', { id: id + '_r' + i, 'class': 'hgRow' + (i % 2 ? ' hgAlt' : '') + (row.n ? ' hgNew' : '') + (row.d ? ' hgDeleted' : '') + (row.uid == selected.val() ? ' hgSelected' : '') });
+        $.each(row.columns, function () {
+            // The service's grid has no name: its check boxes take this grid's, as the page posts them.
+            $('<td/>').addClass(this.c || '').html(this.v.replace(/(id|name)="_CB/g, '$1="' + id + '_CB')).appendTo(tr);
+        });
+        $.each(row.urls || [], function (u, url) {
+            if (urls[u])
+                urls[u][row.rowNumber] = url;
+        });
+        tr.click(function () {
+            $(this).addClass('hgSelected').siblings().removeClass('hgSelected');
+            selected.val(row.uid);
+            if (row.urls && row.urls.length && window.NavPreviewPane)
+                NavPreviewPane(row.urls[0]);
+        });
+        body.append(tr);
+    });
+    body.find('input:checkbox').each(function () { this.checked = $.inArray(this.name, ticked) >= 0; });
+    var counter = $('#' + this.id).attr('data-counter');
+    if (counter && data.labelText)
+        $('#' + counter).text(data.labelText);
+    if (data.additionalJavascript)
+        eval(data.additionalJavascript);
+};
+
+/* The grid writes a HyperGrid client object for every grid; a grid with a web service gets a SuperHyperGrid. */
+$(function () {
+    $('div[data-webservice]').each(function () {
+        if (this.getAttribute('data-webservice'))
+            window[this.id] = $.extend(new SuperHyperGrid(this.id), window[this.id]);
+    });
+});
+
+/* A list with a preview pane shows the chosen row's page in it (the content section's lists have it too). */
+window.NavPreviewPane = window.NavPreviewPane || function (url) {
+    var pane = $('[id$=PreviewPane]'), frame = pane.children('iframe');
+    if (!frame.length)
+        frame = $('<iframe style="width:100%;height:100%;border:0"></iframe>').appendTo(pane);
+    frame.attr('src', url);
+};
+
+/* The visitor list tells its preview pane the chosen visitor's new status (removed, purged). */
+function UpdatePreviewStatus(text) {
+    $('[id$=PreviewPane] iframe').contents().find('#PreviewPaneTrackState').text(text);
+}
+
+/* The Who's On preview prints its visitor with WhosOn/Whos_On_Print.aspx, which prints the preview's
+ * snapshot with the status shown (#PreviewPaneTrackState) and closes; other pages print as before. */
+var PrintPageInNewWindow = PrintInNewWindow;
+PrintInNewWindow = function (id) {
+    if (!/\/frmWhosOnPreview\.aspx$/i.test(window.location.pathname))
+        return PrintPageInNewWindow(id);
+    $(function () {
+        window.open('Whos_On_Print.aspx?statusText=' + encodeURIComponent($('#PreviewPaneTrackState').text()), 'WhosOnPrint', 'width=800,height=600,resizable=yes,scrollbars=yes');
+    });
+};
+
+/* Maps of a visitor (the preview's Map tab) or of all visitors (the density map), drawn with the map
+ * service the settings choose: MapControl writes STLoadMap for it (which sets map, and overlays for
+ * Virtual Earth). Without a map service nothing is drawn. */
+var map = null, overlays = [], LoadedMap = false;
+
+function MapCoordinatesLoc() {
+    this.Latitude = 0;
+    this.Longitude = 0;
+    this.Marker = null;
+}
+
+function STSetupMap() {
+    if (window.STLoadMap && !map)
+        STLoadMap();
+}
+
+function resizeCanvas() {
+    var canvas = $('#mapCanvas');
+    if (canvas.length)
+        canvas.height(Math.max($(window).height() - canvas.offset().top - 10, 200));
+}
+
+function addMapPin(latitude, longitude) {
+    var marker = new GMarker(new GLatLng(latitude, longitude));
+    map.addOverlay(marker);
+    return marker;
+}
+
+/* A pin that shows its visitor's address and place when clicked; the density map adds an invitation
+ * to chat (for agents who may invite) with the visitor's key. */
+function addClickableMapPin(latitude, longitude, ip, location, visitorId) {
+    var html = '<span class="GoogleMapCalloutIP">' + ip + '</span><br/><span class="GoogleMapCalloutCountry">' + location + '</span>';
+    if (visitorId && window.CanInviteChat)
+        html += '<br/><a href="#" onclick="ShowGenericRadWindow(\'../UserControls/Popups/frmInviteChat.aspx?type=invite&pushedIds=' + visitorId + '\', 320, 460, null); return false;">' + (window.MapInviteText || '') + '</a>';
+    if (!window.GMap2) {
+        var pin = new VEShape(VEShapeType.Pushpin, new VELatLong(latitude, longitude));
+        pin.SetTitle(ip);
+        pin.SetDescription(html);
+        map.AddShape(pin);
+        return pin;
+    }
+    var marker = addMapPin(latitude, longitude);
+    GEvent.addListener(marker, 'click', function () { marker.openInfoWindowHtml(html); });
+    return marker;
+}
+
+/* The density map: the map is drawn once, then each refresh adds the pins of new visitors and takes
+ * away those of visitors who left (the page's GetGeographicData). */
+var DensityMapPins = {};
+function btnRefreshClick() {
+    STSetupMap();
+    PageMethods.GetGeographicData(function (data) {
+        if (!map)
+            return;
+        $.each(data.ToRemove, function () {
+            var pin = DensityMapPins[this.VisitorID];
+            if (pin)
+                window.GMap2 ? map.removeOverlay(pin) : map.DeleteShape(pin);
+            delete DensityMapPins[this.VisitorID];
+        });
+        $.each(data.ToAdd, function () {
+            DensityMapPins[this.VisitorID] = addClickableMapPin(this.GeoData.Latitude, this.GeoData.Longitude, this.IPAddress, this.LocationString, this.VisitorID);
+        });
+    });
+}
+
+/* The preview's Map tab loads its map when it is shown: its hidden link posts back, and the answer runs
+ * STSetupMap and sets LoadedMap. */
+$(function () {
+    var link = $('a[id$=_MapLinkButton]');
+    if (link.length && !LoadedMap && link.closest('[id$=_PVMap]').css('display') != 'none')
+        eval(link.attr('href').replace(/^javascript:/, ''));
+});
+
 /* ---- Content: knowledge base, news, canned replies ---- */
 
 /* ---- Reports and alerts ---- */
