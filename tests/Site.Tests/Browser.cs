@@ -59,6 +59,19 @@ namespace Site.Tests
             Read(client.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(fields)).Result);
         }
 
+        /// <summary>
+        /// Calls a script service or page method as a page's script does: a JSON post with the
+        /// browser's cookies. Returns the answer's JSON; the page shown stays as it was.
+        /// </summary>
+        public string PostJson(string path, string json)
+        {
+            var response = client.PostAsync(path, new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result;
+            string text = response.Content.ReadAsStringAsync().Result;
+            if (!response.IsSuccessStatusCode)
+                throw new InvalidOperationException((int)response.StatusCode + " from " + path + ":\n" + text);
+            return text;
+        }
+
         /// <summary>The full name of the field or control whose name ends with the given one.</summary>
         private string Name(string end)
         {
@@ -101,15 +114,6 @@ namespace Site.Tests
         {
             var match = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
             return match.Success ? WebUtility.HtmlDecode(match.Groups[1].Value) : null;
-        }
-
-        /// <summary>
-        /// Calls a script service's method (a web service's or a page's) as the page's script proxy
-        /// does, with the arguments as JSON; Html holds the JSON answer.
-        /// </summary>
-        public void PostJson(string path, string json)
-        {
-            Read(client.PostAsync(path, new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result);
         }
 
         private void Read(HttpResponseMessage response)

@@ -77,11 +77,11 @@ namespace Site.Tests
                 using (var later = new Visitor(site))
                 {
                     later.Hit("http://shop.example/new", "New", "&firstrun=true");
-                    agent.PostJson("/Services/svcLocalGrid.asmx/GetData", "{\"key\":\"frmwhoson\",\"sessionKey\":\""
+                    string rows = agent.PostJson("/Services/svcLocalGrid.asmx/GetData", "{\"key\":\"frmwhoson\",\"sessionKey\":\""
                         + Regex.Match(agent.Html, "data-session=\"(\\w+)\"").Groups[1].Value
                         + "\",\"startRow\":0,\"endRow\":125,\"selectStart\":\"\",\"selectEnd\":\"\",\"activeRow\":-1}");
-                    Assert.Contains("\"uid\":\"" + later.Id + "\"", agent.Html);
-                    Assert.DoesNotContain(onPortal.Id, agent.Html);
+                    Assert.Contains("\"uid\":\"" + later.Id + "\"", rows);
+                    Assert.DoesNotContain(onPortal.Id, rows);
                 }
 
                 agent.Get("/WhosOn/frmWhosOnPreview.aspx?key=" + elsewhere.Id);
@@ -134,8 +134,7 @@ namespace Site.Tests
                 Assert.Contains("/WhosOn/frmWhosOnDensityMap.aspx", agent.Html);
                 agent.Get("/WhosOn/frmWhosOnDensityMap.aspx");
                 Assert.Contains("btnRefreshClick", agent.Html);
-                agent.PostJson("/WhosOn/frmWhosOnDensityMap.aspx/GetGeographicData", "{}");
-                Assert.Equal("{\"d\":{\"ToRemove\":[],\"ToAdd\":[]}}", agent.Html);
+                Assert.Equal("{\"d\":{\"ToRemove\":[],\"ToAdd\":[]}}", agent.PostJson("/WhosOn/frmWhosOnDensityMap.aspx/GetGeographicData", "{}"));
             }
         }
 
