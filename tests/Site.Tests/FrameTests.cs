@@ -23,6 +23,7 @@ namespace Site.Tests
             using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
             {
                 Panels(browser, "UserWorkspace", "WorkspaceNav", "AgentChatsNav", "WhosOnNav");
+                Panels(browser, "Content", "Nav", "Nav2", "Nav");
                 Panels(browser, "Reports", "Nav", "EventsTV");
             }
             using (var browser = site.SignIn("admin", SiteFixture.AdminPassword))

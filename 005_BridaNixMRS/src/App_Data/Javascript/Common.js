@@ -328,8 +328,10 @@ function ShowConfirmRadWindow(text, count, dontShowAgainKey, onConfirm) {
 }
 
 /* $find for the controls that the Telerik stand-ins render as plain elements: a context menu is shown at
- * the mouse until the next click. */
-if (window.$find) {
+ * the mouse until the next click. (Installed once the page has loaded, after the Ajax library.) */
+$(function () {
+    if (!window.$find)
+        return;
     var ComponentFind = $find;
     $find = function (id, parent) {
         var component = ComponentFind(id, parent);
@@ -345,7 +347,7 @@ if (window.$find) {
             }
         };
     };
-}
+});
 
 /* A menu item that carries a client-side command runs it instead of posting back. */
 $(document).on('click', 'li[clientsidecommand] > a', function () {
@@ -454,14 +456,6 @@ $(function () {
             window[this.id] = $.extend(new SuperHyperGrid(this.id), window[this.id]);
     });
 });
-
-/* A list with a preview pane shows the chosen row's page in it (the content section's lists have it too). */
-window.NavPreviewPane = window.NavPreviewPane || function (url) {
-    var pane = $('[id$=PreviewPane]'), frame = pane.children('iframe');
-    if (!frame.length)
-        frame = $('<iframe style="width:100%;height:100%;border:0"></iframe>').appendTo(pane);
-    frame.attr('src', url);
-};
 
 /* The visitor list tells its preview pane the chosen visitor's new status (removed, purged). */
 function UpdatePreviewStatus(text) {
