@@ -271,6 +271,24 @@ function SetChecked(formName, checked, prefix) {
 
 /* ---- Portal ---- */
 
+/* The portal's language list (CustomerEntry master): keeps the chosen language in the cookie the
+   server reads it from, then shows the page again in that language. */
+function LanguageChanged() {
+    var list = document.getElementById('PortalLanguageList');
+    var expires = new Date();
+    expires.setFullYear(expires.getFullYear() + 10);
+    document.cookie = 'SelectedLanguage=' + encodeURIComponent(list.value) + '; path=/; expires=' + expires.toUTCString();
+    location.reload();
+}
+
+/* The new ticket's subject and message ask the page's hidden KBSearchLinkButton for the articles
+   that may answer them (its update panel posts back in the background; one at a time). */
+function SuggestKBArticles() {
+    var link = $("a[id$='KBSearchLinkButton']")[0];
+    if (link && !Sys.WebForms.PageRequestManager.getInstance().get_isInAsyncPostBack())
+        link.click();
+}
+
 /* ---- Chat ---- */
 
 /* ---- Who's On ---- */
