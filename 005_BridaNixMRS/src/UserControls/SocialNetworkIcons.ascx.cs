@@ -11,6 +11,12 @@ namespace BridaNix.MRS.UserControls
     public class SocialNetworkIcons: System.Web.UI.WebControls.WebParts.WebPart
     {
         protected SocialCollection socials = new SocialCollection();
+
+        /// <summary>
+        /// Mono's WebPart leaves Direction unimplemented (it throws when the part's tag is
+        /// written); the part keeps the page's direction.
+        /// </summary>
+        public override ContentDirection Direction { get { return ContentDirection.NotSet; } set { } }
         public int TableColumns = 5;
         public bool RenderAsTable;
         public bool IncludeTextInTable = true;
