@@ -26,13 +26,12 @@ namespace BridaNix.MRS.Main
                     if (UserHelper.PortalUser.UserData.Email.HasValue())
                     {
                         // The warning links back here with resend=true, and only when some portal
-                        // feature is blocked or needs verification. Otherwise an unverified user
-                        // gets no prompt.
-                        if (Global.Settings.DB_WebSupportChatSystemRestriction == RolePermissionTypes.Nobody ||
+                        // feature needs verification. Otherwise an unverified user gets no prompt.
+                        if (Global.Settings.DB_WebSupportChatSystemRestriction == RolePermissionTypes.VerifiedUsers ||
                             EffectiveRolePermissions.KBRequiresVerification() ||
                             EffectiveRolePermissions.NewsRequiresVerification() ||
-                            Global.Settings.DB_WebSupportNewTicketRestriction == RolePermissionTypes.Nobody || 
-                            Global.Settings.DB_WebSupportViewTicketRestriction == RolePermissionTypes.Nobody)
+                            Global.Settings.DB_WebSupportNewTicketRestriction == RolePermissionTypes.VerifiedUsers || 
+                            Global.Settings.DB_WebSupportViewTicketRestriction == RolePermissionTypes.VerifiedUsers)
                         {
                             ResultFailure = String.Format(Data.Strings.Main.Default.VerificationRequired, "default.aspx?resend=true");
                         }

@@ -33,7 +33,7 @@ namespace BridaNix.MRS.Main.TicketPanels
 
 		private void StartButton_Click(object sender, EventArgs e)
 		{
-			Page.Response.Redirect(WebPath.VirtualAppPath + "frmTicket.aspx");
+			Page.Response.Redirect(WebPath.VirtualAppPath + "Main/frmNewTicket.aspx");
 		}
 
 		protected override void OnLoad(EventArgs e)

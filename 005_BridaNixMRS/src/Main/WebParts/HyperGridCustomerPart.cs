@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Web.UI;
+using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using EvbeDex.Common;
 using EvbeDex.HyperControls;
@@ -15,6 +16,12 @@ namespace BridaNix.MRS.Main.WebParts
 	public abstract class HyperGridCustomerPart : WebPart
 	{
 		private bool _AllowPaging = true;
+
+		/// <summary>
+		/// Mono's WebPart leaves Direction unimplemented (it throws when the part's tag is
+		/// written); the part keeps the page's direction.
+		/// </summary>
+		public override ContentDirection Direction { get { return ContentDirection.NotSet; } set { } }
 
 		protected HyperGrid HyperGrid1 = new HyperGrid();
 		protected HyperPager HyperPager1 = new HyperPager();
