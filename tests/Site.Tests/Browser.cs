@@ -97,6 +97,25 @@ namespace Site.Tests
             return fields;
         }
 
+        /// <summary>
+        /// Posts the form back as a browser does a form with a file input: as multipart form data,
+        /// with the given file in the input named by its end.
+        /// </summary>
+        public void PostFile(string eventTarget, string fileInput, string fileName, string fileContent, params string[] nameValuePairs)
+        {
+            var fields = Fields();
+            fields["__EVENTTARGET"] = eventTarget == null ? "" : Name(eventTarget);
+            fields["__EVENTARGUMENT"] = "";
+            for (int i = 0; i < nameValuePairs.Length; i += 2)
+                fields[Name(nameValuePairs[i])] = nameValuePairs[i + 1];
+            var form = new MultipartFormDataContent();
+            foreach (var field in fields)
+                form.Add(new StringContent(field.Value), field.Key);
+            form.Add(new StringContent(fileContent), Name(fileInput), fileName);
+            string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
+            Read(client.PostAsync(new Uri(Url, action), form).Result);
+        }
+
         private static string Attribute(string tag, string name)
         {
             var match = Regex.Match(tag, "\\s" + name + "=\"([^\"]*)\"");
