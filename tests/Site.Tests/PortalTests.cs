@@ -414,8 +414,7 @@ namespace Site.Tests
         /// the administrator's portal settings as the settings screens store them (registration
         /// without captcha, tickets from visitors, the outgoing mail server, a survey after the
         /// sales department's tickets), and the site is restarted so that it reads them, as after
-        /// a change of its settings file. The fixture copies the site without App_Data/Config, so
-        /// the list of social sites the site ships there is copied too.
+        /// a change of its settings file.
         /// </summary>
         private void Prepare()
         {
@@ -442,9 +441,6 @@ namespace Site.Tests
                     "VALUES (" + survey + ", 1, 'Was your problem solved?', 1, UTC_TIMESTAMP(), UTC_TIMESTAMP(), 1, 0, 1)");
                 server.Scalar("UPDATE st_Departments SET SurveyDefinitionIDAfterTicket = " + survey + " WHERE DepartmentID = 2");
 
-                string repo = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(PortalTests).Assembly.Location), "../../../.."));
-                string config = Path.Combine(server.SiteFolder, "App_Data", "Config");
-                File.Copy(Path.Combine(repo, "005_BridaNixMRS", "src", "App_Data", "Config", "SocialNetworks.xml"), Path.Combine(config, "SocialNetworks.xml"), true);
                 File.SetLastWriteTimeUtc(Path.Combine(server.SiteFolder, "web.config"), DateTime.UtcNow);
                 prepared = true;
 

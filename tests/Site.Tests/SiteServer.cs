@@ -40,7 +40,9 @@ namespace Site.Tests
 
             SiteFolder = Path.Combine(Folder, "site");
             string serverFolder = Path.Combine(Folder, "server");
-            Copy(site, SiteFolder, new[] { "Config", "Logs", "Spool", "Temp" }.Select(d => Path.Combine(site, "App_Data", d)).ToArray());
+            // The site's run-time data stays behind; of its Config folder only what the site ships.
+            Copy(site, SiteFolder, new[] { "Logs", "Spool", "Temp" }.Select(d => Path.Combine(site, "App_Data", d)).ToArray());
+            File.Delete(Path.Combine(SiteFolder, "App_Data", "Config", "SystemSettings.xml"));
             Copy(server, serverFolder);
 
             int port = FreePort();
