@@ -30,11 +30,16 @@ namespace BridaNix.HelperClasses
             control.Skin = page != null && !string.IsNullOrEmpty(page.Theme) ? page.Theme : UserHelper.SelectedSkin;
         }
 
+        /// <summary>
+        /// The first tab and page view are selected on the first request, and the tab captions
+        /// translated, by RadHelper's tab strip setup; then the site's skin is set.
+        /// </summary>
         public static void Setup(RadTabStrip tabStrip, RadMultiPage multiPage, Page page)
         {
+            if (tabStrip == null)
+                return;
+            RadHelper.SetupInternal(tabStrip, multiPage, page);
             SetSkin(tabStrip, page);
-            if (tabStrip != null && multiPage != null)
-                tabStrip.MultiPageID = multiPage.ID;
         }
 
         public static void Setup(RadCalendar control, Page page) { SetSkin(control, page); }

@@ -283,4 +283,9 @@ function SetChecked(formName, checked, prefix) {
 
 /* ---- Settings: system ---- */
 
+/* A settings pop-up (signature, spool message) in a window of the given width and height. */
+function PopupWindow(url, width, height) {
+    return OpenPopup(url, height || 600, width || 800);
+}
+
 /* ---- Web services and handlers ---- */

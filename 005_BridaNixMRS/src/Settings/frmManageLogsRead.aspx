@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="BridaNix.MRS.Settings.frmManageLogsRead" CodeBehind="frmManageLogsRead.aspx.cs" %>

@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="BridaNix.MRS.Settings.frmSpoolMessage" CodeBehind="frmSpoolMessage.aspx.cs" %>
