@@ -43,7 +43,14 @@ namespace BridaNix.HelperClasses
         }
 
         public static void Setup(RadCalendar control, Page page) { SetSkin(control, page); }
-        public static void Setup(RadMenu control, Page page) { SetSkin(control, page); }
+        /// <summary>The menu's captions are translated, and its client commands made links, by RadHelper's menu setup.</summary>
+        public static void Setup(RadMenu control, Page page)
+        {
+            if (control == null)
+                return;
+            RadHelper.SetupInternal(control, page);
+            SetSkin(control, page);
+        }
         public static void Setup(RadPanelBar control, Page page) { SetSkin(control, page); }
         public static void Setup(RadTreeView control, Page page) { SetSkin(control, page); }
         public static void Setup(RadSplitter control, Page page) { SetSkin(control, page); }

@@ -288,4 +288,16 @@ function PopupWindow(url, width, height) {
     return OpenPopup(url, height || 600, width || 800);
 }
 
+/* The token picker and the new token pop-up hand the chosen token to their opener's box, then close. */
+function SetTokenResult(token) {
+    ReturnData(token);
+    ClosePopup(token);
+}
+
+/* The live chat link's script generator, for the link this page edits (chatimageconfigid in its address). */
+function GenerateLiveChatScript() {
+    var id = /[?&]chatimageconfigid=(\d+)/i.exec(location.search);
+    PopupWindow('Modals/frmGenerateLiveChatScript.aspx?chatconfigid=' + (id ? id[1] : 0), 700, 500);
+}
+
 /* ---- Web services and handlers ---- */
