@@ -300,4 +300,14 @@ function GenerateLiveChatScript() {
     PopupWindow('Modals/frmGenerateLiveChatScript.aspx?chatconfigid=' + (id ? id[1] : 0), 700, 500);
 }
 
+/* After a partial update: the tab strips are drawn by the server with their selected tab, so only the
+   condition grid's buttons (#GridButtons) follow it, shown on any tab but the first. */
+function TabChanged() {
+    $('#GridButtons').css('display', $('.TabStrip li.rtsSelected').index() > 0 ? '' : 'none');
+}
+
+function SelectTab(index) {
+    TabChanged();
+}
+
 /* ---- Web services and handlers ---- */
