@@ -310,4 +310,25 @@ function SelectTab(index) {
     TabChanged();
 }
 
+/* Surveys: the saved survey being edited ("s" in the address) shows its preview, whose edit goes back
+   to it; a survey deleted from its preview goes back to the list. */
+function SetButtonVisibility() {
+    TabChanged();
+}
+
+function SurveyPreview() {
+    var id = /[?&]s=(\d+)/.exec(location.search);
+    if (id)
+        location.href = 'frmSurveyPreview.aspx?surveyid=' + id[1];
+}
+
+function SurveyEdit() {
+    var id = /[?&]surveyid=(\d+)/i.exec(location.search);
+    location.href = 'frmSurvey.aspx?s=' + (id ? id[1] : '');
+}
+
+function DeletePageUpdate() {
+    location.href = 'frmSurveys.aspx';
+}
+
 /* ---- Web services and handlers ---- */
