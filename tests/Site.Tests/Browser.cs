@@ -46,7 +46,7 @@ namespace Site.Tests
         /// <summary>
         /// Posts the form back. Names are given by their end ("SaveIcon" stands for
         /// "ctl00$BPH$SaveIcon"), as the page's naming containers make the rest; "__EVENTARGUMENT"
-        /// gives the argument of the post back.
+        /// gives the argument of the post back; a null value leaves the field out (an unticked box).
         /// </summary>
         public void Post(string eventTarget, params string[] nameValuePairs)
         {
@@ -54,7 +54,10 @@ namespace Site.Tests
             fields["__EVENTTARGET"] = eventTarget == null ? "" : Name(eventTarget);
             fields["__EVENTARGUMENT"] = "";
             for (int i = 0; i < nameValuePairs.Length; i += 2)
-                fields[Name(nameValuePairs[i])] = nameValuePairs[i + 1];
+                if (nameValuePairs[i + 1] == null)
+                    fields.Remove(Name(nameValuePairs[i]));
+                else
+                    fields[Name(nameValuePairs[i])] = nameValuePairs[i + 1];
             string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
             Read(client.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(fields)).Result);
         }

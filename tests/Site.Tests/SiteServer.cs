@@ -40,7 +40,7 @@ namespace Site.Tests
 
             SiteFolder = Path.Combine(Folder, "site");
             string serverFolder = Path.Combine(Folder, "server");
-            Copy(site, SiteFolder, new[] { "Config", "Logs", "Spool", "Temp" }.Select(d => Path.Combine(site, "App_Data", d)).ToArray());
+            Copy(site, SiteFolder, new[] { "Config/SystemSettings.xml", "Logs", "Spool", "Temp" }.Select(d => Path.Combine(site, "App_Data", d)).ToArray());
             Copy(server, serverFolder);
 
             int port = FreePort();
@@ -158,7 +158,8 @@ namespace Site.Tests
         {
             Directory.CreateDirectory(to);
             foreach (string file in Directory.GetFiles(from))
-                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+                if (!skipped.Contains(file))
+                    File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
             foreach (string dir in Directory.GetDirectories(from))
                 if (!skipped.Contains(dir))
                     Copy(dir, Path.Combine(to, Path.GetFileName(dir)), skipped);

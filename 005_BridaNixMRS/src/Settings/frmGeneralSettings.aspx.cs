@@ -280,9 +280,9 @@ namespace BridaNix.MRS.Settings
             // Get the file names.  They are the skin names, and they should be the skin keys as well.
             foreach (string dir in directories)
             {
-                // The skin name is the last path segment after the final backslash, and it is used
-                // as both the text and the key.
-                int filenameSeparator = dir.LastIndexOf("\\");
+                // The skin name is the last path segment after the final path separator, and it is
+                // used as both the text and the key.
+                int filenameSeparator = dir.LastIndexOfAny(new[] { '\\', '/' });
                 string name = dir.Substring(filenameSeparator + 1);
 
                 ddlSkin.Items.Add(new ListItem(name, name));

@@ -137,12 +137,12 @@ namespace BridaNix.MRS.Settings
             language.IsDefault = chkDefaultLanguage.Checked;
             language.IsVisible = chkVisible.Checked;
 
-            // Compares display names against every stored language after the fields above are
-            // filled. Any match stops the save with a message.
+            // Compares display names against every other stored language after the fields above
+            // are filled. Any match stops the save with a message.
             foreach (LanguageEntity entity in LanguageEntity.GetAll())
             {
                 var languageToAdd = System.Globalization.CultureInfo.GetCultureInfo(language.FullCultureName).DisplayName;
-                if (System.Globalization.CultureInfo.GetCultureInfo(entity.FullCultureName).DisplayName.EqualsInvariant(languageToAdd))
+                if (entity.LanguageID != language.LanguageID && System.Globalization.CultureInfo.GetCultureInfo(entity.FullCultureName).DisplayName.EqualsInvariant(languageToAdd))
                 {
                     ResultFailure = GlobalStrings.LanguageSupported;
                     return;

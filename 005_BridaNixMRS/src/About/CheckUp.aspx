@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="BridaNix.MRS.About.CheckUp" CodeBehind="CheckUp.aspx.cs" %>
