@@ -43,12 +43,17 @@ namespace BridaNix.HelperClasses
         }
 
         public static void Setup(RadCalendar control, Page page) { SetSkin(control, page); }
-        /// <summary>The menu's captions are translated, and its client commands made links, by RadHelper's menu setup.</summary>
+        /// <summary>
+        /// The menu's captions are translated, and its links and client commands set, by RadHelper's
+        /// menu setup on the first request; the items keep them in their view state, and a second
+        /// setup would put the application path before the links again.
+        /// </summary>
         public static void Setup(RadMenu control, Page page)
         {
             if (control == null)
                 return;
-            RadHelper.SetupInternal(control, page);
+            if (page == null || !page.IsPostBack)
+                RadHelper.SetupInternal(control, page);
             SetSkin(control, page);
         }
         public static void Setup(RadPanelBar control, Page page) { SetSkin(control, page); }
