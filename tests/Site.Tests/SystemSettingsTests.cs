@@ -77,9 +77,10 @@ namespace Site.Tests
         }
 
         /// <summary>
-        /// The e-mail settings keep the auto-responder exclusions and delivery delay; a template
-        /// whose body lacks its required variable is refused, then saved; a second signature for
-        /// everyone is refused, one for a department is saved and listed.
+        /// The e-mail settings keep the auto-responder exclusions and delivery delay; the templates'
+        /// list opens each one; a template whose body lacks its required variable is refused, then
+        /// saved; a second signature for everyone is refused, one for a department is saved and
+        /// listed.
         /// </summary>
         [Fact]
         public void EmailSettingsTemplatesAndSignatures()
@@ -92,8 +93,9 @@ namespace Site.Tests
                 Assert.Equal("noreply@example.com", Setting("autoresponderexclusions"));
                 Assert.Equal("7", Setting("emaildeliverydelay"));
 
+                // A row opens its template on a double click, at the address the site resolves.
                 browser.Get("/Settings/frmEmailTemplates.aspx");
-                Assert.Contains("/Settings/frmEmailTemplate.aspx?edit=AutoClose", browser.Html);
+                Assert.Contains("ondblclick=\"window.location.href=&#39;/Settings/frmEmailTemplate.aspx?edit=AutoClose&#39;;\"", browser.Html);
                 browser.Get("/Settings/frmEmailTemplate.aspx?edit=GetTickets");
                 browser.Post("SaveIcon", "txtSubject_SettingText", "Your tickets", "RadText", "Here they are");
                 Refused(browser, "TicketList");
