@@ -160,7 +160,8 @@ namespace Site.Tests
         {
             Directory.CreateDirectory(to);
             foreach (string file in Directory.GetFiles(from))
-                File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
+                if (!skipped.Contains(file))
+                    File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
             foreach (string dir in Directory.GetDirectories(from))
                 if (!skipped.Contains(dir))
                     Copy(dir, Path.Combine(to, Path.GetFileName(dir)), skipped);

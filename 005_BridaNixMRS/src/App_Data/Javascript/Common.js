@@ -681,4 +681,52 @@ function Dropdown_Changed(dropdown, area) {
 
 /* ---- Settings: system ---- */
 
+/* A settings pop-up (signature, spool message) in a window of the given width and height. */
+function PopupWindow(url, width, height) {
+    return OpenPopup(url, height || 600, width || 800);
+}
+
+/* The token picker and the new token pop-up hand the chosen token to their opener's box, then close. */
+function SetTokenResult(token) {
+    ReturnData(token);
+    ClosePopup(token);
+}
+
+/* The live chat link's script generator, for the link this page edits (chatimageconfigid in its address). */
+function GenerateLiveChatScript() {
+    var id = /[?&]chatimageconfigid=(\d+)/i.exec(location.search);
+    PopupWindow('Modals/frmGenerateLiveChatScript.aspx?chatconfigid=' + (id ? id[1] : 0), 700, 500);
+}
+
+/* After a partial update: the tab strips are drawn by the server with their selected tab, so only the
+   condition grid's buttons (#GridButtons) follow it, shown on any tab but the first. */
+function TabChanged() {
+    $('#GridButtons').css('display', $('.TabStrip li.rtsSelected').index() > 0 ? '' : 'none');
+}
+
+function SelectTab(index) {
+    TabChanged();
+}
+
+/* Surveys: the saved survey being edited ("s" in the address) shows its preview, whose edit goes back
+   to it; a survey deleted from its preview goes back to the list. */
+function SetButtonVisibility() {
+    TabChanged();
+}
+
+function SurveyPreview() {
+    var id = /[?&]s=(\d+)/.exec(location.search);
+    if (id)
+        location.href = 'frmSurveyPreview.aspx?surveyid=' + id[1];
+}
+
+function SurveyEdit() {
+    var id = /[?&]surveyid=(\d+)/i.exec(location.search);
+    location.href = 'frmSurvey.aspx?s=' + (id ? id[1] : '');
+}
+
+function DeletePageUpdate() {
+    location.href = 'frmSurveys.aspx';
+}
+
 /* ---- Web services and handlers ---- */
