@@ -30,15 +30,32 @@ namespace BridaNix.HelperClasses
             control.Skin = page != null && !string.IsNullOrEmpty(page.Theme) ? page.Theme : UserHelper.SelectedSkin;
         }
 
+        /// <summary>
+        /// The first tab and page view are selected on the first request, and the tab captions
+        /// translated, by RadHelper's tab strip setup; then the site's skin is set.
+        /// </summary>
         public static void Setup(RadTabStrip tabStrip, RadMultiPage multiPage, Page page)
         {
+            if (tabStrip == null)
+                return;
+            RadHelper.SetupInternal(tabStrip, multiPage, page);
             SetSkin(tabStrip, page);
-            if (tabStrip != null && multiPage != null)
-                tabStrip.MultiPageID = multiPage.ID;
         }
 
         public static void Setup(RadCalendar control, Page page) { SetSkin(control, page); }
-        public static void Setup(RadMenu control, Page page) { SetSkin(control, page); }
+        /// <summary>
+        /// The menu's captions are translated, and its links and client commands set, by RadHelper's
+        /// menu setup on the first request; the items keep them in their view state, and a second
+        /// setup would put the application path before the links again.
+        /// </summary>
+        public static void Setup(RadMenu control, Page page)
+        {
+            if (control == null)
+                return;
+            if (page == null || !page.IsPostBack)
+                RadHelper.SetupInternal(control, page);
+            SetSkin(control, page);
+        }
         public static void Setup(RadPanelBar control, Page page) { SetSkin(control, page); }
         public static void Setup(RadTreeView control, Page page) { SetSkin(control, page); }
         public static void Setup(RadSplitter control, Page page) { SetSkin(control, page); }
