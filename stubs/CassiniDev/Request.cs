@@ -40,6 +40,9 @@ namespace CassiniDev
         private readonly List<string[]> _responseHeaders = new List<string[]>();
         private readonly MemoryStream _responseBody = new MemoryStream();
         private bool _headersSent;
+        // Set when the page closes the connection itself (Response.Close); what ASP.NET sends
+        // after that goes nowhere, as it would on a closed socket.
+        private bool _closed;
 
         public string RedirectTo { get; }
 
@@ -241,6 +244,8 @@ namespace CassiniDev
         public override void FlushResponse(bool finalFlush)
         {
             Started = true;
+            if (_closed)
+                return;
             if (!_headersSent)
             {
                 _connection.WriteHeaders(_status, _statusDescription, _responseHeaders.ToArray(),
@@ -255,8 +260,18 @@ namespace CassiniDev
         }
 
         public override bool HeadersSent() => _headersSent;
-        public override bool IsClientConnected() => true;
-        public override void CloseConnection() => _connection.Close();
-        public override void EndOfRequest() => _connection.Close();
+        public override bool IsClientConnected() => !_closed;
+
+        public override void CloseConnection()
+        {
+            _closed = true;
+            _connection.Close();
+        }
+
+        public override void EndOfRequest()
+        {
+            if (!_closed)
+                _connection.Close();
+        }
     }
 }

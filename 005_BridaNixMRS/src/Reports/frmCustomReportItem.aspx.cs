@@ -252,6 +252,9 @@ namespace BridaNix.MRS.Reports
             }
             report = ReportingEngine.GetReport(ddlReportItem.SelectedValue);
             ClearAll();
+            // No report chosen yet ("Choose one"): no options to offer.
+            if (report == null)
+                return;
             //Populate and display dropboxes according to user selection
             for (int x = 0; x < report.UsedDefinition.RptOptions.Count; x++)
             {

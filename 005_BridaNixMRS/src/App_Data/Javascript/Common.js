@@ -649,6 +649,86 @@ function AddTranslationPopup(id) {
 
 /* ---- Reports and alerts ---- */
 
+/* The report viewer's icons (Reports/ViewReport): print preview, export, e-mail and new favourite of the
+ * report shown, given by its id and type (reportitem, favorite or custom). */
+function PrintReport(type, id) {
+    window.open('frmPrintPreview.aspx?type=' + type + '&reportId=' + id, '_blank', 'width=800,height=600,resizable=yes,scrollbars=yes');
+}
+
+function ExportReportPopup(id, type) {
+    OpenPopup('../UserControls/Popups/frmExportReport.aspx?reportID=' + id + '&reportType=' + type, 200, 450);
+}
+
+function EmailReportPopup(id, type) {
+    OpenPopup('../UserControls/Popups/frmEmailReport.aspx?reportID=' + id + '&reportType=' + type, 500, 550);
+}
+
+function AddFavoritePopup(id) {
+    OpenPopup('../UserControls/Popups/frmAddFavoriteReport.aspx?reportID=' + id, 450, 550);
+}
+
+/* The alerts list (Alerts/frmAlerts): a new alert is named and typed in frmNewAlert, which hands back the
+ * address of the alert's page (into the list's hidden field); the list goes there. */
+function NewAlert() {
+    var level = /[?&]level=system/.test(location.search) ? 'system' : 'user';
+    var field = $('[id$=HiddenFieldEditUrl]')[0];
+    field.value = '';
+    ShowGenericRadWindowByElement('frmNewAlert.aspx?level=' + level, 300, 500, field, function () {
+        if (field.value)
+            location.href = field.value;
+    });
+}
+
+/* An alert's condition (Alerts/frmAlert): the second value shows for the comparisons that take two. */
+function CheckCondition(listId, secondId) {
+    var type = $('#' + listId).val();
+    $('#' + secondId).toggle(type == 'Between' || type == 'Outside');
+}
+
+/* The events panel's folder buttons (EventsPanel): a new folder, or the folder node last clicked renamed or
+ * deleted, at that node's level (user or system), in frmEventGroup. */
+var EventFolderNode = $();
+$(document).on('click', '[id$=EventsTV] li > a', function () {
+    EventFolderNode = $(this).parent();
+});
+
+function EventFolderPopup(action) {
+    var level = EventFolderNode.attr('level') || 'user';
+    var folder = EventFolderNode.attr('folder');
+    if (action && (!folder || EventFolderNode.attr('canEdit') == 'false'))
+        return;
+    OpenPopup('UserControls/Popups/frmEventGroup.aspx?level=' + level + (action ? '&' + action + '=' + encodeURIComponent(folder) : ''), 200, 420);
+}
+
+function AddFolder() {
+    EventFolderPopup(null);
+}
+
+function EditFolder() {
+    EventFolderPopup('editfolder');
+}
+
+function DeleteFolder() {
+    EventFolderPopup('deletefolder');
+}
+
+/* The reminders pop-up (Alerts/frmAlertPopup): a reminder clicked in a list is ticked alone and its text shown. */
+function SelectReminder(grid, id, link) {
+    var box = '_CB64_' + btoa(id).replace(/=/g, '-').replace(/\+/g, '.').replace(/\//g, '~');
+    $('input[type=checkbox][id*=' + grid + '_CB]').each(function () {
+        this.checked = this.id.slice(-box.length) == box;
+    });
+    $('[id$=' + link + ']')[0].click();
+}
+
+function ItemSelectedUser(id) {
+    SelectReminder('HyperGridUser', id, 'lnkItemSelectedUser');
+}
+
+function ItemSelectedSystem(id) {
+    SelectReminder('HyperGridSystem', id, 'lnkItemSelectedSystem');
+}
+
 /* ---- Settings: organization ---- */
 
 /* Deleting a department or group (frmDepartments, frmGroups): the transfer pop-up asks where its

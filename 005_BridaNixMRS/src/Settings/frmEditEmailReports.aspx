@@ -1,0 +1,26 @@
+<%@ Page Language="C#" Inherits="BridaNix.MRS.Settings.frmEditEmailReports" CodeBehind="frmEditEmailReports.aspx.cs" MasterPageFile="~/MasterPages/Horizon/Inner.master" %>
+<asp:Content ContentPlaceHolderID="BPH" runat="server">
+    <asp:UpdatePanel ID="UpdatePanel3" runat="server">
+        <ContentTemplate>
+            <ev:ButtonBarIcon ID="NewIcon" runat="server" ResourceIDGlobal="ButtonBar_New" OnClick="NewIcon_Click" />
+            <ev:ButtonBarIcon ID="SendNowButton" runat="server" ResourceIDGlobal="ButtonBar_SendNow" OnClick="SendNowIcon_Click" />
+            <ev:ButtonBarEditIcon ID="EditIcon" runat="server" HyperGridControl="HyperGrid1" NavigateTarget="doubleclick" />
+            <ev:ButtonBarDeleteIcon ID="DeleteIcon" runat="server" HyperGridControl="HyperGrid1" OnClick="DeleteIcon_Click" />
+        </ContentTemplate>
+    </asp:UpdatePanel>
+</asp:Content>
+<asp:Content ContentPlaceHolderID="MPH" runat="server">
+    <ev:HyperContextMenu ID="HyperContextMenu1" runat="server" />
+    <asp:UpdatePanel ID="UpdatePanel1" runat="server">
+        <ContentTemplate>
+            <hc:HyperGrid ID="HyperGrid1" runat="server" OnRegenerateGrid="HyperGrid1_RegenerateGrid" />
+        </ContentTemplate>
+    </asp:UpdatePanel>
+</asp:Content>
+<asp:Content ContentPlaceHolderID="NavPH" runat="server">
+    <asp:UpdatePanel ID="UpdatePanel2" runat="server">
+        <ContentTemplate>
+            <hc:HyperPager ID="HyperPager1" runat="server" HyperGridControl="HyperGrid1" />
+        </ContentTemplate>
+    </asp:UpdatePanel>
+</asp:Content>
