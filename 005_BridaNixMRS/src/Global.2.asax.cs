@@ -360,6 +360,8 @@ namespace BridaNix.MRS
         private static void LoadReportEngine()
         {
             EvbeDex.ReportEngine.ReportingEngine.TemporaryDirectory = GlobalSettings.DynamicSiteInfo.TempDirectory;
+            // The engine writes its chart images and export files there.
+            System.IO.Directory.CreateDirectory(GlobalSettings.DynamicSiteInfo.TempDirectory);
             EvbeDex.ReportEngine.ReportingEngine.ConfigDirectory = WebPath.PhysicalAppPath + @"App_Data\Definitions\";
 
             // Hook onto the report engine to receive query notifications

@@ -12,10 +12,12 @@ using BridaNix.Data.HelperClasses;
 using BridaNix.Data.Tests;
 using BridaNix.HelperClasses.Email;
 using BridaNix.HelperClasses.Events;
+using BridaNix.HelperClasses.Reporting;
 using BridaNix.HelperClasses.Threads.Processes;
 using BridaNix.MRS.HelperClasses;
 using EvbeDex.Common.POP3Client;
 using EvbeDex.Events;
+using EvbeDex.ReportEngine;
 using EvbeDex.SmarterMail.Mime;
 using Xunit;
 
@@ -289,9 +291,9 @@ namespace BridaNix.HelperClasses.Tests
 		}
 
 		/// <summary>
-		/// A due e-mailed report is spooled to its recipients and its next date moved on; the
-		/// delivery thread's session sends it through the default brand's account. (Its report items
-		/// are the reports' own; this one has none.)
+		/// A due e-mailed report is spooled to its recipients, with the report of its custom report's
+		/// item (the site's own definitions, filled by its report queries), and its next date moved
+		/// on; the delivery thread's session sends it through the default brand's account.
 		/// </summary>
 		[Fact]
 		public void Reporting_SendsADueEmailReport()
@@ -301,9 +303,18 @@ namespace BridaNix.HelperClasses.Tests
 			brand.SmtpAccountID = Smtp(NewAddress("reports"), SmtpPort).SmtpAccountID;
 			brand.Save();
 			BrandCache.Clear();
+			string definitions = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(BackgroundJobTests).Assembly.Location), "../../../../005_BridaNixMRS/src/App_Data/Definitions"));
+			ReportingEngine.AddDataItems(Path.Combine(definitions, "Config/DataItems.xml"));
+			ReportingEngine.AddGlobalDefaults(Path.Combine(definitions, "Config/DataDefaults.xml"));
+			ReportingEngine.AddReportFromConfig(Path.Combine(definitions, "XmlFilesToLoad.txt"));
+			ReportingEngine.OnQueryData -= ReportQuery.ReportEngine_OnQueryData;
+			ReportingEngine.OnQueryData += ReportQuery.ReportEngine_OnQueryData;
+			var custom = new CustomReportEntity { UserID = UserEntity.User_PrimaryAdmin, DisplayName = "Daily", DateRange = "Yesterday" };
+			custom.Save();
+			new CustomReportItemEntity { CustomReportID = custom.CustomReportID, ReportItemGuid = new Guid("8d2f6b4a1c3e4f5a9b0c7d8e6f1a2b3c"), GroupBy = "Group", MaxRows = 10, SortBy = "Default|A", DisplayOrder = 0 }.Save();
 			var report = new EmailReportEntity
 			{
-				UserID = UserEntity.User_PrimaryAdmin, IsEnabled = true, FrequencyType = (int)EmailReportEntity.FrequencyTypes.Daily,
+				UserID = UserEntity.User_PrimaryAdmin, IsEnabled = true, FrequencyType = (int)EmailReportEntity.FrequencyTypes.Daily, CustomReportID = custom.CustomReportID, IsHtml = true,
 				DateNextSendUTC = DateTime.UtcNow.AddMinutes(-1), EmailTo = to, EmailCc = "", EmailSubject = "Daily figures", EmailBody = "Here they are."
 			};
 			report.Save();
@@ -315,6 +326,7 @@ namespace BridaNix.HelperClasses.Tests
 			Assert.True(Deliver(NewestSpoolFile(), log).SuccessfullyDelivered, string.Join("\n", log));
 			string mail = WaitForMail(to).Single();
 			Assert.Contains("Subject: Daily figures", mail);
+			Assert.Contains("New Ticket Sources", mail.Replace("=\r\n", ""));
 		}
 
 		/// <summary>

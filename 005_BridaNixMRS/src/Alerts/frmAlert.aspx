@@ -20,7 +20,7 @@
             <asp:UpdatePanel ID="up1" runat="server">
                 <ContentTemplate>
                     <hc:SettingsContainer ID="SettingsContainer1" runat="server">
-                        <hc:TextSetting ID="txtHookName" runat="server" LabelResourceID="@Name" />
+                        <hc:TextSetting ID="txtHookName" runat="server" LabelResourceID="@Name" RequiresValue="true" />
                         <hc:DropDownSetting ID="ddlEventGroup" runat="server" LabelResourceID="@EventGroup" />
                         <hc:DropDownSetting ID="ddlEventCategory" runat="server" LabelResourceID="@EventCategory" AutoPostBack="true" />
                         <hc:DropDownSetting ID="ddlEventType" runat="server" LabelResourceID="@EventType" AutoPostBack="true" />

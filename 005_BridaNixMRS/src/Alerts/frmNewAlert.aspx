@@ -7,7 +7,7 @@
     <asp:UpdatePanel ID="MainUpdatePanel" runat="server">
         <ContentTemplate>
             <hc:SettingsContainer ID="SettingsContainer1" runat="server">
-                <hc:TextSetting ID="NameTextSetting" runat="server" LabelResourceID="@Name" />
+                <hc:TextSetting ID="NameTextSetting" runat="server" LabelResourceID="@Name" RequiresValue="true" />
                 <hc:DropDownSetting ID="CategorySetting" runat="server" LabelResourceID="@EventCategory" AutoPostBack="true" />
                 <hc:DropDownSetting ID="TypeSetting" runat="server" LabelResourceID="@EventType" />
                 <hc:DropDownSetting ID="GroupSetting" runat="server" LabelResourceID="@EventGroup" />

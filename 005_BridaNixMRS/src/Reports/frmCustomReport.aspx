@@ -18,7 +18,7 @@
     <telerik:RadMultiPage ID="MP1" runat="server" SelectedIndex="0">
         <telerik:RadPageView ID="pvOptions" runat="server">
             <hc:SettingsContainer ID="SettingsContainer1" runat="server">
-                <hc:TextSetting ID="txtReportName" runat="server" LabelResourceID="@Name" />
+                <hc:TextSetting ID="txtReportName" runat="server" LabelResourceID="@Name" RequiresValue="true" />
                 <hc:DropDownSetting ID="ddlDateRange" runat="server" LabelResourceID="@DateRange" />
             </hc:SettingsContainer>
         </telerik:RadPageView>

@@ -7,7 +7,7 @@
     <asp:UpdatePanel ID="UP1" runat="server">
         <ContentTemplate>
             <hc:SettingsContainer ID="SettingsContainer1" runat="server">
-                <hc:DropDownSetting ID="ddlReportItem" runat="server" LabelResourceID="@ReportItem" AutoPostBack="true" />
+                <hc:DropDownSetting ID="ddlReportItem" runat="server" LabelResourceID="@ReportItem" AutoPostBack="true" RequiresValue="true" />
                 <hc:TextSetting ID="txtDisplayName" runat="server" LabelResourceID="@DisplayName" />
                 <hc:DropDownSetting ID="ddlDateRange" runat="server" LabelResourceID="@DateRange" Visible="false" />
                 <hc:DropDownSetting ID="ddlRows" runat="server" LabelResourceID="@Rows" Visible="false" />

@@ -712,13 +712,20 @@ function DeleteFolder() {
     EventFolderPopup('deletefolder');
 }
 
-/* The reminders pop-up (Alerts/frmAlertPopup): a reminder clicked in a list is ticked alone and its text shown. */
+/* The reminders pop-up (Alerts/frmAlertPopup): a reminder clicked in a list is ticked alone and its text
+ * shown; the grid's call for no reminder (its empty preview) leaves the text the page came with. */
 function SelectReminder(grid, id, link) {
     var box = '_CB64_' + btoa(id).replace(/=/g, '-').replace(/\+/g, '.').replace(/\//g, '~');
-    $('input[type=checkbox][id*=' + grid + '_CB]').each(function () {
-        this.checked = this.id.slice(-box.length) == box;
+    // The grid calls this as it is drawn, before the rest of the page is there.
+    $(function () {
+        var boxes = $('input[type=checkbox][id*=' + grid + '_CB]');
+        if (boxes.filter(function () { return this.id.slice(-box.length) == box; }).length == 0)
+            return;
+        boxes.each(function () {
+            this.checked = this.id.slice(-box.length) == box;
+        });
+        $('[id$=' + link + ']')[0].click();
     });
-    $('[id$=' + link + ']')[0].click();
 }
 
 function ItemSelectedUser(id) {
