@@ -308,7 +308,7 @@ namespace Site.Tests
             {
                 browser.Get("/");
                 browser.Get("/KB/root.aspx");
-                string article = Regex.Match(browser.Html, "href=\"(/KB/a\\d+/[^\"]+)\"").Groups[1].Value;
+                string article = Regex.Match(browser.Html, "href=\"(/KB/a\\d+/Default-Knowledge-Base-Article[^\"]*)\"").Groups[1].Value;
                 Assert.Contains("RSS.ashx?type=newestkbarticles", browser.Html);
                 browser.Get(Regex.Replace(article, "/[^/]+$", "/Another-Title.aspx"));
                 Assert.Equal(article, browser.Path);

@@ -219,8 +219,8 @@ namespace Site.Tests
 
             Assert.Contains("Default Knowledge Base Article", Get("Main/Default.aspx"));
 
-            // The page itself is the portal's; the rewritten request reaches it (its error page, while it has no markup, names it).
-            Assert.Contains("/Main/frmKBCategory.aspx", client.GetAsync("KB/c1/Some-Category-p2.aspx").Result.Content.ReadAsStringAsync().Result);
+            // The rewritten request reaches the portal's folder page, which lists the root folder's article.
+            Assert.Contains("Default Knowledge Base Article", client.GetAsync("KB/c1/Some-Category-p2.aspx").Result.Content.ReadAsStringAsync().Result);
         }
 
         private string TicketWithReply(string subject)
