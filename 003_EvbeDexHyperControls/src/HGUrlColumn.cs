@@ -71,7 +71,8 @@ namespace EvbeDex.HyperControls
 
             String result = String.Format(NavigateUrlFormatString, results.ToArray());
 
-            return result;
+            // "~/" resolved as the column's script (RenderedJavascript) resolves it.
+            return CleanUrl(result);
         }
 
         public override string RenderedJavascriptPre(string gridname)

@@ -33,8 +33,9 @@ namespace BridaNix.HelperClasses
         public static void Setup(RadTabStrip tabStrip, RadMultiPage multiPage, Page page)
         {
             SetSkin(tabStrip, page);
+            // By UniqueID: the tab strip (TPH) and its multi-page (MPH) stand in different naming containers.
             if (tabStrip != null && multiPage != null)
-                tabStrip.MultiPageID = multiPage.ID;
+                tabStrip.MultiPageID = multiPage.UniqueID;
         }
 
         public static void Setup(RadCalendar control, Page page) { SetSkin(control, page); }

@@ -38,6 +38,14 @@ namespace BridaNix.MRS.Services
             // null key throws.
             switch (key.ToLowerInvariant())
             {
+                case "frmtickets":
+                    grid = BridaNix.MRS.Tickets.frmTickets.GenerateGrid(new SuperHyperGrid(), true, sessionKey);
+                    grid.DataSource = BridaNix.MRS.Tickets.frmTickets.GetGridDataSource(out totalRows, startRow, endRow);
+                    grid.StartRow = startRow;
+                    grid.TotalRows = totalRows;
+                    grid.DataBind();
+                    grid.Data.labelText = string.Format(BridaNix.Data.GlobalStrings.GenericGridCounter, new object[] { totalRows });
+                    return grid.Data;
                 case "frmwhoson":
                     grid = frmWhosOn.GenerateGrid(new SuperHyperGrid(), true, sessionKey);
                     grid.DataSource = frmWhosOn.GetGridDataSource(out totalRows, out dirtyKey, sessionKey, startRow, endRow);

@@ -84,8 +84,7 @@ namespace BridaNix.MRS.Tickets
                 return;
             }
 
-            // BrandID is compared above but never assigned here, so a call that differs only in
-            // brand resets the search fields every time while leaving the stored brand unchanged.
+            BrandID = BrandIDIn;
             DepartmentID = DepartmentIDIn;
             GroupID = GroupIDIn;
             UserID = UserIDIn;

@@ -96,7 +96,7 @@ namespace BridaNix.MRS.Tickets {
             Response.ContentType = "application/octet-stream";
 
             var strippedFriendlyName = Path.GetFileName(friendlyName);
-            if(Request.UserAgent.ContainsInvariant("MSIE")) {
+            if(Request.UserAgent.ContainsInvariantSafe("MSIE")) {
                 strippedFriendlyName = HttpUtility.UrlEncode(strippedFriendlyName, Encoding.UTF8);
             }
             

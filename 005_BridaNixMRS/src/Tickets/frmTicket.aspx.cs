@@ -107,7 +107,7 @@ namespace BridaNix.MRS.Tickets
                     object val = ViewState["ShowReply"];
                     if (val != null)
                         _showReply = (bool)val ? 1 : 0;
-                    else if (Request.QueryString["reply"] == "true")
+                    else if (Request.QueryString["reply"] == "true" || Request.QueryString["showreply"] == "true")
                     {
                         _showReply = 1;
                         ViewState["ShowReply"] = true;

@@ -306,10 +306,11 @@ namespace BridaNix.MRS.UserControls
             showControls.Sort();
 
             // Hidden controls stay in FieldControls, so they can still be loaded and saved, but
-            // they are no longer rows in the table.
+            // they are no longer rows in the table. The rows go back in as the table's controls:
+            // after Rows.Clear, Mono's Rows.Add drops a row that was in the table before.
             CustomFieldTable.Rows.Clear();
             foreach (FieldControl fc in showControls)
-                CustomFieldTable.Rows.Add(fc);
+                CustomFieldTable.Controls.Add(fc);
 
             // If no field is visible, the save row is hidden and the "no custom fields" message is
             // shown instead.

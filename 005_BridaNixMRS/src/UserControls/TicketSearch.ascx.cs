@@ -59,7 +59,7 @@ namespace BridaNix.MRS.UserControls
 
         private void DoSearch(string searchstring)
         {
-            List<TicketEntity> results = null;
+            List<TicketEntity> results = new List<TicketEntity>();
             try
             {
                 TicketSearchParameters tsp = new TicketSearchParameters() { HasResolution = true, MaxResults = 10, SearchString_StorageOnly = searchstring, SearchStringTokenList = SearchHelper.GetTokenList(searchstring, false) };

@@ -269,6 +269,177 @@ function SetChecked(formName, checked, prefix) {
 
 /* ---- Tickets ---- */
 
+/* The ticket pages stand in the Tickets folder and open their pop-ups by relative address. */
+var TicketPopups = '../UserControls/Popups/';
+
+/* Posts back the link button whose id ends with the given name, as a click on it does. */
+function TicketPostLink(name) {
+    var link = $('a[id$=' + name + ']');
+    if (!link.length)
+        return false;
+    eval(link.attr('href').replace(/^javascript:/, ''));
+    return true;
+}
+
+/* Refreshes a list's grid (its refresh link); the main screen hands the refresh to the list in its
+ * content frame, a pop-up to the window that opened it. */
+function UpdateGrid() {
+    if (TicketPostLink('lnkRefresh'))
+        return;
+    try {
+        if (window.ContentFrame)
+            ContentFrame().contentWindow.UpdateGrid();
+        else if (window.opener && window.opener != window && window.opener.UpdateGrid)
+            window.opener.UpdateGrid();
+    } catch (e) {
+    }
+}
+
+function refreshGrid() {
+    UpdateGrid();
+}
+
+/* The ticket page shows the ticket again as it now stands. */
+function FullPageUpdate() {
+    TicketPostLink('FullRefreshLinkButton');
+}
+
+function TicketRelatedChats_CallFullPageUpdate() {
+    FullPageUpdate();
+}
+
+/* The panes of the ticket's tabs load when first shown: the shown pane's link button posts back. */
+var LoadedDetails = false, LoadedCustomData = false, LoadedSearchKB = false, LoadedSearchResolutions = false, LoadedChats = false;
+var TicketTabLoaders = {
+    PVDetails: ['LoadedDetails', 'TicketDetailsLinkButton'],
+    PVCustomData: ['LoadedCustomData', 'TicketCustomDataLinkButton'],
+    PVSearchKB: ['LoadedSearchKB', 'TicketSearchKBLinkButton'],
+    PVSearchTickets: ['LoadedSearchResolutions', 'TicketSearchResolutionsLinkButton']
+};
+var TicketTabLoading = false;
+
+function ReselectTab() {
+    for (var view in TicketTabLoaders) {
+        var pane = $('[id$=_' + view + ']');
+        var loader = TicketTabLoaders[view];
+        if (pane.length && pane.css('display') != 'none' && !window[loader[0]] && !TicketTabLoading)
+            TicketTabLoading = TicketPostLink(loader[1]);
+    }
+}
+
+$(function () {
+    ReselectTab();
+});
+
+/* The custom fields pane shows the fields again (linked items may have changed them). */
+function CustomFields_Update() {
+    LoadedCustomData = false;
+    ReselectTab();
+}
+
+/* After a ticket was deleted, marked as spam or purged (not cancelled): a ticket pop-up closes, in
+ * the main screen's frame the list comes back. */
+function TicketGone(popup, args) {
+    if (args && args.get_argument() == 'cancel')
+        return;
+    if (window.opener) {
+        UpdateGrid();
+        window.close();
+    }
+    else
+        window.location.href = 'frmTickets.aspx?lastview=1';
+}
+
+function DeleteFunc(id) {
+    ShowGenericRadWindow(TicketPopups + 'frmDeleteConfirmation.aspx?type=ticketdelete&id=' + id, 200, 400, TicketGone);
+}
+
+function SpamFunc(id) {
+    ShowGenericRadWindow(TicketPopups + 'frmDeleteConfirmation.aspx?type=ticketspam&id=' + id, 200, 400, TicketGone);
+}
+
+function PurgeFunc(id) {
+    ShowGenericRadWindow(TicketPopups + 'frmDeleteConfirmation.aspx?type=ticketpurge&id=' + id, 200, 400, TicketGone);
+}
+
+/* Notes: the page sets AddEditNoteQS (the ticket, or the new ticket's session); saved notes show at once. */
+function AddNote() {
+    ShowGenericRadWindow(TicketPopups + 'frmComment.aspx?' + (window.AddEditNoteQS || ''), 300, 500, NoteSaved);
+}
+
+function ShowEditCommentRadWindow(id) {
+    var query = window.AddEditNoteQS || '';
+    ShowGenericRadWindow(TicketPopups + 'frmComment.aspx?' + query + (query.indexOf('commentType=session') >= 0 ? '&commentIndex=' : '&commentId=') + id, 300, 500, NoteSaved);
+}
+
+function NoteSaved() {
+    TicketPostLink('NotesLinkButton');
+}
+
+/* A linked chat or ticket whose custom data differs from the ticket's ('C' chat, 'T' ticket). */
+function ShowCustomFieldResolutionRadWindow(type, id) {
+    var ticket = /[?&]ticketid=(\d+)/i.exec(window.location.search);
+    ShowGenericRadWindow(TicketPopups + 'frmCustomDataResolution.aspx?ticketid=' + (ticket ? ticket[1] : '') + (type == 'C' ? '&ChatId_Secondary=' : '&ticketid_Secondary=') + id, 400, 600, FullPageUpdate);
+}
+
+function PopChatWindow(url, id) {
+    return GenericPopup(url, 'chat' + id, 'width=900,height=650,resizable=yes');
+}
+
+function PopTicketWindow(url, id) {
+    return GenericPopup(url + '&popup=true', 'ticket' + id, 'width=900,height=650,resizable=yes');
+}
+
+/* A message of the conversation shown or hidden. */
+function Expand(id) {
+    $('#bodydiv' + id).show();
+    $('#expand' + id).hide();
+    $('#collapse' + id).show();
+}
+
+function Collapse(id) {
+    $('#bodydiv' + id).hide();
+    $('#expand' + id).show();
+    $('#collapse' + id).hide();
+}
+
+/* A canned reply chosen in its pop-up goes in front of the reply's text (the editor's text area or
+ * the plain text box); the reply's page records which replies were used. */
+function DoPaste(text, id) {
+    var editor = $('textarea[id$=RadText_content]');
+    if (editor.length)
+        editor.val(text + editor.val());
+    else
+        DoPasteInternal(text);
+    var used = $('[id$=CannedRepliesUsed]');
+    used.val(used.val() + ',' + id);
+}
+
+/* The signature of the group chosen for a new ticket replaces the one in the editor. */
+function ReplaceSignature(signature) {
+    var editor = $('textarea[id$=RadText_content]');
+    editor.val(editor.val().replace(/<div id="TicketSignature">[\s\S]*?<\/div>/, '<div id="TicketSignature">' + signature + '</div>'));
+}
+
+/* The reply's editor and page take the size they are given. */
+function ResizeEditorDelayed() {
+}
+
+function ResizePage() {
+}
+
+/* The grid setup pop-up's header box ticks or clears every column. */
+function ToggleCheckboxes() {
+    $('input[name^=chk_column_]').prop('checked', $('#chkallcolumn').prop('checked'));
+}
+
+/* A pop-up's change that the window that opened it shows after a reload. */
+function ReloadParent() {
+    var opener = GetRadWindow().BrowserWindow;
+    ClosePopup();
+    opener.location.reload();
+}
+
 /* ---- Portal ---- */
 
 /* ---- Chat ---- */

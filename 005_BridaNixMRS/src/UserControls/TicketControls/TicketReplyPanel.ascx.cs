@@ -383,6 +383,7 @@ namespace BridaNix.MRS.UserControls.TicketControls
                     return;
                 }
 
+                Directory.CreateDirectory(GlobalSettings.DynamicSiteInfo.TempDirectory);
                 FileUpload1.PostedFile.SaveAs(tempFile);
                 lstUploaded.Items.Add(new ListItem(origFilename, tempFile));
             }

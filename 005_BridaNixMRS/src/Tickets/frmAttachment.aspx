@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="BridaNix.MRS.Tickets.frmAttachment" CodeBehind="frmAttachment.aspx.cs" %>
