@@ -254,9 +254,18 @@ function GridCollapsed() {
     $('[id$=GridPane]').hide();
 }
 
-/* Prints the page's content in a new window. */
-function PrintInNewWindow() {
-    var w = window.open('', '_blank', 'width=800,height=600,resizable=yes,scrollbars=yes');
+/* Prints in a new window: a ticket (from the ticket or its preview) with its print page, a visitor of
+ * the Who's On preview with its print page (the status shown, #PreviewPaneTrackState), any other page
+ * as it stands. */
+function PrintInNewWindow(id) {
+    var features = 'width=800,height=600,resizable=yes,scrollbars=yes';
+    if (/\/Tickets\/frmTicket(Preview)?\.aspx$/i.test(window.location.pathname))
+        return window.open('frmTicketPrint.aspx?ticketID=' + id, '_blank', features);
+    if (/\/WhosOn\/frmWhosOnPreview\.aspx$/i.test(window.location.pathname))
+        return $(function () {
+            window.open('Whos_On_Print.aspx?statusText=' + encodeURIComponent($('#PreviewPaneTrackState').text()), 'WhosOnPrint', features);
+        });
+    var w = window.open('', '_blank', features);
     w.document.write('<html><head><title>' + document.title + '</title></head><body>' + document.body.innerHTML + '</body></html>');
     w.document.close();
     w.print();
@@ -314,10 +323,25 @@ function NavPreviewPane(url) {
     });
 }
 
-/* An edit window that has saved calls this on the list that opened it: the list shows its grid
- * again through its Refresh icon. */
+/* Refreshes a list's grid: through its Refresh icon or refresh link; the main screen hands the refresh
+ * to the list in its content frame, an edit window or pop-up to the window that opened it. */
 function UpdateGrid() {
-    $('[id$=RefreshIcon] a').click();
+    var refresh = $('[id$=RefreshIcon] a, a[id$=lnkRefresh]').first();
+    if (refresh.length) {
+        var href = refresh.attr('href') || '';
+        if (/^javascript:/.test(href))
+            eval(href.replace(/^javascript:/, ''));
+        else
+            refresh.click();
+        return;
+    }
+    try {
+        if (window.ContentFrame)
+            ContentFrame().contentWindow.UpdateGrid();
+        else if (window.opener && window.opener != window && window.opener.UpdateGrid)
+            window.opener.UpdateGrid();
+    } catch (e) {
+    }
 }
 
 /* The delete icon's confirmation: the question (its {0} the number of items), then the delete. */
@@ -398,20 +422,6 @@ function TicketPostLink(name) {
         return false;
     eval(link.attr('href').replace(/^javascript:/, ''));
     return true;
-}
-
-/* Refreshes a list's grid (its refresh link); the main screen hands the refresh to the list in its
- * content frame, a pop-up to the window that opened it. */
-function UpdateGrid() {
-    if (TicketPostLink('lnkRefresh'))
-        return;
-    try {
-        if (window.ContentFrame)
-            ContentFrame().contentWindow.UpdateGrid();
-        else if (window.opener && window.opener != window && window.opener.UpdateGrid)
-            window.opener.UpdateGrid();
-    } catch (e) {
-    }
 }
 
 function refreshGrid() {
@@ -650,17 +660,6 @@ $(function () {
 function UpdatePreviewStatus(text) {
     $('[id$=PreviewPane] iframe').contents().find('#PreviewPaneTrackState').text(text);
 }
-
-/* The Who's On preview prints its visitor with WhosOn/Whos_On_Print.aspx, which prints the preview's
- * snapshot with the status shown (#PreviewPaneTrackState) and closes; other pages print as before. */
-var PrintPageInNewWindow = PrintInNewWindow;
-PrintInNewWindow = function (id) {
-    if (!/\/frmWhosOnPreview\.aspx$/i.test(window.location.pathname))
-        return PrintPageInNewWindow(id);
-    $(function () {
-        window.open('Whos_On_Print.aspx?statusText=' + encodeURIComponent($('#PreviewPaneTrackState').text()), 'WhosOnPrint', 'width=800,height=600,resizable=yes,scrollbars=yes');
-    });
-};
 
 /* Maps of a visitor (the preview's Map tab) or of all visitors (the density map), drawn with the map
  * service the settings choose: MapControl writes STLoadMap for it (which sets map, and overlays for
