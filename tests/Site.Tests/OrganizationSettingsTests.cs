@@ -239,11 +239,11 @@ namespace Site.Tests
         }
 
         /// <summary>
-        /// The administrator sees the agents' active groups; the agent stops and starts taking tickets
+        /// The administrator sees the agents' active groups; the agent starts and stops taking tickets
         /// in a group of his own list, and may not open the administrator's.
         /// </summary>
         [Fact]
-        public void AnAgentStopsAndStartsTicketsInAGroup()
+        public void AnAgentStartsAndStopsTicketsInAGroup()
         {
             using (var admin = site.SignIn("admin", SiteFixture.AdminPassword))
             {
@@ -255,10 +255,11 @@ namespace Site.Tests
                 string agentId = Value("SELECT UserID FROM st_Users WHERE UserName = '" + SiteFixture.Agent + "'");
                 string active = "SELECT IsActiveForTickets + 0 FROM st_UsersInGroups WHERE GroupID = 1 AND UserID = " + agentId;
                 browser.Get("/Settings/frmActiveGroupList.aspx?mode=ticket");
-                browser.Post("StopAllIcon", CheckBox(browser, "HyperGrid1", "1"), "on");
-                Assert.Equal("0", Value(active));
+                // Started, then stopped again: other tests count on the agent taking no tickets by himself.
                 browser.Post("StartAllIcon", CheckBox(browser, "HyperGrid1", "1"), "on");
                 Assert.Equal("1", Value(active));
+                browser.Post("StopAllIcon", CheckBox(browser, "HyperGrid1", "1"), "on");
+                Assert.Equal("0", Value(active));
 
                 browser.Get("/Settings/frmActiveGroupLists.aspx?mode=ticket");
                 Assert.NotEqual("/Settings/frmActiveGroupLists.aspx", browser.Path);
