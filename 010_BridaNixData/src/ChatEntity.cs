@@ -387,7 +387,8 @@ ORDER BY CHAT.DateStartedUTC DESC");
             {
                 Dictionary<int, int> returnData = data as Dictionary<int, int>;
                 int groupId = (int)reader["GroupID"];
-                int count = (int)reader["n"];
+                // MySQL gives count(*) as a 64-bit number.
+                int count = Convert.ToInt32(reader["n"]);
                 returnData[groupId] = count;
             }
         }

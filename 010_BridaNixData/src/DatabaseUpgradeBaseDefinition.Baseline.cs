@@ -776,8 +776,8 @@ namespace BridaNix.Data
             // UserTimings (UserTimingEntityBase.cs)
             task = new CreateTableTask(Constants.DBPrefix + "UserTimings");
             task.AddColumn(new DateTimeColumn("TimingStartUTC", PrimaryKey));
-            task.AddColumn(new IntColumn("DepartmentID", Nullable));
-            task.AddColumn(new IntColumn("GroupID", Nullable));
+            task.AddColumn(new IntColumn("DepartmentID", PrimaryKey));
+            task.AddColumn(new IntColumn("GroupID", PrimaryKey));
             task.AddColumn(new IntColumn("UserID", PrimaryKey));
             task.AddColumn(new DateTimeColumn("TimingEndUTC", Nullable));
             task.AddColumn(new IntColumn("ElapsedSeconds", Nullable));

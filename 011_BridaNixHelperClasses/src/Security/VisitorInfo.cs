@@ -75,8 +75,8 @@ namespace BridaNix.HelperClasses.Security
             {
                 var userAgent = UserAgentCache.GetOrInsert(HttpContext.Current.Request.UserAgent);
                 // Bots get no tracking row; their ID stays 0, so every request from them repeats
-                // this check.
-                if (userAgent.IsBot)
+                // this check. An agent the definitions do not know (null) is no bot.
+                if (userAgent != null && userAgent.IsBot)
                 {
                     visitorInfo.UserID = 0;
                     visitorInfo.TrackingGuid = 0L;
