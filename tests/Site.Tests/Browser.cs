@@ -59,6 +59,25 @@ namespace Site.Tests
             Read(client.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(fields)).Result);
         }
 
+        /// <summary>
+        /// Calls a script service or page method as a page's script does: a JSON post with the
+        /// browser's cookies. Returns the answer's JSON; the page shown stays as it was.
+        /// </summary>
+        public string PostJson(string path, string json)
+        {
+            var response = client.PostAsync(path, new StringContent(json, System.Text.Encoding.UTF8, "application/json")).Result;
+            string text = response.Content.ReadAsStringAsync().Result;
+            if (!response.IsSuccessStatusCode)
+                throw new InvalidOperationException((int)response.StatusCode + " from " + path + ":\n" + text);
+            return text;
+        }
+
+        /// <summary>Headers sent with every request (a browser's User-Agent, for one).</summary>
+        public System.Net.Http.Headers.HttpRequestHeaders Headers
+        {
+            get { return client.DefaultRequestHeaders; }
+        }
+
         /// <summary>The full name of the field or control whose name ends with the given one.</summary>
         private string Name(string end)
         {

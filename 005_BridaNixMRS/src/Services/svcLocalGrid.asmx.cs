@@ -51,6 +51,11 @@ namespace BridaNix.MRS.Services
                     grid.Data.labelText = string.Format(BridaNix.Data.GlobalStrings.GenericGridCounter, new object[] { totalRows });
 
                     return grid.Data;
+
+                case "frmchats":
+                    grid = BridaNix.MRS.Chat.frmChats.GenerateGrid(new SuperHyperGrid(), sessionKey, startRow, endRow);
+                    grid.Data.labelText = string.Format(BridaNix.Data.GlobalStrings.GenericGridCounter, new object[] { grid.TotalRows });
+                    return grid.Data;
             }
             return null;
         }

@@ -273,6 +273,185 @@ function SetChecked(formName, checked, prefix) {
 
 /* ---- Chat ---- */
 
+/* The site's root path, taken from the address this script was served from. */
+function SiteRoot() {
+    var src = $('script[src*="JavaScript.ashx"]').first().attr('src') || '/';
+    var end = src.search(/App_Themes\/|JavaScript\.ashx/);
+    return end > 0 ? src.substring(0, end) : '/';
+}
+
+/* The live-chat link that ChatScript.ashx writes: every refreshSeconds its status image is fetched
+ * again (1 pixel high while an agent is online, 2 when not) and the online or the offline link shown.
+ * The same function stands in Optional/ChatScripting.js for sites outside this one. */
+function checkRefreshTime(address, id, config, refreshSeconds) {
+    setTimeout(function () {
+        var img = new Image();
+        img.onload = function () {
+            var on = document.getElementById('a' + id + 'on'), off = document.getElementById('a' + id + 'off');
+            if (on)
+                on.style.display = img.height == 1 ? '' : 'none';
+            if (off)
+                off.style.display = img.height == 1 ? 'none' : '';
+            checkRefreshTime(address, id, config, refreshSeconds);
+        };
+        img.onerror = function () { checkRefreshTime(address, id, config, refreshSeconds); };
+        img.src = address + 'ChatScript.ashx?config=' + config + '&refresh=1&t=' + new Date().getTime();
+    }, (refreshSeconds || 20) * 1000);
+}
+
+/* The chat windows poll svcLocalChat: the visitor's (frmClientChat, which calls StartClientChat) and
+ * the agent's (the ChatInterface control, whose start-up script calls UpdateChat and FailSafe). Each
+ * poll pings the window's participant slot with whether its reply box is being typed in and gets the
+ * conversation back when it has grown; FailSafe restarts a poll whose answer never came. The agents'
+ * chat channel windows (the AgentChatInterface control) poll svcAgentChat the same way. */
+var ChatUpdateFrequencyInitial = 500;
+var ChatUpdateFrequency = 3000;
+var ChatUpdateEvent = null;
+var ChatPolling = true;
+var ChatLastPoll = 0;
+var ChatEntryCount = -1;
+var ChatClient = null;
+/* The chat channel the window shows (the AgentChatInterface control sets it), and its newest message seen. */
+var AgentChatChannelID = 0;
+var ChatLastMessageID = -1;
+var isHtmlToggled = false;
+var isCoHtmlToggled = false;
+var isPrintMode = false;
+
+function StartClientChat(chatNumber, slot, postChatUrl, soundUrl) {
+    ChatClient = { chatNumber: chatNumber, slot: slot, postChatUrl: postChatUrl, soundUrl: soundUrl };
+    ChatUpdateEvent = setTimeout(UpdateChat, ChatUpdateFrequencyInitial);
+    setInterval(FailSafe, 1000);
+}
+
+function ChatReplyBox(coChat) {
+    return $(coChat ? '[id$=_cotxtReply]' : '[id$=_txtReply]');
+}
+
+function UpdateChat() {
+    clearTimeout(ChatUpdateEvent);
+    if (!ChatPolling)
+        return;
+    ChatLastPoll = new Date().getTime();
+    var box = ChatReplyBox(false), typing = box.length > 0 && !box.prop('disabled') && box.val().length > 0;
+    var next = function () { ChatUpdateEvent = setTimeout(UpdateChat, ChatUpdateFrequency); };
+    var service = BridaNix.MRS.Services.svcLocalChat;
+    if (ChatClient)
+        service.UpdateClientChat(ChatClient.chatNumber, ChatClient.slot, typing, typing ? box.val() : '', ChatEntryCount,
+            function (update) { ShowChatUpdate(update); next(); }, next);
+    else if (AgentChatChannelID)
+        BridaNix.MRS.Services.svcAgentChat.UpdateChannel(AgentChatChannelID, ChatLastMessageID,
+            function (update) { ShowChannelUpdate(update); next(); }, next);
+    else
+        service.UpdateAgentChat($('[id$=_hdnChatNumber]').val(), parseInt($('[id$=_hdnChatParticipantSlot]').val(), 10), typing, ChatEntryCount,
+            function (update) { ShowChatUpdate(update); next(); }, next);
+}
+
+function FailSafe() {
+    if (ChatPolling && ChatLastPoll > 0 && new Date().getTime() - ChatLastPoll > ChatUpdateFrequency * 3 + 10000)
+        UpdateChat();
+}
+
+function ShowChatUpdate(update) {
+    if (update.ChatHtml != null) {
+        var area = $('[id$=_lblChatContent]');
+        area.html(update.ChatHtml);
+        $('[id$=_lblCoChatContent]').html(update.CoChatHtml || '');
+        var scroller = area.closest('.ChatArea');
+        if (scroller.length > 0)
+            scroller.scrollTop(scroller[0].scrollHeight);
+        if (ChatClient && ChatEntryCount >= 0 && ChatClient.soundUrl)
+            PlaySoundFlash(ChatClient.soundUrl);
+        ChatEntryCount = update.EntryCount;
+    }
+    $(ChatClient ? '[id$=_lblIsTyping]' : '#ChatStatus').text(update.Status || '');
+    if (update.AgentName)
+        $('[id$=_lblAgentName]').text(update.AgentName);
+    if (update.PushedPageUrl)
+        window.open(update.PushedPageUrl, 'PushedWebPage', 'width=800,height=600,resizable=yes,scrollbars=yes');
+    if (!update.IsActive) {
+        ChatPolling = false;
+        if (ChatClient)
+            location.href = ChatClient.postChatUrl;
+        else
+            DisableTypingArea();
+    }
+}
+
+function ShowChannelUpdate(update) {
+    if (update.ChatHtml != null) {
+        var area = $('[id$=_lblChatContent]');
+        area.html(update.ChatHtml);
+        var scroller = area.closest('.ChatArea');
+        if (scroller.length > 0)
+            scroller.scrollTop(scroller[0].scrollHeight);
+        ChatLastMessageID = update.LastMessageID;
+    }
+    if (!update.IsActive) {
+        ChatPolling = false;
+        DisableTypingArea();
+    }
+}
+
+/* Sends the reply box's text (or the co-chat box's, seen by agents only) as a line of the chat. */
+function SendReply(coChat) {
+    var box = ChatReplyBox(coChat), text = box.val();
+    if (!text || $.trim(text).length == 0)
+        return;
+    box.val('');
+    var msgID = 'm' + new Date().getTime() + '_' + Math.floor(Math.random() * 100000);
+    var service = BridaNix.MRS.Services.svcLocalChat;
+    if (ChatClient)
+        service.SubmitClientEntry(ChatClient.chatNumber, msgID, text, UpdateChat, UpdateChat);
+    else if (AgentChatChannelID)
+        BridaNix.MRS.Services.svcAgentChat.SubmitChannelMessage(AgentChatChannelID, text, UpdateChat, UpdateChat);
+    else
+        service.SubmitAgentEntry($('[id$=_hdnChatNumber]').val(), msgID, text, !!coChat, coChat ? isCoHtmlToggled : isHtmlToggled, UpdateChat, UpdateChat);
+}
+
+function SendCoReply() {
+    SendReply(true);
+}
+
+/* A chat that has ended (or is only watched from the queue) takes no more lines. */
+function DisableTypingArea() {
+    $('[id$=_txtReply],[id$=_cotxtReply]').prop('disabled', true);
+    $('[id$=_btnSendReply],[id$=_cobtnSendReply]').hide();
+}
+
+/* The agent console's keep-alive names each chat newly assigned to the agent: it opens in its own window. */
+function PopupNewChat(chatNumber) {
+    window.open(SiteRoot() + 'Chat/frmAgentChat.aspx?chatNumber=' + encodeURIComponent(chatNumber) + '&popup=true',
+        'AgentChat' + chatNumber.replace(/\W/g, ''), 'width=900,height=650,resizable=yes,scrollbars=yes');
+}
+
+/* The chat list shown in the console (or in the window that opened this chat) is reloaded. */
+function AgentChat_RefreshOpenerGrid() {
+    try {
+        var console = FindConsole();
+        var list = console ? console.ContentFrame().contentWindow : window.opener;
+        if (list && /\/Chat\/frmChats\.aspx/i.test(list.location.pathname))
+            list.location.reload();
+    } catch (e) {
+    }
+}
+
+/* The agent chat page's Transfer button; TransferQS is written by the page. */
+function ShowTransferRadWindow(isPopup) {
+    ShowGenericRadWindow(SiteRoot() + 'UserControls/Popups/frmTransferChat.aspx?' + TransferQS + '&popup=' + isPopup, 300, 420, null);
+}
+
+/* The agent chat page's Push Web Page button: the page is pushed to the visitor of the chat shown. */
+function PushWebPage() {
+    var chatNumber = encodeURIComponent($('[id$=_hdnChatNumber]').val());
+    ShowGenericRadWindow(SiteRoot() + 'UserControls/Popups/frmPushWebPage.aspx?chatNumber=' + chatNumber + '&sendFrom=CHAT&pushedIds=' + chatNumber, 200, 420, null);
+}
+
+/* The chat's canned reply picker (frmInsertResponse, which hands the reply to the ChatInterface's DoPaste). */
+function ShowGenericRadWindowSub(url, height, width, onClose) {
+    return ShowGenericRadWindow(url, height, width, onClose);
+}
+
 /* ---- Who's On ---- */
 
 /* ---- Content: knowledge base, news, canned replies ---- */

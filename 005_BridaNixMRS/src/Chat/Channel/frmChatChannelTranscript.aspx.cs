@@ -63,12 +63,12 @@ namespace BridaNix.MRS.Chat.Channel
         }
         /// <summary>
         /// Writes the full transcript to a newly named file in the temp directory and returns its
-        /// path, or null when that directory is missing.
+        /// path.
         /// </summary>
         public string CreateTranscriptFile()
         {
-            if (!Directory.Exists(GlobalSettings.DynamicSiteInfo.TempDirectory))
-                return null;
+            // A new installation has no temporary folder yet.
+            Directory.CreateDirectory(GlobalSettings.DynamicSiteInfo.TempDirectory);
 
             string filename = Guid.NewGuid().ToString("N") + ".txt";
             // A new GUID name is drawn until it matches no existing file.

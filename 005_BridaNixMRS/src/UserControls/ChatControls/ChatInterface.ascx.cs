@@ -285,6 +285,9 @@ namespace BridaNix.MRS.UserControls.ChatControls
                     this.ChatParticipantSlot = ChatManager.GetParticipantSlot(chatNumber, participant);
                 }
             }
+            // The chat window's script pings with the slot and reads the chat number from these fields.
+            this.hdnChatParticipantSlot.Value = this.ChatParticipantSlot.ToString();
+            this.hdnIsQueue.Value = this.IsQueue.ToString();
 
             if (IsPostBack == false)
             {

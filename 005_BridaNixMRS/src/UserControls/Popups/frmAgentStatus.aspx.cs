@@ -108,9 +108,10 @@ namespace BridaNix.MRS.UserControls.Popups
                         StartChats(gID);
                     }
                 }
-               // The user-level away (AFK) setting is passed with the per-group flags,
+               // The user-level away (AFK) setting is passed with the per-group flags just saved,
                // defaulting to false when unset.
-               UserTimingEntity.SetCurrentStatus(UserID, dID, gID, uig.IsActiveForTickets, uig.IsActiveForChats, UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.AFK, false));
+               UserInGroupEntity saved = UserInGroupCache.GetByGroupAndUserID(gID, UserID) ?? uig;
+               UserTimingEntity.SetCurrentStatus(UserID, dID, gID, saved.IsActiveForTickets, saved.IsActiveForChats, UserSettingsCache.GetBoolSetting(UserID, UserSettingEntity.Keys.AFK, false));
             }
 
             //This is so if we are trying to start up chats we will be able to see our chats that we have lines in!

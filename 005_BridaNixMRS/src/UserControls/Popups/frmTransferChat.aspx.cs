@@ -290,11 +290,12 @@ namespace BridaNix.MRS.UserControls.Popups
             }
             string strScript = "";
 
+            // The chat page that opened this pop-up is a window of its own when popup=true.
             if (Request.QueryString["popup"] == "true")
-                strScript = "parent.window.close();";
+                strScript = "GetRadWindow().BrowserWindow.close();";
 
-            // The 50 ms delay runs the close after the page has rendered; the parent window is
-            // also closed only when opened with popup=true.
+            // The 50 ms delay runs the close after the page has rendered; the chat window is also
+            // closed only when opened with popup=true.
             InjectScript.Text = "<script> setTimeout('ClosePopup(); " + strScript + "',50);</script>";
         }
         private void DoSingleChatTransfer(int targetUserID, int targetGroupID, int targetDepartmentID, string chatNumber)

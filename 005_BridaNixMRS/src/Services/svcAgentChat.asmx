@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="BridaNix.MRS.Services.svcAgentChat" CodeBehind="svcAgentChat.asmx.cs" %>

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" Class="BridaNix.MRS.Services.svcLocalChat" CodeBehind="svcLocalChat.asmx.cs" %>
