@@ -286,8 +286,17 @@ namespace Site.Tests
 
                 agent.Get("/Chat/Channel/frmChatChannels.aspx?mode=adhocactive");
                 Assert.Contains("frmChatChannel.aspx?channelId=" + channel, WebUtility.HtmlDecode(agent.Html));
+                agent.Get("/Chat/Channel/frmChatChannelPreview.aspx?channelId=" + channel);
+                Assert.Contains("AgentChatChannelID = " + channel, agent.Html);
                 agent.Get("/Chat/Channel/frmChatChannelTranscript.aspx?chatchannelid=" + channel);
                 Assert.Contains("Looking at it now", agent.Html);
+
+                // The instant message ends when the last of its agents leaves it.
+                admin.Post("btnLeave");
+                Assert.Contains("window.close();", admin.Html);
+                agent.Get("/Chat/Channel/frmChatChannel.aspx?channelId=" + channel);
+                agent.Post("btnLeave");
+                Assert.NotEqual("", Sql("SELECT DateInactiveUTC FROM st_ChatChannels WHERE ChatChannelID = " + channel));
 
                 WithChat("Can someone help my agent?", (visitor, chat, slot) =>
                 {

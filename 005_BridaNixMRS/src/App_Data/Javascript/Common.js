@@ -396,7 +396,7 @@ function ShowChannelUpdate(update) {
 /* Sends the reply box's text (or the co-chat box's, seen by agents only) as a line of the chat. */
 function SendReply(coChat) {
     var box = ChatReplyBox(coChat), text = box.val();
-    if (!text || $.trim(text).length == 0)
+    if (!text || $.trim(text).length == 0 || box.prop('disabled'))
         return;
     box.val('');
     var msgID = 'm' + new Date().getTime() + '_' + Math.floor(Math.random() * 100000);
@@ -415,8 +415,7 @@ function SendCoReply() {
 
 /* A chat that has ended (or is only watched from the queue) takes no more lines. */
 function DisableTypingArea() {
-    $('[id$=_txtReply],[id$=_cotxtReply]').prop('disabled', true);
-    $('[id$=_btnSendReply],[id$=_cobtnSendReply]').hide();
+    $('[id$=_txtReply],[id$=_cotxtReply]').prop('disabled', true).nextAll('.SimpleButton').hide();
 }
 
 /* The agent console's keep-alive names each chat newly assigned to the agent: it opens in its own window. */
@@ -445,6 +444,11 @@ function ShowTransferRadWindow(isPopup) {
 function PushWebPage() {
     var chatNumber = encodeURIComponent($('[id$=_hdnChatNumber]').val());
     ShowGenericRadWindow(SiteRoot() + 'UserControls/Popups/frmPushWebPage.aspx?chatNumber=' + chatNumber + '&sendFrom=CHAT&pushedIds=' + chatNumber, 200, 420, null);
+}
+
+/* The custom field conflicts of a chat and its newly attached ticket, once resolved. */
+function CustomDataResolution_HandleClose() {
+    ClosePopup();
 }
 
 /* The chat's canned reply picker (frmInsertResponse, which hands the reply to the ChatInterface's DoPaste). */
