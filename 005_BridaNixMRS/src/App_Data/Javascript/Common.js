@@ -316,7 +316,6 @@ var AgentChatChannelID = 0;
 var ChatLastMessageID = -1;
 var isHtmlToggled = false;
 var isCoHtmlToggled = false;
-var isPrintMode = false;
 
 function StartClientChat(chatNumber, slot, postChatUrl, soundUrl) {
     ChatClient = { chatNumber: chatNumber, slot: slot, postChatUrl: postChatUrl, soundUrl: soundUrl };
