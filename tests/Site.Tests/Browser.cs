@@ -46,7 +46,7 @@ namespace Site.Tests
         /// <summary>
         /// Posts the form back. Names are given by their end ("SaveIcon" stands for
         /// "ctl00$BPH$SaveIcon"), as the page's naming containers make the rest; "__EVENTARGUMENT"
-        /// gives the argument of the post back.
+        /// gives the argument of the post back; a null value leaves the field out (an unticked box).
         /// </summary>
         public void Post(string eventTarget, params string[] nameValuePairs)
         {
@@ -54,7 +54,10 @@ namespace Site.Tests
             fields["__EVENTTARGET"] = eventTarget == null ? "" : Name(eventTarget);
             fields["__EVENTARGUMENT"] = "";
             for (int i = 0; i < nameValuePairs.Length; i += 2)
-                fields[Name(nameValuePairs[i])] = nameValuePairs[i + 1];
+                if (nameValuePairs[i + 1] == null)
+                    fields.Remove(Name(nameValuePairs[i]));
+                else
+                    fields[Name(nameValuePairs[i])] = nameValuePairs[i + 1];
             string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
             Read(client.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(fields)).Result);
         }
@@ -114,6 +117,25 @@ namespace Site.Tests
                 fields[WebUtility.HtmlDecode(area.Groups[1].Value)] = text.StartsWith("\r\n") ? text.Substring(2) : text.StartsWith("\n") ? text.Substring(1) : text;
             }
             return fields;
+        }
+
+        /// <summary>
+        /// Posts the form back as a browser does a form with a file input: as multipart form data,
+        /// with the given file in the input named by its end.
+        /// </summary>
+        public void PostFile(string eventTarget, string fileInput, string fileName, string fileContent, params string[] nameValuePairs)
+        {
+            var fields = Fields();
+            fields["__EVENTTARGET"] = eventTarget == null ? "" : Name(eventTarget);
+            fields["__EVENTARGUMENT"] = "";
+            for (int i = 0; i < nameValuePairs.Length; i += 2)
+                fields[Name(nameValuePairs[i])] = nameValuePairs[i + 1];
+            var form = new MultipartFormDataContent();
+            foreach (var field in fields)
+                form.Add(new StringContent(field.Value), field.Key);
+            form.Add(new StringContent(fileContent), Name(fileInput), fileName);
+            string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
+            Read(client.PostAsync(new Uri(Url, action), form).Result);
         }
 
         private static string Attribute(string tag, string name)

@@ -267,9 +267,146 @@ function SetChecked(formName, checked, prefix) {
     $('input[type=checkbox]').filter(function () { return this.name && this.name.indexOf(prefix) >= 0; }).prop('checked', checked);
 }
 
+/* ---- The controls of the HyperControls and Web parts ---- */
+
+/* A HyperGrid's client object (written by the grid after its table): the rows a user ticked, or else the
+ * row last clicked, and the grid's URL columns (arrays by row number, added by AddUrlColumn). */
+function HyperGrid(id) {
+    this.id = id;
+    this.urlColumns = [];
+    $('#' + id + '_t > tbody > tr').click(function () {
+        $(this).addClass('hgSelected').siblings().removeClass('hgSelected');
+    });
+}
+HyperGrid.prototype.InitializeGrid = function () {
+};
+HyperGrid.prototype.AddUrlColumn = function (name, urls) {
+    this[name] = urls;
+    this.urlColumns.push(urls);
+};
+HyperGrid.prototype.GetSelectedRows = function () {
+    var rows = $('#' + this.id + '_t > tbody > tr');
+    var ticked = rows.filter(function () { return $(this).find('input[type=checkbox]:checked').length > 0; });
+    return (ticked.length > 0 ? ticked : rows.filter('.hgSelected')).map(function () {
+        return parseInt(this.id.substring(this.id.lastIndexOf('_r') + 2), 10);
+    }).get();
+};
+HyperGrid.prototype.GetSelectedRowCount = function () {
+    return this.GetSelectedRows().length;
+};
+HyperGrid.prototype.GetUrlForSelectedRow = function () {
+    var rows = this.GetSelectedRows();
+    return rows.length == 1 && this.urlColumns.length > 0 ? this.urlColumns[0][rows[0]] : null;
+};
+HyperGrid.prototype.DoDoubleClick = function (grid, row) {
+    $('#' + this.id + '_r' + row).dblclick();
+};
+
+/* A list with a preview pane (InnerSplit master) shows the chosen row's page in the pane (once
+ * the page is loaded: the grid names its first row before the pane). */
+function NavPreviewPane(url) {
+    $(function () {
+        var pane = $('[id$=PreviewPane]');
+        var frame = pane.children('iframe');
+        if (!frame.length)
+            frame = $('<iframe style="width:100%;height:100%;border:0"></iframe>').appendTo(pane);
+        frame.attr('src', url);
+    });
+}
+
+/* An edit window that has saved calls this on the list that opened it: the list shows its grid
+ * again through its Refresh icon. */
+function UpdateGrid() {
+    $('[id$=RefreshIcon] a').click();
+}
+
+/* The delete icon's confirmation: the question (its {0} the number of items), then the delete. */
+function ShowConfirmRadWindow(text, count, dontShowAgainKey, onConfirm) {
+    if (confirm($('<div/>').html(text.replace('{0}', count)).text()))
+        onConfirm();
+    return false;
+}
+
+/* $find for the controls that the Telerik stand-ins render as plain elements: a context menu is shown at
+ * the mouse until the next click. (Installed once the page has loaded, after the Ajax library.) */
+$(function () {
+    if (!window.$find)
+        return;
+    var ComponentFind = $find;
+    $find = function (id, parent) {
+        var component = ComponentFind(id, parent);
+        var element = document.getElementById(id);
+        if (component || !element)
+            return component;
+        return {
+            element: element,
+            get_element: function () { return element; },
+            show: function (evt) {
+                $(element).css({ position: 'absolute', left: evt.pageX, top: evt.pageY }).show();
+                setTimeout(function () { $(document).one('click', function () { $(element).hide(); }); }, 0);
+            }
+        };
+    };
+});
+
+/* A menu item that carries a client-side command runs it instead of posting back. */
+$(document).on('click', 'li[clientsidecommand] > a', function () {
+    eval($(this).parent().attr('clientsidecommand'));
+    return false;
+});
+
+/* Date and time pickers are text boxes: their pop-up buttons move to the box. */
+function CalendarPopup(picker, mode) {
+    if (picker)
+        $(picker.get_element()).find('input:text').first().focus();
+    return false;
+}
+
+/* Settings' browser checks ($vc): each setting's value is checked when it changes, against the modules the
+ * server listed (the texts of their messages stand in modules[name + '_txt']); the server checks again. */
+var modules = {};
+var ValidationChecks = {
+    vmNotBlank: function (v) { return $.trim(v).length > 0; },
+    vmEmail: function (v) { return /^[^@\s]+@[^@\s]+\.[^@\s]+$/.test($.trim(v)); },
+    vmNotEmail: function (v) { return v.indexOf('@') < 0; },
+    vmNumber: function (v) { return /^-?\d+$/.test($.trim(v)); },
+    vmFloat: function (v) { return !isNaN(parseFloat(v)) && isFinite(v); }
+};
+function $vc(settings, focus) {
+    var element = $('#' + settings.vcID);
+    element.change(function () {
+        var value = element.val() || '';
+        var optional = $.inArray('vmOptional', settings.VMs) >= 0 && $.trim(value).length == 0;
+        var failed = optional ? null : $.grep(settings.VMs, function (vm) { return ValidationChecks[vm] && !ValidationChecks[vm](value); })[0];
+        element.nextAll('.ValidationMessage').remove();
+        if (failed)
+            element.after($('<span class="ValidationMessage"/>').text(' ' + (modules[failed + '_txt'] || '')));
+    });
+    if (focus)
+        element.focus();
+}
+
 /* ---- Tickets ---- */
 
 /* ---- Portal ---- */
+
+/* The portal's language list (CustomerEntry master): keeps the chosen language in the cookie the
+   server reads it from, then shows the page again in that language. */
+function LanguageChanged() {
+    var list = document.getElementById('PortalLanguageList');
+    var expires = new Date();
+    expires.setFullYear(expires.getFullYear() + 10);
+    document.cookie = 'SelectedLanguage=' + encodeURIComponent(list.value) + '; path=/; expires=' + expires.toUTCString();
+    location.reload();
+}
+
+/* The new ticket's subject and message ask the page's hidden KBSearchLinkButton for the articles
+   that may answer them (its update panel posts back in the background; one at a time). */
+function SuggestKBArticles() {
+    var link = $("a[id$='KBSearchLinkButton']")[0];
+    if (link && !Sys.WebForms.PageRequestManager.getInstance().get_isInAsyncPostBack())
+        link.click();
+}
 
 /* ---- Chat ---- */
 
@@ -457,12 +594,321 @@ function ShowGenericRadWindowSub(url, height, width, onClose) {
 
 /* ---- Who's On ---- */
 
+/* A SuperHyperGrid (the grid of a long list: the Who's On visitors) is the HyperGrid that reads its rows
+ * again from its web service (data-webservice, such as svcLocalGrid.GetData, with its data-key and
+ * data-session) every SuperHyperGridRefreshMS, so that new rows show: the rows from data-start are drawn
+ * again, keeping the ticked boxes and the chosen row, and the counter label (data-counter) is updated. */
+var SuperHyperGridRefreshMS = 10000;
+
+function SuperHyperGrid(id) {
+    HyperGrid.call(this, id);
+    var grid = this;
+    setTimeout(function () { grid.Refresh(); }, SuperHyperGridRefreshMS);
+}
+SuperHyperGrid.prototype = Object.create(HyperGrid.prototype);
+SuperHyperGrid.prototype.Refresh = function () {
+    var grid = this, element = $('#' + this.id), method = window, names = (element.attr('data-webservice') || '').split('.');
+    for (var i = 0; i < names.length && method; i++)
+        method = method[names[i]];
+    var next = function () { setTimeout(function () { grid.Refresh(); }, SuperHyperGridRefreshMS); };
+    if (!element.length || typeof method != 'function')
+        return;
+    var start = parseInt(element.attr('data-start'), 10) || 0;
+    method(element.attr('data-key'), element.attr('data-session'), start, start + 125, '', '', -1,
+        function (data) { grid.ShowRows(data); next(); }, next);
+};
+SuperHyperGrid.prototype.ShowRows = function (data) {
+    if (!data || !data.rows)
+        return;
+    var id = this.id, urls = this.urlColumns, body = $('#' + id + '_t > tbody'), selected = $('#' + id + '_SelectedRow');
+    var ticked = body.find('input:checkbox:checked').map(function () { return this.name; }).get();
+    body.empty();
+    $.each(data.rows, function (i, row) {
+        var tr = $('<tr/>', { id: id + '_r' + i, 'class': 'hgRow' + (i % 2 ? ' hgAlt' : '') + (row.n ? ' hgNew' : '') + (row.d ? ' hgDeleted' : '') + (row.uid == selected.val() ? ' hgSelected' : '') });
+        $.each(row.columns, function () {
+            // The service's grid has no name: its check boxes take this grid's, as the page posts them.
+            $('<td/>').addClass(this.c || '').html(this.v.replace(/(id|name)="_CB/g, '$1="' + id + '_CB')).appendTo(tr);
+        });
+        $.each(row.urls || [], function (u, url) {
+            if (urls[u])
+                urls[u][row.rowNumber] = url;
+        });
+        tr.click(function () {
+            $(this).addClass('hgSelected').siblings().removeClass('hgSelected');
+            selected.val(row.uid);
+            if (row.urls && row.urls.length && window.NavPreviewPane)
+                NavPreviewPane(row.urls[0]);
+        });
+        body.append(tr);
+    });
+    body.find('input:checkbox').each(function () { this.checked = $.inArray(this.name, ticked) >= 0; });
+    var counter = $('#' + this.id).attr('data-counter');
+    if (counter && data.labelText)
+        $('#' + counter).text(data.labelText);
+    if (data.additionalJavascript)
+        eval(data.additionalJavascript);
+};
+
+/* The grid writes a HyperGrid client object for every grid; a grid with a web service gets a SuperHyperGrid. */
+$(function () {
+    $('div[data-webservice]').each(function () {
+        if (this.getAttribute('data-webservice'))
+            window[this.id] = $.extend(new SuperHyperGrid(this.id), window[this.id]);
+    });
+});
+
+/* The visitor list tells its preview pane the chosen visitor's new status (removed, purged). */
+function UpdatePreviewStatus(text) {
+    $('[id$=PreviewPane] iframe').contents().find('#PreviewPaneTrackState').text(text);
+}
+
+/* The Who's On preview prints its visitor with WhosOn/Whos_On_Print.aspx, which prints the preview's
+ * snapshot with the status shown (#PreviewPaneTrackState) and closes; other pages print as before. */
+var PrintPageInNewWindow = PrintInNewWindow;
+PrintInNewWindow = function (id) {
+    if (!/\/frmWhosOnPreview\.aspx$/i.test(window.location.pathname))
+        return PrintPageInNewWindow(id);
+    $(function () {
+        window.open('Whos_On_Print.aspx?statusText=' + encodeURIComponent($('#PreviewPaneTrackState').text()), 'WhosOnPrint', 'width=800,height=600,resizable=yes,scrollbars=yes');
+    });
+};
+
+/* Maps of a visitor (the preview's Map tab) or of all visitors (the density map), drawn with the map
+ * service the settings choose: MapControl writes STLoadMap for it (which sets map, and overlays for
+ * Virtual Earth). Without a map service nothing is drawn. */
+var map = null, overlays = [], LoadedMap = false;
+
+function MapCoordinatesLoc() {
+    this.Latitude = 0;
+    this.Longitude = 0;
+    this.Marker = null;
+}
+
+function STSetupMap() {
+    if (window.STLoadMap && !map)
+        STLoadMap();
+}
+
+function resizeCanvas() {
+    var canvas = $('#mapCanvas');
+    if (canvas.length)
+        canvas.height(Math.max($(window).height() - canvas.offset().top - 10, 200));
+}
+
+function addMapPin(latitude, longitude) {
+    var marker = new GMarker(new GLatLng(latitude, longitude));
+    map.addOverlay(marker);
+    return marker;
+}
+
+/* A pin that shows its visitor's address and place when clicked; the density map adds an invitation
+ * to chat (for agents who may invite) with the visitor's key. */
+function addClickableMapPin(latitude, longitude, ip, location, visitorId) {
+    var html = '<span class="GoogleMapCalloutIP">' + ip + '</span><br/><span class="GoogleMapCalloutCountry">' + location + '</span>';
+    if (visitorId && window.CanInviteChat)
+        html += '<br/><a href="#" onclick="ShowGenericRadWindow(\'../UserControls/Popups/frmInviteChat.aspx?type=invite&pushedIds=' + visitorId + '\', 320, 460, null); return false;">' + (window.MapInviteText || '') + '</a>';
+    if (!window.GMap2) {
+        var pin = new VEShape(VEShapeType.Pushpin, new VELatLong(latitude, longitude));
+        pin.SetTitle(ip);
+        pin.SetDescription(html);
+        map.AddShape(pin);
+        return pin;
+    }
+    var marker = addMapPin(latitude, longitude);
+    GEvent.addListener(marker, 'click', function () { marker.openInfoWindowHtml(html); });
+    return marker;
+}
+
+/* The density map: the map is drawn once, then each refresh adds the pins of new visitors and takes
+ * away those of visitors who left (the page's GetGeographicData). */
+var DensityMapPins = {};
+function btnRefreshClick() {
+    STSetupMap();
+    PageMethods.GetGeographicData(function (data) {
+        if (!map)
+            return;
+        $.each(data.ToRemove, function () {
+            var pin = DensityMapPins[this.VisitorID];
+            if (pin)
+                window.GMap2 ? map.removeOverlay(pin) : map.DeleteShape(pin);
+            delete DensityMapPins[this.VisitorID];
+        });
+        $.each(data.ToAdd, function () {
+            DensityMapPins[this.VisitorID] = addClickableMapPin(this.GeoData.Latitude, this.GeoData.Longitude, this.IPAddress, this.LocationString, this.VisitorID);
+        });
+    });
+}
+
+/* The preview's Map tab loads its map when it is shown: its hidden link posts back, and the answer runs
+ * STSetupMap and sets LoadedMap. */
+$(function () {
+    var link = $('a[id$=_MapLinkButton]');
+    if (link.length && !LoadedMap && link.closest('[id$=_PVMap]').css('display') != 'none')
+        eval(link.attr('href').replace(/^javascript:/, ''));
+});
+
 /* ---- Content: knowledge base, news, canned replies ---- */
+
+/* The folder trees of the Content section's panels: the KB panel's (its mini button bar calls
+ * OpenAddWindow and the like) and the canned replies panel's (OpenAddWindow2 ...). A folder node
+ * carries its folder's id (cid) and whether it may be edited or deleted; the node clicked last is
+ * the chosen folder, and the bar offers only what that folder allows. */
+function FolderBar(key) {
+    return $('.MiniButtonBar').has('a[onclick^="OpenAddWindow' + key + '("]');
+}
+
+function ChosenFolder(key) {
+    return FolderBar(key).nextAll('div').first().find('li.rtSelected');
+}
+
+function SetButtonVisibility(key) {
+    var folder = ChosenFolder(key), id = FolderBar(key).attr('id');
+    $.each({ Edit: 'canEdit', Delete: 'canDelete' }, function (button, attribute) {
+        var allowed = folder.attr(attribute) == 'true';
+        $('#' + id + '_' + button + '_Enabled').toggle(allowed);
+        $('#' + id + '_' + button + '_Disabled').toggle(!allowed);
+    });
+}
+
+$(document).on('click', '.MiniButtonBar ~ div li > a:not(.rtToggle)', function () {
+    var tree = $(this).closest('.MiniButtonBar ~ div');
+    var key = (tree.prevAll('.MiniButtonBar').first().find('a[onclick^="OpenAddWindow"]').attr('onclick') || '').match(/^OpenAddWindow(2?)\(/);
+    if (!key)
+        return;
+    tree.find('li.rtSelected').removeClass('rtSelected');
+    $(this).parent().addClass('rtSelected');
+    SetButtonVisibility(key[1]);
+});
+
+$(function () {
+    if (FolderBar('').length) SetButtonVisibility('');
+    if (FolderBar('2').length) SetButtonVisibility('2');
+});
+
+/* Opens a folder pop-up of the main screen for the chosen folder (query names its id); adding
+ * needs none (the new folder goes under the chosen one, or else the root). */
+function OpenFolderWindow(key, page, query) {
+    var id = ChosenFolder(key).attr('cid');
+    if (id || query == 'rootid')
+        OpenPopup(page + (id ? (page.indexOf('?') < 0 ? '?' : '&') + query + '=' + id : ''), 250, 500);
+}
+
+function OpenAddWindow() { OpenFolderWindow('', 'UserControls/Popups/frmKBCategory.aspx', 'rootid'); }
+function OpenEditWindow() { OpenFolderWindow('', 'UserControls/Popups/frmKBCategory.aspx', 'categoryid'); }
+function OpenDeleteWindow() { OpenFolderWindow('', 'UserControls/Popups/frmDeleteConfirmation.aspx?type=kbcategory', 'id'); }
+function OpenAddWindow2() { OpenFolderWindow('2', 'UserControls/Popups/frmCannedReplyCategory.aspx', 'rootid'); }
+function OpenEditWindow2() { OpenFolderWindow('2', 'UserControls/Popups/frmCannedReplyCategory.aspx', 'categoryid'); }
+function OpenDeleteWindow2() { OpenFolderWindow('2', 'UserControls/Popups/frmDeleteConfirmation.aspx?type=responsecategory', 'id'); }
+
+/* The edit windows of an article, a news item and a canned reply (Content/frmKBArticle.aspx,
+ * frmNewsItem.aspx, frmCannedReply.aspx). */
+function ContentItemType() {
+    var page = location.pathname.toLowerCase();
+    return page.indexOf('frmnewsitem') >= 0 ? 'newsitem' : page.indexOf('frmcannedreply') >= 0 ? 'cannedreply' : 'kbarticle';
+}
+
+/* Asks in a pop-up whether to delete the item; once it is deleted, the pop-up calls UpdateGrid on
+ * this window, which then updates the list that opened it and closes. */
+function DeleteReportPopup(id) {
+    window.UpdateGrid = function () {
+        try { if (window.opener && window.opener.UpdateGrid) window.opener.UpdateGrid(); } catch (e) { }
+        window.close();
+    };
+    OpenPopup('../UserControls/Popups/frmDeleteConfirmation.aspx?type=' + ContentItemType() + '&id=' + id, 200, 450);
+}
+
+/* Picks translations to link in a pop-up, which hands their ids back in the hidden field; the
+ * page then adds them to its list. */
+function AddTranslationPopup(id) {
+    var field = $('[id$=TranslationToAddField]')[0];
+    field.value = '';
+    var page = ContentItemType() == 'newsitem' ? 'frmAddNewsItemTranslationAssociation.aspx' : 'frmAddTranslationAssociation.aspx';
+    ShowGenericRadWindowByElement('../UserControls/Popups/' + page + '?id=' + id, 450, 600, field, function () {
+        if (field.value)
+            $('[id$=RefreshHiddenField]')[0].click();
+    });
+}
 
 /* ---- Reports and alerts ---- */
 
 /* ---- Settings: organization ---- */
 
+/* Deleting a department or group (frmDepartments, frmGroups): the transfer pop-up asks where its
+ * tickets and chats go; the list is shown again when it closes. */
+function ShowDeleteTransferWindow(url) {
+    ShowGenericRadWindow(url, 250, 500, function () { location.href = location.href; });
+}
+
+/* The brand delete pop-up has closed: the brands list's refresh link (the pop-up's element) posts back. */
+function DeleteWindowClosed(popup) {
+    if (popup.element)
+        popup.element.click();
+}
+
+/* An agent's status (the active group lists), in a pop-up. */
+function ShowAgentStatusPopup(url) {
+    ShowGenericRadWindow(url, 400, 600);
+}
+
+/* A role's permission list (frmRole): choosing Custom, always its last entry, shows the area's
+ * check boxes (its page view) here, as the tab of the area is opened by the server only later. */
+function Dropdown_Changed(dropdown, area) {
+    if (dropdown.selectedIndex != dropdown.options.length - 1)
+        return;
+    var id = ('PageView' + area).toLowerCase();
+    $(dropdown).closest('[id$=MP1]').children().each(function () {
+        $(this).toggle(this.id.toLowerCase().slice(-id.length) == id);
+    });
+}
+
 /* ---- Settings: system ---- */
+
+/* A settings pop-up (signature, spool message) in a window of the given width and height. */
+function PopupWindow(url, width, height) {
+    return OpenPopup(url, height || 600, width || 800);
+}
+
+/* The token picker and the new token pop-up hand the chosen token to their opener's box, then close. */
+function SetTokenResult(token) {
+    ReturnData(token);
+    ClosePopup(token);
+}
+
+/* The live chat link's script generator, for the link this page edits (chatimageconfigid in its address). */
+function GenerateLiveChatScript() {
+    var id = /[?&]chatimageconfigid=(\d+)/i.exec(location.search);
+    PopupWindow('Modals/frmGenerateLiveChatScript.aspx?chatconfigid=' + (id ? id[1] : 0), 700, 500);
+}
+
+/* After a partial update: the tab strips are drawn by the server with their selected tab, so only the
+   condition grid's buttons (#GridButtons) follow it, shown on any tab but the first. */
+function TabChanged() {
+    $('#GridButtons').css('display', $('.TabStrip li.rtsSelected').index() > 0 ? '' : 'none');
+}
+
+function SelectTab(index) {
+    TabChanged();
+}
+
+/* Surveys: the saved survey being edited ("s" in the address) shows its preview, whose edit goes back
+   to it; a survey deleted from its preview goes back to the list. */
+function SetButtonVisibility() {
+    TabChanged();
+}
+
+function SurveyPreview() {
+    var id = /[?&]s=(\d+)/.exec(location.search);
+    if (id)
+        location.href = 'frmSurveyPreview.aspx?surveyid=' + id[1];
+}
+
+function SurveyEdit() {
+    var id = /[?&]surveyid=(\d+)/i.exec(location.search);
+    location.href = 'frmSurvey.aspx?s=' + (id ? id[1] : '');
+}
+
+function DeletePageUpdate() {
+    location.href = 'frmSurveys.aspx';
+}
 
 /* ---- Web services and handlers ---- */
