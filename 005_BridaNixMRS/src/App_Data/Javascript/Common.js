@@ -582,6 +582,15 @@ function PushWebPage() {
     ShowGenericRadWindow(SiteRoot() + 'UserControls/Popups/frmPushWebPage.aspx?chatNumber=' + chatNumber + '&sendFrom=CHAT&pushedIds=' + chatNumber, 200, 420, null);
 }
 
+/* The agent status pop-up's column headers tick or clear the box of every group. */
+function CheckAllChats() {
+    $('input[id^=chkchats_]').prop('checked', $('#chkall_ActiveChats').prop('checked'));
+}
+
+function CheckAllTickets() {
+    $('input[id^=chktickets_]').prop('checked', $('#chkall_ActiveTickets').prop('checked'));
+}
+
 /* The custom field conflicts of a chat and its newly attached ticket, once resolved. */
 function CustomDataResolution_HandleClose() {
     ClosePopup();
