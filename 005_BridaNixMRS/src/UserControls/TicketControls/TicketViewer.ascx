@@ -4,4 +4,4 @@
     <ItemTemplate><%# Eval("RenderedHtml") %></ItemTemplate>
 </asp:Repeater>
 <div id="NoResultsDiv" runat="server" class="NoItems"><%= BridaNix.Data.GlobalStrings.NoItemsInThisView %></div>
-<asp:LinkButton ID="DeleteNoteLinkButton" runat="server" Visible="false" OnCommand="DeleteNoteLinkButton_Command" />
+<asp:LinkButton ID="DeleteNoteLinkButton" runat="server" Style="display: none" OnCommand="DeleteNoteLinkButton_Command" />
