@@ -75,6 +75,12 @@ namespace Site.Tests
             return text;
         }
 
+        /// <summary>Headers sent with every request (a browser's User-Agent, for one).</summary>
+        public System.Net.Http.Headers.HttpRequestHeaders Headers
+        {
+            get { return client.DefaultRequestHeaders; }
+        }
+
         /// <summary>The full name of the field or control whose name ends with the given one.</summary>
         private string Name(string end)
         {
