@@ -940,7 +940,7 @@ function ChosenFolder(key) {
     return FolderBar(key).nextAll('div').first().find('li.rtSelected');
 }
 
-function SetButtonVisibility(key) {
+function FolderButtonVisibility(key) {
     var folder = ChosenFolder(key), id = FolderBar(key).attr('id');
     $.each({ Edit: 'canEdit', Delete: 'canDelete' }, function (button, attribute) {
         var allowed = folder.attr(attribute) == 'true';
@@ -956,12 +956,12 @@ $(document).on('click', '.MiniButtonBar ~ div li > a:not(.rtToggle)', function (
         return;
     tree.find('li.rtSelected').removeClass('rtSelected');
     $(this).parent().addClass('rtSelected');
-    SetButtonVisibility(key[1]);
+    FolderButtonVisibility(key[1]);
 });
 
 $(function () {
-    if (FolderBar('').length) SetButtonVisibility('');
-    if (FolderBar('2').length) SetButtonVisibility('2');
+    if (FolderBar('').length) FolderButtonVisibility('');
+    if (FolderBar('2').length) FolderButtonVisibility('2');
 });
 
 /* Opens a folder pop-up of the main screen for the chosen folder (query names its id); adding
