@@ -75,6 +75,12 @@ namespace Site.Tests
             return text;
         }
 
+        /// <summary>Headers sent with every request (a browser's User-Agent, for one).</summary>
+        public System.Net.Http.Headers.HttpRequestHeaders Headers
+        {
+            get { return client.DefaultRequestHeaders; }
+        }
+
         /// <summary>The full name of the field or control whose name ends with the given one.</summary>
         private string Name(string end)
         {
@@ -144,6 +150,23 @@ namespace Site.Tests
             Html = response.Content.ReadAsStringAsync().Result;
             if (!response.IsSuccessStatusCode)
                 throw new InvalidOperationException((int)response.StatusCode + " from " + Url + ":\n" + Html);
+        }
+
+        /// <summary>
+        /// Posts the form back as a browser does when a file is chosen (multipart form data), with
+        /// the file in the file field whose name ends with fileField.
+        /// </summary>
+        public void Upload(string eventTarget, string fileField, string fileName, byte[] content)
+        {
+            var fields = Fields();
+            fields["__EVENTTARGET"] = Name(eventTarget);
+            fields["__EVENTARGUMENT"] = "";
+            var form = new MultipartFormDataContent();
+            foreach (var field in fields)
+                form.Add(new StringContent(field.Value ?? ""), field.Key);
+            form.Add(new ByteArrayContent(content), Name(fileField), fileName);
+            string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
+            Read(client.PostAsync(new Uri(Url, action), form).Result);
         }
     }
 }

@@ -254,9 +254,18 @@ function GridCollapsed() {
     $('[id$=GridPane]').hide();
 }
 
-/* Prints the page's content in a new window. */
-function PrintInNewWindow() {
-    var w = window.open('', '_blank', 'width=800,height=600,resizable=yes,scrollbars=yes');
+/* Prints in a new window: a ticket (from the ticket or its preview) with its print page, a visitor of
+ * the Who's On preview with its print page (the status shown, #PreviewPaneTrackState), any other page
+ * as it stands. */
+function PrintInNewWindow(id) {
+    var features = 'width=800,height=600,resizable=yes,scrollbars=yes';
+    if (/\/Tickets\/frmTicket(Preview)?\.aspx$/i.test(window.location.pathname))
+        return window.open('frmTicketPrint.aspx?ticketID=' + id, '_blank', features);
+    if (/\/WhosOn\/frmWhosOnPreview\.aspx$/i.test(window.location.pathname))
+        return $(function () {
+            window.open('Whos_On_Print.aspx?statusText=' + encodeURIComponent($('#PreviewPaneTrackState').text()), 'WhosOnPrint', features);
+        });
+    var w = window.open('', '_blank', features);
     w.document.write('<html><head><title>' + document.title + '</title></head><body>' + document.body.innerHTML + '</body></html>');
     w.document.close();
     w.print();
@@ -314,10 +323,25 @@ function NavPreviewPane(url) {
     });
 }
 
-/* An edit window that has saved calls this on the list that opened it: the list shows its grid
- * again through its Refresh icon. */
+/* Refreshes a list's grid: through its Refresh icon or refresh link; the main screen hands the refresh
+ * to the list in its content frame, an edit window or pop-up to the window that opened it. */
 function UpdateGrid() {
-    $('[id$=RefreshIcon] a').click();
+    var refresh = $('[id$=RefreshIcon] a, a[id$=lnkRefresh]').first();
+    if (refresh.length) {
+        var href = refresh.attr('href') || '';
+        if (/^javascript:/.test(href))
+            eval(href.replace(/^javascript:/, ''));
+        else
+            refresh.click();
+        return;
+    }
+    try {
+        if (window.ContentFrame)
+            ContentFrame().contentWindow.UpdateGrid();
+        else if (window.opener && window.opener != window && window.opener.UpdateGrid)
+            window.opener.UpdateGrid();
+    } catch (e) {
+    }
 }
 
 /* The delete icon's confirmation: the question (its {0} the number of items), then the delete. */
@@ -388,6 +412,163 @@ function $vc(settings, focus) {
 
 /* ---- Tickets ---- */
 
+/* The ticket pages stand in the Tickets folder and open their pop-ups by relative address. */
+var TicketPopups = '../UserControls/Popups/';
+
+/* Posts back the link button whose id ends with the given name, as a click on it does. */
+function TicketPostLink(name) {
+    var link = $('a[id$=' + name + ']');
+    if (!link.length)
+        return false;
+    eval(link.attr('href').replace(/^javascript:/, ''));
+    return true;
+}
+
+function refreshGrid() {
+    UpdateGrid();
+}
+
+/* The ticket page shows the ticket again as it now stands. */
+function FullPageUpdate() {
+    TicketPostLink('FullRefreshLinkButton');
+}
+
+function TicketRelatedChats_CallFullPageUpdate() {
+    FullPageUpdate();
+}
+
+/* The panes of the ticket's tabs load when first shown: the shown pane's link button posts back. */
+var LoadedDetails = false, LoadedCustomData = false, LoadedSearchKB = false, LoadedSearchResolutions = false, LoadedChats = false;
+var TicketTabLoaders = {
+    PVDetails: ['LoadedDetails', 'TicketDetailsLinkButton'],
+    PVCustomData: ['LoadedCustomData', 'TicketCustomDataLinkButton'],
+    PVSearchKB: ['LoadedSearchKB', 'TicketSearchKBLinkButton'],
+    PVSearchTickets: ['LoadedSearchResolutions', 'TicketSearchResolutionsLinkButton']
+};
+var TicketTabLoading = false;
+
+function ReselectTab() {
+    for (var view in TicketTabLoaders) {
+        var pane = $('[id$=_' + view + ']');
+        var loader = TicketTabLoaders[view];
+        if (pane.length && pane.css('display') != 'none' && !window[loader[0]] && !TicketTabLoading)
+            TicketTabLoading = TicketPostLink(loader[1]);
+    }
+}
+
+$(function () {
+    ReselectTab();
+});
+
+/* The custom fields pane shows the fields again (linked items may have changed them). */
+function CustomFields_Update() {
+    LoadedCustomData = false;
+    ReselectTab();
+}
+
+/* After a ticket was deleted, marked as spam or purged (not cancelled): a ticket pop-up closes, in
+ * the main screen's frame the list comes back. */
+function TicketGone(popup, args) {
+    if (args && args.get_argument() == 'cancel')
+        return;
+    if (window.opener) {
+        UpdateGrid();
+        window.close();
+    }
+    else
+        window.location.href = 'frmTickets.aspx?lastview=1';
+}
+
+function DeleteFunc(id) {
+    ShowGenericRadWindow(TicketPopups + 'frmDeleteConfirmation.aspx?type=ticketdelete&id=' + id, 200, 400, TicketGone);
+}
+
+function SpamFunc(id) {
+    ShowGenericRadWindow(TicketPopups + 'frmDeleteConfirmation.aspx?type=ticketspam&id=' + id, 200, 400, TicketGone);
+}
+
+function PurgeFunc(id) {
+    ShowGenericRadWindow(TicketPopups + 'frmDeleteConfirmation.aspx?type=ticketpurge&id=' + id, 200, 400, TicketGone);
+}
+
+/* Notes: the page sets AddEditNoteQS (the ticket, or the new ticket's session); saved notes show at once. */
+function AddNote() {
+    ShowGenericRadWindow(TicketPopups + 'frmComment.aspx?' + (window.AddEditNoteQS || ''), 300, 500, NoteSaved);
+}
+
+function ShowEditCommentRadWindow(id) {
+    var query = window.AddEditNoteQS || '';
+    ShowGenericRadWindow(TicketPopups + 'frmComment.aspx?' + query + (query.indexOf('commentType=session') >= 0 ? '&commentIndex=' : '&commentId=') + id, 300, 500, NoteSaved);
+}
+
+function NoteSaved() {
+    TicketPostLink('NotesLinkButton');
+}
+
+/* A linked chat or ticket whose custom data differs from the ticket's ('C' chat, 'T' ticket). */
+function ShowCustomFieldResolutionRadWindow(type, id) {
+    var ticket = /[?&]ticketid=(\d+)/i.exec(window.location.search);
+    ShowGenericRadWindow(TicketPopups + 'frmCustomDataResolution.aspx?ticketid=' + (ticket ? ticket[1] : '') + (type == 'C' ? '&ChatId_Secondary=' : '&ticketid_Secondary=') + id, 400, 600, FullPageUpdate);
+}
+
+function PopChatWindow(url, id) {
+    return GenericPopup(url, 'chat' + id, 'width=900,height=650,resizable=yes');
+}
+
+function PopTicketWindow(url, id) {
+    return GenericPopup(url + '&popup=true', 'ticket' + id, 'width=900,height=650,resizable=yes');
+}
+
+/* A message of the conversation shown or hidden. */
+function Expand(id) {
+    $('#bodydiv' + id).show();
+    $('#expand' + id).hide();
+    $('#collapse' + id).show();
+}
+
+function Collapse(id) {
+    $('#bodydiv' + id).hide();
+    $('#expand' + id).show();
+    $('#collapse' + id).hide();
+}
+
+/* A canned reply chosen in its pop-up goes in front of the reply's text (the editor's text area or
+ * the plain text box); the reply's page records which replies were used. */
+function DoPaste(text, id) {
+    var editor = $('textarea[id$=RadText_content]');
+    if (editor.length)
+        editor.val(text + editor.val());
+    else
+        DoPasteInternal(text);
+    var used = $('[id$=CannedRepliesUsed]');
+    used.val(used.val() + ',' + id);
+}
+
+/* The signature of the group chosen for a new ticket replaces the one in the editor. */
+function ReplaceSignature(signature) {
+    var editor = $('textarea[id$=RadText_content]');
+    editor.val(editor.val().replace(/<div id="TicketSignature">[\s\S]*?<\/div>/, '<div id="TicketSignature">' + signature + '</div>'));
+}
+
+/* The reply's editor and page take the size they are given. */
+function ResizeEditorDelayed() {
+}
+
+function ResizePage() {
+}
+
+/* The grid setup pop-up's header box ticks or clears every column. */
+function ToggleCheckboxes() {
+    $('input[name^=chk_column_]').prop('checked', $('#chkallcolumn').prop('checked'));
+}
+
+/* A pop-up's change that the window that opened it shows after a reload. */
+function ReloadParent() {
+    var opener = GetRadWindow().BrowserWindow;
+    ClosePopup();
+    opener.location.reload();
+}
+
 /* ---- Portal ---- */
 
 /* The portal's language list (CustomerEntry master): keeps the chosen language in the cookie the
@@ -409,6 +590,197 @@ function SuggestKBArticles() {
 }
 
 /* ---- Chat ---- */
+
+/* The site's root path, taken from the address this script was served from. */
+function SiteRoot() {
+    var src = $('script[src*="JavaScript.ashx"]').first().attr('src') || '/';
+    var end = src.search(/App_Themes\/|JavaScript\.ashx/);
+    return end > 0 ? src.substring(0, end) : '/';
+}
+
+/* The live-chat link that ChatScript.ashx writes: every refreshSeconds its status image is fetched
+ * again (1 pixel high while an agent is online, 2 when not) and the online or the offline link shown.
+ * The same function stands in Optional/ChatScripting.js for sites outside this one. */
+function checkRefreshTime(address, id, config, refreshSeconds) {
+    setTimeout(function () {
+        var img = new Image();
+        img.onload = function () {
+            var on = document.getElementById('a' + id + 'on'), off = document.getElementById('a' + id + 'off');
+            if (on)
+                on.style.display = img.height == 1 ? '' : 'none';
+            if (off)
+                off.style.display = img.height == 1 ? 'none' : '';
+            checkRefreshTime(address, id, config, refreshSeconds);
+        };
+        img.onerror = function () { checkRefreshTime(address, id, config, refreshSeconds); };
+        img.src = address + 'ChatScript.ashx?config=' + config + '&refresh=1&t=' + new Date().getTime();
+    }, (refreshSeconds || 20) * 1000);
+}
+
+/* The chat windows poll svcLocalChat: the visitor's (frmClientChat, which calls StartClientChat) and
+ * the agent's (the ChatInterface control, whose start-up script calls UpdateChat and FailSafe). Each
+ * poll pings the window's participant slot with whether its reply box is being typed in and gets the
+ * conversation back when it has grown; FailSafe restarts a poll whose answer never came. The agents'
+ * chat channel windows (the AgentChatInterface control) poll svcAgentChat the same way. */
+var ChatUpdateFrequencyInitial = 500;
+var ChatUpdateFrequency = 3000;
+var ChatUpdateEvent = null;
+var ChatPolling = true;
+var ChatLastPoll = 0;
+var ChatEntryCount = -1;
+var ChatClient = null;
+/* The chat channel the window shows (the AgentChatInterface control sets it), and its newest message seen. */
+var AgentChatChannelID = 0;
+var ChatLastMessageID = -1;
+var isHtmlToggled = false;
+var isCoHtmlToggled = false;
+
+function StartClientChat(chatNumber, slot, postChatUrl, soundUrl) {
+    ChatClient = { chatNumber: chatNumber, slot: slot, postChatUrl: postChatUrl, soundUrl: soundUrl };
+    ChatUpdateEvent = setTimeout(UpdateChat, ChatUpdateFrequencyInitial);
+    setInterval(FailSafe, 1000);
+}
+
+function ChatReplyBox(coChat) {
+    return $(coChat ? '[id$=_cotxtReply]' : '[id$=_txtReply]');
+}
+
+function UpdateChat() {
+    clearTimeout(ChatUpdateEvent);
+    if (!ChatPolling)
+        return;
+    ChatLastPoll = new Date().getTime();
+    var box = ChatReplyBox(false), typing = box.length > 0 && !box.prop('disabled') && box.val().length > 0;
+    var next = function () { ChatUpdateEvent = setTimeout(UpdateChat, ChatUpdateFrequency); };
+    var service = BridaNix.MRS.Services.svcLocalChat;
+    if (ChatClient)
+        service.UpdateClientChat(ChatClient.chatNumber, ChatClient.slot, typing, typing ? box.val() : '', ChatEntryCount,
+            function (update) { ShowChatUpdate(update); next(); }, next);
+    else if (AgentChatChannelID)
+        BridaNix.MRS.Services.svcAgentChat.UpdateChannel(AgentChatChannelID, ChatLastMessageID,
+            function (update) { ShowChannelUpdate(update); next(); }, next);
+    else
+        service.UpdateAgentChat($('[id$=_hdnChatNumber]').val(), parseInt($('[id$=_hdnChatParticipantSlot]').val(), 10), typing, ChatEntryCount,
+            function (update) { ShowChatUpdate(update); next(); }, next);
+}
+
+function FailSafe() {
+    if (ChatPolling && ChatLastPoll > 0 && new Date().getTime() - ChatLastPoll > ChatUpdateFrequency * 3 + 10000)
+        UpdateChat();
+}
+
+function ShowChatUpdate(update) {
+    if (update.ChatHtml != null) {
+        var area = $('[id$=_lblChatContent]');
+        area.html(update.ChatHtml);
+        $('[id$=_lblCoChatContent]').html(update.CoChatHtml || '');
+        var scroller = area.closest('.ChatArea');
+        if (scroller.length > 0)
+            scroller.scrollTop(scroller[0].scrollHeight);
+        if (ChatClient && ChatEntryCount >= 0 && ChatClient.soundUrl)
+            PlaySoundFlash(ChatClient.soundUrl);
+        ChatEntryCount = update.EntryCount;
+    }
+    $(ChatClient ? '[id$=_lblIsTyping]' : '#ChatStatus').text(update.Status || '');
+    if (update.AgentName)
+        $('[id$=_lblAgentName]').text(update.AgentName);
+    if (update.PushedPageUrl)
+        window.open(update.PushedPageUrl, 'PushedWebPage', 'width=800,height=600,resizable=yes,scrollbars=yes');
+    if (!update.IsActive) {
+        ChatPolling = false;
+        if (ChatClient)
+            location.href = ChatClient.postChatUrl;
+        else
+            DisableTypingArea();
+    }
+}
+
+function ShowChannelUpdate(update) {
+    if (update.ChatHtml != null) {
+        var area = $('[id$=_lblChatContent]');
+        area.html(update.ChatHtml);
+        var scroller = area.closest('.ChatArea');
+        if (scroller.length > 0)
+            scroller.scrollTop(scroller[0].scrollHeight);
+        ChatLastMessageID = update.LastMessageID;
+    }
+    if (!update.IsActive) {
+        ChatPolling = false;
+        DisableTypingArea();
+    }
+}
+
+/* Sends the reply box's text (or the co-chat box's, seen by agents only) as a line of the chat. */
+function SendReply(coChat) {
+    var box = ChatReplyBox(coChat), text = box.val();
+    if (!text || $.trim(text).length == 0 || box.prop('disabled'))
+        return;
+    box.val('');
+    var msgID = 'm' + new Date().getTime() + '_' + Math.floor(Math.random() * 100000);
+    var service = BridaNix.MRS.Services.svcLocalChat;
+    if (ChatClient)
+        service.SubmitClientEntry(ChatClient.chatNumber, msgID, text, UpdateChat, UpdateChat);
+    else if (AgentChatChannelID)
+        BridaNix.MRS.Services.svcAgentChat.SubmitChannelMessage(AgentChatChannelID, text, UpdateChat, UpdateChat);
+    else
+        service.SubmitAgentEntry($('[id$=_hdnChatNumber]').val(), msgID, text, !!coChat, coChat ? isCoHtmlToggled : isHtmlToggled, UpdateChat, UpdateChat);
+}
+
+function SendCoReply() {
+    SendReply(true);
+}
+
+/* A chat that has ended (or is only watched from the queue) takes no more lines. */
+function DisableTypingArea() {
+    $('[id$=_txtReply],[id$=_cotxtReply]').prop('disabled', true).nextAll('.SimpleButton').hide();
+}
+
+/* The agent console's keep-alive names each chat newly assigned to the agent: it opens in its own window. */
+function PopupNewChat(chatNumber) {
+    window.open(SiteRoot() + 'Chat/frmAgentChat.aspx?chatNumber=' + encodeURIComponent(chatNumber) + '&popup=true',
+        'AgentChat' + chatNumber.replace(/\W/g, ''), 'width=900,height=650,resizable=yes,scrollbars=yes');
+}
+
+/* The chat list shown in the console (or in the window that opened this chat) is reloaded. */
+function AgentChat_RefreshOpenerGrid() {
+    try {
+        var console = FindConsole();
+        var list = console ? console.ContentFrame().contentWindow : window.opener;
+        if (list && /\/Chat\/frmChats\.aspx/i.test(list.location.pathname))
+            list.location.reload();
+    } catch (e) {
+    }
+}
+
+/* The agent chat page's Transfer button; TransferQS is written by the page. */
+function ShowTransferRadWindow(isPopup) {
+    ShowGenericRadWindow(SiteRoot() + 'UserControls/Popups/frmTransferChat.aspx?' + TransferQS + '&popup=' + isPopup, 300, 420, null);
+}
+
+/* The agent chat page's Push Web Page button: the page is pushed to the visitor of the chat shown. */
+function PushWebPage() {
+    var chatNumber = encodeURIComponent($('[id$=_hdnChatNumber]').val());
+    ShowGenericRadWindow(SiteRoot() + 'UserControls/Popups/frmPushWebPage.aspx?chatNumber=' + chatNumber + '&sendFrom=CHAT&pushedIds=' + chatNumber, 200, 420, null);
+}
+
+/* The agent status pop-up's column headers tick or clear the box of every group. */
+function CheckAllChats() {
+    $('input[id^=chkchats_]').prop('checked', $('#chkall_ActiveChats').prop('checked'));
+}
+
+function CheckAllTickets() {
+    $('input[id^=chktickets_]').prop('checked', $('#chkall_ActiveTickets').prop('checked'));
+}
+
+/* The custom field conflicts of a chat and its newly attached ticket, once resolved. */
+function CustomDataResolution_HandleClose() {
+    ClosePopup();
+}
+
+/* The chat's canned reply picker (frmInsertResponse, which hands the reply to the ChatInterface's DoPaste). */
+function ShowGenericRadWindowSub(url, height, width, onClose) {
+    return ShowGenericRadWindow(url, height, width, onClose);
+}
 
 /* ---- Who's On ---- */
 
@@ -479,17 +851,6 @@ $(function () {
 function UpdatePreviewStatus(text) {
     $('[id$=PreviewPane] iframe').contents().find('#PreviewPaneTrackState').text(text);
 }
-
-/* The Who's On preview prints its visitor with WhosOn/Whos_On_Print.aspx, which prints the preview's
- * snapshot with the status shown (#PreviewPaneTrackState) and closes; other pages print as before. */
-var PrintPageInNewWindow = PrintInNewWindow;
-PrintInNewWindow = function (id) {
-    if (!/\/frmWhosOnPreview\.aspx$/i.test(window.location.pathname))
-        return PrintPageInNewWindow(id);
-    $(function () {
-        window.open('Whos_On_Print.aspx?statusText=' + encodeURIComponent($('#PreviewPaneTrackState').text()), 'WhosOnPrint', 'width=800,height=600,resizable=yes,scrollbars=yes');
-    });
-};
 
 /* Maps of a visitor (the preview's Map tab) or of all visitors (the density map), drawn with the map
  * service the settings choose: MapControl writes STLoadMap for it (which sets map, and overlays for
@@ -579,7 +940,7 @@ function ChosenFolder(key) {
     return FolderBar(key).nextAll('div').first().find('li.rtSelected');
 }
 
-function SetButtonVisibility(key) {
+function FolderButtonVisibility(key) {
     var folder = ChosenFolder(key), id = FolderBar(key).attr('id');
     $.each({ Edit: 'canEdit', Delete: 'canDelete' }, function (button, attribute) {
         var allowed = folder.attr(attribute) == 'true';
@@ -595,12 +956,12 @@ $(document).on('click', '.MiniButtonBar ~ div li > a:not(.rtToggle)', function (
         return;
     tree.find('li.rtSelected').removeClass('rtSelected');
     $(this).parent().addClass('rtSelected');
-    SetButtonVisibility(key[1]);
+    FolderButtonVisibility(key[1]);
 });
 
 $(function () {
-    if (FolderBar('').length) SetButtonVisibility('');
-    if (FolderBar('2').length) SetButtonVisibility('2');
+    if (FolderBar('').length) FolderButtonVisibility('');
+    if (FolderBar('2').length) FolderButtonVisibility('2');
 });
 
 /* Opens a folder pop-up of the main screen for the chosen folder (query names its id); adding
