@@ -37,3 +37,6 @@
         </telerik:RadPageView>
     </telerik:RadMultiPage>
 </asp:Content>
+<asp:Content ContentPlaceHolderID="Scripts" runat="server">
+    <script type="text/javascript">function DoubleClickBehavior() { <%= EditButtonPostbackScript %>; }</script>
+</asp:Content>

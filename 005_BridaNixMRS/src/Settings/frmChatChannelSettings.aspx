@@ -40,3 +40,6 @@
         </ContentTemplate>
     </asp:UpdatePanel>
 </asp:Content>
+<asp:Content ContentPlaceHolderID="Scripts" runat="server">
+    <script type="text/javascript">function DoubleClickBehavior() { <%= EditButtonPostbackScript %>; }</script>
+</asp:Content>

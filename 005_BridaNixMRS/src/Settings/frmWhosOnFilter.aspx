@@ -68,3 +68,6 @@
         </ContentTemplate>
     </asp:UpdatePanel>
 </asp:Content>
+<asp:Content ContentPlaceHolderID="Scripts" runat="server">
+    <script type="text/javascript">function DoubleClickBehavior() { <%= EditButtonPostbackScript %>; }</script>
+</asp:Content>
