@@ -41,6 +41,9 @@ namespace Telerik.Web.UI
 
 		internal void RenderItem(HtmlTextWriter writer, RadPanelBar bar)
 		{
+			// The value, as Telerik's client side has it, for the page's script (the panel kept open).
+			if (Value.Length > 0)
+				writer.AddAttribute("data-value", Value);
 			AddItemAttributes(writer, Selected ? "rpSelected" : null);
 			writer.RenderBeginTag(HtmlTextWriterTag.Li);
 			if (Text.Length > 0 || ImageUrl.Length > 0)

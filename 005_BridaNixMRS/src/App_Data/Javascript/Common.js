@@ -118,6 +118,46 @@ function FindConsole() {
     return null;
 }
 
+/* The main screen keeps the user's choices in a cookie of JSON pairs (STHashCookie), which the server
+ * reads (CookieParser): among them the side panel left open in each section (Panel_<section>). */
+function SetCookieHashValue(name, value) {
+    var hash = {}, match = /(?:^|;\s*)STHashCookie=([^;]*)/.exec(document.cookie);
+    try {
+        if (match)
+            hash = JSON.parse(match[1]) || {};
+    } catch (e) {
+    }
+    hash[name] = value;
+    document.cookie = 'STHashCookie=' + JSON.stringify(hash) + '; path=/';
+}
+
+/* A side panel's header opens that panel: it is kept in the cookie, and the main screen, posted back,
+ * opens it. */
+$(document).on('click', 'li[data-value] > a', function () {
+    if (!window.CurrentSection)
+        return true;
+    SetCookieHashValue('Panel_' + CurrentSection, $(this).parent().attr('data-value'));
+    UpdateSection(CurrentSection);
+    return false;
+});
+
+/* The main screen's post backs (side panels, their trees, the sections) keep the page shown in its
+ * content frame: the form goes back with it as redirecturl, which the main screen opens again. */
+$(function () {
+    if (!window.CurrentSection || !window.__doPostBack)
+        return;
+    var postBack = __doPostBack;
+    __doPostBack = function (target, argument) {
+        try {
+            var page = ContentFrame().contentWindow.location;
+            var form = document.forms[0];
+            form.action = form.action.replace(/\?.*$/, '') + '?redirecturl=' + encodeURIComponent(page.pathname + page.search);
+        } catch (e) {
+        }
+        postBack(target, argument);
+    };
+});
+
 /* Reloads the main screen's side panels, keeping the page shown in its content frame. */
 function ReloadLeftBar() {
     var console = FindConsole();
