@@ -184,6 +184,13 @@ namespace Site.Tests
             Assert.Contains(".TipTextFailure, .LoginError { color: #b00; }", response.Content.ReadAsStringAsync().Result);
             Assert.Equal(HttpStatusCode.NotFound, client.GetAsync("App_Themes/Horizon/CSS/StyleSheet.ashx").Result.StatusCode);
 
+            // The page's script link: jQuery, then the site's script.
+            string js = WebUtility.HtmlDecode(Regex.Match(login, "src=\"([^\"]*JavaScript\\.ashx[^\"]*)\"").Groups[1].Value);
+            response = client.GetAsync(js.TrimStart('/')).Result;
+            Assert.Equal("text/javascript", response.Content.Headers.ContentType.MediaType);
+            string script = response.Content.ReadAsStringAsync().Result;
+            Assert.True(script.IndexOf("jQuery JavaScript Library") >= 0 && script.IndexOf("jQuery JavaScript Library") < script.IndexOf("function ShowGenericRadWindow("), script.Substring(0, Math.Min(500, script.Length)));
+
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, Bytes("CaptchaImage.ashx?r=1", "image/png").Take(4));
 
             string temp = Path.Combine(site.Server.SiteFolder, "App_Data", "Temp");
