@@ -294,13 +294,8 @@ namespace EvbeDex.HyperControls
             if (column != null)
             {
                 string url = column.GetUrl(item);
-                if (url.StartsWith("~/"))
-                    url = ResolveUrl(url);
                 if (url.StartsWith("javascript:", StringComparison.OrdinalIgnoreCase))
                     return url.Substring(11);
-                // An application-relative address ("~/Settings/...") is resolved, as the browser can't.
-                if (url.StartsWith("~/"))
-                    url = ResolveUrl(url);
                 return string.Format("window.location.href='{0}';", HttpUtility.JavaScriptStringEncode(url));
             }
             if (DoubleClickCallback.HasValue())

@@ -132,7 +132,7 @@ namespace Site.Tests
                 fields[Name(nameValuePairs[i])] = nameValuePairs[i + 1];
             var form = new MultipartFormDataContent();
             foreach (var field in fields)
-                form.Add(new StringContent(field.Value), field.Key);
+                form.Add(new StringContent(field.Value ?? ""), field.Key);
             form.Add(new StringContent(fileContent), Name(fileInput), fileName);
             string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
             Read(client.PostAsync(new Uri(Url, action), form).Result);
@@ -150,23 +150,6 @@ namespace Site.Tests
             Html = response.Content.ReadAsStringAsync().Result;
             if (!response.IsSuccessStatusCode)
                 throw new InvalidOperationException((int)response.StatusCode + " from " + Url + ":\n" + Html);
-        }
-
-        /// <summary>
-        /// Posts the form back as a browser does when a file is chosen (multipart form data), with
-        /// the file in the file field whose name ends with fileField.
-        /// </summary>
-        public void Upload(string eventTarget, string fileField, string fileName, byte[] content)
-        {
-            var fields = Fields();
-            fields["__EVENTTARGET"] = Name(eventTarget);
-            fields["__EVENTARGUMENT"] = "";
-            var form = new MultipartFormDataContent();
-            foreach (var field in fields)
-                form.Add(new StringContent(field.Value ?? ""), field.Key);
-            form.Add(new ByteArrayContent(content), Name(fileField), fileName);
-            string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
-            Read(client.PostAsync(new Uri(Url, action), form).Result);
         }
     }
 }

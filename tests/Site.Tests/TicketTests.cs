@@ -290,7 +290,7 @@ namespace Site.Tests
                 int id = NewTicket(browser, subject, "Send and Mark as Open", incoming: true);
                 browser.Get("/Tickets/frmTicket.aspx?ticketid=" + id + "&popup=true");
                 browser.Post("ReplyIcon");
-                browser.Upload("UploadButton", "FileUpload1", "notes.txt", Encoding.ASCII.GetBytes("Attached " + subject));
+                browser.PostFile("UploadButton", "FileUpload1", "notes.txt", "Attached " + subject);
                 Assert.Contains("notes.txt", browser.Html);
                 PostLink(browser, "Send", Body(browser), "See the file");
 

@@ -638,25 +638,6 @@ function SiteRoot() {
     return end > 0 ? src.substring(0, end) : '/';
 }
 
-/* The live-chat link that ChatScript.ashx writes: every refreshSeconds its status image is fetched
- * again (1 pixel high while an agent is online, 2 when not) and the online or the offline link shown.
- * The same function stands in Optional/ChatScripting.js for sites outside this one. */
-function checkRefreshTime(address, id, config, refreshSeconds) {
-    setTimeout(function () {
-        var img = new Image();
-        img.onload = function () {
-            var on = document.getElementById('a' + id + 'on'), off = document.getElementById('a' + id + 'off');
-            if (on)
-                on.style.display = img.height == 1 ? '' : 'none';
-            if (off)
-                off.style.display = img.height == 1 ? 'none' : '';
-            checkRefreshTime(address, id, config, refreshSeconds);
-        };
-        img.onerror = function () { checkRefreshTime(address, id, config, refreshSeconds); };
-        img.src = address + 'ChatScript.ashx?config=' + config + '&refresh=1&t=' + new Date().getTime();
-    }, (refreshSeconds || 20) * 1000);
-}
-
 /* The chat windows poll svcLocalChat: the visitor's (frmClientChat, which calls StartClientChat) and
  * the agent's (the ChatInterface control, whose start-up script calls UpdateChat and FailSafe). Each
  * poll pings the window's participant slot with whether its reply box is being typed in and gets the

@@ -1,8 +1,9 @@
 /*
- * Served (JavaScript.ashx?fileMask=Optional/ChatScripting) to the web sites that show the live-chat
- * link of ChatScript.ashx, as the settings' link pages write it: the script keeps the link's online or
- * offline state current. Every refreshSeconds the link's status image is fetched again (1 pixel high
- * while an agent is online, 2 when not) and the online or the offline link shown.
+ * Served (JavaScript.ashx?fileMask=Optional/ChatScripting) to the portal's pages (CustomerEntry master)
+ * and to the web sites that show the live-chat link of ChatScript.ashx, as the settings' link pages
+ * write it: the script keeps the link's online or offline state current. Every refreshSeconds the
+ * link's status image is fetched again (1 pixel high while an agent is online, 2 when not) and the
+ * online or the offline link shown.
  */
 function checkRefreshTime(address, id, config, refreshSeconds) {
     setTimeout(function () {
