@@ -29,13 +29,13 @@ namespace BridaNix.Data
 							u.Username
 						from " + SurveyOfferedEntity.TableName + @" so
 							inner join " + SurveyOfferedUserContextEntity.TableName + @" souc on souc.surveyofferedusercontextid = so.surveyofferedusercontextid
-							left outer join " + UserEntity.TableName + @" u on u.UserID = souc.UserID
+							left outer join " + UserEntity.TableName + @" U on U.UserID = SOUC.UserID
 							inner join " + SurveyDefinitionEntity.TableName + @" sd on sd.surveydefinitionid = so.surveydefinitionid
-							left outer join " + TicketEntity.TableName + @" t on t.TicketID = souc.TicketID
-							left outer join " + ChatEntity.TableName + @" c on c.ChatID = souc.ChatID
-							inner join " + DepartmentEntity.TableName + @" d on t.DepartmentID = d.DepartmentID or c.DepartmentID = d.DepartmentID
-							inner join " + BrandEntity.TableName + @" b on d.BrandID = b.BrandID
-						where so.AnsweredAt is not null and (b.BrandID = @bid)
+							left outer join " + TicketEntity.TableName + @" T on T.TicketID = SOUC.TicketID
+							left outer join " + ChatEntity.TableName + @" C on C.ChatID = SOUC.ChatID
+							inner join " + DepartmentEntity.TableName + @" D on T.DepartmentID = D.DepartmentID or C.DepartmentID = D.DepartmentID
+							inner join " + BrandEntity.TableName + @" B on D.BrandID = B.BrandID
+						where SO.AnsweredAt is not null and (B.BrandID = @bid)
 						order by so.AnsweredAt desc";
 
             QueryRunner.ExecuteReader(ReaderLoop, ret, sql, new SqlParameter[] { new SqlParameter("@bid", brandId) });
@@ -54,12 +54,12 @@ namespace BridaNix.Data
 							u.Username
 						from " + SurveyOfferedEntity.TableName + @" so
 							inner join " + SurveyOfferedUserContextEntity.TableName + @" souc on souc.surveyofferedusercontextid = so.surveyofferedusercontextid
-							left outer join " + UserEntity.TableName + @" u on u.UserID = souc.UserID
+							left outer join " + UserEntity.TableName + @" U on U.UserID = SOUC.UserID
 							inner join " + SurveyDefinitionEntity.TableName + @" sd on sd.surveydefinitionid = so.surveydefinitionid
-							left outer join " + TicketEntity.TableName + @" t on t.TicketID = souc.TicketID
-							left outer join " + ChatEntity.TableName + @" c on c.ChatID = souc.ChatID
-							inner join " + DepartmentEntity.TableName + @" d on t.DepartmentID = d.DepartmentID or c.DepartmentID = d.DepartmentID
-						where so.AnsweredAt is not null and (d.DepartmentID = @did)
+							left outer join " + TicketEntity.TableName + @" T on T.TicketID = SOUC.TicketID
+							left outer join " + ChatEntity.TableName + @" C on C.ChatID = SOUC.ChatID
+							inner join " + DepartmentEntity.TableName + @" D on T.DepartmentID = D.DepartmentID or C.DepartmentID = D.DepartmentID
+						where SO.AnsweredAt is not null and (D.DepartmentID = @did)
 						order by so.AnsweredAt desc";
 
             QueryRunner.ExecuteReader(ReaderLoop, ret, sql, new SqlParameter[] { new SqlParameter("@did", departmentId) });
@@ -78,12 +78,12 @@ namespace BridaNix.Data
 							u.Username
 						from " + SurveyOfferedEntity.TableName + @" so
 							inner join " + SurveyOfferedUserContextEntity.TableName + @" souc on souc.surveyofferedusercontextid = so.surveyofferedusercontextid
-							left outer join " + UserEntity.TableName + @" u on u.UserID = souc.UserID
+							left outer join " + UserEntity.TableName + @" U on U.UserID = SOUC.UserID
 							inner join " + SurveyDefinitionEntity.TableName + @" sd on sd.surveydefinitionid = so.surveydefinitionid
-							left outer join " + TicketEntity.TableName + @" t on t.TicketID = souc.TicketID
-							left outer join " + ChatEntity.TableName + @" c on c.ChatID = souc.ChatID
-							inner join " + GroupEntity.TableName + @" g on t.GroupID = g.GroupID or c.GroupID = g.GroupID
-						where so.AnsweredAt is not null and (g.GroupID = @gid)
+							left outer join " + TicketEntity.TableName + @" T on T.TicketID = SOUC.TicketID
+							left outer join " + ChatEntity.TableName + @" C on C.ChatID = SOUC.ChatID
+							inner join " + GroupEntity.TableName + @" G on T.GroupID = G.GroupID or C.GroupID = G.GroupID
+						where SO.AnsweredAt is not null and (G.GroupID = @gid)
 						order by so.AnsweredAt desc";
 
             QueryRunner.ExecuteReader(ReaderLoop, ret, sql, new SqlParameter[] { new SqlParameter("@gid", groupId) });
@@ -102,9 +102,9 @@ namespace BridaNix.Data
 							u.Username
 						from " + SurveyOfferedEntity.TableName + @" so
 							inner join " + SurveyOfferedUserContextEntity.TableName + @" souc on souc.surveyofferedusercontextid = so.surveyofferedusercontextid
-							inner join " + UserEntity.TableName + @" u on u.UserID = souc.UserID
+							inner join " + UserEntity.TableName + @" U on U.UserID = SOUC.UserID
 							inner join " + SurveyDefinitionEntity.TableName + @" sd on sd.surveydefinitionid = so.surveydefinitionid
-						where souc.userid = @uid and so.AnsweredAt is not null
+						where souc.userid = @uid and SO.AnsweredAt is not null
 						order by so.AnsweredAt desc";
 
             QueryRunner.ExecuteReader(ReaderLoop, ret, sql, new SqlParameter[] { new SqlParameter("@uid", agentId) });
@@ -122,11 +122,11 @@ namespace BridaNix.Data
 							u.Username
 						from " + SurveyOfferedEntity.TableName + @" so
 							inner join " + SurveyOfferedUserContextEntity.TableName + @" souc on souc.surveyofferedusercontextid = so.surveyofferedusercontextid
-							inner join " + UserEntity.TableName + @" u on u.UserID = souc.UserID
+							inner join " + UserEntity.TableName + @" U on U.UserID = SOUC.UserID
 							inner join " + SurveyDefinitionEntity.TableName + @" sd on sd.surveydefinitionid = so.surveydefinitionid
-							left outer join " + TicketEntity.TableName + @" t on t.TicketID = souc.TicketID
-							left outer join " + ChatEntity.TableName + @" c on c.ChatID = souc.ChatID
-						where souc.userid = @uid and so.AnsweredAt is not null and (t.GroupID = @gid or c.GroupID = @gid)
+							left outer join " + TicketEntity.TableName + @" T on T.TicketID = SOUC.TicketID
+							left outer join " + ChatEntity.TableName + @" C on C.ChatID = SOUC.ChatID
+						where souc.userid = @uid and SO.AnsweredAt is not null and (T.GroupID = @gid or C.GroupID = @gid)
 						order by so.AnsweredAt desc";
 
             var ret = new List<SurveyBreakdown>();

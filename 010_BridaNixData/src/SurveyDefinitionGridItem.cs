@@ -57,7 +57,7 @@ namespace BridaNix.Data
                                         (select count(*) from " + SurveyOfferedEntity.TableName + @" where SurveyDefinitionID = SD.SurveyDefinitionID AND AnsweredAt is not null) as SurveysAnswered
                                         from " + SurveyDefinitionEntity.TableName + @" SD  
                                         left outer join " + SurveyOfferedEntity.TableName + @" SO on SO.SurveyDefinitionID = SD.SurveyDefinitionID
-                                        group by SD.SurveyDefinitionID, SD.SurveyName";
+                                        group by sd.surveydefinitionid, sd.surveyname";
 
             sql = DataLayerShortcut.ConvertToPagedQuery(sql, orderBy, pageSize, pageNumber);
 

@@ -721,7 +721,7 @@ namespace BridaNix.Data
                 "	inner join "           + TicketEventLogEntity.TableName + " E on T.TicketID = E.TicketID\r\n" +
                 "where T.DepartmentID = @deptid\r\n"+
                 "group by T.TicketID, TS.IsOpen, TS.IsActive, T.IsDeleted\r\n" +
-                "having max(E.EventDateUTC) < @cutoff and "+
+                "having max(e.EventDateUTC) < @cutoff and "+
                 "TS.IsOpen = 1 and " +
                 "TS.IsActive = 0 and " +
                 "T.IsDeleted = 0" );
@@ -750,7 +750,7 @@ namespace BridaNix.Data
                     "	    inner join "           + TicketEventLogEntity.TableName + " E on T.TicketID = E.TicketID\r\n" +
                     "where T.DepartmentID = @deptid\r\n" +
                     "group by T.TicketID, TS.IsOpen, TS.IsActive, T.IsDeleted\r\n" +
-                    "having max(E.EventDateUTC) < @cutoff and " +
+                    "having max(e.EventDateUTC) < @cutoff and " +
                     "TS.IsOpen = 0 and " +
                     "T.IsDeleted = 0");
             }
@@ -763,7 +763,7 @@ namespace BridaNix.Data
                     "       left join "            + TicketCommentEntity.TableName + " TC on T.TicketID = TC.TicketID and CommentTypeID = @CT\r\n" +
                     "where T.DepartmentID = @deptid\r\n" +
                     "group by T.TicketID, TS.IsOpen, TS.IsActive, T.IsDeleted\r\n" +
-                    "having max(E.EventDateUTC) < @cutoff and " +
+                    "having max(e.EventDateUTC) < @cutoff and " +
                     "TS.IsOpen = 0 and " +
                     "count(TC.TicketID) = 0 and " +
                     "T.IsDeleted = 0");

@@ -34,7 +34,7 @@ namespace BridaNix.HelperClasses.Reporting
             //UserID
             if (e.FilterUserID != 0)
             {
-                sqlSelectJoin.Append(" inner join " + SurveyOfferedUserContextEntityBase.TableName + " souc on souc.SurveyOfferedUserContextID = SO.SurveyOfferedUserContextID ");
+                sqlSelectJoin.Append(" inner join " + SurveyOfferedUserContextEntityBase.TableName + " souc on souc.SurveyOfferedUserContextID = so.SurveyOfferedUserContextID ");
                 sqlWhere.Append(" and souc.UserID = @uid ");
                 // The parameter name keeps a trailing space, exactly as written.
                 parameters.Add("@uid ", e.FilterUserID);
@@ -46,7 +46,7 @@ namespace BridaNix.HelperClasses.Reporting
                 sqlWhere.Append(" and ");
             }
 
-            sqlWhere.Append(" (SO.AnsweredAt between @dtStart and @dtEnd)");
+            sqlWhere.Append(" (so.AnsweredAt between @dtStart and @dtEnd)");
 
             // MySQL gets the dates written into the text as quoted literals; SQL Server gets them
             // as parameters. With neither setting, the placeholders stay unbound.
@@ -146,7 +146,7 @@ namespace BridaNix.HelperClasses.Reporting
 
             // Grouping is by name alone, so two surveys with the same name are merged into one
             // average.
-            sqlConsolidate.Append("group by SD.SurveyName ");
+            sqlConsolidate.Append("group by sd.SurveyName ");
             //FilterID
             if (e.FilterUserID != 0)
             {
@@ -155,8 +155,8 @@ namespace BridaNix.HelperClasses.Reporting
                 {
                     sqlWhere.Append("and ");
                 }
-                sqlJoin.Append(" inner join " + SurveyOfferedUserContextEntityBase.TableName + " souc on souc.SurveyOfferedUserContextID = SO.SurveyOfferedUserContextID ");
-                sqlWhere.Append("souc.UserID = @uid ");
+                sqlJoin.Append(" inner join " + SurveyOfferedUserContextEntityBase.TableName + " souc on souc.SurveyOfferedUserContextID = so.SurveyOfferedUserContextID ");
+                sqlWhere.Append("SOUC.UserID = @uid ");
                 parameters.Add("@uid ", e.FilterUserID);
             }
 
