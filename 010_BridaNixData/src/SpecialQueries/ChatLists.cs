@@ -45,7 +45,15 @@ namespace BridaNix.Data.SpecialQueries
                 parameters.Add(new SqlParameter("@thisuserid", UserIDSearching.Value));
                 List<GroupEntity> groups = GroupCache.GetViewableByUser(UserIDSearching.Value, false);
                 if (groups.Count > 0)
-                    where.Append(" or SS.GroupID in (" + string.Join(",", groups.ConvertAll(g => g.GroupID.ToString()).ToArray()) + ")");
+                {
+                    List<string> groupNames = new List<string>();
+                    foreach (GroupEntity g in groups)
+                    {
+                        groupNames.Add("@viewgroup" + groupNames.Count);
+                        parameters.Add(new SqlParameter(groupNames[groupNames.Count - 1], g.GroupID));
+                    }
+                    where.Append(" or SS.GroupID in (" + string.Join(",", groupNames.ToArray()) + ")");
+                }
                 where.Append(")");
             }
 
@@ -106,8 +114,9 @@ namespace BridaNix.Data.SpecialQueries
                 {
                     if (kvp.Value == null || kvp.Value.Trim().Length == 0)
                         continue;
-                    where.AppendFormat(" and exists (select * from {0} CDFC{1} where CDFC{1}.ChatID = SS.ChatID and CDFC{1}.CustomFieldID = {1} and CDFC{1}.DataContent like @cfdata{1})",
+                    where.AppendFormat(" and exists (select * from {0} CDFC{1} where CDFC{1}.ChatID = SS.ChatID and CDFC{1}.CustomFieldID = @cfid{1} and CDFC{1}.DataContent like @cfdata{1})",
                         CustomDataFieldInChatEntity.TableName, kvp.Key);
+                    parameters.Add(new SqlParameter("@cfid" + kvp.Key, kvp.Key));
                     parameters.Add(new SqlParameter("@cfdata" + kvp.Key, "%" + kvp.Value.Trim() + "%"));
                 }
             }

@@ -135,13 +135,21 @@ namespace BridaNix.HelperClasses.Reporting
         {
             string eventTypeIDs;
             args.DataReport.UsedDefinition.CustomVariables.TryGetValue("EventTypeIDs", out eventTypeIDs);
-            var validIDs = new List<string>();
+            var validIDs = new List<int>();
             foreach (string part in (eventTypeIDs ?? "").Split(','))
             {
                 int id;
-                if (int.TryParse(part.Trim(), out id)) validIDs.Add(id.ToString());
+                if (int.TryParse(part.Trim(), out id)) validIDs.Add(id);
             }
-            eventTypeIDs = validIDs.Count > 0 ? string.Join(",", validIDs.ToArray()) : "1000,1001,1002,1003,1004";
+            if (validIDs.Count == 0)
+                validIDs.AddRange(new[] { 1000, 1001, 1002, 1003, 1004 });
+            var parameters = new List<SqlParameter> { new SqlParameter("@dtStart", e.StartDateUTC), new SqlParameter("@dtEnd", e.EndDateUTC) };
+            var idNames = new List<string>();
+            foreach (int id in validIDs)
+            {
+                idNames.Add("@et" + idNames.Count);
+                parameters.Add(new SqlParameter(idNames[idNames.Count - 1], id));
+            }
 
             var dtbl = new DataTable();
             dtbl.Columns.Add("Date", typeof(DateTime));
@@ -152,11 +160,11 @@ namespace BridaNix.HelperClasses.Reporting
             string query = "select EL.EventDateUTC, EL.EventTypeID, U.Username, KB.Subject\r\n" +
                 "                from " + KbEventLogEntity.TableName + " EL inner join " + UserEntity.TableName + " U on EL.UserIDTakingAction = U.UserID\r\n" +
                 "                    inner join " + KbArticleEntity.TableName + " KB on EL.KbArticleID = KB.KbArticleID\r\n" +
-                "                where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID in (" + eventTypeIDs + ")\r\n" +
+                "                where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID in (" + string.Join(",", idNames.ToArray()) + ")\r\n" +
                 "                order by EL.EventDateUTC desc";
 
             var mydata = new DataTableWithDictionaries { dataTable = dtbl, EventTypes = EventTypeEntity.GetDictionary(), TimeZone = e.TimeZone };
-            QueryRunner.ExecuteReader(KBArticleEventList_Row, mydata, query, new SqlParameter("@dtStart", e.StartDateUTC), new SqlParameter("@dtEnd", e.EndDateUTC));
+            QueryRunner.ExecuteReader(KBArticleEventList_Row, mydata, query, parameters.ToArray());
             return dtbl;
         }
 
