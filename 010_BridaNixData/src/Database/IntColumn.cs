@@ -23,7 +23,12 @@ namespace BridaNix.Data.Database
 
 		public override string CreateTableColumnString(DBProperties props)
 		{
-			throw new System.Exception("The method or operation is not implemented.");
+			string defaultSQLStatement = "";
+			if (props.DatabaseType == DBTypes.SQLServer)
+				return string.Format("[{0}] {1} {2}NULL", Name, DataTypeString(props), Nullable ? "" : "NOT ");
+			if (!string.IsNullOrEmpty(DefaultValue))
+				defaultSQLStatement = " DEFAULT " + DefaultValue;
+			return string.Format("{0} {1} {2}NULL{3}", Name, DataTypeString(props), Nullable ? "" : "NOT ", defaultSQLStatement);
 		}
 
 		public override bool CanHaveDefaultValue(DBProperties props)
