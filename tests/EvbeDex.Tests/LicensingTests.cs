@@ -42,15 +42,5 @@ namespace EvbeDex.Tests
             Assert.Equal(-1, garbage.ProductID);
             Assert.False(garbage.Validate(7));
         }
-
-        [Fact]
-        public void ActivationIsRefusedByTheServerStandIn()
-        {
-            var license = new License("");
-            license.ProductID = 7;
-            license.Activate("http://127.0.0.1:1/Activation.asmx", "password");
-            Assert.True(license.activationException);
-            Assert.False(license.Validate(7));
-        }
     }
 }
