@@ -257,7 +257,8 @@ namespace BridaNix.HelperClasses.BusinessLogic
                 if (currentAssignedCount >= assignmentLimit)
                     break;
 
-                // The assignment is recorded as made by the management user through a queue grab.
+                // The assignment is recorded as made by the management user through the agent web
+                // interface.
                 TicketAssignments.AssignTicket(ticket, group.DepartmentID, group.GroupID, agent.UserID, UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                 TicketHandling.SendForwardToAgent(ticket);
             }
