@@ -369,7 +369,8 @@ namespace EvbeDex.Web
 
         /// <summary>
         /// Adds a header item with a single child item that hosts the loaded user control. Both
-        /// items carry ID as their value, and the header is added expanded and selected. Returns
+        /// items carry ID as their value, the header as its ID too (the panel bar keeps each item's
+        /// state by it), and the header is added expanded and selected. Returns
         /// the loaded control so the caller can configure it.
         /// </summary>
         public static System.Web.UI.Control AddPanelTemplate(RadPanelBar PB, Page page, string templatePath, string title, string ID, string pageUrl)
@@ -380,6 +381,7 @@ namespace EvbeDex.Web
             
             RadPanelItem RPI1 = new RadPanelItem();
             RadPanelItem RPI2 = new RadPanelItem();
+            RPI1.ID = ID;
             PB.Items.Add(RPI1);
             RPI1.Items.Add(RPI2);
             RPI1.Text = title;

@@ -60,7 +60,9 @@ namespace Telerik.Web.UI
 		}
 	}
 
-	[ParseChildren(true)]
+	/// <summary>Each item's state is kept under the item's ID, so an item with an ID gets its own state back
+	/// whatever items stood before it on the page that was posted.</summary>
+	[ParseChildren(true), ViewStateModeById]
 	public class RadPanelBar : SkinnedControl, IPostBackEventHandler
 	{
 		public RadPanelBar() : base(HtmlTextWriterTag.Div)

@@ -15,7 +15,8 @@ namespace Site.Tests
 
         /// <summary>
         /// The agent's and the administrator's sections each show their panels, and each panel,
-        /// opened from its header, shows its tree.
+        /// opened from its header, shows its tree; a panel keeps its own tree whatever section, and
+        /// whatever panel at its place, came before.
         /// </summary>
         [Fact]
         public void EachSectionShowsItsPanelsWithTheirTrees()
@@ -23,13 +24,25 @@ namespace Site.Tests
             using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
             {
                 Panels(browser, "UserWorkspace", "WorkspaceNav", "AgentChatsNav", "WhosOnNav");
+                // The news panel stands where Who's On stood open.
                 Panels(browser, "Content", "Nav", "Nav2", "Nav");
+                Assert.Contains("/Content/frmNewsItems.aspx", browser.Html);
+                Assert.DoesNotContain("/WhosOn/", browser.Html);
+                // The events panel stands where the canned replies' stood, and the other way round.
                 Panels(browser, "Reports", "Nav", "EventsTV");
+                Assert.Contains("/Alerts/frmAlerts.aspx?level=user", browser.Html);
+                Assert.DoesNotContain("/Content/frmCannedReplies.aspx", browser.Html);
+                Panels(browser, "Content", "Nav", "Nav2");
+                Assert.Contains("/Content/frmCannedReplies.aspx", browser.Html);
+                Assert.DoesNotContain("/Alerts/frmAlerts.aspx", browser.Html);
             }
             using (var browser = site.SignIn("admin", SiteFixture.AdminPassword))
             {
                 Panels(browser, "AdminManage", "ManageNav", "ManageIMNav", "AgentChatsNav", "ManageWhosOnNav");
                 Panels(browser, "Settings", "Nav", "SurveyNav");
+                Panels(browser, "Reports", "Nav", "EventsTV");
+                Panels(browser, "Settings", "Nav");
+                Panels(browser, "AdminManage", "ManageNav");
             }
         }
 
