@@ -42,6 +42,8 @@ namespace EvbeDex.MasterPages.V5
         Page.ClientScript.RegisterStartupScript(
           this.GetType(), "UpdateHash","if (parent.UpdateHash) { parent.UpdateCurrentPage('" + TextHelper.EscapeString(Request.Path) + "?" + TextHelper.EscapeString(Request.QueryString.ToString()) + "'); }", true);
       }
+      // The main screen's Help link (HelpID) opens the help of the page shown in its content frame.
+      Page.ClientScript.RegisterStartupScript(GetType(), "HelpID", "parent.HelpID = '" + TextHelper.EscapeString((Page as BridaNix.MRS.HelperClasses.CustomPage).HelpPageID) + "';", true);
 
       base.OnLoad(e);
     }

@@ -84,6 +84,8 @@ namespace EvbeDex.MasterPages.V5
             // page to the parent frame again.
             if (IsPostBack == false)
                 Page.ClientScript.RegisterStartupScript(GetType(), "UpdateHash", "if (parent.UpdateHash) { parent.UpdateCurrentPage('" + TextHelper.EscapeString(Request.Path) + "?" + TextHelper.EscapeString(Request.QueryString.ToString()) + "'); }", true);
+            // The main screen's Help link (HelpID) opens the help of the page shown in its content frame.
+            Page.ClientScript.RegisterStartupScript(GetType(), "HelpID", "parent.HelpID = '" + TextHelper.EscapeString((Page as CustomPage).HelpPageID) + "';", true);
 
             // FooterVert is hidden on every request, whichever layout branch ran above.
             FooterVert.Visible = false;
