@@ -307,6 +307,58 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>
+        /// The lists of ended channels: the agent's inactive instant messages list the one that
+        /// ended and Delete moves it to the deleted ones, where the administrator purges it; a chat
+        /// room deleted in the settings is listed among the deleted rooms and purged.
+        /// </summary>
+        [Fact]
+        public void EndedChannelsAreListedDeletedAndPurged()
+        {
+            using (var agent = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            using (var admin = site.SignIn("admin", SiteFixture.AdminPassword))
+            {
+                agent.Get("/STM.ashx?firstrun=true");
+                admin.Get("/STM.ashx?firstrun=true");
+                agent.Get("/Modals/frmInviteAgentChat.aspx?mode=private");
+                agent.Post("btnSend", "ddAgent_SettingDropDown", Sql("SELECT UserID FROM st_Users WHERE UserName = 'admin'"), "txtMessage_SettingText", "Done with the refund");
+                string channel = Regex.Match(agent.Html, "frmChatChannel.aspx\\?channelId=(\\d+)").Groups[1].Value;
+                agent.Get("/Chat/Channel/frmChatChannel.aspx?channelId=" + channel);
+                agent.Post("btnLeave");
+                ListAndPost(agent, "adhocinactive", channel, "btnDelete");
+                Assert.NotEqual("", Sql("SELECT DateDeletedUTC FROM st_ChatChannels WHERE ChatChannelID = " + channel));
+                ListAndPost(admin, "deletedims&isGlobal=true", channel, "btnPurge");
+                Assert.Equal("0", Sql("SELECT COUNT(*) FROM st_ChatChannels WHERE ChatChannelID = " + channel));
+
+                admin.Get("/Settings/frmChatChannelSettings.aspx");
+                admin.Post("btnAddPermission", "txtChatChannel_SettingText", "Old room");
+                admin.Post("btnSave", "ddAccess_SettingDropDown", "Allow");
+                admin.Post("btnSave");
+                string room = Sql("SELECT ChatChannelID FROM st_ChatChannels WHERE ChatChannelName = 'Old room'");
+                admin.Get("/Settings/frmChatChannelsSettings.aspx");
+                admin.Post("btnDelete", Box(admin, room), "on");
+                ListAndPost(admin, "deletedpersistent&isGlobal=true", room, "btnPurge");
+                Assert.Equal("0", Sql("SELECT COUNT(*) FROM st_ChatChannels WHERE ChatChannelID = " + room));
+            }
+        }
+
+        /// <summary>The channel list of the given mode lists the channel; the button is pressed with its row ticked.</summary>
+        private static void ListAndPost(Browser browser, string mode, string channel, string button)
+        {
+            browser.Get("/Chat/Channel/frmChatChannels.aspx?mode=" + mode);
+            string box = Box(browser, channel);
+            Assert.NotEqual("", box);
+            browser.Post(button, box, "on");
+            Assert.Equal("", Box(browser, channel));
+        }
+
+        /// <summary>The name of the grid's box of the row of the given id (the id in base 64), or "".</summary>
+        private static string Box(Browser browser, string id)
+        {
+            string b64 = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(id)).Replace('=', '-').Replace('+', '.').Replace('/', '~');
+            return Regex.Match(browser.Html, "name=\"([^\"]*_CB64_" + Regex.Escape(b64) + ")\"").Groups[1].Value;
+        }
+
         /// <summary>agent1 signed in and taking chats in both support groups.</summary>
         private Browser Agent()
         {

@@ -4,9 +4,9 @@
     <ev:ButtonBarIcon ID="btnNew" runat="server" ResourceIDGlobal="ButtonBar_New" />
     <ev:ButtonBarIcon ID="btnJoin" runat="server" ResourceIDGlobal="@Join" />
     <ev:ButtonBarIcon ID="btnView" runat="server" ResourceIDGlobal="ButtonBar_View" />
-    <ev:ButtonBarEditIcon ID="btnEdit" runat="server" ResourceIDGlobal="ButtonBar_Edit" />
-    <ev:ButtonBarDeleteIcon ID="btnDelete" runat="server" ResourceIDGlobal="ButtonBar_Delete" />
-    <ev:ButtonBarDeleteIcon ID="btnPurge" runat="server" ResourceIDGlobal="ButtonBar_Purge" />
+    <ev:ButtonBarEditIcon ID="btnEdit" runat="server" ResourceIDGlobal="ButtonBar_Edit" HyperGridControl="HyperGrid1" />
+    <ev:ButtonBarDeleteIcon ID="btnDelete" runat="server" ResourceIDGlobal="ButtonBar_Delete" HyperGridControl="HyperGrid1" />
+    <ev:ButtonBarDeleteIcon ID="btnPurge" runat="server" ResourceIDGlobal="ButtonBar_Purge" HyperGridControl="HyperGrid1" />
     <ev:ButtonBarIcon ID="btnUndelete" runat="server" ResourceIDGlobal="ButtonBar_UnDelete" />
     <ev:ButtonBarIcon ID="btnRefresh" runat="server" ResourceIDGlobal="ButtonBar_Refresh" />
 </asp:Content>
