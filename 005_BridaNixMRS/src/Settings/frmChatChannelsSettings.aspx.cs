@@ -62,7 +62,7 @@ namespace BridaNix.MRS.Settings
                     ddSearchType.SelectedValue = ChatGrid.SearchType;
                     ShowSearchRow = true;
                 }
-                ChatGrid.GenerateGrid(btnDelete);
+                ChatGrid.GenerateGrid(btnDelete, btnEdit);
             }
         }
 
@@ -72,7 +72,7 @@ namespace BridaNix.MRS.Settings
         /// </summary>
         protected void tmrAutoGridUpdater_Tick(object sender, EventArgs e)
         {
-            ChatGrid.GenerateGrid(btnDelete);
+            ChatGrid.GenerateGrid(btnDelete, btnEdit);
         }
 
         protected void btnNew_Click(object sender, EventArgs e)
@@ -92,7 +92,7 @@ namespace BridaNix.MRS.Settings
                     ChatChannelEntity.DeleteChatChannel(chatChannelId);
                 }
             }
-            ChatGrid.GenerateGrid(btnDelete);
+            ChatGrid.GenerateGrid(btnDelete, btnEdit);
         }
 
         protected void btnGo_Click(object sender, EventArgs e)
@@ -100,7 +100,7 @@ namespace BridaNix.MRS.Settings
             ChatGrid.SearchCriteria = txtSearchString.Text;
             ChatGrid.SearchType = ddSearchType.SelectedValue;
             ShowSearchRow = true;
-            ChatGrid.GenerateGrid(btnDelete);
+            ChatGrid.GenerateGrid(btnDelete, btnEdit);
         }
 
         protected void btnClear_Click(object sender, EventArgs e)
@@ -112,12 +112,12 @@ namespace BridaNix.MRS.Settings
             ChatGrid.SearchCriteria = string.Empty;
             ChatGrid.SearchType = string.Empty;
             ShowSearchRow = false;
-            ChatGrid.GenerateGrid(btnDelete);
+            ChatGrid.GenerateGrid(btnDelete, btnEdit);
         }
 
         protected void btnRefresh_Click(object sender, EventArgs e)
         {
-            ChatGrid.GenerateGrid(btnDelete);
+            ChatGrid.GenerateGrid(btnDelete, btnEdit);
         }
         #endregion
     }
