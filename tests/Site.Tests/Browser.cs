@@ -19,6 +19,13 @@ namespace Site.Tests
         public Uri Url { get; private set; }
         public string Html { get; private set; }
 
+        /// <summary>
+        /// When set, Post and PostFile post back as a browser runs the page's script (ASP.NET AJAX):
+        /// a control in an update panel, unless the page makes it a full post back, posts a partial
+        /// post back (no file with it), and Html is then the answer: the panels' new content and scripts.
+        /// </summary>
+        public bool Scripted { get; set; }
+
         public Browser(Uri root)
         {
             client = new HttpClient(new HttpClientHandler())
@@ -59,7 +66,47 @@ namespace Site.Tests
                 else
                     fields[Name(nameValuePairs[i])] = nameValuePairs[i + 1];
             string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
-            Read(client.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(fields)).Result);
+            if (!PostPartially(fields, action))
+                Read(client.PostAsync(new Uri(Url, action), new FormUrlEncodedContent(fields)).Result);
+        }
+
+        /// <summary>
+        /// Where Scripted is set and the page's script would post the target back partially (the
+        /// innermost update panel around it, if the target is not among the page's full post back
+        /// controls), posts it so: with the script manager's field and the header that mark it.
+        /// </summary>
+        private bool PostPartially(Dictionary<string, string> fields, string action)
+        {
+            string target = fields["__EVENTTARGET"], panel = null;
+            var script = Regex.Match(Html, @"_initialize\('([^']*)'[\s\S]*?_updateControls\(\[([^\]]*)\], \[[^\]]*\], \[([^\]]*)\]");
+            if (!Scripted || !script.Success || script.Groups[3].Value.Contains("'" + target + "'"))
+                return false;
+            int at = Html.IndexOf("id=\"" + target.Replace('$', '_') + "\""), panelAt = -1;
+            foreach (Match id in Regex.Matches(script.Groups[2].Value, "'t([^']*)'"))
+            {
+                int start = Html.IndexOf("<div id=\"" + id.Groups[1].Value.Replace('$', '_') + "\"");
+                if (start < 0 || start < panelAt || start > at)
+                    continue;
+                int depth = 0;
+                foreach (Match div in Regex.Matches(Html.Substring(start), "<(/?)div\\b"))
+                    if ((depth += div.Groups[1].Length == 0 ? 1 : -1) == 0)
+                    {
+                        if (start + div.Index > at)
+                        {
+                            panel = id.Groups[1].Value;
+                            panelAt = start;
+                        }
+                        break;
+                    }
+            }
+            if (panel == null)
+                return false;
+            fields[script.Groups[1].Value] = panel + "|" + target;
+            fields["__ASYNCPOST"] = "true";
+            var request = new HttpRequestMessage(HttpMethod.Post, new Uri(Url, action)) { Content = new FormUrlEncodedContent(fields) };
+            request.Headers.Add("X-MicrosoftAjax", "Delta=true");
+            Read(client.SendAsync(request).Result);
+            return true;
         }
 
         /// <summary>
@@ -135,7 +182,8 @@ namespace Site.Tests
                 form.Add(new StringContent(field.Value ?? ""), field.Key);
             form.Add(new StringContent(fileContent), Name(fileInput), fileName);
             string action = WebUtility.HtmlDecode(Regex.Match(Html, "<form[^>]*action=\"([^\"]*)\"").Groups[1].Value);
-            Read(client.PostAsync(new Uri(Url, action), form).Result);
+            if (!PostPartially(fields, action))
+                Read(client.PostAsync(new Uri(Url, action), form).Result);
         }
 
         private static string Attribute(string tag, string name)

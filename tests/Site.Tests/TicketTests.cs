@@ -111,9 +111,10 @@ namespace Site.Tests
         }
 
         /// <summary>
-        /// Reply All answers the customer and the copied address of the customer's message; a canned
-        /// reply chosen (double click) in its pop-up is pasted and counted; "Send and Mark as Closed" writes the reply
-        /// to the outgoing spool and closes the ticket.
+        /// Reply All (clicked as a browser's script posts it) shows the compose pane, which answers the
+        /// customer and the copied address of the customer's message; a canned reply chosen (double click)
+        /// in its pop-up is pasted and counted; "Send and Mark as Closed" writes the reply to the outgoing
+        /// spool and closes the ticket.
         /// </summary>
         [Fact]
         public void RepliesGoToTheOutgoingSpool()
@@ -129,7 +130,9 @@ namespace Site.Tests
                 int reply = Convert.ToInt32(site.Server.Scalar("SELECT CannedReplyID FROM st_CannedReplies WHERE Subject = '" + subject + "'"));
 
                 browser.Get("/Tickets/frmTicket.aspx?ticketid=" + id + "&popup=true");
+                browser.Scripted = true;
                 browser.Post("ReplyAllIcon");
+                Assert.Matches("id=\"\\w*_PVCompose\"(?![^>]*display:\\s*none)", browser.Html);
                 Assert.Contains(copied, browser.Html);
                 string replyPage = browser.Url.ToString();
 

@@ -39,6 +39,10 @@
             <ev:ButtonBarIcon ID="SpamIcon" runat="server" ResourceIDGlobal="ButtonBar_Spam" />
             <ev:ButtonBarIcon ID="btnGetAssistance" runat="server" ResourceIDGlobal="@GetAssistance" />
         </ContentTemplate>
+        <Triggers>
+            <asp:PostBackTrigger ControlID="ReplyIcon" />
+            <asp:PostBackTrigger ControlID="ReplyAllIcon" />
+        </Triggers>
     </asp:UpdatePanel>
     <telerik:RadWindowManager ID="RadWindowManager1" runat="server">
         <Windows>
