@@ -281,8 +281,9 @@ namespace Site.Tests
         }
 
         /// <summary>
-        /// A file uploaded with a reply opens from the conversation for the agent (not for a visitor);
-        /// the raw source of a received mail opens from its message.
+        /// A file uploaded with a reply (the Upload button clicked as a browser's script posts it) opens
+        /// from the conversation for the agent (not for a visitor), and the send, with no file chosen,
+        /// logs no error; the raw source of a received mail opens from its message.
         /// </summary>
         [Fact]
         public void AttachmentsAndRawSourcesOpen()
@@ -292,10 +293,13 @@ namespace Site.Tests
                 string subject = Unique("Files");
                 int id = NewTicket(browser, subject, "Send and Mark as Open", incoming: true);
                 browser.Get("/Tickets/frmTicket.aspx?ticketid=" + id + "&popup=true");
+                browser.Scripted = true;
                 browser.Post("ReplyIcon");
                 browser.PostFile("UploadButton", "FileUpload1", "notes.txt", "Attached " + subject);
                 Assert.Contains("notes.txt", browser.Html);
                 PostLink(browser, "Send", Body(browser), "See the file");
+                Assert.Contains("window.close();", browser.Html);
+                Assert.DoesNotContain("Failed to upload attachment", site.Server.Log);
 
                 // As the mail import keeps a received mail's source (a file in App_Data/RawContent).
                 string raw = Guid.NewGuid().ToString("N") + ".eml";

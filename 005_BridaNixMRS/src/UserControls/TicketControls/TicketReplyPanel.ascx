@@ -41,6 +41,9 @@
             </tr>
         </table>
     </ContentTemplate>
+    <Triggers>
+        <asp:PostBackTrigger ControlID="UploadButton" />
+    </Triggers>
 </asp:UpdatePanel>
 <asp:UpdatePanel ID="PlainTextUpdatePanel" runat="server">
     <ContentTemplate>

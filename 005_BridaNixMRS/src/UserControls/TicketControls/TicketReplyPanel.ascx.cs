@@ -358,14 +358,15 @@ namespace BridaNix.MRS.UserControls.TicketControls
 
             try
             {
-                string origFilename = Path.GetFileName(FileUpload1.PostedFile.FileName);
-                tempFile = Path.Combine(GlobalSettings.DynamicSiteInfo.TempDirectory, "att_" + Guid.NewGuid().ToString("n") + Path.GetExtension(origFilename));
-                // Empty uploads are ignored. Files are saved under a GUID name in the temp
+                // Empty uploads are ignored, as is a post back without the file (a partial one, or
+                // a Send with no file chosen). Files are saved under a GUID name in the temp
                 // directory so that identical original names cannot collide on disk.
-                if (FileUpload1.PostedFile.ContentLength == 0)
+                if (!FileUpload1.HasFile)
                 {
                     return;
                 }
+                string origFilename = Path.GetFileName(FileUpload1.PostedFile.FileName);
+                tempFile = Path.Combine(GlobalSettings.DynamicSiteInfo.TempDirectory, "att_" + Guid.NewGuid().ToString("n") + Path.GetExtension(origFilename));
 
                 // A second file with the same display name, compared case-insensitively, is
                 // silently ignored, because the remove command finds files by display name.
