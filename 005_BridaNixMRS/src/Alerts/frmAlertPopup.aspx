@@ -18,7 +18,7 @@
     <asp:Timer ID="tmrRefresh" runat="server" Interval="60000" />
     <telerik:RadMultiPage ID="MP1" runat="server" SelectedIndex="0">
         <telerik:RadPageView ID="UsersTab" runat="server">
-            <asp:UpdatePanel ID="UP1" runat="server">
+            <asp:UpdatePanel ID="UP1" runat="server" UpdateMode="Conditional">
                 <ContentTemplate>
                     <hc:HyperGrid ID="HyperGridUser" runat="server" />
                 </ContentTemplate>
@@ -31,7 +31,7 @@
             </asp:UpdatePanel>
         </telerik:RadPageView>
         <telerik:RadPageView ID="SystemTab" runat="server" Visible="false">
-            <asp:UpdatePanel ID="Up3" runat="server">
+            <asp:UpdatePanel ID="Up3" runat="server" UpdateMode="Conditional">
                 <ContentTemplate>
                     <hc:HyperGrid ID="HyperGridSystem" runat="server" />
                 </ContentTemplate>
