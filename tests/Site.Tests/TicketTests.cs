@@ -111,9 +111,10 @@ namespace Site.Tests
         }
 
         /// <summary>
-        /// Reply All answers the customer and the copied address of the customer's message; a canned
-        /// reply chosen (double click) in its pop-up is pasted and counted; "Send and Mark as Closed" writes the reply
-        /// to the outgoing spool and closes the ticket.
+        /// Reply All (clicked as a browser's script posts it) shows the compose pane, which answers the
+        /// customer and the copied address of the customer's message; a canned reply chosen (double click)
+        /// in its pop-up is pasted and counted; "Send and Mark as Closed" writes the reply to the outgoing
+        /// spool and closes the ticket.
         /// </summary>
         [Fact]
         public void RepliesGoToTheOutgoingSpool()
@@ -129,7 +130,9 @@ namespace Site.Tests
                 int reply = Convert.ToInt32(site.Server.Scalar("SELECT CannedReplyID FROM st_CannedReplies WHERE Subject = '" + subject + "'"));
 
                 browser.Get("/Tickets/frmTicket.aspx?ticketid=" + id + "&popup=true");
+                browser.Scripted = true;
                 browser.Post("ReplyAllIcon");
+                Assert.Matches("id=\"\\w*_PVCompose\"(?![^>]*display:\\s*none)", browser.Html);
                 Assert.Contains(copied, browser.Html);
                 string replyPage = browser.Url.ToString();
 
@@ -278,8 +281,9 @@ namespace Site.Tests
         }
 
         /// <summary>
-        /// A file uploaded with a reply opens from the conversation for the agent (not for a visitor);
-        /// the raw source of a received mail opens from its message.
+        /// A file uploaded with a reply (the Upload button clicked as a browser's script posts it) opens
+        /// from the conversation for the agent (not for a visitor), and the send, with no file chosen,
+        /// logs no error; the raw source of a received mail opens from its message.
         /// </summary>
         [Fact]
         public void AttachmentsAndRawSourcesOpen()
@@ -289,10 +293,13 @@ namespace Site.Tests
                 string subject = Unique("Files");
                 int id = NewTicket(browser, subject, "Send and Mark as Open", incoming: true);
                 browser.Get("/Tickets/frmTicket.aspx?ticketid=" + id + "&popup=true");
+                browser.Scripted = true;
                 browser.Post("ReplyIcon");
                 browser.PostFile("UploadButton", "FileUpload1", "notes.txt", "Attached " + subject);
                 Assert.Contains("notes.txt", browser.Html);
                 PostLink(browser, "Send", Body(browser), "See the file");
+                Assert.Contains("window.close();", browser.Html);
+                Assert.DoesNotContain("Failed to upload attachment", site.Server.Log);
 
                 // As the mail import keeps a received mail's source (a file in App_Data/RawContent).
                 string raw = Guid.NewGuid().ToString("N") + ".eml";
