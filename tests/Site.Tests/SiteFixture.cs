@@ -91,9 +91,11 @@ namespace Site.Tests
                 Assert.Contains("Free Edition", browser.Html);
 
                 // The first administrator signs in with the default password and is sent to the
-                // setup wizard, which asks for a new one, then for the agents and their passwords.
+                // setup wizard, which asks for a new one, then for the agents and their passwords
+                // (Next posted as a browser's script posts it).
                 browser.Post("LoginImageButton", "txtUserName", "admin", "txtPassword", "admin");
                 Assert.Equal("/Settings/frmSetupWizard.aspx", browser.Path);
+                browser.Scripted = true;
                 browser.Post("NextIcon");
                 browser.Post("NextIcon", "txtAdminPassword1_SettingText", AdminPassword, "txtAdminPassword2_SettingText", AdminPassword);
                 for (int i = 0; i < 12 && browser.Path == "/Settings/frmSetupWizard.aspx"; i++)

@@ -54,6 +54,10 @@ namespace BridaNix.MRS.Settings
             // not stored in the page; on postback the previously posted index is put back as the
             // selection.
             FillTimeZones(!IsPostBack);
+            // Previous and Next change the views and read the logo upload, all outside the master's
+            // update panel around them, so they post back the whole page.
+            System.Web.UI.ScriptManager.GetCurrent(this).RegisterPostBackControl(PrevIcon);
+            System.Web.UI.ScriptManager.GetCurrent(this).RegisterPostBackControl(NextIcon);
         }
 
         private void FillTimeZones(bool isInitialLoad)
