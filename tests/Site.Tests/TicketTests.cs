@@ -281,9 +281,9 @@ namespace Site.Tests
         }
 
         /// <summary>
-        /// A file uploaded with a reply (the Upload button clicked as a browser's script posts it) opens
-        /// from the conversation for the agent (not for a visitor), and the send, with no file chosen,
-        /// logs no error; the raw source of a received mail opens from its message.
+        /// A file uploaded with a reply (the Upload button clicked as a browser's script posts it), and one
+        /// chosen and sent with Send alone, open from the conversation for the agent (not for a visitor),
+        /// and no send logs an error; the raw source of a received mail opens from its message.
         /// </summary>
         [Fact]
         public void AttachmentsAndRawSourcesOpen()
@@ -297,7 +297,8 @@ namespace Site.Tests
                 browser.Post("ReplyIcon");
                 browser.PostFile("UploadButton", "FileUpload1", "notes.txt", "Attached " + subject);
                 Assert.Contains("notes.txt", browser.Html);
-                PostLink(browser, "Send", Body(browser), "See the file");
+                var send = Regex.Match(browser.Html, "__doPostBack\\(&#39;([^&]*)&#39;,&#39;([^&]*)&#39;\\)\">Send</a>");
+                browser.PostFile(send.Groups[1].Value, "FileUpload1", "more.txt", "More", "__EVENTARGUMENT", send.Groups[2].Value, Body(browser), "See the files");
                 Assert.Contains("window.close();", browser.Html);
                 Assert.DoesNotContain("Failed to upload attachment", site.Server.Log);
 
@@ -309,6 +310,7 @@ namespace Site.Tests
                 site.Server.Scalar("UPDATE st_TicketMessages SET FileIDRawContent = (SELECT FileID FROM st_Files WHERE FileNameOriginal = '" + raw + "') WHERE TicketID = " + id + " AND MessageDirection IS NULL");
 
                 browser.Get("/Tickets/frmTicket.aspx?ticketid=" + id + "&popup=true");
+                Assert.Contains(">more.txt<", browser.Html);
                 string attachment = Regex.Match(browser.Html, "href='(/Tickets/frmAttachment\\.aspx\\?attid=\\d+)'>notes.txt<").Groups[1].Value;
                 string source = Regex.Match(browser.Html, "GenericPopup\\('(/RawContentHandler\\.ashx\\?[^']*type=raw)'").Groups[1].Value;
                 browser.Get(attachment);

@@ -42,6 +42,7 @@
         <Triggers>
             <asp:PostBackTrigger ControlID="ReplyIcon" />
             <asp:PostBackTrigger ControlID="ReplyAllIcon" />
+            <asp:PostBackTrigger ControlID="SendMenu1" />
         </Triggers>
     </asp:UpdatePanel>
     <telerik:RadWindowManager ID="RadWindowManager1" runat="server">
