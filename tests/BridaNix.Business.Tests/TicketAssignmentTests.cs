@@ -142,6 +142,19 @@ namespace BridaNix.Business.Tests
 		}
 
 		[Fact]
+		public void NewTicketsByAgents_CountsTheTicketsAnAgentMade()
+		{
+			GroupEntity group = NewGroup(TicketDistributionMethods.CherryPicking);
+			int a = Agent(group, 1);
+			Ticket(group, a); Ticket(group, a);
+			NewTicket(group);
+
+			StatValue byAgent = Stat(SummaryStatType.NewTicketsByAgents, QueryView.ByUser, group).Single();
+			Assert.Equal(a, byAgent.UserID);
+			Assert.Equal(2, byAgent.Value);
+		}
+
+		[Fact]
 		public void TicketsAssignedFromQueue_CountsTheQueuedTicketsAgentsTook()
 		{
 			GroupEntity group = NewGroup(TicketDistributionMethods.CherryPicking);

@@ -333,7 +333,7 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
 
             inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Chat_Transfer));
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (object)(int)InterfaceUsedTypes.AgentWebInterface));
             
             inputs.CurrentQuery.Append("and C.IsDeleted = 0 ");
 
@@ -382,7 +382,7 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
 
             inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Chat_Transfer));
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (object)(int)InterfaceUsedTypes.AgentWebInterface));
             
             inputs.CurrentQuery.Append("and C.IsDeleted = 0 ");
 
@@ -427,7 +427,7 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
 
             inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Chat_Deleted));
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (object)(int)InterfaceUsedTypes.AgentWebInterface));
             
             inputs.CurrentQuery.Append("and C.IsDeleted = 0 ");
 

@@ -261,7 +261,7 @@ namespace BridaNix.Business.Stats
             // The parentheses around the OR are required. Without them, the second interface test
             // would escape the date, event type and status conditions.
             inputs.CurrentQuery.Append("and TS1.IsOpen = 1 and TS2.IsOpen = 0 and (EL.InterfaceUsed=@I1 or EL.InterfaceUsed=@I2) ");
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (object)(int)InterfaceUsedTypes.AgentWebInterface));
             inputs.CurrentParameters.Add(new SqlParameter("@I2", (int)InterfaceUsedTypes.WebService));
             inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
@@ -414,7 +414,7 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
             inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_Created));
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (object)(int)InterfaceUsedTypes.AgentWebInterface));
             inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
             QueriesBase.AddCommonWhereAndGroupBy(inputs);
         }
@@ -490,7 +490,7 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
             inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_Transfer));
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (object)(int)InterfaceUsedTypes.AgentWebInterface));
             // The change filter follows the grouping view, so a transfer counts only if it changed
             // the level being reported on. For example, a move between two users in the same group
             // counts in the by-user view but not the by-group view. Any other view value adds no
@@ -536,7 +536,7 @@ namespace BridaNix.Business.Stats
             inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd and EL.EventTypeID = @ET ");
             inputs.CurrentParameters.Add(new SqlParameter("@ET", (int)EventTypeEntity.EventTypes.Ticket_Transfer));
             inputs.CurrentQuery.Append("and EL.InterfaceUsed = @I1 ");
-            inputs.CurrentParameters.Add(new SqlParameter("@I1", (int)InterfaceUsedTypes.AgentWebInterface));
+            inputs.CurrentParameters.Add(new SqlParameter("@I1", (object)(int)InterfaceUsedTypes.AgentWebInterface));
             // This matches the switch in the transferred-from query. Keeping the two identical
             // makes the from and to totals describe the same set of events.
             switch (inputs.View)
