@@ -222,7 +222,8 @@ namespace Site.Tests
             {
                 string word = Word();
                 SaveArticle(browser, Value("SELECT MIN(KbCategoryID) FROM st_KbCategories"), "Article on " + word, "<p>" + word + "</p>");
-                SaveNews(browser, "News on " + word);
+                // Shown in no brand: the search for all brands (its default) still finds it.
+                SaveNews(browser, "News on " + word, "chkAllBrands_SettingCheck", null);
                 SaveCannedReply(browser, CannedRoot(browser), "Reply on " + word);
 
                 for (int i = 0; i < 60; i++)

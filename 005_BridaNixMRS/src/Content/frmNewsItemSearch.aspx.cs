@@ -281,9 +281,10 @@ namespace BridaNix.MRS.Content
             search.IsFlaggedForReview = null;
             search.IsDraft = null;
             search.IsPrivate = null;
-            // This throws if the selected value is not an integer; LoadBrands supplies only brand
-            // IDs and "0".
-            search.BrandId = int.Parse(ddlBrand.SelectedValue);
+            // "0" (All Brands) leaves the brand unset, as the KB search does; LoadBrands supplies
+            // only brand IDs and "0".
+            if (ddlBrand.SelectedValue != "0")
+                search.BrandId = int.Parse(ddlBrand.SelectedValue);
 
             switch (ddlStatus.SelectedValue)
             {
