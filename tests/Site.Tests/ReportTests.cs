@@ -111,6 +111,9 @@ namespace Site.Tests
                 browser.Post("ExportReportButton", "ddlExportType_SettingDropDown", "TAB");
                 Assert.Matches("^Group +Email +Web Interface +Agents +\\r?\\n[^\\r\\n]+\t", browser.Html);
 
+                // The e-mail takes the report as last shown, here by another grouping.
+                browser.Get("/Reports/ViewReport.aspx?reportId=" + NewTicketSources);
+                browser.Post("GenReportButton", "GroupByList", "User");
                 browser.Get("/UserControls/Popups/frmEmailReport.aspx?reportID=" + NewTicketSources + "&reportType=reportitem");
                 browser.Post("SendEmailButton", "txtToAddresses_SettingText", "");
                 Assert.Contains("TipTextFailure", browser.Html);
@@ -127,6 +130,7 @@ namespace Site.Tests
             string mail = Mail(to);
             Assert.Contains("Subject: Sources " + unique, mail);
             Assert.Contains("New Ticket Sources", mail);
+            Assert.Contains(">User</th>", mail);
         }
 
         /// <summary>The favourites are listed, one is edited (name and grouping) and shown as saved.</summary>

@@ -290,6 +290,9 @@ namespace BridaNix.MRS.UserControls
                 case "reportitem":
                     report = EvbeDex.ReportEngine.ReportingEngine.GetReport(Request.QueryString["reportID"], this.Page.Theme, e.GroupBy, e.FilterBy, e.StartDate, e.EndDate);
                     report.TimeZone = UserHelper.ManagementUser.TimeZone;
+                    // The items live on the report, as the export pop-up updates them.
+                    report = ReportHelper.UpdateReportConfig(report, ReportUpdater.MaxRows, ReportUpdater.Sort, ReportUpdater.SortOrder, ReportUpdater.ChartType,
+                                                             ReportUpdater.Value1, ReportUpdater.Value2, e.GroupBy, e.FilterBy);
                     reportsToSend.Add(report);
                     break;
             }
