@@ -59,6 +59,17 @@ namespace Site.Tests
                 Assert.Equal(".txt,.odt", Setting("validdocumentextensions"));
                 Assert.Equal("Horizon", Setting("selectedskin"));
 
+                // Business hours entered with a new time zone in the same save are kept in that zone.
+                string zone = Setting("defaulttimezoneindex");
+                browser.Get("/Settings/frmGeneralSettings.aspx");
+                browser.Post("SaveIcon", "ddlTimeZone_SettingDropDown", "35", "DateTimeBusinessHoursStart_SettingText", "8:00 AM", "DateTimeBusinessHoursStop_SettingText", "6:00 PM");
+                Saved(browser);
+                browser.Get("/Settings/frmGeneralSettings.aspx");
+                Assert.Contains("DateTimeBusinessHoursStart_SettingText\" value=\"8:00 AM\"", browser.Html);
+                Assert.Contains("DateTimeBusinessHoursStop_SettingText\" value=\"6:00 PM\"", browser.Html);
+                browser.Post("SaveIcon", "ddlTimeZone_SettingDropDown", zone, "DateTimeBusinessHoursStart_SettingText", "", "DateTimeBusinessHoursStop_SettingText", "");
+                Saved(browser);
+
                 browser.Get("/Settings/frmTicketSettings.aspx");
                 browser.Post("SaveIcon", "txtDeleteFailedAfterDays_SettingText", "soon");
                 Refused(browser, "Validation");

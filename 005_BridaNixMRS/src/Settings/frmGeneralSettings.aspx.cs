@@ -383,7 +383,9 @@ namespace BridaNix.MRS.Settings
                 }
                 Global.Settings.DB_ValidDocumentExtensions = extensions;
                 // This converts back to UTC from the default time zone, mirroring the load in
-                // SetValues. An empty picker stores null, which clears the setting.
+                // SetValues; the zone chosen here is set first, as the hours were entered in it.
+                // An empty picker stores null, which clears the setting.
+                Int32.TryParse(ddlTimeZone.SelectedValue, out Global.Settings.DB_DefaultTimeZoneIndex);
                 Global.Settings.DB_BusinessHoursStart = (DateTimeBusinessHoursStart.SelectedDate.HasValue ?
                     UserHelper.GetDefaultTimeZone().ConvertToUtc(DateTimeBusinessHoursStart.SelectedDate.Value) : (DateTime?)null);
                 Global.Settings.DB_BusinessHoursStop = (DateTimeBusinessHoursStop.SelectedDate.HasValue ?
@@ -427,7 +429,6 @@ namespace BridaNix.MRS.Settings
                 }
 
                 Global.Settings.DB_SelectedSkin = ddlSkin.SelectedItem.Text;
-                Int32.TryParse(ddlTimeZone.SelectedValue, out Global.Settings.DB_DefaultTimeZoneIndex);
                 Global.Settings.DB_AllowAgentSkinChanges = chkAgentSkinOverride.Checked;
                 Global.Settings.DB_EnableAgentChatRooms = chkEnableAgentChatRooms.Checked;
                 Global.Settings.DB_EnableAgentInstantMessenger = chkEnableAgentIM.Checked;
