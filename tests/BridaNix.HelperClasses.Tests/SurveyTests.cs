@@ -117,7 +117,7 @@ namespace BridaNix.HelperClasses.Tests
 		{
 			// A required rating left open fails the submit and stores nothing.
 			Guid refused = Offer(Definition("Refused"));
-			Assert.NotNull(Answer(refused, null, "No rating"));
+			Assert.Equal("Question 1 is required.", Answer(refused, null, "No rating"));
 			SurveyOfferedEntity notAnswered = SurveyOfferedEntity.GetBySurveyGuid(refused);
 			Assert.Null(notAnswered.AnsweredAt);
 			Assert.Null(notAnswered.Rating);

@@ -240,6 +240,7 @@ namespace Site.Tests
 
                 agent.Get("/Chat/frmChatPreview.aspx?chatNumber=" + chat);
                 Assert.Contains(chat, agent.Html);
+                Assert.Matches("<title>\\s*Chat Preview", agent.Html);
 
                 agent.Get("/Chat/frmChats.aspx?lastview=1");
                 string box = Regex.Match(agent.Html, "name=\"([^\"]*CB64_[^\"]*)\"").Groups[1].Value;

@@ -40,6 +40,9 @@ namespace Site.Tests
                 browser.Get("/UserControls/Popups/frmKBCategory.aspx?rootid=" + root);
                 browser.Post("SaveIcon", "txtTitle_SettingText", folder);
                 string category = Value("SELECT KbCategoryID FROM st_KbCategories WHERE CategoryName = '" + folder + "'");
+                // The folder list indents a folder under the root.
+                browser.Get("/Content/frmKBArticle.aspx?categoryid=" + category + "&pagesrc=KBArticles");
+                Assert.Contains(">&#160;&#160;&#160;&#160; " + folder + "</option>", browser.Html);
                 string subject = "Draft about " + Word();
                 SaveArticle(browser, category, subject, "<p>draft</p>", "chkDraft_SettingCheck", "on", "chkNeedsReview_SettingCheck", "on");
 

@@ -86,7 +86,7 @@ namespace Site.Tests
                 browser.Get("/");
                 browser.Get("/Main/frmRegister.aspx");
                 browser.Post("SubmitIcon", "UsernameBox", user, "EmailBox", email);
-                Assert.Contains("cTipTextFailure'>Must Enter All Fields<", browser.Html);
+                Assert.Contains("cTipTextFailure'>Fill in all the fields.<", browser.Html);
                 browser.Post("SubmitIcon", "UsernameBox", user, "PasswordBox1", "Pass-1", "PasswordBox2", "Pass-1", "EmailBox", email, "RealNameBox", "New Customer");
                 Assert.Equal("/Main/Default.aspx", browser.Path);
                 Assert.Contains("Registration Thank You", browser.Html);
@@ -97,19 +97,19 @@ namespace Site.Tests
                 browser.Get("/Main/Default.aspx");
                 Assert.Contains("href=\"default.aspx?resend=true\"", browser.Html);
                 browser.Get("/Main/default.aspx?resend=true");
-                Assert.Contains("Verification Sent", browser.Html);
+                Assert.Contains("A verification email has been sent.", browser.Html);
                 Assert.Equal(2, Mails(email, "frmVerifyAccount.aspx"));
                 browser.Get("/Main/default.aspx?resend=true");
-                Assert.Contains("Verification Cannot Be Sent Too Soon", browser.Html);
+                Assert.Contains("A verification email was sent a short while ago. Please check your mailbox.", browser.Html);
                 Assert.Equal(2, Mails(email, "frmVerifyAccount.aspx"));
 
                 browser.Get(link.Replace(user, "someone-else"));
-                Assert.Contains("Account Not Verified", browser.Html);
+                Assert.Contains("Your account could not be verified.", browser.Html);
                 browser.Get(link);
-                Assert.Contains("Account Verified", browser.Html);
+                Assert.Contains("Your account has been verified.", browser.Html);
                 Assert.Equal("1", Convert.ToString(site.Server.Scalar("SELECT IsEmailVerified + 0 FROM st_Users WHERE UserName = '" + user + "'")));
                 browser.Get(link);
-                Assert.Contains("Account Already Verified", browser.Html);
+                Assert.Contains("Your account has already been verified.", browser.Html);
                 browser.Get("/Main/Default.aspx");
                 Assert.DoesNotContain("resend=true", browser.Html);
             }
@@ -130,14 +130,14 @@ namespace Site.Tests
                 Assert.Equal("/Main/frmMySettings.aspx", browser.Path);
                 Assert.DoesNotContain("EmailVerifyDiv", browser.Html);
                 browser.Post("SaveDetailsIcon", "MPH$RealNameBox", "Renamed Customer", "MPH$EmailBox", "no address");
-                Assert.Contains("cTipTextFailure'>Email Invalid<", browser.Html);
+                Assert.Contains("cTipTextFailure'>The email address is not valid.<", browser.Html);
                 browser.Post("SaveDetailsIcon", "MPH$RealNameBox", "Renamed Customer", "MPH$EmailBox", email);
                 Assert.Contains("cTipTextSuccess'>Details Saved<", browser.Html);
                 Assert.Equal("Renamed Customer|" + email + "|0", site.Server.Scalar("SELECT CONCAT(DisplayName, '|', Email, '|', IsEmailVerified + 0) FROM st_Users WHERE UserName = '" + user + "'"));
                 Assert.NotNull(Mail(email, "frmVerifyAccount.aspx"));
                 browser.Get("/Main/frmMySettings.aspx");
                 browser.Post("ResendIcon");
-                Assert.Contains("cTipTextSuccess'>Verification Sent<", browser.Html);
+                Assert.Contains("cTipTextSuccess'>A verification email has been sent.<", browser.Html);
                 Assert.Equal(2, Mails(email, "frmVerifyAccount.aspx"));
 
                 browser.Post("SavePasswordIcon", "MPH$OldPasswordBox", "wrong", "MPH$PasswordBox1", "Pass-2", "MPH$PasswordBox2", "Pass-2");
@@ -166,14 +166,14 @@ namespace Site.Tests
                 browser.Get("/Main/frmNewTicket.aspx");
                 Assert.Contains("InstanceID=", browser.Url.Query);
                 browser.Post("DepartmentNextIcon");
-                Assert.Contains("cTipTextFailure'>Choose Department<", browser.Html);
+                Assert.Contains("cTipTextFailure'>Choose a department.<", browser.Html);
                 browser.Post("DepartmentNextIcon", "DepartmentList", "1");
                 Assert.Contains("value=\"" + user + "@example.com\"", browser.Html);
 
                 browser.Post("KBSearchLinkButton", "MPH$Subject", "Default knowledge base", "MPH$MessageBody", "Where is the default article?");
                 Assert.Contains("Default Knowledge Base Article", browser.Html);
                 browser.Post("SubmitIcon", "MPH$Subject", "Printer on fire", "MPH$MessageBody", "");
-                Assert.Contains("cTipTextFailure'>Subject And Message Required<", browser.Html);
+                Assert.Contains("cTipTextFailure'>Enter a subject and a message.<", browser.Html);
                 browser.PostFile("SubmitIcon", "MPH$FileUpload1", "smoke.txt", "a log", "MPH$Subject", "Printer on fire", "MPH$MessageBody", "It smokes.");
                 string number = Regex.Match(browser.Html, "TicketNumberLabel\">([^<]+)<").Groups[1].Value;
                 Assert.Equal(user + "@example.com|1|It smokes.|smoke.txt", site.Server.Scalar(
@@ -209,7 +209,7 @@ namespace Site.Tests
                 Assert.Contains("Where is my parcel", browser.Html);
 
                 browser.Post("TicketLookupBox1$ctl02", "TicketLookupBox1$ctl00", number, "TicketLookupBox1$ctl01", "someone@example.com");
-                Assert.Contains("cTipTextFailure'>Not Found<", browser.Html);
+                Assert.Contains("cTipTextFailure'>No ticket was found with that number and email address.<", browser.Html);
                 browser.Post("TicketLookupBox1$ctl02", "TicketLookupBox1$ctl00", number, "TicketLookupBox1$ctl01", email);
                 Assert.Equal("/Main/frmTicket.aspx", browser.Path);
                 Assert.Contains(number, browser.Html);
@@ -250,14 +250,14 @@ namespace Site.Tests
                 browser.Get(link);
                 browser.Get("/Main/" + WebUtility.HtmlDecode(Regex.Match(browser.Html, "href='(frmTicket.aspx[^']*mode=reply)'").Groups[1].Value));
                 browser.Post("TicketReplyForm1$ctl08");
-                Assert.Contains("cTipTextFailure'>Required<", browser.Html);
+                Assert.Contains("cTipTextFailure'>Enter a message.<", browser.Html);
                 browser.Post("TicketReplyForm1$ctl08", "TicketReplyForm1$ctl01", "Still broken.");
-                Assert.Contains("cTipTextSuccess'>Reply Saved<", browser.Html);
+                Assert.Contains("cTipTextSuccess'>Your reply has been saved.<", browser.Html);
                 Assert.Contains("Still broken.", browser.Html);
 
                 browser.Get("/Main/" + WebUtility.HtmlDecode(Regex.Match(browser.Html, "href='(frmTicket.aspx[^']*mode=close)'").Groups[1].Value));
                 browser.Post("TicketCloseForm2$ctl00", "TicketCloseForm2$ctl02", "Solved it myself.");
-                Assert.Contains("cTipTextSuccess'>Msg Closed<", browser.Html);
+                Assert.Contains("cTipTextSuccess'>The ticket has been closed.<", browser.Html);
                 Assert.Equal("3|2", site.Server.Scalar("SELECT CONCAT(t.TicketStatusID, '|', COUNT(*)) FROM st_Tickets t JOIN st_TicketMessages m ON m.TicketID = t.TicketID " +
                     "WHERE t.Subject = 'Broken link' AND t.CustomerEmailAddress = '" + user + "@example.com' GROUP BY t.TicketID, t.TicketStatusID"));
             }
@@ -277,7 +277,7 @@ namespace Site.Tests
                 browser.Get("/Main/frmTickets.aspx");
                 browser.Get("/Main/" + WebUtility.HtmlDecode(Regex.Match(browser.Html, "href=\"/Main/(frmTicket.aspx[^\"]*)\">Rate us<").Groups[1].Value) + "&mode=close");
                 browser.Post("TicketCloseForm2$ctl00");
-                Assert.Contains("cTipTextSuccess'>Msg Closed<", browser.Html);
+                Assert.Contains("cTipTextSuccess'>The ticket has been closed.<", browser.Html);
             }
             using (var browser = new Browser(site.Server.Root))
             {
@@ -292,7 +292,7 @@ namespace Site.Tests
                 Assert.Equal("Yes, quickly.", site.Server.Scalar("SELECT a.TextAnswerValue FROM st_SurveyQuestionAnswers a JOIN st_SurveysOffered o ON o.SurveyOfferedID = a.SurveyOfferedID " +
                     "JOIN st_SurveyOfferedUserContext c ON c.SurveyOfferedUserContextID = o.SurveyOfferedUserContextID WHERE c.EmailAddress = '" + user + "@example.com'"));
                 browser.Get(browser.Url.PathAndQuery);
-                Assert.Contains("cTipTextFailure'>Taken Already<", browser.Html);
+                Assert.Contains("cTipTextFailure'>You have already taken this survey.<", browser.Html);
             }
         }
 
@@ -354,7 +354,7 @@ namespace Site.Tests
             browser.Post("SubmitIcon", "UsernameBox", user, "PasswordBox1", "Pass-1", "PasswordBox2", "Pass-1", "EmailBox", user + "@example.com", "RealNameBox", "Customer " + user);
             Assert.Equal("/Main/Default.aspx", browser.Path);
             browser.Get(Link(Mail(user + "@example.com", "frmVerifyAccount.aspx"), "frmVerifyAccount.aspx"));
-            Assert.Contains("Account Verified", browser.Html);
+            Assert.Contains("Your account has been verified.", browser.Html);
             browser.Get("/Main/Default.aspx");
             return browser;
         }
@@ -429,7 +429,7 @@ namespace Site.Tests
                     Assert.Contains("CaptchaImage.ashx", browser.Html);
                     string user = Unique();
                     browser.Post("SubmitIcon", "UsernameBox", user, "PasswordBox1", "Pass-1", "PasswordBox2", "Pass-1", "EmailBox", user + "@example.com", "RealNameBox", "Robot", "txtCaptcha", "WRONG");
-                    Assert.Contains("cTipTextFailure'>Failed Captcha<", browser.Html);
+                    Assert.Contains("cTipTextFailure'>The text does not match the picture. Please try again.<", browser.Html);
                     Assert.Null(server.Scalar("SELECT UserID FROM st_Users WHERE UserName = '" + user + "'"));
                 }
 

@@ -116,7 +116,7 @@ namespace Site.Tests
 
                 browser.Get("/Settings/frmSignature.aspx");
                 browser.Post("SaveIcon", "SignatureEditor", "Regards");
-                Refused(browser, "Signature Already Exists");
+                Refused(browser, "A signature for everyone already exists.");
                 string sales = Convert.ToString(site.Server.Scalar("SELECT DepartmentID FROM st_Departments WHERE DisplayName LIKE 'Sales%'"));
                 browser.Post("SaveIcon", "SignatureEditor", "Regards, sales", "DepartmentDropDown", sales);
                 Assert.Contains("window.close()", browser.Html);
@@ -169,7 +169,7 @@ namespace Site.Tests
                 browser.Get("/Settings/frmLanguage.aspx");
                 browser.Post("ddlLanguage_SettingDropDown", "ddlLanguage_SettingDropDown", "fr");
                 browser.Post("SaveIcon", "ddlSubLanguage_SettingDropDown", "fr-FR");
-                Refused(browser, "Language Supported");
+                Refused(browser, "This language is already in the list.");
 
                 string id = Convert.ToString(site.Server.Scalar("SELECT LanguageID FROM st_Languages WHERE CultureName = 'fr' AND LanguageName = 'FR'"));
                 browser.Get("/Settings/frmLanguage.aspx?languageid=" + id);
@@ -179,7 +179,7 @@ namespace Site.Tests
 
                 browser.Get("/UserControls/Popups/frmAddTranslatableString.aspx?notpopup=true");
                 browser.Post("SaveIconInner", "TokenName", "Greeting");
-                Refused(browser, "Invalid Token Format");
+                Refused(browser, "The token must start and end with @@");
                 browser.Post("SaveIconInner", "TokenName", "@@Greeting@@", "TokenDescription", "A greeting", "txtLanguage", "Hello");
                 Assert.Equal("/Settings/frmTranslatableStrings.aspx", browser.Path);
                 Assert.Contains("@@Greeting@@", browser.Html);
@@ -229,7 +229,7 @@ namespace Site.Tests
                 browser.Get("/Settings/frmChatChannelsSettings.aspx");
                 browser.Post("btnNew");
                 browser.Post("btnSave", "txtChatChannel_SettingText", "Test room");
-                Refused(browser, "Requires One Permission");
+                Refused(browser, "Add at least one permission.");
                 browser.Post("btnAddPermission", "txtChatChannel_SettingText", "Test room");
                 Assert.Equal("/Settings/frmChatChannelPermission.aspx", browser.Path);
                 browser.Post("btnSave", "ddAccess_SettingDropDown", "Allow");
@@ -253,7 +253,7 @@ namespace Site.Tests
             {
                 browser.Get("/Settings/CallbackSettings.aspx");
                 browser.Post("btnSave", "txtPageHistoryLimit_SettingText", "5", "txtFirstPages_SettingText", "4", "txtLastPages_SettingText", "4");
-                Refused(browser, "Limit Exceeded");
+                Refused(browser, "The value is over the limit.");
                 browser.Get("/Settings/CallbackSettings.aspx");
                 browser.Post("btnSave", "txtCallbackSeconds_SettingText", "11");
                 Saved(browser);
@@ -264,7 +264,7 @@ namespace Site.Tests
                 browser.Get("/Settings/frmWhosOnFilters.aspx");
                 browser.Post("btnNewFilter");
                 browser.Post("btnSave", "txtFilterName_SettingText", "@Mine");
-                Refused(browser, "Reserved Symbol");
+                Refused(browser, "The name contains a reserved symbol.");
                 browser.Post("btnAdd", "txtFilterName_SettingText", "Test filter");
                 Assert.Equal("/Settings/frmWhosOnFilterCondition.aspx", browser.Path);
                 browser.Post("btnAdd", "txtTextValue_SettingText", "example.com");
@@ -403,7 +403,7 @@ namespace Site.Tests
                 Assert.Contains("Free", browser.Html);
                 browser.Post("ActivateIcon");
                 browser.Post("ActivateStep1NextIcon", "txtLicenseKeyInput_SettingText", "ABCDE-FGHIJ-KLMNO-PQRST");
-                Refused(browser, "Problem Activating");
+                Refused(browser, "There was a problem activating the product.");
                 browser.Get("/Settings/frmActivation.aspx");
                 Assert.Contains("Free", browser.Html);
 
