@@ -1,7 +1,9 @@
 // Stand-in for CassiniDev's CassiniDevServer: listens with System.Net.HttpListener on an address
 // and port, and hands each request to a Host that ASP.NET (System.Web.Hosting.ApplicationHost)
 // creates in the site's own AppDomain. A host whose AppDomain was unloaded (ASP.NET restarts the
-// application when web.config or bin changes) is created again.
+// application when web.config or bin changes) is created again; a host tells the server when its
+// AppDomain starts to unload, and no request is handed to it after that (Mono crashes on a call
+// into an AppDomain it is freeing).
 using System;
 using System.IO;
 using System.Net;
@@ -12,11 +14,12 @@ using System.Web.Hosting;
 
 namespace CassiniDev
 {
-    public class CassiniDevServer
+    public class CassiniDevServer : MarshalByRefObject
     {
         private readonly object _lock = new object();
         private HttpListener _listener;
         private Host _host;
+        private int _hostNumber;
         private string _physicalPath;
         private string _virtualPath;
 
@@ -55,6 +58,21 @@ namespace CassiniDev
                 throw;
             }
             new Thread(Listen) {IsBackground = true, Name = "CassiniDev"}.Start(_listener);
+        }
+
+        public override object InitializeLifetimeService()
+        {
+            // Called back by its hosts for as long as they live.
+            return null;
+        }
+
+        /// <summary>Called by the host of the given number when its AppDomain starts to unload.</summary>
+        public void HostStopped(int number)
+        {
+            lock (_lock)
+            {
+                if (_hostNumber == number) _host = null;
+            }
         }
 
         public void StopServer()
@@ -101,7 +119,7 @@ namespace CassiniDev
             try
             {
                 connection = new Connection((HttpListenerContext) state);
-                Host host = GetHost();
+                Host host = GetHost(true);
                 try
                 {
                     host.ProcessRequest(connection);
@@ -113,7 +131,7 @@ namespace CassiniDev
                     {
                         if (_host == host) _host = null;
                     }
-                    GetHost().ProcessRequest(connection);
+                    GetHost(true).ProcessRequest(connection);
                 }
             }
             catch (Exception e)
@@ -122,7 +140,8 @@ namespace CassiniDev
             }
         }
 
-        private Host GetHost()
+        /// <summary>The host, made when there is none; forCall counts a call that the caller makes next.</summary>
+        private Host GetHost(bool forCall = false)
         {
             lock (_lock)
             {
@@ -130,7 +149,9 @@ namespace CassiniDev
                 {
                     CopyToBin();
                     _host = (Host) ApplicationHost.CreateApplicationHost(typeof(Host), _virtualPath, _physicalPath);
+                    _host.Configure(this, ++_hostNumber);
                 }
+                if (forCall) _host.AddPendingCall();
                 return _host;
             }
         }

@@ -2,6 +2,7 @@
 // site's AppDomain; it runs each request of a Connection through HttpRuntime.
 using System;
 using System.Reflection;
+using System.Threading;
 using System.Web;
 
 namespace CassiniDev
@@ -15,6 +16,35 @@ namespace CassiniDev
 
         private static bool Unloading => DomainUnloading != null && (bool) DomainUnloading.GetValue(null);
 
+        private int _pendingCalls;
+
+        /// <summary>
+        /// When this AppDomain starts to unload, the server stops handing requests to this host, and
+        /// the unload waits (at most half a minute) for the calls already counted to be made.
+        /// </summary>
+        public void Configure(CassiniDevServer server, int number)
+        {
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) =>
+            {
+                try
+                {
+                    server.HostStopped(number);
+                }
+                catch
+                {
+                    // The server itself is gone.
+                }
+                for (int i = 0; i < 300 && Volatile.Read(ref _pendingCalls) > 0; i++)
+                    Thread.Sleep(100);
+            };
+        }
+
+        /// <summary>Counts a call of ProcessRequest that is on its way.</summary>
+        public void AddPendingCall()
+        {
+            Interlocked.Increment(ref _pendingCalls);
+        }
+
         public override object InitializeLifetimeService()
         {
             // Lives as long as the site's AppDomain.
@@ -26,6 +56,18 @@ namespace CassiniDev
         /// application is shutting down, so that the server hands it to a new host.
         /// </summary>
         public void ProcessRequest(Connection connection)
+        {
+            try
+            {
+                Process(connection);
+            }
+            finally
+            {
+                Interlocked.Decrement(ref _pendingCalls);
+            }
+        }
+
+        private void Process(Connection connection)
         {
             if (Unloading) throw new AppDomainUnloadedException();
             var request = new Request(connection);
