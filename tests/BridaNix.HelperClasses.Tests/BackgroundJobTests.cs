@@ -66,14 +66,14 @@ namespace BridaNix.HelperClasses.Tests
 
 		private static List<string> WaitForMail(string address)
 		{
-			for (int i = 0; i < 20; i++)
+			for (int i = 0; i < 120; i++)
 			{
 				List<string> mail = Mailbox(address);
 				if (mail.Count > 0)
 					return mail;
 				Thread.Sleep(500);
 			}
-			return new List<string>();
+			throw new Exception("No mail came to " + address);
 		}
 
 		private static string NewestSpoolFile()

@@ -49,7 +49,8 @@ namespace Site.Tests
             Send(customer, desk, "Printer " + id + " on fire", "The printer in room " + id + " is on fire.");
             string ticket = Convert.ToString(WaitFor("SELECT TicketID FROM st_Tickets WHERE Subject = 'Printer " + id + " on fire'", 120));
             Assert.Equal(dept, site.Server.Scalar("SELECT DepartmentID FROM st_Tickets WHERE TicketID = " + ticket));
-            Assert.Contains("room " + id + " is on fire", Convert.ToString(site.Server.Scalar("SELECT BodyText FROM st_TicketMessages WHERE TicketID = " + ticket)));
+            // The import saves the ticket before its message.
+            Assert.Contains("room " + id + " is on fire", Convert.ToString(WaitFor("SELECT BodyText FROM st_TicketMessages WHERE TicketID = " + ticket, 60)));
             string number = Convert.ToString(site.Server.Scalar("SELECT TicketNumber FROM st_Tickets WHERE TicketID = " + ticket));
 
             // Closed and locked (PermanentlyClosed): an answer is not added, the customer is told.

@@ -461,7 +461,7 @@ namespace Site.Tests
                             // Not serving yet: the restarting server refuses or drops requests.
                         }
                     }
-                    Assert.DoesNotContain("CaptchaImage.ashx", browser.Html);
+                    Assert.False(browser.Html.Contains("CaptchaImage.ashx"), "The site did not come back from its restart:\n" + server.Log);
                 }
             }
         }

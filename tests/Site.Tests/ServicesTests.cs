@@ -98,6 +98,7 @@ namespace Site.Tests
                     // Still restarting.
                 }
             }
+            Assert.True(info != null, "The site did not come back from its restart:\n" + site.Server.Log);
             Assert.Contains("Free Edition", Field(info, "ProductName"));
             Assert.Equal("-20", Field(Soap("Services/svcProductInfo.asmx", ProductInfoNs, "GetProductInfo", "webServiceAutomationKey", "key-2"), "ResultCode"));
 

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 namespace Site.Tests
@@ -101,10 +102,18 @@ namespace Site.Tests
             using (var agent = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
             {
                 visitor.Hit("http://shop.example/host", "Host", "&firstrun=true");
-                agent.Get("/WhosOn/frmWhosOnPreview.aspx?key=" + visitor.Id);
-                string host = Regex.Match(agent.Html, "lblHostName\">([^<]+)<").Groups[1].Value;
-                agent.Get("/WhosOn/frmWhosOn.aspx");
-                agent.Post("btnGo", "txtSearchString", host, "drpColumns", "HostName", "drpTimeFrame", "AllTime");
+                // The tracking thread looks the host name up after the hit (till then the address
+                // stands for it): the name the preview shows is searched for until it is found.
+                for (int i = 0; i < 20; i++)
+                {
+                    agent.Get("/WhosOn/frmWhosOnPreview.aspx?key=" + visitor.Id);
+                    string host = Regex.Match(agent.Html, "lblHostName\">([^<]+)<").Groups[1].Value;
+                    agent.Get("/WhosOn/frmWhosOn.aspx");
+                    agent.Post("btnGo", "txtSearchString", host, "drpColumns", "HostName", "drpTimeFrame", "AllTime");
+                    if (agent.Html.Contains(visitor.Id))
+                        break;
+                    Thread.Sleep(500);
+                }
                 Assert.Contains(visitor.Id, agent.Html);
             }
         }
