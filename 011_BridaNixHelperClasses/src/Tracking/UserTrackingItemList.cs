@@ -1207,7 +1207,14 @@ namespace BridaNix.HelperClasses.Tracking
 							// Active visitors expire on the last async check-in, not the last page
 							// hit. With a 10000 ms callback interval the timeout is 10/1000*3+2 =
 							// 32 seconds, so a visitor who misses three callbacks in a row is
-							// dropped.
+							// dropped. A visitor whose first hit is still being recorded has no
+							// check-in yet: its timeout starts now, as for the other states, so
+							// the sweep does not drop it before it is ever listed.
+							if(user.LastAsyncHitDateUTC == DateTime.MinValue)
+							{
+								user.LastAsyncHitDateUTC = DateTime.UtcNow;
+							}
+
 							TimeSpan ts = (DateTime.UtcNow - user.LastAsyncHitDateUTC);
 
 							if(ts.TotalSeconds >= SessionTimeout)
