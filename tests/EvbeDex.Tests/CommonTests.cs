@@ -9,6 +9,10 @@ using EvbeDex.Common.XSS;
 using TimeZoneInfo = EvbeDex.Common.TimeZone.TimeZoneInfo;
 using Xunit;
 
+// Under Mono the first reads of the configuration (system.net, by WebClient and the mail classes)
+// are not safe from two threads at once, so the test classes run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace EvbeDex.Tests
 {
     public class CommonTests
