@@ -3,7 +3,8 @@
 // creates in the site's own AppDomain. A host whose AppDomain was unloaded (ASP.NET restarts the
 // application when web.config or bin changes) is created again; a host tells the server when its
 // AppDomain starts to unload, and no request is handed to it after that (Mono crashes on a call
-// into an AppDomain it is freeing).
+// into an AppDomain it is freeing). Stopping the server ends the application and unloads its
+// AppDomain before it returns.
 using System;
 using System.IO;
 using System.Net;
@@ -86,7 +87,14 @@ namespace CassiniDev
             {
                 try
                 {
-                    if (_host != null) _host.Shutdown();
+                    if (_host != null)
+                    {
+                        // Returns once the site's AppDomain is unloaded, so that the process may end.
+                        // (Called as _host.Shutdown(): C# compiles "_host?.Shutdown()" to a call that
+                        // Mono runs here instead of in the host's AppDomain.)
+                        AppDomain domain = _host.Shutdown();
+                        if (domain != null) AppDomain.Unload(domain);
+                    }
                 }
                 catch
                 {

@@ -16,6 +16,14 @@ namespace CassiniDev
 
         private static bool Unloading => DomainUnloading != null && (bool) DomainUnloading.GetValue(null);
 
+        // What Mono's HttpRuntime.UnloadAppDomain does before it unloads this AppDomain: its flag
+        // that the application is shutting down, and the end of the application (Application_End).
+        private static readonly FieldInfo DomainUnloadingFlag =
+            typeof(HttpRuntime).GetField("domainUnloading", BindingFlags.Static | BindingFlags.NonPublic);
+
+        private static readonly MethodInfo EndApplication = typeof(HttpRuntime).Assembly
+            .GetType("System.Web.HttpApplicationFactory")?.GetMethod("Dispose", BindingFlags.Static | BindingFlags.Public);
+
         private int _pendingCalls;
 
         /// <summary>
@@ -88,9 +96,23 @@ namespace CassiniDev
             if (!request.Started && Unloading) throw new AppDomainUnloadedException();
         }
 
-        public void Shutdown()
+        /// <summary>
+        /// Ends the application (Application_End) and returns this AppDomain, for the server to
+        /// unload and wait for. Mono's HttpRuntime.UnloadAppDomain only hands the end and the unload
+        /// to this AppDomain's own threads and returns, so a process that ends after the stop ended
+        /// before them (Application_End never ran) or in the middle of the unload. Where Mono's
+        /// members are not found, the application unloads itself and null is returned.
+        /// </summary>
+        public AppDomain Shutdown()
         {
-            HttpRuntime.UnloadAppDomain();
+            if (DomainUnloadingFlag == null || EndApplication == null)
+            {
+                HttpRuntime.UnloadAppDomain();
+                return null;
+            }
+            DomainUnloadingFlag.SetValue(null, true);
+            EndApplication.Invoke(null, null);
+            return AppDomain.CurrentDomain;
         }
     }
 }
