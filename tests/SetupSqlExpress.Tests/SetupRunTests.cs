@@ -13,7 +13,7 @@ namespace SetupSqlExpress.Tests
         private const string Script = @"
 timeout 60 mono SetupSqlExpress.exe </dev/null > >(while IFS= read -r line; do echo ""$line""; [ ""$line"" = Done ] && xdotool key Escape; done) &
 tool=$!
-window=$(timeout 30 xdotool search --sync --name 'Set up SQL Server Express' | head -1)
+window=$(timeout 30 xdotool search --sync --onlyvisible --name 'Set up SQL Server Express' | head -1)
 xdotool windowfocus --sync $window type ""$1"" && xdotool key Return
 wait $tool
 ";
