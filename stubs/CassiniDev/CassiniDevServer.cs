@@ -87,14 +87,10 @@ namespace CassiniDev
             {
                 try
                 {
-                    if (_host != null)
-                    {
-                        // Returns once the site's AppDomain is unloaded, so that the process may end.
-                        // (Called as _host.Shutdown(): C# compiles "_host?.Shutdown()" to a call that
-                        // Mono runs here instead of in the host's AppDomain.)
-                        AppDomain domain = _host.Shutdown();
-                        if (domain != null) AppDomain.Unload(domain);
-                    }
+                    // Returns once the site's AppDomain is unloaded, so that the process may end.
+                    // (Called as _host.Shutdown(): C# compiles "_host?.Shutdown()" to a call that
+                    // Mono runs here instead of in the host's AppDomain.)
+                    if (_host != null) AppDomain.Unload(_host.Shutdown());
                 }
                 catch
                 {

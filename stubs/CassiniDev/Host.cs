@@ -10,19 +10,16 @@ namespace CassiniDev
     public class Host : MarshalByRefObject
     {
         // Mono's HttpRuntime drops, unanswered, a request that comes in while the application is
-        // shutting down (after a change to web.config or bin); its internal flag tells when.
-        private static readonly PropertyInfo DomainUnloading =
-            typeof(HttpRuntime).GetProperty("DomainUnloading", BindingFlags.Static | BindingFlags.NonPublic);
+        // shutting down (after a change to web.config or bin); its internal flag tells when, and
+        // the server's stop sets it, as HttpRuntime.UnloadAppDomain does.
+        private static readonly FieldInfo DomainUnloading =
+            typeof(HttpRuntime).GetField("domainUnloading", BindingFlags.Static | BindingFlags.NonPublic);
 
         private static bool Unloading => DomainUnloading != null && (bool) DomainUnloading.GetValue(null);
 
-        // What Mono's HttpRuntime.UnloadAppDomain does before it unloads this AppDomain: its flag
-        // that the application is shutting down, and the end of the application (Application_End).
-        private static readonly FieldInfo DomainUnloadingFlag =
-            typeof(HttpRuntime).GetField("domainUnloading", BindingFlags.Static | BindingFlags.NonPublic);
-
+        // The end of the application (Application_End), as Mono's HttpRuntime.UnloadAppDomain ends it.
         private static readonly MethodInfo EndApplication = typeof(HttpRuntime).Assembly
-            .GetType("System.Web.HttpApplicationFactory")?.GetMethod("Dispose", BindingFlags.Static | BindingFlags.Public);
+            .GetType("System.Web.HttpApplicationFactory").GetMethod("Dispose", BindingFlags.Static | BindingFlags.Public);
 
         private int _pendingCalls;
 
@@ -100,17 +97,11 @@ namespace CassiniDev
         /// Ends the application (Application_End) and returns this AppDomain, for the server to
         /// unload and wait for. Mono's HttpRuntime.UnloadAppDomain only hands the end and the unload
         /// to this AppDomain's own threads and returns, so a process that ends after the stop ended
-        /// before them (Application_End never ran) or in the middle of the unload. Where Mono's
-        /// members are not found, the application unloads itself and null is returned.
+        /// before them (Application_End never ran) or in the middle of the unload.
         /// </summary>
         public AppDomain Shutdown()
         {
-            if (DomainUnloadingFlag == null || EndApplication == null)
-            {
-                HttpRuntime.UnloadAppDomain();
-                return null;
-            }
-            DomainUnloadingFlag.SetValue(null, true);
+            DomainUnloading.SetValue(null, true);
             EndApplication.Invoke(null, null);
             return AppDomain.CurrentDomain;
         }
