@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
@@ -139,6 +140,50 @@ namespace BridaNix.HelperClasses.Tests
 			Assert.NotEqual(0, failed.FileIDRawContent);
 			Assert.True(File.Exists(file));
 			File.Delete(file);
+		}
+
+		/// <summary>
+		/// The delivery thread, started as the site starts it, counts a message that its department's
+		/// server did not take as one failed attempt, and once its retry time has passed sends it
+		/// again, through the mended account, and takes it out of the spool.
+		/// </summary>
+		[Fact]
+		public void DeliveryThread_SendsAFailedMessageAgainAfterItsRetryTime()
+		{
+			PopAccountEntity pop = MailRetrievalTests.Account();
+			string desk = NewAddress("desk"), customer = NewAddress("customer");
+			SmtpAccountEntity account = Smtp(desk, ClosedPort());
+			DepartmentEntity dept = DepartmentEntity.Get(pop.DepartmentID);
+			dept.SmtpAccountID = account.SmtpAccountID;
+			dept.Save();
+			MailHelper.AddMessageToSpool("", "", dept, customer, desk, "Second chance", "", "", "Sent on the retry.", false, null, MessageType.TicketReply);
+			string file = NewestSpoolFile();
+			var delivery = new SmtpDeliveryThread();
+			var queued = (List<SpoolMessage>)typeof(SmtpDeliveryThread).GetField("spoolMessageList", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(delivery);
+			delivery.Start();
+			try
+			{
+				SpoolMessage message = null;
+				for (int i = 0; i < 600 && (message == null || message.deliveryAttempts == 0); i++)
+				{
+					Thread.Sleep(100);
+					message = queued.ToArray().FirstOrDefault(m => m != null && m.filePath == file);
+				}
+				Assert.Equal(1, message.deliveryAttempts);
+
+				account.ServerPort = SmtpPort;
+				account.Save();
+				message.nextRetryTime = DateTime.UtcNow;
+				Assert.Contains("Sent on the retry.", WaitForMail(customer).Single());
+				for (int i = 0; i < 300 && File.Exists(file); i++)
+					Thread.Sleep(100);
+				Assert.False(File.Exists(file));
+				Assert.Equal(1, message.deliveryAttempts);
+			}
+			finally
+			{
+				delivery.Stop();
+			}
 		}
 
 		/// <summary>

@@ -216,13 +216,14 @@ namespace BridaNix.HelperClasses.Email
                     }
                     else
                     {
-                        // A failure sets nextRetryTime 10 minutes ahead, so the same finished
-                        // session is not counted again until then. Five failed attempts move the
-                        // file to the failed folder.
+                        // A failure is counted once: its session is dropped and nextRetryTime set
+                        // 10 minutes ahead, when DoMessageDelivery starts a new attempt. Five
+                        // failed attempts move the file to the failed folder.
                         sm.deliveryAttempts++;
                         if (sm.deliveryAttempts < 5)
                         {
                             sm.nextRetryTime = DateTime.UtcNow.AddMinutes(10);
+                            sm.deliverySession = null;
                         }
                         else
                         {
