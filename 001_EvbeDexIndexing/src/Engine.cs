@@ -92,8 +92,11 @@ namespace EvbeDex.Indexing
         {
             // Stop only clears the flag, so the loop ends after its current pass or sleep; up to
             // 30 seconds may pass if it is in the error back-off, and the thread is not joined.
-            isRunning = false;
-            thd = null;
+            lock (locker)
+            {
+                isRunning = false;
+                thd = null;
+            }
         }
 
         private void ThreadFunc()
@@ -102,7 +105,7 @@ namespace EvbeDex.Indexing
                 Log("Starting indexing engine", null);
             DateTime lastCountTime = DateTime.UtcNow;
             bool allDone = true; // assume the best
-            while (isRunning)
+            while (isRunning && thd == Thread.CurrentThread)
             {
                 try
                 {
