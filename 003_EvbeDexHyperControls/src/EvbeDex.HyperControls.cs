@@ -426,7 +426,7 @@ namespace EvbeDex.HyperControls {
                         ClientScriptProxy.Current.RegisterStartupScript(
                             this.Page, this.Page.GetType(), 
                             vm, 
-                            "modules['" + vm + "_txt']='" + GlobalString("~~Validation_" + vm) + "';\r\n",
+                            "modules['" + vm + "_txt']=" + json.Serialize(GlobalString("~~Validation_" + vm)) + ";\r\n",
                             true);
                     }
 
