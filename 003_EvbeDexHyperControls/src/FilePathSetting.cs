@@ -104,6 +104,12 @@ namespace EvbeDex.HyperControls
             if (!RequiresValue && TextBox.Text.IsNullOrEmpty())
                 return true;
 
+            if (TextBox.Text.IndexOfAny(Path.GetInvalidPathChars()) >= 0)
+            {
+                reason = string.Format(GlobalString("@Validation_InvalidChars"), GlobalString(LabelResourceID));
+                return false;
+            }
+
             // These rejections return false with reason left empty, so callers get no message for
             // them.
             if (RequiresNoUNC && TextBox.Text.StartsWith(@"\\"))
