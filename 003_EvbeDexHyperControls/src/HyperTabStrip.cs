@@ -137,10 +137,15 @@ namespace EvbeDex.HyperControls
         {
             if (MultiPage == null)
                 return;
+            int index = SelectedIndex;
+            if (Page.IsPostBack && SelectedTab.Value.HasValue())
+                for (int i = 0; i < Tabs.Count; i++)
+                    if (Tabs[i].ClientID == SelectedTab.Value)
+                        index = i;
             foreach (Control item in MultiPage.Controls)
             {
-                // SelectedIndex must be a valid tab index here, or the indexer throws.
-                if (item.ID == Tabs[SelectedIndex].PageViewID)
+                // The chosen index must be a valid tab index here, or the indexer throws.
+                if (item.ID == Tabs[index].PageViewID)
                 {
                     (item as HyperPageView).Selected = true;
                     break;
