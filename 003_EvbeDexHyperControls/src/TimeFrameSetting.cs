@@ -75,19 +75,19 @@ namespace EvbeDex.HyperControls
             {
                 EnsureChildControls();
 
-                // Picks the largest unit that divides the value exactly: 90 minutes has Seconds 0
+                // Picks the largest listed unit that divides the value exactly: 90 minutes has Seconds 0
                 // and Minutes 30, so it shows as 90 "minutes"; 2 days shows as 2 "days".
-                if (value.Seconds != 0)
+                if (value.Seconds != 0 || (value != TimeSpan.Zero && !HasUnit("minutes") && !HasUnit("hours") && !HasUnit("days")))
                 {
                     DropDownList.SelectedValue = "seconds";
                     TextBox.Text = value.TotalSeconds.ToString();
                 }
-                else if (value.Minutes != 0)
+                else if (value.Minutes != 0 || (value != TimeSpan.Zero && !HasUnit("hours") && !HasUnit("days")))
                 {
                     DropDownList.SelectedValue = "minutes";
                     TextBox.Text = value.TotalMinutes.ToString();
                 }
-                else if (value.Hours != 0)
+                else if (value.Hours != 0 || (value.Days != 0 && !HasUnit("days")))
                 {
                     DropDownList.SelectedValue = "hours";
                     TextBox.Text = value.TotalHours.ToString();
@@ -105,6 +105,11 @@ namespace EvbeDex.HyperControls
                     TextBox.Text = "0";
                 }
             }
+        }
+
+        private bool HasUnit(string unit)
+        {
+            return DropDownList.Items.FindByValue(unit) != null;
         }
 
         [DefaultValue("")]
