@@ -151,7 +151,7 @@ namespace BridaNix.MRS.Alerts
                 var de = r as EventReminderEntity;
                 if (de == null) continue;
                 if (de.ReminderID.ToString() != guid) continue;
-                lblInfoSystem.Text = "<b>" + de.Subject + "</b><br /><br />" + de.BodyText.Replace("\r\n", "<br />");
+                lblInfoSystem.Text = "<b>" + HttpUtility.HtmlEncode(de.Subject) + "</b><br /><br />" + HttpUtility.HtmlEncode(de.BodyText).Replace("\r\n", "<br />");
                 GenerateGrids();
                 return;
             }
@@ -174,7 +174,7 @@ namespace BridaNix.MRS.Alerts
                 var de = r as EventReminderEntity;
                 if (de == null) continue;
                 if (de.ReminderID.ToString() != guid) continue;
-                lblInfoUser.Text = "<b>" + de.Subject + "</b><br /><br />" + de.BodyText.Replace("\r\n", "<br />");
+                lblInfoUser.Text = "<b>" + HttpUtility.HtmlEncode(de.Subject) + "</b><br /><br />" + HttpUtility.HtmlEncode(de.BodyText).Replace("\r\n", "<br />");
                 GenerateGrids();
                 return;
             }
@@ -307,7 +307,7 @@ namespace BridaNix.MRS.Alerts
                         var de = r as EventReminderEntity;
                         if (de == null) continue;
                         if (de.ReminderID.ToString() != guid) continue;
-                        lblInfoUser.Text = "<b>" + de.Subject + "</b><br /><br />" + de.BodyText.Replace("\r\n", "<br />");
+                        lblInfoUser.Text = "<b>" + HttpUtility.HtmlEncode(de.Subject) + "</b><br /><br />" + HttpUtility.HtmlEncode(de.BodyText).Replace("\r\n", "<br />");
                     }
                 }
 
@@ -321,7 +321,7 @@ namespace BridaNix.MRS.Alerts
                         var de = r as EventReminderEntity;
                         if (de == null) continue;
                         if (de.ReminderID.ToString() != guid) continue;
-                        lblInfoSystem.Text = "<b>" + de.Subject + "</b><br /><br />" + de.BodyText.Replace("\r\n", "<br />");
+                        lblInfoSystem.Text = "<b>" + HttpUtility.HtmlEncode(de.Subject) + "</b><br /><br />" + HttpUtility.HtmlEncode(de.BodyText).Replace("\r\n", "<br />");
                     }
                 }
             }
