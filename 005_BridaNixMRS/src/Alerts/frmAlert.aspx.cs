@@ -217,7 +217,7 @@ namespace BridaNix.MRS.Alerts
                 {
                     string c1 = Request.Form[prefix + "condition_" + c.Key];
                     string c2 = Request.Form[prefix + "condition2_" + c.Key];
-                    if (c.Required && string.IsNullOrEmpty(c1.Trim()))
+                    if (c.Required && string.IsNullOrEmpty((c1 ?? "").Trim()))
                     {
                         ResultFailure = GlobalString("~Event_ConditionValueRequired");
                         Response.Redirect("frmAlert.aspx" + queryStringText + "&edit=" + editGuid + "&errorMsg=valueRequired");
@@ -293,6 +293,8 @@ namespace BridaNix.MRS.Alerts
             if (editMode)
             {
                 editHook = GetEventHookByGuid(editGuid);
+                if (!systemLevel && editHook != null && editHook.Owner != UserHelper.ManagementUser.UserID.ToString())
+                    Response.Redirect("frmAlerts.aspx");
                 editEvent = GetEventByEventNum(editHook.EventGuid);
             }
 
