@@ -205,7 +205,7 @@ namespace BridaNix.MRS.Alerts
             eventHook.Guid = Guid.NewGuid().ToString("n");
             eventHook.Name = NameTextSetting.Text;
 
-            if (this.isSystemLevel)
+            if (this.isSystemLevel && UserHelper.ManagementUser.IsSysAdmin)
             {
                 eventHook.GroupID = "";
                 eventHook.Owner = "";
