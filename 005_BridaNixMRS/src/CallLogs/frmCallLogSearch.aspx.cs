@@ -127,7 +127,11 @@ namespace BridaNix.MRS.CallLogs
         {
             // When validation fails, ResultFailure holds the message and nothing is stored.
             if (!ValidateFields())
+            {
+                foreach (KeyValuePair<int, FieldControl> fieldControl in FieldControls)
+                    SettingsContainerCF.Rows.Add(fieldControl.Value.RenderRow());
                 return;
+            }
 
             CallLogSearchBaseParameters parameters = new CallLogSearchBaseParameters();
 
@@ -304,12 +308,18 @@ namespace BridaNix.MRS.CallLogs
 
             // Set the lists
             if (parameters.Parameters.GroupID != null && parameters.Parameters.DepartmentID != null)
-                ddlGroup.SelectedValue = string.Format("d{0}|g{1}", parameters.Parameters.DepartmentID.Value, parameters.Parameters.GroupID.Value);
+            {
+                try { ddlGroup.SelectedValue = string.Format("d{0}|g{1}", parameters.Parameters.DepartmentID.Value, parameters.Parameters.GroupID.Value); }
+                catch { ddlGroup.SelectedIndex = 0; }
+            }
             else
                 ddlGroup.SelectedIndex = 0;
             // A user ID that is no longer in the list makes setting SelectedValue throw.
             if (parameters.Parameters.UserID != null)
-                ddlAgent.SelectedValue = parameters.Parameters.UserID.Value.ToString();
+            {
+                try { ddlAgent.SelectedValue = parameters.Parameters.UserID.Value.ToString(); }
+                catch { ddlAgent.SelectedIndex = 0; }
+            }
             else
                 ddlAgent.SelectedIndex = 0;
 
@@ -434,7 +444,7 @@ namespace BridaNix.MRS.CallLogs
             if (CreationDateRange.EndDate == null)
                 search.Parameters.DateCreatedEndUTC = null;
             else
-                search.Parameters.DateCreatedEndUTC = UserHelper.ManagementUser.TimeZone.ConvertToUtc(CreationDateRange.EndDate.Value.Date);
+                search.Parameters.DateCreatedEndUTC = UserHelper.ManagementUser.TimeZone.ConvertToUtc(CreationDateRange.EndDate.Value.Date.AddDays(1).AddMinutes(-1));
 
             if (ModifiedDateRange.StartDate == null)
                 search.Parameters.DateModifiedStartUTC = null;
@@ -443,7 +453,7 @@ namespace BridaNix.MRS.CallLogs
             if (ModifiedDateRange.EndDate == null)
                 search.Parameters.DateModifiedEndUTC = null;
             else
-                search.Parameters.DateModifiedEndUTC = UserHelper.ManagementUser.TimeZone.ConvertToUtc(ModifiedDateRange.EndDate.Value.Date);
+                search.Parameters.DateModifiedEndUTC = UserHelper.ManagementUser.TimeZone.ConvertToUtc(ModifiedDateRange.EndDate.Value.Date.AddDays(1).AddMinutes(-1));
 
             // Get department ID and group ID from ddlGroup
             string[] args = ddlGroup.SelectedValue.Split('|');
