@@ -57,6 +57,11 @@ namespace BridaNix.MRS.Chat.Channel
                     sr.Close();
                 }
                 catch { }
+                finally
+                {
+                    try { File.Delete(path); }
+                    catch { }
+                }
                 Response.Write(string.Format("</pre><a id=\"Z\" href=\"#A\">{0}</a></body></html>", BridaNix.Data.GlobalStrings.JumpToTop));
             }
             catch { }
