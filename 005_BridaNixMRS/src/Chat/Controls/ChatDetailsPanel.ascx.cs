@@ -78,8 +78,8 @@ namespace BridaNix.MRS.Chat.Controls
             }
 
             /// <summary>
-            /// The range check keeps ids from ChatselftextFirst up to but not including
-            /// ChatselftextLast, so an event whose id equals ChatselftextLast is hidden.
+            /// The range check keeps ids from ChatselftextFirst up to and including
+            /// ChatselftextLast.
             /// </summary>
             public bool ShouldShow
             {
@@ -89,7 +89,7 @@ namespace BridaNix.MRS.Chat.Controls
                     if (Item.EventTypeID == (int) EventTypeID.ChatGroupRemovedFromChat
                         || Item.EventTypeID == (int) EventTypeID.AgentRemovedFromChat
                         || Item.EventTypeID < (int) EventTypeID.ChatselftextFirst
-                        || Item.EventTypeID >= (int) EventTypeID.ChatselftextLast)
+                        || Item.EventTypeID > (int) EventTypeID.ChatselftextLast)
                         return false;
 
                     // default to return true;
