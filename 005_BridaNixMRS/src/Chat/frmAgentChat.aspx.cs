@@ -164,7 +164,7 @@ namespace BridaNix.MRS.Chat
 				}
 
 				// the post chat close button cannot be a confirmation box
-				PostChatCloseIcon.ClientSideScriptOnClick = "frmChats.aspx?lastview=1";
+				PostChatCloseIcon.ClientSideScriptOnClick = "window.location.href='frmChats.aspx?lastview=1';";
 			}
 
 		}
@@ -353,6 +353,7 @@ namespace BridaNix.MRS.Chat
 			// its possible that the chat has ended since the ownership
 			// was taken. The above line won't receive a session because its
 			// not an active session.
+			TheChat = ChatEntity.GetFromNumber(ChatNumber);
 			if (TheChat != null)
 			{
 				ChatDetailsPanel1.LoadData(TheChat);
