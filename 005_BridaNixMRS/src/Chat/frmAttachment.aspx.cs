@@ -138,7 +138,7 @@ namespace BridaNix.MRS.Chat
                 }
                 else
                 {
-                    Response.Write(GetMissingFileMessage(attachment.FileNameOriginal, fileName));
+                    Response.Write(GetMissingFileMessage(HttpUtility.HtmlEncode(attachment.FileNameOriginal), null));
                 }
             }
             catch
