@@ -58,10 +58,10 @@
     <script type="text/javascript">
         var LoadedDetails = false, LoadedSearchKB = false, LoadedCustomData = false, LoadedMap = false;
         function AddChatNote() {
-            ShowGenericRadWindow('<%= VR %>UserControls/Popups/frmComment.aspx?commenttype=chat&chatId=<%= TheChat.ChatID %>', 300, 500, function () { <%= Page.ClientScript.GetPostBackEventReference(NotesLinkButton, "") %>; });
+            ShowGenericRadWindow('<%= VR %>UserControls/Popups/frmComment.aspx?commenttype=chat&chatId=<%= TheChat == null ? 0 : TheChat.ChatID %>', 300, 500, function () { <%= Page.ClientScript.GetPostBackEventReference(NotesLinkButton, "") %>; });
         }
         function ShowEditCommentRadWindow(commentID) {
-            ShowGenericRadWindow('<%= VR %>UserControls/Popups/frmComment.aspx?commenttype=chat&chatId=<%= TheChat.ChatID %>&commentId=' + commentID, 300, 500, function () { <%= Page.ClientScript.GetPostBackEventReference(NotesLinkButton, "") %>; });
+            ShowGenericRadWindow('<%= VR %>UserControls/Popups/frmComment.aspx?commenttype=chat&chatId=<%= TheChat == null ? 0 : TheChat.ChatID %>&commentId=' + commentID, 300, 500, function () { <%= Page.ClientScript.GetPostBackEventReference(NotesLinkButton, "") %>; });
         }
         function ChatRelatedTickets_CallFullPageUpdate() {
             <%= Page.ClientScript.GetPostBackEventReference(FullRefreshLinkButton, "") %>;

@@ -147,7 +147,7 @@ namespace BridaNix.MRS.Chat
 
             // The chat number comes only from the query string and is read again on every request,
             // postbacks included.
-            ChatNumber = Request.QueryString["chatNumber"];
+            ChatNumber = Request.QueryString["chatNumber"] ?? string.Empty;
             TheChat = ChatEntity.GetFromNumber(ChatNumber);
 
             ((InnerPreview)Master).ShouldPadContents = false;
@@ -159,6 +159,14 @@ namespace BridaNix.MRS.Chat
             if (UserHelper.ManagementUser.UserData != null && IsActiveSession && !IsQueue)
             {
                 PushPageIcon.Visible = UserSettingsCache.GetBoolSetting(UserHelper.ManagementUser.UserID, UserSettingEntity.Keys.EnablePagePushing, true);
+            }
+
+            // An unknown chat number leaves every pane empty; the conversation pane takes an empty
+            // chat number as no chat.
+            if (TheChat == null)
+            {
+                ChatInterface1.ChatNumber = "";
+                return;
             }
 
             PrintIcon.ClientSideScriptOnClick = @"javascript:PrintInNewWindow(" + TheChat.ChatID + ");";
@@ -484,8 +492,9 @@ namespace BridaNix.MRS.Chat
             ChatEntry chatEntry = GetTakeOwnerShipChatEntry(currentAssignedUserID, UserHelper.ManagementUser.UserID);
             ChatManager.SubmitChatEntry(UserHelper.ManagementUser.UserID, "", ChatNumber, chatEntry, ChatParticpantType.Agent);
 
-            // TheChat was loaded before the ownership change, so the UserID sent to the client
-            // comes from that copy.
+            // TheChat is read again after the ownership change, so the UserID sent to the client
+            // is the new owner's.
+            TheChat = ChatEntity.GetFromNumber(ChatNumber);
             if (TheChat != null)
             {
                 ChatDetailsPanel1.LoadData(TheChat);
