@@ -265,9 +265,9 @@ namespace BridaNix.MRS.Chat
                 {
                     if (extension.Trim().EqualsInvariant("*")
                         || extension.Trim().EqualsInvariant("*.*")
-                        || ext.EqualsInvariant(extension)
-                        || ("." + ext).EqualsInvariant(extension)
-                        || ("*." + ext).EqualsInvariant(extension))
+                        || ext.EqualsInvariant(extension.Trim())
+                        || ("." + ext).EqualsInvariant(extension.Trim())
+                        || ("*." + ext).EqualsInvariant(extension.Trim()))
                     {
                         isOK = true;
                         break;
