@@ -192,6 +192,7 @@ namespace BridaNix.MRS.Chat {
 					// throws if that ID is not listed, and the empty catch then leaves the visitor
 					// on the department view.
 					try {
+						Info.GetInstance(InfoGuid, this).DepartmentID = 0;
 						DepartmentList.SelectedValue = deptid.ToString();
 						DepartmentList_SelectedIndexChanged(null, EventArgs.Empty);
 						DepartmentNextIcon_Click(null, EventArgs.Empty);
@@ -222,7 +223,9 @@ namespace BridaNix.MRS.Chat {
 				foreach (var item in GoogleTranslation.GetAllGoogleTranslations()) {
 					GoogleTranslateLanguage.Items.Add(item.Value, item.Key);
 				}
-				InitializeChatCustomFields();
+				if (Info.GetInstance(InfoGuid, this).UserFieldControls.Count == 0) {
+					InitializeChatCustomFields();
+				}
 				SetActiveView();
 			}
 		}
