@@ -104,7 +104,7 @@ namespace BridaNix.MRS.Chat
 						Dictionary<int, string> tabURLs = new Dictionary<int, string>();
 
 						foreach (string actionValue in actionValues) {
-							string[] nameValues = actionValue.Split(new char[] { '=' });
+							string[] nameValues = actionValue.Split(new char[] { '=' }, 2);
 							// Pairs that do not split into exactly one name and one value are
 							// ignored.
 							if (nameValues.Length == 2) {
