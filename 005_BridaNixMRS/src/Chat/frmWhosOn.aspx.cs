@@ -64,8 +64,7 @@ namespace BridaNix.MRS.Chat
             {
                 get
                 {
-                    // This is sorted as text, so an unset date (empty text) comes before any real
-                    // date.
+                    // An unset date (empty text) sorts before any real date.
                     DateTime dt = Item.InviteLastSentDateUTC;
                     if (dt == DateTime.MinValue)
                         return "";
@@ -864,13 +863,13 @@ namespace BridaNix.MRS.Chat
                         sort1 = delegate(GridItem p) { return p.ChatInvitesForced; };
                         break;
                     case "invitelastsentdate":
-                        sort1 = delegate(GridItem p) { return p.InviteLastSentDate; };
+                        sort1 = delegate(GridItem p) { return p.Item.InviteLastSentDateUTC; };
                         break;
                     case "lastchatdate":
-                        sort1 = delegate(GridItem p) { return p.LastChatDate; };
+                        sort1 = delegate(GridItem p) { return p.Item.LastChatDateUTC; };
                         break;
                     case "firstchatdate":
-                        sort1 = delegate(GridItem p) { return p.FirstChatDate; };
+                        sort1 = delegate(GridItem p) { return p.Item.FirstChatDateUTC; };
                         break;
                     case "ip":
                         sort1 = delegate(GridItem p) { return p.IP; };
@@ -1101,7 +1100,7 @@ namespace BridaNix.MRS.Chat
                         if (contactPoint.ChatInvitesForced.ToString().ContainsInvariant(TheSearch.SearchString.ToUpperInvariant()))
                             accepted = true;
                         break;
-                    case "HOSTNAME":
+                    case "RESOLVEDHOSTNAME":
                         if (contactPoint.ResolvedHostName.ContainsInvariant(TheSearch.SearchString.ToUpperInvariant()))
                             accepted = true;
                         break;
