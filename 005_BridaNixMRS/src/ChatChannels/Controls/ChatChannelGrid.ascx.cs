@@ -250,8 +250,8 @@ namespace BridaNix.MRS.ChatChannels.Controls
                     case "ENABLEDTEXT":
                         // Enabled filtering tests the criteria against the localized Yes or No
                         // text, so a partial entry such as "Y" matches enabled channels.
-                        include = (channel.IsEnabled && GlobalStrings.Yes.ContainsInvariant(SearchCriteria.ToUpperInvariant())) ||
-                                  (!channel.IsEnabled && GlobalStrings.No.ContainsInvariant(SearchCriteria.ToUpperInvariant()));
+                        include = (!channel.IsInactive && channel.IsEnabled && GlobalStrings.Yes.ContainsInvariant(SearchCriteria.ToUpperInvariant())) ||
+                                  ((channel.IsInactive || !channel.IsEnabled) && GlobalStrings.No.ContainsInvariant(SearchCriteria.ToUpperInvariant()));
                         break;
                 }
 

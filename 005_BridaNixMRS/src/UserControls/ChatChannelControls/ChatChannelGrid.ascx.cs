@@ -282,10 +282,9 @@ namespace BridaNix.MRS.UserControls.ChatChannelControls
                         displayItem = HelperClasses.UserHelper.ManagementUser.TimeZone.ConvertFromUtc(o.DateModifiedUTC).ToString().ContainsInvariant(SearchCriteria.ToLowerInvariant());
                         break;
                     case "ENABLEDTEXT":
-                        // A channel matches when its enabled state's localized Yes or No text
-                        // contains the criteria; this test reads IsEnabled only, while the shown
-                        // text below also treats inactive channels as No.
-                        displayItem = ((o.IsEnabled && GlobalStrings.Yes.ContainsInvariant(SearchCriteria.ToUpperInvariant())) || (o.IsEnabled == false && GlobalStrings.No.ContainsInvariant(SearchCriteria.ToUpperInvariant())));
+                        // A channel matches when its shown localized Yes or No text contains the
+                        // criteria; like the text below, inactive channels count as No.
+                        displayItem = ((!o.IsInactive && o.IsEnabled && GlobalStrings.Yes.ContainsInvariant(SearchCriteria.ToUpperInvariant())) || ((o.IsInactive || !o.IsEnabled) && GlobalStrings.No.ContainsInvariant(SearchCriteria.ToUpperInvariant())));
                         break;
                 }
 
