@@ -52,6 +52,11 @@ namespace BridaNix.MRS.ChatChannels
                     sr.Close();
                 }
                 catch { }
+                finally
+                {
+                    try { System.IO.File.Delete(fileName); }
+                    catch { }
+                }
 
                 Response.Write(string.Format("</pre><a id=\"Z\" href=\"#A\">{0}</a></body></html>", BridaNix.Data.GlobalStrings.JumpToTop));
             }
