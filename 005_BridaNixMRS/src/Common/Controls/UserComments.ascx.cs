@@ -82,9 +82,8 @@ namespace BridaNix.MRS.Common.Controls
             foreach (var comment in stickyComment)
             {
                 var commentUser = UserEntity.Cache.Get(comment.UserID_From);
-                // The author is checked, not the viewing agent; a missing author from the cache
-                // makes AgentCanDeleteComment throw.
-                var canDelete = AgentCanDeleteComment(commentUser, comment);
+                // The viewing agent is checked against the comment.
+                var canDelete = AgentCanDeleteComment(UserHelper.CurrentUser.UserData, comment);
 
                 widgets.Add(WidgetHelper.GetWidget(comment, canDelete, this.IsSinglePreview, "UserDetails_CommentUpdate"));
 
@@ -102,8 +101,8 @@ namespace BridaNix.MRS.Common.Controls
             {
                 // Get the user
                 var commentUser = UserEntity.Cache.Get(comment.UserID_From);
-                // Same author-based delete rule as for sticky comments.
-                var canDelete = AgentCanDeleteComment(commentUser, comment);
+                // Same viewer-based delete rule as for sticky comments.
+                var canDelete = AgentCanDeleteComment(UserHelper.CurrentUser.UserData, comment);
                 
                 // Add the widget
                 widgets.Add(WidgetHelper.GetWidget(comment, canDelete, this.IsSinglePreview, "UserDetails_CommentUpdate"));
