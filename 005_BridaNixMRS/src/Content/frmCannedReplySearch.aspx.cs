@@ -94,7 +94,15 @@ namespace BridaNix.MRS.Content
         protected void ClearSearchIcon_Click(object sender, EventArgs e)
         {
             // Resetting to a fresh parameter object and reloading puts every control back to its
-            // default.
+            // default. Dates, folder and owner are cleared first, because loading skips empty values.
+            DateRangeCreated.SelectedDate1 = null;
+            DateRangeCreated.SelectedDate2 = null;
+            DateRangeLastModified.SelectedDate1 = null;
+            DateRangeLastModified.SelectedDate2 = null;
+            DateRangeLastReview.SelectedDate1 = null;
+            DateRangeLastReview.SelectedDate2 = null;
+            ddlFolder.SelectedIndex = 0;
+            ddlOwner.SelectedIndex = 0;
             CannedReplySearchParameters.LocalInstance = new CannedReplySearchParameters();
             LoadPreviousSearch();
         }
