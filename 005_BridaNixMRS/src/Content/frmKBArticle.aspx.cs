@@ -324,7 +324,7 @@ namespace BridaNix.MRS.Content {
             if (chkNeedsReview.Checked) {
                 //only save this value if we're checked.
                 article.IsFlaggedForReview = chkNeedsReview.Checked;
-            } else if (!chkNeedsReview.Checked && KbArticleID != 0) {
+            } else if (!chkNeedsReview.Checked && KbArticleID != 0 && article.IsFlaggedForReview) {
                 // the flag was cleared on an existing article, so mark it reviewed
                 article.MarkReviewed(UserHelper.GetCurrentUser(Context).UserData);
                 chkNeedsReview.Checked = false;
