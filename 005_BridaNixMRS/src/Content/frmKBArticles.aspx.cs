@@ -278,8 +278,13 @@ namespace BridaNix.MRS.Content
             {
                 try
                 {
-                    KbArticleTranslationEntity.Detach(articleId);
                     KbArticleEntity ke = KbArticleEntity.Get(articleId);
+                    bool canDelete = ke.KbCategoryID == 0
+                        ? UserHelper.ManagementUser.HasPermission(RolePermissionsArea.KbArticles, RolePageActionPermissionTypes.KbArticle_Delete)
+                        : UserHelper.ManagementUser.HasPermission(RolePageActionPermissionTypes.KbArticle_Delete, ke.KbCategoryID);
+                    if (!canDelete)
+                        return;
+                    KbArticleTranslationEntity.Detach(articleId);
                     ke.MarkDeleted(UserHelper.ManagementUser.UserData, true);
                 }
                 catch(Exception ex)
