@@ -113,6 +113,14 @@ namespace BridaNix.MRS.Content
             // A fresh parameter object resets every field to its default; reloading it puts the
             // cleared values back into the form in the same request.
             KBSearchParameters.LocalInstance = new KBSearchParameters();
+            DateRangeCreated.SelectedDate1 = null;
+            DateRangeCreated.SelectedDate2 = null;
+            DateRangeLastModified.SelectedDate1 = null;
+            DateRangeLastModified.SelectedDate2 = null;
+            DateRangeLastReview.SelectedDate1 = null;
+            DateRangeLastReview.SelectedDate2 = null;
+            ddlFolder.SelectedValue = "";
+            ddlBrand.SelectedValue = "0";
             LoadPreviousSearch();
         }
 
