@@ -267,7 +267,8 @@ namespace BridaNix.MRS.Content
             chkDraft.Checked = item.IsDraft;
 			chkNeedsReview.Checked = item.IsFlaggedForReview;
             BrandList.CheckSelectedBrands(item.DisplayInAllBrands, Data.NewsItemBrandEntity.GetAllForNewsItem(item.NewsItemID).Select(n => n.BrandID).ToList());
-            lstLanguage.SelectedValue = item.LanguageID.ToString();
+            if (lstLanguage.Items.FindByValue(item.LanguageID.ToString()) != null)
+                lstLanguage.SelectedValue = item.LanguageID.ToString();
 
             if (IsRichCapableBrowser())
             {
