@@ -155,7 +155,7 @@ namespace BridaNix.MRS.Content
             SearchToggleIcon.Visible = Mode != Modes.AdvSearch;
             // The pagesrc value is URL-encoded because it is placed inside a query string in a
             // javascript URL. A missing value becomes an empty parameter rather than "null".
-            AddResponseIcon.NavigateURL = "javascript:" + "OpenNewMessage('" + EvbeDex.Web.WebPath.VirtualAppPath + "Content/frmCannedReply.aspx?categoryid=" + CannedCategoryID + "&pagesrc=" + HttpUtility.UrlEncode(Request["pagesrc"] ?? string.Empty) + "', 800, 600);";
+            AddResponseIcon.NavigateURL = "javascript:" + "OpenNewMessage('" + EvbeDex.Web.WebPath.VirtualAppPath + "Content/frmCannedReply.aspx?categoryid=" + CannedCategoryID + "&pagesrc=" + HttpUtility.UrlEncode(Request["pagesrc"] ?? string.Empty).Replace("%", "%25") + "', 800, 600);";
 
             // The search row is shown on postbacks as well, so an active filter stays visible
             // after any action.
@@ -405,7 +405,7 @@ namespace BridaNix.MRS.Content
             HyperGrid1.Columns = new List<HGDataColumn>
             {
                 new HGUrlColumn("CannedReplyID,CannedReplyCategoryID", WebPath.VirtualAppPath + "Content/frmCannedReplyPreview.aspx?categoryid={1}&edit={0}"),
-                new HGUrlColumn("CannedReplyID,CannedReplyCategoryID", "javascript:" + "OpenNewMessage('" + WebPath.VirtualAppPath + "Content/frmCannedReply.aspx?categoryid={1}&edit={0}&pagesrc=" + HttpUtility.UrlEncode(Request["pagesrc"] ?? string.Empty) + "', 800, 600);"),
+                new HGUrlColumn("CannedReplyID,CannedReplyCategoryID", "javascript:" + "OpenNewMessage('" + WebPath.VirtualAppPath + "Content/frmCannedReply.aspx?categoryid={1}&edit={0}&pagesrc=" + HttpUtility.UrlEncode(Request["pagesrc"] ?? string.Empty).Replace("%", "%25") + "', 800, 600);"),
                 new HGCheckBoxColumn("CannedReplyID"),
                 new HGImageColumn("DraftImage", imageFolder){CssClass = "statusimage"},
                 new HGImageColumn("ReviewImage", imageFolder){CssClass = "statusimage"},

@@ -162,7 +162,7 @@ namespace BridaNix.MRS.Content
 			}
 
 			SearchToggleIcon.Visible = Mode != Modes.AdvSearch;
-			AddItemIcon.NavigateURL = string.Format("javascript:OpenNewMessage('{0}Content/frmNewsItem.aspx?pagesrc={1}', 800, 600);", WebPath.VirtualAppPath, Request["pagesrc"]);
+			AddItemIcon.NavigateURL = string.Format("javascript:OpenNewMessage('{0}Content/frmNewsItem.aspx?pagesrc={1}', 800, 600);", WebPath.VirtualAppPath, HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request["pagesrc"])).Replace("%", "%25"));
 
 			if (TheSearch.IsSearching)
 				ShowSearchRow = true;
@@ -188,7 +188,7 @@ namespace BridaNix.MRS.Content
 			HyperGrid1.Columns = new List<HGDataColumn>
                                              {
                                                  new HGUrlColumn("NewsItemID", WebPath.VirtualAppPath + "Content/frmNewsItemPreview.aspx?edit={0}"),
-                                                 new HGUrlColumn("NewsItemID", string.Format("javascript:OpenNewMessage('{0}Content/frmNewsItem.aspx?NewsItemID={{0}}&pagesrc={1}', 800, 600);", WebPath.VirtualAppPath, Request["pagesrc"])),
+                                                 new HGUrlColumn("NewsItemID", string.Format("javascript:OpenNewMessage('{0}Content/frmNewsItem.aspx?NewsItemID={{0}}&pagesrc={1}', 800, 600);", WebPath.VirtualAppPath, HttpUtility.JavaScriptStringEncode(HttpUtility.UrlEncode(Request["pagesrc"])).Replace("%", "%25"))),
                                                  new HGCheckBoxColumn("NewsItemID"),
                                                  new HGImageColumn("DraftImage", UserHelper.SelectedSkinVPath + "Images/16x16/{0}") { CssClass = "statusimage" },
                                                  new HGImageColumn("ReviewImage", UserHelper.SelectedSkinVPath + "Images/16x16/{0}") { CssClass = "statusimage" },

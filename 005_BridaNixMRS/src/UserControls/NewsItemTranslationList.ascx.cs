@@ -160,8 +160,9 @@ namespace BridaNix.MRS.UserControls
             if (IsPreview)
             {
                 // Doubled braces keep "{0}" for the grid to fill in with the row's ID; pagesrc is
-                // escaped so it stays inside the URL.
-                radioButtons = new HGUrlColumn("NewsItemID", string.Format("javascript:OpenNewMessage('{0}Content/frmNewsItem.aspx?NewsItemID={{0}}&pagesrc={1}&popup=true', 800, 600);", WebPath.VirtualAppPath, Uri.EscapeDataString(Request["pagesrc"] ?? string.Empty)));
+                // escaped so it stays inside the URL, and its escapes are escaped again because the
+                // browser decodes a javascript: URL before it runs it.
+                radioButtons = new HGUrlColumn("NewsItemID", string.Format("javascript:OpenNewMessage('{0}Content/frmNewsItem.aspx?NewsItemID={{0}}&pagesrc={1}&popup=true', 800, 600);", WebPath.VirtualAppPath, Uri.EscapeDataString(Request["pagesrc"] ?? string.Empty).Replace("%", "%25")));
             }
             else
             {
