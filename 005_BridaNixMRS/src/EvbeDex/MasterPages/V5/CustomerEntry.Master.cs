@@ -230,7 +230,7 @@ namespace EvbeDex.MasterPages.V5
 			// The tracking script is registered only on the first request, not on postbacks.
 			if (Page.IsPostBack == false)
 			{
-				if (BrandCache.GetCurrentBrandFromContext(System.Web.HttpContext.Current).DisplayPortalTrafficForWhosOn || IsAgentOrAdminLoggedIn)
+				if ((brand != null && brand.DisplayPortalTrafficForWhosOn) || IsAgentOrAdminLoggedIn)
 					Page.ClientScript.RegisterStartupScript(GetType(), "EnablePortalTrackingScript",
 						TrackScriptFactory.GenerateScript("", false, Request.IsSecureConnection), false);
 			}
