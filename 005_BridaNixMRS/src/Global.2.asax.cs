@@ -577,9 +577,11 @@ namespace BridaNix.MRS
         /// <remarks>This is useful when Upvoting and commenting on KB Articles, so that we can re-index that KB Article</remarks>
         public static void TriggerKBArticleIndexer()
         {
-            // This throws NullReferenceException when the Thread_KBArticleIndexer setting disabled
+            // This does nothing when the Thread_KBArticleIndexer setting disabled
             // indexing or threads have not started yet.
-            kbArticleIndexer.SuspendUntilUTC = null;
+            var indexer = kbArticleIndexer;
+            if (indexer != null)
+                indexer.SuspendUntilUTC = null;
         }
 
         static BridaNix.HelperClasses.Indexing.KBArticleIndexer kbArticleIndexer;
