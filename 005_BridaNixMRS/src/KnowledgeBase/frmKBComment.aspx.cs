@@ -116,7 +116,7 @@ namespace BridaNix.MRS.KnowledgeBase
 
         tiledDetails.AddSubHeader(GlobalStrings.AbuseReports, reportCollection.Count.ToInvariantString());
         tiledDetails.AddSubHeader(GlobalStrings.LastReportedBy, reportedBy);
-        tiledDetails.AddSubHeader(GlobalStrings.DateLastReported, lastReport != null ? lastReport.DateReportedUTC.ToShortDateAndTimeString() : GlobalStrings.NA);
+        tiledDetails.AddSubHeader(GlobalStrings.DateLastReported, lastReport != null ? UserHelper.ManagementUser.TimeZone.ConvertFromUtc(lastReport.DateReportedUTC).ToShortDateAndTimeString() : GlobalStrings.NA);
 
         string articleSubject = GlobalStrings.NA;
         string folderName = GlobalStrings.NA;
