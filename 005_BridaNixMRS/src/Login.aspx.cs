@@ -117,8 +117,8 @@ namespace BridaNix.MRS
 				// Set this so that languages can be selected at login
 				SetLanguageList(null);
 
-				string username = Request["username"];
-				string password = Request["password"];
+				string username = Request.Form["username"];
+				string password = Request.Form["password"];
 				if (username != null && password != null)
 				{
 					txtUserName.Text = username;
