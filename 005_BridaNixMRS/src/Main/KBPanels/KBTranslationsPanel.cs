@@ -62,7 +62,7 @@ namespace BridaNix.MRS.Main.KBPanels
 				if (nArticle.KbArticleID != this.article.KbArticleID && UserHelper.PortalUser.HasPermission(Data.Enums.RolePageActionPermissionTypes.KbArticle_View, nArticle.KbCategoryID))
 				{
                     sb.Append("<tr><td>");
-					sb.AppendFormat(a, UrlFactory.KBArticlePage(nArticle.KbArticleID, nArticle.Subject), nArticle.Subject, nArticle.LanguageDisplayName(true));
+					sb.AppendFormat(a, System.Web.HttpUtility.HtmlAttributeEncode(UrlFactory.KBArticlePage(nArticle.KbArticleID, nArticle.Subject)), System.Web.HttpUtility.HtmlEncode(nArticle.Subject), nArticle.LanguageDisplayName(true));
 					sb.Append("</td></tr>");
 				}
 			}
