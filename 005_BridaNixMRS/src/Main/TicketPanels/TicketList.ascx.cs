@@ -34,7 +34,7 @@ namespace BridaNix.MRS.Main.TicketPanels
         /// Items holds every ticket until GenerateGrid trims it to the current page; TotalItems
         /// keeps the full count for the empty message and pager.
         /// </summary>
-        List<TicketEntity> Items;
+        List<TicketEntity> Items = new List<TicketEntity>();
         int TotalItems;
 
         /// <summary>
