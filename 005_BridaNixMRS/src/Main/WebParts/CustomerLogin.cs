@@ -220,9 +220,9 @@ namespace BridaNix.MRS.Main.WebParts
                 return;
             }
 
-            string username = this.Context.Request["username"];
-            string password = this.Context.Request["password"];
-            if (username != null && password != null)
+            string username = this.Context.Request.Form["username"];
+            string password = this.Context.Request.Form["password"];
+            if (Global.Settings.DB_EnablePortalLogin && username != null && password != null)
             {
                 EmailAddressBox.Text = username;
                 PasswordBox.Text = password;
