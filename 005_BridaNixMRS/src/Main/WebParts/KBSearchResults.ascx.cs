@@ -57,6 +57,7 @@ namespace BridaNix.MRS.Main.WebParts
 
         private double maxScore = 0.0;
         private int maxWords = 0;
+        private int totalResults = 0;
         private string _SearchString = "";
 
         [WebBrowsable, Personalizable, Category("Functionality"), Bindable(true)]
@@ -201,6 +202,7 @@ namespace BridaNix.MRS.Main.WebParts
                         results.Add(singletonItem);
                         maxWords = 1;
                         maxScore = 1;
+                        totalResults = results.Count;
                         HyperPager1.SetupPageLimits(ItemsPerPage, results.Count);
                         // Example: with 10 per page and 23 results, page 2 starts at 20 and takes
                         // Math.Min(10, 3) = 3 items; a page past the end gives an empty list.
@@ -229,6 +231,7 @@ namespace BridaNix.MRS.Main.WebParts
                         maxWords = Math.Max(maxWords, r.Words);
                         maxScore = Math.Max(maxScore, r.Score);
                     }
+                    totalResults = results.Count;
                     HyperPager1.SetupPageLimits(ItemsPerPage, results.Count);
                     if (results.Count > PageNumber * HyperPager1.ItemsPerPage)
                     {
@@ -317,7 +320,7 @@ namespace BridaNix.MRS.Main.WebParts
             writer.Write("</table>");
 
             // PAGER
-            if (SearchResults.Count > HyperPager1.ItemsPerPage)
+            if (totalResults > HyperPager1.ItemsPerPage)
             {
                 // Closes a div opened outside this method before the pager wrapper.
                 writer.Write("</div><div class='cPagerWrapper'>");
