@@ -240,14 +240,14 @@ namespace BridaNix.MRS.Main.WebParts
                         int currentCategoryId = article.KbCategoryID;
                         IEnumerable<int> rootCategoryIds = KbCategoryEntity.Cache.GetRootCategories().Select( p => p.KbCategoryID );
                         // If part of a subfolder, figure out if the root is allowed.
-                        while ( currentCategoryId != 0 && !rootCategoryIds.Contains( currentCategoryId ) )
+                        while ( currentCategoryId != 0 )
                         {
                             KbCategoryEntity cat = KbCategoryEntity.Cache.Get( currentCategoryId );
                             if ( ( cat.IsPrivate ) && !UserHelper.PortalUser.IsLocalAgent)
                             {
                                 article = null;
                             }
-                            currentCategoryId = cat.KbCategoryID_Parent;
+                            currentCategoryId = rootCategoryIds.Contains( currentCategoryId ) ? 0 : cat.KbCategoryID_Parent;
                         }
 
                     }
