@@ -1152,7 +1152,8 @@ namespace BridaNix.MRS.Main
 
 					foreach (UserFieldControl fc in TicketInfo.UserFieldControls)
 					{
-						string value = TicketInfo.CustomFields[fc.Field.CustomFieldID];
+						string value;
+						TicketInfo.CustomFields.TryGetValue(fc.Field.CustomFieldID, out value);
 						if (!string.IsNullOrEmpty(value))
 						{
 							inputVariables.Add("cf_" + fc.Field.DisplayName + "=" + value.Trim());
