@@ -171,7 +171,7 @@ namespace BridaNix.MRS.MasterPages
             HomeImage.ImageUrl = WebPath.VirtualAppPath + "Mobile/Images/home.png";
             HomeImage.AlternateText = GlobalStrings.Home;
             //Redirect to the login if not logged in.
-            string currentPageUrl = Request.Url.ToString();
+            string currentPageUrl = Request.Url.AbsolutePath;
             // Login and licence-error pages are excluded so an unauthenticated visitor is not
             // redirected in a loop.
             if (!UserHelper.IsAuthenticated && !currentPageUrl.ContainsInvariant("login.aspx") && !currentPageUrl.ContainsInvariant("LicenseError.aspx"))

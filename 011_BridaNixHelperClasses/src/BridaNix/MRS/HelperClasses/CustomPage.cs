@@ -538,12 +538,12 @@ namespace BridaNix.MRS.HelperClasses
         }
 
         /// <summary>
-        /// Does nothing when the current URL already holds the target or any "Login.aspx". This
+        /// Does nothing when the current path already holds the target or any "Login.aspx". This
         /// stops the wizard and login pages from redirecting to themselves.
         /// </summary>
         public void SmarterRedirect(string url)
         {
-            string str = base.Request.Url.ToString();
+            string str = base.Request.Url.AbsolutePath;
             if (str.ContainsInvariant(url.Replace("~/", "")) || str.ContainsInvariant("Login.aspx"))
             {
                 return;
