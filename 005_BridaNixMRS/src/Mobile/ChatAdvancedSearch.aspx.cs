@@ -154,8 +154,8 @@ namespace BridaNix.MRS.Mobile
         private void FillSortList()
         {
             //Populated Ordered By List
-            lstSort.Items.Add(GlobalStrings.NewestFirst, "ascending");
-            lstSort.Items.Add(GlobalStrings.OldestFirst, "descending");
+            lstSort.Items.Add(GlobalStrings.NewestFirst, "descending");
+            lstSort.Items.Add(GlobalStrings.OldestFirst, "ascending");
         }
 
         private void FillMaxResultsList()
