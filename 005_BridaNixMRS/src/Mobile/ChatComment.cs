@@ -186,8 +186,8 @@ namespace BridaNix.MRS.Mobile
         /// </summary>
         private void btnSave_Click(object sender, EventArgs e)
         {
-            // Any exception from either service call is swallowed, so the user is redirected to
-            // the list the same way whether or not the save happened.
+            // Any exception from either service call is passed on, so the user is redirected to
+            // the list only when the call returned.
             try
             {
                 if (this.IsAddMode)
@@ -203,6 +203,7 @@ namespace BridaNix.MRS.Mobile
             }
             catch (Exception)
             {
+                throw;
             }
 
             // Save goes back to the notes list for the same chat.
