@@ -294,8 +294,13 @@ namespace BridaNix.MRS.Mobile.HelperClasses
                 if (_customFieldDict == null)
                 {
                     var customFieldInfoArrayResult = OrganizationService.GetAllCustomFields(CurrentUser.UserName, CurrentUser.Password);
-                    // Unlike the other lookups, Result is not checked here. ToDictionary throws if
+                    // Like the other lookups, only a successful result is cached. ToDictionary throws if
                     // two fields share an ID.
+                    if (!customFieldInfoArrayResult.Result)
+                    {
+                        HandleWebServiceFailure(customFieldInfoArrayResult.ResultCode, customFieldInfoArrayResult.Message);
+                        return new Dictionary<int, svcOrganization.CustomFieldInfo>();
+                    }
                     _customFieldDict = customFieldInfoArrayResult.CustomFields.ToDictionary(f => f.ID, f => f);
                 }
 
