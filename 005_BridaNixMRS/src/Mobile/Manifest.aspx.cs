@@ -27,13 +27,13 @@ namespace BridaNix.MRS.Mobile
                     if (imageFileTypes.Any(p => finfo.Extension.EqualsInvariant(p)))
                     {
                         manifestEntry = finfo.FullName;
-                        // Entries become paths relative to the Images folder with forward slashes.
+                        // Entries become paths relative to the Mobile folder with forward slashes.
                         // For example, "...\Mobile\Images\icons\a.png" is written as
-                        // "icons/a.png".
+                        // "Images/icons/a.png".
                         if (manifestEntry.Length > mobileImagesPath.Length)
                         {
                             manifestEntry = manifestEntry.Substring(mobileImagesPath.Length);
-                            builder.AppendLine(manifestEntry.Replace('\\', '/'));
+                            builder.AppendLine("Images/" + manifestEntry.Replace('\\', '/'));
                         }
                     }
                 }
