@@ -22,8 +22,8 @@ namespace BridaNix.MRS.Mobile
         {
             if (!IsPostBack)
             {
-                // Only runs on the first load. A postback from btnDelete is not rechecked here, so
-                // the click handler relies on this earlier check.
+                // Only runs on the first load. A postback from btnDelete is not rechecked here; the
+                // click handler checks again.
                 if (!CanDelete())
                 {
                     // Redirect(string) ends the response, so the page is not rendered for users
@@ -50,6 +50,11 @@ namespace BridaNix.MRS.Mobile
 
         void btnDelete_Click(object sender, EventArgs e)
         {
+            if (!CanDelete())
+            {
+                Response.Redirect(string.Format("Navigation.aspx", TicketId));
+                return;
+            }
             // Deletion is a property update sent to the service; its result is not checked before
             // redirecting.
             var properties = new[] { "isdeleted=true" };
