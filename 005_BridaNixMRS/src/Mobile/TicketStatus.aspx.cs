@@ -87,6 +87,7 @@ namespace BridaNix.MRS.Mobile
         {
             string[] properties = new string[]{};
             Services2.svcTickets.TicketInfo ticket = Ticket;
+            bool wasActive = ticket.IsActive, wasOpen = ticket.IsOpen;
 
             switch (newStatus)
             {
@@ -117,11 +118,18 @@ namespace BridaNix.MRS.Mobile
             // cached Ticket is not replaced, yet the method still returns true.
             if (properties.Length > 0)
             {
-                // The cached Ticket is reassigned before the service call, so the local flags are
-                // in place even if the call throws. The status ids 1, 2 and 3 pair with the
-                // IsActive/IsOpen combinations set in each case.
+                // The cached Ticket is reassigned only after the service call succeeds. The status
+                // ids 1, 2 and 3 pair with the IsActive/IsOpen combinations set in each case.
+                var setResult = TicketsService.SetTicketProperties(CurrentUser.UserName, CurrentUser.Password, ticket.TicketNumber, properties);
+                if (!setResult.Result)
+                {
+                    ticket.IsActive = wasActive;
+                    ticket.IsOpen = wasOpen;
+                    HandleWebServiceFailure(setResult.ResultCode, setResult.Message);
+                    failureText = setResult.Message;
+                    return false;
+                }
                 Ticket = ticket;
-                TicketsService.SetTicketProperties(CurrentUser.UserName, CurrentUser.Password, Ticket.TicketNumber, properties);
             }
 
             failureText = "";
