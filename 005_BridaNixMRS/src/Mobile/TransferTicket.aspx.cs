@@ -142,7 +142,12 @@ namespace BridaNix.MRS.Mobile
             int agentId;
             if (!int.TryParse(lstAgents.SelectedValue, out agentId))
                 return;
-            TicketsService.TransferTicket(CurrentUser.UserName, CurrentUser.Password, Ticket.TicketNumber, GroupId, agentId, txtComment.Text, lstStatus.SelectedValue);
+            var result = TicketsService.TransferTicket(CurrentUser.UserName, CurrentUser.Password, Ticket.TicketNumber, GroupId, agentId, txtComment.Text, lstStatus.SelectedValue);
+            if (!result.Result)
+            {
+                HandleWebServiceFailure(result.ResultCode, result.Message);
+                return;
+            }
             Response.Redirect(String.Format("Navigation.aspx?message=transfersuccess", Ticket.ID));
         }
         
