@@ -62,7 +62,7 @@ namespace BridaNix.MRS.Mobile
 						this.HandleWebServiceFailure(result.ResultCode, result.Message);
 				}
 
-				return _ticketParts;
+				return _ticketParts ?? new TicketPartInfo[0];
 			}
 		}
 
