@@ -73,7 +73,10 @@ public partial class frmCannedReplyCategory :BridaNix.MRS.HelperClasses.CustomPa
     private void LoadCategory(int PassedID)
     {
         var category = CannedCategoryEntity.Get(PassedID);
-        ddlParentCategory.SelectedValue = category.CannedCategoryID_Parent.ToString();
+        if (category.CannedCategoryID_Parent != 0)
+        {
+            ddlParentCategory.SelectedValue = category.CannedCategoryID_Parent.ToString();
+        }
         txtTitle.Text = category.CategoryName;
     }
     #endregion
