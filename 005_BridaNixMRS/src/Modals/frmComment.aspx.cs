@@ -369,6 +369,7 @@ namespace BridaNix.MRS.Modals
                 itm = UserCommentEntity.Get(CommentId);
                 var user = UserEntity.Get(UserID);
                 if (user.UserID != itm.UserID) return;
+                if (!Common.Controls.UserComments.AgentCanDeleteComment(HelperClasses.UserHelper.CurrentUser, itm)) return;
             }
 
             if (itm == null)
