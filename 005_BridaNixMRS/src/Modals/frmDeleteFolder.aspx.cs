@@ -58,6 +58,9 @@ namespace BridaNix.MRS.Modals
 
         protected void btnOK_Click(object sender, EventArgs e)
         {
+            string root = Path.GetFullPath(GlobalSettings.DynamicSiteInfo.UserResourcesDirectory).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            if (!SelectedFolder.FullName.StartsWith(root, StringComparison.OrdinalIgnoreCase))
+                return;
             Directory.Delete(SelectedFolder.FullName, true);
             string temp = XSSHelper.SanitizeForAHref(CryptographyHelper.EncodeToBase64(0, "FILE_MANAGER_KEY_PLACEHOLDER", Path.Combine(GlobalSettings.DynamicSiteInfo.UserResourcesDirectory, "Common")));
             ScriptManager.RegisterStartupScript(this, GetType(), "CloseWindow", "ReturnData('" + temp + "');ClosePopup();", true);
