@@ -77,9 +77,10 @@ namespace BridaNix.MRS.Modals
             }
             catch (Exception ex)
             {
-                // A failure to send is reported but not shown to the user; the pop-up still closes
-                // below.
+                // A failure to send is reported and shown to the user; the pop-up stays open.
                 ProblemHandler.ReportProblem(ex, "Problem sending email report to " + emailSettings.To, true, false, null);
+                ResultFailure = GlobalString("Main.TicketPanels.GetTicketListByEmail_ErrorProblemSending");
+                return;
             }
             InjectScript.Text = @"<script type=""text/javascript"">ClosePopup();</script>";
         }
