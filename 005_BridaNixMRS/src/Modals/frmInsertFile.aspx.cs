@@ -82,7 +82,7 @@ namespace BridaNix.MRS.Modals
             
             if (!IsPostBack)
             {
-                string extension = SelectedFile.Extension.ToLowerInvariant();
+                string extension = (SelectedFile != null) ? SelectedFile.Extension.ToLowerInvariant() : "";
                 ddlType.Items.Clear();
                 if (UserResourcesHelper.ValidDocumentExtensions.Contains(extension))
                 {
@@ -92,9 +92,11 @@ namespace BridaNix.MRS.Modals
                 if (UserResourcesHelper.ValidImageExtensions.Contains(extension))
                 {
                     ddlType.Items.Add(GlobalStrings.Image, "image");
-                    System.Drawing.Image img = System.Drawing.Image.FromFile(SelectedFile.FullName);
-                    txtImageHeight.Text = img.Size.Height.ToString();
-                    txtImageWidth.Text = img.Size.Width.ToString();
+                    using (System.Drawing.Image img = System.Drawing.Image.FromFile(SelectedFile.FullName))
+                    {
+                        txtImageHeight.Text = img.Size.Height.ToString();
+                        txtImageWidth.Text = img.Size.Width.ToString();
+                    }
                 }
                 if (UserResourcesHelper.ValidMediaExtensions.Contains(extension))
                     ddlType.Items.Add(GlobalStrings.Media, "media");
