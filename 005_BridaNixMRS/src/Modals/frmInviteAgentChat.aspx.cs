@@ -250,13 +250,13 @@ namespace BridaNix.MRS.Modals
                     if (!string.IsNullOrEmpty(CurrentInvite.RelatedTicketNumber))
                     {
                         lblRelatedtTicket.Visible = true;
-                        lblRelatedtTicket.Text = CurrentInvite.RelatedTicketNumber;
+                        lblRelatedtTicket.Text = HttpUtility.HtmlEncode(CurrentInvite.RelatedTicketNumber);
                     }
 
                     if (!string.IsNullOrEmpty(CurrentInvite.RelatedChatNumber))
                     {
                         lblRelatedChat.Visible = true;
-                        lblRelatedChat.Text = CurrentInvite.RelatedChatNumber;
+                        lblRelatedChat.Text = HttpUtility.HtmlEncode(CurrentInvite.RelatedChatNumber);
                     }
 
                     if (currentChannel != null)
@@ -276,6 +276,9 @@ namespace BridaNix.MRS.Modals
         /// <param name="e"></param>
         protected void btnSend_Click(object sender, EventArgs e)
         {
+            if (!UserHelper.ManagementUser.IsLocalAgent || !GlobalVariables.EnableAgentInstantMessenger.Value) // should not be able to run this window if this setting is turned off
+                return;
+
             // Check for valid conditions
             if (lblNoAgents.Visible)
             {
@@ -332,7 +335,7 @@ namespace BridaNix.MRS.Modals
                     }
 
                     // Last check
-                    if (ChatChannelInviteEntity.Cache.GetSentByUserID(channelID.Value).Count > 0)
+                    if (ChatChannelInviteEntity.Cache.GetSentByUserID(userID).Any(i => i.ChatChannelID == channelID.Value))
                     {
                         ResultFailure = GlobalStrings.AlreadyInvited;
                         return;
@@ -352,7 +355,14 @@ namespace BridaNix.MRS.Modals
 
 					// Short-Lived types need channel permission added on the fly
 					if (selectedChatChannel.IsShortLivedChannel)
+					{
+						if (!ChatChannelHelper.HasAccess(channelID.Value, UserHelper.ManagementUser.UserID))
+						{
+							ResultFailure = GlobalStrings.InvalidAccess;
+							return;
+						}
 						ChatChannelHelper.CreateChannelPermission(channelID.Value, userID);
+					}
 
 					// Check for credentials on channel
 					if (!ChatChannelHelper.HasAccess(channelID.Value, userID))

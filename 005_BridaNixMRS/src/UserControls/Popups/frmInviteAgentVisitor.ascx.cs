@@ -137,13 +137,13 @@ namespace BridaNix.MRS.UserControls.Popups
           if (!string.IsNullOrEmpty(this.CurrentInvite.RelatedTicketNumber))
           {
             this.lblRelatedtTicket.Visible = true;
-            this.lblRelatedtTicket.Text = this.CurrentInvite.RelatedTicketNumber;
+            this.lblRelatedtTicket.Text = HttpUtility.HtmlEncode(this.CurrentInvite.RelatedTicketNumber);
           }
 
           if (!string.IsNullOrEmpty(this.CurrentInvite.RelatedChatNumber))
           {
             this.lblRelatedChat.Visible = true;
-            this.lblRelatedChat.Text = this.CurrentInvite.RelatedChatNumber;
+            this.lblRelatedChat.Text = HttpUtility.HtmlEncode(this.CurrentInvite.RelatedChatNumber);
           }
 
           if (cce != null)
