@@ -76,7 +76,7 @@ namespace BridaNix.MRS.Modals
                 if ((IDS).Length == 1)
                 {
                     var whosOnVisitorEntity = WhosOnVisitorEntity.GetByGuid(IDS[0]);
-                    txtRecipients.Text = (whosOnVisitorEntity.ClientIP != null ? whosOnVisitorEntity.ClientIP.ToString() : GlobalStrings.User);
+                    txtRecipients.Text = (whosOnVisitorEntity != null && whosOnVisitorEntity.ClientIP != null ? whosOnVisitorEntity.ClientIP.ToString() : GlobalStrings.User);
                 }
                 else
                 {
@@ -184,10 +184,10 @@ namespace BridaNix.MRS.Modals
             {
                 if (!d.IsInternal && !d.IsDeleted)
                 {
-                    department_name = TranslationHelper.GetTranslation(d.DisplayName);
+                    department_name = HttpUtility.JavaScriptStringEncode(HttpUtility.HtmlEncode(TranslationHelper.GetTranslation(d.DisplayName)));
                     // The translated name goes into a single-quoted attribute inside a
-                    // double-quoted script string, so quotes in the name affect the generated
-                    // script.
+                    // double-quoted script string, so it is HTML-encoded and then
+                    // script-string-encoded.
                     sb.AppendFormat("$(\"select#{0}_SettingDropDown option[did='d{1}']\").wrapAll(\"<optgroup label='{2}'>\");", ddlAvailableGroups.ClientID, d.DepartmentID, department_name);
                 }
             }
