@@ -144,10 +144,10 @@ namespace BridaNix.MRS.Modals
             // for all roles, and we don't want the folder to be added if you go to the role permissions page
             if (id == 0)
             {
-                // For a new folder, copies each permission returned for its id into a new row with
+                // For a new folder, copies each permission returned for its parent's id into a new row with
                 // the same role and permission settings, so the role permissions page need not
                 // create them.
-                foreach (RolePermissionEntity rp in RolePermissionEntity.GetByKbCategoryID(ent.KbCategoryID))
+                foreach (RolePermissionEntity rp in RolePermissionEntity.GetByKbCategoryID(ent.KbCategoryID_Parent))
                 {
                     new RolePermissionEntity()
                     {
