@@ -82,8 +82,8 @@ namespace BridaNix.MRS.Modals
                     var changedByUserID = chatEntity.UserID;
                     senderChatMessage.Save(changedByUserID, true);
 
-                    // This second entry, with only the URL, is marked NotVisibleToVisitor, unlike
-                    // the first entry, which is VisibleInChat.
+                    // This second entry, with only the URL, is marked VisibleInChat, like
+                    // the first entry.
                     var visitorChatMessage = new ChatMessageEntity
                     {
                         ChatID = chatEntity.ChatID,
@@ -92,7 +92,7 @@ namespace BridaNix.MRS.Modals
                         IsHTML = true,
                         TextSubmitted = string.Format(GlobalStrings.WebPagePushedClient, HttpUtility.HtmlEncode(url)),
                         UserID = 0,
-                        ViewRestriction = ChatViewRestriction.NotVisibleToVisitor
+                        ViewRestriction = ChatViewRestriction.VisibleInChat
                     };
                     var changeByUserID = chatEntity.UserID;
                     visitorChatMessage.Save(changeByUserID, true);
