@@ -95,9 +95,9 @@ namespace BridaNix.MRS.Modals
             // single "ticketnum", so both can apply at once.
             if (string.Compare("true", Request.QueryString["bulk"], StringComparison.InvariantCultureIgnoreCase) == 0)
             {
-                // Bulk mode expects the session array to be set. Ticket IDs that no longer resolve
+                // A missing session array gives no bulk tickets. Ticket IDs that no longer resolve
                 // are skipped.
-                var tns = (int[])Session["--BulkTickets--"];
+                var tns = (int[])Session["--BulkTickets--"] ?? new int[0];
                 foreach (int tn in tns)
                 {
                     var ticket = Data.TicketEntity.Get(tn);

@@ -66,10 +66,10 @@ namespace BridaNix.MRS.UserControls.Popups
 
             if (String.Compare(Request.QueryString["bulk"], "true", true, CultureInfo.InvariantCulture) == 0)
             {
-                // Bulk mode reads ticket IDs that another page put in session. If that key is
-                // missing, the cast yields null and the loop throws. IDs that no longer resolve to
-                // a ticket are skipped without any message.
-                int[] ticketIds = (int[])Session["--BulkTickets--"];
+                // Bulk mode reads ticket IDs that another page put in session; a missing key gives
+                // no bulk tickets. IDs that no longer resolve to a ticket are skipped without any
+                // message.
+                int[] ticketIds = (int[])Session["--BulkTickets--"] ?? new int[0];
 
                 foreach (int ticketId in ticketIds)
                 {
