@@ -339,7 +339,13 @@ namespace BridaNix.MRS.News
             this.chkIsFlaggedForReview.Checked = item.IsFlaggedForReview;
             BrandList.CheckSelectedBrands(item.DisplayInAllBrands,
                                             NewsItemsBrandEntity.GetAllForNewsItem(item.NewsItemID).Select(n => n.BrandID).ToList());
-            ddlLanguage.SelectedValue = item.LanguageID.ToString();
+            try
+            {
+                ddlLanguage.SelectedValue = item.LanguageID.ToString();
+            }
+            catch
+            {
+            }
 
             sTEditor.Content = item.Body;
 
@@ -383,7 +389,7 @@ namespace BridaNix.MRS.News
             // The picker shows the user's local time, converted to UTC for storage. Line 300 does
             // the reverse on load.
             item.EventDateUTC = UserHelper.GetCurrentUser(Context).TimeZone.ConvertToUtc(date.Value);
-            item.Subject = this.SubjectBox.Text.Trim();
+            item.Subject = HttpUtility.HtmlEncode(this.SubjectBox.Text.Trim());
             item.SummaryShort = HttpUtility.HtmlEncode(this.SummaryTextBox.Text.Trim());
             item.IsPrivate = this.chkIsPrivate.Checked;
             item.IsDraft = this.chkIsDraft.Checked;
