@@ -103,7 +103,8 @@ namespace BridaNix.MRS.Reports
 
         // Setting a value that is no longer in the rebuilt list raises an exception in a standard
         // DropDownList.
-        FilterList.SelectedValue = selValue;
+        if (FilterList.Items.FindByValue(selValue) != null)
+          FilterList.SelectedValue = selValue;
       }
     }
     /// <summary>
