@@ -121,7 +121,9 @@ namespace BridaNix.MRS.Reports
                 }
             }
             catch
-            { }
+            {
+                throw;
+            }
         }
 
 
