@@ -398,7 +398,7 @@ namespace BridaNix.MRS.Reports
                     riContainer.reportItem.CustomReportID = customReport.CustomReportID;
                     riContainer.reportItem.Save();
                 }
-                catch {/* eat it*/}
+                catch { throw; }
             }
 
             public void LoadFromDatabase(int idCustomReport)
