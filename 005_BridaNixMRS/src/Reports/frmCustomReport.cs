@@ -404,6 +404,8 @@ namespace BridaNix.MRS.Reports
             public void LoadFromDatabase(int idCustomReport)
             {
                 customReport = CustomReportEntity.Get(idCustomReport);
+                if (customReport != null && customReport.UserID != UserHelper.ManagementUser.UserID)
+                    customReport = null;
                 if (customReport == null)
                     return;
 

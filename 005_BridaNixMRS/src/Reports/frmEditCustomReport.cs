@@ -230,6 +230,10 @@ namespace BridaNix.MRS.Reports
             if (customId != 0)
             {
                 CustomReportEntity custom = CustomReportEntityBase.Get(customId);
+                if (custom.UserID != UserHelper.ManagementUser.UserID)
+                {
+                    return false;
+                }
                 custom.DisplayName = txtName.Text;
                 custom.DateRange = drpDateRange.SelectedValue;
                 custom.Save();
