@@ -144,7 +144,9 @@ namespace BridaNix.MRS.Reports
 
 			// Settings whose controls are hidden must not keep old values from a previously chosen
 			// report.
+			var displayOrder = cri.DisplayOrder;
 			ClearValues(cri);
+			cri.DisplayOrder = displayOrder;
 
 			cri.ReportItemGuid = new Guid(drpReportItem.SelectedValue);
 
@@ -155,7 +157,7 @@ namespace BridaNix.MRS.Reports
 				cri.MaxRows = int.Parse(drpRows.SelectedValue);
 
 			if (drpSortBy.Visible)
-				cri.SortBy = drpSortBy.SelectedValue + "|" + ((drpSortOrder.SelectedValue == "DESCENDING") ? "D" : "A");
+				cri.SortBy = drpSortBy.SelectedValue + "|" + ((drpSortOrder.SelectedValue.ToUpperInvariant() == "DESCENDING") ? "D" : "A");
 
 			if (drpChart.Visible)
 				cri.ChartType = drpChart.SelectedValue;
@@ -209,7 +211,7 @@ namespace BridaNix.MRS.Reports
                 cri.DateRange = drpDateRange.SelectedValue.ToString();
 
             if (drpSortBy.Visible)
-                cri.SortBy = drpSortBy.SelectedValue + "|" + ((drpSortOrder.SelectedValue == "DESCENDING") ? "D" : "A");
+                cri.SortBy = drpSortBy.SelectedValue + "|" + ((drpSortOrder.SelectedValue.ToUpperInvariant() == "DESCENDING") ? "D" : "A");
 
             if (drpChart.Visible)
                 cri.ChartType = drpChart.SelectedValue;
@@ -577,7 +579,7 @@ namespace BridaNix.MRS.Reports
 				}
 
 				// Selects the third group by entry as the default for a new report choice.
-				if (drpGroupBy.Items.Count >= 2)
+				if (drpGroupBy.Items.Count > 2)
 					drpGroupBy.SelectedIndex = 2;
 			}
 		}
