@@ -313,6 +313,9 @@ namespace BridaNix.MRS.Services
 
                 foreach (KbArticleEntity kae in KbArticleEntity.GetByKbCategoryID(folderID))
                 {
+                    if (kae.IsPrivate && (!includePrivate))
+                        continue;
+
                     KBArticlesResultPart resultPart = new KBArticlesResultPart();
                     resultPart.BodySnippet = BodySnippet(kae);
                     resultPart.KBArticleID = kae.KbArticleID;
