@@ -40,6 +40,7 @@ namespace BridaNix.MRS.Services
             // normalised first.
             LastUpdateTime = LastUpdateTime.ToUniversalTime();
             StringBuilder sb = new StringBuilder();
+            DateTime requestTime = DateTime.UtcNow;
             Session["keepalive"] = LastUpdateTime;
 
             // Any exception stops the remaining steps but still returns the script built so far,
@@ -73,11 +74,11 @@ namespace BridaNix.MRS.Services
                 sb.Append(GetReminderPopup());
                 sb.Append(GetChatsToPopup());
                 sb.AppendFormat("ShowLogoutWindow = {0};", frmLogout.ShouldShowLogoutWindow().ToString().ToLowerInvariant());
-                // The new LastUpdateTime is taken only after all checks ran, so a change that
+                // The new LastUpdateTime is taken before any checks ran, so a change that
                 // lands during this request may be reported again on the next ping rather than
                 // skipped. Format "r" gives an RFC 1123 string the client sends back on its next
                 // call.
-                sb.Append("LastUpdateTime = '" + DateTime.UtcNow.ToString("r") + "';");
+                sb.Append("LastUpdateTime = '" + requestTime.ToString("r") + "';");
             }
             catch (Exception ex)
             {
