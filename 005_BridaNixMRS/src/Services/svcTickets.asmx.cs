@@ -197,10 +197,10 @@ namespace BridaNix.MRS.Services
                 }
 
                 TicketEntity ticket = new TicketEntity();
+                ticket.DateOpenedUTC = DateTime.UtcNow;
                 ticket.TicketNumber = TicketEntity.GenerateTicketNumber(ticket.DateOpenedUTC);
                 ticket.DepartmentID = group.DepartmentID;
                 ticket.GroupID = group.GroupID;
-                ticket.DateOpenedUTC = DateTime.UtcNow;
                 ticket.IdleStartTimeUTC = ticket.DateOpenedUTC;
                 ticket.Subject = subject;
                 ticket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
@@ -557,7 +557,8 @@ namespace BridaNix.MRS.Services
                 {
                     DateReceivedUTC = DateTime.UtcNow,
                     Subject = subject,
-                    BodyHtml = body,
+                    BodyHtml = isHtml ? body : body.Replace("\r\n", "<br>\r\n"),
+                    BodyText = isHtml ? HtmlConverter.HtmlToPlainText(body) : body,
                     ToCustomer = toCustomer,
                     TicketID = ticket.TicketID,
                     UserID_From = userID,
@@ -1021,7 +1022,7 @@ namespace BridaNix.MRS.Services
                             if (int.TryParse(propertyValue, out ticketStatusID))
                             {
                                 ticket.TicketStatusID = (ticketStatusID == -1 ? ticket.TicketStatusID : ticketStatusID);
-                                TicketDebugLog.Append("Ticket status changed from web service - ticket number {0} - new status {1}", ticket.TicketNumber, TicketStatusCache.Get(ticketStatusID).DisplayName);
+                                TicketDebugLog.Append("Ticket status changed from web service - ticket number {0} - new status {1}", ticket.TicketNumber, TicketStatusCache.Get(ticket.TicketStatusID).DisplayName);
                             }
                             break;
                         case "toaddress":
