@@ -260,7 +260,7 @@ namespace BridaNix.MRS.Services2
                     }
                 }
 
-                if (toCustomer && !fromAddress.HasValue())
+                if (toCustomer && !fromAddress.HasValue() && accountToUse != null)
                 {
                     fromAddress = accountToUse.FromAddress;
                 }
