@@ -795,7 +795,7 @@ namespace BridaNix.MRS.Services2
             catch { }
 
             // Edge case: need to lock the file
-            using (FileStream fs = new FileStream(fullFileName, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
+            using (FileStream fs = new FileStream(fullFileName, startPosition == 0 ? FileMode.Create : FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read))
             {
                 fs.Seek(startPosition, SeekOrigin.Begin);
                 fs.Write(fileData, 0, fileData.Length);
@@ -840,7 +840,7 @@ namespace BridaNix.MRS.Services2
             else
             {
                 CallLogAttachmentEntity connectedFileInfo = CallLogAttachmentEntity.Get(callLogAttachmentId.GetValueOrDefault());
-                if (connectedFileInfo != null)
+                if (connectedFileInfo != null && connectedFileInfo.UserID == securityUser.UserID && connectedFileInfo.CallLogID == callLogId)
                 {
                     connectedFileInfo.CRC = crcResult;
                     connectedFileInfo.Length = (int)startPosition + fileData.Length;
