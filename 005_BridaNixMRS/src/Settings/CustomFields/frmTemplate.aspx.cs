@@ -167,7 +167,7 @@ namespace BridaNix.MRS.Settings.CustomFields
 
                     // Only searches already linked to this template override the defaults set in
                     // OnInit. Links to searches that no longer exist are skipped by TryGetValue.
-                    foreach (CustomDataSearchInCustomTemplateEntity templateSearch in CustomDataSearchInCustomTemplateEntity.GetByCustomTemplateID(CustomTemplateID))
+                    foreach (CustomDataSearchInCustomTemplateEntity templateSearch in CustomDataSearchInCustomTemplateEntity.GetByCustomTemplateID(SessionInstance.CustomTemplateID))
                     {
                         SearchControl control;
                         if (searches.TryGetValue(templateSearch.CustomDataSearchID, out control))
@@ -272,13 +272,13 @@ namespace BridaNix.MRS.Settings.CustomFields
 
         /// <summary>
         /// Returns the first non-null child with that SortOrder, or null if none has it. Deleted
-        /// children are not skipped.
+        /// children are skipped.
         /// </summary>
         public CustomDataFieldInCustomTemplateEntity GetByOrderPosition(int orderPosition)
         {
             foreach (KeyValuePair<int, CustomDataFieldInCustomTemplateEntity> pair in SessionChildren)
             {
-                if (pair.Value.SortOrder == orderPosition)
+                if (pair.Value.SortOrder == orderPosition && !pair.Value.SessionDeleted)
                     return pair.Value;
             }
             return null;
@@ -294,13 +294,15 @@ namespace BridaNix.MRS.Settings.CustomFields
             SaveSession();
             CommitSession();
 
-            // Only searches ticked as visible are written. Unticked ones get no record here.
+            // The template's links are rewritten: the old ones are removed and only searches
+            // ticked as visible are written, so unticking hides a linked search.
+            CustomDataSearchInCustomTemplateEntity.DeleteForCustomTemplate(SessionInstance.CustomTemplateID);
             foreach (int id in searches.Keys)
             {
                 SearchControl control = searches[id];
                 if (control.ItemVisible)
                 {
-                    CustomDataSearchInCustomTemplateEntity info = new CustomDataSearchInCustomTemplateEntity() { CustomDataSearchID = id, CustomTemplateID = CustomTemplateID, DisplayName = control.DisplayName.Trim(), IsVisible = true, SortOrder = control.SortOrder };
+                    CustomDataSearchInCustomTemplateEntity info = new CustomDataSearchInCustomTemplateEntity() { CustomDataSearchID = id, CustomTemplateID = SessionInstance.CustomTemplateID, DisplayName = control.DisplayName.Trim(), IsVisible = true, SortOrder = control.SortOrder };
                     // A blank label falls back to the search's own name shown in the header.
                     if (info.DisplayName.Length == 0)
                         info.DisplayName = control.HeaderText;
@@ -516,8 +518,21 @@ namespace BridaNix.MRS.Settings.CustomFields
 
             public int SortOrder
             {
-                get { return _sortorder; }
-                set { _sortorder = value; }
+                get
+                {
+                    int selected;
+                    return int.TryParse(sortorder.SelectedValue, out selected) ? selected : _sortorder;
+                }
+                set
+                {
+                    _sortorder = value;
+                    ListItem item = sortorder.Items.FindByValue(value.ToString());
+                    if (item != null)
+                    {
+                        sortorder.ClearSelection();
+                        item.Selected = true;
+                    }
+                }
             }
 
             public bool ItemVisible
