@@ -100,7 +100,7 @@ namespace BridaNix.MRS.Settings.Modals
                 {
                     // Argument {4} is the scheme, so for a brand host the result reads scheme +
                     // host + script link.
-                    txtHead.Text = string.Format("<script type=\"text/javascript\" src=\"{4}{0}{1}&defer=true\" defer=\"defer\"></script>\r\n<script type=\"text/javascript\" src=\"{2}/ChatScript.ashx?config={3}&id=ControlID&defer=true\" defer=\"defer\"></script>"
+                    txtHead.Text = string.Format("<script type=\"text/javascript\" src=\"{4}{0}{1}&defer=true\" defer=\"defer\"></script>\r\n<script type=\"text/javascript\" src=\"{4}{2}/ChatScript.ashx?config={3}&id=ControlID&defer=true\" defer=\"defer\"></script>"
                         , hostname
                         , CommonJSHandler.GetCommonJSLinkNoGuid(this, "Optional/ChatScripting")
                         , hostname + WebPath.VirtualAppPathNS
