@@ -579,8 +579,8 @@ namespace BridaNix.MRS.Settings.Organization
                     }
                     BridaNix.Data.CustomDataFieldForGroupEntity.SaveNewFieldValuesForGroup(groupId, customFieldValues);
 
-                    // Deletions run before saves; both lists are processed in full because each
-                    // user step swallows its own errors.
+                    // Deletions run before saves; a failing user step stops the save and is
+                    // reported as a failure.
                     DeleteUsersInGroupFromDatabase();
                     SaveUsersInGroupToDatabase();
                 }
@@ -596,11 +596,12 @@ namespace BridaNix.MRS.Settings.Organization
 
             private void DeleteUsersInGroupFromDatabase()
             {
-                foreach (var ugContainer in usersInGroupDeletionList)
+                foreach (var ugContainer in usersInGroupDeletionList.ToList())
                 {
                     DeleteUserInGroupFromDatabase(ugContainer);
+                    usersInGroupDeletionList.Remove(ugContainer);
                 }
-                // Cleared even if single deletes failed, so they are not retried on a later save.
+                // Only reached when all deletes succeeded; a failed delete stays for a later save.
                 usersInGroupDeletionList.Clear();
 
             }
@@ -632,7 +633,7 @@ namespace BridaNix.MRS.Settings.Organization
                 }
                 catch
                 {
-                    //Swallow the exception and move on
+                    throw;
                 }
             }
 
@@ -661,7 +662,7 @@ namespace BridaNix.MRS.Settings.Organization
                 }
                 catch
                 {
-                    //Swallow the exception and move on
+                    throw;
                 }
             }
 
