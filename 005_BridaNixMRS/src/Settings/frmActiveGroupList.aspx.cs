@@ -129,6 +129,7 @@ namespace BridaNix.MRS.Settings
 							//Grab pending chats if group is now set to active and agent set to active in the group
 							UserHandling.GetChatsFromQueue(UserID, group.GroupID);
 						}
+						HelperClasses.HTTPHandlers.ChatScriptingHandler.ResetChatStatusCache();
 					}
 					GenerateGrid();
 				}
