@@ -50,20 +50,20 @@ namespace BridaNix.MRS.Settings
 		#region Properties
 
 		/// <summary>
-		/// Edit state is kept in session across postbacks under one fixed key, so two brand editors
-		/// open in one session share it. Reading the property when nothing is stored creates an
+		/// Edit state is kept in the page's view state across postbacks, so each open brand editor
+		/// has its own. Reading the property when nothing is stored creates an
 		/// empty new brand with BrandID 0.
 		/// </summary>
 		private BrandDetails CurrentlySelectedBrand
 		{
 			get
 			{
-				if (Session["frmBrand_CurrentBrand"] == null)
-					Session["frmBrand_CurrentBrand"] = new BrandDetails();
+				if (ViewState["frmBrand_CurrentBrand"] == null)
+					ViewState["frmBrand_CurrentBrand"] = new BrandDetails();
 
-				return (BrandDetails)Session["frmBrand_CurrentBrand"];
+				return (BrandDetails)ViewState["frmBrand_CurrentBrand"];
 			}
-			set { Session["frmBrand_CurrentBrand"] = value; }
+			set { ViewState["frmBrand_CurrentBrand"] = value; }
 		}
 
 		#endregion
