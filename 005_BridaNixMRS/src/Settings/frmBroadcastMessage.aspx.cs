@@ -157,7 +157,7 @@ namespace BridaNix.MRS.Settings
             if (recipients == "users" && !ddlFilter.SelectedValue.EqualsInvariant("everyone"))
             {
                 int brand;
-                if (Int32.TryParse(ddlBrand.SelectedValue, out brand)) BroadcastMessage.BrandID = brand;
+                if (Int32.TryParse(ddlBrand.SelectedValue, out brand)) BroadcastMessage.BrandID = brand == 0 ? (int?)null : brand;
 
                 int filter;
                 if (Int32.TryParse(ddlFilter.SelectedValue, out filter)) BroadcastMessage.WhosOnFilterID = filter;
