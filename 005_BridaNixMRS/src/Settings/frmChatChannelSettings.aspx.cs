@@ -338,12 +338,12 @@ namespace BridaNix.MRS.Settings
 
         protected void HyperPager1_PageChanged(object sender, HyperPager.PageChangedEventArgs args)
         {
-            // The pager numbers pages from 1 but its index counts from 0; the page number itself
+            // The pager numbers pages from 1 but its index counts from 0; the zero-based index
             // goes to the session.
             HyperPager1.CurrentPageIndex = args.PageNumber - 1;
             // This value is kept in one session key shared by every channel edit in the same
             // browser session.
-            SavedPageNum = args.PageNumber;
+            SavedPageNum = args.PageNumber - 1;
             GenerateGrid();
 
             // Register script to update form
