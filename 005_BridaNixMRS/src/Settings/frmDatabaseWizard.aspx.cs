@@ -118,6 +118,7 @@ namespace BridaNix.MRS.Settings {
             Global.IsUpgrading = true;
             // Background threads are started only once the upgrade reports completion, so they
             // never run against an outdated schema.
+            DatabaseUpgradeThread.Current.OnUpgradeComplete -= Global.StartThreads;
             DatabaseUpgradeThread.Current.OnUpgradeComplete += Global.StartThreads;
             DatabaseUpgradeThread.Current.Start();
 
