@@ -107,6 +107,7 @@ namespace BridaNix.MRS.Settings
 			if (list.Count != 1)
 			{
 				ResultFailure = GlobalStrings.CloneErrorText;
+				GenerateGrid();
 				return;
 			}
 			// Passing true ends the response here, so nothing after the redirect runs.
