@@ -191,8 +191,11 @@ namespace BridaNix.MRS.Settings
         /// <param name="e"> event args</param>
         private void EditIcon_Click(object sender, EventArgs e)
         {
-            // Only the first checked row is edited; with no row checked this index throws.
-            PopupEditWindow(SignaturesGrid.CheckedRowIntegers[0]);
+            // Only the first checked row is edited; with no row checked nothing is opened.
+            var checkedIds = SignaturesGrid.CheckedRowIntegers;
+            if (!checkedIds.Any())
+                return;
+            PopupEditWindow(checkedIds[0]);
         }
 
         /// <summary>
