@@ -68,7 +68,29 @@ namespace BridaNix.MRS.Settings
         // Back Icon Click
         protected void BackIcon_Click(object sender, EventArgs e)
         {
-            Response.Redirect(Server.UrlDecode(backUrl));
+            string target = Server.UrlDecode(backUrl);
+            if (!IsLocalUrl(target))
+                target = "~/Default.aspx";
+            Response.Redirect(target);
+        }
+
+        // Returns true when the url points to a location within this site
+        private static bool IsLocalUrl(string url)
+        {
+            if (string.IsNullOrEmpty(url))
+                return false;
+            foreach (char c in url)
+            {
+                if (char.IsControl(c) || char.IsWhiteSpace(c))
+                    return false;
+            }
+            if (url.StartsWith("~/"))
+                url = url.Substring(1);
+            if (url.StartsWith("//") || url.StartsWith("/\\") || url.StartsWith("\\"))
+                return false;
+            int colon = url.IndexOf(':');
+            int stop = url.IndexOfAny(new[] { '/', '?', '#' });
+            return colon < 0 || (stop >= 0 && stop < colon);
         }
 
         // Page Load
