@@ -463,6 +463,7 @@ namespace BridaNix.MRS.Settings
             // Paging and selection go back to the start so results are not shown from a page that
             // may no longer exist.
             TheSearch.SearchString = txtSearchString.Text.Trim();
+            TheSearch.SearchType = ddSearchType.SelectedValue;
             HyperPager1.CurrentPageIndex = 0;
             HyperGrid1.SelectedIndex = 0;
 
