@@ -476,9 +476,9 @@ namespace BridaNix.MRS.Settings
         protected void HyperPager1_PageChanged(object sender, HyperPager.PageChangedEventArgs args)
         {
             HyperPager1.CurrentPageIndex = args.PageNumber - 1;
-            // The 1-based page number is kept in the session, so a return from the condition page
+            // The 0-based page index is kept in the session, so a return from the condition page
             // lands on the same page.
-            SavedPageNum = args.PageNumber;
+            SavedPageNum = args.PageNumber - 1;
 
             GenerateGrid();
 
