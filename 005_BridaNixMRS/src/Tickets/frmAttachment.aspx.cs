@@ -65,7 +65,7 @@ namespace BridaNix.MRS.Tickets {
                 if(File.Exists(path)) {
                     SendFile(path, attachment.FileNameOriginal);
                 } else {
-                    Response.Write(GetMissingFileMessage(attachment.FileNameOriginal, path));
+                    Response.Write(GetMissingFileMessage(HttpUtility.HtmlEncode(attachment.FileNameOriginal), null));
                 }
             } catch(Exception) {
                 Response.Write(GetMissingFileMessage(attid.ToString(), null));
