@@ -265,7 +265,7 @@ namespace BridaNix.MRS.ChatChannels.Controls
                         Participants = OnlineAgentTracker.ActiveAgentsInChatChannel(channel.ChatChannelID).Count,
                         DateCreatedUTC = channel.DateCreatedUTC,
                         DateModifiedUTC = channel.DateModifiedUTC,
-                        DateDeletedUTC = channel.DateCreatedUTC,
+                        DateDeletedUTC = channel.DateInactiveUTC ?? channel.DateModifiedUTC,
                         EnabledText = (channel.IsInactive || !channel.IsEnabled) ? GlobalStrings.No : GlobalStrings.Yes,
                         Status = !channel.IsInactive ? "<span class=\"StatusOpenText\">" + ResourceManager.GetGlobalResourceString("@Active") + "</span>" :
                         channel.IsDeleted ? "<span class=\"StatusClosedText\">" + ResourceManager.GetGlobalResourceString("@Inactive") + "</span> <span class=\"StatusDeletedText\">" + ResourceManager.GetGlobalResourceString("@Deleted") + "</span>" :

@@ -301,9 +301,9 @@ namespace BridaNix.MRS.UserControls.ChatChannelControls
                     oResult.Participants = BridaNix.HelperClasses.Tracking.AgentTrackingItemList.GetCurrent(BridaNix.HelperClasses.Tracking.AgentTrackingItemList.SearchType.Inner, o.ChatChannelID).Count;
                     oResult.DateCreatedUTC = o.DateCreatedUTC;
                     oResult.DateModifiedUTC = o.DateModifiedUTC;
-                    // DateDeletedUTC is filled from the creation date, so the Date Ended column in
-                    // inactive mode shows when the channel was created.
-                    oResult.DateDeletedUTC = o.DateCreatedUTC;
+                    // DateDeletedUTC is filled from the date the channel went inactive, so the Date
+                    // Ended column in inactive mode shows when the channel ended.
+                    oResult.DateDeletedUTC = o.DateInactiveUTC ?? o.DateModifiedUTC;
                     // A channel counts as off, showing No and the closed icon, when it is either
                     // inactive or disabled; it shows Yes only when active and enabled.
                     oResult.EnabledText = o.IsInactive || !o.IsEnabled ? GlobalStrings.No : GlobalStrings.Yes;
