@@ -186,7 +186,7 @@ namespace BridaNix.MRS.UserControls.ChatControls
 		private void AddTab(StringBuilder sb, LoadedWebPage item)
 		{
 			bool open = !item.IsClosed;
-			sb.AppendLine(string.Format("AddTab(\"{0}\", \"Web Page \"+(tabCount + 1), \"{1}\");", item.WebPage, open.ToString().ToLowerInvariant()));
+			sb.AppendLine(string.Format("AddTab(\"{0}\", \"Web Page \"+(tabCount + 1), \"{1}\");", System.Web.HttpUtility.JavaScriptStringEncode(item.WebPage), open.ToString().ToLowerInvariant()));
 		}
 		#endregion
 
