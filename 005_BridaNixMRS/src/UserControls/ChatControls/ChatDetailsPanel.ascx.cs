@@ -125,8 +125,8 @@ namespace BridaNix.MRS.UserControls.ChatControls
             else if (TheChat.CustomerUserID != 0)
             {
                 UserEntity customerUser = UserCache.GetByUserID(TheChat.CustomerUserID);
-                // Throws if the cache has no user for this ID.
-                customerName = customerUser.DisplayName;
+                // A user missing from the cache leaves the name empty.
+                customerName = customerUser == null ? "" : customerUser.DisplayName;
             }
 
             writer.WriteLine("<tr><td class='PreviewLabel'>{0}</td><td class='PreviewSetting'>{1}</td></tr>", Data.GlobalStrings.CustomerName, WebUtility.HtmlEncode(customerName.ToStringOrNA()));
