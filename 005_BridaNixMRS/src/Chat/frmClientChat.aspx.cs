@@ -177,7 +177,7 @@ namespace BridaNix.MRS.Chat
             if (GoogleTranslateSection.Visible = !string.IsNullOrEmpty(AutoTranslateLanguage))
             {
                 //This controls the actual javascript toggles
-                GoogleTranslateSection.Text = "<script type=\"text/javascript\" src=\"http://www.google.com/jsapi\"></script><script type=\"text/javascript\">google.load(\"language\", \"1\");</script>";
+                GoogleTranslateSection.Text = "<script type=\"text/javascript\" src=\"https://www.google.com/jsapi\"></script><script type=\"text/javascript\">google.load(\"language\", \"1\");</script>";
                 // DoTranslate is run every 49 ms for as long as the window stays open.
                 System.Web.UI.ScriptManager.RegisterStartupScript(this, GetType(), "starttranslating", "setInterval(\"DoTranslate()\", 49);", true);
             }

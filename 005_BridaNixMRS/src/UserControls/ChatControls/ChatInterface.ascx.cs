@@ -179,7 +179,7 @@ namespace BridaNix.MRS.UserControls.ChatControls
             GoogleTranslateSection.Visible = !string.IsNullOrEmpty(AutoTranslateLanguage);
 
             GoogleTranslateSection.Text =
-                "<script type=\"text/javascript\" src=\"http://www.google.com/jsapi\"></script>"
+                "<script type=\"text/javascript\" src=\"https://www.google.com/jsapi\"></script>"
                 + "<script type=\"text/javascript\">google.load(\"language\", \"1\");</script>";
 
             if (GoogleTranslateSection.Visible)
