@@ -1,4 +1,5 @@
 using System;
+using System.Web;
 using System.Web.UI;
 using BridaNix.Data;
 using EvbeDex.Common;
@@ -17,10 +18,10 @@ namespace BridaNix.MRS.UserControls {
             HeaderText.Text = GlobalStrings.Message;
             ScriptManager.RegisterStartupScript(Page, GetType(), "DeleteConfirmation", 
                 "var confirmationDialogKeys = new Object(); \r\n" + 
-                "confirmationDialogKeys['@Delete'] = '" + string.Format(GlobalStrings.GenericDelete, "<span id=\"DeleteConfirmCount\">0</span>") + "';\r\n" + 
+                "confirmationDialogKeys['@Delete'] = '" + HttpUtility.JavaScriptStringEncode(string.Format(GlobalStrings.GenericDelete, "<span id=\"DeleteConfirmCount\">0</span>")) + "';\r\n" + 
                 "confirmationDialogKeys['@GenericDelete'] = confirmationDialogKeys['@Delete'];\r\n" + 
-                "confirmationDialogKeys['@DeleteConfirm'] = '" + GlobalStrings.DeleteConfirm + "';\r\n" + 
-                "confirmationDialogKeys['@PurgeConfirm'] = '" + GlobalStrings.PurgeConfirm + "';", true);
+                "confirmationDialogKeys['@DeleteConfirm'] = '" + HttpUtility.JavaScriptStringEncode(GlobalStrings.DeleteConfirm) + "';\r\n" + 
+                "confirmationDialogKeys['@PurgeConfirm'] = '" + HttpUtility.JavaScriptStringEncode(GlobalStrings.PurgeConfirm) + "';", true);
     }
 }
 }

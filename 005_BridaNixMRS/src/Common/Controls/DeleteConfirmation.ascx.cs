@@ -15,9 +15,9 @@ namespace BridaNix.MRS.Common.Controls
                                                                                                     "confirmationDialogKeys['@GenericDelete'] = confirmationDialogKeys['@Delete'];\r\n" +
                                                                                                     "confirmationDialogKeys['@DeleteConfirm'] = '{1}';\r\n" +
                                                                                                     "confirmationDialogKeys['@PurgeConfirm'] = '{2}';",
-                                                                                                    string.Format(GlobalStrings.GenericDelete, "<span id=\"deletecount\">0</span>"),
-                                                                                                    GlobalStrings.DeleteConfirm,
-                                                                                                    GlobalStrings.PurgeConfirm), true);
+                                                                                                    System.Web.HttpUtility.JavaScriptStringEncode(string.Format(GlobalStrings.GenericDelete, "<span id=\"deletecount\">0</span>")),
+                                                                                                    System.Web.HttpUtility.JavaScriptStringEncode(GlobalStrings.DeleteConfirm),
+                                                                                                    System.Web.HttpUtility.JavaScriptStringEncode(GlobalStrings.PurgeConfirm)), true);
         }
     }
 }
