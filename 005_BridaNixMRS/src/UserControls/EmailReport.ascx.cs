@@ -37,7 +37,7 @@ namespace BridaNix.MRS.UserControls
         {
             int emailID = 0;
             bool success = Int32.TryParse(System.Web.HttpContext.Current.Request.QueryString["emailID"], out emailID);
-            if (success)
+            if (success && EmailReportEntity.Get(emailID).UserID == UserHelper.ManagementUser.UserID)
             {
                 EmailReportID = emailID;
             }

@@ -35,7 +35,7 @@ namespace BridaNix.MRS.Common.Controls
         {
             int emailReportID = 0;
             bool result = Int32.TryParse(Context.Request.QueryString["emailID"], out emailReportID);
-            if (result)
+            if (result && EmailReportEntity.Get(emailReportID).UserID == HelperClasses.UserHelper.ManagementUser.UserID)
             {
                 EmailReportID = emailReportID;
             }
