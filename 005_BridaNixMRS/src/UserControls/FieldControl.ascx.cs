@@ -242,12 +242,12 @@ namespace BridaNix.MRS.UserControls
                             ddl.Items.Add(s.Trim());
                         }
                     }
-                    if (!Field.IgnoreDefaultValue)
+                    if (!Field.IgnoreDefaultValue && Field.DefaultValue != null && ddl.Items.FindByValue(Field.DefaultValue.Trim()) != null)
                     {
                         // Unlike the boolean dropdown, this assignment is not wrapped in
-                        // try/catch, so a default value that matches none of the trimmed options
-                        // is not swallowed here. A blank default selects the leading "choose one"
-                        // item, whose value is empty.
+                        // try/catch; a null default, or one that matches none of the trimmed
+                        // options, is skipped by the check above. A blank default selects the
+                        // leading "choose one" item, whose value is empty.
                         ddl.SelectedValue = Field.DefaultValue.Trim();
                     }
                     inputCell.Controls.Add(ddl);
