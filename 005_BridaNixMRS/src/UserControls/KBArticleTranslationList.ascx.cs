@@ -45,6 +45,10 @@ namespace BridaNix.MRS.UserControls
                     GeneratePreview();
                 }
             }
+            else if (IsPreview)
+            {
+                GeneratePreview();
+            }
         }
 
         /// <summary>
