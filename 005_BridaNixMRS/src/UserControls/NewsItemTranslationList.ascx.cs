@@ -50,8 +50,8 @@ namespace BridaNix.MRS.UserControls
             {
                 NewsItemID = Request.QueryInt("edit", 0);
             }
-            // Built only on first load; on postbacks the grid relies on view state.
-            if (!IsPostBack)
+            // The grid is built only on first load and relies on view state on postbacks; preview rows are rebuilt on every load.
+            if (!IsPostBack || IsPreview)
             {
                 if (!IsPreview)
                 {
