@@ -167,7 +167,7 @@ namespace BridaNix.MRS.UserControls.Popups
 
 			// ChartType is forced to "None" when both chart values are none; the comparison
 			// ignores case, e.g. "None|None". SortBy becomes "<column>|D" or "<column>|A".
-			// Int32.Parse throws if the rows value is empty or not numeric.
+			// A hidden rows dropdown leaves MaxRows empty, as the favourite editor does.
 			var fen = new FavoriteReportEntity
 			{
 				UserID = UserHelper.ManagementUser.UserID,
@@ -179,7 +179,7 @@ namespace BridaNix.MRS.UserControls.Popups
 				ChartType = (chartColTemp.ToUpper() != "NONE|NONE") ? ddlChart.SelectedValue : "None",
 				SortBy = ddlSortBy.SelectedValue + "|" + (ReportUpdater.DetermineDBSortOrder(ddlSortOrder.SelectedValue) ? "D" : "A"),
 				DateRange = ddlDateRange.SelectedValue,
-				MaxRows = (Int32.Parse(ddlRows.SelectedValue))
+				MaxRows = ddlRows.Visible ? Int32.Parse(ddlRows.SelectedValue) : (int?)null
 			};
 			fen.Save();
 
