@@ -296,6 +296,10 @@ namespace BridaNix.MRS.UserControls.Popups {
         /// <param name="conflict"> </param>
         private void WriteConflictResolutionRow(Conflict conflict) {
             CustomDataFieldEntity columnType = conflict.Field;
+            //if an input field can't be created for this type, don't register any of the row's controls (since an older version of the app obviously made it).
+            if (!IsInputDataTypeSupported(columnType)) {
+                return;
+            }
 
             int custFieldId = columnType.CustomFieldID;
 
@@ -355,6 +359,24 @@ namespace BridaNix.MRS.UserControls.Popups {
                 return;
             }
             tblCustomFieldConflicts.Rows.Add(newRow);
+        }
+
+        /// <summary>
+        /// Returns whether WriteInputField can create an input for the field's data type
+        /// </summary>
+        /// <param name="columnType"></param>
+        private static bool IsInputDataTypeSupported(CustomDataFieldEntity columnType) {
+            switch (columnType.DataType) {
+                case CustomDataFieldEntity.DataTypes.Boolean:
+                case CustomDataFieldEntity.DataTypes.Choice:
+                case CustomDataFieldEntity.DataTypes.MultipleLineText:
+                case CustomDataFieldEntity.DataTypes.DateTime:
+                case CustomDataFieldEntity.DataTypes.Number:
+                case CustomDataFieldEntity.DataTypes.SingleLineText:
+                case CustomDataFieldEntity.DataTypes.URL:
+                    return true;
+            }
+            return false;
         }
 
         /// <summary>
