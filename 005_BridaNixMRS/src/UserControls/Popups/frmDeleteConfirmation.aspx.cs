@@ -96,6 +96,10 @@ namespace BridaNix.MRS.UserControls.Popups
 
 		protected void ConfirmButton_Click(object sender, EventArgs e)
 		{
+			if (!UserHelper.ManagementUser.IsLocalAgent)
+			{
+				return;
+			}
 			switch (Request.QueryString["type"].ToLowerInvariant())
 			{
 				case "kbcategory":
