@@ -40,7 +40,7 @@ namespace BridaNix.MRS.UserControls.Popups
         {
             get
             {
-                if (systemLevel || (((BridaNix.HelperClasses.Security.UserBase)UserHelper.ManagementUser).IsSysAdmin && ddlParent.SelectedValue == "system"))
+                if (((BridaNix.HelperClasses.Security.UserBase)UserHelper.ManagementUser).IsSysAdmin && (systemLevel || ddlParent.SelectedValue == "system"))
                     return null;
                 return ((BridaNix.HelperClasses.Security.UserBase)UserHelper.ManagementUser).UserID;
             }
