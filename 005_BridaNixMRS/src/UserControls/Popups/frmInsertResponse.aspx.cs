@@ -45,7 +45,7 @@ namespace BridaNix.MRS.UserControls.Popups
         private static string GetResponseText(CannedReplyEntity response, bool returnAsHtml)
         {
             string customText = returnAsHtml ? response.Body : HtmlConverter.HtmlToPlainText(response.Body);
-            return customText.Trim().Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r\n", "\\r\\n");
+            return customText.Trim().Replace("\\", "\\\\").Replace("'", "\\'").Replace("\r\n", "\\r\\n").Replace("\r", "\\r").Replace("\n", "\\n");
         }
 
         protected void Page_Load(object sender, EventArgs e)
@@ -59,10 +59,13 @@ namespace BridaNix.MRS.UserControls.Popups
             {
                 //this is a pseudo postback that was done to make paste work
                 int responseId = int.Parse(Request.QueryString["ResponseId"]);
-                CannedReplyEntity response = CannedReplyEntity.Get(responseId);
-                string customText = GetResponseText(response, Global.Settings.UseNiceBox);
-                string innerScript = "GetRadWindow().BrowserWindow.DoPaste('" + customText + "','" + responseId + "'); ClosePopup();";
-                ClientScript.RegisterStartupScript(GetType(), "Startup", innerScript, true);
+                CannedReplyEntity response = UserHelper.ManagementUser.UserData == null ? null : CannedReplyEntity.GetByUser(UserHelper.ManagementUser.UserID, true).Find(r => r.CannedReplyID == responseId);
+                if (response != null)
+                {
+                    string customText = GetResponseText(response, Global.Settings.UseNiceBox);
+                    string innerScript = "GetRadWindow().BrowserWindow.DoPaste('" + customText + "','" + responseId + "'); ClosePopup();";
+                    ClientScript.RegisterStartupScript(GetType(), "Startup", innerScript, true);
+                }
             }
             else
             {
@@ -183,7 +186,7 @@ namespace BridaNix.MRS.UserControls.Popups
                 if (department == null)
                 {
                     DepartmentEntity obj = DepartmentCache.Get(resp.DepartmentID);
-                    department = obj.DisplayName;
+                    department = obj != null ? obj.DisplayName : "";
                     htDepts[resp.DepartmentID] = department;
                 }
 
