@@ -194,6 +194,11 @@ namespace BridaNix.MRS.UserControls.Popups
     /// <param name="e">Event arguments.</param>
     protected void btnSend_Click(object sender, EventArgs e)
     {
+      if (!UserHelper.ManagementUser.IsLocalAgent || !Global.Settings.DB_EnableAgentInstantMessenger)
+      {
+        return;
+      }
+
       // The no-agents label is visible only when the list came back empty, so there is nobody to
       // send to.
       if (this.lblNoAgents.Visible)
@@ -278,6 +283,12 @@ namespace BridaNix.MRS.UserControls.Popups
           // Without it, HasAccess would reject the invitee.
           if (cce.IsShortLivedChannel)
           {
+            if (!ChatChannelHelper.HasAccess(cceId.Value, UserHelper.ManagementUser.UserID))
+            {
+              this.ResultFailure = GlobalStrings.InvalidAccess;
+              return;
+            }
+
             ChatChannelHelper.CreateChannelPermission(cceId.Value, userId);
           }
 
@@ -286,10 +297,6 @@ namespace BridaNix.MRS.UserControls.Popups
             this.ResultFailure = GlobalStrings.InvalidAccess;
             return;
           }
-
-          // This resets cceId to the requested channel. The else branch below replaces it with a
-          // new channel id.
-          cceId = this.CurrentInvite.ChatChannelID.Value;
         }
         else
         {
@@ -313,9 +320,8 @@ namespace BridaNix.MRS.UserControls.Popups
             };
           }
 
-          // With no channel given, a new ad hoc channel is created per recipient, and the sender
-          // is joined to it. The channel popup script is registered under one key, so only one
-          // window opens for it.
+          // With no channel given, a new ad hoc channel is created for the first recipient, and
+          // the sender is joined to it; the other recipients are invited to that channel.
           ChatChannelEntity cce = ChatChannelHelper.CreateAdhocChannel(tmpSubject, UserHelper.ManagementUser.UserID, relatedChannel);
           this.ClientScript.RegisterStartupScript(this.GetType(), "OpenNewWindow", ChatChannelScriptHelper.GetChannelPopupScript(cce.ChatChannelID, true));
 
