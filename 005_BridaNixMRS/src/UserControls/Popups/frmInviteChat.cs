@@ -109,7 +109,7 @@ namespace BridaNix.MRS.UserControls.Popups
                 bool found;
                 
                 found = true;
-                foreach (string trackingID in IDS)
+                foreach (string trackingID in IDS ?? new string[0])
                 {
                     if (UserTrackingItemList.ContainsKey(trackingID))
                     {
@@ -133,7 +133,7 @@ namespace BridaNix.MRS.UserControls.Popups
             GroupEntity group = GroupCache.Get(Int32.Parse(ddlAvailableGroups.SelectedValue));
             UserTrackingParameters param = UserTrackingItemList.GetInviteParam(user, group, txtMessage.Text);
             if (param != null && IDS != null)
-                switch (InviteType.Trim())
+                switch (InviteType.Trim().ToLowerInvariant())
                 {
                     case "invite":
                         foreach (string trackingID in IDS)
