@@ -67,7 +67,13 @@ namespace BridaNix.MRS.UserControls.Popups
 		private void LoadCategory(int PassedID)
 		{
 			KbCategoryEntity kb = KbCategoryEntity.Get(PassedID);
-			ddlParentCategory.SelectedValue = ((KbCategoryEntity) kb).KbCategoryID_Parent.ToString();
+			try
+			{
+				ddlParentCategory.SelectedValue = ((KbCategoryEntity) kb).KbCategoryID_Parent.ToString();
+			}
+			catch
+			{
+			}
 			chkPrivate.Checked = ((KbCategoryEntity) kb).IsPrivate;
 
 			txtTitle.Text = ((KbCategoryEntity) kb).CategoryName;
@@ -137,7 +143,7 @@ namespace BridaNix.MRS.UserControls.Popups
 			((KbCategoryEntity) cat).CategoryName = txtTitle.Text.Trim();
 			cat.Save();
 
-			if (id == 0) //Copy permissions from parent
+			if (id == 0 && ddlParentCategory.SelectedValueInt.HasValue) //Copy permissions from parent
 			{
 				List<RolePermissionEntity> parentPerms = RolePermissionEntity.GetByKbCategoryID(int.Parse(ddlParentCategory.SelectedValue));
 
