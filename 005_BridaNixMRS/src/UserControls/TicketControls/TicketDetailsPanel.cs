@@ -100,8 +100,8 @@ namespace BridaNix.MRS.UserControls.TicketControls
                 Dictionary<int, EventTypeEntity> types = EventTypeEntity.GetDictionary();
 
                 List<SpecialQueries.EventLogDetailQueries.EventLogDetailResult> list = SpecialQueries.EventLogDetailQueries.GetDetailsForTicket(ticket.TicketID);
-                // prevItem only advances over events that are shown, so each row is compared with
-                // the previous visible row and not with any hidden event.
+                // Events come newest first, and prevItem only advances over events that are shown,
+                // so each row is compared with the next visible row, the shown event before it.
                 gridItem prevItem = null;
                 foreach (SpecialQueries.EventLogDetailQueries.EventLogDetailResult ei in list)
                 {
@@ -120,9 +120,9 @@ namespace BridaNix.MRS.UserControls.TicketControls
 
                 HyperGrid1.QuickBind(htmls);
             }
-            // Set even when the ticket is null. In that case Render goes on to read TheTicket and
-            // does not show the wait message.
-            IsLoaded = true;
+            // Set only when there is a ticket. Otherwise Render shows the wait message and does not
+            // read TheTicket.
+            IsLoaded = TheTicket != null;
         }
 
         protected override void Render(HtmlTextWriter writer)
