@@ -99,6 +99,8 @@ namespace BridaNix.MRS.UserControls.TicketControls
 
                         if (chatId != 0)
                         {
+                            if (!ChatEntity.GetAttachedToTicket(ticketId).Exists(c => c.ChatID == chatId))
+                                return;
                             // clear out and recreate the custom fields
                             CustomDataFieldInChatEntity.DeleteForChat(chatId);
                             CustomDataFieldInChatEntity.CopyFromTicket(chatId, ticketId);
@@ -109,6 +111,8 @@ namespace BridaNix.MRS.UserControls.TicketControls
                         }
                         else if (subTicketId != 0)
                         {
+                            if (!TicketEntity.GetSecondaryTickets(ticketId).Exists(t => t.TicketID == subTicketId))
+                                return;
                             TicketEntity subTicket = TicketEntity.Get(subTicketId);
                             subTicket.TicketStatusID = ticket.TicketStatusID;
                             subTicket.TicketPriorityID = ticket.TicketPriorityID;
