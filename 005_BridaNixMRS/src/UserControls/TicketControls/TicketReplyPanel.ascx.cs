@@ -532,7 +532,7 @@ namespace BridaNix.MRS.UserControls.TicketControls
                 }
 
                 // Unlike CreateAndSend, the ticket is built here but not saved and not counted for
-                // assignment fairness. It is first saved in CreateReply when Send runs.
+                // assignment fairness. The caller saves and counts it before Send runs.
                 TheTicket = CreateTicket(group, agentUserID);
             }
             else
@@ -896,8 +896,9 @@ namespace BridaNix.MRS.UserControls.TicketControls
                 mc.WriteToFile(mdsPath);
                 mc.Dispose();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ProblemHandler.ReportProblem(ex, "Failed to send the reply email", true, false);
             }
         }
 
