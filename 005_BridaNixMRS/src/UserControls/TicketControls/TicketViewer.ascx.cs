@@ -341,10 +341,14 @@ namespace BridaNix.MRS.UserControls.TicketControls
 
             // Replies from linked tickets carry their own attachments, so those are fetched per
             // foreign ticket and merged into one list before matching by TicketMessageID.
+            var fetchedTicketIds = new List<int>();
             foreach (TicketMessageEntity reply in replies)
             {
-                if (reply.TicketID != ticket.TicketID)
+                if (reply.TicketID != ticket.TicketID && !fetchedTicketIds.Contains(reply.TicketID))
+                {
+                    fetchedTicketIds.Add(reply.TicketID);
                     attachments.AddRange(TicketAttachmentEntity.GetByTicketID(reply.TicketID));
+                }
             }
             foreach (TicketMessageEntity reply in replies)
             {
