@@ -68,8 +68,10 @@ namespace BridaNix.MRS.UserControls
 
                 results = TicketLists.AdvancedSearch(tsp, 0, 10, UserHelper.ManagementUser.UserID);
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                ProblemHandler.ReportProblem(ex);
+            }
 
             // Get the ticket statuses in a dictionary for lookup.
             Dictionary<int, TicketStatusEntity> statuses = Data.Caching.TicketStatusCache.GetDictionary();
