@@ -396,7 +396,7 @@ namespace BridaNix.MRS.UserControls
 				{
 					string s = option.Trim();
 					if (s.Length > 0)
-						ddl.Items.Add(s, s);
+						ddl.Items[s] = s;
 				}
 			}
 			else
@@ -405,7 +405,7 @@ namespace BridaNix.MRS.UserControls
 				{
 					string s = option.Trim();
 					if (s.Length > 0)
-						ddl.Items.Add(s, s);
+						ddl.Items[s] = s;
 				}
 			}
 
