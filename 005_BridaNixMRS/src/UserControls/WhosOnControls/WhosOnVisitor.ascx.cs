@@ -36,17 +36,17 @@ namespace BridaNix.MRS.UserControls.WhosOnControls
             
             // Every visitor field goes through ToStringOrNA, so blank values show N/A instead of
             // an empty label.
-            lblUsername.Text = currentSnapshot.Visitor.CustomerUsername.ToStringOrNA();
-            lblEmail.Text = currentSnapshot.Visitor.CustomerEmail.ToStringOrNA();
-            lblFullName.Text = currentSnapshot.Visitor.CustomerDisplayName.ToStringOrNA();
-            lblBrowser.Text = currentSnapshot.Visitor.Browser.ToStringOrNA();
-            lblOperatingSystem.Text = currentSnapshot.Visitor.OS.ToStringOrNA();
-            lblLanguageLocale.Text = currentSnapshot.Visitor.LanguageFull.ToStringOrNA();
-            lblCountry.Text = currentSnapshot.Visitor.Country.ToStringOrNA();
-            lblRegion.Text = currentSnapshot.Visitor.Region.ToStringOrNA();
-            lblCity.Text = currentSnapshot.Visitor.City.ToStringOrNA();            
-            lblHostName.Text = currentSnapshot.Visitor.ResolvedHostName.ToStringOrNA();
-            lblHostDomain.Text = currentSnapshot.Visitor.ResolvedHostRoot.ToStringOrNA();
+            lblUsername.Text = HttpUtility.HtmlEncode(currentSnapshot.Visitor.CustomerUsername.ToStringOrNA());
+            lblEmail.Text = HttpUtility.HtmlEncode(currentSnapshot.Visitor.CustomerEmail.ToStringOrNA());
+            lblFullName.Text = HttpUtility.HtmlEncode(currentSnapshot.Visitor.CustomerDisplayName.ToStringOrNA());
+            lblBrowser.Text = HttpUtility.HtmlEncode(currentSnapshot.Visitor.Browser.ToStringOrNA());
+            lblOperatingSystem.Text = HttpUtility.HtmlEncode(currentSnapshot.Visitor.OS.ToStringOrNA());
+            lblLanguageLocale.Text = HttpUtility.HtmlEncode(currentSnapshot.Visitor.LanguageFull.ToStringOrNA());
+            lblCountry.Text = HttpUtility.HtmlEncode(currentSnapshot.Visitor.Country.ToStringOrNA());
+            lblRegion.Text = HttpUtility.HtmlEncode(currentSnapshot.Visitor.Region.ToStringOrNA());
+            lblCity.Text = HttpUtility.HtmlEncode(currentSnapshot.Visitor.City.ToStringOrNA());            
+            lblHostName.Text = HttpUtility.HtmlEncode(currentSnapshot.Visitor.ResolvedHostName.ToStringOrNA());
+            lblHostDomain.Text = HttpUtility.HtmlEncode(currentSnapshot.Visitor.ResolvedHostRoot.ToStringOrNA());
         }
     }
 }
