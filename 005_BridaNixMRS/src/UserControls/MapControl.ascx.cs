@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using System.Net;
 using System.Web.UI;
 using System.Web.UI.WebControls;
@@ -63,7 +64,7 @@ namespace BridaNix.MRS.UserControls
                 }
                 else if (this.MapPins.Count == 1)
                 {
-                    sb.AppendFormat("centerPoint = new GLatLng({0},{1});\r\n", this.MapPins[0].Latitude, this.MapPins[0].Longitude);
+                    sb.AppendFormat(CultureInfo.InvariantCulture, "centerPoint = new GLatLng({0},{1});\r\n", this.MapPins[0].Latitude, this.MapPins[0].Longitude);
                     sb.Append("zoom = 7;\r\n");
                 }
 
@@ -78,16 +79,16 @@ namespace BridaNix.MRS.UserControls
                     {
                         if (this.HasClickablePins)
                         {
-                            sb.Append("addClickableMapPin(" + mp.Latitude + ", " + mp.Longitude + ", \"" + mp.IP + "\", \"" + mp.LocationString.Replace('"', ' ') + "\");");
+                            sb.Append("addClickableMapPin(" + mp.Latitude.ToString(CultureInfo.InvariantCulture) + ", " + mp.Longitude.ToString(CultureInfo.InvariantCulture) + ", \"" + mp.IP + "\", \"" + mp.LocationString.Replace('"', ' ') + "\");");
                         }
                         else
                         {
-                            sb.Append("addMapPin(" + mp.Latitude + ", " + mp.Longitude + ");");
+                            sb.Append("addMapPin(" + mp.Latitude.ToString(CultureInfo.InvariantCulture) + ", " + mp.Longitude.ToString(CultureInfo.InvariantCulture) + ");");
                         }
 
                         if (this.ShowInfoOnLoad)
                         {
-                            sb.AppendFormat("centerPinPoint = new GLatLng({0},{1});\r\n", mp.Latitude, mp.Longitude);
+                            sb.AppendFormat(CultureInfo.InvariantCulture, "centerPinPoint = new GLatLng({0},{1});\r\n", mp.Latitude, mp.Longitude);
                             sb.AppendFormat("map.openInfoWindowHtml(centerPinPoint, \"{0}\");\r\n", string.Format("<span class=GoogleMapCalloutIP>{0}</span><br/><span class=GoogleMapCalloutCountry>{1}</span>", mp.IP, mp.LocationString.Replace('"', ' ')));
                         }
                     }
@@ -130,12 +131,12 @@ namespace BridaNix.MRS.UserControls
                     }
                     else if (this.MapPins.Count == 1)
                     {
-                        sb.AppendFormat("map.LoadMap(new VELatLong('{0}','{1}'),7,'r',false,VEMapMode.Mode2D,true,15,options);\r\n", this.MapPins[0].Latitude, this.MapPins[0].Longitude);
+                        sb.AppendFormat(CultureInfo.InvariantCulture, "map.LoadMap(new VELatLong('{0}','{1}'),7,'r',false,VEMapMode.Mode2D,true,15,options);\r\n", this.MapPins[0].Latitude, this.MapPins[0].Longitude);
                     }
 
                     foreach (MapPin mp in this.MapPins)
                     {
-                        sb.AppendFormat("shape = new VEShape(VEShapeType.Pushpin,new VELatLong('{0}','{1}') );\r\n", mp.Latitude, mp.Longitude);
+                        sb.AppendFormat(CultureInfo.InvariantCulture, "shape = new VEShape(VEShapeType.Pushpin,new VELatLong('{0}','{1}') );\r\n", mp.Latitude, mp.Longitude);
 
                         if (this.ShowInfoOnLoad || this.HasClickablePins)
                         {
@@ -145,8 +146,8 @@ namespace BridaNix.MRS.UserControls
 
                         sb.AppendFormat("map.AddShape(shape);\r\n");
                         sb.Append("var p = new MapCoordinatesLoc();");
-                        sb.Append("p.Latitude = " + mp.Latitude + ";");
-                        sb.Append("p.Longitude = " + mp.Longitude + ";");
+                        sb.Append("p.Latitude = " + mp.Latitude.ToString(CultureInfo.InvariantCulture) + ";");
+                        sb.Append("p.Longitude = " + mp.Longitude.ToString(CultureInfo.InvariantCulture) + ";");
                         sb.Append("p.Marker = shape;");
                         sb.Append("overlays[overlays.length] = p;");
                         if (this.ShowInfoOnLoad)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
 using System.Net;
 using System.Web;
 using System.Web.UI;
@@ -148,7 +149,7 @@ namespace BridaNix.MRS.WhosOn.Controls
                 else if (MapPins.Count == 1)
                 {
                     // Only a single known pin gets a close-up, at zoom 7 centered on that pin.
-                    sb.AppendFormat("centerPoint = new GLatLng({0},{1});\r\n", MapPins[0].Latitude, MapPins[0].Longitude);
+                    sb.AppendFormat(CultureInfo.InvariantCulture, "centerPoint = new GLatLng({0},{1});\r\n", MapPins[0].Latitude, MapPins[0].Longitude);
                     sb.Append("zoom = 7;\r\n");
                 }
 
@@ -163,16 +164,16 @@ namespace BridaNix.MRS.WhosOn.Controls
                     foreach (MapPin pin in MapPins)
                     {
                         if (HasClickablePins)
-                            sb.Append("addClickableMapPin(" + pin.Latitude + ", " + pin.Longitude + ", \"" + pin.IP + "\", \"" + pin.LocationString.Replace('"', ' ') + "\");");
+                            sb.Append("addClickableMapPin(" + pin.Latitude.ToString(CultureInfo.InvariantCulture) + ", " + pin.Longitude.ToString(CultureInfo.InvariantCulture) + ", \"" + pin.IP + "\", \"" + pin.LocationString.Replace('"', ' ') + "\");");
                         else
-                            sb.Append("addMapPin(" + pin.Latitude + ", " + pin.Longitude + ");");
+                            sb.Append("addMapPin(" + pin.Latitude.ToString(CultureInfo.InvariantCulture) + ", " + pin.Longitude.ToString(CultureInfo.InvariantCulture) + ");");
 
                         //This stuff has to be outside of the method, otherwise Google Maps is too slow (50ms) and the info window doesn't load correctly.
                         if (ShowInfoOnLoad)
                         {
                             // With several pins the info window is opened once per pin in turn, so
                             // in the end only the last pin's window is shown.
-                            sb.AppendFormat("centerPinPoint = new GLatLng({0},{1});\r\n", pin.Latitude, pin.Longitude);
+                            sb.AppendFormat(CultureInfo.InvariantCulture, "centerPinPoint = new GLatLng({0},{1});\r\n", pin.Latitude, pin.Longitude);
                             sb.AppendFormat("map.openInfoWindowHtml(centerPinPoint, \"{0}\");\r\n", string.Format("<span class=GoogleMapCalloutIP>{0}</span><br/><span class=GoogleMapCalloutCountry>{1}</span>", pin.IP, pin.LocationString.Replace('"', ' ')));
                         }
                     }
@@ -224,14 +225,14 @@ namespace BridaNix.MRS.WhosOn.Controls
                     }
                     else if (MapPins.Count == 1)
                     {
-                        sb.AppendFormat("map.LoadMap(new VELatLong('{0}','{1}'),7,'r',false,VEMapMode.Mode2D,true,15,options);\r\n", MapPins[0].Latitude, MapPins[0].Longitude);
+                        sb.AppendFormat(CultureInfo.InvariantCulture, "map.LoadMap(new VELatLong('{0}','{1}'),7,'r',false,VEMapMode.Mode2D,true,15,options);\r\n", MapPins[0].Latitude, MapPins[0].Longitude);
                     }
 
                     // Each pin is also pushed into the page's overlays array, which holds each
                     // marker together with its coordinates.
                     foreach (MapPin pin in MapPins)
                     {
-                        sb.AppendFormat("shape = new VEShape(VEShapeType.Pushpin,new VELatLong('{0}','{1}') );\r\n", pin.Latitude, pin.Longitude);
+                        sb.AppendFormat(CultureInfo.InvariantCulture, "shape = new VEShape(VEShapeType.Pushpin,new VELatLong('{0}','{1}') );\r\n", pin.Latitude, pin.Longitude);
 
                         // Title and description are set when popups should show on load or on
                         // click, because both need the callout content.
@@ -243,8 +244,8 @@ namespace BridaNix.MRS.WhosOn.Controls
 
                         sb.AppendFormat("map.AddShape(shape);\r\n");
                         sb.Append("var p = new MapCoordinatesLoc();");
-                        sb.Append("p.Latitude = " + pin.Latitude + ";");
-                        sb.Append("p.Longitude = " + pin.Longitude + ";");
+                        sb.Append("p.Latitude = " + pin.Latitude.ToString(CultureInfo.InvariantCulture) + ";");
+                        sb.Append("p.Longitude = " + pin.Longitude.ToString(CultureInfo.InvariantCulture) + ";");
                         sb.Append("p.Marker = shape;");
                         sb.Append("overlays[overlays.length] = p;");
 
