@@ -102,7 +102,7 @@ namespace BridaNix.MRS {
             this.CurrentUser.Save();
             // Clear it
             Session[string.Concat("PasswordRequirementsText", this.CurrentUser.UserID)] = null;
-            Response.Redirect(string.Format("Login.aspx?username={0}&password={1}", Server.UrlEncode(CurrentUser.UserName), Server.UrlEncode(CurrentUser.Password)));
+            Response.Redirect(string.Format("Login.aspx?username={0}", Server.UrlEncode(CurrentUser.UserName)));
         }
     }
 }
