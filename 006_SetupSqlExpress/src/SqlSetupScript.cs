@@ -150,6 +150,8 @@ namespace SetupSqlExpress
                     }
                 }
             }
+            // The script holds the login password, so it is removed once sqlcmd has finished.
+            try { System.IO.File.Delete(scriptFile); } catch { }
             Console.WriteLine("Done");
             // Waits for a key on the console before returning.
             Console.Read();
