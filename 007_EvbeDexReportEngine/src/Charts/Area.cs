@@ -371,9 +371,9 @@ namespace EvbeDex.ReportEngine.Charts
         public List<string> AxisLabelsX
         {
             get { return axisLabelsX; }
-            // Accepted only when its count matches the number of series in ChartNSeries; otherwise
-            // the value is silently dropped.
-            set { if (ChartNSeries.Count == value.Count) { axisLabelsX = value; } } // it cant be set if data hasnt been added
+            // Accepted only when its count matches the number of data points in the first series;
+            // otherwise the value is silently dropped.
+            set { if (ChartNSeries.Count > 0 && ChartNSeries[0].ChartNData.Count == value.Count) { axisLabelsX = value; } } // it cant be set if data hasnt been added
         }
 
         public float XAxisAngle
