@@ -89,7 +89,10 @@ namespace EvbeDex.ReportEngine.Charts
 
             // Runs before the tick logic below so HighestValue already includes the primary
             // series' data.
-            AddDataPoints(nchartSeries, ChartNSeries[0], true);
+            if (nchartSeries.GetDataPointCount() == 0)
+            {
+                AddDataPoints(nchartSeries, ChartNSeries[0], true);
+            }
 
             NAxis axisY = ChartN.Axis(StandardAxis.PrimaryY);
             // Shows a fixed 0 to 200 range of the Y axis, scrolling allowed.
@@ -272,9 +275,9 @@ namespace EvbeDex.ReportEngine.Charts
         // Generates the datapoints for chart (pass in true if first series)
         private void AddDataPoints(NSeries nSeries, ChartSeries chartSeries, bool isFirstSeries)
         {
-            // Stays empty when IsLegendSeries is false, so the per-point gradients below start
-            // from the default color.
-            Color color = new Color();
+            // Without a legend series the per-point gradients below start from the series fill
+            // color.
+            Color color = chartSeries.SeriesFillColor;
 
             // Set the Legend Mode in Conjunction with AddDataPoints
             if (IsLegendSeries)

@@ -77,7 +77,10 @@ namespace EvbeDex.ReportEngine.Charts
 
             // The single-series path always renders only the first entry of ChartNSeries, so at
             // least one series must have been supplied before this call.
-            AddDataPoints(nchartSeries, ChartNSeries[0], true);
+            if (nchartSeries.GetDataPointCount() == 0)
+            {
+                AddDataPoints(nchartSeries, ChartNSeries[0], true);
+            }
 
             //Axis Settings
 
@@ -282,9 +285,9 @@ namespace EvbeDex.ReportEngine.Charts
         /// <param name="isFirstSeries">Whether this is the first series of the chart.</param>
         private void AddDataPoints(NSeries nSeries, ChartSeries chartSeries, bool isFirstSeries)
         {
-            // Without a legend series the color stays the default empty Color, so every data point
-            // gets a gradient from that value to white.
-            Color color = new Color();
+            // Without a legend series every data point gets a gradient from the series fill
+            // color to white.
+            Color color = chartSeries.SeriesFillColor;
             if (IsLegendSeries)
             {
                 //Adds legend if specified first
