@@ -68,6 +68,11 @@ namespace Nevron.Chart
 		{
 			return Points.Count;
 		}
+
+		public void ClearDataPoints()
+		{
+			Points.Clear();
+		}
 	}
 
 	/// <summary>

@@ -57,8 +57,9 @@ namespace EvbeDex.ReportEngine.Charts
             }
 
             nchartSeries.Legend.Format = LegendTextFormat;
-            // Data points are added on every call, so rendering the same instance twice appends
-            // the points again.
+            // Existing data points are cleared first, so rendering the same instance twice does
+            // not append the points again.
+            nchartSeries.ClearDataPoints();
             AddDataPoints(nchartSeries, ChartNSeries[0]);
 
             //NAxis y axis setup. Sets Range, Grid, Origin, and Labels
@@ -91,6 +92,7 @@ namespace EvbeDex.ReportEngine.Charts
             if (datapoints == axisLabelsX.Count)
             {
                 setup.AutoLabels = false;
+                setup.Labels.Clear();
                 int pointsAdded = 0;
                 bool verticalAdjust = false;
                 while (axisLabelsX.Count - 1 >= pointsAdded && datapoints - 1 >= pointsAdded)
@@ -201,9 +203,9 @@ namespace EvbeDex.ReportEngine.Charts
             get { return axisLabelsX; }
             set
             {
-                // A label list is accepted only if its length equals the number of series, not the
-                // number of points; otherwise the assignment is silently ignored.
-                if (ChartNSeries.Count == value.Count)
+                // A label list is accepted only if its length equals the number of data points of
+                // the first series; otherwise the assignment is silently ignored.
+                if (ChartNSeries[0].ChartNData.Count == value.Count)
                 {
                     axisLabelsX = value;
                 }
