@@ -54,7 +54,7 @@ namespace EvbeDex.ReportEngine.DataHandling
                 while (reader.Read())
                 {
                     //If the doc is the color var store it as a color
-                    if (reader.Name == "ReportColor")
+                    if (reader.NodeType == XmlNodeType.Element && reader.Name == "ReportColor")
                     {
                         DataColor tmpColor = new DataColor();
                         // Each attribute of a ReportColor element is visited, but the value
