@@ -104,7 +104,7 @@ namespace EvbeDex.ReportEngine.Definition
             labelCol = "";
             labelSpacer = 0;
             labelType = "";
-            xAngle = "";
+            xAngle = "0";
             maxValues = 10;
             width = 520;
             height = 230;
@@ -923,7 +923,7 @@ namespace EvbeDex.ReportEngine.Definition
         {
             // Every list is copied into a new List, so editing the clone's columns or colors never
             // changes the original.
-            ReportChartConfig clonedChartConfig = new ReportChartConfig();
+            ReportChartConfig clonedChartConfig = new ReportChartConfig(this.CSSClass, this.QueryName, this.Sort, this.SortOrder, this.RowLoc, this.ColLoc, this.DataItemGuid);
 
             clonedChartConfig.CSSClass = this.CSSClass;
             clonedChartConfig.Sort = this.Sort;
