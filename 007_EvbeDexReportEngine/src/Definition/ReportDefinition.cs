@@ -555,9 +555,9 @@ namespace EvbeDex.ReportEngine.Definition
                 dataItem = ReportingEngine.Data.GetDataItem(xmlRead["dataItemGuid"]);
                 if (dataItem != null)
                 {
-                    // After the indexer, the reader is still on the element node, so this Value is
-                    // the element's value rather than the dataItemGuid attribute.
-                    temp.Data.GUIDValue = xmlRead.Value;
+                    // After the indexer, the reader is still on the element node, so the GUID is
+                    // read through the indexer rather than from Value.
+                    temp.Data.GUIDValue = xmlRead["dataItemGuid"];
                     temp.Data.QueryName = dataItem.QueryName;
                     hasDataItem = true;
                 }
@@ -589,9 +589,9 @@ namespace EvbeDex.ReportEngine.Definition
                 dataItem = ReportingEngine.Data.GetDataItem(xmlRead["dataItemGuid"]);
                 if (dataItem != null)
                 {
-                    // Same as for tables: this is the element's Value, not the GUID, which is
+                    // Same as for tables: the GUID is read through the indexer, and it is also
                     // stored separately in DataItemGuid below.
-                    temp.YDataItem.GUIDValue = xmlRead.Value;
+                    temp.YDataItem.GUIDValue = xmlRead["dataItemGuid"];
                     temp.YDataItem.QueryName = dataItem.QueryName;
                     temp.DataItemGuid = xmlRead["dataItemGuid"];
                     hasDataItem = true;
@@ -612,8 +612,8 @@ namespace EvbeDex.ReportEngine.Definition
 
         /// <summary>
         /// The lists and dictionary are new containers, but the table, chart, option and row
-        /// objects inside them are shared with the original. dataDefault is not copied, so the
-        /// clone keeps the fresh default from the parameterless constructor.
+        /// objects inside them are shared with the original. dataDefault is shared with the
+        /// original as well.
         /// </summary>
         public ReportDefinition Clone()
         {
@@ -624,6 +624,7 @@ namespace EvbeDex.ReportEngine.Definition
                 rptOptions = new List<UserOption>(rptOptions),
                 rptRows = new List<ReportRow>(rptRows),
                 customVariables = new Dictionary<string, string>(customVariables),
+                dataDefault = dataDefault,
                 theme = theme,
                 xmlFileUrl = xmlFileUrl,
                 reportID = reportID,
