@@ -185,8 +185,8 @@ namespace EvbeDex.ReportEngine.Mail
                 {
                     ers.Reports[i].Target = RenderingTargets.Plain;
                 }
-                // When there is a single report it is both first and last, so the second check
-                // leaves it with the footer and no head.
+                // When there is a single report it is both first and last, so it keeps the head
+                // and also gets the footer.
                 if (i == 0)
                 {
                     ers.Reports[i].Description = ers.Body;
@@ -196,7 +196,7 @@ namespace EvbeDex.ReportEngine.Mail
                 if (i == ers.Reports.Count - 1)
                 {
                     ers.Reports[i].LoadEmailFooter = true;
-                    ers.Reports[i].LoadEmailHead = false;
+                    ers.Reports[i].LoadEmailHead = (i == 0);
                 }
                 ers.Reports[i].CssLoader.Path = ers.CssFilePath;
                 if (!ers.IncludeCharts)
