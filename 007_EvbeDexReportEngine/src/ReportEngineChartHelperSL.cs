@@ -46,6 +46,8 @@ namespace EvbeDex.ReportEngine
             : this(p, id)
         {
             this.id = id;
+            ChartSize = size;
+            StandardSize = size;
             threeD = ThreeD;
             RegisterScript(p);
         }
