@@ -66,8 +66,8 @@ namespace EvbeDex.Web.Controls
 						   "\r\n\t                    {{ " +
 						   "\r\n\t\t                    if (self.{1} == null || {1}.GetUrlForSelectedRow == null) return; " +
 						   "\r\n\t\t\t                var rows = {1}.GetSelectedRows();" +
-						   "\r\n\t\t\t\t\t\t\tif (rows.length == 0) ShowAlertWindow('" + ResourceManager.GetGlobalResourceString("@EditNoSelectionErrorText") + "'); " +
-						   "\r\n\t\t\t                else if (rows.length > 1) ShowAlertWindow('" + ResourceManager.GetGlobalResourceString("@EditErrorText") + "'); " +
+						   "\r\n\t\t\t\t\t\t\tif (rows.length == 0) ShowAlertWindow('" + HttpUtility.JavaScriptStringEncode(ResourceManager.GetGlobalResourceString("@EditNoSelectionErrorText")) + "'); " +
+						   "\r\n\t\t\t                else if (rows.length > 1) ShowAlertWindow('" + HttpUtility.JavaScriptStringEncode(ResourceManager.GetGlobalResourceString("@EditErrorText")) + "'); " +
 						   "\r\n\t\t\t\t\t\t\telse {2}" +
 						   "\r\n\t                    }}" +
 						   "\r\n                    </script>",

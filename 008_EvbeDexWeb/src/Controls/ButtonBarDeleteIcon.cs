@@ -52,10 +52,10 @@ namespace EvbeDex.Web.Controls
                 return;
             }
             
-            string text = ResourceManager.GetGlobalResourceString("@NoItemSelected");
+            string text = HttpUtility.JavaScriptStringEncode(ResourceManager.GetGlobalResourceString("@NoItemSelected"));
             // Placeholders: {0} is the confirm text, {1} the grid client ID, {2} the
             // don't-show-again key, {3} the delete function, {4} the optional pre-postback script
-            // and {5} an optional single-row shortcut. The alert text is not escaped.
+            // and {5} an optional single-row shortcut. The alert text is escaped for the quotes.
             string confirmJS = "\r\n\tif (!self.{1}) return ShowAlertWindow('" + text + "');\r\n\t{4}var count = {1}.GetSelectedRowCount ? {1}.GetSelectedRowCount() : {1}.GetSelectedRows().length;\r\n\tif (count == 0) return ShowAlertWindow('" + text + "');\r\n\t{5}else parent.ShowConfirmRadWindow('{0}',count,'{2}',{3});";
             // This throws if HyperGridControl names no HyperGrid on the page, because FindControl
             // returns null.

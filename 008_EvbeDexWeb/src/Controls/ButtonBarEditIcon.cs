@@ -79,7 +79,9 @@ namespace EvbeDex.Web.Controls
             }
             // The script first checks that the grid exists and is initialized. A null URL shows
             // the no-selection text when no row is selected, and the general edit error otherwise.
-            // Messages are put inside single quotes without escaping.
+            // Messages are escaped for use inside single quotes.
+            nosel = HttpUtility.JavaScriptStringEncode(nosel);
+            str = HttpUtility.JavaScriptStringEncode(str);
             string script = "function DoEdit_{0}() {{ \r\n\tif(self.{1} == null || !self.{1}.InitializeGrid) return ShowAlertWindow('" + nosel + "');\r\n\tif ({1}.GetUrlForSelectedRow == null) return; \r\n\tvar url = {1}.GetUrlForSelectedRow(); \r\n\tif (url != null) {{ {2} }}\r\n\telse {{ \r\n\t\t{3}if ({1}.GetSelectedRows().length == 0) ShowAlertWindow('" + nosel + "'); \r\n\t\telse ShowAlertWindow('" + str + "'); \r\n\t}}\r\n}}\r\n";
             // Throws if HyperGridControl does not name a HyperGrid on the page.
             string curScript = String.Format(script, this.ClientID, this.FindControl<HyperGrid>(HyperGridControl).ClientID, navigate, alert);
