@@ -290,9 +290,9 @@ namespace EvbeDex.Web.Controls
                 imagefile = ImageFile;
             if (!String.IsNullOrEmpty(ResourceIDGlobal))
                 textresid = ResourceIDGlobal;
-            // Config text ids apply only when ResourceIDGlobal is set. Otherwise the literal Text
-            // is shown.
-            output.Write(HtmlTemplate, GetImageTag(imagefile), String.IsNullOrEmpty(ResourceIDGlobal) ? Text : ResourceManager.GetGlobalResourceString(textresid), GetBeginAnchorTag(TabIndex), ClientID);
+            // Config text ids apply when ResourceIDGlobal is not set. With no text id at all, the
+            // literal Text is shown.
+            output.Write(HtmlTemplate, GetImageTag(imagefile), String.IsNullOrEmpty(textresid) ? Text : ResourceManager.GetGlobalResourceString(textresid), GetBeginAnchorTag(TabIndex), ClientID);
             if (RegisterForToggleSearch)
                 output.Write("<script type='text/javascript'>ToggleSearchClear = function() {{ {0} {1}; return false; }}</script>", JavascriptBeforePostback, Page.ClientScript.GetPostBackEventReference(this, ""));
 		}
