@@ -83,9 +83,9 @@ namespace EvbeDex.Web.Controls
                 RadMenuItem item = base.Items[i];
                 if (item != parentButton)
                 {
-                    // The reverse walk means the moved items end up in the root in reverse of
-                    // their declared order.
-                    parentButton.Items.Add(item);
+                    // Each moved item is inserted at the front, so the reverse walk keeps the
+                    // declared order under the root.
+                    parentButton.Items.Insert(0, item);
                     base.Items.Remove(item);
                 }
             }
@@ -122,8 +122,8 @@ namespace EvbeDex.Web.Controls
 		/// </summary>
         public static T FindControl<T>(Control startingControl) where T : Control
 		{
-			// Unlike the search in VTextBox, a T found directly among the children does not stop
-			// the loop. A later child's subtree search can replace it, or can set it back to null.
+			// A T found directly among the children stops the loop, as does a match found in a
+			// child's subtree.
 			T _lastControl;
 			_lastControl = null;
 			int childControlCount = startingControl.Controls.Count;
@@ -135,6 +135,7 @@ namespace EvbeDex.Web.Controls
 					if (ctl is T)
 					{
 						_lastControl = startingControl.Controls[i] as T;
+						break;
 					}
 					else
 					{
