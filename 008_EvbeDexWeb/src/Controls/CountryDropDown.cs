@@ -48,7 +48,8 @@ namespace EvbeDex.Web.Controls
 			}
 		}
 		
-		private static List<CountryInfo> Countries = new System.Collections.Generic.List<CountryInfo>();
+		private static volatile List<CountryInfo> Countries = new System.Collections.Generic.List<CountryInfo>();
+		private static readonly object CountriesLock = new object();
 		/// <summary>
 		/// Gets a list of countries
 		/// </summary>
@@ -58,10 +59,11 @@ namespace EvbeDex.Web.Controls
 			// second waiting thread from loading the file again.
 			if (Countries.Count == 0)
 			{
-				lock (Countries)
+				lock (CountriesLock)
 				{
 					if (Countries.Count == 0)
 					{
+						List<CountryInfo> loaded = new List<CountryInfo>();
 						try
 						{
 							// This needs a live request, since it uses HttpContext.Current. Any
@@ -79,13 +81,17 @@ namespace EvbeDex.Web.Controls
 									// The value is the lower-cased name, e.g. "France" gives
 									// "france".
 									ci.ID = ci.Name.ToLowerInvariant();
-									Countries.Add(ci);
+									loaded.Add(ci);
 								}
 							}
 							xmlReader.Close();
 							FS.Close();
 						}
 						catch {}
+						if (loaded.Count > 0)
+						{
+							Countries = loaded;
+						}
 					}
 				}
 			}
