@@ -35,11 +35,12 @@ namespace EvbeDex.Web.Controls
             CustomPageBase cpb = this.Page as CustomPageBase;
             if (Site != null && Site.DesignMode == true)
                 output.Write(@" <div style=""border: 1px solid black; background-color:yellow; color: black"">[<i>TITLE</i>]</div> ");
-            else
+            else if (cpb != null)
                 output.Write(cpb.Title);
 
             // Keeps window title in sync
-            ScriptManager.RegisterStartupScript(this,this.GetType(), "ChangeTitle", String.Format("$(function() {{ SetTopTitle('{0}'); }});\r\n", TextHelper.EscapeString(cpb.HTMLTitle)), true);
+            if (cpb != null)
+                ScriptManager.RegisterStartupScript(this,this.GetType(), "ChangeTitle", String.Format("$(function() {{ SetTopTitle('{0}'); }});\r\n", TextHelper.EscapeString(cpb.HTMLTitle)), true);
         }
     
     }
