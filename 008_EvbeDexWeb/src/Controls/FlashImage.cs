@@ -27,7 +27,8 @@ namespace EvbeDex.Web.Controls
 		{
 			get
 			{
-				return (string)(this.ViewState["FlashUrl"]);
+				string s = (string)(this.ViewState["FlashUrl"]);
+				return (s == null) ? String.Empty : s;
 			}
 			set
 			{
@@ -44,7 +45,8 @@ namespace EvbeDex.Web.Controls
 		{
 			get
 			{
-				return (string)(this.ViewState["AltImageNavigateUrl"]);
+				string s = (string)(this.ViewState["AltImageNavigateUrl"]);
+				return (s == null) ? String.Empty : s;
 			}
 			set
 			{
