@@ -313,7 +313,7 @@ namespace EvbeDex.Web.Controls
 						"\tfunction navout2_{0}(node) {{ window.status=''; }}\r\n" +
 						"\tfunction navover{0}(node) {{ window.status='{1}'; }} \r\n" +
 						"{2}\t// --> </script>", 
-                        HG_InstanceName, EvbeDex.Common.ResourceManager.GetGlobalResourceString(HG_HoverMessageResourceKey), strGotoString) );
+                        HG_InstanceName, EncodeJsString(EvbeDex.Common.ResourceManager.GetGlobalResourceString(HG_HoverMessageResourceKey)), strGotoString) );
 				}
 				else
 				{
@@ -325,7 +325,7 @@ namespace EvbeDex.Web.Controls
 						"\tfunction navout2_{0}(node) {{ window.status=''; SetClasses(node, '{1}AltItem'); }}\r\n" +
 						"\tfunction navover{0}(node) {{ window.status='{2}'; SetClasses(node, '{1}{3}'); }} \r\n" +
 						"{4}\t// --> </script>", 
-                        HG_InstanceName, HG_ClassSetName, EvbeDex.Common.ResourceManager.GetGlobalResourceString(HG_HoverMessageResourceKey), (HG_EditURLField.Length>0) ? "ItemHover" : "ItemHoverNoClick", strGotoString) );
+                        HG_InstanceName, HG_ClassSetName, EncodeJsString(EvbeDex.Common.ResourceManager.GetGlobalResourceString(HG_HoverMessageResourceKey)), (HG_EditURLField.Length>0) ? "ItemHover" : "ItemHoverNoClick", strGotoString) );
 				}
 			}
 
@@ -401,9 +401,9 @@ namespace EvbeDex.Web.Controls
 			// Set all cells appropriately
 			for(cellcount = 0;cellcount < e.Item.Cells.Count;cellcount++)
 			{
-				// The index into Columns assumes each cell matches a declared column. Generated
-				// columns with no Columns entry would go out of range here.
-				if(Columns[cellcount].Visible)
+				// Cells past the declared Columns belong to generated columns, which are treated
+				// as visible.
+				if(cellcount >= Columns.Count || Columns[cellcount].Visible)
 				{
 					e.Item.Cells[cellcount].CssClass = "DataGridCell";
 
