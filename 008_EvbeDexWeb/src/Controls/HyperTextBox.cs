@@ -98,8 +98,7 @@ namespace EvbeDex.Web.Controls
             // wins.
             ButtonBarIcon bbi = FindControl<ButtonBarIcon>(ButtonName);            
             SimpleButton bb = FindControl<SimpleButton>(ButtonName);
-            // If neither button is found, base.Render is never called, and the text box writes no
-            // markup at all.
+            // If neither button is found, the text box renders without the Enter key handler.
             if (bbi != null)
             {
                 // The handler name is built from ClientID so that several text boxes on one page
@@ -139,6 +138,10 @@ function {0}_KeyPressHandler(e)
 }}
 </script>
 ", ClientID, Page.ClientScript.GetPostBackEventReference(bb, ""), bb.JavascriptBeforePostback);
+                base.Render(writer);
+            }
+            else
+            {
                 base.Render(writer);
             }
         }
