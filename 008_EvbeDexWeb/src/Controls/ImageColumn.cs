@@ -55,9 +55,9 @@ namespace EvbeDex.Web.Controls
         /// </returns>
         protected override string FormatDataValue(object dataValue)
         {
-            // The value is inserted into the src attribute as it is, with no encoding or URL
+            // The value is attribute encoded before it is inserted into the src attribute, with no URL
             // resolution, and a null dataValue throws.
-            return string.Format("<img src='{0}' align='absMiddle' border='0' />", dataValue.ToString());
+            return string.Format("<img src=\"{0}\" align=\"absMiddle\" border=\"0\" />", System.Web.HttpUtility.HtmlAttributeEncode(dataValue.ToString()));
         }
     }
 }
