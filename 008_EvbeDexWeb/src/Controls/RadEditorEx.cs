@@ -182,8 +182,12 @@ namespace EvbeDex.Web.Controls
         /// </summary>
         public void ShowVariables()
         {
-            if (variableDropdown != null)
-                variableDropdown.Visible = true;
+            if (variableDropdown == null)
+            {
+                variableDropdown = new EditorDropDown("VariableDropDown");
+                variableDropdown.Text = EvbeDex.Common.ResourceManager.GetGlobalResourceString("@Variables");
+            }
+            variableDropdown.Visible = true;
 
             if (SetupVariables != null && !VariablesSetup)
             {
