@@ -425,7 +425,7 @@ namespace EvbeDex.Web.Controls
 			DropDownList
 		}
 
-		[DefaultValue(RenderStyle.Tabs)]
+		[DefaultValue(RenderStyle.DropDownList)]
 		[Category("Appearance")]
 		[Bindable(true)]
 		public RenderStyle RenderMethod
