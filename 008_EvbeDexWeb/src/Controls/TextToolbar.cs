@@ -238,6 +238,7 @@ namespace EvbeDex.Web.Controls
 		{			
 			get
 			{				
+				if (ViewState["HasHoverEffect"] == null) return true;
 				return (bool)ViewState["HasHoverEffect"];
 			}
 			
