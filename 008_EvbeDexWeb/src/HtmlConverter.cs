@@ -25,7 +25,7 @@ namespace EvbeDex.Web
         {
             // Each img tag is replaced by its alt text before HtmlToPlainText runs, because that
             // step strips every remaining tag and the alt text would be lost.
-            Regex rxImg = new Regex(@"\<img.*?alt=(?:'|"")?(?<g1>[^"".]*)?(?:'|"")?.*?/?\>");
+            Regex rxImg = new Regex(@"\<img.*?alt=(?:'(?<g1>[^']*)'|""(?<g1>[^""]*)""|(?<g1>[^\s/>]*)).*?/?\>");
             html = rxImg.Replace(html, "${g1}");
             html = HtmlToPlainText(html);
             return html;
@@ -39,8 +39,8 @@ namespace EvbeDex.Web
         public static string HtmlToPlainTextWithAConvert(string html)
         {
             // Links must be rewritten before the tags are stripped, or the href is lost. For
-            // example, <a href="x.htm">Home</a> becomes "\r\nHome\r\n - x.htm\r\n".
-            html = rxAConvert.Replace(html, "\r\n${g2}\r\n - ${g1}\r\n");
+            // example, <a href="x.htm">Home</a> ends up as "\r\nHome\r\n - x.htm\r\n".
+            html = rxAConvert.Replace(html, "<br>${g2}<br>&nbsp;- ${g1}<br>");
             html = HtmlToPlainText(html);
             return html;
         }
@@ -53,7 +53,7 @@ namespace EvbeDex.Web
         {
             // The order matters: links are converted first, then wrapper and Office markup is
             // removed, and only then is the rest reduced to plain text.
-            html = rxAConvert.Replace(html, "\r\n${g2}\r\n - ${g1}\r\n");
+            html = rxAConvert.Replace(html, "<br>${g2}<br>&nbsp;- ${g1}<br>");
             html = HtmlToEmbeddableHtml(html);
             html = HtmlToPlainText(html);
             return html;
