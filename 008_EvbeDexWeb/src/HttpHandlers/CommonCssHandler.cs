@@ -215,7 +215,7 @@ namespace EvbeDex.Web.HttpHandlers
 			context.Response.ContentType = this.ContentMimeType;
 			Stream outputStream = context.Response.OutputStream;
 
-			StreamWriter sw = new StreamWriter(outputStream, Encoding.ASCII);
+			StreamWriter sw = new StreamWriter(outputStream, new UTF8Encoding(false));
 
 			//Check to see if our style content is cached
 			String cacheID = "csscache_" + context.Request.Url.PathAndQuery;

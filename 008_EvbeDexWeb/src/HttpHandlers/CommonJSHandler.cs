@@ -238,7 +238,7 @@ namespace EvbeDex.Web.HttpHandlers
         {
             context.Response.ContentType = ContentMimeType;
             Stream output = context.Response.OutputStream;
-            StreamWriter sw = new StreamWriter(output, Encoding.ASCII);
+            StreamWriter sw = new StreamWriter(output, new UTF8Encoding(false));
             // The cache key is the full path plus query, so each guid and fileMask pair is cached
             // separately for 5 minutes, sliding.
             string cachekey = "jscache_" + context.Request.Url.PathAndQuery;
