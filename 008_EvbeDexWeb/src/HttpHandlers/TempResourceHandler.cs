@@ -95,8 +95,18 @@ namespace EvbeDex.Web.HttpHandlers
 
             }
 
-            catch
+            catch (Exception ex)
             {
+                context.Response.Clear();
+                context.Response.Cache.SetCacheability(HttpCacheability.NoCache);
+                if (ex is FileNotFoundException || ex is DirectoryNotFoundException)
+                {
+                    RespondFileNotFound(context);
+                }
+                else
+                {
+                    context.Response.StatusCode = 500;
+                }
             }
 
             finally
