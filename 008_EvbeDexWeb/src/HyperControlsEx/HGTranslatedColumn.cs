@@ -49,7 +49,7 @@ namespace EvbeDex.Web.HyperControlsEx
         {
             object x = DataBinder.GetPropertyValue(dataItem, DataField);
 
-            string resourceToken = this.ResourcePrefixToAdd + x.ToString();
+            string resourceToken = this.ResourcePrefixToAdd + Convert.ToString(x);
 
             if (!OnlyTranslateItemsWithIndicators || resourceToken.StartsWith("@") || resourceToken.StartsWith("#"))
             {
@@ -64,7 +64,7 @@ namespace EvbeDex.Web.HyperControlsEx
             string retval = string.Format(this.DataFormatString, x);
             if (this.DashOnEmpty)
             {
-                bool boo = (x.ToString().Length == 0);
+                bool boo = (Convert.ToString(x).Length == 0);
                 if (boo)
                 {
                     retval = this.DashString;
