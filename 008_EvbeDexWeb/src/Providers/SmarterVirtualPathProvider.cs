@@ -37,7 +37,7 @@ namespace EvbeDex.Web.Providers
 
         public override Stream Open()
         {
-            return File.Open(HttpContext.Current.Server.MapPath(this.VirtualPath), FileMode.Open);
+            return File.Open(HttpContext.Current.Server.MapPath(this.VirtualPath), FileMode.Open, FileAccess.Read, FileShare.Read);
         }
     }
 
@@ -71,7 +71,7 @@ namespace EvbeDex.Web.Providers
 
         public override IEnumerable Children
         {
-            get { return Directory.GetFiles(_fullPath).Where(f => !f.EndsWithInvariant("*.css")).Select(f => new SmarterVirtualFile(PhysToVirtual(f))); }
+            get { return Directory.GetFiles(_fullPath).Where(f => !f.EndsWithInvariant(".css")).Select(f => new SmarterVirtualFile(PhysToVirtual(f))); }
         }
 
         public override IEnumerable Directories
@@ -91,7 +91,7 @@ namespace EvbeDex.Web.Providers
 
         public override IEnumerable Files
         {
-            get { return Directory.GetFiles(_fullPath).Where(f => !f.EndsWithInvariant("*.css")).Select(f => new SmarterVirtualFile(PhysToVirtual(f))); }
+            get { return Directory.GetFiles(_fullPath).Where(f => !f.EndsWithInvariant(".css")).Select(f => new SmarterVirtualFile(PhysToVirtual(f))); }
         }
     }
 }
