@@ -273,7 +273,7 @@ namespace EvbeDex.Web
 		{
 			get
 			{
-				return VirtualAppPathNS + @"App_Data/Attachments";
+				return VirtualAppPathNS + @"/App_Data/Attachments";
 			}
 		}
 		/// <summary>
@@ -318,7 +318,7 @@ namespace EvbeDex.Web
 				string path = VirtualAppPath;
 				// At the site root this returns "" rather than "/", so callers can append "/x"
 				// without getting "//x".
-				if (path == "/")
+				if (path == "/" || path.Length == 0)
 					return "";
 				return path.Substring(0, path.Length - 1);
 			}
