@@ -23,8 +23,8 @@ namespace BridaNix.Business.Stats
       }
       // Answered offers divided by all offers in range, times 100. Both counts are cast to decimal
       // so the division does not truncate to an integer. Example: 3 answered out of 8 gives 37.50.
-      // No offers in range would divide by zero.
-      inputs.CurrentQuery.Append("CAST(CAST(count(SO.AnsweredAt) as decimal(18,2)) / CAST(count(SD.SurveyDefinitionID) as decimal(18,2)) * 100 as decimal(18,2)) as resultValue ");
+      // No offers in range gives null.
+      inputs.CurrentQuery.Append("CAST(CAST(count(SO.AnsweredAt) as decimal(18,2)) / NULLIF(CAST(count(SD.SurveyDefinitionID) as decimal(18,2)), 0) * 100 as decimal(18,2)) as resultValue ");
       inputs.CurrentQuery.AppendFormat("from {0} SD ", SurveyDefinitionEntityBase.TableName);
       inputs.CurrentQuery.AppendFormat("inner join {0} SO on SO.SurveyDefinitionID = SD.SurveyDefinitionID ", SurveyOfferedEntityBase.TableName);
       inputs.CurrentQuery.Append("where SO.OfferedAt between @dtStart and @dtEnd ");
