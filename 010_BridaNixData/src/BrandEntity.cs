@@ -166,6 +166,7 @@ namespace BridaNix.Data
 				foreach (var dept in orphans)
 				{
 					dept.BrandID = defaultBrand.BrandID;
+					dept.Save();
 				}
 			}
 		}
