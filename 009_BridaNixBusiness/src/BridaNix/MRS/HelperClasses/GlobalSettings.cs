@@ -1070,7 +1070,7 @@ namespace BridaNix.MRS.HelperClasses
                         try
                         {
                             string category = setting.SettingCategory.ToLowerInvariant();
-                            string key = setting.SettingName.ToLowerInvariant();
+                            string key = setting.SettingName.ToLowerInvariant().Trim();
                             switch (category)
                             {
                                 #region License Settings
@@ -2050,11 +2050,11 @@ namespace BridaNix.MRS.HelperClasses
 
                     GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "ForgotPasswordUrl", DB_ForgotPasswordUrl);
 
-                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "NewTicket_CustomTextDept ", DB_NewTicket_CustomTextDept);
+                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "NewTicket_CustomTextDept", DB_NewTicket_CustomTextDept);
 
-                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "NewTicket_CustomTextInfoSearch ", DB_NewTicket_CustomTextInfoSearch);
+                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "NewTicket_CustomTextInfoSearch", DB_NewTicket_CustomTextInfoSearch);
 
-                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "NewTicket_CustomTextSubmitPage ", DB_NewTicket_CustomTextSubmitPage);
+                    GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "NewTicket_CustomTextSubmitPage", DB_NewTicket_CustomTextSubmitPage);
 
                     GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "customfieldprovider", DB_CustomFieldProvider);
                     GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "customfieldprovider_webserviceurl", DB_CustomFieldProvider_WebServiceUrl);

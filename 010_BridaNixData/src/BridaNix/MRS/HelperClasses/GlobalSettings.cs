@@ -95,17 +95,17 @@ namespace BridaNix.MRS.HelperClasses
 						//Have to check again for null because of possible race condition when locking.
 						if (_Settings == null)
 						{
-							// The new instance goes into the static field before it is loaded, so
-							// another thread that reads _Settings between these lines can see an
-							// instance that still holds only field defaults.
-							_Settings = new GlobalSettings();
+							// The new instance is loaded fully before it goes into the static field, so
+							// another thread never sees an instance that still holds only field defaults.
+							GlobalSettings tmpSettings = new GlobalSettings();
 							// File settings must be read before the database settings, because
 							// only the file holds the connection string and sets the data layer
 							// type and the table prefix that the database read relies on.
-							_Settings.Load(SettingsLocation.File);
+							tmpSettings.Load(SettingsLocation.File);
 							// If the database can't be reached, this load swallows the error and
 							// the singleton keeps its field defaults for every DB_ value.
-							_Settings.Load(SettingsLocation.Database);
+							tmpSettings.Load(SettingsLocation.Database);
+							_Settings = tmpSettings;
 						}
 					}
 				}
@@ -1493,10 +1493,10 @@ namespace BridaNix.MRS.HelperClasses
 						// remaining settings from loading.
 						try
 						{
-							// Category and name are lowercased, so stored keys match regardless of
-							// their case.
+							// Category and name are lowercased, and the name trimmed, so stored keys
+							// match regardless of their case or of a trailing space that older saves wrote.
 							string strCategory = entity.SettingCategory.ToLowerInvariant();
-							string strName = entity.SettingName.ToLowerInvariant();
+							string strName = entity.SettingName.ToLowerInvariant().Trim();
 
 							switch (strCategory)
 							{
@@ -2467,9 +2467,9 @@ namespace BridaNix.MRS.HelperClasses
 
 					#region New Ticket Page
 
-					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "newticket_customtextdept ", DB_NewTicket_CustomTextDept);
-					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "newticket_customtextinfosearch ", DB_NewTicket_CustomTextInfoSearch);
-					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "newticket_customtextsubmitpage ", DB_NewTicket_CustomTextSubmitPage);
+					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "newticket_customtextdept", DB_NewTicket_CustomTextDept);
+					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "newticket_customtextinfosearch", DB_NewTicket_CustomTextInfoSearch);
+					GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "newticket_customtextsubmitpage", DB_NewTicket_CustomTextSubmitPage);
 
 					#endregion
 
