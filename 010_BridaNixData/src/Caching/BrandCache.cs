@@ -129,19 +129,19 @@ namespace BridaNix.Data.Caching
 			arr = arr.OrderByDescending(t => t.Length).ToList();
 
 			var headerToUse = string.Empty;
+			var hostName = url.Split(':')[0];
 
 			foreach (var host in arr)
 			{
-				// Matches by substring, not exact host, so "a.com" matches "beta.com".
-				if (url.IndexOf(host) == -1) continue;
+				// Matches the exact host or a parent domain of it, so "a.com" matches "help.a.com" but not "beta.com".
+				if (url != host && hostName != host && !hostName.EndsWith("." + host)) continue;
 
 				headerToUse = host;
 				break;
 			}
 
-			// Returns the first brand whose header text contains the matched entry, which may be a
-			// different brand that contains it as a substring.
-			if (headerToUse != string.Empty) return apps.FirstOrDefault(p => p.HostHeaderValue.ContainsInvariant(headerToUse));
+			// Returns the first brand that lists the matched entry as one of its host headers.
+			if (headerToUse != string.Empty) return apps.FirstOrDefault(p => p.HostHeaderValue.Split('\n', '\r').Contains(headerToUse));
 
 			// SingleOrDefault throws if more than one brand is marked default.
 			return apps.SingleOrDefault(p => p.IsDefaultBrand);
