@@ -101,10 +101,10 @@ namespace BridaNix.Data.Caching
                         }
                     }
 
-                    // The outer loop stops at the first matching channel, so at most one channel
+                    // The outer loop moves on to the next channel, so every matching channel
                     // is returned for a given user.
                     if (foundQueue)
-                        break;
+                        continue;
                 }
             }
             else
@@ -206,9 +206,9 @@ namespace BridaNix.Data.Caching
                     }
                 }
 
-                // Stops after the first matching channel, so the list holds at most one entry.
+                // Moves on to the next channel after a match, so the list holds every matching entry.
                 if ((agentID != null && userCondition && agentCondition) || (agentID == null && userCondition))
-                    break;
+                    continue;
             }
             
             return channelQuery;
