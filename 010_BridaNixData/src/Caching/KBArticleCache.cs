@@ -36,7 +36,12 @@ namespace BridaNix.Data.Caching
             }
 
             cacherecord rec;
-            if (!items.TryGetValue(ArticleID, out rec))
+            bool found;
+            lock (locker)
+            {
+                found = items.TryGetValue(ArticleID, out rec);
+            }
+            if (!found)
             {
                 // A cache miss goes to the database outside the lock. Two threads missing the same
                 // id both load it, and the last write wins.
