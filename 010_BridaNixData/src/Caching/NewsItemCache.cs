@@ -25,18 +25,28 @@ namespace BridaNix.Data.Caching
         public static NewsItemEntity Get(int NewsItemID)
         {
             DateTime chkTime = DateTime.UtcNow;
+            int count;
+            lock (locker)
+            {
+                count = items.Count;
+            }
             // The trim runs when two minutes have passed since the last one or when more than 100
             // entries are held. The first call always trims because nextFlush starts at MinValue.
-            if (chkTime > nextFlush || items.Count > 100)
+            if (chkTime > nextFlush || count > 100)
             {
-                // nextFlush and the count check are read and written outside the lock, so two
+                // nextFlush is read and written outside the lock, so two
                 // threads can both decide to trim.
                 nextFlush = chkTime.AddMinutes(2);
                 FlushCache(chkTime);
             }
 
             cacherecord rec;
-            if (!items.TryGetValue(NewsItemID, out rec))
+            bool found;
+            lock (locker)
+            {
+                found = items.TryGetValue(NewsItemID, out rec);
+            }
+            if (!found)
             {
                 // A cache miss goes to the database outside the lock. Two threads missing the same
                 // id both load it, and the last write wins.
