@@ -366,7 +366,7 @@ namespace BridaNix.Data.Caching
             {
                 // A per-brand bucket for tickets with no department, group or user, keyed with the
                 // internal unassigned IDs.
-                TicketCountCacheItem add = new TicketCountCacheItem { ActiveTickets = 0, WaitingTickets = 0, BrandID = brand.BrandID};
+                TicketCountCacheItem add = new TicketCountCacheItem { ActiveTickets = 0, WaitingTickets = 0, DepartmentID = DepartmentEntity.Department_InternalUnassigned, GroupID = GroupEntity.Group_InternalUnassigned, UserID = UserEntity.User_Queue, BrandID = brand.BrandID};
                 newItems.Add(add);
                 dict[GetIDKey(brand.BrandID, DepartmentEntity.Department_InternalUnassigned, GroupEntity.Group_InternalUnassigned, UserEntity.User_Queue)] = add;
             }
