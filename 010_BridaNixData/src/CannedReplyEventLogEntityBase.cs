@@ -351,7 +351,7 @@ namespace BridaNix.Data
             }
             else
             {
-                string commandText = "update " + CannedReplyEventLogEntity.TableName + " set  where [EventDateUTC] = @EventDateUTC and [Uniquifier] = @Uniquifier and [EventTypeID] = @EventTypeID and [CannedReplyID] = @CannedReplyID and [DepartmentID] = @DepartmentID and [GroupID] = @GroupID and [UserIDTakingAction] = @UserIDTakingAction";
+                string commandText = "update " + CannedReplyEventLogEntity.TableName + " set [EventDateUTC] = @EventDateUTC where [EventDateUTC] = @EventDateUTC and [Uniquifier] = @Uniquifier and [EventTypeID] = @EventTypeID and [CannedReplyID] = @CannedReplyID and [DepartmentID] = @DepartmentID and [GroupID] = @GroupID and [UserIDTakingAction] = @UserIDTakingAction";
                 SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, commandText, new System.Data.SqlClient.SqlParameter("@EventDateUTC", EventDateUTC), new System.Data.SqlClient.SqlParameter("@Uniquifier", Uniquifier), new System.Data.SqlClient.SqlParameter("@EventTypeID", EventTypeID), new System.Data.SqlClient.SqlParameter("@CannedReplyID", CannedReplyID), new System.Data.SqlClient.SqlParameter("@DepartmentID", DepartmentID), new System.Data.SqlClient.SqlParameter("@GroupID", GroupID), new System.Data.SqlClient.SqlParameter("@UserIDTakingAction", UserIDTakingAction));
 
             }
@@ -398,7 +398,7 @@ namespace BridaNix.Data
                 {
                     conn = new MySqlConnection(DataLayerGenerator_Settings.DBSTRING);
                     conn.Open();
-                    string commandText = "update " + CannedReplyEventLogEntity.TableName + " set  where EventDateUTC = @EventDateUTC and Uniquifier = @Uniquifier and EventTypeID = @EventTypeID and CannedReplyID = @CannedReplyID and DepartmentID = @DepartmentID and GroupID = @GroupID and UserIDTakingAction = @UserIDTakingAction";
+                    string commandText = "update " + CannedReplyEventLogEntity.TableName + " set EventDateUTC = @EventDateUTC where EventDateUTC = @EventDateUTC and Uniquifier = @Uniquifier and EventTypeID = @EventTypeID and CannedReplyID = @CannedReplyID and DepartmentID = @DepartmentID and GroupID = @GroupID and UserIDTakingAction = @UserIDTakingAction";
                     cmd = new MySqlCommand(commandText, conn);
                     cmd.CommandType = CommandType.Text;
                     cmd.Parameters.Add("@EventDateUTC", EventDateUTC);

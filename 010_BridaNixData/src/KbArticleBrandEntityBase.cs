@@ -183,7 +183,7 @@ namespace BridaNix.Data
 			}
 			
 			SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING,  CommandType.Text,
-				"update " + TableName + " set  where [KbArticleID] = @KbArticleID and [BrandID] = @BrandID",
+				"update " + TableName + " set [KbArticleID] = @KbArticleID where [KbArticleID] = @KbArticleID and [BrandID] = @BrandID",
 				new SqlParameter("@KbArticleID", KbArticleID),
 				new SqlParameter("@BrandID", BrandID));
 		}
@@ -216,7 +216,7 @@ namespace BridaNix.Data
 
 				conn = new MySqlConnection(DataLayerGenerator_Settings.DBSTRING);
 				conn.Open();
-				cmd = new MySqlCommand("update " + TableName + " set  where KbArticleID = @KbArticleID and BrandID = @BrandID", conn);
+				cmd = new MySqlCommand("update " + TableName + " set KbArticleID = @KbArticleID where KbArticleID = @KbArticleID and BrandID = @BrandID", conn);
 				cmd.CommandType = CommandType.Text;
 				cmd.Parameters.Add("@KbArticleID", KbArticleID);
 				cmd.Parameters.Add("@BrandID", BrandID);

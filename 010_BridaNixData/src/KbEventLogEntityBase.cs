@@ -236,7 +236,7 @@ namespace BridaNix.Data
                 IsNewRow = false;
             }
 			else {
-				Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, @"update " + TableName + " set  where [EventDateUTC] = @EventDateUTC and [Uniquifier] = @Uniquifier and [EventTypeID] = @EventTypeID and [KbArticleID] = @KbArticleID and [UserIDTakingAction] = @UserIDTakingAction",
+				Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, @"update " + TableName + " set [EventDateUTC] = @EventDateUTC where [EventDateUTC] = @EventDateUTC and [Uniquifier] = @Uniquifier and [EventTypeID] = @EventTypeID and [KbArticleID] = @KbArticleID and [UserIDTakingAction] = @UserIDTakingAction",
 					  new SqlParameter("@EventDateUTC", EventDateUTC), 
 					  new SqlParameter("@Uniquifier", Uniquifier), 
 					  new SqlParameter("@EventTypeID", EventTypeID), 
@@ -279,7 +279,7 @@ namespace BridaNix.Data
                     conn = new MySqlConnection(DataLayerGenerator_Settings.DBSTRING);
                     conn.Open();
 
-                    cmd = new MySqlCommand(@"update " + TableName + " set  where EventDateUTC = @EventDateUTC and Uniquifier = @Uniquifier and EventTypeID = @EventTypeID and KbArticleID = @KbArticleID and UserIDTakingAction = @UserIDTakingAction", conn);
+                    cmd = new MySqlCommand(@"update " + TableName + " set EventDateUTC = @EventDateUTC where EventDateUTC = @EventDateUTC and Uniquifier = @Uniquifier and EventTypeID = @EventTypeID and KbArticleID = @KbArticleID and UserIDTakingAction = @UserIDTakingAction", conn);
                     cmd.CommandType = CommandType.Text;
 
                     cmd.Parameters.Add("@EventDateUTC", EventDateUTC);

@@ -309,7 +309,7 @@ namespace BridaNix.Data
 			else
 			{
 				SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING, CommandType.Text,
-					"update " + TableName + " set  where [EventDateUTC] = @EventDateUTC and [Uniquifier] = @Uniquifier and [EventTypeID] = @EventTypeID and [NewsItemID] = @NewsItemID and [UserIDTakingAction] = @UserIDTakingAction",
+					"update " + TableName + " set [EventDateUTC] = @EventDateUTC where [EventDateUTC] = @EventDateUTC and [Uniquifier] = @Uniquifier and [EventTypeID] = @EventTypeID and [NewsItemID] = @NewsItemID and [UserIDTakingAction] = @UserIDTakingAction",
 					new SqlParameter("@EventDateUTC", EventDateUTC), new SqlParameter("@Uniquifier", Uniquifier), new SqlParameter("@EventTypeID", EventTypeID), new SqlParameter("@NewsItemID", NewsItemID), new SqlParameter("@UserIDTakingAction", UserIDTakingAction));
 			}
 		}
@@ -352,7 +352,7 @@ namespace BridaNix.Data
 					conn = new MySqlConnection(DataLayerGenerator_Settings.DBSTRING);
 					conn.Open();
 					
-					cmd = new MySqlCommand("update " + TableName + " set  where EventDateUTC = @EventDateUTC and Uniquifier = @Uniquifier and EventTypeID = @EventTypeID and NewsItemID = @NewsItemID and UserIDTakingAction = @UserIDTakingAction", conn);
+					cmd = new MySqlCommand("update " + TableName + " set EventDateUTC = @EventDateUTC where EventDateUTC = @EventDateUTC and Uniquifier = @Uniquifier and EventTypeID = @EventTypeID and NewsItemID = @NewsItemID and UserIDTakingAction = @UserIDTakingAction", conn);
 					cmd.CommandType = CommandType.Text;
 					cmd.Parameters.Add("@EventDateUTC", EventDateUTC);
 					cmd.Parameters.Add("@Uniquifier", Uniquifier);

@@ -198,7 +198,7 @@ namespace BridaNix.Data
 				IsNewRow = false;
 			}
 			else
-				SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, "update " + TableName + " set  where [NewsItemID] = @NewsItemID and [BrandID] = @BrandID", new SqlParameter("@NewsItemID", NewsItemID), new SqlParameter("@BrandID", BrandID));
+				SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, "update " + TableName + " set [NewsItemID] = @NewsItemID where [NewsItemID] = @NewsItemID and [BrandID] = @BrandID", new SqlParameter("@NewsItemID", NewsItemID), new SqlParameter("@BrandID", BrandID));
 		}
 		
 		protected void Save_MySQLDirect()
@@ -228,7 +228,7 @@ namespace BridaNix.Data
 				{
 					cn = new MySqlConnection(DataLayerGenerator_Settings.DBSTRING);
 					cn.Open();		
-					cmd = new MySqlCommand("update " + TableName + " set  where NewsItemID = @NewsItemID and BrandID = @BrandID", cn);
+					cmd = new MySqlCommand("update " + TableName + " set NewsItemID = @NewsItemID where NewsItemID = @NewsItemID and BrandID = @BrandID", cn);
 					cmd.CommandType = CommandType.Text;
 					cmd.Parameters.Add("@NewsItemID", NewsItemID);
 					cmd.Parameters.Add("@BrandID", BrandID);

@@ -222,7 +222,7 @@ namespace BridaNix.Data
             }
 
             SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING, CommandType.Text,
-                    "update " + TableName + " set  where [TicketID] = @TicketID and [UserID] = @UserID",
+                    "update " + TableName + " set [TicketID] = @TicketID where [TicketID] = @TicketID and [UserID] = @UserID",
                     new SqlParameter("@TicketID", this.TicketID),
                     new SqlParameter("@UserID", this.UserID));
         }
@@ -256,7 +256,7 @@ namespace BridaNix.Data
                     conn = new MySqlConnection(DataLayerGenerator_Settings.DBSTRING);
                     conn.Open();
 
-                    cmd = new MySqlCommand("update " + TableName + " set  where TicketID = @TicketID and UserID = @UserID", conn);
+                    cmd = new MySqlCommand("update " + TableName + " set TicketID = @TicketID where TicketID = @TicketID and UserID = @UserID", conn);
                     cmd.CommandType = CommandType.Text;
                     cmd.Parameters.Add("@TicketID", this.TicketID);
                     cmd.Parameters.Add("@UserID", this.UserID);

@@ -204,7 +204,7 @@ public class UserEventLogEntityBase: EntityBase {
 				// stays new and the next Save inserts again.
 				IsNewRow = false;
 			} else {
-				SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, "update " + TableName + " set  where [EventDateUTC] = @EventDateUTC and [Uniquifier] = @Uniquifier and [EventTypeID] = @EventTypeID and [DepartmentID] = @DepartmentID and [GroupID] = @GroupID and [UserID] = @UserID and [UserIDTakingAction] = @UserIDTakingAction", new SqlParameter("@EventDateUTC", EventDateUTC), new SqlParameter("@Uniquifier", Uniquifier), new SqlParameter("@EventTypeID", EventTypeID), new SqlParameter("@DepartmentID", DepartmentID), new SqlParameter("@GroupID", GroupID), new SqlParameter("@UserID", UserID), new SqlParameter("@UserIDTakingAction", UserIDTakingAction));
+				SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, "update " + TableName + " set [EventDateUTC] = @EventDateUTC where [EventDateUTC] = @EventDateUTC and [Uniquifier] = @Uniquifier and [EventTypeID] = @EventTypeID and [DepartmentID] = @DepartmentID and [GroupID] = @GroupID and [UserID] = @UserID and [UserIDTakingAction] = @UserIDTakingAction", new SqlParameter("@EventDateUTC", EventDateUTC), new SqlParameter("@Uniquifier", Uniquifier), new SqlParameter("@EventTypeID", EventTypeID), new SqlParameter("@DepartmentID", DepartmentID), new SqlParameter("@GroupID", GroupID), new SqlParameter("@UserID", UserID), new SqlParameter("@UserIDTakingAction", UserIDTakingAction));
 			}
 	} 
 	protected void Save_MySQLDirect() {
@@ -233,7 +233,7 @@ public class UserEventLogEntityBase: EntityBase {
 			} else {
 				conn = new MySqlConnection(DataLayerGenerator_Settings.DBSTRING);
 				conn.Open();
-				cmd = new CoreLab.MySql.MySqlCommand("update " + TableName + " set  where EventDateUTC = @EventDateUTC and Uniquifier = @Uniquifier and EventTypeID = @EventTypeID and DepartmentID = @DepartmentID and GroupID = @GroupID and UserID = @UserID and UserIDTakingAction = @UserIDTakingAction", conn);
+				cmd = new CoreLab.MySql.MySqlCommand("update " + TableName + " set EventDateUTC = @EventDateUTC where EventDateUTC = @EventDateUTC and Uniquifier = @Uniquifier and EventTypeID = @EventTypeID and DepartmentID = @DepartmentID and GroupID = @GroupID and UserID = @UserID and UserIDTakingAction = @UserIDTakingAction", conn);
 				cmd.CommandType = CommandType.Text;
 				cmd.Parameters.Add("@EventDateUTC", EventDateUTC);
 				cmd.Parameters.Add("@Uniquifier", Uniquifier);

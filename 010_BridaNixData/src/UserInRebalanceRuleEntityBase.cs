@@ -211,9 +211,9 @@ namespace BridaNix.Data
 			}
 			else
 			{
-				// Both columns form the key and there are no other columns, so the set list is
-				// empty.
-				SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, "update " + TableName + " set  where [RebalanceRuleID] = @RebalanceRuleID and [UserID] = @UserID", new SqlParameter("@RebalanceRuleID", this.RebalanceRuleID), new SqlParameter("@UserID", this.UserID));
+				// Both columns form the key and there are no other columns, so the set list sets a
+				// key column to its own value.
+				SqlHelper.ExecuteNonQuery(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, "update " + TableName + " set [RebalanceRuleID] = @RebalanceRuleID where [RebalanceRuleID] = @RebalanceRuleID and [UserID] = @UserID", new SqlParameter("@RebalanceRuleID", this.RebalanceRuleID), new SqlParameter("@UserID", this.UserID));
 			}
 		}
 		protected void Save_MySQLDirect()
@@ -244,7 +244,7 @@ namespace BridaNix.Data
 				{
 					conn = new CoreLab.MySql.MySqlConnection(DataLayerGenerator_Settings.DBSTRING);
 					conn.Open();
-					comm = new CoreLab.MySql.MySqlCommand("update " + TableName + " set  where RebalanceRuleID = @RebalanceRuleID and UserID = @UserID", conn);
+					comm = new CoreLab.MySql.MySqlCommand("update " + TableName + " set RebalanceRuleID = @RebalanceRuleID where RebalanceRuleID = @RebalanceRuleID and UserID = @UserID", conn);
 						comm.CommandType = CommandType.Text;
 					
 					comm.Parameters.Add("@RebalanceRuleID", this.RebalanceRuleID);

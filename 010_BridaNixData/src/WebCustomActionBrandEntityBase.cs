@@ -222,7 +222,7 @@ protected void Save_SQL()
 			SqlHelper.ExecuteNonQuery(
 				DataLayerGenerator_Settings.DBSTRING,
 				CommandType.Text, 
-				"update " + TableName + " set  where [WebCustomActionID] = @WebCustomActionID and [BrandID] = @BrandID",
+				"update " + TableName + " set [WebCustomActionID] = @WebCustomActionID where [WebCustomActionID] = @WebCustomActionID and [BrandID] = @BrandID",
 				new SqlParameter("@WebCustomActionID", WebCustomActionID),
 				new SqlParameter("@BrandID", BrandID));
 		}
@@ -256,7 +256,7 @@ protected void Save_MySQLDirect()
 			{
 				conn = new MySqlConnection(DataLayerGenerator_Settings.DBSTRING);
 				conn.Open();
-				cmd = new MySqlCommand("update " + TableName + " set  where WebCustomActionID = @WebCustomActionID and BrandID = @BrandID", conn);
+				cmd = new MySqlCommand("update " + TableName + " set WebCustomActionID = @WebCustomActionID where WebCustomActionID = @WebCustomActionID and BrandID = @BrandID", conn);
 				cmd.CommandType = CommandType.Text;
 				cmd.Parameters.Add("@WebCustomActionID", WebCustomActionID);
 				cmd.Parameters.Add("@BrandID", BrandID);
