@@ -941,14 +941,14 @@ namespace BridaNix.Data
 		/// <returns>Returns a generic Listing of the ChatChannelMessageEntity Entity Object type.</returns>
 		public static List<ChatChannelMessageEntity> GetByUserID(int? UserID_In)
 		{
-			return ChatChannelMessageEntity.GetListFromQuery("select * from " + ChatChannelMessageEntity.TableName + " where UserID = @id", 
-				new SqlParameter("@id", UserID_In));
+			return ChatChannelMessageEntity.GetListFromQuery("select * from " + ChatChannelMessageEntity.TableName + (UserID_In == null ? " where UserID is null" : " where UserID = @id"), 
+				new SqlParameter("@id", (object)UserID_In ?? DBNull.Value));
 		}
 
 		public static List<ChatChannelMessageEntity> GetByUserID(int? UserID_In, string orderBy)
 		{
-			return ChatChannelMessageEntity.GetListFromQuery("select * from " + ChatChannelMessageEntity.TableName + " where UserID = @id order by " + orderBy, 
-				new SqlParameter("@id", UserID_In));
+			return ChatChannelMessageEntity.GetListFromQuery("select * from " + ChatChannelMessageEntity.TableName + (UserID_In == null ? " where UserID is null" : " where UserID = @id") + " order by " + orderBy, 
+				new SqlParameter("@id", (object)UserID_In ?? DBNull.Value));
 		}
 
 		#endregion
