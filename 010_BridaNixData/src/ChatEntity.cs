@@ -303,8 +303,8 @@ namespace BridaNix.Data
                 !BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(runningUserID, RoleEntity.Role_SystemAdministrator))
             {
                 StringBuilder visibleGrouplist = new StringBuilder();
-                // Visibility is looked up for the listed UserID, not for the running user.
-                foreach (GroupEntity group in GroupEntity.GetVisibleByUser(UserID))
+                // Visibility is looked up for the running user, not for the listed UserID.
+                foreach (GroupEntity group in GroupEntity.GetVisibleByUser(runningUserID))
                 {
                     if (visibleGrouplist.Length > 0)
                         visibleGrouplist.Append(",");
