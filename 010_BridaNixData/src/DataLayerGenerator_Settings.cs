@@ -80,7 +80,7 @@ namespace BridaNix.Data
                 MySqlParameter sqlParam;
                 // A null Value becomes DBNull. The checks run in this order, so null is handled
                 // before the Boolean and Enum casts are reached.
-                if (p.Value == null)
+                if (p.Value == null || p.Value is DBNull)
                 {
                     sqlParam = new MySqlParameter(p.ParameterName, DBNull.Value);
                 }
