@@ -89,6 +89,30 @@ namespace BridaNix.Data.Tests
 		}
 
 		[Fact]
+		public void NewTicketTexts_AreReadBackAfterASave()
+		{
+			// A row as older saves wrote it, with a trailing space in its name.
+			GlobalSettingEntity.SetSetting(GlobalSettingEntity.Categories.Options, "newticket_customtextinfosearch ", "Old text");
+			var saved = new GlobalSettings { DB_NewTicket_CustomTextDept = "Pick a department", DB_NewTicket_CustomTextInfoSearch = "Search first" };
+			saved.Save(GlobalSettings.SettingsLocation.Database, true);
+
+			var loaded = new GlobalSettings();
+			loaded.Load(GlobalSettings.SettingsLocation.Database);
+			Assert.Equal("Pick a department", loaded.DB_NewTicket_CustomTextDept);
+			Assert.Equal("Search first", loaded.DB_NewTicket_CustomTextInfoSearch);
+		}
+
+		[Fact]
+		public void BrandForUrl_IsTheBrandOfTheHostOrOfASubdomainOnly()
+		{
+			var brand = new BrandEntity { BrandName = "Host match", HostHeaderValue = "zq.example" };
+			brand.Save();
+			Assert.Equal(brand.BrandID, BrandCache.GetBrandForUrl("http://zq.example/Main/Default.aspx").BrandID);
+			Assert.Equal(brand.BrandID, BrandCache.GetBrandForUrl("http://help.zq.example:8080/").BrandID);
+			Assert.Equal(BrandEntity.GetDefaultBrand().BrandID, BrandCache.GetBrandForUrl("http://azq.example/").BrandID);
+		}
+
+		[Fact]
 		public void KbArticleDelete_WorksWithTheEventSystemOff()
 		{
 			KbArticleEntity article = KbArticleEntity.GetAll().First();

@@ -158,5 +158,27 @@ namespace EvbeDex.HyperControls.Tests
                 };
             }, input, outcome);
         }
+
+        /// <summary>
+        /// A time frame setting of the default unit range (seconds and minutes) given a value on
+        /// load, as the callback settings screen does; the number and unit it shows come out.
+        /// </summary>
+        public Outcome TimeFrame(TimeSpan value)
+        {
+            Outcome outcome = new Outcome();
+            return RoundTrip(p =>
+            {
+                TimeFrameSetting frame = new TimeFrameSetting { ID = "frame" };
+                SettingsContainer container = new SettingsContainer { ID = "settings" };
+                p.Form.Controls.Add(container);
+                container.Rows.Add(frame);
+                p.Load += (s, e) =>
+                {
+                    frame.Value = value;
+                    outcome.Values["number"] = frame.TextBox.Text;
+                    outcome.Values["unit"] = frame.DropDownList.SelectedValue;
+                };
+            }, null, outcome);
+        }
     }
 }

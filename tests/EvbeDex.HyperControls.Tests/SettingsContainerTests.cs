@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Specialized;
 using Xunit;
 
@@ -45,6 +46,14 @@ namespace EvbeDex.HyperControls.Tests
 
             post["language_SettingDropDown"] = "en";
             Assert.Equal("True", PageHost.Host<Scenarios>().Settings(post, true).Values["valid"]);
+        }
+
+        [Fact]
+        public void TimeFrameShowsWholeHoursInTheLargestUnitItLists()
+        {
+            Outcome outcome = PageHost.Host<Scenarios>().TimeFrame(TimeSpan.FromHours(2));
+            Assert.Equal("120", outcome.Values["number"]);
+            Assert.Equal("minutes", outcome.Values["unit"]);
         }
     }
 }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Web;
 using System.Web.Hosting;
 using EvbeDex.HyperControls.Tests;
+using EvbeDex.Web.Controls;
 using EvbeDex.Web.HttpHandlers;
 using EvbeDex.Web.WebControls;
 
@@ -40,6 +41,31 @@ namespace EvbeDex.Web.Tests
             new TempResourceHandler().ProcessRequest(context);
             context.Response.Flush();
             return new HandlerResult { Status = context.Response.StatusCode, ContentType = context.Response.ContentType, Body = output.ToString() };
+        }
+
+        /// <summary>
+        /// Asks the script handler for the scripts of App_Data/Javascript whose names start with
+        /// fileMask, after writing one such file with the given text.
+        /// </summary>
+        public string JavaScript(string fileMask, string text)
+        {
+            string folder = Path.Combine(HttpRuntime.AppDomainAppPath, "App_Data", "Javascript");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, fileMask + ".js"), text);
+            StringWriter output = new StringWriter();
+            HttpContext context = new HttpContext(new SimpleWorkerRequest("JavaScript.ashx", "fileMask=" + fileMask, output));
+            HttpContext.Current = context;
+            new CommonJSHandler().ProcessRequest(context);
+            context.Response.Flush();
+            return output.ToString();
+        }
+
+        /// <summary>
+        /// Renders a page holding only a HyperTextBox, with no button for it.
+        /// </summary>
+        public string HyperTextBoxAlone()
+        {
+            return new TestPage { Build = p => p.Form.Controls.Add(new HyperTextBox { ID = "txtSearch" }) }.Run();
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.IO;
 using System.Web.Services;
 using EvbeDex.Common.ExtensionMethods;
 using EvbeDex.HyperControls.Tests;
+using EvbeDex.Web.HyperControlsEx;
 using EvbeDex.Web.Utility;
 using Xunit;
 
@@ -37,6 +38,51 @@ namespace EvbeDex.Web.Tests
             Assert.Equal("True", seen["Checked"]);
             Assert.Contains("type='checkbox'", seen["Html"]);
             Assert.Contains("checked='checked'", seen["Html"]);
+        }
+
+        [Fact]
+        public void TempResourceHandlerAnswersNotFoundForAMissingFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "temp-resources-" + Guid.NewGuid().ToString("n"));
+            Directory.CreateDirectory(folder);
+
+            Assert.Equal(404, PageHost.Host<WebScenarios>().TempResource(folder, "file=gone.png").Status);
+        }
+
+        [Fact]
+        public void ScriptHandlerKeepsNonAsciiText()
+        {
+            string body = PageHost.Host<WebScenarios>().JavaScript("Greeting", "var hello = 'Gr\u00fc\u00dfe, caf\u00e9';");
+
+            Assert.Contains("var hello = 'Gr\u00fc\u00dfe, caf\u00e9';", body);
+        }
+
+        [Fact]
+        public void HyperTextBoxWithoutAButtonIsStillRendered()
+        {
+            string html = PageHost.Host<WebScenarios>().HyperTextBoxAlone();
+
+            Assert.Contains("name=\"txtSearch\"", html);
+        }
+
+        [Fact]
+        public void LinksConvertedToPlainTextStandOnTheirOwnLines()
+        {
+            Assert.Equal("\r\nHome\r\n - x.htm\r\n", HtmlConverter.HtmlToPlainTextWithAConvert("<a href=\"x.htm\">Home</a>"));
+            Assert.Equal("\r\nHome\r\n - x.htm\r\n", HtmlConverter.EmbeddableHtmlToPlainTextWithAConvert("<a href=\"x.htm\">Home</a>"));
+        }
+
+        public class NamedRow
+        {
+            public string Name { get; set; }
+        }
+
+        [Fact]
+        public void TranslatedColumnShowsADashForANullValue()
+        {
+            HGTranslatedColumn column = new HGTranslatedColumn("Name", "Name") { DashOnEmpty = true };
+
+            Assert.Equal("-", column.RenderedString(new NamedRow(), "grid", 0));
         }
 
         public struct SampleResult

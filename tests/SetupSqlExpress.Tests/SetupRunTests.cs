@@ -46,8 +46,8 @@ wait $tool
                 Assert.Contains("Changed database context to 'BridaNix'.", output);
                 Assert.Contains("Done", output);
                 Assert.DoesNotContain("Msg ", output);
-                string written = Directory.GetFiles(folder, "*.txt").Except(before).Single();
-                Assert.Contains("@passwd='Sa-pass-1'", File.ReadAllText(written));
+                // The script holds the password, so it is gone once sqlcmd has run.
+                Assert.Empty(Directory.GetFiles(folder, "*.txt").Except(before));
             }
             finally
             {

@@ -343,6 +343,21 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>The preview of a chat number that matches no chat, or of none, opens with its panes empty.</summary>
+        [Fact]
+        public void ThePreviewOfAMissingChatOpens()
+        {
+            using (var agent = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                foreach (string query in new[] { "?chatNumber=000-00000000-0000", "" })
+                {
+                    agent.Get("/Chat/frmChatPreview.aspx" + query);
+                    Assert.Equal("/Chat/frmChatPreview.aspx", agent.Path);
+                    Assert.Matches("<title>\\s*Chat Preview", agent.Html);
+                }
+            }
+        }
+
         /// <summary>The channel list of the given mode lists the channel; the button is pressed with its row ticked.</summary>
         private static void ListAndPost(Browser browser, string mode, string channel, string button)
         {

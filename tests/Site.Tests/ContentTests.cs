@@ -273,6 +273,21 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>Saving an article that nobody flagged for review records no review of it.</summary>
+        [Fact]
+        public void SavingAnUnflaggedArticleRecordsNoReview()
+        {
+            using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                string subject = "Unreviewed " + Word();
+                string id = SaveArticle(browser, Value("SELECT MIN(KbCategoryID) FROM st_KbCategories"), subject, "<p>unreviewed</p>");
+                browser.Get("/Content/frmKBArticle.aspx?articleid=" + id + "&pagesrc=KBArticles");
+                browser.Post("SaveIcon", "txtSubject", subject + " edited");
+                Assert.Contains("window.close()", browser.Html);
+                Assert.Equal("0", Value("SELECT COUNT(*) FROM st_KbEventLogs WHERE EventTypeID = 1002 AND KbArticleID = " + id));
+            }
+        }
+
         /// <summary>Saves a new article from its edit window; the window closes. Gives its ID.</summary>
         private string SaveArticle(Browser browser, string category, string subject, string body, params string[] fields)
         {

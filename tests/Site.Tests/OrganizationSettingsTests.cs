@@ -313,6 +313,40 @@ namespace Site.Tests
         }
 
         /// <summary>
+        /// A new template links the search ticked for it, at the order chosen, which it shows again;
+        /// unticked, the search is no longer linked.
+        /// </summary>
+        [Fact]
+        public void ATemplateLinksTheSearchesTickedForIt()
+        {
+            using (var browser = site.SignIn("admin", SiteFixture.AdminPassword))
+            {
+                foreach (string name in new[] { "Lookup" + unique, "Other" + unique })
+                {
+                    browser.Get("/Settings/CustomFields/frmSearchDefinition.aspx");
+                    browser.Post("SaveIcon", "txtDisplayName_SettingText", name, "txtSqlQuery_SettingText", "select 1",
+                        "txtDisplayName1_SettingText", "Email", "txtQueryParameter1_SettingText", "@email");
+                }
+                string search = Value("SELECT CustomDataSearchID FROM st_CustomDataSearches WHERE DisplayName = 'Lookup" + unique + "'");
+
+                string template = "Linked" + unique, options = "search" + search + "sortorder\"[^>]*>(.*?)</select>";
+                browser.Get("/Settings/CustomFields/frmTemplate.aspx");
+                string order = Regex.Match(Regex.Match(browser.Html, options, RegexOptions.Singleline).Groups[1].Value, "<option value=\"(\\d+)\"").Groups[1].Value;
+                browser.Post("SaveIcon", "txtDisplayName_SettingText", template, "search" + search + "visible", "on", "search" + search + "sortorder", order);
+                Assert.Equal("/Settings/CustomFields/frmTemplates.aspx", browser.Path);
+                string id = Value("SELECT CustomTemplateID FROM st_CustomTemplates WHERE DisplayName = '" + template + "'");
+                string link = "FROM st_CustomDataSearchesInCustomTemplates WHERE CustomDataSearchID = " + search + " AND CustomTemplateID = " + id;
+                Assert.Equal(order, Value("SELECT SortOrder " + link));
+
+                browser.Get("/Settings/CustomFields/frmTemplate.aspx?templateid=" + id);
+                Assert.Contains("<option selected=\"selected\" value=\"" + order + "\">", Regex.Match(browser.Html, options, RegexOptions.Singleline).Groups[1].Value);
+                browser.Post("SaveIcon", "search" + search + "visible", null);
+                Assert.Equal("/Settings/CustomFields/frmTemplates.aspx", browser.Path);
+                Assert.Equal("0", Value("SELECT COUNT(*) " + link));
+            }
+        }
+
+        /// <summary>
         /// Deletes the list's row through the transfer pop-up that the list opens: leaving a choice
         /// at "Choose one" is refused, purging the tickets and chats deletes it.
         /// </summary>

@@ -326,6 +326,25 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>
+        /// A custom report whose item cannot be stored (its name longer than the column) is not
+        /// taken as saved: the page stays and says so.
+        /// </summary>
+        [Fact]
+        public void ACustomReportWhoseItemCannotBeStoredSaysSo()
+        {
+            using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                browser.Get("/Reports/frmCustomReport.aspx");
+                browser.Post("btnAdd", "txtReportName_SettingText", "Long " + unique);
+                browser.Post("ddlReportItem_SettingDropDown", "ddlReportItem_SettingDropDown", NewTicketSources.ToUpperInvariant());
+                browser.Post("btnSave", "txtDisplayName_SettingText", new string('x', 300));
+                browser.Post("btnSave");
+                Assert.Equal("/Reports/frmCustomReport.aspx", browser.Path);
+                Assert.Contains("TipTextFailure", browser.Html);
+            }
+        }
+
         private string Value(string sql)
         {
             return Convert.ToString(site.Server.Scalar(sql));
@@ -386,6 +405,30 @@ namespace Site.Tests
                 Thread.Sleep(1000);
             }
             throw new Exception("No mail came to " + address);
+        }
+
+        /// <summary>
+        /// A broadcast message for the users, with no brand and a Who's On filter of no brand, is
+        /// saved with that filter and without a brand.
+        /// </summary>
+        [Fact]
+        public void ABroadcastMessageForUsersOfNoBrandIsSaved()
+        {
+            using (var admin = site.SignIn("admin", SiteFixture.AdminPassword))
+            {
+                admin.Get("/Settings/frmWhosOnFilters.aspx");
+                admin.Post("btnNewFilter");
+                admin.Post("btnSave", "txtFilterName_SettingText", "Visitors " + unique, "chkFilterEnabled_SettingCheck", "on");
+                string filter = Value("SELECT FilterID FROM st_WhosOnFilter WHERE FilterName = 'Visitors " + unique + "'");
+
+                admin.Get("/Settings/frmBroadcastMessages.aspx");
+                admin.Post("btnNew");
+                admin.Post("ddlRecipients_SettingDropDown", "ddlRecipients_SettingDropDown", "users");
+                admin.Post("btnSave", "txtName_SettingText", "Welcome " + unique, "txtMessage_SettingText", "Hello " + unique, "ddlFilter_SettingDropDown", filter);
+                Assert.Equal("/Settings/frmBroadcastMessages.aspx", admin.Path);
+                Assert.Equal(filter, Value("SELECT WhosOnFilterID FROM st_BroadcastMessages WHERE Name = 'Welcome " + unique + "'"));
+                Assert.Equal("", Value("SELECT BrandID FROM st_BroadcastMessages WHERE Name = 'Welcome " + unique + "'"));
+            }
         }
     }
 }

@@ -231,6 +231,39 @@ namespace Site.Tests
             Assert.Contains("Default Knowledge Base Article", client.GetAsync("KB/c1/Some-Category-p2.aspx").Result.Content.ReadAsStringAsync().Result);
         }
 
+        /// <summary>
+        /// A plain-text message added to a ticket keeps its text, and status -1 keeps the ticket's
+        /// status while the other properties are set.
+        /// </summary>
+        [Fact]
+        public void APlainTextMessageKeepsItsTextAndStatusMinusOneKeepsTheStatus()
+        {
+            string subject = "Plain " + Guid.NewGuid().ToString("N");
+            string number = TicketWithReply(subject);
+            Assert.Equal("Our reply", site.Server.Scalar("SELECT m.BodyText FROM st_TicketMessages m JOIN st_Tickets t ON t.TicketID = m.TicketID WHERE t.TicketNumber = '" + number + "' AND m.BodyHtml = 'Our reply'"));
+
+            Assert.Equal("0", Field(Soap("Services/svcTickets.asmx", TicketsNs, "SetTicketProperties", "agentUsername", "admin", "agentPassword", SiteFixture.AdminPassword,
+                "ticketNumber", number, "ticketPropertyValues", new[] { "TicketStatusID=-1", "Subject=Renamed " + subject }), "ResultCode"));
+            Assert.Equal("1|Renamed " + subject, site.Server.Scalar("SELECT CONCAT(TicketStatusID, '|', Subject) FROM st_Tickets WHERE TicketNumber = '" + number + "'"));
+        }
+
+        /// <summary>A private article in a public folder is listed only when private items are asked for.</summary>
+        [Fact]
+        public void APrivateArticleIsListedOnlyWithIncludePrivate()
+        {
+            const string kbNs = "http://www.vendor.example/Products/BridaNix/Services/svcKB";
+            site.Server.Scalar("UPDATE st_KbArticles SET IsPrivate = 1 WHERE Subject = 'Default Knowledge Base Article'");
+            try
+            {
+                Assert.DoesNotContain("Default Knowledge Base Article", Soap("Services/svcKB.asmx", kbNs, "GetArticles", "adminUsername", "admin", "adminPassword", SiteFixture.AdminPassword, "folderID", 0, "includePrivate", false).Value);
+                Assert.Contains("Default Knowledge Base Article", Soap("Services/svcKB.asmx", kbNs, "GetArticles", "adminUsername", "admin", "adminPassword", SiteFixture.AdminPassword, "folderID", 0, "includePrivate", true).Value);
+            }
+            finally
+            {
+                site.Server.Scalar("UPDATE st_KbArticles SET IsPrivate = 0 WHERE Subject = 'Default Knowledge Base Article'");
+            }
+        }
+
         private string TicketWithReply(string subject)
         {
             string number = Field(Soap("Services/svcTickets.asmx", TicketsNs, "CreateTicket", "agentUsername", "admin", "agentPassword", SiteFixture.AdminPassword,

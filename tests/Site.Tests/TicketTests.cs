@@ -385,6 +385,79 @@ namespace Site.Tests
         }
 
         /// <summary>
+        /// A linked ticket's attachment shows once on the primary ticket, however many messages the
+        /// linked ticket has.
+        /// </summary>
+        [Fact]
+        public void ALinkedTicketsAttachmentShowsOnce()
+        {
+            using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                int primary = NewTicket(browser, Unique("Primary"), "Send and Mark as Open");
+                int secondary = NewTicket(browser, Unique("Secondary"), "Send and Mark as Open");
+                browser.Get("/Tickets/frmTicket.aspx?ticketid=" + secondary + "&popup=true");
+                browser.Scripted = true;
+                browser.Post("ReplyIcon");
+                var send = Regex.Match(browser.Html, "__doPostBack\\(&#39;([^&]*)&#39;,&#39;([^&]*)&#39;\\)\">Send</a>");
+                browser.PostFile(send.Groups[1].Value, "FileUpload1", "linked.txt", "Linked", "__EVENTARGUMENT", send.Groups[2].Value, Body(browser), "See the file");
+                Assert.Contains("window.close();", browser.Html);
+
+                browser.Get("/Tickets/frmTicket.aspx?ticketid=" + primary + "&popup=true");
+                browser.Post("btnAttachChat", "txtChatNumber", Number(secondary));
+                browser.Get("/Tickets/frmTicket.aspx?ticketid=" + primary + "&popup=true");
+                Assert.Single(Regex.Matches(browser.Html, ">linked.txt<").Cast<Match>());
+            }
+        }
+
+        /// <summary>The details tab of a ticket purged while its page is open shows no details, and no error.</summary>
+        [Fact]
+        public void TheDetailsOfAPurgedTicketOpenEmpty()
+        {
+            using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                int id = NewTicket(browser, Unique("Purged"), "Send and Mark as Open");
+                browser.Get("/Tickets/frmTicket.aspx?ticketid=" + id + "&popup=true");
+                using (var admin = site.SignIn("admin", SiteFixture.AdminPassword))
+                    Confirm(admin, "ticketpurge", id);
+                Assert.Null(site.Server.Scalar("SELECT TicketID FROM st_Tickets WHERE TicketID = " + id));
+
+                browser.Post("TicketDetailsLinkButton");
+                Assert.Contains("LoadedDetails=true", browser.Html);
+                Assert.DoesNotContain("Started By", browser.Html);
+            }
+        }
+
+        /// <summary>
+        /// Linked tickets' conflicting custom data is resolved in its pop-up, where a field of a type
+        /// the pop-up shows no input for is left out.
+        /// </summary>
+        [Fact]
+        public void ConflictingCustomDataIsResolvedBesideAFieldItCannotShow()
+        {
+            string date = Unique("Date");
+            using (var admin = site.SignIn("admin", SiteFixture.AdminPassword))
+            {
+                admin.Get("/Settings/CustomFields/frmFieldDefinition.aspx");
+                admin.Post("SaveIcon", "txtFieldID_SettingText", date, "ddlDataType_SettingDropDown", "6");
+                Assert.Equal("/Settings/CustomFields/frmFieldDefinitions.aspx", admin.Path);
+            }
+            object dateField = site.Server.Scalar("SELECT CustomFieldID FROM st_CustomDataFields WHERE DisplayName = '" + date + "'");
+            using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                int primary = NewTicket(browser, Unique("Primary"), "Send and Mark as Open");
+                int secondary = NewTicket(browser, Unique("Secondary"), "Send and Mark as Open");
+                foreach (int ticket in new[] { primary, secondary })
+                    site.Server.Scalar("INSERT INTO st_CustomDataFieldsInTickets (TicketID, CustomFieldID, DataContent) VALUES (" + ticket + ", 1, 'Name " + ticket + "'), ("
+                        + ticket + ", " + dateField + ", '2020-01-0" + (ticket == primary ? 1 : 2) + "')");
+
+                browser.Get("/UserControls/Popups/frmCustomDataResolution.aspx?ticketid=" + primary + "&ticketid_Secondary=" + secondary);
+                var choice = Regex.Match(browser.Html, "<input[^>]*type=\"radio\"[^>]*name=\"([^\"]*)\"[^>]*value=\"([^\"]*secondary_1)\"");
+                browser.Post("btnSave", choice.Groups[1].Value, choice.Groups[2].Value);
+                Assert.Equal("Name " + secondary, site.Server.Scalar("SELECT DataContent FROM st_CustomDataFieldsInTickets WHERE TicketID = " + primary + " AND CustomFieldID = 1"));
+            }
+        }
+
+        /// <summary>
         /// Makes a ticket on the new ticket page in Support Level 1, assigned to the agent (or, with
         /// agent "", assigned automatically), sent with the Send menu item given.
         /// </summary>
@@ -469,6 +542,20 @@ namespace Site.Tests
         private static string Decode(string html)
         {
             return WebUtility.HtmlDecode(html);
+        }
+
+        /// <summary>
+        /// The bulk transfer pop-up opened when no checked tickets were stored in the session (it
+        /// expired, or the list was never posted) shows its form.
+        /// </summary>
+        [Fact]
+        public void TheBulkTransferPopupOpensWithoutAStoredList()
+        {
+            using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                browser.Get("/UserControls/Popups/frmTransferTicket.aspx?bulk=true");
+                Assert.Contains("ddlTransferToGroup", browser.Html);
+            }
         }
     }
 }
