@@ -398,12 +398,14 @@ namespace BridaNix.MRS.Reports
                     riContainer.reportItem.CustomReportID = customReport.CustomReportID;
                     riContainer.reportItem.Save();
                 }
-                catch {/* eat it*/}
+                catch { throw; }
             }
 
             public void LoadFromDatabase(int idCustomReport)
             {
                 customReport = CustomReportEntity.Get(idCustomReport);
+                if (customReport != null && customReport.UserID != UserHelper.ManagementUser.UserID)
+                    customReport = null;
                 if (customReport == null)
                     return;
 
