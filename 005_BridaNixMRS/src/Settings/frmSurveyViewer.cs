@@ -69,28 +69,10 @@ namespace BridaNix.MRS.Settings
         protected void BackIcon_Click(object sender, EventArgs e)
         {
             string target = Server.UrlDecode(backUrl);
-            if (!IsLocalUrl(target))
+            // Only a same-site target is followed, as for the main screen's redirect.
+            if (string.IsNullOrEmpty(target) || !EvbeDex.MasterPages.V5.Root.IsLocalUrl(target))
                 target = "~/Default.aspx";
             Response.Redirect(target);
-        }
-
-        // Returns true when the url points to a location within this site
-        private static bool IsLocalUrl(string url)
-        {
-            if (string.IsNullOrEmpty(url))
-                return false;
-            foreach (char c in url)
-            {
-                if (char.IsControl(c) || char.IsWhiteSpace(c))
-                    return false;
-            }
-            if (url.StartsWith("~/"))
-                url = url.Substring(1);
-            if (url.StartsWith("//") || url.StartsWith("/\\") || url.StartsWith("\\"))
-                return false;
-            int colon = url.IndexOf(':');
-            int stop = url.IndexOfAny(new[] { '/', '?', '#' });
-            return colon < 0 || (stop >= 0 && stop < colon);
         }
 
         // Page Load

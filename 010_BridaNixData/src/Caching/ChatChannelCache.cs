@@ -82,10 +82,8 @@ namespace BridaNix.Data.Caching
             // event on it; without one, every inactive channel is returned.
             if (userID != null)
             {
-                bool foundQueue;
                 foreach (ChatChannelEntity channel in allInactiveChannels)
                 {
-                    foundQueue = false;
                     // The event log is fetched once per channel, so this costs one lookup per
                     // inactive short-lived channel.
                     foreach (ChatChannelEventLogEntity chatEvent in ChatChannelEventLogEntity.GetByChatChannelID(channel.ChatChannelID))
@@ -95,16 +93,10 @@ namespace BridaNix.Data.Caching
                             if (chatEvent.UserIDTakingAction.Value.Equals(userID.Value) && chatEvent.EventTypeID == (int)EventTypeEntity.EventTypes.ChatChannel_Left)
                             {
                                 inactiveChannels.Add(channel);
-                                foundQueue = true;
                                 break;
                             }
                         }
                     }
-
-                    // The outer loop moves on to the next channel, so every matching channel
-                    // is returned for a given user.
-                    if (foundQueue)
-                        continue;
                 }
             }
             else
@@ -205,10 +197,6 @@ namespace BridaNix.Data.Caching
                         }
                     }
                 }
-
-                // Moves on to the next channel after a match, so the list holds every matching entry.
-                if ((agentID != null && userCondition && agentCondition) || (agentID == null && userCondition))
-                    continue;
             }
             
             return channelQuery;

@@ -158,7 +158,7 @@ namespace EvbeDex.MasterPages.V5
         /// <summary>
         /// Determines whether the url points to a page within this site (no scheme and no host).
         /// </summary>
-        private static bool IsLocalUrl(string url)
+        internal static bool IsLocalUrl(string url)
         {
             // Control characters such as tab or newline are rejected outright because browsers may
             // strip them and turn the text into a different URL.
