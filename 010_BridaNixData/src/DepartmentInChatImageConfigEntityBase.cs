@@ -206,7 +206,7 @@ new SqlParameter("@DepartmentID", DepartmentID)))
 			
 			SqlHelper.ExecuteNonQuery( DataLayerGenerator_Settings.DBSTRING, CommandType.Text, 
 
-			"update " + TableName + " set " +
+			"update " + TableName + " set [ChatImageConfigID] = @ChatImageConfigID" +
 			" where [ChatImageConfigID] = @ChatImageConfigID and [DepartmentID] = @DepartmentID", 
 new SqlParameter("@ChatImageConfigID", ChatImageConfigID),
 new SqlParameter("@DepartmentID", DepartmentID));
@@ -246,7 +246,7 @@ new SqlParameter("@DepartmentID", DepartmentID));
 				cn = new MySqlConnection( DataLayerGenerator_Settings.DBSTRING );
 				cn.Open();
 						
-				cmd = new MySqlCommand( "update "  + TableName + " set " +
+				cmd = new MySqlCommand( "update "  + TableName + " set ChatImageConfigID = @ChatImageConfigID" +
 			" where ChatImageConfigID = @ChatImageConfigID and DepartmentID = @DepartmentID", cn );
 						
 				cmd.CommandType = CommandType.Text;
