@@ -29,12 +29,13 @@ namespace BridaNix.Data
 		public static bool Exist(int departmentID, params Keys[] names)
 		{
 			// Any exception from the lookup of any key counts as "does not exist"; a lookup that
-			// returns null without throwing still counts as existing.
+			// returns null also counts as not existing.
 			try
 			{
 				foreach (Keys k in names)
 				{
-					DepartmentSettingEntityBase.Get(departmentID, k.ToString());
+					if (DepartmentSettingEntityBase.Get(departmentID, k.ToString()) == null)
+						return false;
 				}
 			}
 			catch
