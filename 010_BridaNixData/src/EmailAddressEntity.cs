@@ -28,7 +28,10 @@ namespace BridaNix.Data
                         toRet = new EmailAddressEntity{Address = address};
                         toRet.Save();
                     }
-                    catch { }
+                    catch
+                    {
+                        toRet = null;
+                    }
                 }
             }
             return toRet;
