@@ -568,6 +568,8 @@ namespace BridaNix.Data
             // The same parameter values serve both the count query and the row query, so both must
             // use only the names in where.
             List<SqlParameter> skipTakeParams = new List<SqlParameter>(parms);
+            if (String.IsNullOrEmpty(select))
+                select = "*";
             StringBuilder sb = new StringBuilder();
             sb.AppendFormat("select {1} from {0} ", from, select);
             if (!String.IsNullOrEmpty(where))
