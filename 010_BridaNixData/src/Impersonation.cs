@@ -81,7 +81,7 @@ namespace BridaNix.Data
             {
                 // domainmap only gains an entry after a successful impersonation, so a first-time
                 // account never matches here.
-                cachedCredentialSuccess = domainmap.TryGetValue(desiredCredentials, out credentialString);
+                lock (dictionaryLock) cachedCredentialSuccess = domainmap.TryGetValue(desiredCredentials, out credentialString);
 
                 // The slot holds the resolved Windows name (for example the WindowsIdentity.Name
                 // saved below), not the "Domain\User" key, so the comparison goes through
@@ -94,20 +94,22 @@ namespace BridaNix.Data
             IntPtr hNewToken;
 
             //Attempt to setup proper impersonation credentials
-            if (tokenDictionary.TryGetValue(desiredCredentials, out hNewToken))
+            bool haveCachedToken;
+            lock (dictionaryLock) haveCachedToken = tokenDictionary.TryGetValue(desiredCredentials, out hNewToken);
+            if (haveCachedToken)
             {
                 //Use the cached credentials in hope that reuse will work
-                if (DuplicateToken(tokenDictionary[desiredCredentials], 2, ref tokenDuplicate) != 0)
+                if (DuplicateToken(hNewToken, 2, ref tokenDuplicate) != 0)
                 {
                     tempWindowsIdentity = new WindowsIdentity(tokenDuplicate);
                     impersonationContext = tempWindowsIdentity.Impersonate();
-                    domainmap[desiredCredentials] = tempWindowsIdentity.Name;   //Save the name to our map for cached lookups
+                    lock (dictionaryLock) domainmap[desiredCredentials] = tempWindowsIdentity.Name;   //Save the name to our map for cached lookups
 
                     if (impersonationContext != null)
                     {
                         // The slot is set only when impersonation succeeds, so it always names the
                         // account this thread currently runs as.
-                        Thread.SetData(previousImpersonation, domainmap[desiredCredentials]);  //Store the credentials that the context should be.
+                        Thread.SetData(previousImpersonation, tempWindowsIdentity.Name);  //Store the credentials that the context should be.
                     }
 
                     return (impersonationContext != null);
@@ -119,7 +121,7 @@ namespace BridaNix.Data
                 if (LogonUser(Username, Domain, Password, LOGON32_LOGON_INTERACTIVE, LOGON32_PROVIDER_DEFAULT, ref token) != 0)
                 {
                     //Cache the token into the dictionary for future reuse (since this is the first time we've seen this user account)
-                    tokenDictionary[desiredCredentials] = token;
+                    lock (dictionaryLock) tokenDictionary[desiredCredentials] = token;
                     // Level 2 is SecurityImpersonation. Windows needs an impersonation token for
                     // WindowsIdentity.Impersonate, and this duplicate is the only handle
                     // EndImpersonate closes.
@@ -127,11 +129,11 @@ namespace BridaNix.Data
                     {
                         tempWindowsIdentity = new WindowsIdentity(tokenDuplicate);
                         impersonationContext = tempWindowsIdentity.Impersonate();
-                        domainmap[desiredCredentials] = tempWindowsIdentity.Name;   //Save the name to our map for cached lookups
+                        lock (dictionaryLock) domainmap[desiredCredentials] = tempWindowsIdentity.Name;   //Save the name to our map for cached lookups
 
                         if (impersonationContext != null)
                         {
-                            Thread.SetData(previousImpersonation, domainmap[desiredCredentials]);  //Store the credentials that the context should be.
+                            Thread.SetData(previousImpersonation, tempWindowsIdentity.Name);  //Store the credentials that the context should be.
                         }
 
                         return (impersonationContext != null);
@@ -179,6 +181,7 @@ namespace BridaNix.Data
         private bool disposed = false;
         private static Dictionary<string, IntPtr> tokenDictionary = new Dictionary<string, IntPtr>();
         private static Dictionary<string, string> domainmap = new Dictionary<string, string>();
+        private static readonly object dictionaryLock = new object();
         private WindowsIdentity tempWindowsIdentity;
 
         #endregion
