@@ -102,8 +102,10 @@ namespace BridaNix.Data
 
             List<KbArticleEntity> articles = GetChildren(kbParentID);
             // KbArticleEntity.Get may return null for an ID with no article, and that null is
-            // added to the list.
-            articles.Add(KbArticleEntity.Get(kbParentID));
+            // not added to the list.
+            KbArticleEntity parentArticle = KbArticleEntity.Get(kbParentID);
+            if (parentArticle != null)
+                articles.Add(parentArticle);
             //Filter out this kb id if requested - OrderBy Subject
             var toReturn = (from r in articles
                     where !excludeSelf || r.KbArticleID != KbArticleID
