@@ -90,11 +90,7 @@ namespace BridaNix.Data
 		/// </summary>
 		public static void Delete(int id)
 		{
-			try
-			{
-				LanguageEntityBase.Delete(id);
-			}
-			catch {}
+			LanguageEntityBase.Delete(id);
 			
 			Caching.LanguageCache.Clear();
 		}
