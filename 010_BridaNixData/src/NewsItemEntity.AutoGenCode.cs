@@ -289,7 +289,7 @@ namespace BridaNix.Data
 				@"select ni.* from {0} ni
 					left outer join {1} nib on ni.newsitemid = nib.newsitemid
 					left outer join {2} b on nib.brandid = b.brandid
-					where b.BrandID = @brandId",
+					where b.BrandID = @brandId and ni.DisplayInAllBrands = 0",
 				NewsItemEntityBase.TableName, NewsItemBrandEntityBase.TableName, BrandEntityBase.TableName);
 			List<NewsItemEntity> returnList = NewsItemEntityBase.GetListFromQuery(query, new SqlParameter("@brandId", brand.BrandID));
 			return returnList;
