@@ -102,9 +102,8 @@ namespace BridaNix.Data
 				{
 					try
 					{
-						// IsChatCommentField is not copied onto the entity here, so the Chat
-						// Comment Body row is saved without that flag set.
-						var et = new SearchFieldEntity {SearchFieldID = td.SearchFieldID, DisplayName = td.DisplayName, EnglishName = td.EnglishName, isKBField = td.IsKBField, isTicketField = td.IsTicketField, isTicketCommentField = td.IsTicketCommentField, isChatField = td.IsChatField};
+						// Every record-kind flag, including IsChatCommentField, is copied onto the entity.
+						var et = new SearchFieldEntity {SearchFieldID = td.SearchFieldID, DisplayName = td.DisplayName, EnglishName = td.EnglishName, isKBField = td.IsKBField, isTicketField = td.IsTicketField, isTicketCommentField = td.IsTicketCommentField, isChatField = td.IsChatField, isChatCommentField = td.IsChatCommentField};
 						et.Save();
 					}
 					catch
