@@ -31,6 +31,8 @@ namespace BridaNix.Data
 
         public static void DeleteForChatIDs(List<int> chatIDs)
         {
+            if (chatIDs.Count == 0)
+                return;
             // The ids are ints formatted into the text, so the statement holds only digits and
             // commas.
             DataLayerShortcut.ExecuteNonQuery(string.Format("delete from " + TableName + " where ChatID in ({0})", GetSet(chatIDs)));
@@ -38,6 +40,8 @@ namespace BridaNix.Data
 
         public static void SetChatsToIndexed(List<int> chatIDs)
         {
+            if (chatIDs.Count == 0)
+                return;
             // Writes to the chat table rather than the token table, marking those chats as
             // indexed.
             DataLayerShortcut.ExecuteNonQuery(string.Format("update " + ChatEntityBase.TableName + " set IsIndexed = 1 where ChatID in ({0})", GetSet(chatIDs)));
