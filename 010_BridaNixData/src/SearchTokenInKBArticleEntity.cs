@@ -32,6 +32,8 @@ namespace BridaNix.Data
 
 			// An empty list produces "in ()", which is not valid SQL. Ids are ints, so they are
 			// formatted into the text directly.
+			if (ids.Count == 0)
+				return;
 			DataLayerShortcut.ExecuteNonQuery(string.Format("delete from " + TableName + " where ArticleID in ({0})", GetSet(ids)), parms);
 		}
 
@@ -40,6 +42,8 @@ namespace BridaNix.Data
 			SqlParameter[] parms = new SqlParameter[] { };
 			// This updates the KB article table, not this entity's table; the id list is rendered
 			// the same way as in the delete above.
+			if (ids.Count == 0)
+				return;
 			DataLayerShortcut.ExecuteNonQuery(string.Format("update " + KbArticleEntityBase.TableName + " set IsIndexed=1 where KbArticleID in ({0})", GetSet(ids)), parms);
 		}
 	}
