@@ -134,7 +134,7 @@ namespace BridaNix.Data.SpecialQueries
 				if (myDepartments.Count == 0)
 				{
 					//No departments defined.  This means this is a personal account
-					sbWhere.AppendFormat(" and C.UserID = @UserIDMe");
+					sbWhere.AppendFormat(" and (C.UserID = @UserIDMe or C.UserID is null)");
 					parms.Add(new SqlParameter("@UserIDMe", userAsking.UserID));
 				}
 				else
@@ -147,16 +147,15 @@ namespace BridaNix.Data.SpecialQueries
 						if (sbMyDepartments.Length > 0) sbMyDepartments.Append(",");
 						sbMyDepartments.Append(dept.DepartmentID.ToString());
 					}
-					sbWhere.AppendFormat(" and (C.UserID = @UserIDMe or C.DepartmentID in ({0}))", sbMyDepartments);
+					sbWhere.AppendFormat(" and (C.UserID = @UserIDMe or C.DepartmentID in ({0}) or C.UserID is null)", sbMyDepartments);
 					parms.Add(new SqlParameter("@UserIDMe", userAsking.UserID));
 				}
 			}
 
-			// Replies with no owning user are appended with OR after all the other conditions.
-			sbWhere.AppendFormat(" or C.UserID is null");
+			// Replies with no owning user pass the department restriction above but still meet
+			// every other filter.
 
-			// Drops the first four characters, the leading " and" (or " or" followed by a space
-			// when no filter was added).
+			// Drops the first four characters, the leading " and".
 			if (sbWhere.Length > 4)
 			{
 				sbWhere.Remove(0, 4);
