@@ -274,13 +274,13 @@ namespace BridaNix.Data.SpecialQueries
 				left join {1} VL on KB.KbArticleID = VL.KbArticleID and VL.DateClickUTC >= @dtstart and VL.DateClickUTC < @dtend
                 left join {2} KBAB on KB.KbArticleID = KBAB.KbArticleID
 				where ({3} KB.IsDeleted = 0
-					and KB.KbCategoryID in ({4})) and (KBAB.BrandID = {5} or KB.DisplayInAllBrands = 1) {6}
+					and KB.KbCategoryID in ({4}) and KB.KbCategoryID in ({7})) and (KBAB.BrandID = {5} or KB.DisplayInAllBrands = 1) {6}
 				group by KB.KbArticleID, 
 						KB.KbCategoryID, 
 						KB.Subject, 
 						KB.DateCreatedUTC, 
 						KB.DateModifiedUTC 
-				order by viewsDuringPeriod desc, KB.DateCreatedUTC desc", KbArticleEntityBase.TableName, KbViewLogEntityBase.TableName, KbArticleBrandEntityBase.TableName, includePrivateFilter, filterCat, brandId, languageFilter), maxResults);
+				order by viewsDuringPeriod desc, KB.DateCreatedUTC desc", KbArticleEntityBase.TableName, KbViewLogEntityBase.TableName, KbArticleBrandEntityBase.TableName, includePrivateFilter, filterCat, brandId, languageFilter, visFilterCat), maxResults);
 
             List<KBViewResultsSummaryData> returnList = new List<KBViewResultsSummaryData>();
 
