@@ -285,6 +285,8 @@ namespace BridaNix.Data.SpecialQueries
                     TSub.IdleStartTimeUTC, TSub.ReplyCountIn, TSub.ReplyCountOut, TSub.UserID, TSub.GroupID, 
                     TSub.DepartmentID, ST.SearchTokenID, ST.SearchFieldID, ST.TokenCount from {0} as TSub ", TicketEntity.TableName);
             sbTable.AppendFormat("left join {0} as ST on TSub.TicketID = ST.TicketID ", joinTable);
+            if (inputs.BrandID.HasValue)
+                sbTable.AppendFormat("inner join {0} D on D.DepartmentID = TSub.DepartmentID ", DepartmentEntity.TableName);
 
             sbTable.Append("where");
             StringBuilder sbFilter = new StringBuilder();
@@ -372,7 +374,7 @@ namespace BridaNix.Data.SpecialQueries
 
 
             // This clause always uses the alias D, whatever tableAlias is, so it depends on the
-            // department join that AdvancedSearch adds whenever BrandID is set.
+            // department join that AdvancedSearch and GetSubTicketTable add whenever BrandID is set.
             if (inputs.BrandID.HasValue)
                 reqList.AppendFormat(" and D.BrandID = @brandId ");
 
@@ -452,7 +454,7 @@ namespace BridaNix.Data.SpecialQueries
                 parameters.Add(new SqlParameter("@IsActive", inputs.IsActive.Value));
 
 
-            if (query.ContainsInvariant("@qid"))
+            if (query.ContainsInvariant("@qid") && !parameters.Any(p => p.ParameterName == "@qid"))
                 parameters.Add(new SqlParameter("@qid", UserEntity.User_Queue));
 
             if (query.ContainsInvariant("@brandid"))
