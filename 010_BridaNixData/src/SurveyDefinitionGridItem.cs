@@ -41,7 +41,7 @@ namespace BridaNix.Data
         {
             // Only letters, digits, underscore, dot, square brackets, comma and space pass.
             // Anything else makes the sort fall back to SurveyName.
-            if (orderBy != null && !Regex.IsMatch(orderBy, @"^[A-Za-z0-9_\.\[\], ]*$"))
+            if (orderBy == null || !Regex.IsMatch(orderBy, @"^[A-Za-z0-9_\.\[\], ]*$"))
                 orderBy = "SurveyName";
 
             // The grid's column names are aliases, so they are swapped for the same expressions
