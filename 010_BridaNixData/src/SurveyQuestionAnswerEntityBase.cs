@@ -854,6 +854,8 @@ namespace BridaNix.Data
 
         public static List<SurveyQuestionAnswerEntity> GetBySurveyQuestionID(int? SurveyQuestionID_In)
         {
+            if (SurveyQuestionID_In == null)
+                return GetListFromQuery("select * from " + TableName + " where SurveyQuestionID is null");
             return GetListFromQuery("select * from " + TableName + " where SurveyQuestionID = @id", new SqlParameter("@id", SurveyQuestionID_In));
         }
         public static List<SurveyQuestionAnswerEntity> GetBySurveyQuestionID(int? SurveyQuestionID_In, string orderBy)
