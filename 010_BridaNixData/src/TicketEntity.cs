@@ -553,9 +553,11 @@ namespace BridaNix.Data
             ticketIDs, sql );
             foreach (int id in ticketIDs)
             {
+                TicketLinkEntity.DeleteAllForTicket(id);
                 TicketCountCache.Instance.RemoveTicket(id);
                 TicketAttachmentEntity.DeleteByTicketID(id);
                 TicketEventLogEntity.DeleteByTicketID(id);
+                TicketCommentEntity.DeleteByTicketID(id);
                 TicketEntity.Delete(id);
             }
         }
