@@ -312,9 +312,10 @@ Original Message:
             if (text == null)
                 text = String.Empty;
             // Line endings are first made '\n'. A double break then becomes "<p>" and a single one
-            // "<br />"; for example "a\n\nb\nc" becomes "a<p>b<br />c". Nothing else is
-            // HTML-encoded here.
-            text = text.Trim().Replace("\r\n", "\n").Replace("\r", "\n").Replace("\n\n", "<p>").Replace("\n", "<br />");
+            // "<br />"; for example "a\n\nb\nc" becomes "a<p>b<br />c". The text is
+            // HTML-encoded before the line breaks are converted; it is decoded first, since the
+            // web forms store it already encoded and mail stores it as it came.
+            text = System.Net.WebUtility.HtmlEncode(System.Net.WebUtility.HtmlDecode(text.Trim())).Replace("\r\n", "\n").Replace("\r", "\n").Replace("\n\n", "<p>").Replace("\n", "<br />");
             return text;
         }
 
