@@ -85,8 +85,8 @@ namespace BridaNix.Data
         public const string DefaultWhosOnColumns = "resolvedhostroot,sessionstart,pagecount,duration,idle,country,browser,invitestatus,currentpagetitle";
 
         /// <summary>
-        /// Returns false if any lookup throws, and true for an empty names array; a lookup that
-        /// returns null without throwing still counts as existing.
+        /// Returns false if any lookup throws or finds no stored setting, and true for an empty
+        /// names array.
         /// </summary>
         public static bool Exist(int userID, params Keys[] names)
         {
@@ -94,7 +94,8 @@ namespace BridaNix.Data
             {
                 foreach (Keys key in names)
                 {
-                    UserSettingEntityBase.Get(userID, key.ToString());
+                    if (UserSettingEntityBase.Get(userID, key.ToString()) == null)
+                        return false;
                 }
             }
             catch
