@@ -324,7 +324,7 @@ namespace BridaNix.Data
 						cmd.ExecuteNonQuery();
 						// The generated key comes from the command's InsertId after the insert,
 						// not from a returned row as on SQL Server.
-						UserTrackingCookieID = Convert.ToInt32(cmd.InsertId);
+						UserTrackingCookieID = Convert.ToInt64(cmd.InsertId);
 					}
 					IsNewRow = false;
 				}
