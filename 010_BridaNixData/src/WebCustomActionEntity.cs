@@ -46,16 +46,15 @@ namespace BridaNix.Data
         }
 
         /// <summary>
-        /// Returns actions linked to this brand plus all actions flagged for every brand. An action
-        /// both flagged and linked to several brands comes back once per link row, since the outer
-        /// joins are not deduplicated.
+        /// Returns actions linked to this brand plus all actions flagged for every brand. Only link
+        /// rows for this brand are joined, so an action linked to several brands comes back once.
         /// </summary>
         public static List<WebCustomActionEntity> GetBrandedCustomActions(BrandEntity brand)
         {
             // The where clause on b.BrandID turns the left join into an inner match for the brand
             // branch; the DisplayInAllBrands branch keeps actions with no link rows at all.
             string query = string.Format(@"select wca.* from {0} wca 
-					left outer join {1} wcab on wca.webcustomactionid = wcab.webcustomactionid
+					left outer join {1} wcab on wca.webcustomactionid = wcab.webcustomactionid and wcab.brandid = @brandId
 					left outer join {2} b on wcab.brandid = b.brandid
 					where b.BrandID = @brandId or wca.DisplayInAllBrands = 1
 					order by wca.DisplayOrder, wca.Title",
