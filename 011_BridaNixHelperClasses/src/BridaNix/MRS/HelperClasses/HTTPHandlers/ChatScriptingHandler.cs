@@ -161,12 +161,13 @@ namespace BridaNix.MRS.HelperClasses.HTTPHandlers
         {
             // We encode the unique HTTP address upon caching to ensure that HTTPS vs. non
             // and domain changes will result in appropriate links
-            string cacheKey = String.Format("BridaNix.MRS.HelperClasses.HTTPHandlers.ChatScriptingHandler_I{3}_C{0}_R{1}_{2}_{4}",
+            string cacheKey = String.Format("BridaNix.MRS.HelperClasses.HTTPHandlers.ChatScriptingHandler_I{3}_C{0}_R{1}_{2}_{4}_T{5}",
                 config, 
                 refresh, 
                 context.Request.IsSecureConnection, 
                 ChatScriptingHandler.InstanceID,
-                context.Request.Url.Host + ":" + context.Request.Url.Port);
+                context.Request.Url.Host + ":" + context.Request.Url.Port,
+                refresh == 0 && IsNewTicketAvailable());
 
             // Do our initial check
             byte[] cachedContent = HttpRuntime.Cache[cacheKey] as byte[];
@@ -427,7 +428,7 @@ namespace BridaNix.MRS.HelperClasses.HTTPHandlers
         {
             bool hasTicketPermission = (UserHelper.PortalUser.HasPermissionType(GlobalSettings.Settings.DB_WebSupportNewTicketRestriction));
             // Both the permission and at least one department open to submission are required;
-            // this depends on the current visitor, yet its result is cached and shared.
+            // this depends on the current visitor, so its result is part of the script's cache key.
             return (hasTicketPermission && DepartmentUtilities.GetDeptsForUserTicketSubmission(UserHelper.PortalUser, BrandCache.GetCurrentBrandFromContext(System.Web.HttpContext.Current).BrandID).Count > 0);
         }
 
