@@ -331,12 +331,12 @@ namespace BridaNix.MRS.HelperClasses.HTTPHandlers
         }
 
         /// <summary>
-        /// Lets clients and proxies keep the response for 60 minutes, longer than the five-minute
+        /// Lets clients keep the response for 60 minutes, longer than the five-minute
         /// server cache.
         /// </summary>
         public override void SetResponseCachePolicy(HttpCachePolicy cache)
         {
-            cache.SetCacheability(HttpCacheability.Public);
+            cache.SetCacheability(HttpCacheability.Private);
             cache.SetExpires(DateTime.UtcNow.AddMinutes(60));
         }
     }
