@@ -204,6 +204,8 @@ namespace BridaNix.MRS.HelperClasses
 				userName = String.Format("{0} ({1})", user.UserName, user.DisplayName);
 
 
+			string errorKey = ErrorText;
+
 			//Added time to logged exceptions
 			ErrorText = String.Format("[{0}]\r\nAgent: {1}\r\n\r\n{2}\r\n\r\n", DateTime.Now.ToString("yyyy-MM-dd h:mm:ss tt", System.Globalization.DateTimeFormatInfo.InvariantInfo), userName, ErrorText);
 
@@ -238,7 +240,7 @@ namespace BridaNix.MRS.HelperClasses
 
 				lock (htExceptions.SyncRoot)
 				{
-					lastReported = htExceptions[ErrorText];
+					lastReported = htExceptions[errorKey];
 				}
 
 				if (lastReported != null)
@@ -272,7 +274,7 @@ namespace BridaNix.MRS.HelperClasses
 
 			lock (htExceptions.SyncRoot)
 			{
-				htExceptions[ErrorText] = DateTime.UtcNow;
+				htExceptions[errorKey] = DateTime.UtcNow;
 				htExceptions[string.Empty] = DateTime.UtcNow;
 			}
 
