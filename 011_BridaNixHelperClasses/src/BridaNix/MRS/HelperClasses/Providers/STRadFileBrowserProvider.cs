@@ -89,8 +89,8 @@ namespace BridaNix.MRS.HelperClasses.Providers {
 				return itemUrl; //we have a normal path, no virtual one
 
 			// GetItemUrl of an empty string is just the "...?radfile=" prefix, so this strips the
-			// prefix and returns the query value as it stands.
-			return itemUrl.Substring(GetItemUrl(string.Empty).Length);
+			// prefix and returns the URL-decoded query value.
+			return HttpUtility.UrlDecode(itemUrl.Substring(GetItemUrl(string.Empty).Length));
 		}
 
 		private static string GetName(string path) {
