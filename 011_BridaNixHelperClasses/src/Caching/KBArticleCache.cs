@@ -99,9 +99,8 @@ namespace BridaNix.HelperClasses.Caching
                     categoryIDsString.AppendFormat("{0}-", catID);
 
                 // Placeholders {3} and {4} are given in swapped order, so the category string
-                // comes before the language. includeAllLanguages is left out of the key, so calls
-                // that differ only in that flag share one entry.
-                string key = string.Format("KBArticlesCache.FetchRecentArticles.{0}.{1}.{2}.{4}.{3}", rows, includePrivateArticles, brand.BrandID, lID, categoryIDsString);
+                // comes before the language. includeAllLanguages is the last part of the key.
+                string key = string.Format("KBArticlesCache.FetchRecentArticles.{0}.{1}.{2}.{4}.{3}.{5}", rows, includePrivateArticles, brand.BrandID, lID, categoryIDsString, includeAllLanguages);
                 // Callers get the cached list instance itself, so any change they make to it is
                 // seen by later callers until the entry expires.
                 retVal = HttpRuntime.Cache[key] as List<KBArticleCache>;
@@ -205,7 +204,10 @@ namespace BridaNix.HelperClasses.Caching
 
                     // A non-zero language also matches articles with no language; language 0
                     // matches only articles with no language.
-                    whereClause.Append(languageId != 0 ? " and (LanguageID=" + languageId + " or LanguageID is null) " : " and (LanguageID is null) ");
+                    if (!includeAllLanguages)
+                    {
+                        whereClause.Append(languageId != 0 ? " and (LanguageID=" + languageId + " or LanguageID is null) " : " and (LanguageID is null) ");
+                    }
                     whereClause.AppendFormat(" and KbCategoryID in ({0}) ", sb);
 
                     // The left joins keep articles that have no brand link, and DisplayInAllBrands

@@ -45,8 +45,8 @@ namespace BridaNix.MRS.Main.WebParts
 			RightHeaderText = BridaNix.Data.Strings.Main.WebParts.KBRecentlyAddedArticles.DateAdded;
 			List<int> visibleCategories = KBCategoryCache.GetVisibleCategories(null, true);
 			int currentLanguageId = LanguageHelper.GetLanguageId(Translation.CurrentTranslation.UICultureName);
-			// Fetches at most five articles, limited to the current brand, visible categories and
-			// the UI language.
+			// Fetches at most five articles, limited to the current brand and visible categories,
+			// in every language.
 			RecentArticles = KBArticleCache.FetchRecentArticles(5, UserHelper.PortalUser.IsLocalAgent, CurrentBrandID, visibleCategories, currentLanguageId, true);
 		}
 
