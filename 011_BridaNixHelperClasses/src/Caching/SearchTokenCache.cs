@@ -36,13 +36,16 @@ namespace BridaNix.HelperClasses.Caching
 		public static void MultiGetNoAdd(Dictionary<string, int> items)
 		{
 			List<string> nonEntityStems = new List<string>();
-			foreach (string key in new List<string>(items.Keys))
+			lock(cache)
 			{
-				int tokenid;
-				if (cache.TryGetValue(key, out tokenid))
-					items[key] = tokenid;
-				else
-					nonEntityStems.Add(key);
+				foreach (string key in new List<string>(items.Keys))
+				{
+					int tokenid;
+					if (cache.TryGetValue(key, out tokenid))
+						items[key] = tokenid;
+					else
+						nonEntityStems.Add(key);
+				}
 			}
 
 			// Pull the rest of the stems down into the cache
@@ -63,9 +66,12 @@ namespace BridaNix.HelperClasses.Caching
 
 
 			// Add the fetched tokens to the cache
-			foreach (string stem in nonEntityStems)
+			lock(cache)
 			{
-				cache[stem] = items[stem];
+				foreach (string stem in nonEntityStems)
+				{
+					cache[stem] = items[stem];
+				}
 			}
 
 		}
@@ -77,7 +83,12 @@ namespace BridaNix.HelperClasses.Caching
 		public static int GetTokenIDFromStem(String stem, bool addIfNotPresent)
 		{
 			int searchTokenID;
-			if (cache.TryGetValue(stem, out searchTokenID))
+			bool found;
+			lock(cache)
+			{
+				found = cache.TryGetValue(stem, out searchTokenID);
+			}
+			if (found)
 			{
 				if (!(searchTokenID == 0 && addIfNotPresent))
 					return searchTokenID;
