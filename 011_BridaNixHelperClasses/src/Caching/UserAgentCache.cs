@@ -16,6 +16,7 @@ namespace BridaNix.HelperClasses.Caching
     public class UserAgentCache
     {
         private const int CACHE_SEC = 3600;
+        private static readonly object insertLock = new object();
 
         /// <summary>
         /// Linear scan of the cached list. Returns null when no record has the ID.
@@ -41,22 +42,26 @@ namespace BridaNix.HelperClasses.Caching
 
             string agentKey = UserAgentEntity.GetUserAgentInfoString(uai.browser, uai.browserversion, uai.platform, "", uai.isSpider, false);
 
-            UserAgentEntity ua = GetDictionary().GetValueOrDefault(agentKey);
-            if (ua == null)
+            UserAgentEntity ua;
+            lock (insertLock)
             {
-                ua = new UserAgentEntity();
-                ua.BrowserName = uai.browser;
-                ua.BrowserVersion = uai.browserversion;
-                ua.PlatformName = uai.platform;
-                // Platform version and the mobile flag are always blank and false here, the same
-                // "" and false used to build the key above.
-                ua.PlatformVersion = "";
-                ua.IsBot = uai.isSpider;
-                ua.IsMobileDevice = false;
-                ua.Save();
+                ua = GetDictionary().GetValueOrDefault(agentKey);
+                if (ua == null)
+                {
+                    ua = new UserAgentEntity();
+                    ua.BrowserName = uai.browser;
+                    ua.BrowserVersion = uai.browserversion;
+                    ua.PlatformName = uai.platform;
+                    // Platform version and the mobile flag are always blank and false here, the same
+                    // "" and false used to build the key above.
+                    ua.PlatformVersion = "";
+                    ua.IsBot = uai.isSpider;
+                    ua.IsMobileDevice = false;
+                    ua.Save();
 
-                GetDictionary()[agentKey] = ua;
-                GetList().Add(ua);
+                    GetDictionary()[agentKey] = ua;
+                    GetList().Add(ua);
+                }
             }
 
             return ua;
