@@ -146,6 +146,10 @@ namespace BridaNix.HelperClasses.Chat
                     }
                 }
             }
+            if (groupIDs.Count == 0)
+            {
+                return 0;
+            }
             return GetAvailableUserGroups(groupIDs.ToArray()).Count;
         }
     }
