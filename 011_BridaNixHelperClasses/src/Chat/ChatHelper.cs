@@ -58,7 +58,10 @@ namespace BridaNix.HelperClasses.Chat
 					{
 						var users = UserCache.GetByGroup(group.GroupID);
 						if (users.Count > 0)
+						{
 							targetUserID = users[0].UserID;
+							targetUser = UserEntity.Get(targetUserID);
+						}
 					}
 				}
 
@@ -321,7 +324,7 @@ namespace BridaNix.HelperClasses.Chat
 						agentEntity = UserCache.GetByUserID(chatEntry.UserID);
 
 					const string template = "<div class='chatLineAgent'>{2}<span class='chatLineName'>{0}</span>{3}: {1}</div>\r\n";
-					string agentDisplayName = HttpUtility.HtmlEncode(agentEntity.DisplayNameForChat);
+					string agentDisplayName = agentEntity != null ? HttpUtility.HtmlEncode(agentEntity.DisplayNameForChat) : string.Empty;
 					if (chatEntry.viewRestriction == ChatViewRestriction.Agent)
 					{
 						chatResults.CoChatHtml.AppendFormat(template, agentDisplayName, text, dateEntered, string.Empty);
