@@ -114,8 +114,8 @@ namespace BridaNix.HelperClasses.Chat
             if (userID == 0)
                 return false;
 
-            // Reads chatList without taking its lock, unlike the ChatSessions property.
-            foreach (ChatSession cs in chatList)
+            // Reads a snapshot taken under the lock by the ChatSessions property.
+            foreach (ChatSession cs in ChatSessions)
             {
                 if (cs.UserID == userID && cs.IsActive)
                     return true;
@@ -146,7 +146,7 @@ namespace BridaNix.HelperClasses.Chat
             if (userID == 0)
                 return retval;
 
-            foreach (ChatSession cs in chatList)
+            foreach (ChatSession cs in ChatSessions)
             {
                 if (cs.IsActive == false)
                     continue;
@@ -400,7 +400,10 @@ namespace BridaNix.HelperClasses.Chat
         /// </summary>
         public static ChatSession GetSessionByNumber(string chatNumber)
         {
-            return chatDict.GetValueOrDefault(chatNumber.ToUpperInvariant());
+            lock (chatDictLockObj)
+            {
+                return chatDict.GetValueOrDefault(chatNumber.ToUpperInvariant());
+            }
         }
 
         /// <summary>
@@ -619,9 +622,8 @@ namespace BridaNix.HelperClasses.Chat
         public static bool IsPrimaryAgentForChat(string chatNumber, int userid)
         {
             ChatSession chatSession = GetChatSession(chatNumber);
-            // This will throw if the chat number is not found, because the session is not checked
-            // for null.
-            return (userid == chatSession.UserID);
+            // Returns false if the chat number is not found.
+            return (chatSession != null && userid == chatSession.UserID);
         }
 
         /// <summary>
@@ -880,6 +882,7 @@ namespace BridaNix.HelperClasses.Chat
                 DoTicketAssignment();
 
                 if (GlobalSettings.Settings.DB_ChatAutoReassignEnabled ||
+                    GlobalSettings.Settings.DB_ChatAutoReassignInactiveEnabled ||
                     GlobalSettings.Settings.DB_ChatAutoReassignNoResponseEnabled)
                 {
                     DoChatAutoReassign();
