@@ -242,7 +242,7 @@ namespace BridaNix.HelperClasses.ChatChannels
 
         /// <summary>
         /// Returns false as soon as any row matches the user in the sense below, and true for an
-        /// empty list. A department or group row counts when the user is not a member. A row with
+        /// empty list. A department or group row counts when the user is a member. A row with
         /// no department or group counts when UserID is null or equals the user.
         /// </summary>
         private static bool CheckPermissionList(int userID, List<ChatChannelPermissionEntity> listToCheck)
@@ -254,14 +254,14 @@ namespace BridaNix.HelperClasses.ChatChannels
                 {
                     var departments = DepartmentCache.GetByUser(userID);
                     var matchedDepts = departments.Where(p => p.DepartmentID == perm.DepartmentID.Value);
-                    if (matchedDepts.Count() == 0)
+                    if (matchedDepts.Count() != 0)
                         isCheckGood = false;
                 }
                 else if (perm.GroupID != null)
                 {
                     var groups = GroupCache.GetByUser(userID);
                     var matchedGroups = groups.Where(p => p.GroupID == perm.GroupID.Value);
-                    if (matchedGroups.Count() == 0)
+                    if (matchedGroups.Count() != 0)
                         isCheckGood = false;
                 }
                 else if (perm.UserID == null || userID == perm.UserID.Value)
