@@ -26,7 +26,7 @@ namespace BridaNix.HelperClasses.CustomerData
         #region Static Variables
         /// <summary>
         /// Static and shared by every instance, so each distinct raw user-agent string stays cached
-        /// for the life of the process and is never cleared when the definitions reload.
+        /// until the definitions reload, when the cache is cleared.
         /// </summary>
         private static readonly Dictionary<string, UserAgentInfo> QuickList = new Dictionary<string, UserAgentInfo>();
         /// <summary>
@@ -95,9 +95,13 @@ namespace BridaNix.HelperClasses.CustomerData
                 if (this.UserListUpdateTime <= LastLoaded) {
                     return;
                 }
-                // Parsed entries are appended to the lists, which are never cleared first, so a
-                // reload of a changed file adds to the entries already held.
+                // The lists are cleared first, so a reload of a changed file replaces the entries
+                // already held.
                 string xdata = System.IO.File.ReadAllText(EvbeDex.Web.WebPath.PhysicalAppPath + @"App_Data\Config\UserAgentDef.xml");
+                this.Browsers.Clear();
+                this.Platforms.Clear();
+                this.Vendors.Clear();
+                this.Spiders.Clear();
                 MemoryStream fileStream = null;
                 XmlTextReader reader = null;
                 try
@@ -187,6 +191,10 @@ namespace BridaNix.HelperClasses.CustomerData
                 this.Vendors.Sort();
                 this.Spiders.Sort();
 
+                lock (QuickList) {
+                    QuickList.Clear();
+                }
+
                 // Set only after a parse that did not throw; if reading fails, the next call tries
                 // again.
                 this.LastLoaded = DateTime.Now;
@@ -267,15 +275,16 @@ namespace BridaNix.HelperClasses.CustomerData
                     return this.ua_Blank;
                 }
 
-                // Read outside the lock while other threads may write under it; Dictionary does
-                // not support this mix of reads and writes at the same time.
-                if (QuickList.TryGetValue(useragent, out info)) {
-                    return info;
-                } 
+                // Read under the same lock that guards writes to the dictionary.
+                lock (QuickList) {
+                    if (QuickList.TryGetValue(useragent, out info)) {
+                        return info;
+                    }
+                }
                 // Two threads that miss on the same string both run Lookup; the indexer lets the
                 // last result win instead of throwing on a duplicate key.
                 info = Lookup(useragent);
-                lock (this.locker) {
+                lock (QuickList) {
                     QuickList[useragent] = info;
                 }
             }
