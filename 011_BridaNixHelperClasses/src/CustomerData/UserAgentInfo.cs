@@ -138,6 +138,8 @@ namespace BridaNix.HelperClasses.CustomerData
 			uAgent.browserversion = browserversion;
 			uAgent.platform = platform;
 			uAgent.isSpider = isSpider;
+			uAgent._pattern = _pattern;
+			uAgent._rx = _rx;
 
 			return uAgent ;
 		}
