@@ -380,7 +380,9 @@ namespace BridaNix.HelperClasses.Email
         private static void HandleRegularMessage(string originalEmlFilename, MimePart primaryPart, PopUserData userdata, string fileName,  StringBuilder sbText, StringBuilder sbHtml, List<MimePart> attachments)
         {
 
-            var pop = PopAccountEntity.GetByDepartmentID(userdata.dept.DepartmentID)[0];
+            var pops = PopAccountEntity.GetByDepartmentID(userdata.dept.DepartmentID);
+            var spoolDirName = Path.GetFileName(Path.GetDirectoryName(originalEmlFilename));
+            var pop = pops.FirstOrDefault(p => string.Format("IN-{0}", p.PopAccountID) == spoolDirName) ?? pops[0];
 
 
             MessageInfo info = new MessageInfo();
