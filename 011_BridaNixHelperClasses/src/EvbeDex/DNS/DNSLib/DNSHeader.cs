@@ -88,7 +88,7 @@ namespace EvbeDex.DNS.DNSLib
 
 			//first part of flags
 				//QR	Opcode	AA	TC	RD
-			header.query = ((bytes[2] & qrMask) == qrMask);
+			header.query = ((bytes[2] & qrMask) != qrMask);
 			try
 			{
 				header.opcode = (DnsOpCode) (bytes[2] & opCodeMask);
