@@ -379,10 +379,10 @@ namespace EvbeDex.DNS.DNSLib
                 {
                     int index = answer.rDataIndex;
                     int address = GetInt(data, index);
-                    int protocol = Get16bitInt(data, index);
-                    index += 6;
-                    byte[] map = new byte[answer.rDataLength - 6];
-                    Array.Copy(data, index, map, 0, answer.rDataLength - 6);
+                    int protocol = (int)data[index + 4];
+                    index += 5;
+                    byte[] map = new byte[answer.rDataLength - 5];
+                    Array.Copy(data, index, map, 0, answer.rDataLength - 5);
                     wksRecords.Add(new WksRecord(address, protocol, map));
                 }
             }
