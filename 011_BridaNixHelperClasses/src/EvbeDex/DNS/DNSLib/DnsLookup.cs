@@ -90,6 +90,10 @@ namespace EvbeDex.DNS.DNSLib
 						connection.ReceiveFrom(receiveData, ref EPdnsServer);
 					}
 				}
+				finally
+				{
+					connection.Close();
+				}
 			}
 			catch //squelch
 			{
