@@ -68,7 +68,7 @@ namespace BridaNix.HelperClasses
         public static string filterEventHandlers(string text)
         {
             while (expEventHandler1.IsMatch(text))
-                text = expEventHandler1.Replace(text, "$1$6");
+                text = expEventHandler1.Replace(text, "$1$7");
             return text;
         } //filterEventHandlers
         /// <summary>
@@ -97,7 +97,7 @@ namespace BridaNix.HelperClasses
         private static readonly Regex expBehaviour1 =       new Regex("<PUBLIC([ ])*:([^<])*<([ ])*/PUBLIC([ ])*>", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled);
         private static readonly Regex expBehaviour2 =       new Regex("<PUBLIC([ ])*:([^<])*/([ ])*>", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled);
         private static readonly Regex expBehaviour3 =       new Regex("<PUBLIC([ ])*:([^<])*>", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled);
-        private static readonly Regex expEventHandler1 =    new Regex("(<([^>])*)\\son([^ |^=)*([ |=])*=([ |=])*([^ |^>])*(([^>])*>)", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled);
+        private static readonly Regex expEventHandler1 =    new Regex("(<([^>])*)\\son([^ |^=])*([ |=])*=([ |=])*([^ |^>])*(([^>])*>)", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled);
         private static readonly Regex expScript1 =          new Regex("<script([^<])*<([ ])*/([ ])*script([ ])*>", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled);
         private static readonly Regex expScript2 =          new Regex("<script([^<])*/([ ])*>", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled);
         private static readonly Regex expScript3 =          new Regex("<script([^<])*>", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Compiled);
