@@ -139,9 +139,9 @@ namespace BridaNix.HelperClasses.Languages
         public static bool DoesLanguageExist(string cultureName)
         {
             var allLanguages = LanguageCache.GetAll();
-            // Compares against LanguageName, not CultureName, with an ordinal case-sensitive
+            // Compares against CultureName with an ordinal case-sensitive
             // equality.
-            return allLanguages.Count > 0 && allLanguages.Any(language => language.LanguageName == cultureName);
+            return allLanguages.Count > 0 && allLanguages.Any(language => language.CultureName == cultureName);
         }
 
         /// <summary>
