@@ -44,6 +44,8 @@ namespace BridaNix.HelperClasses
         public RadTreeNodeTrack(string text, string value, string navigateUrl)
             : base(text, value, navigateUrl)
         {
+            if (navigateUrl != null)
+                NavigateUrl = navigateUrl;
         }
 
         /// <summary>
