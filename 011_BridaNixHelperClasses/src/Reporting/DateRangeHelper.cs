@@ -118,7 +118,7 @@ namespace BridaNix.HelperClasses.Reporting
                     while (DTEnd.DayOfWeek != DayOfWeek.Sunday)
                         DTEnd = DTEnd.AddDays(-1);
                     DTEnd = DTEnd.AddDays(-1);
-                    DTStart = DTEnd;
+                    DTStart = DTEnd.Date;
                     // Steps back from that Saturday to the Sunday that starts the previous week.
                     while (DTStart.DayOfWeek != DayOfWeek.Sunday)
                         DTStart = DTStart.AddDays(-1);
@@ -136,8 +136,8 @@ namespace BridaNix.HelperClasses.Reporting
                     {
                         DTStart = new DateTime(DTStart.Year, (DTStart.Month - 1), 1);
                     }
-                    // DTEnd is set at midnight of the last day of the previous month.
-                    DTEnd = new DateTime(DTStart.Year, DTStart.Month, DateTime.DaysInMonth(DTStart.Year, DTStart.Month));
+                    // DTEnd is set at the end of the last day of the previous month.
+                    DTEnd = new DateTime(DTStart.Year, DTStart.Month, DateTime.DaysInMonth(DTStart.Year, DTStart.Month)).AddDays(1).AddMilliseconds(-1);
                     break;
 
                 case "LASTQUARTER":
@@ -167,8 +167,8 @@ namespace BridaNix.HelperClasses.Reporting
                     DTStart = LocalDate;
                     DTEnd = LocalDate.AddMilliseconds(-1);
                     DTStart = new DateTime(DTStart.Year - 1, 01, 01);
-                    // DTEnd is set at midnight on December 31 of the previous year.
-                    DTEnd = new DateTime(DTStart.Year, 12, 31);
+                    // DTEnd is set at the end of December 31 of the previous year.
+                    DTEnd = new DateTime(DTStart.Year, 12, 31).AddDays(1).AddMilliseconds(-1);
                     break;
 
                 default:
