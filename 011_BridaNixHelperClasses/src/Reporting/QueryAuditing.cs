@@ -38,7 +38,7 @@ namespace BridaNix.HelperClasses.Reporting
         public static DataTable UserWebSessions(ReportConsoleEventArgs e, ReportQueryEventArgs args)
         {
             string type;
-            // Only "agent" adds the agent role filter to the join; any other value lists sessions
+            // Only "agent" adds the agent role filter to the role check; any other value lists sessions
             // for users in any role.
             args.DataReport.UsedDefinition.CustomVariables.TryGetValue("type", out type);
             if (string.IsNullOrEmpty(type)) type = "agent";
@@ -53,8 +53,8 @@ namespace BridaNix.HelperClasses.Reporting
             // Ordering by user and then newest start first is what lets the row callback merge
             // only against the previous row.
             string query = @"select WS.DateStartedUTC, WS.DateLastActionUTC, U.UserName, U.UserID from " + UserWebSessionEntity.TableName +
-                @" WS inner join " + UserEntity.TableName + @" U on WS.UserID = U.UserID inner join " + UserInRoleEntity.TableName + @" UIR on U.UserID = UIR.UserID " +
-                (type == "agent" ? " and UIR.RoleID = @rid " : "") + @" where DateLastActionUTC >= @dtStart and DateStartedUTC <= @dtEnd
+                @" WS inner join " + UserEntity.TableName + @" U on WS.UserID = U.UserID where exists (select 1 from " + UserInRoleEntity.TableName + @" UIR where UIR.UserID = U.UserID" +
+                (type == "agent" ? " and UIR.RoleID = @rid" : "") + @") and DateLastActionUTC >= @dtStart and DateStartedUTC <= @dtEnd
                 order by U.UserID, WS.DateStartedUTC desc";
             QueryRunner.ExecuteReader(UserWebSessions_Row, dataObj, query,
                 new SqlParameter("@rid", RoleEntity.Role_Agent),
@@ -305,8 +305,7 @@ namespace BridaNix.HelperClasses.Reporting
                 case "department": groupby = "DepartmentID"; break;
                 case "group": groupby = "DepartmentID,GroupID"; break;
                 case "user": groupby = "UserID"; break;
-                // "useringroup" selects the columns, but the key switch in CoverageTime_Row has no
-                // case for it, so every row falls under the empty key.
+                // "useringroup" keys rows by department, group and user in CoverageTime_Row.
                 case "useringroup": groupby = "DepartmentID,GroupID,UserID"; break;
             }
             string query = @"select " + groupby + @", TimingStartUTC, TimingEndUTC, ActiveForTickets, ActiveForChats, IsAfk from " + UserTimingEntity.TableName + @" where ((TimingEndUTC >= @dtStart and TimingStartUTC <= @dtEnd) or
@@ -347,6 +346,15 @@ namespace BridaNix.HelperClasses.Reporting
                         break;
                     case "user":
                         dr["User"] = BridaNix.Data.Caching.UserCache.GetByUserID(Convert.ToInt32(key)).UserName;
+                        break;
+                    case "useringroup":
+                        string[] parts = key.Split('|');
+                        int uigGroupID = Convert.ToInt32(parts[1]);
+                        DepartmentEntity uigDept = BridaNix.Data.Caching.DepartmentCache.GetByGroup(uigGroupID);
+                        if (dt.Columns.Contains("Group"))
+                            dr["Group"] = (uigDept != null ? TranslationHelper.GetTranslation(uigDept.DisplayName) + " / " : "") + TranslationHelper.GetTranslation(BridaNix.Data.Caching.GroupCache.Get(uigGroupID).GroupName);
+                        if (dt.Columns.Contains("User"))
+                            dr["User"] = BridaNix.Data.Caching.UserCache.GetByUserID(Convert.ToInt32(parts[2])).UserName;
                         break;
                     default:
                         break;
@@ -417,6 +425,9 @@ namespace BridaNix.HelperClasses.Reporting
                 case "user":
                     key = reader["UserID"].ToString();
                     break;
+                case "useringroup":
+                    key = reader["DepartmentID"] + "|" + reader["GroupID"] + "|" + reader["UserID"];
+                    break;
                 default:
                     break;
             }
@@ -432,8 +443,8 @@ namespace BridaNix.HelperClasses.Reporting
         }
 
         /// <summary>
-        /// Merges into the first overlapping range only. Bridging two existing ranges does not join
-        /// them, so overlaps can still be counted twice.
+        /// Merges into an overlapping range and then merges the result with any other range it now
+        /// overlaps, so bridged ranges are joined and counted once.
         /// </summary>
         private static void MergeIntoCoverageList(ICollection<CoverageDateRange> list, DateTime dt1, DateTime? dt2)
         { // Used as part of the Coverage time step...
@@ -444,8 +455,8 @@ namespace BridaNix.HelperClasses.Reporting
                 DateTime? dtEnd;
                 if (MergeDateTime(dt1, dt2, range.dtStart, range.dtEnd, out dtStart, out dtEnd))
                 {
-                    range.dtStart = dtStart;
-                    range.dtEnd = dtEnd;
+                    list.Remove(range);
+                    MergeIntoCoverageList(list, dtStart, dtEnd);
                     mergeOccurred = true;
                     break;
                 }
