@@ -73,9 +73,8 @@ namespace BridaNix.HelperClasses.Reporting
 				switch (input.View)
 				{
 					case QueryView.ByDepartment:
-						// Reading Value here throws when the ID is null, though the key above
-						// treated null as zero; the exception reaches the per-column catch.
-						DepartmentEntity dept = Data.Caching.DepartmentCache.Get(value.DepartmentID.Value);
+						// A null ID is read as zero here, matching the key above.
+						DepartmentEntity dept = Data.Caching.DepartmentCache.Get(value.DepartmentID.GetValueOrDefault());
 						if (dept != null)
 							dr["Department"] = dept.NameForReports;
 						break;
@@ -290,7 +289,7 @@ namespace BridaNix.HelperClasses.Reporting
 							{
 								if (sv.Date < e.StartDate.Date)
 									continue;
-								if (sv.Date > e.EndDate.Date)
+								if (sv.Date.Date > e.EndDate.Date)
 									continue;
 							}
 
