@@ -118,7 +118,7 @@ namespace BridaNix.HelperClasses.Reporting
         public static Report UpdateReportConfig(Report rptToUpdate, object defaultRows, object sort, object sortOrder, object chartType, object value1, object value2, string groupby, string filterby)
         {
             //Check for enterprise functionality	
-            if ((!CustomPage.HasEnterpriseFunctionality) && (groupby.StartsWith("CustomFieldValue")))
+            if ((!CustomPage.HasEnterpriseFunctionality) && groupby != null && (groupby.StartsWith("CustomFieldValue")))
             {
                 groupby = "User";
             }
