@@ -350,9 +350,10 @@ namespace BridaNix.HelperClasses.Searching
                     list.Clear();
                     //the joined queries are all against the same server and fast so no need to join here since its just a list
                     ids.Each((p) => { list.Add(p.ToString()); });
-                    // The filter is added only when the lookup returned at least one article id.
-                    if (list.Count > 0)
-                        mustInjection = " and KB." + KbArticleEntity._FieldNames.KbArticleID + " in (" + string.Join(",", list.ToArray()) + ") ";
+                    // When no article holds a required word, nothing can match, so the result is empty.
+                    if (list.Count == 0)
+                        return results;
+                    mustInjection = " and KB." + KbArticleEntity._FieldNames.KbArticleID + " in (" + string.Join(",", list.ToArray()) + ") ";
                 }
 
                 string mustNotInjection = "";
