@@ -166,7 +166,7 @@ namespace BridaNix.HelperClasses.Security
                 catch { }
 
                 HttpCookie authCookie = HttpContext.Current.Request.Cookies[ManagementCookieName];
-                if (authCookie == null || string.IsNullOrEmpty(authCookie.Value))
+                if (authCookie == null || string.IsNullOrEmpty(authCookie.Value) || !IsTicketFor(authCookie.Value, username, rememberMe))
                 {
                     FormsAuthenticationTicket authTicket = new FormsAuthenticationTicket(username, rememberMe, 0);
                     authCookie = new HttpCookie(ManagementCookieName, FormsAuthentication.Encrypt(authTicket));
@@ -175,6 +175,19 @@ namespace BridaNix.HelperClasses.Security
 
                     HttpContext.Current.Response.Cookies.Add(authCookie);
                 }
+            }
+        }
+
+        private static bool IsTicketFor(string cookieValue, string username, bool rememberMe)
+        {
+            try
+            {
+                FormsAuthenticationTicket ticket = FormsAuthentication.Decrypt(cookieValue);
+                return ticket != null && ticket.Name.EqualsInvariant(username) && ticket.IsPersistent == rememberMe;
+            }
+            catch
+            {
+                return false;
             }
         }
 
