@@ -107,7 +107,7 @@ namespace BridaNix.HelperClasses.Security
             [DebuggerStepThrough]
             get
             {
-                if (!String.IsNullOrEmpty(UserData.Language))
+                if (UserData != null && !String.IsNullOrEmpty(UserData.Language))
                     return UserData.Language;
 
                 return GetLanguageOfBrowser();
@@ -229,6 +229,12 @@ namespace BridaNix.HelperClasses.Security
                             Message = "@Login_ErrorLoginFailure";
                             return null;
                         }
+                    }
+                    else if (ue.AuthenticationType == (int)UserEntity.AuthenticationTypeEntityEnum.External
+                        && !(CustomPage.HasEnterpriseFunctionality && GlobalSettings.Settings.DB_LoginProvider == "webservice"))
+                    {
+                        Message = "@Login_ErrorLoginFailure";
+                        return null;
                     }
                 }
             }
