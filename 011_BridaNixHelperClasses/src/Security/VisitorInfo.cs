@@ -67,6 +67,7 @@ namespace BridaNix.HelperClasses.Security
                         track = CreateAnonymousCustomer(context);
                         visitorInfo.UserID = track.UserID ?? 0;
                         visitorInfo.TrackingGuid = track.UserTrackingCookieID;
+                        cookie = null;
                     }
                 }
             }
@@ -92,7 +93,7 @@ namespace BridaNix.HelperClasses.Security
 
             context.Session["visitorinfo"] = visitorInfo;
 
-            // Only sent when the request had no cookie; the value is 0 for bots.
+            // Only sent when the request had no usable cookie; the value is 0 for bots.
             if (cookie == null)
             {
                 cookie = new HttpCookie("uidut", visitorInfo.TrackingGuid.ToString()) { Expires = DateTime.UtcNow.AddYears(30) };
