@@ -38,17 +38,17 @@ namespace BridaNix.HelperClasses.Signatures
 						CustomDataFieldForUserEntity userField = CustomDataFieldForUserEntity.GetByUserIDAndCustomFieldID(_context.UserID.Value, fieldData.CustomFieldID).FirstOrDefault();
 						fieldText = userField == null ? fieldData.DefaultValue : userField.DataContent;
 					}
-					else if (_context.GroupID != null)
+					if (fieldText == fieldData.DefaultValue && _context.GroupID != null)
 					{
 						CustomDataFieldForGroupEntity userField = CustomDataFieldForGroupEntity.GetByGroupAndCustomFieldID(_context.GroupID.Value, fieldData.CustomFieldID).FirstOrDefault();
 						fieldText = userField == null ? fieldData.DefaultValue : userField.DataContent;
 					}
-					else if (fieldText == fieldData.DefaultValue && _context.DepartmentID != null)
+					if (fieldText == fieldData.DefaultValue && _context.DepartmentID != null)
 					{
 						CustomDataFieldForDepartmentEntity userField = CustomDataFieldForDepartmentEntity.GetByDepartmentIDAndCustomFieldID(_context.DepartmentID.Value, fieldData.CustomFieldID).FirstOrDefault();
 						fieldText = userField == null ? fieldData.DefaultValue : userField.DataContent;
 					}
-					else if (fieldText == fieldData.DefaultValue && _context.BrandID != null)
+					if (fieldText == fieldData.DefaultValue && _context.BrandID != null)
 					{
 						CustomDataFieldForBrandEntity userField = CustomDataFieldForBrandEntity.GetByBrandIDAndCustomFieldID(_context.BrandID.Value, fieldData.CustomFieldID).FirstOrDefault();
 						fieldText = userField == null ? fieldData.DefaultValue : userField.DataContent;
