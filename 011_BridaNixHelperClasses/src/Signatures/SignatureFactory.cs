@@ -43,13 +43,13 @@ namespace BridaNix.HelperClasses.Signatures
 
 			for (int i = 0; i < refined.Length; i++)
 			{
-				// This indexes the original by the refined line number, so it assumes both split
-				// into the same number of lines.
-				var trimmedLine = original[i].ToLowerInvariant();
+				// This indexes the original by the refined line number; refined lines past the end
+				// of the original have no original line to compare with.
+				var trimmedLine = i < original.Length ? original[i].ToLowerInvariant() : string.Empty;
 
 				// A line that was only a break in the original is kept; otherwise lines starting
 				// with "<br />" are removed, since they were left behind by emptied variables.
-				if (refined[i] == original[i] && (trimmedLine == "<br />" || trimmedLine == "<br/>" || trimmedLine == "<br>"))
+				if (i < original.Length && refined[i] == original[i] && (trimmedLine == "<br />" || trimmedLine == "<br/>" || trimmedLine == "<br>"))
 					toassemble.AppendLine(refined[i]);
 				else if (refined[i].IndexOf("<br />") != 0)
 					toassemble.AppendLine(refined[i]);
