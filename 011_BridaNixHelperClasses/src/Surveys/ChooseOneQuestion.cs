@@ -20,7 +20,8 @@ namespace BridaNix.HelperClasses.Surveys
 
             var predefinedAnswers = SurveyQuestionPredefinedAnswerEntity.GetBySurveyQuestionID(questionEntity.SurveyQuestionID).OrderBy(p=>p.AnswerText).ToList();
             webControl = new ChooseOneQuestionControl(this, predefinedAnswers, (ChooseOneRenderOption)this.RenderOption);
-            MaxValue = predefinedAnswers.Max(a => a.AnswerValue);
+            if (predefinedAnswers.Count > 0)
+                MaxValue = predefinedAnswers.Max(a => a.AnswerValue);
         } //Init
 
         /// <summary>
