@@ -25,6 +25,7 @@ namespace BridaNix.HelperClasses.Surveys
             // the next line.
             if (chat == null) return false;
             DepartmentEntity dept = BridaNix.Data.Caching.DepartmentCache.Get(chat.DepartmentID);
+            if (dept == null) return false;
             int surveyDefId = dept.SurveyDefinitionIDAfterChat;
 
             // Survey?
