@@ -107,7 +107,7 @@ namespace BridaNix.HelperClasses.Surveys.WebControls.Editors
                 {
                     AnswerText = option,
                     AnswerValue = 0,
-                    SurveyQuestionID = surveyQuestion.SurveyQuestionID
+                    SurveyQuestionID = toSaveTo.SurveyQuestionID
                 };
                 toSaveTo.Answers.Add(answer);
             }
