@@ -47,7 +47,7 @@ namespace BridaNix.HelperClasses.Surveys.WebControls.Editors {
 
         protected override void OnLoad(EventArgs e) {
             base.OnLoad(e);
-            if (this.RenderOption.Items.Count > 0) {
+            if (!this.Page.IsPostBack && this.RenderOption.Items.Count > 0) {
                 if (this.surveyQuestion != null) {
                     // Deleted answers are left out, so they do not reappear as editable lines.
                     this.editor.Text = ParseFromAnswers(this.surveyQuestion.NondeletedAnswers);
