@@ -44,15 +44,21 @@ namespace BridaNix.HelperClasses.Surveys.WebControls.Editors
 
             if (!Page.IsPostBack)
             {
-                // On the first load the stored "lower-upper" text is split on '-'; an existing
-                // question with no answers, or a text with no '-', fails here.
+                // On the first load the stored "lower-upper" text is split on '-'; a question
+                // with no answers, or a text with no '-', leaves the limits empty.
                 if (surveyQuestion != null)
                 {
                     List<SerializablePredefinedAnswer> answers = surveyQuestion.NondeletedAnswers;
-                    SerializablePredefinedAnswer givenanswer = answers.FirstOrDefault();
-                    string[] limits = givenanswer.AnswerText.Split(new char[] { '-' });
-                    LowerLimitSetting.Text = limits[0];
-                    UpperLimitSetting.Text = limits[1];
+                    SerializablePredefinedAnswer givenanswer = answers == null ? null : answers.FirstOrDefault();
+                    if (givenanswer != null && givenanswer.AnswerText != null)
+                    {
+                        string[] limits = givenanswer.AnswerText.Split(new char[] { '-' });
+                        if (limits.Length >= 2)
+                        {
+                            LowerLimitSetting.Text = limits[0];
+                            UpperLimitSetting.Text = limits[1];
+                        }
+                    }
                 }
             }
 
