@@ -417,9 +417,8 @@ namespace BridaNix.HelperClasses.Threads
                 int setting = GlobalSettings.Settings.DB_RawContentFileLifespan;
                 int maxFiles = GlobalSettings.Settings.DB_RawContentMaxFiles;
                 // Megabytes are converted to bytes, for example 50 becomes 52,428,800. The
-                // multiply is done in int before widening to long, so it overflows for values of
-                // 2048 and above.
-                long maxDataBytes = GlobalSettings.Settings.DB_RawContentMaxTotalSpaceMB * 1024 * 1024;
+                // multiply is done in long, so large values do not overflow.
+                long maxDataBytes = (long)GlobalSettings.Settings.DB_RawContentMaxTotalSpaceMB * 1024 * 1024;
                 var cutoff = DateTime.UtcNow.AddDays(-setting);
 
                 DirectoryInfo dir = new DirectoryInfo(GlobalSettings.DynamicSiteInfo.RawContentDirectory);
