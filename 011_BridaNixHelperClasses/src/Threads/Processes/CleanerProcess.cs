@@ -378,8 +378,8 @@ namespace BridaNix.HelperClasses.Threads.Processes
                 int spanDays = GlobalSettings.Settings.DB_RawContentFileLifespan;
                 int maxFiles = GlobalSettings.Settings.DB_RawContentMaxFiles;
                 // A size of 100 MB gives 100 * 1024 * 1024 = 104857600 bytes; the math is done in
-                // int before widening to long.
-                long maxTotalFileSize = GlobalSettings.Settings.DB_RawContentMaxTotalSpaceMB * 1024 * 1024;
+                // long.
+                long maxTotalFileSize = (long)GlobalSettings.Settings.DB_RawContentMaxTotalSpaceMB * 1024 * 1024;
 
                 DateTime dateExpired = DateTime.UtcNow.AddDays(-spanDays);
                 DirectoryInfo di = new DirectoryInfo(GlobalSettings.DynamicSiteInfo.RawContentDirectory);
