@@ -137,8 +137,10 @@ namespace BridaNix.HelperClasses.Tracking
             DateTime now = DateTime.UtcNow;
 			AgentTrackingItem ati = null;
 			
-			// This lookup happens outside the lock, and only the assignment below holds the writer
-			// lock.
+			// The lookup and the assignment below both hold the writer lock.
+			AgentTrackingItemList.updateThreadLock.AcquireWriterLock(-1);
+			try
+			{
 			if (ActiveAgents.ContainsKey(id))
 				ati = ActiveAgents[id];
 			else
@@ -150,9 +152,12 @@ namespace BridaNix.HelperClasses.Tracking
             ati.LastAsyncHitDateUTC = now;
             ati.User = agent;
 
-			AgentTrackingItemList.updateThreadLock.AcquireWriterLock(-1);
 			ActiveAgents[id] = ati;
-			AgentTrackingItemList.updateThreadLock.ReleaseWriterLock();
+			}
+			finally
+			{
+				AgentTrackingItemList.updateThreadLock.ReleaseWriterLock();
+			}
 		}
         public static void Save(AgentTrackingItem agentTrackingItem)
         {
