@@ -93,6 +93,7 @@ namespace BridaNix.HelperClasses.Tracking
                             {
                                 invite.InviteStatusType = ChatChannelInviteEntity.InviteStatusTypes.Ignored;
                                 invite.DateRespondedUTC = now;
+                                invite.Save();
                             }
                         }
 
