@@ -159,7 +159,7 @@ namespace BridaNix.HelperClasses.Tracking
         {
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
 
-            sb.AppendLine("if (BridaNixMessage)");
+            sb.AppendLine("if (typeof BridaNixMessage !== \"undefined\")");
             sb.AppendLine("{");
             sb.AppendLine("var msg = new BridaNixMessage();");
             // Free-text values pass through EscapeScriptValue so quotes and backslashes cannot end
@@ -277,12 +277,12 @@ namespace BridaNix.HelperClasses.Tracking
         {
             // HTML-encode first, then turn newlines into break tags, so the inserted tags are not
             // themselves encoded; finally escape the result for the JavaScript string literal.
-            string encoded = HttpUtility.HtmlEncode(text);
+            string encoded = HttpUtility.HtmlEncode(text) ?? string.Empty;
             
             // Convert newline characters to break tags.
             encoded = encoded.Replace("\r\n", "<br />").Replace("\r", "<br />").Replace("\n", "<br />");
 
-            encoded = TextHelper.EscapeString(encoded, false);
+            encoded = EscapeScriptValue(encoded);
 
             return encoded;
         }
