@@ -26,7 +26,7 @@ namespace BridaNix.HelperClasses.Tracking
             string trackFunctionText = "TrackPage();";
             // A blank or whitespace-only virtual page name falls back to tracking the real page.
             if (virtualPageText.Trim().Length > 0)
-                trackFunctionText = "TrackVirtualPage('" + virtualPageText + "');";
+                trackFunctionText = "TrackVirtualPage('" + HttpUtility.JavaScriptStringEncode(virtualPageText) + "');";
             sb.AppendLine("<script language=\"javascript\" type=\"text/javascript\" src=\"" + fullWebPath + 
                 (isManagement ? "STM.ashx" : "ST.ashx") + "?scriptonly=true\">");
             sb.AppendLine("</script>");
