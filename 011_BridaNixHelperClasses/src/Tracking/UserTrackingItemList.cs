@@ -26,7 +26,10 @@ namespace BridaNix.HelperClasses.Tracking
 		/// <param name="key"></param>
 		public static bool ContainsKey(string key)
 		{
-			return Items.ContainsKey(key);
+			lock(typeof(UserTrackingItemList))
+			{
+				return Items.ContainsKey(key);
+			}
 		}
 
 		/// <summary>
@@ -37,15 +40,14 @@ namespace BridaNix.HelperClasses.Tracking
 		{
 			UserTrackingItem trackingItem;
 
-			// The first lookup runs outside the lock, so two callers can each create an item for
-			// the same new key. The later write wins and both items are queued for DNS lookup.
-			if (!Items.TryGetValue(key, out trackingItem))
+			// The lookup, creation and queueing all run under the same class-wide lock, so each
+			// new key gets one item, queued once for DNS lookup.
+			lock(typeof(UserTrackingItemList))
 			{
-				trackingItem = new UserTrackingItem(key);
-				// Creation and queueing happen under the same class-wide lock. Every key added
-				// here is also queued for a reverse lookup.
-				lock(typeof(UserTrackingItemList))
+				if (!Items.TryGetValue(key, out trackingItem))
 				{
+					trackingItem = new UserTrackingItem(key);
+					// Every key added here is also queued for a reverse lookup.
 					Items[key] = trackingItem;
 					// put it in the dns queue
 					LookupQueue.Enqueue(trackingItem);
@@ -62,7 +64,10 @@ namespace BridaNix.HelperClasses.Tracking
         /// <returns></returns>
         public static UserTrackingItem GetTrackingItem(string id)
         {
-            return Items.GetValueOrDefault(id);
+            lock (typeof(UserTrackingItemList))
+            {
+                return Items.GetValueOrDefault(id);
+            }
         }
 		
 		/// <summary>
@@ -1286,7 +1291,7 @@ namespace BridaNix.HelperClasses.Tracking
 				const int RANGE = 3;
 
 				UserTrackingItem user;
-				lock(LookupQueue)
+				lock(typeof(UserTrackingItemList))
 				{
 					user = LookupQueue.Dequeue();
 				}
