@@ -88,7 +88,7 @@ namespace BridaNix.HelperClasses.Tracking
             };
 
 
-            string args = Settings.FullWebPath + "Chat/frmClientChatWait.aspx?fromInvite=true&message=" + HttpUtility.UrlEncode(chatParams.Message.Replace("'", "%@SQUOTE@%").Replace("\"", "%@DQUOTE@%")) + GetChatQueryString(chatParams);
+            string args = Settings.FullWebPath + "Chat/frmClientChatWait.aspx?fromInvite=true&message=" + HttpUtility.UrlEncode((chatParams.Message ?? string.Empty).Replace("'", "%@SQUOTE@%").Replace("\"", "%@DQUOTE@%")) + GetChatQueryString(chatParams);
             // Defaults to false when the sending agent has no such setting.
             bool showFromName = UserSettingsCache.GetBoolSetting(chatParams.SendingUser.UserID, UserSettingEntity.Keys.DisplayNameInChat, false);
 
