@@ -220,9 +220,9 @@ namespace BridaNix.HelperClasses.Translation
                 string translation = GetTranslation(token, languageId);
                 if (translation != string.Empty)
                 {
-                    // Add would throw on a token that appears twice in the input, since
+                    // The indexer overwrites a token that appears twice in the input, since
                     // GetTranslationToken keeps duplicates.
-                    result.Add(token, translation);
+                    result[token] = translation;
                 }
             }
 
