@@ -187,17 +187,18 @@ namespace BridaNix.HelperClasses.Tree
         }
 
         /// <summary>
-        /// Every descendant's Parent is set to this node rather than its own direct parent, and
-        /// descendants get their IDs in that state.
+        /// Every descendant's Parent is set to its own direct parent, and each descendant's ID is
+        /// its parent's ID followed by its position, as AddNode numbers children.
         /// </summary>
         public PanelTreeNode SetRecursiveChildren(PanelTreeNode childNode)
         {
+            int position = 0;
             foreach (PanelTreeNode node in childNode.Nodes)
             {
-                node.Parent = this;
+                node.Parent = childNode;
                 node.ContainingTree = ContainingTree;
                 node.ContainingPage = ContainingPage;
-                node.ID = PanelTree.GetNodeID(node);
+                node.ID = String.Format("{0}_{1}", childNode.ID, position++);
 
                 if (node.Nodes.Count > 0)
                     SetRecursiveChildren(node);
