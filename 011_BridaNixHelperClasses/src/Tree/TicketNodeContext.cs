@@ -187,7 +187,6 @@ namespace BridaNix.HelperClasses.Tree
                     break;
                 case BridaNix.HelperClasses.Panel.TicketStatus.All:
                     url.Append("&IsOpen=1");
-                    url.Append("&IsActive=1");
                     break;
             }
 
