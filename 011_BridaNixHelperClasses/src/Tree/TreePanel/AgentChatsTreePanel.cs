@@ -16,9 +16,8 @@ namespace BridaNix.HelperClasses.Tree.TreePanel
 
             PanelTreeRadTreeViewMapper pt;
 
-            // An array of length 1 holds the enum's default value, not an explicit role.
-            root.AddNode(new ChatRoomActiveNode(false) { Roles = new TreeNodeRoles[1], ContainingPage = page});
-            root.AddNode(new ChatRoomInactiveNode(false) { Roles = new TreeNodeRoles[1], ContainingPage = page});
+            root.AddNode(new ChatRoomActiveNode(false) { Roles = new TreeNodeRoles[] { TreeNodeRoles.Agent }, ContainingPage = page});
+            root.AddNode(new ChatRoomInactiveNode(false) { Roles = new TreeNodeRoles[] { TreeNodeRoles.Agent }, ContainingPage = page});
             // AddNode returns the node itself, so the channel nodes are attached under the chat
             // room root node rather than the tree root.
             root.AddNode(new ChatRoomRootNode(false) { Roles = new TreeNodeRoles[] { TreeNodeRoles.Agent }, ContainingPage = page}).AddNodes(ChatChannelHelper.GetChannelNodes(false, page));
