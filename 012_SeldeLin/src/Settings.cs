@@ -49,6 +49,10 @@ namespace SeldeLin
                     // A missing file with no defaults, or JSON that fails to parse, throws here
                     // and goes to the fallback below.
                     Data = JsonConvert.DeserializeObject<AppSettingsData>(File.ReadAllText(MapPath("Settings.json")));
+                    if (Data == null)
+                    {
+                        throw new InvalidDataException("Settings.json holds no settings.");
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -61,6 +65,10 @@ namespace SeldeLin
                             File.Copy(MapPath("Settings_Default.json"), MapPath("Settings.json"));
                         }
                         Data = JsonConvert.DeserializeObject<AppSettingsData>(File.ReadAllText(MapPath("Settings.json")));
+                        if (Data == null)
+                        {
+                            throw new InvalidDataException("Settings.json holds no settings.");
+                        }
                     }
                     catch (Exception ex2)
                     {
