@@ -37,6 +37,8 @@ namespace BridaNix.Data
         /// <param name="ticketIDs">A collection of ticket integers to remove previous tokens for</param>
         public static void DeleteForTicketIDs(List<int> ticketIDs)
         {
+            if (ticketIDs.Count == 0)
+                return;
             // The joined IDs are written directly into the IN list, and no parameters are passed.
             DataLayerShortcut.ExecuteNonQuery(string.Format(@"delete from " + SearchTokenInTicketEntity.TableName + " where TicketID in ({0})", GetTicketSet(ticketIDs)), new SqlParameter[0]);
         }
@@ -47,6 +49,8 @@ namespace BridaNix.Data
         /// <param name="ticketIDs">A collection of ticket integers to update that they are indexed</param>
         public static void SetTicketsToIndexed(List<int> ticketIDs)
         {
+            if (ticketIDs.Count == 0)
+                return;
             // Updates the table named by TicketEntityBase, not the token table. Only the listed
             // tickets are flagged.
             DataLayerShortcut.ExecuteNonQuery(string.Format(@"update " + TicketEntityBase.TableName + " set IsIndexed = 1 where TicketID in ({0})", GetTicketSet(ticketIDs)), new SqlParameter[0]);
