@@ -409,11 +409,11 @@ namespace BridaNix.Data
         public static List<KbArticleEntity> GetBrandedKbArticlesNotDisplayInAllBrands(BrandEntity brand)
         {
             // Filtering on b.BrandID makes both outer joins act as inner joins. Only articles with
-            // a link row to this brand are returned, and DisplayInAllBrands is not checked.
+            // a link row to this brand that are not shown in all brands are returned.
             String sql = String.Format(@"select kb.* from {0} kb
 								left outer join {1} kbab on kb.KbArticleID = kbab.KbArticleID
 								left outer join {2} b on kbab.BrandID = b.BrandID
-								where b.BrandID = @brandId", TableName, KbArticleBrandEntityBase.TableName, BrandEntityBase.TableName);
+								where b.BrandID = @brandId and kb.DisplayInAllBrands = 0", TableName, KbArticleBrandEntityBase.TableName, BrandEntityBase.TableName);
             return GetListFromQuery(sql, new SqlParameter("@brandId", brand.BrandID));
         }
         #endregion
