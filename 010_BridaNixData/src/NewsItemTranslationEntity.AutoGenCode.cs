@@ -76,9 +76,10 @@ namespace BridaNix.Data
 			// siblings.
 			int parentID = GetParent(NewsItemID) ?? NewsItemID;
 			List<NewsItemEntity> list = GetChildren(parentID);
-			// Throws if the parent row cannot be loaded, because the list is sorted by Subject
-			// afterwards.
-			list.Add(NewsItemEntity.Get(parentID));
+			// A parent row that cannot be loaded is not added to the list.
+			NewsItemEntity parentItem = NewsItemEntity.Get(parentID);
+			if (parentItem != null)
+				list.Add(parentItem);
 
 			var orderedList = 
 				from r in list
