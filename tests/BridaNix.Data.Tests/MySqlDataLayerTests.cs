@@ -69,5 +69,67 @@ namespace BridaNix.Data.Tests
 			Assert.True(UserEntity.Get(user.UserID).IsDeleted);
 			Assert.True(DepartmentEntity.Get(dept.DepartmentID).IsDeleted);
 		}
+
+		[Fact]
+		public void DepartmentInChatImageConfig_SavedTwice()
+		{
+			var link = new DepartmentInChatImageConfigEntity { ChatImageConfigID = 4711, DepartmentID = DepartmentEntity.Department_InternalUnassigned };
+			link.Save();
+			// The second save is an update of the stored row.
+			link.Save();
+			Assert.NotNull(DepartmentInChatImageConfigEntity.Get(4711, DepartmentEntity.Department_InternalUnassigned));
+			DepartmentInChatImageConfigEntity.DeleteForChatImageConfig(4711);
+		}
+
+		[Fact]
+		public void EmailAddress_NotStoredGivesNoEntity()
+		{
+			// Longer than the column, so the row cannot be stored.
+			string address = new string('a', 300) + "@example.com";
+			Assert.Null(EmailAddressEntity.GetByAddress(address, true));
+		}
+
+		[Fact]
+		public void SearchTokens_EmptyIdListsChangeNothing()
+		{
+			SearchTokenInChatEntity.DeleteForChatIDs(new List<int>());
+			SearchTokenInChatEntity.SetChatsToIndexed(new List<int>());
+			SearchTokenInKBArticleEntity.DeleteForKbArticleIDs(new List<int>());
+			SearchTokenInKBArticleEntity.SetArticlesToIndexed(new List<int>());
+			SearchTokenInTicketEntity.DeleteForTicketIDs(new List<int>());
+			SearchTokenInTicketEntity.SetTicketsToIndexed(new List<int>());
+		}
+
+		[Fact]
+		public void SearchFields_ChatCommentBodySearchesChatComments()
+		{
+			Assert.True(SearchFieldEntity.Get((int)SearchFieldEntity.SearchFields.ChatComment_Body).isChatCommentField);
+		}
+
+		[Fact]
+		public void Translations_OfAMissingArticleOrNewsItemAreNone()
+		{
+			Assert.Empty(KbArticleTranslationEntity.GetAllRelated(987654, false));
+			Assert.Empty(NewsItemTranslationEntity.GetAllRelated(987654, false));
+		}
+
+		[Fact]
+		public void BrandedItems_ShownInAllBrandsAreLeftOut()
+		{
+			int admin = UserEntity.GetByUsername("admin").UserID;
+			BrandEntity brand = BrandEntity.GetDefaultBrand();
+			var news = new NewsItemEntity { Subject = "For all brands", EventDateUTC = DateTime.UtcNow, DisplayInAllBrands = true };
+			news.Save(admin);
+			NewsItemBrandEntity.SaveNewMappingsForNewsItem(news, new List<int> { brand.BrandID });
+			var article = new KbArticleEntity { Subject = "For all brands", DisplayInAllBrands = true };
+			article.Save(admin);
+			KbArticleBrandEntity.SaveNewMappingsForKBArticle(article, new List<int> { brand.BrandID });
+
+			Assert.DoesNotContain(NewsItemEntity.GetBrandedNewsItemsNotDisplayInAllBrands(brand), n => n.NewsItemID == news.NewsItemID);
+			Assert.DoesNotContain(KbArticleEntity.GetBrandedKbArticlesNotDisplayInAllBrands(brand), a => a.KbArticleID == article.KbArticleID);
+
+			NewsItemEntity.PurgeFromDatabase(news.NewsItemID);
+			KbArticleEntity.PurgeFromDatabase(article.KbArticleID);
+		}
 	}
 }
