@@ -9,7 +9,7 @@ namespace EvbeDex.Web
         static Regex expScript1 = new Regex("<script([^<])*<([ ])*/([ ])*script([ ])*>", RegexOptions.IgnoreCase | RegexOptions.Multiline);
         static Regex expScript2 = new Regex("<script([^<])*/([ ])*>", RegexOptions.IgnoreCase | RegexOptions.Multiline);
         static Regex expScript3 = new Regex("<script([^<])*>", RegexOptions.IgnoreCase | RegexOptions.Multiline);
-        static Regex expEventHandler1 = new Regex("(<([^>])*)\\son([^ |^=)*([ |=])*=([ |=])*([^ |^>])*(([^>])*>)", RegexOptions.IgnoreCase | RegexOptions.Multiline);
+        static Regex expEventHandler1 = new Regex("(<([^>])*)\\son([^ |^=])*([ |=])*=([ |=])*([^ |^>])*(([^>])*>)", RegexOptions.IgnoreCase | RegexOptions.Multiline);
         static Regex expURL1 = new Regex("(<([^>])*)([ |=])*=([ |=])*([^ |^>])*javascript:([^ |^>])*(([^>])*>)", RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.Singleline);
         static Regex expBehaviour1 =new Regex("<PUBLIC([ ])*:([^<])*<([ ])*/PUBLIC([ ])*>", RegexOptions.IgnoreCase | RegexOptions.Multiline);
         static Regex expBehaviour2 = new Regex("<PUBLIC([ ])*:([^<])*/([ ])*>", RegexOptions.IgnoreCase | RegexOptions.Multiline);
@@ -67,7 +67,7 @@ namespace EvbeDex.Web
         public static string filterEventHandlers(string text)
         {
             while (expEventHandler1.IsMatch(text))
-                text = expEventHandler1.Replace(text, "$1$6");
+                text = expEventHandler1.Replace(text, "$1$7");
 
             return text;
         }
