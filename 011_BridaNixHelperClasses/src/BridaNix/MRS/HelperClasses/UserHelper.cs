@@ -227,6 +227,10 @@ namespace BridaNix.MRS.HelperClasses
                     if (current.AuthenticationType == (int)UserEntity.AuthenticationTypeEntityEnum.ActiveDirectory)
                         if (BridaNix.Data.LDAP.AuthenticateLogin(current.AuthenticationDomain, Username, Password, BridaNix.Data.LDAP.NetworkType.LDAP) != BridaNix.Data.LDAP.LDAPResult.Success)
                             return null;
+
+                    if (current.AuthenticationType == (int)UserEntity.AuthenticationTypeEntityEnum.External
+                        && !(CustomPage.HasEnterpriseFunctionality && GlobalSettings.Settings.DB_LoginProvider == "webservice"))
+                        return null;
                 }
             }
 
