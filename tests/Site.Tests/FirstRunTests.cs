@@ -43,5 +43,22 @@ namespace Site.Tests
                 Assert.DoesNotContain("/WhosOn/frmWhosOn.aspx", browser.Html);
             }
         }
+
+        /// <summary>
+        /// A browser signed in as the agent signs in on the login page as the administrator, and
+        /// is then the administrator.
+        /// </summary>
+        [Fact]
+        public void TheAdministratorSignsInWhereTheAgentWasSignedIn()
+        {
+            using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                Assert.Contains("<span class=\"HeaderUserName\">" + SiteFixture.Agent + "</span>", browser.Html);
+                browser.Get("/Login.aspx?autologin=false");
+                browser.Post("LoginImageButton", "txtUserName", "admin", "txtPassword", SiteFixture.AdminPassword);
+                Assert.Equal("/Root.aspx", browser.Path);
+                Assert.Contains("<span class=\"HeaderUserName\">admin</span>", browser.Html);
+            }
+        }
     }
 }

@@ -73,6 +73,25 @@ namespace Site.Tests
         }
 
         /// <summary>
+        /// A customer whose account signs in through the external login provider is refused while
+        /// that provider is not in use, whatever the password.
+        /// </summary>
+        [Fact]
+        public void AnExternalProviderCustomerIsRefusedWhileTheProviderIsNotInUse()
+        {
+            string user;
+            using (Register(out user)) { }
+            site.Server.Scalar("UPDATE st_Users SET AuthenticationType = 2 WHERE UserName = '" + user + "'");
+            using (var browser = new Browser(site.Server.Root))
+            {
+                browser.Get("/");
+                browser.Post("CustomerLoginBtn", "CustomerLogin1$ctl00", user, "CustomerLogin1$ctl01", "wrong");
+                Assert.Contains("cTipTextFailure'>Login Failure<", browser.Html);
+                Assert.DoesNotContain("Logged In As", browser.Html);
+            }
+        }
+
+        /// <summary>
         /// A visitor registers (all fields are needed), is signed in and told to verify; the
         /// verification mail can be sent again (not twice within two minutes), and its link
         /// verifies the account once.
