@@ -127,5 +127,16 @@ namespace BridaNix.HelperClasses.Tests
 			Assert.Null(Answer(guid, "4", ""));
 			Assert.Equal(4.0, SurveyOfferedEntity.GetBySurveyGuid(guid).Rating);
 		}
+
+		[Fact]
+		public void Survey_WithAChooseOneQuestionWithoutOptions_Loads()
+		{
+			SurveyDefinitionEntity definition = Definition("Choice without options");
+			new SurveyQuestionEntity { SurveyDefinitionID = definition.SurveyDefinitionID, QuestionNumber = 3, QuestionType = (int)QuestionType.ChooseOne, Question = "Which shop?", Weight = 1, RenderOption = 1, QuestionAdded = DateTime.UtcNow }.Save();
+			Guid guid = Offer(definition);
+
+			Survey survey = new SurveyFactory().GetExistingSurvey(guid);
+			Assert.Equal(3, survey.Questions.Count);
+		}
 	}
 }

@@ -77,5 +77,16 @@ namespace BridaNix.HelperClasses.Tests
 			Assert.Equal(1, gone.ChatInvitesIgnored);
 			Assert.NotNull(UserTrackingItemList.GetTrackingItem(removed));
 		}
+
+		[Fact]
+		public void TrackingScripts_MessageWithoutTextAndVirtualPageWithAQuote()
+		{
+			// A message without text still gives its script, with an empty message.
+			string script = new TrackMessage { Title = "Chat room" }.GenerateScript();
+			Assert.Contains("msg.Message = \"\";", script);
+
+			// The virtual page name stays inside its script string.
+			Assert.Contains("TrackVirtualPage('Men\\u0027s shoes');", TrackScriptFactory.GenerateScript("Men's shoes", false, false));
+		}
 	}
 }

@@ -46,5 +46,15 @@ namespace SeldeLin.Tests
             Assert.Equal("", settings.Data.BoundIpAddress);
             Assert.Equal("EvbeDexWebServer", settings.Data.ServiceName);
         }
+
+        [Fact]
+        public void EmptySettingsFallBackToTheBuiltInDefaults()
+        {
+            File.WriteAllText(settingsFile, "");
+            var settings = new AppSettings();
+            settings.Load();
+            Assert.Equal(9999, settings.Data.BoundPort);
+            Assert.Equal("EvbeDexWebServer", settings.Data.ServiceName);
+        }
     }
 }

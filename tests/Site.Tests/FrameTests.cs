@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Site.Tests
@@ -55,6 +56,21 @@ namespace Site.Tests
                 if (i > 0)
                     browser.Post("PB", "__EVENTARGUMENT", i.ToString());
                 Assert.Matches("id=\"\\w*_" + trees[i] + "\"", browser.Html);
+            }
+        }
+
+        /// <summary>
+        /// The agent's chats panel shows the active and the inactive chat rooms beside the rooms
+        /// by name (whose node links to the active ones too).
+        /// </summary>
+        [Fact]
+        public void TheAgentsChatsPanelShowsTheChatRooms()
+        {
+            using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                Panels(browser, "UserWorkspace", "WorkspaceNav", "AgentChatsNav");
+                Assert.Equal(2, Regex.Matches(browser.Html, "frmChatChannels\\.aspx\\?mode=activepersistent").Count);
+                Assert.Contains("frmChatChannels.aspx?mode=inactivepersistent", browser.Html);
             }
         }
     }
