@@ -2,7 +2,10 @@ using System;
 using System.Linq;
 using BridaNix.Data.Tests;
 using BridaNix.Data;
+using BridaNix.Data.Caching;
+using BridaNix.Data.HelperClasses;
 using BridaNix.HelperClasses.Chat;
+using BridaNix.HelperClasses.ChatChannels;
 using Xunit;
 
 namespace BridaNix.HelperClasses.Tests
@@ -88,6 +91,71 @@ namespace BridaNix.HelperClasses.Tests
 			ChatManager.RemoveSession(agent, first.ChatNumber.ToLowerInvariant());
 			Assert.DoesNotContain(first, ChatManager.ChatSessions);
 			Assert.False(first.IsActive);
+		}
+
+		[Fact]
+		public void ChatTransfer_ToAGroupWhereNobodyTakesChats_GoesToAMember()
+		{
+			DepartmentEntity dept;
+			int agent = Desk(out dept);
+			string chatNumber = Start(dept).ChatNumber;
+			ChatManager.RemoveSession(agent, chatNumber);
+
+			var group = new GroupEntity { DepartmentID = dept.DepartmentID, GroupID = GroupEntity.GetNewGroupID(), GroupName = "Back office" };
+			group.Save();
+			var member = new UserEntity { UserName = "back.office" + group.GroupID, DisplayName = "Back office", Email = "back.office" + group.GroupID + "@example.com" };
+			member.Save();
+			new UserInRoleEntity { UserID = member.UserID, RoleID = RoleEntity.Role_Agent, DateAddedUTC = DateTime.UtcNow }.Save();
+			new UserInGroupEntity { DepartmentID = dept.DepartmentID, GroupID = group.GroupID, UserID = member.UserID, ChatWeight = 1, IsActiveForChats = false }.Save();
+			Assert.True(ChatHelper.TransferChat(chatNumber, agent, dept.DepartmentID, group.GroupID, 0, "", InterfaceUsedTypes.AgentWebInterface));
+			Assert.Equal(member.UserID, ChatEntity.GetFromNumber(chatNumber).UserID);
+		}
+
+		[Fact]
+		public void ChatText_ShowsTheLinesOfAnAgentNoLongerKnown()
+		{
+			DepartmentEntity dept;
+			int agent = Desk(out dept);
+			ChatSession session = Start(dept);
+			var lines = new[] { new ChatEntry("", "Welcome back", ChatMessageEntity.ChatSenderTypes.FromAgent) { UserID = int.MaxValue, userType = ChatEntryUserType.Agent } };
+			Assert.Contains("Welcome back", ChatHelper.GetHtmlFormattedChatText(session.ChatID, lines, new ChatEntryRequester("10.0.0.7")).MainChatHtml.ToString());
+			ChatManager.RemoveSession(agent, session.ChatNumber);
+		}
+
+		[Fact]
+		public void ChatRules_AChatNumberNotOpenHasNoPrimaryAgent()
+		{
+			Assert.False(ChatManager.IsPrimaryAgentForChat("NOSUCHCHAT", 1));
+		}
+
+		[Fact]
+		public void ChatButton_IsOfflineWhenItsDepartmentsHaveNoChatGroup()
+		{
+			DepartmentEntity dept;
+			Desk(out dept);
+			Assert.True(ChatAssignments.GetAvailableAgentCountForChatImageConfig(0, BrandEntity.GetDefaultBrand()) > 0);
+
+			var bare = new DepartmentEntity { DepartmentID = DepartmentEntity.GetNewDepartmentID(), DisplayName = "No chat line", ChatEnabled = true, BrandID = BrandEntity.GetDefaultBrand().BrandID };
+			bare.Save();
+			var button = new ChatImageConfigEntity { Title = "Button " + bare.DepartmentID };
+			button.Save();
+			new DepartmentInChatImageConfigEntity { ChatImageConfigID = button.ChatImageConfigID, DepartmentID = bare.DepartmentID }.Save();
+			Assert.Equal(0, ChatAssignments.GetAvailableAgentCountForChatImageConfig(button.ChatImageConfigID, BrandEntity.GetDefaultBrand()));
+		}
+
+		[Fact]
+		public void ChatChannel_AGroupRowAdmitsTheGroupsMembersOnly()
+		{
+			DepartmentEntity dept, otherDept;
+			int member = Desk(out dept), stranger = Desk(out otherDept);
+			new UserInRoleEntity { UserID = member, RoleID = RoleEntity.Role_Agent, DateAddedUTC = DateTime.UtcNow }.Save();
+			new UserInRoleEntity { UserID = stranger, RoleID = RoleEntity.Role_Agent, DateAddedUTC = DateTime.UtcNow }.Save();
+			var channel = new ChatChannelEntity { ChatChannelName = "Sales room", StartedBy = "test", DateCreatedUTC = DateTime.UtcNow, DateModifiedUTC = DateTime.UtcNow, IsEnabled = true };
+			channel.Save();
+			new ChatChannelPermissionEntity { ChatChannelID = channel.ChatChannelID, IsAllowed = true, GroupID = GroupCache.GetFrontLineGroup(dept.DepartmentID).GroupID }.Save();
+
+			Assert.True(ChatChannelHelper.HasAccess(channel.ChatChannelID, member));
+			Assert.False(ChatChannelHelper.HasAccess(channel.ChatChannelID, stranger));
 		}
 	}
 }

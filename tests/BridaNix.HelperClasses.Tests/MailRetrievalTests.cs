@@ -86,5 +86,19 @@ namespace BridaNix.HelperClasses.Tests
 			Assert.Equal(to, new MimeReader(spooled).Header["x-st-recipients"].Trim().Split(';'));
 		}
 
+		[Fact]
+		public void EmailMessage_FollowsTheNewTicketRuleOfTheAccountItCameIn()
+		{
+			// The department's first account takes no new tickets; its second one does.
+			PopAccountEntity closed = Account();
+			closed.AllowNewTickets = false;
+			closed.Save();
+			var open = new PopAccountEntity { DepartmentID = closed.DepartmentID, ServerName = "pop.example.com", ServerPort = 110, LoginName = "sales", AllowNewTickets = true, IsEnabled = true };
+			open.Save();
+			Import(open, "carl@example.com", "Scanner jams", "The scanner jams on every page.");
+
+			Assert.Single(TicketEntity.GetListFromQuery("select * from " + TicketEntity.TableName + " where Subject = 'Scanner jams'"));
+		}
+
 	}
 }
