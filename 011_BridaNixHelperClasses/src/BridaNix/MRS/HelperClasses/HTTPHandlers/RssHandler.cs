@@ -79,10 +79,9 @@ namespace BridaNix.MRS.HelperClasses.HTTPHandlers
             int languageID = LanguageHelper.GetCurrentLanguageId();
 
             // The key covers everything that changes the output: agent status, category, count,
-            // brand, language and the searchable category string. Permissions are checked per item
-            // but are not part of the key, so users with different read permissions and the same
-            // agent status share a cached feed.
-            string cachekey = string.Format("RSS:NewKB:{0}:{1}:{2}:{3}:{4}:{5}", isLocalAgent, catID, count, brand.BrandID, languageID, catString);
+            // brand, language, the searchable category string and the user, whose read permissions
+            // are checked per item.
+            string cachekey = string.Format("RSS:NewKB:{0}:{1}:{2}:{3}:{4}:{5}:{6}", isLocalAgent, catID, count, brand.BrandID, languageID, catString, currentUser.UserID);
 
             byte[] data = context.Cache[cachekey] as byte[];
             if (data == null)
