@@ -664,7 +664,7 @@ protected void Save_MySQLDirect()
 			cmdMySQL.Parameters.Add("@ShowAllMessageContent", (ShowAllMessageContent ? 1 : 0));
 
 				cmdMySQL.ExecuteNonQuery();
-				TicketMessageID = Convert.ToInt32(cmdMySQL.InsertId);
+				TicketMessageID = Convert.ToInt64(cmdMySQL.InsertId);
 
 			}
 			//Finished Save of row
