@@ -425,10 +425,11 @@ namespace BridaNix.Data.SpecialQueries
 
             if (inputs.BrandID != null)
             {
-                sqlfrom.AppendFormat(" left join {0} kbab on kbab.KbArticleID = K.KbArticleID", KbArticleBrandEntityBase.TableName);
-                // BrandID is written straight into the SQL rather than passed as a parameter. The
-                // left join can yield one row per brand link, and an article shown in all brands
-                // matches regardless of its links.
+                sqlfrom.AppendFormat(" left join {0} kbab on kbab.KbArticleID = K.KbArticleID and kbab.BrandID = @kbabBrandID", KbArticleBrandEntityBase.TableName);
+                sqlparams.Add(new SqlParameter("@kbabBrandID", inputs.BrandID.Value));
+                // In the where clause BrandID is written straight into the SQL. Only this brand's
+                // link rows are joined, so an article comes back once, and an article shown in all
+                // brands matches regardless of its links.
                 sqlwhere_k.AppendFormat(" and (kbab.BrandID = {0} or K.DisplayInAllBrands = 1)", inputs.BrandID);
             }
 
