@@ -112,6 +112,42 @@ namespace BridaNix.Data.Tests
 			Assert.Equal(BrandEntity.GetDefaultBrand().BrandID, BrandCache.GetBrandForUrl("http://azq.example/").BrandID);
 		}
 
+		/// <summary>Makes the table's next key the given one, runs the insert, then removes the row and the gap.</summary>
+		private static void WithNextKey(string table, string keyColumn, long key, Action insert)
+		{
+			DataLayerShortcut.ExecuteNonQuery("alter table " + table + " auto_increment = " + key);
+			try
+			{
+				insert();
+			}
+			finally
+			{
+				DataLayerShortcut.ExecuteNonQuery("delete from " + table + " where " + keyColumn + " >= " + key);
+				DataLayerShortcut.ExecuteNonQuery("alter table " + table + " auto_increment = 1");
+			}
+		}
+
+		[Fact]
+		public void NewRows_KeepKeysBeyondTheInt32Range()
+		{
+			const long key = 3000000000L;
+			var cookie = new UserTrackingCookieEntity();
+			WithNextKey(UserTrackingCookieEntityBase.TableName, "UserTrackingCookieID", key, () =>
+			{
+				cookie.Save();
+				Assert.Equal(key, cookie.UserTrackingCookieID);
+				Assert.NotNull(UserTrackingCookieEntity.Get(key));
+			});
+
+			TicketEntity ticket = NewTicket("Long key");
+			var message = new TicketMessageEntity { TicketID = ticket.TicketID, Subject = "Long key", BodyText = "Hello", BodyHtml = "", FromAddress = "a@example.com", ToAddress = "b@example.com", SmtpMessageGuid = "", DateReceivedUTC = DateTime.UtcNow };
+			WithNextKey(TicketMessageEntityBase.TableName, "TicketMessageID", key, () =>
+			{
+				message.Save(UserEntity.User_PrimaryAdmin, InterfaceUsedTypes.AgentWebInterface);
+				Assert.Equal(key, message.TicketMessageID);
+			});
+		}
+
 		[Fact]
 		public void KbArticleDelete_WorksWithTheEventSystemOff()
 		{

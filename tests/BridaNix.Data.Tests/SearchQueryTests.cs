@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using BridaNix.Data.HelperClasses;
 using BridaNix.Data.SpecialQueries;
@@ -7,8 +8,9 @@ using Xunit;
 namespace BridaNix.Data.Tests
 {
 	/// <summary>
-	/// The list pages' searches (users, chats, news): their filters, and the total and page they
-	/// return; and the directory sign-in when no directory answers.
+	/// The list pages' searches (users, chats, news, canned replies, tickets, popular articles):
+	/// their filters, and the total and page they return; and the directory sign-in when no
+	/// directory answers.
 	/// </summary>
 	[Collection("database")]
 	public class SearchQueryTests
@@ -114,6 +116,90 @@ namespace BridaNix.Data.Tests
 			Assert.Equal(2, total);
 			var drafts = NewsItemQueries.AdvancedSearch(new NewsItemSearchParameters { SearchString_StorageOnly = "zqx draft", IsDraft = true }, 0, 10, out total);
 			Assert.Equal(new[] { draft.NewsItemID }, drafts.Select(n => n.NewsItemID));
+		}
+
+		[Fact]
+		public void CannedReplyList_KeepsItsFiltersForRepliesOfNoOwner()
+		{
+			UserEntity owner = NewUser("cr.owner", false, RoleEntity.Role_Agent);
+			Func<int, bool, CannedReplyEntity> newReply = (userID, deleted) =>
+			{
+				var reply = new CannedReplyEntity { Subject = "Zqc reply " + userID + " " + deleted, Body = "Zqc body", UserID = userID, IsDeleted = deleted, IsForTickets = true };
+				reply.Save(UserEntity.User_PrimaryAdmin);
+				return reply;
+			};
+			CannedReplyEntity owned = newReply(owner.UserID, false);
+			CannedReplyEntity everyones = newReply(0, false);
+			newReply(0, true);
+
+			int total;
+			var found = CannedReplyQueries.AdvancedSearch(new CannedReplySearchParameters { IsDeleted = false, SearchString_StorageOnly = "zqc" }, 0, 10, out total, null);
+			Assert.Equal(new[] { owned.CannedReplyID, everyones.CannedReplyID }.OrderBy(i => i), found.Select(r => r.CannedReplyID).OrderBy(i => i));
+		}
+
+		[Fact]
+		public void KbTopArticles_OfABrandLeaveOutPrivateCategories()
+		{
+			Func<string, bool, KbCategoryEntity> newCategory = (name, hidden) =>
+			{
+				var category = new KbCategoryEntity { CategoryName = name, IsPrivate = hidden };
+				category.Save();
+				return category;
+			};
+			Func<KbCategoryEntity, KbArticleEntity> newArticle = category =>
+			{
+				var article = new KbArticleEntity
+				{
+					KbCategoryID = category.KbCategoryID, Subject = "Zqk " + category.CategoryName, Body = "Zqk", OtherKeywords = "", DisplayInAllBrands = true,
+					DateCreatedUTC = DateTime.UtcNow, DateModifiedUTC = DateTime.UtcNow, DateLastReviewedUTC = DateTime.UtcNow
+				};
+				article.Save(UserEntity.User_PrimaryAdmin);
+				return article;
+			};
+			KbCategoryEntity open = newCategory("Zqk open", false), hidden = newCategory("Zqk hidden", true);
+			KbArticleEntity shown = newArticle(open);
+			newArticle(hidden);
+
+			var top = KBSearchQueries.TopArticles(DateTime.MinValue, DateTime.UtcNow, 10, false, new List<int> { open.KbCategoryID, hidden.KbCategoryID }, BrandEntity.GetDefaultBrand().BrandID, null);
+			Assert.Equal(new[] { shown.KbArticleID }, top.Select(a => a.ArticleID));
+		}
+
+		private static TicketEntity NewQueueTicket(DepartmentEntity dept)
+		{
+			DateTime opened = DateTime.UtcNow.AddMinutes(-1);
+			var ticket = new TicketEntity
+			{
+				TicketNumber = TicketEntity.GenerateTicketNumber(opened), Subject = "Queued", DepartmentID = dept.DepartmentID, GroupID = GroupEntity.Group_InternalUnassigned,
+				UserID = UserEntity.User_Queue, TicketStatusID = 1, TicketPriorityID = 2, DateOpenedUTC = opened, IdleStartTimeUTC = opened
+			};
+			ticket.Save(0, InterfaceUsedTypes.AgentWebInterface);
+			return ticket;
+		}
+
+		private static DepartmentEntity NewDepartment(string name)
+		{
+			var dept = new DepartmentEntity { DepartmentID = DepartmentEntity.GetNewDepartmentID(), DisplayName = name, TicketsEnabled = true, BrandID = BrandEntity.GetDefaultBrand().BrandID };
+			dept.Save();
+			return dept;
+		}
+
+		[Fact]
+		public void TicketList_FindsTheQueuesTickets()
+		{
+			DepartmentEntity dept = NewDepartment("Queue search");
+			TicketEntity queued = NewQueueTicket(dept);
+			var found = TicketLists.AdvancedSearch(new TicketSearchParameters { DepartmentID = dept.DepartmentID, UserID = 0 }, null);
+			Assert.Equal(new[] { queued.TicketID }, found.Select(t => t.TicketID));
+		}
+
+		[Fact]
+		public void TicketList_FindsWordsInABrand()
+		{
+			DepartmentEntity dept = NewDepartment("Brand word search");
+			TicketEntity ticket = NewQueueTicket(dept);
+			new SearchTokenInTicketEntity { TicketID = ticket.TicketID, SearchTokenID = 9277, SearchFieldID = 4, TokenCount = 1 }.Save();
+			var found = TicketLists.AdvancedSearch(new TicketSearchParameters { DepartmentID = dept.DepartmentID, BrandID = dept.BrandID, SearchStringTokenList = "9277" }, null);
+			Assert.Equal(new[] { ticket.TicketID }, found.Select(t => t.TicketID));
 		}
 
 		[Fact]

@@ -181,6 +181,27 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>
+        /// A mailed message's text shows on the ticket as text, its markup too; text the web forms
+        /// stored encoded shows as typed.
+        /// </summary>
+        [Fact]
+        public void MessageTextShowsAsText()
+        {
+            using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                string subject = Unique("Markup");
+                int id = NewTicket(browser, subject, "Send and Mark as Open", incoming: true);
+                site.Server.Scalar("UPDATE st_TicketMessages SET BodyText = 'Mailed <b>" + subject + "</b> & co', BodyHtml = '' WHERE TicketID = " + id);
+                browser.Get("/Tickets/frmTicket.aspx?ticketid=" + id + "&popup=true");
+                Assert.Contains("class='bodytext'>Mailed &lt;b&gt;" + subject + "&lt;/b&gt; &amp; co<", browser.Html);
+
+                site.Server.Scalar("UPDATE st_TicketMessages SET BodyText = 'Typed Tom &amp; Jerry " + subject + "' WHERE TicketID = " + id);
+                browser.Get("/Tickets/frmTicket.aspx?ticketid=" + id + "&popup=true");
+                Assert.Contains("class='bodytext'>Typed Tom &amp; Jerry " + subject + "<", browser.Html);
+            }
+        }
+
         /// <summary>Notes are added to a ticket and edited in their pop-up, and show on the ticket.</summary>
         [Fact]
         public void NotesAreAddedAndEdited()
