@@ -274,13 +274,13 @@ namespace BridaNix.Data.SpecialQueries
 				left join {1} VL on KB.KbArticleID = VL.KbArticleID and VL.DateClickUTC >= @dtstart and VL.DateClickUTC < @dtend
                 left join {2} KBAB on KB.KbArticleID = KBAB.KbArticleID
 				where ({3} KB.IsDeleted = 0
-					and KB.KbCategoryID in ({4})) and (KBAB.BrandID = {5} or KB.DisplayInAllBrands = 1) {6}
+					and KB.KbCategoryID in ({4}) and KB.KbCategoryID in ({7})) and (KBAB.BrandID = {5} or KB.DisplayInAllBrands = 1) {6}
 				group by KB.KbArticleID, 
 						KB.KbCategoryID, 
 						KB.Subject, 
 						KB.DateCreatedUTC, 
 						KB.DateModifiedUTC 
-				order by viewsDuringPeriod desc, KB.DateCreatedUTC desc", KbArticleEntityBase.TableName, KbViewLogEntityBase.TableName, KbArticleBrandEntityBase.TableName, includePrivateFilter, filterCat, brandId, languageFilter), maxResults);
+				order by viewsDuringPeriod desc, KB.DateCreatedUTC desc", KbArticleEntityBase.TableName, KbViewLogEntityBase.TableName, KbArticleBrandEntityBase.TableName, includePrivateFilter, filterCat, brandId, languageFilter, visFilterCat), maxResults);
 
             List<KBViewResultsSummaryData> returnList = new List<KBViewResultsSummaryData>();
 
@@ -425,10 +425,11 @@ namespace BridaNix.Data.SpecialQueries
 
             if (inputs.BrandID != null)
             {
-                sqlfrom.AppendFormat(" left join {0} kbab on kbab.KbArticleID = K.KbArticleID", KbArticleBrandEntityBase.TableName);
-                // BrandID is written straight into the SQL rather than passed as a parameter. The
-                // left join can yield one row per brand link, and an article shown in all brands
-                // matches regardless of its links.
+                sqlfrom.AppendFormat(" left join {0} kbab on kbab.KbArticleID = K.KbArticleID and kbab.BrandID = @kbabBrandID", KbArticleBrandEntityBase.TableName);
+                sqlparams.Add(new SqlParameter("@kbabBrandID", inputs.BrandID.Value));
+                // In the where clause BrandID is written straight into the SQL. Only this brand's
+                // link rows are joined, so an article comes back once, and an article shown in all
+                // brands matches regardless of its links.
                 sqlwhere_k.AppendFormat(" and (kbab.BrandID = {0} or K.DisplayInAllBrands = 1)", inputs.BrandID);
             }
 
