@@ -86,9 +86,10 @@ namespace BridaNix.Data
 
         public static void DeleteAllForTickets(List<int> ticketIds)
         {
+            if (ticketIds.Count == 0)
+                return;
             // For ids 3 and 7 this builds "3, 7, ". Trim drops the trailing space and TrimEnd
             // drops the last comma, giving "3, 7".
-            if (ticketIds.Count == 0) return;
             string ticketNumbers = string.Empty;
             foreach (int i in ticketIds)
                 ticketNumbers = ticketNumbers + i + ", ";
