@@ -363,10 +363,10 @@ namespace EvbeDex.Indexing.Stemming
                     else if (WordToTest.Length > 1)
                     {
                         string last1 = WordToTest.Substring(WordToTest.Length - 1);
-                        // Despite its name, this is the second-to-last character, which is
-                        // compared with the last one to detect a doubled letter.
-                        string last2 = WordToTest.Substring(WordToTest.Length - 2, 1);
-                        if (last1 == last2 && last1 != "l" && last1 != "s" && last1 != "z")
+                        // This is the second-to-last character, which is compared with the
+                        // last one to detect a doubled letter.
+                        string beforeLast = WordToTest.Substring(WordToTest.Length - 2, 1);
+                        if (last1 == beforeLast && last1 != "l" && last1 != "s" && last1 != "z")
                         {
                             WordToTest = WordToTest.Remove(WordToTest.Length - 1);
                         }
@@ -679,8 +679,8 @@ namespace EvbeDex.Indexing.Stemming
             if (R2.Length > 0)
             {
                 string LastR2 = R2.Substring(R2.Length - 1);
-                string LastWord = WordToTest.Substring(WordToTest.Length - 2, 1);
-                if (LastR2 == "l" && LastR2 == LastWord)
+                string BeforeLastInWord = WordToTest.Substring(WordToTest.Length - 2, 1);
+                if (LastR2 == "l" && LastR2 == BeforeLastInWord)
                 {
                     WordToTest = WordToTest.Remove(WordToTest.Length - 1);
                 }
