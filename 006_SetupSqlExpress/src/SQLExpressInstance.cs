@@ -70,14 +70,14 @@ namespace SetupSqlExpress
                 {
                     if (strKeyName.StartsWith("MSSQL."))
                     {
-                        using (Microsoft.Win32.RegistryKey regKey = regKeyEnum.OpenSubKey(strKeyName.ToString(), false))
+                        using (Microsoft.Win32.RegistryKey regKey = regKeyEnum.OpenSubKey(strKeyName, false))
                         {
                             //Gets the SQL Server name, (for example, MSSQL.1) where
                             //the instance-specific registry settings are stored.
                             strInstanceArray[iArraySize] = (String)regKey.GetValue("");
                         }
 
-                        using (Microsoft.Win32.RegistryKey regKey = regKeyEnum.OpenSubKey(strKeyName.ToString() + "\\Setup\\", false))
+                        using (Microsoft.Win32.RegistryKey regKey = regKeyEnum.OpenSubKey(strKeyName + "\\Setup\\", false))
                         {
                             //Gets the edition of the SQL Server instance.
                             strEditionArray[iArraySize] = (String)regKey.GetValue("Edition");
