@@ -97,7 +97,7 @@ namespace SetupSqlExpress
         /// <returns></returns>
         public static bool isExpressInstalled()
         {
-            bool isSPAtLeast2 = false;
+            bool hasServicePack = false;
             bool isExpress = false;
             try
             {
@@ -144,7 +144,7 @@ namespace SetupSqlExpress
                                 break;
                             case "SPLEVEL":
                                 // Any service pack of at least 1 is accepted here.
-                                isSPAtLeast2 = int.Parse(queryObj["PropertyNumValue"].ToString()) >= 1;
+                                hasServicePack = int.Parse(queryObj["PropertyNumValue"].ToString()) >= 1;
                                 break;
                             default:
                                 break;
@@ -153,7 +153,7 @@ namespace SetupSqlExpress
                 }
                 // Through WMI, both an Express SKU and a service pack are needed to count as
                 // installed.
-                if (isExpress && isSPAtLeast2)
+                if (isExpress && hasServicePack)
                 {
                     return true;
                 }
