@@ -160,7 +160,7 @@ namespace SeldeLin
                     Directory.CreateDirectory(TempASPNETLocation);
                 }
             }
-            catch (Exception ex100)
+            catch (Exception ex)
             {
             }
 
