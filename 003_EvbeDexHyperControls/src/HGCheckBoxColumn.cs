@@ -62,7 +62,7 @@ namespace EvbeDex.HyperControls
             String id = rowNum.ToString();
             if (!String.IsNullOrEmpty(IDField)) id = DataBinder.GetPropertyValue(dataItem, IDField).ToString();
 
-            String srt = "";
+            String checkedAttribute = "";
             // With no grid attached, the box always renders unchecked.
             if (HGGrid != null && HGGrid.CheckedRows.Contains(id))
             {
@@ -75,7 +75,7 @@ namespace EvbeDex.HyperControls
                 }
                 else
                 {
-                    srt = "checked='checked' ";
+                    checkedAttribute = "checked='checked' ";
                     HGGrid.checkedItemsFromPostBack = true;
                 }
             }
@@ -84,13 +84,13 @@ namespace EvbeDex.HyperControls
                 // The id is Base64 of its UTF-8 bytes, with '=', '+' and '/' mapped to '-', '.'
                 // and '~' for use in attributes. For example, "1" becomes "MQ==", then "MQ--",
                 // giving grid_CB64_MQ--.
-                return String.Format("<input type=\"checkbox\" id=\"{0}_CB64_{1}\" name=\"{0}_CB64_{1}\" {2}/>", gridname, Convert.ToBase64String(Encoding.UTF8.GetBytes(id)).Replace('=', '-').Replace('+', '.').Replace('/', '~'), srt);
+                return String.Format("<input type=\"checkbox\" id=\"{0}_CB64_{1}\" name=\"{0}_CB64_{1}\" {2}/>", gridname, Convert.ToBase64String(Encoding.UTF8.GetBytes(id)).Replace('=', '-').Replace('+', '.').Replace('/', '~'), checkedAttribute);
             }
             catch
             {
                 // The fallback uses the raw id with a _CB_ prefix, so posted names may carry
                 // either prefix.
-                return String.Format("<input type=\"checkbox\" id=\"{0}_CB_{1}\" name=\"{0}_CB_{1}\" {2}/>", gridname, id, srt);
+                return String.Format("<input type=\"checkbox\" id=\"{0}_CB_{1}\" name=\"{0}_CB_{1}\" {2}/>", gridname, id, checkedAttribute);
             }
         }
     }
