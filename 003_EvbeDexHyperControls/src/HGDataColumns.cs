@@ -90,8 +90,7 @@ namespace EvbeDex.HyperControls
 
 			if (DashOnZero)
 			{
-                bool b = !d.HasValue || d.Value == DateTime.MinValue || d.Value == DateTime.MaxValue;
-				if (b)
+				if (!d.HasValue || d.Value == DateTime.MinValue || d.Value == DateTime.MaxValue)
 					dstring = DashString;
 			}
 
@@ -244,8 +243,7 @@ namespace EvbeDex.HyperControls
 						return string.Format(DataFormatString, "<input type='checkbox' disabled='true' />");
 				}
 
-				string s = string.Format(DataFormatString, value);
-				return s;
+				return string.Format(DataFormatString, value);
 			}
 		}
 	}
