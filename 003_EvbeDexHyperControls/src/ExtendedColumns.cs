@@ -228,7 +228,6 @@ namespace EvbeDex.HyperControls
 
         public override string RenderedString(object dataItem, string gridname, int rowNum)
         {
-            string results = "";
             if (!string.IsNullOrEmpty(DataFields))
             {
                 System.Text.StringBuilder sbResults = new System.Text.StringBuilder();
@@ -245,8 +244,7 @@ namespace EvbeDex.HyperControls
                     sbResults.AppendFormat(@"<div class=""line{1}{2}"">{0}</div>", txtVal, i + 1, (HideOverflow ? " shrink" : ""));
                     i++;
                 }
-                results = sbResults.ToString();
-                return results;
+                return sbResults.ToString();
             }
             else
                 return base.RenderedString(dataItem, gridname, rowNum);
