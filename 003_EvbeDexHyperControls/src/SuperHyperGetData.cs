@@ -108,13 +108,11 @@ namespace EvbeDex.HyperControls
             // Every resolution other than Minutes renders seconds.
             if (Resolution == Resolutions.Minutes)
             {
-                TimeSpanMinutesOnly tsmo = new TimeSpanMinutesOnly(currentTimeSpan);
-                return tsmo.ToString();
+                return new TimeSpanMinutesOnly(currentTimeSpan).ToString();
             }
             else
             {
-                TimeSpanSecondsOnly tsmo = new TimeSpanSecondsOnly(currentTimeSpan);
-                return tsmo.ToString();
+                return new TimeSpanSecondsOnly(currentTimeSpan).ToString();
             }
         }
     }
