@@ -45,8 +45,7 @@ namespace EvbeDex.HyperControls
         /// </summary>
         public override string RenderedString(object dataItem, string gridname, int rowNum)
         {
-            string result = base.RenderedString(dataItem, gridname, rowNum);
-            return String.Format("<div class='{1}'>{0}</div>", result, BulletClass);
+            return String.Format("<div class='{1}'>{0}</div>", base.RenderedString(dataItem, gridname, rowNum), BulletClass);
         }
     }
 }
