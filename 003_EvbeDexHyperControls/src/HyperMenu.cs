@@ -56,7 +56,7 @@ namespace EvbeDex.HyperControls
 
         protected override void Render(HtmlTextWriter writer)
         { 
-            String postbackReference = Page.ClientScript.GetPostBackEventReference(this, "");
+            Page.ClientScript.GetPostBackEventReference(this, "");
             // Keyed by ClientID, so each menu registers its script once. The script runs on
             // document ready.
             ClientScriptProxy.Current.RegisterStartupScript(this, this.GetType(), this.ClientID, String.Format("$(function() {{ $('#{0}').hyperMenu({1}); }});\r\n", ClientID, OptionsString), true);
