@@ -99,11 +99,10 @@ namespace EvbeDex.HyperControls
             // A resource ID, when set, overrides Text.
             string t = ResourceID.HasValue() ? EvbeDex.Common.ResourceManager.GetGlobalResourceString(ResourceID) : Text;
             // The label text is inserted without encoding, so it is emitted as markup.
-            string s = string.Format("<li class='{2}' id='{1}'><a class='htsA' href='#'><span class='htsOuter'><span class='htsInner'>{0}</span></span></a></li>",
+            writer.WriteLine(string.Format("<li class='{2}' id='{1}'><a class='htsA' href='#'><span class='htsOuter'><span class='htsInner'>{0}</span></span></a></li>",
             t,
             ClientID,
-            string.Join(" ", classList.ToArray()));
-            writer.WriteLine(s);
+            string.Join(" ", classList.ToArray())));
         }
 
         private void RenderLine(HtmlTextWriter writer)
