@@ -143,20 +143,20 @@ namespace EvbeDex.HyperControls
                 return false;
 			if(NumberMode == NumberModes.Integer)
 			{
-				int temp;
-				if(!Int32.TryParse(TextBox.Text, out temp))
+				int number;
+				if(!Int32.TryParse(TextBox.Text, out number))
 				{
 					reason = String.Format(GlobalString("@Validation_Number"), GlobalString(LabelResourceID));
 					return false;
 				}
                 // The maximum is checked before the minimum. If min > max, every number fails with
                 // the less-than message.
-                if (temp > RequiredMaxValue)
+                if (number > RequiredMaxValue)
                 {
                     reason = String.Format(GlobalString("@Validation_NumberLessThan"), GlobalString(LabelResourceID), RequiredMaxValue);
                     return false;
                 }
-                if (temp < RequiredMinValue)
+                if (number < RequiredMinValue)
                 {
                     reason = String.Format(GlobalString("@Validation_NumberGreaterThan"), GlobalString(LabelResourceID), RequiredMinValue);
                     return false;
@@ -164,20 +164,20 @@ namespace EvbeDex.HyperControls
 			}
             else if (NumberMode == NumberModes.Double)
 			{
-				double temp;
-				if(!double.TryParse(TextBox.Text, out temp))
+				double number;
+				if(!double.TryParse(TextBox.Text, out number))
 				{
 					reason = String.Format(GlobalString("@Validation_Number"), GlobalString(LabelResourceID));
 					return false;
 				}
                 // Doubles are compared against the integer bounds. With a maximum of 10, the value
                 // 10.0 passes and 10.5 fails.
-                if (temp > RequiredMaxValue)
+                if (number > RequiredMaxValue)
                 {
                     reason = String.Format(GlobalString("@Validation_NumberLessThan"), GlobalString(LabelResourceID), RequiredMaxValue);
                     return false;
                 }
-                if (temp < RequiredMinValue)
+                if (number < RequiredMinValue)
                 {
                     reason = String.Format(GlobalString("@Validation_NumberGreaterThan"), GlobalString(LabelResourceID), RequiredMinValue);
                     return false;
