@@ -47,7 +47,7 @@ namespace EvbeDex.HyperControls
                 // Searched once through the whole page tree and cached; a null result is searched
                 // again on the next access.
                 if (_mp == null)
-                    _mp = FindMultiPageClientID(this.Page.Controls);
+                    _mp = FindMultiPage(this.Page.Controls);
                 return _mp;
             }
             set
@@ -96,7 +96,7 @@ namespace EvbeDex.HyperControls
             }
         }
 
-        private HyperMultiPage FindMultiPageClientID(ControlCollection cc)
+        private HyperMultiPage FindMultiPage(ControlCollection cc)
         {
             foreach (Control mpForm in cc)
             {
@@ -104,7 +104,7 @@ namespace EvbeDex.HyperControls
                     return (mpForm as HyperMultiPage);
                 else
                 {
-                    HyperMultiPage foundat = FindMultiPageClientID(mpForm.Controls);
+                    HyperMultiPage foundat = FindMultiPage(mpForm.Controls);
                     if (foundat != null)
                         return foundat;
                 }
