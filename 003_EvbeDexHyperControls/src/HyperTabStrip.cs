@@ -58,7 +58,7 @@ namespace EvbeDex.HyperControls
             }
         }
 
-        private MenuClickedEventHandler h;
+        private MenuClickedEventHandler clickedHandlers;
 
         private HiddenField SelectedTab;
 
@@ -202,14 +202,14 @@ namespace EvbeDex.HyperControls
         public event MenuClickedEventHandler Clicked
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
-            add { h += value; }
+            add { clickedHandlers += value; }
             [MethodImpl(MethodImplOptions.Synchronized)]
-            remove { h -= value; }
+            remove { clickedHandlers -= value; }
         }
 
         protected virtual void OnClicked(MenuClickedEventArgs e)
         {
-            if (h != null) h(this, e);
+            if (clickedHandlers != null) clickedHandlers(this, e);
         }
 
         public void RaisePostBackEvent(string eventArgument)
