@@ -754,12 +754,12 @@ namespace EvbeDex.HyperControls {
             // not a CheckBoxSetting, this rule is skipped.
             if (RequiredIfChecked.HasValue())
             {
-                var chkCanSendReceive = Parent.FindControl(RequiredIfChecked) as 
+                var checkBoxSetting = Parent.FindControl(RequiredIfChecked) as 
                     CheckBoxSetting;
                 // Unlike the blank check, this one does not trim, so spaces alone count as a
                 // value.
-                if(chkCanSendReceive != null &&
-                        chkCanSendReceive.Checked && 
+                if(checkBoxSetting != null &&
+                        checkBoxSetting.Checked && 
                         string.IsNullOrEmpty(TextBox.Text))
                 {
                     reason = string.Format(GlobalString("@Validation_RequiredIfChecked"),
@@ -814,12 +814,12 @@ namespace EvbeDex.HyperControls {
             // check.
             if (RequiredIfChecked.HasValue())
             {
-                var chkCanSendReceive = Parent.FindControl(RequiredIfChecked) as 
+                var checkBoxSetting = Parent.FindControl(RequiredIfChecked) as 
                     CheckBoxSetting;
-                if (chkCanSendReceive != null)
+                if (checkBoxSetting != null)
                 {
                     settings.VMs.Add("vmRequiredIfChecked");
-                    settings.VPs["vmRequiredCheckbox"] = chkCanSendReceive.CheckBox.ClientID;
+                    settings.VPs["vmRequiredCheckbox"] = checkBoxSetting.CheckBox.ClientID;
                 }
             }
 
