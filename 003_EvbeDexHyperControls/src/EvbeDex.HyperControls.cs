@@ -896,13 +896,13 @@ namespace EvbeDex.HyperControls {
                 CreateNewLink.Attributes.Add("onclick",
                     string.Format("ShowNewTranslationToken('{0}'); return false;", TextBox.ClientID));
 
-                string s = string.Format(
+                string script = string.Format(
                     "function ShowTranslationTokens(element)\r\n                {{ ShowGenericRadWindowByElement('{0}UserControls/Popups/frmInsertTranslatableToken.aspx', 350, 500, $get(element), null); }}\r\n                function ShowNewTranslationToken(element)\r\n                {{ ShowGenericRadWindowByElement('{0}UserControls/Popups/frmAddTranslatableString.aspx?mode=insert', 350, 500, $get(element), null); }}", 
                     VirtualAppPath);
 
                 // Registered under one key per control type, so the shared functions are written
                 // once however many rows use them.
-                Page.ClientScript.RegisterClientScriptBlock(GetType(), "translatabletokens", s, true);
+                Page.ClientScript.RegisterClientScriptBlock(GetType(), "translatabletokens", script, true);
             }
         }
     }
