@@ -98,13 +98,13 @@ namespace EvbeDex.HyperControls
 
         private HyperMultiPage FindMultiPage(ControlCollection cc)
         {
-            foreach (Control mpForm in cc)
+            foreach (Control control in cc)
             {
-                if (mpForm is HyperMultiPage && mpForm.ID == MultiPageID)
-                    return (mpForm as HyperMultiPage);
+                if (control is HyperMultiPage && control.ID == MultiPageID)
+                    return (control as HyperMultiPage);
                 else
                 {
-                    HyperMultiPage foundat = FindMultiPage(mpForm.Controls);
+                    HyperMultiPage foundat = FindMultiPage(control.Controls);
                     if (foundat != null)
                         return foundat;
                 }
@@ -114,18 +114,18 @@ namespace EvbeDex.HyperControls
 
         public static HyperTabStrip FindTabStripFromPageView(ControlCollection cc, HyperPageView hpv)
         {
-            foreach (Control mpForm in cc)
+            foreach (Control control in cc)
             {
-                if (mpForm is HyperTabStrip)
+                if (control is HyperTabStrip)
                 {
-                    HyperTabStrip hts = mpForm as HyperTabStrip;
+                    HyperTabStrip hts = control as HyperTabStrip;
                     foreach (HyperTabItem hti in hts.Tabs)
                         if (hti.PageViewID == hpv.ID)
                             return hts;
                 }
                 else
                 {
-                    HyperTabStrip foundat = FindTabStripFromPageView(mpForm.Controls, hpv);
+                    HyperTabStrip foundat = FindTabStripFromPageView(control.Controls, hpv);
                     if (foundat != null)
                         return foundat;
                 }
