@@ -172,16 +172,16 @@ namespace EvbeDex.HyperControls
             // Ids are assigned before the node joins the control tree, so its ClientID is built
             // from this id.
             if (item.ID.IsNullOrEmpty()) { item.ID = "htv" + (controlCounter++); }
-            Control run = null;
+            Control ancestor = null;
             // Figure out if this is a nested node so we can set this node's ParentNode property, if so
             item.ParentNode = Parent as HyperTreeViewNode;
 
             // Should we keep the reference to our HyperTreeView root control?  Do that here, also
-            for (run = Parent; run != null; run = run.Parent)
+            for (ancestor = Parent; ancestor != null; ancestor = ancestor.Parent)
             {
-                if (run is HyperTreeView)
+                if (ancestor is HyperTreeView)
                 {
-                    item.Nodes.RootTree = run as HyperTreeView;
+                    item.Nodes.RootTree = ancestor as HyperTreeView;
                     RootTree = item.Nodes.RootTree;
                     break;
                 }
