@@ -97,10 +97,10 @@ namespace EvbeDex.HyperControls
             }
 
             // A resource ID, when set, overrides Text.
-            string t = ResourceID.HasValue() ? EvbeDex.Common.ResourceManager.GetGlobalResourceString(ResourceID) : Text;
+            string label = ResourceID.HasValue() ? EvbeDex.Common.ResourceManager.GetGlobalResourceString(ResourceID) : Text;
             // The label text is inserted without encoding, so it is emitted as markup.
             writer.WriteLine(string.Format("<li class='{2}' id='{1}'><a class='htsA' href='#'><span class='htsOuter'><span class='htsInner'>{0}</span></span></a></li>",
-            t,
+            label,
             ClientID,
             string.Join(" ", classList.ToArray())));
         }
