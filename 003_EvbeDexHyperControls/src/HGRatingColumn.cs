@@ -67,7 +67,7 @@ namespace EvbeDex.HyperControls
             // of maxRating.
             int numFullStars = (int)Math.Floor(rating), numHalfStars = ((rating % 1) != 0.0 ? 1 : 0), 
                 numEmptyStars = (int)maxRating - numFullStars - numHalfStars;
-            StringBuilder b = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             // A rating above the maximum shows only full stars, capped at maxRating, so the count
             // never goes past it.
             if (numFullStars > maxRating)
@@ -78,19 +78,19 @@ namespace EvbeDex.HyperControls
             }
             for (int i = 0; i < numFullStars; i++)
 	        {
-                b.AppendFormat("<img src='{0}' />", fullStarImageSrc);
+                sb.AppendFormat("<img src='{0}' />", fullStarImageSrc);
 	        }
             if (numHalfStars == 1)
             {
-                b.AppendFormat("<img src='{0}' />", halfStarImageSrc);
+                sb.AppendFormat("<img src='{0}' />", halfStarImageSrc);
             }
             // A negative empty count, as when the rating equals maxRating plus a half, makes this
             // loop draw nothing.
             for (int i = 0; i < numEmptyStars; i++)
             {
-                b.AppendFormat("<img src='{0}' />", emptyStarImageSrc);
+                sb.AppendFormat("<img src='{0}' />", emptyStarImageSrc);
             }
-            return b.ToString();
+            return sb.ToString();
         }
     }
 }
