@@ -20,11 +20,11 @@ namespace SeldeLin
         {
             try
             {
-                var ptrKey = Microsoft.Win32.Registry.LocalMachine
+                var serviceKey = Microsoft.Win32.Registry.LocalMachine
                     .OpenSubKey(@"System\CurrentControlSet\Services\" + serviceInstaller1.ServiceName, true);
-                ptrKey.SetValue("Description", @"Serves web pages for EvbeDex products.");
-                ptrKey.CreateSubKey("Parameters");
-                ptrKey.Close();
+                serviceKey.SetValue("Description", @"Serves web pages for EvbeDex products.");
+                serviceKey.CreateSubKey("Parameters");
+                serviceKey.Close();
             }
             catch (Exception ex)
             {
@@ -38,10 +38,10 @@ namespace SeldeLin
         {
             try
             {
-                var ptrKey = Microsoft.Win32.Registry.LocalMachine
+                var serviceKey = Microsoft.Win32.Registry.LocalMachine
                     .OpenSubKey(@"System\CurrentControlSet\Services\" + serviceInstaller1.ServiceName, true);
-                ptrKey.DeleteSubKey("Parameters");
-                ptrKey.Close();
+                serviceKey.DeleteSubKey("Parameters");
+                serviceKey.Close();
             }
             catch (Exception ex)
             {
