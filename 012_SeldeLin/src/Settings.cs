@@ -147,18 +147,18 @@ namespace SeldeLin
         {
             get
             {
-                var temp = _virtualPath;
+                var path = _virtualPath;
                 // Always returns a leading and trailing slash: "app" becomes "/app/", and ""
                 // becomes "/".
-                if (!temp.StartsWith("/"))
+                if (!path.StartsWith("/"))
                 {
-                    temp = "/" + temp;
+                    path = "/" + path;
                 }
-                if (!temp.EndsWith("/"))
+                if (!path.EndsWith("/"))
                 {
-                    temp = temp + "/";
+                    path = path + "/";
                 }
-                return temp;
+                return path;
             }
             set { _virtualPath = value; }
         }
