@@ -34,8 +34,7 @@ namespace SeldeLin
         {
             // Background thread, so it never keeps the process alive. It polls for the whole
             // process lifetime, including before DoStart.
-            var tmpThread = new Thread(RestartThread) {IsBackground = true, Name = "RestartThread"};
-            tmpThread.Start();
+            new Thread(RestartThread) {IsBackground = true, Name = "RestartThread"}.Start();
 
             InitializeComponent();
 
