@@ -193,9 +193,9 @@ namespace EvbeDex.HyperControls
             writer.WriteLine("</div><div class='htsClear'></div>");
         }
 
-        public HyperTabItem FindMenuItemFromName(string menuName)
+        public HyperTabItem FindTabFromName(string tabName)
         {
-            return Tabs.FindTabByName(menuName);
+            return Tabs.FindTabByName(tabName);
         }
 
         #region Events
@@ -216,7 +216,7 @@ namespace EvbeDex.HyperControls
         {
             // The found tab is discarded and OnClicked is not called, so Clicked handlers do not
             // run here.
-            FindMenuItemFromName(eventArgument);
+            FindTabFromName(eventArgument);
         }
         #endregion
         #region Utility
