@@ -12,7 +12,7 @@ namespace BridaNix.MRS.Settings.Modals
     public class frmSurveyAnswer : CustomPage
     {
         public int SurveyQAID { get; set; }
-        SurveyQuestionAnswerEntity theSurvey;
+        SurveyQuestionAnswerEntity theAnswer;
 
         protected ButtonBarIcon BackIcon;
         protected Literal headingQuestion;
@@ -32,28 +32,28 @@ namespace BridaNix.MRS.Settings.Modals
 
             // The ID comes from the query string on every request.
             SurveyQAID = this.GetQueryInt("questionid");
-            theSurvey = SurveyQuestionAnswerEntityBase.GetBySurveyQuestionAnswerID(SurveyQAID);
+            theAnswer = SurveyQuestionAnswerEntityBase.GetBySurveyQuestionAnswerID(SurveyQAID);
 
             headingQuestion.Text = GlobalStrings.Question;
             // These fields use the "AsAsked" values, that is, the question, maximum and weight
             // stored with this answer.
-            litQuestionText.Text = theSurvey.QuestionAsAsked;
+            litQuestionText.Text = theAnswer.QuestionAsAsked;
 
             lblAnswer.Text = GlobalStrings.Answer;
             // Text answer may be null
-            litAnswerVal.Text = !string.IsNullOrEmpty(theSurvey.TextAnswerValue) ? System.Web.HttpUtility.HtmlEncode(theSurvey.TextAnswerValue) : "-";
+            litAnswerVal.Text = !string.IsNullOrEmpty(theAnswer.TextAnswerValue) ? System.Web.HttpUtility.HtmlEncode(theAnswer.TextAnswerValue) : "-";
 
             lblScore.Text = GlobalStrings.Score;
 
             // A missing numeric answer shows "-" rather than zero, so "not answered" stays
             // distinct from a score of 0.
-            litScoreVal.Text = theSurvey.NumericAnswerValue.HasValue ? theSurvey.NumericAnswerValue.Value.ToString() : "-";
+            litScoreVal.Text = theAnswer.NumericAnswerValue.HasValue ? theAnswer.NumericAnswerValue.Value.ToString() : "-";
 
             lblMaxScore.Text = GlobalStrings.MaxScore;
-            litMaxScoreVal.Text = theSurvey.MaxQuestionValueAsAsked.ToString();
+            litMaxScoreVal.Text = theAnswer.MaxQuestionValueAsAsked.ToString();
 
             lblWeight.Text = GlobalStrings.Weight;
-            litWeightVal.Text = theSurvey.WeightAsAsked.ToString();
+            litWeightVal.Text = theAnswer.WeightAsAsked.ToString();
         }
         protected override void OnInit(EventArgs e)
         {
