@@ -147,10 +147,10 @@ namespace BridaNix.MRS.Settings
 		{
 			// Host header and name values are overwritten only for display; the grid binds these
 			// modified entities.
-			List<BrandEntity> ary = BrandEntityBase.GetAll();
+			List<BrandEntity> brands = BrandEntityBase.GetAll();
 
 			// Set multiple and all/unassigned for things that need it
-			foreach (BrandEntity ent in ary)
+			foreach (BrandEntity ent in brands)
 			{
 				// A host header value spread over several lines shows as "Multiple". The
 				// default-brand check runs after it, so the default brand always shows
@@ -178,10 +178,10 @@ namespace BridaNix.MRS.Settings
 			BrandsGrid.Columns.Add(new HGDataColumn("HostHeaderValue", Strings.Settings.frmBrands.HostHeader));
 
 			// Translate the brand names
-			foreach (BrandEntity brand in ary)
+			foreach (BrandEntity brand in brands)
 			    brand.BrandName = TranslationHelper.GetTranslation(brand.BrandName);
 
-            BrandsGrid.DataSource = ary;
+            BrandsGrid.DataSource = brands;
 			BrandsGrid.DataBind();
 		}
 	}
