@@ -116,9 +116,9 @@ namespace BridaNix.MRS.Settings.Organization
         {
             private readonly DepartmentEntity TheDepartment; //The referring department for the grid data
 
-            public gridItem(DepartmentEntity _d)
+            public gridItem(DepartmentEntity department)
             {
-                TheDepartment = _d;
+                TheDepartment = department;
             }
 
             public int DepartmentID { get { return TheDepartment.DepartmentID; } }

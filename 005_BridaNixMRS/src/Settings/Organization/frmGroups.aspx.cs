@@ -24,12 +24,12 @@ namespace BridaNix.MRS.Settings.Organization
             /// <summary>
             ///     Constructor
             /// </summary>
-            /// <param name="_d">Department object</param>
-            /// <param name="_g">Group object</param>
-            public gridItem(DepartmentEntity _d, GroupEntity _g)
+            /// <param name="department">Department object</param>
+            /// <param name="group">Group object</param>
+            public gridItem(DepartmentEntity department, GroupEntity group)
             {
-                TheDepartment = _d;
-                TheGroup = _g;
+                TheDepartment = department;
+                TheGroup = group;
             }
 
             /// <summary>

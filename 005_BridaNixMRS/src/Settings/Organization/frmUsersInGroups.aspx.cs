@@ -30,12 +30,12 @@ namespace BridaNix.MRS.Settings.Organization
             UserInGroupEntity TheUserInGroup;
             UserEntity TheUser;
 
-            public gridItem(DepartmentEntity _d, GroupEntity _g, UserInGroupEntity _uig, UserEntity _u)
+            public gridItem(DepartmentEntity department, GroupEntity group, UserInGroupEntity userInGroup, UserEntity user)
             {
-                TheDepartment = _d;
-                TheGroup = _g;
-                TheUserInGroup = _uig;
-                TheUser = _u;
+                TheDepartment = department;
+                TheGroup = group;
+                TheUserInGroup = userInGroup;
+                TheUser = user;
             }
 
             public int GroupID
