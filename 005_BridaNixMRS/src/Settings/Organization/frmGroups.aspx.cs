@@ -158,7 +158,7 @@ namespace BridaNix.MRS.Settings.Organization
             Dictionary<int, int> ticketCountByGroup = Counts.GetAllActiveTicketsByGroup();
             Dictionary<int, int> chatCountByGroup = Counts.GetAllActiveChatsByGroup();
 
-            int groupIndex;
+            int count;
             foreach (DepartmentEntity department in DepartmentCache.GetAll())
             {
                 // Deleted or internal departments are skipped with all their groups, even groups
@@ -175,12 +175,12 @@ namespace BridaNix.MRS.Settings.Organization
                             // A group missing from a count dictionary has no users, tickets or
                             // chats, so its count stays at zero instead of throwing; the same
                             // variable is reused for the lookups and holds a count, not an index.
-                            if (userCountByGroup.TryGetValue(group.GroupID, out groupIndex))
-                                gridItem.Users = groupIndex;
-                            if (ticketCountByGroup.TryGetValue(group.GroupID, out groupIndex))
-                                gridItem.Tickets = groupIndex;
-                            if (chatCountByGroup.TryGetValue(group.GroupID, out groupIndex))
-                                gridItem.Chats = groupIndex;
+                            if (userCountByGroup.TryGetValue(group.GroupID, out count))
+                                gridItem.Users = count;
+                            if (ticketCountByGroup.TryGetValue(group.GroupID, out count))
+                                gridItem.Tickets = count;
+                            if (chatCountByGroup.TryGetValue(group.GroupID, out count))
+                                gridItem.Chats = count;
                             gridItems.Add(gridItem);
                         }
                     }
