@@ -5,6 +5,7 @@ using EvbeDex.HyperControls;
 using EvbeDex.Web;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
+using BridaNix.Data.Enums;
 using BridaNix.Data.SpecialQueries;
 
 namespace BridaNix.MRS.Settings.Organization
@@ -66,11 +67,11 @@ namespace BridaNix.MRS.Settings.Organization
                     // shows the default label.
                     switch (TheGroup.TicketDistributionMethod)
                     {
-                        case 3:
+                        case (int)TicketDistributionMethods.CherryPicking:
                             return GlobalStrings.TicketMethod_CherryPicking;
-                        case 1:
+                        case (int)TicketDistributionMethods.RoundRobin:
                             return GlobalStrings.TicketMethod_RoundRobin;
-                        case 2:
+                        case (int)TicketDistributionMethods.ServiceOriented:
                             return GlobalStrings.TicketMethod_ServiceOriented;
                         default:
                             return GlobalStrings.Default;

@@ -103,10 +103,10 @@ namespace BridaNix.MRS.Settings.Organization
         {
             // The numbers are the values stored in TicketDistributionMethod and parsed back with
             // int.Parse on save. Zero means use the default method.
-            ddlTicketDistributionMethod.Items.Add(BridaNix.Data.GlobalStrings.UseDefault, 0);
-            ddlTicketDistributionMethod.Items.Add(BridaNix.Data.GlobalStrings.TicketMethod_RoundRobin, 1);
-            ddlTicketDistributionMethod.Items.Add(BridaNix.Data.GlobalStrings.TicketMethod_ServiceOriented, 2);
-            ddlTicketDistributionMethod.Items.Add(BridaNix.Data.GlobalStrings.TicketMethod_CherryPicking, 3);
+            ddlTicketDistributionMethod.Items.Add(BridaNix.Data.GlobalStrings.UseDefault, (int)BridaNix.Data.Enums.TicketDistributionMethods.UseDefault);
+            ddlTicketDistributionMethod.Items.Add(BridaNix.Data.GlobalStrings.TicketMethod_RoundRobin, (int)BridaNix.Data.Enums.TicketDistributionMethods.RoundRobin);
+            ddlTicketDistributionMethod.Items.Add(BridaNix.Data.GlobalStrings.TicketMethod_ServiceOriented, (int)BridaNix.Data.Enums.TicketDistributionMethods.ServiceOriented);
+            ddlTicketDistributionMethod.Items.Add(BridaNix.Data.GlobalStrings.TicketMethod_CherryPicking, (int)BridaNix.Data.Enums.TicketDistributionMethods.CherryPicking);
         }
 
         private void LoadDepartments()
