@@ -337,7 +337,7 @@ namespace BridaNix.MRS.Settings.Organization
 
             // UsersInGroup renumbers the containers, so UserIndex always matches the position used
             // by edit and delete.
-            var groups = from item in Instance.UsersInGroup
+            var members = from item in Instance.UsersInGroup
                          select new
                                     {
                                         UserIndex = item.index,
@@ -347,7 +347,7 @@ namespace BridaNix.MRS.Settings.Organization
                                         ChatAvailable = item.user.ChatWeight > 0 ? BridaNix.Data.GlobalStrings.Yes : BridaNix.Data.GlobalStrings.No
                         };
 
-            HyperGrid1.QuickBind(groups.ToArray());
+            HyperGrid1.QuickBind(members.ToArray());
         }
 
         /// <summary>
