@@ -237,7 +237,7 @@ namespace BridaNix.MRS.Settings.Organization
             if (HyperGrid1.CheckedRows != null && HyperGrid1.CheckedRows.Count > 0)
             {
                 // Remove from the highest index down so earlier removals don't shift later ones
-                foreach (int userContainerIndex in HyperGrid1.CheckedRowIntegers.Cast<int>().OrderByDescending(index => index))
+                foreach (int userContainerIndex in HyperGrid1.CheckedRowIntegers.OrderByDescending(index => index))
                 {
                     // Each index refers to the current list, so removing a low index first would
                     // make higher indexes point at the wrong user.
