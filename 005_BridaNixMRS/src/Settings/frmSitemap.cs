@@ -68,10 +68,10 @@ namespace BridaNix.MRS.Settings
                 // Value 0 is the "all engines" entry; 1 to 4 match SearchEngineTypes, so the
                 // values must stay in step with that enum.
                 ddlSearchEngine.Items.Add(Strings.Settings.frmSitemap.AvailableSearchEngines, 0);
-                ddlSearchEngine.Items.Add("Google (http://www.google.com)", 1);
-                ddlSearchEngine.Items.Add("Bing (http://www.bing.com)", 2);
-                ddlSearchEngine.Items.Add("Yahoo (http://www.yahoo.com)", 3);
-                ddlSearchEngine.Items.Add("Ask (http://www.ask.com)", 4);
+                ddlSearchEngine.Items.Add("Google (http://www.google.com)", (int)SearchEngineTypes.Google);
+                ddlSearchEngine.Items.Add("Bing (http://www.bing.com)", (int)SearchEngineTypes.Bing);
+                ddlSearchEngine.Items.Add("Yahoo (http://www.yahoo.com)", (int)SearchEngineTypes.Yahoo);
+                ddlSearchEngine.Items.Add("Ask (http://www.ask.com)", (int)SearchEngineTypes.Ask);
                 RegenerateSitemapUrl();
             }
         }
@@ -238,16 +238,16 @@ namespace BridaNix.MRS.Settings
                     case 0:
                         ResultSuccess = Strings.Settings.frmSitemap.SitemapSuccess;
                         break;
-                    case 1:
+                    case (int)SearchEngineTypes.Google:
                         ResultSuccess = Strings.Settings.frmSitemap.SitemapSuccessGoogle;
                         break;
-                    case 2:
+                    case (int)SearchEngineTypes.Bing:
                         ResultSuccess = Strings.Settings.frmSitemap.SitemapSuccessBing;
                         break;
-                    case 3:
+                    case (int)SearchEngineTypes.Yahoo:
                         ResultSuccess = Strings.Settings.frmSitemap.SitemapSuccessYahoo;
                         break;
-                    case 4:
+                    case (int)SearchEngineTypes.Ask:
                         ResultSuccess = Strings.Settings.frmSitemap.SitemapSuccessAsk;
                         break;
                 }
