@@ -23,7 +23,7 @@ namespace BridaNix.MRS.Settings
 
         protected int? RebalanceRuleID;
         protected RebalanceRuleEntity TheRebalanceRule;
-        protected List<int> TheRebalanceRuleIDs = new List<int>();
+        protected List<int> TheRebalanceRuleUserIDs = new List<int>();
         protected override void OnInit(EventArgs e)
         {
             // RuleID absent means a new rule; TheRebalanceRule stays null and LoadItem and Save
@@ -32,12 +32,12 @@ namespace BridaNix.MRS.Settings
             if (RebalanceRuleID != null)
             {
                 TheRebalanceRule = RebalanceRuleEntity.Get(RebalanceRuleID.Value);
-                // TheRebalanceRuleIDs holds agent user IDs, not rule IDs, and is used to check
+                // TheRebalanceRuleUserIDs holds agent user IDs, not rule IDs, and is used to check
                 // agents in LoadItem.
-                TheRebalanceRuleIDs.Clear();
+                TheRebalanceRuleUserIDs.Clear();
                 foreach (UserInRebalanceRuleEntity user in UserInRebalanceRuleEntity.GetByRebalanceRuleID(RebalanceRuleID.Value))
                 {
-                    TheRebalanceRuleIDs.Add(user.UserID);
+                    TheRebalanceRuleUserIDs.Add(user.UserID);
                 }
             }
 
@@ -108,7 +108,7 @@ namespace BridaNix.MRS.Settings
             {
                 // When the rule stores IncludeAllUsersInGroup, every agent is checked regardless
                 // of the saved per-user rows, since none are written for such a rule.
-                item.Selected = TheRebalanceRule.IncludeAllUsersInGroup || TheRebalanceRuleIDs.Contains(int.Parse(item.Value));
+                item.Selected = TheRebalanceRule.IncludeAllUsersInGroup || TheRebalanceRuleUserIDs.Contains(int.Parse(item.Value));
             }
 
 
