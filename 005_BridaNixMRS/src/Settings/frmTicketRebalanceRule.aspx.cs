@@ -260,10 +260,10 @@ namespace BridaNix.MRS.Settings
                 {
                     if (item.Selected)
                     {
-                        UserInRebalanceRuleEntity machToObj = new UserInRebalanceRuleEntity();
-                        machToObj.RebalanceRuleID = TheRebalanceRule.RebalanceRuleID;
-                        machToObj.UserID = int.Parse(item.Value);
-                        machToObj.Save();
+                        UserInRebalanceRuleEntity userInRule = new UserInRebalanceRuleEntity();
+                        userInRule.RebalanceRuleID = TheRebalanceRule.RebalanceRuleID;
+                        userInRule.UserID = int.Parse(item.Value);
+                        userInRule.Save();
                     }
                 }
             }
