@@ -122,7 +122,7 @@ namespace BridaNix.MRS.Settings
                 return;
             }
 
-            WhosOnFilterTypes.ConditionColumns conditionValue = (WhosOnFilterTypes.ConditionColumns)ConditionFieldint;
+            WhosOnFilterTypes.ConditionColumns conditionColumn = (WhosOnFilterTypes.ConditionColumns)ConditionFieldint;
 
             if (string.IsNullOrEmpty(ConditionValue))
             {
@@ -136,7 +136,7 @@ namespace BridaNix.MRS.Settings
                 return;
             }
 
-            WhosOnFilterTypes.DataType newType = WhosOnFilterTypes.GetType(conditionValue);
+            WhosOnFilterTypes.DataType newType = WhosOnFilterTypes.GetType(conditionColumn);
             if (newType == WhosOnFilterTypes.DataType.DateTime)
             {
                 DateTime TestConditionValue = DateTime.MinValue;
@@ -189,7 +189,7 @@ namespace BridaNix.MRS.Settings
             Condition.Operator = conditionOperator;
             Condition.ConditionValue = ConditionValue;
             Condition.IsEnabled = true;
-            Condition.Field = (int)conditionValue;
+            Condition.Field = (int)conditionColumn;
             // A null child id makes SaveChild treat this as a new condition for the filter in the
             // session.
             SaveChild(Condition, QSSessionChildID);
