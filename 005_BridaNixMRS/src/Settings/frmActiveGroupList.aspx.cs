@@ -59,23 +59,23 @@ namespace BridaNix.MRS.Settings
 				if (Request.Form["__EVENTTARGET"] == UP1.UniqueID && Request.Form["__EVENTARGUMENT"].StartsWith("ToggleActive"))
 				{
 					var chunks = Request.Form["__EVENTARGUMENT"].Split('=');
-					var el = chunks.Length >= 2 ? chunks[1] : "";
-					var pieces = el.Split(',');
+					var toggleInfo = chunks.Length >= 2 ? chunks[1] : "";
+					var pieces = toggleInfo.Split(',');
 
 					// A missing or unparsable argument leaves groupid at -1, so GroupCache.Get
 					// finds no group and the grid is only rebuilt.
 					var groupid = -1;
-					var value = false;
+					var wasActive = false;
 					if (pieces.Length >= 2)
 					{
-						bool.TryParse(pieces[0], out value);
+						bool.TryParse(pieces[0], out wasActive);
 						int.TryParse(pieces[1], out groupid);
 					}
 
 					var group = GroupCache.Get(groupid);
 					if (group != null)
 					{
-						if (value)
+						if (wasActive)
 						{
 							UserHandling.SetReceivingTickets(group.DepartmentID, group.GroupID, UserID, false);
 						}
@@ -91,21 +91,21 @@ namespace BridaNix.MRS.Settings
 				else if (Request.Form["__EVENTTARGET"] == UpdatePanel1.UniqueID && Request.Form["__EVENTARGUMENT"].StartsWith("ToggleActive"))
 				{
 					var chunks = Request.Form["__EVENTARGUMENT"].Split('=');
-					var el = chunks.Length >= 2 ? chunks[1] : "";
-					var pieces = el.Split(',');
+					var toggleInfo = chunks.Length >= 2 ? chunks[1] : "";
+					var pieces = toggleInfo.Split(',');
 
 					var groupid = -1;
-					var value = false;
+					var wasActive = false;
 					if (pieces.Length >= 2)
 					{
-						bool.TryParse(pieces[0], out value);
+						bool.TryParse(pieces[0], out wasActive);
 						int.TryParse(pieces[1], out groupid);
 					}
 
 					var group = GroupCache.Get(groupid);
 					if (group != null)
 					{
-						if (value)
+						if (wasActive)
 						{
 							//Toggle off receiving chats
 							UserHandling.SetReceivingChats(group.DepartmentID, group.GroupID, UserID, false);
