@@ -342,7 +342,7 @@ namespace BridaNix.MRS.Settings
             // An empty search string shows every filter, whatever field is selected.
             if (searchString.Length > 0)
             {
-                foreach (WhosOnFilterEntity ue in filters)
+                foreach (WhosOnFilterEntity filter in filters)
                 {
                     // An unknown or empty search type matches no case, so a non-empty search with
                     // it returns no rows.
@@ -351,19 +351,19 @@ namespace BridaNix.MRS.Settings
                         case "FILTERNAME":
                             // Names are matched in their stored, untranslated form, while brand
                             // names are matched after translation.
-                            if (ue.FilterName.ContainsInvariant(searchString)) filteredFilters.Add(ue);
+                            if (filter.FilterName.ContainsInvariant(searchString)) filteredFilters.Add(filter);
                             break;
 
                         case "FILTERBRAND":
-                            if (TranslationHelper.GetTranslation(ue.BrandName).ContainsInvariant(searchString)) filteredFilters.Add(ue);
+                            if (TranslationHelper.GetTranslation(filter.BrandName).ContainsInvariant(searchString)) filteredFilters.Add(filter);
                             break;
 
                         case "FILTERCONDITIONS":
-                            if (ue.ConditionsCSV.ContainsInvariant(searchString)) filteredFilters.Add(ue);
+                            if (filter.ConditionsCSV.ContainsInvariant(searchString)) filteredFilters.Add(filter);
                             break;
 
                         case "FILTERENABLED":
-                            if (ue.FilterEnabledString.ContainsInvariant(searchString)) filteredFilters.Add(ue);
+                            if (filter.FilterEnabledString.ContainsInvariant(searchString)) filteredFilters.Add(filter);
                             break;
                     }
                 }
