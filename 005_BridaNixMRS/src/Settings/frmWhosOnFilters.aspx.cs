@@ -374,8 +374,7 @@ namespace BridaNix.MRS.Settings
             }
 
             {
-                DataTable ClientDT = BuildFilterDT(filteredFilters);
-                HyperGrid1.DataSource = ClientDT;
+                HyperGrid1.DataSource = BuildFilterDT(filteredFilters);
                 HyperGrid1.DataBind();
             }
         }
