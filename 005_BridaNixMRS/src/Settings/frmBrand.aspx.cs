@@ -314,38 +314,38 @@ namespace BridaNix.MRS.Settings
 			LogoImageUpload.ShowResetImage = logoId != 0;
 		}
 
-		private void PopulateForm(BrandDetails brandEntity)
+		private void PopulateForm(BrandDetails brand)
 		{
 			//Don't allow editing HostHeaderValue for the default brand
-			if (brandEntity.IsDefaultBrand)
+			if (brand.IsDefaultBrand)
 			{
 				txtHostHeaderValue.ReadOnly = true;
 				txtHostHeaderValue.Enabled = false;
 			}
 
-			if (brandEntity.SmtpAccountID != null)
+			if (brand.SmtpAccountID != null)
 			{
-				var smtpAccount = SmtpAccountEntity.Get(brandEntity.SmtpAccountID.Value);
+				var smtpAccount = SmtpAccountEntity.Get(brand.SmtpAccountID.Value);
 				SMTPFormAdmin.SetupForm(smtpAccount);
 			}
 
-			txtBrandName.Text = brandEntity.BrandName;
-			txtCompanyLogoNavigateUrl.Text = brandEntity.PublicSiteLogoNavigateUrl;
-			txtHostHeaderValue.Text = brandEntity.HostHeaderValue;
-			txtPublicSiteTitle.Text = brandEntity.PublicSiteTitle;
+			txtBrandName.Text = brand.BrandName;
+			txtCompanyLogoNavigateUrl.Text = brand.PublicSiteLogoNavigateUrl;
+			txtHostHeaderValue.Text = brand.HostHeaderValue;
+			txtPublicSiteTitle.Text = brand.PublicSiteTitle;
 			if (txtPublicSiteTitle.Text == "@Portal")
 				txtPublicSiteTitle.Text = GlobalStrings.Portal;
-			txtPortalTabText.Text = brandEntity.PublicPortalTabText;
+			txtPortalTabText.Text = brand.PublicPortalTabText;
 			// An empty tab text is treated as the "@Portal" token, so existing brands without a
 			// stored value show the localized default.
 			if (txtPortalTabText.Text.IsNullOrEmpty())
 				txtPortalTabText.Text = "@Portal";
 			if (txtPortalTabText.Text == "@Portal")
 				txtPortalTabText.Text = GlobalStrings.Portal;
-			chkDisplayPortalTraffic.Checked = brandEntity.DisplayPublicSiteTrafficInWhosOn;
-			txtRelatedUrlsValue.Text = brandEntity.RelatedUrls;
+			chkDisplayPortalTraffic.Checked = brand.DisplayPublicSiteTrafficInWhosOn;
+			txtRelatedUrlsValue.Text = brand.RelatedUrls;
 
-			chkPublicSiteLogoEnabled.Checked = brandEntity.PublicSiteLogoEnabled;
+			chkPublicSiteLogoEnabled.Checked = brand.PublicSiteLogoEnabled;
 		}
 
 		#endregion
