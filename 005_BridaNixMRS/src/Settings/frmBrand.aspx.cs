@@ -123,9 +123,8 @@ namespace BridaNix.MRS.Settings
 			
 			CurrentlySelectedBrand.BrandName = txtBrandName.Text;
 			var hostheaders = new List<string>();
-			var tmpHostHeader = txtHostHeaderValue.Text;
 			//Go through each item and add it to the list
-			foreach (string tmpItem in tmpHostHeader.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
+			foreach (string tmpItem in txtHostHeaderValue.Text.Split(new string[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries))
 			{
 				//Strip out the spaces, and the http just in case
 				string tmpNewItem = tmpItem.Replace("http://", "").Trim();
