@@ -366,12 +366,12 @@ namespace BridaNix.MRS.Settings
                 Global.Settings.HttpAbsolutePath = txtBaseUrl.Text;
                 Global.Settings.DB_LocaleForCurrency = ddlLocaleForCurrency.SelectedValue;
 
-                List<int> vbd = new List<int>();
+                List<int> businessDays = new List<int>();
                 foreach (ListItem li in chklistBusinessDays.Items)
                 {
-                    if (li.Selected) vbd.Add(int.Parse(li.Value));
+                    if (li.Selected) businessDays.Add(int.Parse(li.Value));
                 }
-                Global.Settings.DB_BusinessDays = vbd;
+                Global.Settings.DB_BusinessDays = businessDays;
 
                 List<string> extensions = new List<string>();
                 // Lines are split on '\n' and each part is trimmed, which also removes a trailing
