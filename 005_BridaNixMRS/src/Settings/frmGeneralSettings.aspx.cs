@@ -376,8 +376,7 @@ namespace BridaNix.MRS.Settings
                 List<string> extensions = new List<string>();
                 // Lines are split on '\n' and each part is trimmed, which also removes a trailing
                 // '\r' from Windows line endings. Blank lines are kept as empty extensions.
-                string[] strsExt = txtSupportedFileExts.Text.Split('\n');
-                foreach (string s in strsExt)
+                foreach (string s in txtSupportedFileExts.Text.Split('\n'))
                 {
                     extensions.Add(s.Trim());
                 }
