@@ -416,7 +416,7 @@ namespace BridaNix.MRS.Settings
                 Global.Settings.Save(GlobalSettings.SettingsLocation.Database);
 
                 // Check if skin got changed
-                bool skinChanged = false;
+                bool needsReload = false;
                 // The skin, agent chat room and agent messenger flags are compared before they are
                 // overwritten below; moving this check after those assignments would always report
                 // no change.
@@ -424,7 +424,7 @@ namespace BridaNix.MRS.Settings
                     Global.Settings.DB_EnableAgentChatRooms != chkEnableAgentChatRooms.Checked ||
                     Global.Settings.DB_EnableAgentInstantMessenger != chkEnableAgentIM.Checked)
                 {
-                    skinChanged = true;
+                    needsReload = true;
                 }
 
                 Global.Settings.DB_SelectedSkin = ddlSkin.SelectedItem.Text;
@@ -435,7 +435,7 @@ namespace BridaNix.MRS.Settings
                 // The cached theme is cleared so the next request picks up the saved skin.
                 Session["Theme"] = null;
 
-                if (skinChanged)
+                if (needsReload)
                 {
                     Global.LoadNavigation();
                     ResultSuccess = GlobalStrings.SettingsSaved + ". " + BridaNix.Data.Strings.Settings.frmGeneralSettings.SkinChanged;
