@@ -329,11 +329,10 @@ namespace BridaNix.MRS.Settings.CustomFields
             HyperGrid1.Columns.Add(editColumn);
             HyperGrid1.DoubleClickUrlColumn = editColumn;
             HyperGrid1.DoubleClickCallback = "DoubleClickBehavior";
-            HGSortColumn col = new HGSortColumn("Key", GlobalStrings.Move);
-            col.UpImageUrl = string.Format("{0}Images/Misc/Up.gif", WebPath.VirtualSkinPath + Page.Theme + "/");
-            col.DownImageUrl = string.Format("{0}Images/Misc/Down.gif", WebPath.VirtualSkinPath + Page.Theme + "/");
-            col.DashOnEmpty = true;
-            HGSortColumn sortOrderColumn = col;
+            HGSortColumn sortOrderColumn = new HGSortColumn("Key", GlobalStrings.Move);
+            sortOrderColumn.UpImageUrl = string.Format("{0}Images/Misc/Up.gif", WebPath.VirtualSkinPath + Page.Theme + "/");
+            sortOrderColumn.DownImageUrl = string.Format("{0}Images/Misc/Down.gif", WebPath.VirtualSkinPath + Page.Theme + "/");
+            sortOrderColumn.DashOnEmpty = true;
             HyperGrid1.Columns.Add(sortOrderColumn);
             HyperGrid1.Columns.Add(new HGDataColumn("InternalName", GlobalStrings.InternalName));
             HyperGrid1.Columns.Add(new HGDataColumn("DisplayName", GlobalStrings.DisplayName));
