@@ -86,7 +86,7 @@ namespace BridaNix.MRS.Settings.CustomFields
         public override void SaveSession()
         {
             // Trimmed, so a name of only spaces is stored empty.
-            SessionInstance.DisplayName = ((TextSetting)txtDisplayName).Text.Trim();
+            SessionInstance.DisplayName = txtDisplayName.Text.Trim();
             base.SaveSession();
         }
 
@@ -159,10 +159,10 @@ namespace BridaNix.MRS.Settings.CustomFields
                 }
                 if (SessionInstance != null)
                 {
-                    ((TextSetting)txtDisplayName).Text = SessionInstance.DisplayName;
-                    if (((TextSetting)txtDisplayName).Text.StartsWith("@"))
+                    txtDisplayName.Text = SessionInstance.DisplayName;
+                    if (txtDisplayName.Text.StartsWith("@"))
                     {
-                        ((TextSetting)txtDisplayName).Text = ResourceManager.GetGlobalResourceStringNoReplaceIfNotPresent(((TextSetting)txtDisplayName).Text);
+                        txtDisplayName.Text = ResourceManager.GetGlobalResourceStringNoReplaceIfNotPresent(txtDisplayName.Text);
                     }
 
                     // Only searches already linked to this template override the defaults set in
