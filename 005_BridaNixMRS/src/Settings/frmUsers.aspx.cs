@@ -363,7 +363,7 @@ namespace BridaNix.MRS.Settings
             SetupGrid();
 
             var gridSource = new List<gridData>();
-            List<UserEntity> retVal;
+            List<UserEntity> users;
 
             // Setup search parameters
             string SearchUser = null;
@@ -386,10 +386,10 @@ namespace BridaNix.MRS.Settings
 
             if (Mode == PageModes.Agents)
             {
-                retVal = GetAdminsAndAgents(false);
+                users = GetAdminsAndAgents(false);
 
-                List<UserEntity> retVals2 = new List<UserEntity>();
-                foreach (UserEntity entity in retVal)
+                List<UserEntity> matchingAgents = new List<UserEntity>();
+                foreach (UserEntity entity in users)
                 {
                     bool include = true;
                     // Username and display name must start with the search text, while e-mail only
@@ -407,12 +407,12 @@ namespace BridaNix.MRS.Settings
                     if (!include)
                         continue;
 
-                    retVals2.Add(entity);
+                    matchingAgents.Add(entity);
                 }
-                retVal = retVals2;
+                users = matchingAgents;
                 
                 // add roles
-                foreach (UserEntity entity in retVal)
+                foreach (UserEntity entity in users)
                 {
                     gridData newRow = new gridData(entity, new List<short>());
                     foreach (UserInRoleEntity role in UserInRoleCache.GetByUserID(entity.UserID))
@@ -438,12 +438,12 @@ namespace BridaNix.MRS.Settings
                 // In the other modes filtering, sorting and paging happen in GetAllWithPaging.
                 // Unverified mode passes false to request only users without a verified e-mail;
                 // null leaves that filter off.
-                retVal = UserEntity.GetAllWithPaging(startRow, rows, RoleID, (Mode == PageModes.Unverified ? (bool?)false : null), SearchUser, SearchDisplayName, SearchEmail, null, HyperGrid1.SortString, out totalrows, Mode == PageModes.Deleted, false);
+                users = UserEntity.GetAllWithPaging(startRow, rows, RoleID, (Mode == PageModes.Unverified ? (bool?)false : null), SearchUser, SearchDisplayName, SearchEmail, null, HyperGrid1.SortString, out totalrows, Mode == PageModes.Deleted, false);
                 // Page limits come from the total row count returned with the page, not from the
-                // size of retVal.
+                // size of users.
                 HyperPager1.SetupPageLimits(HyperPager1.ItemsPerPage, totalrows);
 
-                foreach (UserEntity entity in retVal)
+                foreach (UserEntity entity in users)
                 {
                     gridData newRow = new gridData(entity, new List<short>());
                     foreach (UserInRoleEntity role in UserInRoleCache.GetByUserID(entity.UserID))
