@@ -297,9 +297,9 @@ namespace BridaNix.MRS.Settings.Organization
             // missing group leaves the default selection.
             try
             {
-                GroupEntity fligroup = GroupCache.GetFrontLineGroup(DepartmentID);
-                if (fligroup != null)
-                    ddlFrontLineGroup.SelectedValue = fligroup.GroupID.ToString();
+                GroupEntity frontLineGroup = GroupCache.GetFrontLineGroup(DepartmentID);
+                if (frontLineGroup != null)
+                    ddlFrontLineGroup.SelectedValue = frontLineGroup.GroupID.ToString();
             }
             catch { }
 
@@ -710,32 +710,32 @@ namespace BridaNix.MRS.Settings.Organization
             // Add Frontline Group if Needed
             if (GetQueryInt("deptid") == 0 && txtFrontLineGroup.Text.Trim().Length > 0)
             {
-                GroupEntity sbg = new GroupEntity();
-                sbg.GroupID = GroupEntity.GetNewGroupID(); ;
-                sbg.GroupName = txtFrontLineGroup.Text.Trim();
-                sbg.DepartmentID = TheDepartment.DepartmentID;
-                sbg.IsFrontLine = true;
-                sbg.Save();
+                GroupEntity frontLineGroup = new GroupEntity();
+                frontLineGroup.GroupID = GroupEntity.GetNewGroupID(); ;
+                frontLineGroup.GroupName = txtFrontLineGroup.Text.Trim();
+                frontLineGroup.DepartmentID = TheDepartment.DepartmentID;
+                frontLineGroup.IsFrontLine = true;
+                frontLineGroup.Save();
             }
             else
             {
                 try
                 {
-                    int flid = 0;
+                    int frontLineGroupID = 0;
                     // A non-numeric selection, such as an empty list, changes nothing. Otherwise
                     // the loop leaves exactly the chosen group marked front line and saves only
                     // the groups whose flag changes.
-                    if (int.TryParse(ddlFrontLineGroup.SelectedValue, out flid))
+                    if (int.TryParse(ddlFrontLineGroup.SelectedValue, out frontLineGroupID))
                     {
                         List<GroupEntity> groups = GroupEntity.GetByDepartmentID(TheDepartment.DepartmentID);
                         foreach (GroupEntity entry in groups)
                         {
-                            if (flid == entry.GroupID && !entry.IsFrontLine)
+                            if (frontLineGroupID == entry.GroupID && !entry.IsFrontLine)
                             {
                                 entry.IsFrontLine = true;
                                 entry.Save();
                             }
-                            else if (flid != entry.GroupID && entry.IsFrontLine)
+                            else if (frontLineGroupID != entry.GroupID && entry.IsFrontLine)
                             {
                                 entry.IsFrontLine = false;
                                 entry.Save();
