@@ -252,8 +252,7 @@ namespace BridaNix.MRS.Settings
                 if (cat.KbCategoryID != rootId)
                 {
                     path = pathDisplay + cat.CategoryName + @"\";
-                    KbArticleDisplay currentDisplay = new KbArticleDisplay(cat.KbCategoryID, path);
-                    displays.Add(currentDisplay);
+                    displays.Add(new KbArticleDisplay(cat.KbCategoryID, path));
                 }
 
                 else
