@@ -334,13 +334,13 @@ namespace BridaNix.MRS.Settings
             base.SessionInstance.IsDefault = false;
             
 
-            int temp;
+            int brandID;
             // Recomputes BrandID from the dropdown before SaveSession runs. Any value that is
             // "NONE" after trimming, or that does not parse as an int, is stored as null rather
             // than failing.
-            if (!ddlBrand.SelectedValue.Trim().EqualsInvariant("NONE") && int.TryParse(ddlBrand.SelectedValue, out temp))
+            if (!ddlBrand.SelectedValue.Trim().EqualsInvariant("NONE") && int.TryParse(ddlBrand.SelectedValue, out brandID))
             {
-                base.SessionInstance.BrandID = temp;
+                base.SessionInstance.BrandID = brandID;
             }
             else
             {
