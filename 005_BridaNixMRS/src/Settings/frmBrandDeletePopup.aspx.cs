@@ -73,10 +73,8 @@ namespace BridaNix.MRS.Settings
 
             // Content is moved or removed before each brand is deleted, so nothing is left
             // pointing at a deleted brand.
-            foreach (int id in SelectedBrandIds)
+            foreach (int brandId in SelectedBrandIds)
             {
-                int brandId = id;
-
                 HandleDepartments(brandId);
                 HandleKBArticles(brandId);
                 HandleNewsItems(brandId);
