@@ -42,7 +42,6 @@ namespace BridaNix.MRS.Settings
                 {
                     string filenamefull = files[0].FullName;
                     string m_file = Path.GetFileName(filenamefull);
-                    string filename2 = filenamefull;
 
                     string safeFileName = HttpUtility.HtmlEncode(m_file);
 
@@ -52,7 +51,7 @@ namespace BridaNix.MRS.Settings
 
                     try
                     {
-                        Response.Write(Server.HtmlEncode(File.ReadAllText(filename2)));
+                        Response.Write(Server.HtmlEncode(File.ReadAllText(filenamefull)));
                     }
                     catch 
                     {
