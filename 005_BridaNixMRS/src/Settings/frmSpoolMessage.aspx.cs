@@ -33,17 +33,17 @@ namespace BridaNix.MRS.Settings
                 // Make sure we get the actual filename from the filename string (in case the string was spoofed
                 // and tried to sneak some directory info into it).  It's okay, as we search the entire spool
                 // directory, including the subdirectories
-                string m_filenameonly = Path.GetFileName(filename);
+                string fileNameOnly = Path.GetFileName(filename);
 
                 DirectoryInfo di = new DirectoryInfo(GlobalSettings.DynamicSiteInfo.SpoolDirectory);
-                FileInfo[] files = di.GetFiles(m_filenameonly, SearchOption.AllDirectories);
+                FileInfo[] files = di.GetFiles(fileNameOnly, SearchOption.AllDirectories);
 
                 if (files.Length > 0)
                 {
                     string filenamefull = files[0].FullName;
-                    string m_file = Path.GetFileName(filenamefull);
+                    string foundFileName = Path.GetFileName(filenamefull);
 
-                    string safeFileName = HttpUtility.HtmlEncode(m_file);
+                    string safeFileName = HttpUtility.HtmlEncode(foundFileName);
 
                     Response.Write(String.Format("<html><head><title>{0}</title></head>", safeFileName));
                     Response.Write(String.Format("<body><a id=\"A\" /><h3>{0}</h3><hr />", safeFileName));
