@@ -286,10 +286,10 @@ namespace BridaNix.MRS.Settings
             int existingSignatureID;
             // The duplicate check runs on the normalized scope below, so brand, department and
             // group are compared exactly as they will be stored.
-            bool doesBrandAlreadyHaveSignature = SignatureEntity.DoesSignatureExist(signature.BrandID, signature.DepartmentID, signature.GroupID, out existingSignatureID);
+            bool signatureExists = SignatureEntity.DoesSignatureExist(signature.BrandID, signature.DepartmentID, signature.GroupID, out existingSignatureID);
 
             // If exists then show error
-            if (doesBrandAlreadyHaveSignature && existingSignatureID != this.CurrentlySelectedItemDetails.SignatureID)
+            if (signatureExists && existingSignatureID != this.CurrentlySelectedItemDetails.SignatureID)
             {
                 ResultFailure = BridaNix.Data.Strings.Settings.frmSignature.Error_SignatureAlreadyExists;
                 return;
