@@ -176,10 +176,9 @@ namespace BridaNix.MRS.Settings
         /// <param name="e"> event args</param>
         private void DeleteIcon_Click(object sender, EventArgs e)
         {
-            var list = SignaturesGrid.CheckedRowIntegers;
             // Each ID is deleted in turn; the grid is rebuilt once afterwards so rows already gone
             // are not shown.
-            foreach (int id in list)
+            foreach (int id in SignaturesGrid.CheckedRowIntegers)
                 SignatureEntity.Delete(id);
             SignaturesGrid_RegenerateGrid(sender, e);
         }
