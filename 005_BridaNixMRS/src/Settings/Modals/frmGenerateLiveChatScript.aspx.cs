@@ -43,12 +43,12 @@ namespace BridaNix.MRS.Settings.Modals
 
         private void FillDropDowns()
         {
-            var newbrands = BridaNix.Data.Caching.BrandCache.GetAll();
+            var brands = BridaNix.Data.Caching.BrandCache.GetAll();
             ddlBrands.Items.Clear();
             // "Default" is a sentinel value; GenerateHtml checks for it and uses the site's own
             // absolute root paths instead of a brand host.
             ddlBrands.Items.Add(GlobalStrings.Default, GlobalStrings.Default).Selected = true;
-            foreach (BrandEntity brand in newbrands)
+            foreach (BrandEntity brand in brands)
             {
                 if (!string.IsNullOrEmpty(brand.HostHeaderValue))
                 {
