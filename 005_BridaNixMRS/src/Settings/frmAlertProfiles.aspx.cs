@@ -14,7 +14,7 @@ namespace BridaNix.MRS.Settings
     {
         public bool IsSystemAdminLevel;
 
-        public bool IsSystemAdmin
+        public bool IsSystemAdminRequested
         {
             get
             {
@@ -79,7 +79,7 @@ namespace BridaNix.MRS.Settings
                 if (int.TryParse(key, out id))
                 {
                     profileInUse = false;
-                    hooks = IsSystemAdmin ? EventRoot.GetEventHooksByOwner(null) : EventRoot.GetEventHooksByOwner(new int?(UserHelper.ManagementUser.UserID));
+                    hooks = IsSystemAdminRequested ? EventRoot.GetEventHooksByOwner(null) : EventRoot.GetEventHooksByOwner(new int?(UserHelper.ManagementUser.UserID));
                     foreach (EventHook hook in hooks)
                     {
                         foreach (EventAction act in hook.GetActionsClone())
