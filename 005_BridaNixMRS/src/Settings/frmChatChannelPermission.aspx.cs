@@ -190,30 +190,30 @@ namespace BridaNix.MRS.Settings {
 			//checks to see if the new permission being added conflicts with any existing permissions.
 			//1st checks if there is an allow permission automatically granting access 
 			//2nd over arching restriction checking for a second left to right if conflicting criteria
-			foreach (var i in SessionChildren) {
-				if (!i.Value.SessionDeleted) {
+			foreach (var existing in SessionChildren) {
+				if (!existing.Value.SessionDeleted) {
 					// Skips the session child being edited so it is never compared against itself.
-					if (scid != null && i.Key == scid && scid != null) {
+					if (scid != null && existing.Key == scid && scid != null) {
 						continue;
 					}
 
 					// New permissions have id 0 and are compared with every other entry; saved
 					// ones skip entries with the same database id.
-					if (permToCheck.ChatChannelPermissionID != i.Value.ChatChannelPermissionID || permToCheck.ChatChannelPermissionID == 0) {
+					if (permToCheck.ChatChannelPermissionID != existing.Value.ChatChannelPermissionID || permToCheck.ChatChannelPermissionID == 0) {
 						// Two rules match when they target the same department, group or agent, or
 						// both apply to everyone; a null id on the existing rule never matches.
 						bool isMatched = (
-							(i.Value.IsAllowAll && permToCheck.IsAllowAll) ||
-							 (i.Value.DepartmentID != null && i.Value.DepartmentID == permToCheck.DepartmentID) ||
-							 (i.Value.GroupID != null && i.Value.GroupID == permToCheck.GroupID) ||
-							 (i.Value.UserID != null && i.Value.UserID == permToCheck.UserID));
+							(existing.Value.IsAllowAll && permToCheck.IsAllowAll) ||
+							 (existing.Value.DepartmentID != null && existing.Value.DepartmentID == permToCheck.DepartmentID) ||
+							 (existing.Value.GroupID != null && existing.Value.GroupID == permToCheck.GroupID) ||
+							 (existing.Value.UserID != null && existing.Value.UserID == permToCheck.UserID));
 						
 						// Same target with opposite access is a conflict, with the same access a
 						// duplicate; either one stops the loop on the first hit.
-						if (i.Value.IsAllowed != permToCheck.IsAllowed && isMatched) {
+						if (existing.Value.IsAllowed != permToCheck.IsAllowed && isMatched) {
 							passes = false;
 							message = GlobalStrings.ChannelPermissionError;
-						} else if (i.Value.IsAllowed == permToCheck.IsAllowed && isMatched) {
+						} else if (existing.Value.IsAllowed == permToCheck.IsAllowed && isMatched) {
 							passes = false;
 							message = GlobalStrings.ChannelPermDuplicateError;
 						}
