@@ -165,7 +165,7 @@ namespace BridaNix.MRS.UserControls.Popups
 		private void PrepareToDeleteKBArticle()
 		{
 			KbArticleEntity kb = KbArticleEntity.Get(PassedID);
-			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.KBArticleDeleteMessage, ((KbArticleEntity) kb).Subject);
+			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.KBArticleDeleteMessage, kb.Subject);
 		}
 		private void PrepareToDeleteTicketItem()
 		{
@@ -185,7 +185,7 @@ namespace BridaNix.MRS.UserControls.Popups
 		private void PrepareToDeleteCannedReply()
 		{
 			CannedReplyEntity kb = CannedReplyEntity.Get(PassedID);
-			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.CRDeleteMessage, ((CannedReplyEntity) kb).Subject);
+			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.CRDeleteMessage, kb.Subject);
 		}
 		private void PrepareToDeleteNewsItem()
 		{
@@ -196,14 +196,14 @@ namespace BridaNix.MRS.UserControls.Popups
 		private void PrepareToDeleteCategory()
 		{
 			KbCategoryEntity kb = KbCategoryEntity.Get(PassedID);
-			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.KBDeleteMessage, ((KbCategoryEntity) kb).CategoryName);
+			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.KBDeleteMessage, kb.CategoryName);
 		}
 
 		private void PrepareToDeleteResponseCategory()
 		{
 			CannedCategoryEntity cat = CannedCategoryEntity.Get(PassedID);
 
-			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.ResponseDeleteMessage, ((CannedCategoryEntity) cat).CategoryName);
+			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.ResponseDeleteMessage, cat.CategoryName);
 		}
 
 		private void PrepareToDeleteAgents()

@@ -37,7 +37,7 @@ namespace BridaNix.MRS.UserControls.Popups
 				{
 					FillParents(id);
 					LoadCategory(id);
-					bool isroot = ((KbCategoryEntity) KbCategoryEntity.Get(id)).KbCategoryID_Parent == 0;
+					bool isroot = KbCategoryEntity.Get(id).KbCategoryID_Parent == 0;
 					if (isroot)
 					{
 						ddlParentCategory.Visible = false;
@@ -69,14 +69,14 @@ namespace BridaNix.MRS.UserControls.Popups
 			KbCategoryEntity kb = KbCategoryEntity.Get(PassedID);
 			try
 			{
-				ddlParentCategory.SelectedValue = ((KbCategoryEntity) kb).KbCategoryID_Parent.ToString();
+				ddlParentCategory.SelectedValue = kb.KbCategoryID_Parent.ToString();
 			}
 			catch
 			{
 			}
-			chkPrivate.Checked = ((KbCategoryEntity) kb).IsPrivate;
+			chkPrivate.Checked = kb.IsPrivate;
 
-			txtTitle.Text = ((KbCategoryEntity) kb).CategoryName;
+			txtTitle.Text = kb.CategoryName;
 		}
 
 		public void FillParents(int categoryidtoexclude)
@@ -91,7 +91,7 @@ namespace BridaNix.MRS.UserControls.Popups
 
 		public void FillParentRecursive(KBCategoryWithChildren cat, int level, int categoryidtoexclude)
 		{
-			if (((KbCategoryEntity) cat).KbCategoryID == categoryidtoexclude)
+			if (cat.KbCategoryID == categoryidtoexclude)
 			{
 				return;
 			}
@@ -105,7 +105,7 @@ namespace BridaNix.MRS.UserControls.Popups
 					indents += GlobalString("Special_IndentListLevelN");
 				}
 			}
-			ddlParentCategory.Items.Add(new ListItem(indents + " " + ((KbCategoryEntity) cat).CategoryName, ((KbCategoryEntity) cat).KbCategoryID.ToString()));
+			ddlParentCategory.Items.Add(new ListItem(indents + " " + cat.CategoryName, cat.KbCategoryID.ToString()));
 
 			foreach (KBCategoryWithChildren c in cat.Children)
 			{
@@ -132,15 +132,15 @@ namespace BridaNix.MRS.UserControls.Popups
 			}
 			if (!ddlParentCategory.SelectedValueInt.HasValue)
 			{
-				((KbCategoryEntity) cat).KbCategoryID_Parent = 0;
+				cat.KbCategoryID_Parent = 0;
 			}
 			else
 			{
-				((KbCategoryEntity) cat).KbCategoryID_Parent = int.Parse(ddlParentCategory.SelectedValue);
+				cat.KbCategoryID_Parent = int.Parse(ddlParentCategory.SelectedValue);
 			}
 
-			((KbCategoryEntity) cat).IsPrivate = chkPrivate.Checked;
-			((KbCategoryEntity) cat).CategoryName = txtTitle.Text.Trim();
+			cat.IsPrivate = chkPrivate.Checked;
+			cat.CategoryName = txtTitle.Text.Trim();
 			cat.Save();
 
 			if (id == 0 && ddlParentCategory.SelectedValueInt.HasValue) //Copy permissions from parent
