@@ -178,7 +178,7 @@ namespace BridaNix.MRS.Reports
                     catch { }
                 }
 
-                if (string.IsNullOrEmpty(li.Value) || ((UserBase)UserHelper.ManagementUser).HasPermission(li.Value))
+                if (string.IsNullOrEmpty(li.Value) || UserHelper.ManagementUser.HasPermission(li.Value))
                     ddlReportItem.Items.Add(li);
             }
         }

@@ -65,7 +65,7 @@ namespace BridaNix.MRS.Main.WebParts
 			Dictionary<string, gridItem> allButtons = GetAllButtons();
 			
             // Agents never get the register or view-tickets buttons.
-            if (((UserBase)UserHelper.PortalUser).IsLocalAgent)
+            if (UserHelper.PortalUser.IsLocalAgent)
 			{
                 // The "kb" entry exists only when a knowledge-base root category exists, so its
                 // presence is checked before indexing.
@@ -112,7 +112,7 @@ namespace BridaNix.MRS.Main.WebParts
 				{
 					GridItems.Add(allButtons["newticket"]);
 				}
-				if (((UserBase)UserHelper.PortalUser).HasPermissionType(Global.Settings.DB_WebSupportViewTicketRestriction))
+				if (UserHelper.PortalUser.HasPermissionType(Global.Settings.DB_WebSupportViewTicketRestriction))
 				{
 					GridItems.Add(allButtons["viewtickets"]);
 				}
@@ -172,11 +172,11 @@ namespace BridaNix.MRS.Main.WebParts
 		
 		private bool IsNewTicketAvailable()
 		{
-			bool allowByRole = ((UserBase)UserHelper.PortalUser).HasPermissionType(Global.Settings.DB_WebSupportNewTicketRestriction);
+			bool allowByRole = UserHelper.PortalUser.HasPermissionType(Global.Settings.DB_WebSupportNewTicketRestriction);
 			
             // A user allowed by role still gets no button when no department accepts ticket
             // submissions for this brand.
-            return allowByRole && DepartmentUtilities.GetDeptsForUserTicketSubmission(((UserBase)UserHelper.PortalUser), CurrentBrandID).Count > 0;
+            return allowByRole && DepartmentUtilities.GetDeptsForUserTicketSubmission(UserHelper.PortalUser, CurrentBrandID).Count > 0;
 		}
 		
 		public static bool IsRegistrationAvailable()

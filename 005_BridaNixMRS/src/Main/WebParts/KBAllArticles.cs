@@ -131,13 +131,13 @@ using BridaNix.Data.Enums;
 			
             // The list stays empty when the user cannot view the parent category, so only the
             // per-article permission check below can add rows.
-            if (((UserBase)UserHelper.PortalUser).HasPermission(RolePageActionPermissionTypes.KbArticle_View, ParentCategoryID))
+            if (UserHelper.PortalUser.HasPermission(RolePageActionPermissionTypes.KbArticle_View, ParentCategoryID))
             {
                 validCategoryIDs.Add(ParentCategoryID);
 			}
 			
 			int languageID = LanguageHelper.GetLanguageId(Translation.CurrentTranslation.UICultureName);
-		    SearchResults = KBSearchQueries.TopArticles(startDate, DateTime.UtcNow, int.MaxValue, ((UserBase)UserHelper.PortalUser).IsLocalAgent, validCategoryIDs, CurrentBrandID, languageID);
+		    SearchResults = KBSearchQueries.TopArticles(startDate, DateTime.UtcNow, int.MaxValue, UserHelper.PortalUser.IsLocalAgent, validCategoryIDs, CurrentBrandID, languageID);
 			
 			
 			// Tracks IDs already in SearchResults so an article with views is not appended a
@@ -148,7 +148,7 @@ using BridaNix.Data.Enums;
 				articlesAdded.Add(result.ArticleID);
 			}
 			
-		    bool loadPrivateArticles = ((UserBase)UserHelper.PortalUser).IsLocalAgent;
+		    bool loadPrivateArticles = UserHelper.PortalUser.IsLocalAgent;
 		    List<KbArticleEntity> brandArticles = new List<KbArticleEntity>(KbArticleEntity.GetAllByBrand(ParentCategoryID, loadPrivateArticles, CurrentBrandID));
 		    foreach (KbArticleEntity article in brandArticles)
 			{
@@ -162,7 +162,7 @@ using BridaNix.Data.Enums;
 						if ((!article.IsDraft && !article.IsPrivate) || loadPrivateArticles)
 						{
                             //check role permission is for article's category
-                            if (((UserBase)UserHelper.PortalUser).HasPermission(RolePageActionPermissionTypes.KbArticle_View, article.KbCategoryID) && !articlesAdded.Contains(article.KbArticleID))
+                            if (UserHelper.PortalUser.HasPermission(RolePageActionPermissionTypes.KbArticle_View, article.KbCategoryID) && !articlesAdded.Contains(article.KbArticleID))
 							{
 								KBSearchQueries.KBViewResultsSummaryData result = new KBSearchQueries.KBViewResultsSummaryData();
 								result.ArticleID = article.KbArticleID;
@@ -273,7 +273,7 @@ using BridaNix.Data.Enums;
 		{
 			// Hidden when nothing matched or when the user has no knowledge-base permission at
 			// all.
-			this.Visible = ((SearchResults.Count > 0) && ((UserBase)UserHelper.PortalUser).HasAnyKbPermissions());
+			this.Visible = ((SearchResults.Count > 0) && UserHelper.PortalUser.HasAnyKbPermissions());
 			base.OnPreRender(e);
 		}
 		#endregion

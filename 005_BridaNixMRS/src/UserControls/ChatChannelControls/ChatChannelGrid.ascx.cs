@@ -213,18 +213,18 @@ namespace BridaNix.MRS.UserControls.ChatChannelControls
             }
             HyperGrid1.Columns.Add(new HGDateTimeColumn("DateCreatedUTC", GlobalStrings.DateCreated)
             {
-                TimeZone = ((BridaNix.HelperClasses.Security.UserBase)HelperClasses.UserHelper.ManagementUser).TimeZone,
+                TimeZone = HelperClasses.UserHelper.ManagementUser.TimeZone,
                 DataFormatString = "{0:d} {0:t}"
             });
             if (RenderMode == ChatChannelHelper.Mode.Manager)
             {
-                HyperGrid1.Columns.Add(new HGDateTimeColumn("DateModifiedUTC", GlobalStrings.DateModified) { TimeZone = ((BridaNix.HelperClasses.Security.UserBase)HelperClasses.UserHelper.ManagementUser).TimeZone, DataFormatString = "{0:d} {0:t}" });
+                HyperGrid1.Columns.Add(new HGDateTimeColumn("DateModifiedUTC", GlobalStrings.DateModified) { TimeZone = HelperClasses.UserHelper.ManagementUser.TimeZone, DataFormatString = "{0:d} {0:t}" });
                 HyperGrid1.Columns.Add(new HGDataColumn("EnabledText", GlobalStrings.Enabled));
                 HyperGrid1.LastColumn.HorizontalAlign = HorizontalAlign.Center;
             }
             if (RenderMode == ChatChannelHelper.Mode.InactiveIM)
             {
-                HyperGrid1.Columns.Add(new HGDateTimeColumn("DateDeletedUTC", GlobalStrings.DateEnded) { TimeZone = ((BridaNix.HelperClasses.Security.UserBase)HelperClasses.UserHelper.ManagementUser).TimeZone, DataFormatString = "{0:d} {0:t}" });
+                HyperGrid1.Columns.Add(new HGDateTimeColumn("DateDeletedUTC", GlobalStrings.DateEnded) { TimeZone = HelperClasses.UserHelper.ManagementUser.TimeZone, DataFormatString = "{0:d} {0:t}" });
             }
 
             // Data is gathered after the columns are set up but before binding, so SearchType and

@@ -40,9 +40,9 @@ namespace BridaNix.MRS.UserControls.Popups
         {
             get
             {
-                if (((BridaNix.HelperClasses.Security.UserBase)UserHelper.ManagementUser).IsSysAdmin && (systemLevel || ddlParent.SelectedValue == "system"))
+                if (UserHelper.ManagementUser.IsSysAdmin && (systemLevel || ddlParent.SelectedValue == "system"))
                     return null;
-                return ((BridaNix.HelperClasses.Security.UserBase)UserHelper.ManagementUser).UserID;
+                return UserHelper.ManagementUser.UserID;
             }
         }
 
@@ -156,7 +156,7 @@ namespace BridaNix.MRS.UserControls.Popups
                 if (newMode)
                 {
                     txtOldFolderName.Visible = false;
-                    if (((BridaNix.HelperClasses.Security.UserBase)UserHelper.ManagementUser).IsSysAdmin)
+                    if (UserHelper.ManagementUser.IsSysAdmin)
                     {
                         ddlParent.Visible = true;
                         ddlParent.Items.Add(new ListItem(GlobalStrings.User, "user"));
