@@ -365,7 +365,7 @@ namespace BridaNix.MRS.Alerts
                 HyperGrid1.AddColumn(new HGDataColumn("Snoozed", GlobalStrings.SnoozedUntil));
             }
 
-            HyperGrid1.PreviewUrlColumn = (HGUrlColumn)HyperGrid1.AddColumn(new HGUrlColumn("Guid", "{0}"));
+            HyperGrid1.PreviewUrlColumn = HyperGrid1.AddColumn(new HGUrlColumn("Guid", "{0}"));
         }
 
         private DataRow GenerateRow(DataTable dt, EventReminderEntity pai, DateTime usersNow)

@@ -415,7 +415,7 @@ namespace BridaNix.MRS.Alerts
             HyperGrid1.Columns.Add(new HGCheckBoxColumn("Guid"));
             HyperGrid1.Columns.Add(new HGDataColumn("Type", GlobalStrings.Type));
             HyperGrid1.Columns.Add(new HGDataColumn("Text", GlobalStrings.Inputs));
-            HyperGrid1.DoubleClickUrlColumn = HyperGrid1.AddColumn(new EvbeDex.HyperControls.HGUrlColumn("Guid", "frmAlertAction.aspx" + queryStringText + "&eventGuid=" + editGuid + "&actionGuid={0}")) as HGUrlColumn;
+            HyperGrid1.DoubleClickUrlColumn = HyperGrid1.AddColumn(new EvbeDex.HyperControls.HGUrlColumn("Guid", "frmAlertAction.aspx" + queryStringText + "&eventGuid=" + editGuid + "&actionGuid={0}"));
             HyperGrid1.DeleteKeyCallback = btnDelete.GetJavascriptCommand();
 
             foreach (EG.EventAction action in editHook.GetActionsClone())

@@ -242,7 +242,7 @@ namespace BridaNix.MRS.Alerts
             }
             // The edit link carries the scope and the current group and category filters; {0}
             // becomes the hook guid.
-            HyperGrid1.DoubleClickUrlColumn = (HGUrlColumn)HyperGrid1.AddColumn(new HGUrlColumn("Guid", "frmAlert.aspx?edit={0}" + queryString));
+            HyperGrid1.DoubleClickUrlColumn = HyperGrid1.AddColumn(new HGUrlColumn("Guid", "frmAlert.aspx?edit={0}" + queryString));
 
             DataTable dt = new DataTable();
             dt.Columns.Add("Guid");

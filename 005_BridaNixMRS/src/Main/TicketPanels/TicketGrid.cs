@@ -94,7 +94,7 @@ namespace BridaNix.MRS.Main.TicketPanels
 			HGDataColumn dc;
 			// Each subject links to the ticket page with its ID, encoded email and verification
 			// hash filled into the URL.
-			HGLinkColumn lc = (HGLinkColumn)HyperGrid1.AddColumn(new HGLinkColumn("Subject", GlobalStrings.Subject, "TicketID,EmailInUrl,VerificationHash", WebPath.VirtualAppPath + "Main/frmTicket.aspx?ticketid={0}&email={1}&h={2}"));
+			HGLinkColumn lc = HyperGrid1.AddColumn(new HGLinkColumn("Subject", GlobalStrings.Subject, "TicketID,EmailInUrl,VerificationHash", WebPath.VirtualAppPath + "Main/frmTicket.aspx?ticketid={0}&email={1}&h={2}"));
 			lc.EnableSorting("Subject:a", "Subject:d");
 
 			dc = HyperGrid1.AddColumn(new HGDataColumn("TicketStatus", GlobalStrings.Status));

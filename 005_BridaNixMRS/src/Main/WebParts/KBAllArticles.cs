@@ -203,13 +203,13 @@ using BridaNix.Data.Enums;
 			
 			// Link format fills ArticleID and UrlSubject, e.g. article 42 with subject "reset"
 			// gives KB/a42/reset.aspx.
-			HGLinkColumn col = (HGLinkColumn)HyperGrid1.AddColumn(new HGLinkColumn("Subject", Title, "ArticleID,UrlSubject", WebPath.VirtualAppPath + "KB/a{0}/{1}.aspx"));
+			HGLinkColumn col = HyperGrid1.AddColumn(new HGLinkColumn("Subject", Title, "ArticleID,UrlSubject", WebPath.VirtualAppPath + "KB/a{0}/{1}.aspx"));
 			col.EnableSorting("Subject:a", "Subject:d");
 			col.CssClass = "lc";
 			
 			if (ShowViews)
 			{
-				HGNumberColumn col2 = (HGNumberColumn)HyperGrid1.AddColumn(new HGNumberColumn("NumberOfViews", GlobalStrings.Views));
+				HGNumberColumn col2 = HyperGrid1.AddColumn(new HGNumberColumn("NumberOfViews", GlobalStrings.Views));
 				// The third key makes the first click on the views column sort descending.
 				col2.EnableSorting("NumberOfViews:a", "NumberOfViews:d", "NumberOfViews:d");
 				col2.HorizontalAlign = HorizontalAlign.Right;
