@@ -52,7 +52,7 @@ namespace BridaNix.MRS.Reports
 		{
 			// With nothing checked, nothing is deleted and the parent is not told to reload, but
 			// the grid is still rebound.
-			if (((EvbeDex.HyperControls.HyperGrid)this.grdCustomReports).CheckedRows != null && this.grdCustomReports.CheckedRows.Count > 0) {
+			if (this.grdCustomReports.CheckedRows != null && this.grdCustomReports.CheckedRows.Count > 0) {
 				foreach (int CustomReportID in this.grdCustomReports.CheckedRowIntegers) {
 					CustomReportEntity.Delete( CustomReportID );
 				}

@@ -114,7 +114,7 @@ namespace BridaNix.MRS.Main.WebParts
 				{
 					if ( !newsItem.DisplayInAllBrands )
 					{
-						List<NewsItemBrandEntity> newsBrandEntities = NewsItemBrandEntity.GetAllForNewsItem( newsItem.NewsItemID ) as List<NewsItemBrandEntity>;
+						List<NewsItemBrandEntity> newsBrandEntities = NewsItemBrandEntity.GetAllForNewsItem( newsItem.NewsItemID );
 						// Items not shown in all brands appear only when one of their brand links
 						// matches the current brand.
 						if ( !newsBrandEntities.Any( b => b.BrandID == CurrentBrandID ) )
