@@ -105,17 +105,17 @@ namespace BridaNix.MRS.UserControls.Popups {
         /// </summary>
         /// <returns></returns>
         private List<Conflict> GetConflictsTicketToChat() {
-            var list1 = new Dictionary<int, string>();
-            var list2 = new Dictionary<int, string>();
+            var primaryValues = new Dictionary<int, string>();
+            var secondaryValues = new Dictionary<int, string>();
 
             foreach (CustomDataFieldInTicketEntity entity in CustomDataFieldInTicketEntityBase.GetByTicketID(TicketIdPrimary))
-                list1[entity.CustomFieldID] = entity.DataContent;
+                primaryValues[entity.CustomFieldID] = entity.DataContent;
 
             foreach (CustomDataFieldInChatEntity entity in CustomDataFieldInChatEntityBase.GetByChatID(ChatIdSecondary))
-                list2[entity.CustomFieldID] = entity.DataContent;
+                secondaryValues[entity.CustomFieldID] = entity.DataContent;
 
-            AutoResolveConflicts(list1, list2);
-            return CalculateConflicts(list1, list2);
+            AutoResolveConflicts(primaryValues, secondaryValues);
+            return CalculateConflicts(primaryValues, secondaryValues);
         }
 
         /// <summary>
@@ -124,16 +124,16 @@ namespace BridaNix.MRS.UserControls.Popups {
         /// </summary>
         /// <returns></returns>
         private List<Conflict> GetConflictsChatToChat() {
-            var list1 = new Dictionary<int, string>();
-            var list2 = new Dictionary<int, string>();
+            var primaryValues = new Dictionary<int, string>();
+            var secondaryValues = new Dictionary<int, string>();
             foreach (CustomDataFieldInChatEntity entity in CustomDataFieldInChatEntityBase.GetByChatID(ChatIdPrimary))
-                list1[entity.CustomFieldID] = entity.DataContent;
+                primaryValues[entity.CustomFieldID] = entity.DataContent;
 
             foreach (CustomDataFieldInChatEntity entity in CustomDataFieldInChatEntityBase.GetByChatID(ChatIdSecondary))
-                list2[entity.CustomFieldID] = entity.DataContent;
+                secondaryValues[entity.CustomFieldID] = entity.DataContent;
 
-            AutoResolveConflicts(list1, list2);
-            return CalculateConflicts(list1, list2);
+            AutoResolveConflicts(primaryValues, secondaryValues);
+            return CalculateConflicts(primaryValues, secondaryValues);
         }
 
         /// <summary>
@@ -142,16 +142,16 @@ namespace BridaNix.MRS.UserControls.Popups {
         /// </summary>
         /// <returns></returns>
         private List<Conflict> GetConflictsTicketToTicket() {
-            var list1 = new Dictionary<int, string>();
-            var list2 = new Dictionary<int, string>();
+            var primaryValues = new Dictionary<int, string>();
+            var secondaryValues = new Dictionary<int, string>();
             foreach (CustomDataFieldInTicketEntity entity in CustomDataFieldInTicketEntityBase.GetByTicketID(TicketIdPrimary))
-                list1[entity.CustomFieldID] = entity.DataContent;
+                primaryValues[entity.CustomFieldID] = entity.DataContent;
 
             foreach (CustomDataFieldInTicketEntity entity in CustomDataFieldInTicketEntityBase.GetByTicketID(TicketIdSecondary))
-                list2[entity.CustomFieldID] = entity.DataContent;
+                secondaryValues[entity.CustomFieldID] = entity.DataContent;
 
-            AutoResolveConflicts(list1, list2);
-            return CalculateConflicts(list1, list2);
+            AutoResolveConflicts(primaryValues, secondaryValues);
+            return CalculateConflicts(primaryValues, secondaryValues);
         }
 
         /// <summary>
@@ -159,16 +159,16 @@ namespace BridaNix.MRS.UserControls.Popups {
         /// and the other has data, use the one with data.  The change is also persisted so 
         /// that the conflict will go away when the page loads
         /// </summary>
-        /// <param name="list1"></param>
-        /// <param name="list2"></param>
-        private void AutoResolveConflicts(IDictionary<int, string> list1, IDictionary<int, string> list2) {
+        /// <param name="primaryValues"></param>
+        /// <param name="secondaryValues"></param>
+        private void AutoResolveConflicts(IDictionary<int, string> primaryValues, IDictionary<int, string> secondaryValues) {
             string dataValue;
             string otherValue;
             
             // do primary->secondary 
-            foreach(var kvp in list1) {
+            foreach(var kvp in primaryValues) {
                 dataValue = (kvp.Value ?? string.Empty).Trim();
-                if(list2.TryGetValue(kvp.Key, out otherValue)){
+                if(secondaryValues.TryGetValue(kvp.Key, out otherValue)){
                     otherValue = (otherValue ?? string.Empty).Trim();
                 } else {
                     otherValue = string.Empty;
@@ -176,7 +176,7 @@ namespace BridaNix.MRS.UserControls.Popups {
 
                 if(!dataValue.EqualsInvariant(otherValue)) {
                     if(otherValue.IsNullOrEmpty()) {
-                        list2[kvp.Key] = kvp.Value;
+                        secondaryValues[kvp.Key] = kvp.Value;
                     }
                 }
             }
@@ -184,10 +184,10 @@ namespace BridaNix.MRS.UserControls.Popups {
             CustomDataFieldInChatEntity chatEnt;
             CustomDataFieldInTicketEntity ticketEnt;
             bool primaryContainsKey;
-            foreach (var kvp in list2) {
+            foreach (var kvp in secondaryValues) {
                 dataValue = (kvp.Value ?? string.Empty).Trim();
                 
-                primaryContainsKey = list1.TryGetValue(kvp.Key, out otherValue);
+                primaryContainsKey = primaryValues.TryGetValue(kvp.Key, out otherValue);
                 if (!primaryContainsKey || otherValue == null) {
                     otherValue = string.Empty;
                 }
@@ -227,8 +227,8 @@ namespace BridaNix.MRS.UserControls.Popups {
                         chatEnt.Save();
                     }
 
-                    // no need to update list2, it has already been updated (that is where the value came from for list1)
-                    list1[kvp.Key] = dataValue;
+                    // no need to update secondaryValues, it has already been updated (that is where the value came from for primaryValues)
+                    primaryValues[kvp.Key] = dataValue;
                 }
             }
         }
@@ -236,18 +236,18 @@ namespace BridaNix.MRS.UserControls.Popups {
         /// <summary>
         /// Returns a list of Conflicts, given two sets of fields (with the key being the customfieldid, and the value being the data content for the field in that ticket/chat).
         /// </summary>
-        /// <param name="list1"></param>
-        /// <param name="list2"></param>
+        /// <param name="primaryValues"></param>
+        /// <param name="secondaryValues"></param>
         /// <returns></returns>
-        private static List<Conflict> CalculateConflicts(IDictionary<int, string> list1, IDictionary<int, string> list2) {
+        private static List<Conflict> CalculateConflicts(IDictionary<int, string> primaryValues, IDictionary<int, string> secondaryValues) {
             List<Conflict> conflicts = new List<Conflict>();
             string dataValue;
             string otherValue;
 
-            //go through the list of the first item (order matters, since list1 is preferred in the dialog)
-            foreach (var kvp in list1) {
+            //go through the list of the first item (order matters, since primaryValues is preferred in the dialog)
+            foreach (var kvp in primaryValues) {
                 dataValue = (kvp.Value ?? string.Empty).Trim();
-                if (list2.TryGetValue(kvp.Key, out otherValue)) {
+                if (secondaryValues.TryGetValue(kvp.Key, out otherValue)) {
                     otherValue = (otherValue ?? string.Empty).Trim();
                 } else {
                     otherValue = string.Empty;
@@ -264,9 +264,9 @@ namespace BridaNix.MRS.UserControls.Popups {
             }
 
            //go through the list of the second item, for values that the first item didn't have (invert the value/othervalue assignments)
-            foreach (var kvp in list2) {
+            foreach (var kvp in secondaryValues) {
                 dataValue = (kvp.Value ?? string.Empty).Trim();
-                if (!list1.TryGetValue(kvp.Key, out otherValue) && dataValue.Length > 0) {
+                if (!primaryValues.TryGetValue(kvp.Key, out otherValue) && dataValue.Length > 0) {
                     otherValue = string.Empty;
                     conflicts.Add(new Conflict() {
                         Field = CustomDataFieldCache.Get(kvp.Key),
