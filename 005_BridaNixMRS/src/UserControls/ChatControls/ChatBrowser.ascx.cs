@@ -146,10 +146,10 @@ namespace BridaNix.MRS.UserControls.ChatControls
 				sb.AppendLine("try { ShowNoBrowserTabsArea(); } catch (err) { }");
 			}
 
-			string temp = sb.ToString();
-			if (temp.Length > 0)
+			string script = sb.ToString();
+			if (script.Length > 0)
 			{
-				InjectScript.Text = "<script language=\"javascript\" type=\"text/javascript\">" + temp + "</script>";
+				InjectScript.Text = "<script language=\"javascript\" type=\"text/javascript\">" + script + "</script>";
 			}
 		}
 
