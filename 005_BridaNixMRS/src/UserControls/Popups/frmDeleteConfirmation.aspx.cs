@@ -184,8 +184,8 @@ namespace BridaNix.MRS.UserControls.Popups
 
 		private void PrepareToDeleteCannedReply()
 		{
-			CannedReplyEntity kb = CannedReplyEntity.Get(PassedID);
-			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.CRDeleteMessage, kb.Subject);
+			CannedReplyEntity cannedReply = CannedReplyEntity.Get(PassedID);
+			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.CRDeleteMessage, cannedReply.Subject);
 		}
 		private void PrepareToDeleteNewsItem()
 		{
@@ -195,8 +195,8 @@ namespace BridaNix.MRS.UserControls.Popups
 
 		private void PrepareToDeleteCategory()
 		{
-			KbCategoryEntity kb = KbCategoryEntity.Get(PassedID);
-			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.KBDeleteMessage, kb.CategoryName);
+			KbCategoryEntity category = KbCategoryEntity.Get(PassedID);
+			txtNote.Text = string.Format(BridaNix.Data.Strings.UserControls.Popups.frmDeleteConfirmation.KBDeleteMessage, category.CategoryName);
 		}
 
 		private void PrepareToDeleteResponseCategory()

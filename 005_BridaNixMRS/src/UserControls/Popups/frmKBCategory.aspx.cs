@@ -66,17 +66,17 @@ namespace BridaNix.MRS.UserControls.Popups
 
 		private void LoadCategory(int PassedID)
 		{
-			KbCategoryEntity kb = KbCategoryEntity.Get(PassedID);
+			KbCategoryEntity category = KbCategoryEntity.Get(PassedID);
 			try
 			{
-				ddlParentCategory.SelectedValue = kb.KbCategoryID_Parent.ToString();
+				ddlParentCategory.SelectedValue = category.KbCategoryID_Parent.ToString();
 			}
 			catch
 			{
 			}
-			chkPrivate.Checked = kb.IsPrivate;
+			chkPrivate.Checked = category.IsPrivate;
 
-			txtTitle.Text = kb.CategoryName;
+			txtTitle.Text = category.CategoryName;
 		}
 
 		public void FillParents(int categoryidtoexclude)
