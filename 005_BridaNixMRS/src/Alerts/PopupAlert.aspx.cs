@@ -338,8 +338,7 @@ namespace BridaNix.MRS.Alerts
 
         private DataTable MakeDataTable()
         {
-            var dt = new DataTable {Columns = {"Guid", "Subject", "Text", { "IsNew", typeof(bool)}, "Occured", {"Time", typeof(DateTime)}, "Image", "Snoozed"}};
-            return dt;
+            return new DataTable {Columns = {"Guid", "Subject", "Text", { "IsNew", typeof(bool)}, "Occured", {"Time", typeof(DateTime)}, "Image", "Snoozed"}};
         }
 
         private void SetupGrid(HyperGrid HyperGrid1)
