@@ -953,8 +953,8 @@ namespace BridaNix.MRS.Main
 			ticket.ReplyCountOut = 0;
 			ticket.Subject = Subject.Text;
 			ticket.TicketNumber = NewTicketNumber;
-			ticket.TicketPriorityID = 2;
-			ticket.TicketStatusID = 1;
+			ticket.TicketPriorityID = (int)TicketPriorityEntity.TicketPriorityTypes.Normal;
+			ticket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
 			ticket.UserID_Customer = UserHelper.PortalUser.UserID;
 			//Assign the ticket to the next agent
 			TicketAssignments.SaveAndAssignTicketToAvailableAgent(ticket, UserHelper.PortalUser.UserID, InterfaceUsedTypes.UserWebInterface);

@@ -278,16 +278,16 @@ namespace BridaNix.MRS.Services2
                 switch (ticketStatus.ToLowerInvariant())
                 {
                     case "active":
-                        toTicketStatusID = 1;
+                        toTicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
                         break;
                     case "open":
-                        toTicketStatusID = 1;
+                        toTicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
                         break;
                     case "waiting":
-                        toTicketStatusID = 2;
+                        toTicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer;
                         break;
                     case "closed":
-                        toTicketStatusID = 3;
+                        toTicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Closed;
                         TicketDebugLog.Append("Ticket closed during web service transfer call - ticket number {0}", ticket.TicketNumber);
                         break;
                 }
@@ -404,13 +404,13 @@ namespace BridaNix.MRS.Services2
                     {
                         case "active":
                         case "open":
-                            toTicketStatusID = 1;
+                            toTicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
                             break;
                         case "waiting":
-                            toTicketStatusID = 2;
+                            toTicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer;
                             break;
                         case "closed":
-                            toTicketStatusID = 3;
+                            toTicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Closed;
                             TicketDebugLog.Append("Ticket closed during web service transfer call - ticket number {0}", ticket.TicketNumber);
                             break;
                     }

@@ -205,7 +205,7 @@ namespace BridaNix.MRS.Tickets
                 TheTicket.IsDeleted = false;
                 TheTicket.IsSpam = false;
                 
-                TheTicket.TicketStatusID = 1;
+                TheTicket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
                 TheTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                 TicketHandling.EnsureTicketAssigned(TheTicket, null);
             }
@@ -573,7 +573,7 @@ namespace BridaNix.MRS.Tickets
                     var theTicket = TicketEntity.Get(currentTicketId);
                     if (theTicket != null)
                     {
-                        theTicket.TicketStatusID = 4;
+                        theTicket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.PermanentlyClosed;
                         theTicket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.AgentWebInterface);
                     }
                 }

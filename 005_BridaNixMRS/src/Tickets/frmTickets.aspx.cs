@@ -374,7 +374,7 @@ namespace BridaNix.MRS.Tickets
 					continue;
 				ticket.IsDeleted = false;
 				ticket.IsSpam = false;
-				ticket.TicketStatusID = 1;
+				ticket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
 				ticket.Save(UserHelper.ManagementUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.AgentWebInterface);
 				TicketHandling.EnsureTicketAssigned(ticket, null);
 			}

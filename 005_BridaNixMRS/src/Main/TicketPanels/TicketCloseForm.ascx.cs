@@ -70,7 +70,7 @@ namespace BridaNix.MRS.Main.TicketPanels
             }
 
             // The ticket is set to status 3.
-            TheTicket.TicketStatusID = 3;
+            TheTicket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Closed;
             TheTicket.Save(UserHelper.PortalUser.UserID, BridaNix.Data.HelperClasses.InterfaceUsedTypes.UserWebInterface);
             Business.Tickets.TicketDebugLog.Append("Ticket closed from customer portal - ticket number {0}", TheTicket.TicketNumber);
             // Goes back to the ticket page with the customer email and verification hash, adding

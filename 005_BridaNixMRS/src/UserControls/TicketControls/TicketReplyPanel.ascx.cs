@@ -713,10 +713,10 @@ namespace BridaNix.MRS.UserControls.TicketControls
                     DateOpenedUTC = dtNow,
                     IdleStartTimeUTC = dtNow,
                     TicketNumber = TicketEntity.GenerateTicketNumber(dtNow),
-                    TicketStatusID = 1,
+                    TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open,
                     CustomerEmailAddress = this.ToAddresses,
                     Subject = txtSubject.Text.Trim(),
-                    TicketPriorityID = 2,
+                    TicketPriorityID = (int)TicketPriorityEntity.TicketPriorityTypes.Normal,
                     UserID = UserID,
                 };
             return theTicket;
