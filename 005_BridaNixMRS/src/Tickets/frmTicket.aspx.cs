@@ -985,7 +985,7 @@ namespace BridaNix.MRS.Tickets
             TicketStatusParameters status_param = new TicketStatusParameters()
             {
                 Department = department,
-                Comments = new List<TicketCommentEntity>(TicketCommentEntityBase.GetByTicketID(TicketID).Where(p => p.CommentTypeID == 2)),
+                Comments = new List<TicketCommentEntity>(TicketCommentEntityBase.GetByTicketID(TicketID).Where(p => p.CommentTypeID == (int)CommentTypeEntity.CommentTypes.Resolution)),
                 Fields = CustomDataFieldInTicketEntityBase.GetByTicketID(TicketID)
             };
 

@@ -201,7 +201,7 @@ namespace BridaNix.MRS.UserControls
 					string className = "note";
 					string iconImage = "yellownote.gif";
 					// Comment type 2 is shown with the resolution style and icon.
-					if (TheCommentType.CommentTypeID == 2)
+					if (TheCommentType.CommentTypeID == (int)CommentTypeEntity.CommentTypes.Resolution)
 					{
 						className = "note resolution";
 						iconImage = "Whitelist.gif";

@@ -62,7 +62,7 @@ namespace BridaNix.MRS.Main.TicketPanels
                 var closedBy = UserHelper.PortalUser.UserData == null ? GlobalStrings.AnonymousUser : UserHelper.PortalUser.UserData.DisplayName;
                 // The whole text, localized note included, is HTML-encoded before storage.
                 comment.CommentText = HttpUtility.HtmlEncode(string.Format(GlobalStrings.TicketClosedByNote, closedBy) + "\r\n\r\n" + GlobalStrings.Message + ": " + ClosingComment.Text);
-                comment.CommentTypeID = 1;
+                comment.CommentTypeID = (int)CommentTypeEntity.CommentTypes.Note;
                 comment.DateEnteredUTC = System.DateTime.UtcNow;
                 comment.IsIndexed = false;
                 comment.TicketID = TheTicket.TicketID;

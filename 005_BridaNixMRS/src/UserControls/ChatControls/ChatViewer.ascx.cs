@@ -251,7 +251,7 @@ namespace BridaNix.MRS.UserControls.ChatControls
 
                     // Comment type 2 is rendered as a resolution; GetNotes uses the same id to
                     // decide visibility.
-                    if (TheCommentType.CommentTypeID == 2)
+                    if (TheCommentType.CommentTypeID == (int)CommentTypeEntity.CommentTypes.Resolution)
                     {
                         className += " resolution";
                         icon = "Whitelist.gif";
@@ -547,9 +547,9 @@ namespace BridaNix.MRS.UserControls.ChatControls
                     {
                         // Types 1 and 3 are notes and need showNotes; type 2 needs
                         // showResolutions; any other inline type is always shown.
-                        if (ct.CommentTypeID != 1 && ct.CommentTypeID != 3 || showNotes)
+                        if (ct.CommentTypeID != (int)CommentTypeEntity.CommentTypes.Note && ct.CommentTypeID != (int)CommentTypeEntity.CommentTypes.TransferNote || showNotes)
                         {
-                            if (ct.CommentTypeID != 2 || showResolutions)
+                            if (ct.CommentTypeID != (int)CommentTypeEntity.CommentTypes.Resolution || showResolutions)
                             {
                                 UserEntity u = UserCache.GetByUserID(o.UserID);
 

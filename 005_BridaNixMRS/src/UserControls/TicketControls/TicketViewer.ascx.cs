@@ -289,12 +289,12 @@ namespace BridaNix.MRS.UserControls.TicketControls
                     {
                         // Type ids 1 and 3 are shown as notes and id 2 as a resolution; any other
                         // inline type shows regardless of the two flags.
-                        if (commentType.CommentTypeID == 1 || commentType.CommentTypeID == 3)
+                        if (commentType.CommentTypeID == (int)CommentTypeEntity.CommentTypes.Note || commentType.CommentTypeID == (int)CommentTypeEntity.CommentTypes.TransferNote)
                         {
                             if (!showNotes)
                                 continue;
                         }
-                        else if (commentType.CommentTypeID == 2)
+                        else if (commentType.CommentTypeID == (int)CommentTypeEntity.CommentTypes.Resolution)
                         {
                             if (!showResolutions)
                                 continue;
@@ -669,7 +669,7 @@ namespace BridaNix.MRS.UserControls.TicketControls
                 {
                     string classnameroot = "note";
                     string imgname = "yellownote.gif";
-                    if (TheCommentType.CommentTypeID == 2)
+                    if (TheCommentType.CommentTypeID == (int)CommentTypeEntity.CommentTypes.Resolution)
                     {
                         classnameroot = "note resolution";
                         imgname = "Whitelist.gif";
