@@ -98,7 +98,7 @@ namespace BridaNix.MRS.Services
                 Check(added.Result, added.Message);
             }
 
-            string status = TargetStatusID == 1 ? "open" : TargetStatusID == 2 ? "waiting" : TargetStatusID == 3 ? "closed" : string.Empty;
+            string status = TargetStatusID == (int)TicketStatusEntity.TicketStatusTypes.Open ? "open" : TargetStatusID == (int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer ? "waiting" : TargetStatusID == (int)TicketStatusEntity.TicketStatusTypes.Closed ? "closed" : string.Empty;
             svcTickets.GenericResult transferred = client.TransferTicket(user, password, number, TargetGroupID, TargetUserID, TransferNote ?? string.Empty, status);
             Check(transferred.Result, transferred.Message);
 
