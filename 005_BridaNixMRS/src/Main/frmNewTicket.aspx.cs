@@ -963,7 +963,7 @@ namespace BridaNix.MRS.Main
 			TicketMessageEntity message = new TicketMessageEntity();
 			message.BodyText = System.Web.HttpUtility.HtmlEncode(MessageBody.Text);
 			message.DateReceivedUTC = ticket.DateOpenedUTC;
-			message.DeliveryStatus = 1;
+			message.DeliveryStatus = (int)BridaNix.HelperClasses.Email.MessageDeliveryStatus.Success;
 			message.FromAddress = ticket.CustomerEmailAddress;
 			message.ToAddress = TranslationHelper.GetTranslation(dept.DisplayName);
 			message.MessageDirection = TicketMessageEntity.Direction_FromCustomer;
