@@ -211,9 +211,9 @@ namespace BridaNix.MRS.Alerts
             {
                 if (activeIds.Contains(guid) && Int32.TryParse(guid, out id))
                 {
-                    EventReminderEntity e2 = EventReminderEntity.Get(id);
-                    e2.SnoozeTimeUTC = DateTime.UtcNow.Add(span);
-                    e2.Save();
+                    EventReminderEntity reminder = EventReminderEntity.Get(id);
+                    reminder.SnoozeTimeUTC = DateTime.UtcNow.Add(span);
+                    reminder.Save();
                 }
             }
             GenerateGrids();
