@@ -201,30 +201,30 @@ namespace BridaNix.MRS.Main.TicketPanels
 				// through its out parameter. Later steps therefore work on the reloaded ticket.
 				TheTicket.Save( UserHelper.PortalUser.UserID, InterfaceUsedTypes.UserWebInterface );
 
-				TicketMessageEntity message2 = new TicketMessageEntity();
+				TicketMessageEntity newMessage = new TicketMessageEntity();
 				// The body is HTML-encoded before storing, because the message is shown as HTML
 				// content.
-				message2.BodyText = HttpUtility.HtmlEncode( BodyText.Text );
-				message2.DateReceivedUTC = DateTime.UtcNow;
-				message2.DeliveryStatus = (int)BridaNix.HelperClasses.Email.MessageDeliveryStatus.Success;
-				message2.FromAddress = TheTicket.CustomerEmailAddress;
-				message2.ToAddress = BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation( departmentEntity.DisplayName );
-				message2.MessageDirection = TicketMessageEntity.Direction_FromCustomer;
-				message2.Subject = TheTicket.Subject;
-				message2.TicketID = TheTicket.TicketID;
-				message2.ToCustomer = false;
-				message2.UserID_From = UserHelper.PortalUser.UserID;
-				message2.IsFirstMessageOfTicket = false;
-				message2.ShowAllMessageContent = true;
+				newMessage.BodyText = HttpUtility.HtmlEncode( BodyText.Text );
+				newMessage.DateReceivedUTC = DateTime.UtcNow;
+				newMessage.DeliveryStatus = (int)BridaNix.HelperClasses.Email.MessageDeliveryStatus.Success;
+				newMessage.FromAddress = TheTicket.CustomerEmailAddress;
+				newMessage.ToAddress = BridaNix.HelperClasses.Translation.TranslationHelper.GetTranslation( departmentEntity.DisplayName );
+				newMessage.MessageDirection = TicketMessageEntity.Direction_FromCustomer;
+				newMessage.Subject = TheTicket.Subject;
+				newMessage.TicketID = TheTicket.TicketID;
+				newMessage.ToCustomer = false;
+				newMessage.UserID_From = UserHelper.PortalUser.UserID;
+				newMessage.IsFirstMessageOfTicket = false;
+				newMessage.ShowAllMessageContent = true;
 
-				message2.Save( UserHelper.PortalUser.UserID, InterfaceUsedTypes.UserWebInterface, out TheTicket );
+				newMessage.Save( UserHelper.PortalUser.UserID, InterfaceUsedTypes.UserWebInterface, out TheTicket );
 				// Attachments are saved after the message so they can reference its assigned
 				// TicketMessageID.
-				SaveAttachment( message2, UploadControl1 );
-				SaveAttachment( message2, UploadControl2 );
-				SaveAttachment( message2, UploadControl3 );
-				SaveAttachment( message2, UploadControl4 );
-				SaveAttachment( message2, UploadControl5 );
+				SaveAttachment( newMessage, UploadControl1 );
+				SaveAttachment( newMessage, UploadControl2 );
+				SaveAttachment( newMessage, UploadControl3 );
+				SaveAttachment( newMessage, UploadControl4 );
+				SaveAttachment( newMessage, UploadControl5 );
 
 				// The ticket must have an owner before the forward is sent to the agent.
 				TicketHandling.EnsureTicketAssigned( TheTicket, null );
