@@ -354,13 +354,13 @@ namespace BridaNix.MRS.Services
 
                 // Now format like an email and send it
                 Encoding enc = GlobalSettings.Settings.EmailTextEncoding;
-                string body2 = tm.BodyText;
+                string bodyText = tm.BodyText;
                 string bodyHtml = tm.BodyHtml;
                 EvbeDex.Common.Text.EncodedResult bodyHtmlResult = null;
                 string emailsTo = tm.ToAddress.Trim();
 
-                EvbeDex.Common.Text.EncodedResult bodyEncodedResult = EvbeDex.Common.Text.Encoder.EncodeBodyString(body2, enc);
-                body2 = bodyEncodedResult.text;
+                EvbeDex.Common.Text.EncodedResult bodyEncodedResult = EvbeDex.Common.Text.Encoder.EncodeBodyString(bodyText, enc);
+                bodyText = bodyEncodedResult.text;
                 if (isHtml)
                 {
                     bodyHtmlResult = EvbeDex.Common.Text.Encoder.EncodeBodyString(bodyHtml, enc);
@@ -373,7 +373,7 @@ namespace BridaNix.MRS.Services
                     message = new Abderaware.Net.Mime.Message("multipart", "alternative");
 
                     Abderaware.Net.Mime.Part textPart = new Abderaware.Net.Mime.Part("text", "plain");
-                    textPart.Body = body2;
+                    textPart.Body = bodyText;
                     textPart.ContentSubtypeParameters.Remove("charset");
                     textPart.ContentSubtypeParameters.Add("charset", bodyEncodedResult.encoding.BodyName);
                     textPart.Headers["Content-Transfer-Encoding"] = new Abderaware.Net.Mime.Header("Content-Transfer-Encoding", (bodyEncodedResult.transferEncoding == EvbeDex.Common.Text.EncodedResult.TransferEncodings.QuotedPrintable) ? "quoted-printable" : "7bit");
@@ -389,7 +389,7 @@ namespace BridaNix.MRS.Services
                 else
                 {
                     message = new Abderaware.Net.Mime.Message("text", "plain");
-                    message.Body = body2;
+                    message.Body = bodyText;
                     message.ContentSubtypeParameters.Remove("charset");
                     message.ContentSubtypeParameters.Add("charset", bodyEncodedResult.encoding.BodyName);
                     message.Headers["Content-Transfer-Encoding"] = new Abderaware.Net.Mime.Header("Content-Transfer-Encoding", (bodyEncodedResult.transferEncoding == EvbeDex.Common.Text.EncodedResult.TransferEncodings.QuotedPrintable) ? "quoted-printable" : "7bit");
