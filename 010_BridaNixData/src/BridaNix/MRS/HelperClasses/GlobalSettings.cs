@@ -1704,15 +1704,15 @@ namespace BridaNix.MRS.HelperClasses
 											DB_KBPopularArticleDays = kbPopularArticleDays;
 											break;
 										case "kbdaystocountviews":
-											int tmpAbTimeConv;
+											int kbDaysToCountViews;
 											// Unlike the two KB settings above, a value that
 											// doesn't parse here clears the setting to null
 											// instead of keeping it.
-											if (int.TryParse(entity.SettingValue, out tmpAbTimeConv))
+											if (int.TryParse(entity.SettingValue, out kbDaysToCountViews))
 											{
-												if (tmpAbTimeConv > 99999)
-													tmpAbTimeConv = 0;
-												DB_KBDaysToCountViews = tmpAbTimeConv;
+												if (kbDaysToCountViews > 99999)
+													kbDaysToCountViews = 0;
+												DB_KBDaysToCountViews = kbDaysToCountViews;
 											}
 											else
 												DB_KBDaysToCountViews = null;
