@@ -16,14 +16,14 @@ namespace BridaNix.Data
 		{
 			// Loaded once before the loop, so rows saved in this run are not seen by later checks.
 			// Each pair is still visited only once.
-			List<RoleAreaPermissionEntity> rapes = RoleAreaPermissionEntityBase.GetAll();
+			List<RoleAreaPermissionEntity> existingPermissions = RoleAreaPermissionEntityBase.GetAll();
 
 			foreach (RoleEntity re in RoleEntityBase.GetAll())
 			{
 				foreach (object area in Enum.GetValues(typeof(Enums.RolePermissionsArea)))
 				{
 					bool gotIt = false;
-					foreach (RoleAreaPermissionEntity rae in rapes)
+					foreach (RoleAreaPermissionEntity rae in existingPermissions)
 					{
 						if (rae.RoleID == re.RoleID && rae.RolePermissionsArea == (int) area)
 						{
