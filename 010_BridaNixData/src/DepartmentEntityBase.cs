@@ -2200,27 +2200,27 @@ ForceSurveyAfterChat = Convert.ToBoolean(reader["ForceSurveyAfterChat"]);
 
             // Fallback loads every matching row and pages in memory, so its cost grows with the
             // full result size.
-            List<DepartmentEntity> list2 = new List<DepartmentEntity>(GetListFromQuery(query.ToString(), list.ToArray()));
+            List<DepartmentEntity> allRows = new List<DepartmentEntity>(GetListFromQuery(query.ToString(), list.ToArray()));
 
             int startindex = skip;
             // A skip at or past the end returns an empty page; totalItems stays 0 in that case
             // rather than the real row count.
-            if (startindex >= list2.Count)
+            if (startindex >= allRows.Count)
             {
                 return new List<DepartmentEntity>();
             }
 
             // Clamps the last page: with 45 rows, skip 40 and take 20 returns 5 rows.
-            int count = Math.Min(take, list2.Count - startindex);
+            int count = Math.Min(take, allRows.Count - startindex);
 
-            List<DepartmentEntity> list3 = new List<DepartmentEntity>();
-            list3.AddRange(list2.GetRange(startindex, count));
+            List<DepartmentEntity> page = new List<DepartmentEntity>();
+            page.AddRange(allRows.GetRange(startindex, count));
 
             // In the fallback the total is the count of rows loaded, i.e. all rows matching the
             // where clause.
-            totalItems = list2.Count;
+            totalItems = allRows.Count;
 
-            return list3;
+            return page;
 
             #endregion
 

@@ -832,10 +832,10 @@ namespace BridaNix.Data
 				// This stops the slice at the end of the list. For example, 25 results with skip
 				// 20 and take 10 give e = 5, so rows 21 to 25 come back.
 				int e = Math.Min(take, results.Count - s);
-				List<KbViewLogEntity> outleads = new List<KbViewLogEntity>();
-				outleads.AddRange(results.GetRange(s, e));
+				List<KbViewLogEntity> page = new List<KbViewLogEntity>();
+				page.AddRange(results.GetRange(s, e));
 				totalItems = results.Count;
-				return outleads;
+				return page;
 			}
 		}
 

@@ -676,10 +676,10 @@ namespace BridaNix.Data
 				// totalItems stays 0.
 				if(start >= records.Count) return new List<SurveyOfferedEntity>();
 				// This limits the slice to the rows that remain. For example, with 60 records,
-				// skip 50 and take 25, num is 10.
-				int num = Math.Min(take, records.Count - start);
+				// skip 50 and take 25, count is 10.
+				int count = Math.Min(take, records.Count - start);
 				List<SurveyOfferedEntity> resultRecords = new List<SurveyOfferedEntity>();
-				resultRecords.AddRange(records.GetRange(start, num));
+				resultRecords.AddRange(records.GetRange(start, count));
 				// In the fallback path, the total is the number of rows loaded before slicing.
 				totalItems = records.Count;
 				return resultRecords;

@@ -809,9 +809,9 @@ namespace BridaNix.Data
             int start = skip;
             if (start >= tmpList.Count)
                 return new List<SurveyQuestionEntity>();
-            int num = Math.Min(take, tmpList.Count - start);
+            int count = Math.Min(take, tmpList.Count - start);
             List<SurveyQuestionEntity> ret = new List<SurveyQuestionEntity>();
-            ret.AddRange(tmpList.GetRange(start, num));
+            ret.AddRange(tmpList.GetRange(start, count));
             totalItems = tmpList.Count;
             return ret;
         }
