@@ -18,11 +18,11 @@ namespace BridaNix.Data
             TicketTimingEntity timing = TicketTimingEntity.GetMostRecentByTicketID(ticket.TicketID);
             if (timing != null)
             {
-                TimeSpan num = providedTimingTime - timing.TimingStartUTC;
+                TimeSpan elapsed = providedTimingTime - timing.TimingStartUTC;
                 // Changes within 2 seconds of the open row's start reuse that row and only
                 // overwrite its fields, so quick successive status changes leave no zero-length
                 // rows. Math.Abs treats a clock that stepped backwards the same way.
-                if (Math.Abs(num.TotalSeconds) >= 2.0)
+                if (Math.Abs(elapsed.TotalSeconds) >= 2.0)
                 {
                     timing.TimingEndUTC = providedTimingTime;
                     // The cast truncates fractional seconds. For example, 10:00:00 to 10:00:05.9
