@@ -968,10 +968,10 @@ namespace BridaNix.Data
             QueryRunner.ExecuteReader(delegate(System.Data.IDataReader reader, object otherdata)
             {
                 Dictionary<int, int> data = otherdata as Dictionary<int, int>;
-                int val1, val2;
-                if (Int32.TryParse(reader["GroupID"].ToString(), out val1) && Int32.TryParse(reader["opentickets"].ToString(), out val2))
+                int groupID, openTickets;
+                if (Int32.TryParse(reader["GroupID"].ToString(), out groupID) && Int32.TryParse(reader["opentickets"].ToString(), out openTickets))
                 {
-                    data[val1] = val2;
+                    data[groupID] = openTickets;
                 }
             },
                 retval, sql, new SqlParameter("@userID", userID));
