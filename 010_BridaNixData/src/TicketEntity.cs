@@ -420,7 +420,7 @@ namespace BridaNix.Data
 
             TicketStatusParameters parameters = new TicketStatusParameters();
             parameters.Department = department;
-            parameters.Comments = new List<TicketCommentEntity>(TicketCommentEntity.GetByTicketID(this.TicketID).Where(p => p.CommentTypeID == 2));
+            parameters.Comments = new List<TicketCommentEntity>(TicketCommentEntity.GetByTicketID(this.TicketID).Where(p => p.CommentTypeID == (int)CommentTypeEntity.CommentTypes.Resolution));
             parameters.Fields = CustomDataFieldInTicketEntity.GetByTicketID(this.TicketID);
             return ChangeStatus(status, actionType, out message, parameters);
         }
