@@ -493,23 +493,23 @@ namespace BridaNix.Data
         /// <param name="query">The non-empty query to use</param>
         public static CustomDataFieldForDepartmentEntity GetItemFromQuery(string query, params SqlParameter[] parameters)
         {
-            List<CustomDataFieldForDepartmentEntity> tbl_good = new List<CustomDataFieldForDepartmentEntity>();
+            List<CustomDataFieldForDepartmentEntity> list = new List<CustomDataFieldForDepartmentEntity>();
             using (new DataLayerImpersonate())
             {
                 switch (DataLayerGenerator_Settings.type)
                 {
                     case DataLayerGenerator_DatabaseType.SqlServer:
-                        tbl_good = GetListFromQuery_SQL(query, new string[0], parameters);
+                        list = GetListFromQuery_SQL(query, new string[0], parameters);
                         break;
                     case DataLayerGenerator_DatabaseType.MySQLDirect:
-                        tbl_good = GetListFromQuery_MySQLDirect(query, new string[0], parameters);
+                        list = GetListFromQuery_MySQLDirect(query, new string[0], parameters);
                         break;
                 }
             }
             // When several rows come back, only the first in the query's order is returned.
-            if (tbl_good.Count == 0)
+            if (list.Count == 0)
                 return null;
-            return tbl_good[0];
+            return list[0];
         }
         public static List<CustomDataFieldForDepartmentEntity> GetAll()
         {
