@@ -20,7 +20,7 @@ namespace BridaNix.Data
         /// <summary>
         /// 0 is the key value of a row that has none yet.
         /// </summary>
-        public const int DBNOKEY = (int)0;
+        public const int DBNOKEY = 0;
 
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace BridaNix.Data
         }
     }
 
-    public const int DBNOKEY = (int)0;
+    public const int DBNOKEY = 0;
 
 	#endregion // construction
 
@@ -173,9 +173,9 @@ namespace BridaNix.Data
     public void Clear()
     {
 
-    EmailTemplateID = (int)0;
+    EmailTemplateID = 0;
     DisplayName = string.Empty;
-    IsHtml = (bool)false;
+    IsHtml = false;
     Subject = string.Empty;
     Body = string.Empty;
 
@@ -452,7 +452,7 @@ namespace BridaNix.Data
       if (DataLayerGenerator_Settings.IsMySQLDirect)
       {
         Object temp = reader["EmailTemplateID"];
-        if (temp == DBNull.Value) EmailTemplateID = (int)0;
+        if (temp == DBNull.Value) EmailTemplateID = 0;
         else EmailTemplateID = Convert.ToInt32(temp);
         
         temp = reader["DisplayName"];
@@ -460,7 +460,7 @@ namespace BridaNix.Data
         else DisplayName = temp.ToString();
         
         temp = reader["IsHtml"];
-        if (temp == DBNull.Value) IsHtml = (bool)false;
+        if (temp == DBNull.Value) IsHtml = false;
         else IsHtml = Convert.ToBoolean(temp);
         
         temp = reader["Subject"];

@@ -431,7 +431,7 @@ namespace BridaNix.Data
 				temp = reader["EventTypeID"];
 				if (temp == DBNull.Value)
 				{
-					this.EventTypeID = (int)0;
+					this.EventTypeID = 0;
 				}
 				else
 				{
@@ -441,7 +441,7 @@ namespace BridaNix.Data
 				temp = reader["KbArticleID"];
 				if (temp == DBNull.Value)
 				{
-					this.KbArticleID = (int)0;
+					this.KbArticleID = 0;
 				}
 				else
 				{
@@ -451,7 +451,7 @@ namespace BridaNix.Data
 				temp = reader["UserIDTakingAction"];
 				if (temp == DBNull.Value)
 				{
-					this.UserIDTakingAction = (int)0;
+					this.UserIDTakingAction = 0;
 				}
 				else
 				{

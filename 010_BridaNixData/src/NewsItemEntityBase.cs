@@ -319,19 +319,19 @@ namespace BridaNix.Data
 	
 		public void Clear()
 		{
-			NewsItemID = (int)0;
+			NewsItemID = 0;
 			NewsItemGuid = Guid.Empty;
 			EventDateUTC = DateTime.MinValue;
 			Subject = string.Empty;
 			SummaryShort = string.Empty;
 			SummaryLong = string.Empty;
 			Body = string.Empty;
-			IsPrivate = (bool)false;
-			IsDraft = (bool)false;
-			IsFlaggedForReview = (bool)false;
-			IsDeleted = (bool)false;
-			DisplayInAllBrands = (bool)false;
-			LanguageID = (int)0;
+			IsPrivate = false;
+			IsDraft = false;
+			IsFlaggedForReview = false;
+			IsDeleted = false;
+			DisplayInAllBrands = false;
+			LanguageID = 0;
 			
 		    ClearChangedFlags();
 		    IsNewRow = true;
@@ -595,7 +595,7 @@ namespace BridaNix.Data
 			if (DataLayerGenerator_Settings.IsMySQLDirect)
 			{
 				o = reader["NewsItemID"];
-				if (o == DBNull.Value) this.NewsItemID = (int)0;
+				if (o == DBNull.Value) this.NewsItemID = 0;
 				else this.NewsItemID = Convert.ToInt32(o);
 				o = reader["NewsItemGuid"];
 				if (o == DBNull.Value || string.IsNullOrEmpty(o.ToString())) this.NewsItemGuid = Guid.Empty;
@@ -631,7 +631,7 @@ namespace BridaNix.Data
 				if (o == DBNull.Value) this.DisplayInAllBrands = Convert.ToBoolean(0);
 				else this.DisplayInAllBrands = Convert.ToBoolean(o);
 				o = reader["LanguageID"];
-				if (o == DBNull.Value) this.LanguageID = (int)0;
+				if (o == DBNull.Value) this.LanguageID = 0;
 				else this.LanguageID = Convert.ToInt32(o);
 			}
 			else
@@ -651,7 +651,7 @@ namespace BridaNix.Data
 				this.IsDeleted = Convert.ToBoolean(reader["IsDeleted"]);
 				this.DisplayInAllBrands = Convert.ToBoolean(reader["DisplayInAllBrands"]);
 				o = reader["LanguageID"];
-				if (o == DBNull.Value) this.LanguageID = (int)0;
+				if (o == DBNull.Value) this.LanguageID = 0;
 				else this.LanguageID = (int)o;
 			}
 			IsNewRow = false;

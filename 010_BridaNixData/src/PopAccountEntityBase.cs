@@ -521,11 +521,11 @@ namespace BridaNix.Data
 		public void Clear()
 		{
 			
-			PopAccountID = (int)0;
+			PopAccountID = 0;
 			
 		
 			
-			DepartmentID = (int)0;
+			DepartmentID = 0;
 			
 		
 			
@@ -533,7 +533,7 @@ namespace BridaNix.Data
 			
 		
 			
-			ServerPort = (int)0;
+			ServerPort = 0;
 			
 		
 			
@@ -545,19 +545,19 @@ namespace BridaNix.Data
 			
 		
 			
-			ImportFrequencyMinutes = (int)0;
+			ImportFrequencyMinutes = 0;
 			
 		
 			
-			IsEnabled = (bool)false;
+			IsEnabled = false;
 			
 		
 			
-			AllowNewTickets = (bool)false;
+			AllowNewTickets = false;
 			
 		
 			
-			UseSSL = (bool)false;
+			UseSSL = false;
 			
 		
 			
