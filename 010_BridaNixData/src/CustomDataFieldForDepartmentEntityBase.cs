@@ -522,7 +522,7 @@ namespace BridaNix.Data
                 ob = " order by " + orderby;
 
             // A null or empty order leaves the rows in whatever order the database returns them.
-            return (List<CustomDataFieldForDepartmentEntity>)GetListFromQuery("select * from " + TableName + ob);
+            return GetListFromQuery("select * from " + TableName + ob);
         }
 
         /// <summary>

@@ -397,7 +397,7 @@ namespace BridaNix.Data
                 if (o == DBNull.Value)
                     DepartmentID = 0;
                 else
-                    DepartmentID = (int)Convert.ToInt32(o);
+                    DepartmentID = Convert.ToInt32(o);
                 o = reader["SettingName"];
                 if (o == DBNull.Value)
                     SettingName = string.Empty;

@@ -835,7 +835,7 @@ namespace BridaNix.Data
 			// The default approach loads the full result set, so memory and time grow with the
 			// whole match count, not the page size.
 			List<SearchTokenStatEntity> fullResult = new List<SearchTokenStatEntity>(GetListFromQuery(sb.ToString(), parameters.ToArray()));
-			int startRow = (int)skip;
+			int startRow = skip;
 
 			// A skip at or past the end returns an empty list. In that case totalItems stays 0
 			// even when rows matched.
@@ -846,7 +846,7 @@ namespace BridaNix.Data
 
 			// For example, with skip 20, take 30 and 35 rows found, numRows is min(30, 15) = 15,
 			// so rows 20 to 34 are returned.
-			int numRows = Math.Min((int)take, fullResult.Count - startRow); // up to take, stopping at end of list
+			int numRows = Math.Min(take, fullResult.Count - startRow); // up to take, stopping at end of list
 
 			List<SearchTokenStatEntity> newResult = new List<SearchTokenStatEntity>();
 			newResult.AddRange(fullResult.GetRange(startRow, numRows));
