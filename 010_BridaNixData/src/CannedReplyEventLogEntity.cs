@@ -75,8 +75,7 @@ namespace BridaNix.Data
                 parameters.Add(new SqlParameter("@et", (int)eventType.Value));
             }
             query.AppendFormat(" order by EventDateUTC {0}", descendingOrder ? "desc" : "asc");
-            List<CannedReplyEventLogEntity> data = new List<CannedReplyEventLogEntity>(CannedReplyEventLogEntity.GetListFromQuery(query.ToString(), parameters.ToArray()));
-            return data;
+            return new List<CannedReplyEventLogEntity>(CannedReplyEventLogEntity.GetListFromQuery(query.ToString(), parameters.ToArray()));
         }
 
         public static CannedReplyEventLogEntity GetMostRecentEventByCannedReplyID(int cannedReplyId, EventTypeEntity.EventTypes? eventType)

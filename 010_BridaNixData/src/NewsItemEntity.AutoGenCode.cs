@@ -291,8 +291,7 @@ namespace BridaNix.Data
 					left outer join {2} b on nib.brandid = b.brandid
 					where b.BrandID = @brandId and ni.DisplayInAllBrands = 0",
 				NewsItemEntityBase.TableName, NewsItemBrandEntityBase.TableName, BrandEntityBase.TableName);
-			List<NewsItemEntity> returnList = NewsItemEntityBase.GetListFromQuery(query, new SqlParameter("@brandId", brand.BrandID));
-			return returnList;
+			return NewsItemEntityBase.GetListFromQuery(query, new SqlParameter("@brandId", brand.BrandID));
 			
 		}
 		#endregion	

@@ -835,8 +835,7 @@ namespace BridaNix.Data
                 totalItems = DataLayerShortcut.ExecuteScalar(cmdText.ToString(), allParms.ToArray());
 
                 // load the range we want to load
-                List<SearchFieldEntity> returnArray = GetListFromQuery(pagedQuery, allParms.ToArray());
-                return returnArray;
+                return GetListFromQuery(pagedQuery, allParms.ToArray());
             }
             else
             {

@@ -22,8 +22,7 @@ namespace BridaNix.Data
         {
             // Pages by SurveyDefinitionID with no filter, so totalItems counts every stored
             // definition.
-            List<SurveyDefinitionEntity> data = GetListByPage(pageNumber, pageSize, "*", TableName, "SurveyDefinitionID", string.Empty, out totalItems);
-            return data;
+            return GetListByPage(pageNumber, pageSize, "*", TableName, "SurveyDefinitionID", string.Empty, out totalItems);
         }
 
         /// <summary>
