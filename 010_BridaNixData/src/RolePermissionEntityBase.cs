@@ -751,15 +751,15 @@ namespace BridaNix.Data
 		{
 			List<RolePermissionEntity> list = new List<RolePermissionEntity>();
  
-			using (SqlDataReader reader2 = Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteReader(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, query, parameters))
+			using (SqlDataReader reader = Microsoft.ApplicationBlocks.Data.SqlHelper.ExecuteReader(DataLayerGenerator_Settings.DBSTRING, CommandType.Text, query, parameters))
 			{
-				while (reader2.Read())
+				while (reader.Read())
 				{
 					RolePermissionEntity __entity = new RolePermissionEntity();
-					__entity.FillRow(reader2);
+					__entity.FillRow(reader);
                     foreach (string extra in extras)
                     {
-                        __entity.htExtras[extra] = reader2[extra];
+                        __entity.htExtras[extra] = reader[extra];
                     }
 					list.Add(__entity);
 				}
