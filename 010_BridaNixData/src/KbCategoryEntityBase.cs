@@ -496,26 +496,26 @@ namespace BridaNix.Data
 		 
 		public static KbCategoryEntity GetItemFromQuery(string query, params SqlParameter[] parameters)
 		{
-			List<KbCategoryEntity> array = new List<KbCategoryEntity>();
+			List<KbCategoryEntity> list = new List<KbCategoryEntity>();
 			using (new DataLayerImpersonate())
 			{
 				switch (DataLayerGenerator_Settings.type)
 				{
 					case DataLayerGenerator_DatabaseType.SqlServer:
-						array = GetListFromQuery_SQL(query, new string[0], parameters);
+						list = GetListFromQuery_SQL(query, new string[0], parameters);
 						break;
 					case DataLayerGenerator_DatabaseType.MySQLDirect:
-						array = GetListFromQuery_MySQLDirect(query, new string[0], parameters);
+						list = GetListFromQuery_MySQLDirect(query, new string[0], parameters);
 						break;
 				}
 			}
 			
 			// Only the first row is returned, and rows after it are ignored. A database type other
 			// than these two yields null.
-			if (array.Count == 0)
+			if (list.Count == 0)
 				return null;
 			else
-				return array[0];
+				return list[0];
 
 		}
 
