@@ -78,21 +78,21 @@ namespace BridaNix.MRS.HelperClasses
         {
             get
             {
-                object resultSuccess = base.ResultSuccess;
+                object result = base.ResultSuccess;
                 // Null status values count as empty, so neither message shows.
-                string str = (resultSuccess == null) ? string.Empty : ((string) resultSuccess);
-                resultSuccess = base.ResultFailure;
-                string str2 = (resultSuccess == null) ? string.Empty : ((string) resultSuccess);
+                string successText = (result == null) ? string.Empty : ((string) result);
+                result = base.ResultFailure;
+                string failureText = (result == null) ? string.Empty : ((string) result);
                 System.Text.StringBuilder builder = new System.Text.StringBuilder();
                 // Success wins when both messages are set; only one div is ever written.
-                if (str.Length > 0)
+                if (successText.Length > 0)
                 {
                     // The message text goes into the markup as it is, without HTML encoding.
-                    builder.AppendFormat("<div class=\"TipTextSuccess\"><img src=\"{1}\" alt=\"\"/ align=\"absmiddle\"> {0}</div>", str, EvbeDex.Web.WebPath.VirtualSkinPath + base.Theme + "/Images/Icons/TipText/Success.png");
+                    builder.AppendFormat("<div class=\"TipTextSuccess\"><img src=\"{1}\" alt=\"\"/ align=\"absmiddle\"> {0}</div>", successText, EvbeDex.Web.WebPath.VirtualSkinPath + base.Theme + "/Images/Icons/TipText/Success.png");
                 }
-                else if (str2.Length > 0)
+                else if (failureText.Length > 0)
                 {
-                    builder.AppendFormat("<div class=\"TipTextFailure\"><img src=\"{1}\" alt=\"\"/ align=\"absmiddle\"> {0}</div>", str2, EvbeDex.Web.WebPath.VirtualSkinPath + base.Theme + "/Images/Icons/TipText/Failure.png");
+                    builder.AppendFormat("<div class=\"TipTextFailure\"><img src=\"{1}\" alt=\"\"/ align=\"absmiddle\"> {0}</div>", failureText, EvbeDex.Web.WebPath.VirtualSkinPath + base.Theme + "/Images/Icons/TipText/Failure.png");
                 }
                 return builder.ToString();
             }
@@ -102,18 +102,18 @@ namespace BridaNix.MRS.HelperClasses
         {
             get
             {
-                object resultSuccess = base.ResultSuccess;
-                string str = (resultSuccess == null) ? string.Empty : ((string) resultSuccess);
-                resultSuccess = base.ResultFailure;
-                string str2 = (resultSuccess == null) ? string.Empty : ((string) resultSuccess);
+                object result = base.ResultSuccess;
+                string successText = (result == null) ? string.Empty : ((string) result);
+                result = base.ResultFailure;
+                string failureText = (result == null) ? string.Empty : ((string) result);
                 System.Text.StringBuilder builder = new System.Text.StringBuilder();
-                if (str.Length > 0)
+                if (successText.Length > 0)
                 {
-                    builder.AppendFormat("<div class=\"TipTextSuccess\">{0}</div>", str);
+                    builder.AppendFormat("<div class=\"TipTextSuccess\">{0}</div>", successText);
                 }
-                else if (str2.Length > 0)
+                else if (failureText.Length > 0)
                 {
-                    builder.AppendFormat("<div class=\"TipTextFailure\">{0}</div>", str2);
+                    builder.AppendFormat("<div class=\"TipTextFailure\">{0}</div>", failureText);
                 }
                 return builder.ToString();
             }
@@ -125,12 +125,12 @@ namespace BridaNix.MRS.HelperClasses
             {
                 // Missing view state reads as false, so this holds only for the postbacks of the
                 // page that set it.
-                object obj2 = this.ViewState["_hTSB"];
-                if (obj2 == null)
+                object storedValue = this.ViewState["_hTSB"];
+                if (storedValue == null)
                 {
                     return false;
                 }
-                return (bool) obj2;
+                return (bool) storedValue;
             }
             set
             {
@@ -142,12 +142,12 @@ namespace BridaNix.MRS.HelperClasses
         {
             get
             {
-                object obj2 = this.ViewState["_sGF"];
-                if (obj2 == null)
+                object storedValue = this.ViewState["_sGF"];
+                if (storedValue == null)
                 {
                     return false;
                 }
-                return (bool) obj2;
+                return (bool) storedValue;
             }
             set
             {
@@ -225,10 +225,10 @@ namespace BridaNix.MRS.HelperClasses
                 return;
             }
             bool descend = true;
-            string str = control.GetType().ToString();
-            if (str != null)
+            string typeName = control.GetType().ToString();
+            if (typeName != null)
             {
-                switch (str)
+                switch (typeName)
                 {
                     case "EvbeDex.Web.Controls.TokenTextBox":
                         ((EvbeDex.Web.Controls.TokenTextBox) control).NewTranslationImageUrl = UserHelper.SelectedSkinVPath + "Images/16x16/NewTicket.gif";
@@ -326,15 +326,15 @@ namespace BridaNix.MRS.HelperClasses
 
         public Guid GetQueryGuid(string name)
         {
-            string str = base.Request[name];
-            if (string.IsNullOrEmpty(str))
+            string queryValue = base.Request[name];
+            if (string.IsNullOrEmpty(queryValue))
             {
                 // Missing or badly formed values give Guid.Empty and never throw.
                 return Guid.Empty;
             }
             try
             {
-                return new Guid(str);
+                return new Guid(queryValue);
             }
             catch
             {
@@ -410,19 +410,19 @@ namespace BridaNix.MRS.HelperClasses
                 // declared master page in place. Both branches pick index 1, the middle part.
                 if (this.MasterPageMap.Contains("*"))
                 {
-                    string[] strArray = this.MasterPageMap.Split(new char[] { '*' });
-                    if (strArray.Length == 3)
+                    string[] mapParts = this.MasterPageMap.Split(new char[] { '*' });
+                    if (mapParts.Length == 3)
                     {
                         int index = 1;
-                        string str = strArray[0];
-                        if (str != null)
+                        string firstPart = mapParts[0];
+                        if (firstPart != null)
                         {
-                            if (str == "previewpaneoption")
+                            if (firstPart == "previewpaneoption")
                             {
                                 index = 1;
                             }
                         }
-                        base.MasterPageFile = EvbeDex.Web.WebPath.VirtualAppPath + "/MasterPages/" + base.Theme + "/" + strArray[index];
+                        base.MasterPageFile = EvbeDex.Web.WebPath.VirtualAppPath + "/MasterPages/" + base.Theme + "/" + mapParts[index];
                     }
                 }
                 else
@@ -438,13 +438,13 @@ namespace BridaNix.MRS.HelperClasses
         private bool ThemeExists()
         {
             string[] directories = System.IO.Directory.GetDirectories(EvbeDex.Web.WebPath.PhysicalSkinPath);
-            foreach (string str in directories)
+            foreach (string directory in directories)
             {
                 // Takes the folder name after the last backslash and compares it with the theme,
                 // ignoring case. This assumes Windows path separators.
-                int num = str.LastIndexOf(@"\");
-                string str2 = str.Substring(num + 1);
-                if ((base.Theme != null) && (base.Theme.ToLower() == str2.ToLower()))
+                int lastBackslash = directory.LastIndexOf(@"\");
+                string folderName = directory.Substring(lastBackslash + 1);
+                if ((base.Theme != null) && (base.Theme.ToLower() == folderName.ToLower()))
                 {
                     return true;
                 }
@@ -484,15 +484,15 @@ namespace BridaNix.MRS.HelperClasses
             string rolesForPage = BridaNix.HelperClasses.Security.PagePermissions.GetRolesForPage(base.Context);
             if ((!string.IsNullOrEmpty(rolesForPage) && (rolesForPage != "*")) && !UserHelper.GetCurrentUser(base.Context).IsPrimaryAdmin)
             {
-                bool flag = false;
-                foreach (string str2 in rolesForPage.Split(new char[] { ',' }))
+                bool isInRole = false;
+                foreach (string role in rolesForPage.Split(new char[] { ',' }))
                 {
-                    if (UserHelper.GetCurrentUser(base.Context).IsInRole(str2))
+                    if (UserHelper.GetCurrentUser(base.Context).IsInRole(role))
                     {
-                        flag = true;
+                        isInRole = true;
                     }
                 }
-                if (!flag)
+                if (!isInRole)
                 {
                     this.SmarterRedirect("~/Login.aspx");
                 }
@@ -543,8 +543,8 @@ namespace BridaNix.MRS.HelperClasses
         /// </summary>
         public void SmarterRedirect(string url)
         {
-            string str = base.Request.Url.AbsolutePath;
-            if (str.ContainsInvariant(url.Replace("~/", "")) || str.ContainsInvariant("Login.aspx"))
+            string currentPath = base.Request.Url.AbsolutePath;
+            if (currentPath.ContainsInvariant(url.Replace("~/", "")) || currentPath.ContainsInvariant("Login.aspx"))
             {
                 return;
             }
@@ -572,14 +572,14 @@ namespace BridaNix.MRS.HelperClasses
 
         public void RedirectToLoginPage(RedirectType redirectMode)
         {
-            string str = string.Format("{0}Root.aspx", EvbeDex.Web.WebPath.VirtualAppPath);
+            string loginUrl = string.Format("{0}Root.aspx", EvbeDex.Web.WebPath.VirtualAppPath);
             if (redirectMode == RedirectType.Portal)
             {
-                str = string.Format("{0}Default.aspx", EvbeDex.Web.WebPath.VirtualAppPath);
+                loginUrl = string.Format("{0}Default.aspx", EvbeDex.Web.WebPath.VirtualAppPath);
             }
             // Sets the top location of the window and of up to two parent frames, so a page shown
             // inside a frame sends the whole window back to login.
-            string script = string.Format("location.href = \"{0}\"; if (parent != null) {{ parent.location.href = \"{0}\"; }} if (parent.parent != null) {{ parent.parent.location.href = \"{0}\"; }}", str);
+            string script = string.Format("location.href = \"{0}\"; if (parent != null) {{ parent.location.href = \"{0}\"; }} if (parent.parent != null) {{ parent.parent.location.href = \"{0}\"; }}", loginUrl);
             base.ClientScript.RegisterStartupScript(base.GetType(), "Redirect", script, true);
         }
 
@@ -608,10 +608,10 @@ namespace BridaNix.MRS.HelperClasses
             }
             else
             {
-                bool flag = BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(user.UserID, BridaNix.Data.RoleEntity.Role_Agent) || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(user.UserID, BridaNix.Data.RoleEntity.Role_SystemAdministrator) || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(user.UserID, BridaNix.Data.RoleEntity.Role_DatabaseAdministrator) || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(user.UserID, BridaNix.Data.RoleEntity.Role_Management);
+                bool isStaff = BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(user.UserID, BridaNix.Data.RoleEntity.Role_Agent) || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(user.UserID, BridaNix.Data.RoleEntity.Role_SystemAdministrator) || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(user.UserID, BridaNix.Data.RoleEntity.Role_DatabaseAdministrator) || BridaNix.Data.Caching.UserInRoleCache.IsUserInRole(user.UserID, BridaNix.Data.RoleEntity.Role_Management);
                 // Portal users with no staff role and no email are sent to My Settings to fill it
                 // in; staff are never sent there.
-                if (string.IsNullOrEmpty(user.Email) && !flag)
+                if (string.IsNullOrEmpty(user.Email) && !isStaff)
                 {
                     base.Response.Redirect("~/Main/frmMySettings.aspx?fromLogin=true");
                 }
@@ -726,8 +726,8 @@ namespace BridaNix.MRS.HelperClasses
                 }
                 catch
                 {
-                    string str2 = string.Format("{0} {1}", ApplicationNameShort, ApplicationVersion.ToString(2));
-                    return string.Format("{0} - {1}", base.Title, str2);
+                    string productName = string.Format("{0} {1}", ApplicationNameShort, ApplicationVersion.ToString(2));
+                    return string.Format("{0} - {1}", base.Title, productName);
                 }
             }
         }
@@ -745,10 +745,10 @@ namespace BridaNix.MRS.HelperClasses
         {
             get
             {
-                object obj2 = this.ViewState["___InternalTitle"];
-                if (obj2 != null)
+                object storedValue = this.ViewState["___InternalTitle"];
+                if (storedValue != null)
                 {
-                    return (string) obj2;
+                    return (string) storedValue;
                 }
                 return string.Empty;
             }
@@ -792,22 +792,22 @@ namespace BridaNix.MRS.HelperClasses
         /// </summary>
         public string PageStringNoReplaceIfNotPresent(string ID)
         {
-            string str = "BridaNix.MRS.";
+            string prefix = "BridaNix.MRS.";
             string name = base.GetType().BaseType.ToString();
-            if (name.StartsWith(str))
+            if (name.StartsWith(prefix))
             {
-                name = name.Substring(str.Length);
+                name = name.Substring(prefix.Length);
             }
             return EvbeDex.Common.ResourceManager.GetGlobalResourceStringNoReplaceIfNotPresent(name + "_" + ID, name + "_");
         }
 
         protected string GetPageResourceString(string ID)
         {
-            string str = "BridaNix.MRS.";
+            string prefix = "BridaNix.MRS.";
             string name = base.GetType().BaseType.ToString();
-            if (name.StartsWith(str))
+            if (name.StartsWith(prefix))
             {
-                name = name.Substring(str.Length);
+                name = name.Substring(prefix.Length);
             }
             return EvbeDex.Common.ResourceManager.GetGlobalResourceString(name + "_" + ID, name + "_");
         }
