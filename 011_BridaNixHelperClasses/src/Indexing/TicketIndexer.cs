@@ -103,28 +103,28 @@ namespace BridaNix.HelperClasses.Indexing
             SearchTokenInTicketEntity.DeleteForTicketIDs(TicketIDs);
             if (DataLayerGenerator_Settings.IsMySQLDirect)
             {
-                int num1 = 0;
+                int rowsInStatement = 0;
                 StringBuilder stringBuilder = new StringBuilder();
                 stringBuilder.Append("insert into " + SearchTokenInTicketEntityBase.TableName + " (SearchTokenID, SearchFieldID, TicketID, TokenCount) values ");
                 foreach (DataRow row in dt.Rows)
                 {
                     // For MySQL, builds multi-row INSERT statements of up to 100 rows each; e.g.
                     // 250 rows give 100, 100 and 50.
-                    if (num1 == 100)
+                    if (rowsInStatement == 100)
                     {
                         DataLayerShortcut.ExecuteNonQuery(stringBuilder.ToString(), new SqlParameter[0]);
-                        num1 = 0;
+                        rowsInStatement = 0;
                         stringBuilder.Length = 0;
                         stringBuilder.Append("insert into " + SearchTokenInTicketEntityBase.TableName + " (SearchTokenID, SearchFieldID, TicketID, TokenCount) values ");
                     }
-                    ++num1;
-                    if (num1 > 1)
+                    ++rowsInStatement;
+                    if (rowsInStatement > 1)
                         stringBuilder.Append(",");
                     // All values are ints from the DataTable, so they are joined into the SQL text
                     // directly.
                     stringBuilder.AppendFormat("({0},{1},{2},{3})", row[0], row[1], row[2], row[3]);
                 }
-                if (num1 > 0)
+                if (rowsInStatement > 0)
                     DataLayerShortcut.ExecuteNonQuery(stringBuilder.ToString(), new SqlParameter[0]);
             }
             else
@@ -204,49 +204,49 @@ namespace BridaNix.HelperClasses.Indexing
             public Dictionary<string, int> subjectDictionary = new Dictionary<string, int>();
             public int ReplyCount;
 
-            public void MergeBody(Dictionary<string, int> b, int max)
+            public void MergeBody(Dictionary<string, int> source, int max)
             {
-                TicketIndexer.TokenInfo.InternalMerge((IDictionary<string, int>)this.bodyDictionary, b, max);
+                TicketIndexer.TokenInfo.InternalMerge((IDictionary<string, int>)this.bodyDictionary, source, max);
             }
 
-            public void MergeSubject(Dictionary<string, int> b, int max)
+            public void MergeSubject(Dictionary<string, int> source, int max)
             {
-                TicketIndexer.TokenInfo.InternalMerge((IDictionary<string, int>)this.subjectDictionary, b, max);
+                TicketIndexer.TokenInfo.InternalMerge((IDictionary<string, int>)this.subjectDictionary, source, max);
             }
 
-            private static void InternalMerge(IDictionary<string, int> a, Dictionary<string, int> b, int max)
+            private static void InternalMerge(IDictionary<string, int> target, Dictionary<string, int> source, int max)
             {
-                int num = 0;
-                foreach (KeyValuePair<string, int> keyValuePair in b)
+                int mergedCount = 0;
+                foreach (KeyValuePair<string, int> keyValuePair in source)
                 {
-                    int num1;
-                    a.TryGetValue(keyValuePair.Key, out num1);
-                    a[keyValuePair.Key] = num1 + keyValuePair.Value;
-                    ++num;
+                    int existingCount;
+                    target.TryGetValue(keyValuePair.Key, out existingCount);
+                    target[keyValuePair.Key] = existingCount + keyValuePair.Value;
+                    ++mergedCount;
                     // Stops once max entries have been merged, not once max new keys have been
                     // added.
-                    if (num >= max)
+                    if (mergedCount >= max)
                         break;
                 }
             }
 
-            public void MergeBody(Dictionary<string, int> b)
+            public void MergeBody(Dictionary<string, int> source)
             {
-                TicketIndexer.TokenInfo.InternalMerge((IDictionary<string, int>)this.bodyDictionary, b);
+                TicketIndexer.TokenInfo.InternalMerge((IDictionary<string, int>)this.bodyDictionary, source);
             }
 
-            public void MergeSubject(Dictionary<string, int> b)
+            public void MergeSubject(Dictionary<string, int> source)
             {
-                TicketIndexer.TokenInfo.InternalMerge((IDictionary<string, int>)this.subjectDictionary, b);
+                TicketIndexer.TokenInfo.InternalMerge((IDictionary<string, int>)this.subjectDictionary, source);
             }
 
-            private static void InternalMerge(IDictionary<string, int> a, Dictionary<string, int> b)
+            private static void InternalMerge(IDictionary<string, int> target, Dictionary<string, int> source)
             {
-                foreach (KeyValuePair<string, int> keyValuePair in b)
+                foreach (KeyValuePair<string, int> keyValuePair in source)
                 {
-                    int num;
-                    a.TryGetValue(keyValuePair.Key, out num);
-                    a[keyValuePair.Key] = num + keyValuePair.Value;
+                    int existingCount;
+                    target.TryGetValue(keyValuePair.Key, out existingCount);
+                    target[keyValuePair.Key] = existingCount + keyValuePair.Value;
                 }
             }
         }
