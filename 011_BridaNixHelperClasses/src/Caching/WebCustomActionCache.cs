@@ -19,9 +19,9 @@ namespace BridaNix.HelperClasses.Caching
         {
             // Removes every key ever added. The list is not locked, and keys added while it is
             // read can make this loop throw.
-            foreach (string str in cacheKeys)
+            foreach (string key in cacheKeys)
             {
-                System.Web.HttpRuntime.Cache.Remove(str);
+                System.Web.HttpRuntime.Cache.Remove(key);
             }
         }
 

@@ -131,16 +131,16 @@ namespace BridaNix.HelperClasses.Interface
                 }
 
                 string[] input = selected.Split(',');
-                foreach (string str in input)
+                foreach (string entry in input)
                 {
-                    string[] dataSet = str.Split('=');
-                    int count = dataSet.Count();
+                    string[] entryParts = entry.Split('=');
+                    int count = entryParts.Count();
                     // Split always returns at least one element, so this check never skips. Keys
                     // are lowercased before lookup, so the definition keys must be lowercase to
                     // match.
                     if (count == 0) continue;
 
-                    string type = dataSet[0].ToLowerInvariant();
+                    string type = entryParts[0].ToLowerInvariant();
                     if (clone.ContainsKey(type))
                     {
                         GridColumnConfig col = clone[type];
@@ -151,7 +151,7 @@ namespace BridaNix.HelperClasses.Interface
                         {
                             int enabled = 0;
                             // A value that is not a number counts as 0 and hides the column.
-                            int.TryParse(dataSet[1], out enabled);
+                            int.TryParse(entryParts[1], out enabled);
                             all[type].IsSelected = enabled != 0;
                         }
                     }
