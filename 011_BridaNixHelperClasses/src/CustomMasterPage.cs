@@ -165,8 +165,8 @@ namespace BridaNix.HelperClasses
         {
             get
             {
-                string success = ParentPage.ResultSuccess == null ? string.Empty : ((string)ParentPage.ResultSuccess);
-                string failure = ParentPage.ResultFailure == null ? string.Empty : ((string)ParentPage.ResultFailure);
+                string success = ParentPage.ResultSuccess == null ? string.Empty : ParentPage.ResultSuccess;
+                string failure = ParentPage.ResultFailure == null ? string.Empty : ParentPage.ResultFailure;
 
                 StringBuilder builder = new StringBuilder();
                 // Success takes precedence; a failure tip is shown only when there is no success

@@ -367,7 +367,7 @@ namespace BridaNix.HelperClasses.BusinessLogic
 					.Replace("#DEPARTMENTNAME#", TranslationHelper.GetTranslation(dept.DisplayName));
 
 				List<TicketMessageEntity> messages = TicketMessageEntity.GetByTicket(ticket.TicketID, true);
-				TicketMessageEntity customerMessage = (TicketMessageEntity) messages[0];
+				TicketMessageEntity customerMessage = messages[0];
 
 				// Try to query KB for any specific responses matching this email but fail gracefully if not
 				try
