@@ -28,8 +28,7 @@ namespace BridaNix.HelperClasses.Chat
 		/// <returns></returns>
 		public static List<ChatEntity> SearchByChatNumber(string chatNumber)
 		{
-			List<ChatEntity> chatsFound = ChatEntity.SearchByNumber(chatNumber);
-			return chatsFound;
+			return ChatEntity.SearchByNumber(chatNumber);
 		}
 
 		/// <summary>

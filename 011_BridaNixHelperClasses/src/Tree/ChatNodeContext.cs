@@ -110,8 +110,7 @@ namespace BridaNix.HelperClasses.Tree
             Dictionary<int, UserInGroupCache.ActiveStatuses> activerStatiuses = UserInGroupCache.GetActiveStatusIndicators(UserInGroupCache.ActiveStatusFilterType.DateLoggedOut);
             UserInGroupCache.ActiveStatuses status;
             if (!activerStatiuses.TryGetValue(AgentID.Value, out status)) status = UserInGroupCache.ActiveStatuses.Unknown;
-            string image = UserInGroupCache.IconForActiveStatus(status);
-            return image;
+            return UserInGroupCache.IconForActiveStatus(status);
         }
 
         /// <summary>

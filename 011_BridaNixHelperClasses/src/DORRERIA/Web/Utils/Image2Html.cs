@@ -70,8 +70,7 @@ namespace DORRERIA.Web.Utils
             byte[] buffer=ms.ToArray();
             // The writer uses UTF-8 by default; the output is plain ASCII, so decoding it as ASCII
             // gives the same text.
-            string strReturn= System.Text.ASCIIEncoding.ASCII.GetString(buffer);
-            return strReturn;
+            return System.Text.ASCIIEncoding.ASCII.GetString(buffer);
         }
     }
 }
