@@ -74,24 +74,24 @@ namespace BridaNix.HelperClasses.Tree
             List<PanelTreeNode> list = new List<PanelTreeNode>();
             List<DepartmentEntity> departments = DepartmentCache.GetByBrand(brandId);
 
-            ActiveChatsNode ksn = new ActiveChatsNode(ChatLevel.Brand, isGlobal, brandId)
+            ActiveChatsNode activeChatsNode = new ActiveChatsNode(ChatLevel.Brand, isGlobal, brandId)
                                       {
                                           Parent = this,
                                           ContainingTree = ContainingTree,
                                           ContainingPage = ContainingPage
                                       };
-            InactiveChatsNode ksn2 = new InactiveChatsNode()
+            InactiveChatsNode inactiveChatsNode = new InactiveChatsNode()
                                          {
                                              Parent = this,
                                              ContainingTree = ContainingTree,
                                              ContainingPage = ContainingPage
                                          };
 
-            ksn.ID = PanelTree.GetNodeID(ksn, list.Count);
-            list.Add(ksn);
+            activeChatsNode.ID = PanelTree.GetNodeID(activeChatsNode, list.Count);
+            list.Add(activeChatsNode);
 
-            ksn2.ID = PanelTree.GetNodeID(ksn2, list.Count);
-            list.Add(ksn2);
+            inactiveChatsNode.ID = PanelTree.GetNodeID(inactiveChatsNode, list.Count);
+            list.Add(inactiveChatsNode);
 
             UserEntity thisUserEntity = UserCache.GetSpecificAgent(UserHelper.ManagementUser.UserID);
             foreach (DepartmentEntity d in departments)

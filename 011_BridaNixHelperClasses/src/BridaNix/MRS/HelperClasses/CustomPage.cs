@@ -309,9 +309,9 @@ namespace BridaNix.MRS.HelperClasses
             }
             if (descend)
             {
-                foreach (Control control2 in control.Controls)
+                foreach (Control child in control.Controls)
                 {
-                    this.DoEverything(control2);
+                    this.DoEverything(child);
                 }
             }
         }
