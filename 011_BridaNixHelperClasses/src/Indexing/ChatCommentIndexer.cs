@@ -65,16 +65,15 @@ namespace BridaNix.HelperClasses.Indexing
                 SearchTokenInChatCommentEntity commentEntity = SearchTokenInChatCommentEntity.Get(tokenIdFromStem, sf.SearchFieldID, comment.ChatCommentID, comment.ChatID);
                 if (commentEntity == null)
                 {
-                    SearchTokenInChatCommentEntity entity1 = new SearchTokenInChatCommentEntity();
-                    entity1.SearchTokenID = tokenIdFromStem;
-                    entity1.SearchFieldID = sf.SearchFieldID;
-                    entity1.ChatCommentID = comment.ChatCommentID;
-                    entity1.ChatID = comment.ChatID;
-                    commentEntity = entity1;
+                    SearchTokenInChatCommentEntity newEntity = new SearchTokenInChatCommentEntity();
+                    newEntity.SearchTokenID = tokenIdFromStem;
+                    newEntity.SearchFieldID = sf.SearchFieldID;
+                    newEntity.ChatCommentID = comment.ChatCommentID;
+                    newEntity.ChatID = comment.ChatID;
+                    commentEntity = newEntity;
                 }
-                SearchTokenInChatCommentEntity entity2 = commentEntity;
-                entity2.TokenCount = keyValuePair.Value;
-                entity2.Save();
+                commentEntity.TokenCount = keyValuePair.Value;
+                commentEntity.Save();
             }
         }
     }

@@ -63,19 +63,18 @@ namespace BridaNix.HelperClasses.Indexing
                 int tokenIdFromStem = SearchTokenCache.GetTokenIDFromStem(keyValuePair.Key, true);
                 // An existing row is updated in place, so indexing a comment again overwrites its
                 // counts instead of adding new rows.
-                SearchTokenInTicketCommentEntity entity1 = SearchTokenInTicketCommentEntity.Get(tokenIdFromStem, sf.SearchFieldID, comment.TicketCommentID, comment.TicketID);
-                if (entity1 == null)
+                SearchTokenInTicketCommentEntity tokenEntity = SearchTokenInTicketCommentEntity.Get(tokenIdFromStem, sf.SearchFieldID, comment.TicketCommentID, comment.TicketID);
+                if (tokenEntity == null)
                 {
                     SearchTokenInTicketCommentEntity commentEntity = new SearchTokenInTicketCommentEntity();
                     commentEntity.SearchTokenID = tokenIdFromStem;
                     commentEntity.SearchFieldID = sf.SearchFieldID;
                     commentEntity.TicketCommentID = comment.TicketCommentID;
                     commentEntity.TicketID = comment.TicketID;
-                    entity1 = commentEntity;
+                    tokenEntity = commentEntity;
                 }
-                SearchTokenInTicketCommentEntity entity2 = entity1;
-                entity2.TokenCount = keyValuePair.Value;
-                entity2.Save();
+                tokenEntity.TokenCount = keyValuePair.Value;
+                tokenEntity.Save();
             }
         }
     }
