@@ -160,8 +160,8 @@ namespace BridaNix.HelperClasses.BusinessLogic
 			ticket.IsSpam = IsSpam;
 
 			// If it's New or Open, switch it to closed
-			if (ticket.TicketStatusID == 1 || ticket.TicketStatusID == 2)
-				ticket.TicketStatusID = 3;
+			if (ticket.TicketStatusID == (int)TicketStatusEntity.TicketStatusTypes.Open || ticket.TicketStatusID == (int)TicketStatusEntity.TicketStatusTypes.WaitingForCustomer)
+				ticket.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Closed;
 
 			ticket.Save(userID, intType);
 

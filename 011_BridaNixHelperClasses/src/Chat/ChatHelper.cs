@@ -105,7 +105,7 @@ namespace BridaNix.HelperClasses.Chat
 				{
 					UserID = userDoingTransfer,
 					CommentText = transferNote,
-					CommentTypeID = 3,
+					CommentTypeID = (int)CommentTypeEntity.CommentTypes.TransferNote,
 					DateEnteredUTC = DateTime.UtcNow,
 					IsIndexed = false,
 					ChatID = idChat
@@ -117,7 +117,7 @@ namespace BridaNix.HelperClasses.Chat
 			ChatMessageEntity chatMessageEntity = new ChatMessageEntity
 			                                      {
 				                                      ChatID = idChat,
-				                                      ChatSenderType = 1,
+				                                      ChatSenderType = (int)ChatMessageEntity.ChatSenderTypes.FromSystem,
 				                                      DateSubmittedUTC = DateTime.UtcNow,
 				                                      IsHTML = false,
 				                                      TextSubmitted = string.Format(GlobalStrings.AgentChatTransferMessage, targetUser.DisplayName + " (" + targetUser.UserName + ")"),
@@ -182,7 +182,7 @@ namespace BridaNix.HelperClasses.Chat
 
 				ChatEventLogEntity chatEventLogEntity = new ChatEventLogEntity
 				{
-					EventTypeID = 1102,
+					EventTypeID = (int)EventTypeEntity.EventTypes.Chat_Transfer,
 					EventDateUTC = DateTime.UtcNow,
 					ChatID = chat.ChatID,
 					UserIDTakingAction = UserHelper.ManagementUser.UserID,

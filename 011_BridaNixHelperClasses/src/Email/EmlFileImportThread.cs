@@ -519,7 +519,7 @@ namespace BridaNix.HelperClasses.Email
                         DateOpenedUTC = DateTime.UtcNow,
                         CustomerEmailAddress = info.FromAddress ?? "",
                         IdleStartTimeUTC = DateTime.UtcNow,
-                        TicketPriorityID = 2
+                        TicketPriorityID = (int)TicketPriorityEntity.TicketPriorityTypes.Normal
                     };
 
                     //assign the ticket and save it

@@ -422,7 +422,7 @@ namespace BridaNix.HelperClasses.Security
                 {
                     // create the user
                     CurrentUser = new UserEntity();
-                    CurrentUser.AuthenticationType = 2;
+                    CurrentUser.AuthenticationType = (int)UserEntity.AuthenticationTypeEntityEnum.External;
                     CurrentUser.DateCreatedUTC = DateTime.UtcNow;
                     CurrentUser.DateLastLoginUTC = DateTime.UtcNow;
                     if (String.IsNullOrEmpty(displayName))

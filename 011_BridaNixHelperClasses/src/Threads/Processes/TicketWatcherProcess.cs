@@ -204,7 +204,7 @@ namespace BridaNix.HelperClasses.Threads.Processes
                         TicketEntity ticketEntity = TicketEntity.Get(ticketID);
                         // Status 3 is the value this job writes for a closed ticket. The save
                         // passes user 0 together with the background-process interface.
-                        ticketEntity.TicketStatusID = 3;
+                        ticketEntity.TicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Closed;
                         ticketEntity.Save(0, InterfaceUsedTypes.BackgroundProcess);
 
                         TicketDebugLog.Append("Auto-Close run for ticket number {0} - cutoff {1:G} - ticket waiting since {2:G}", ticketEntity.TicketNumber, cutoff, ticketEntity.IdleStartTimeUTC);
