@@ -223,30 +223,30 @@ namespace BridaNix.HelperClasses.Reporting
                     // Filters are "D|dept", "G|dept|group" or "U|user"; a group filter takes its
                     // id from the third part, so "G|4|9" looks up group 9.
                     var filterSplit = filterby.Split('|');
-                    var seperator = "";
-                    var depfilter = 0;
-                    var deptprefix = 0;
+                    var filterKind = "";
+                    var filterId = 0;
+                    var groupId = 0;
                     if (filterSplit.Length > 0)
-                        seperator = filterSplit[0];
+                        filterKind = filterSplit[0];
                     if (filterSplit.Length > 1)
-                        int.TryParse(filterSplit[1], out depfilter);
+                        int.TryParse(filterSplit[1], out filterId);
                     if (filterSplit.Length > 2)
-                        int.TryParse(filterSplit[2], out deptprefix);
+                        int.TryParse(filterSplit[2], out groupId);
 
                     // Any failed lookup throws into the empty catch, leaving the raw filter text
                     // in the summary rather than stopping the report.
-                    switch (seperator.ToLowerInvariant())
+                    switch (filterKind.ToLowerInvariant())
                     {
                         case "d":
-                            var dept = DepartmentCache.Get(depfilter);
+                            var dept = DepartmentCache.Get(filterId);
                             filterby = dept.DisplayName;
                             break;
                         case "g":
-                            var group = GroupCache.Get(deptprefix);
+                            var group = GroupCache.Get(groupId);
                             filterby = group.GroupName;
                             break;
                         case "u":
-                            var agent = UserCache.GetByUserID(depfilter);
+                            var agent = UserCache.GetByUserID(filterId);
                             filterby = agent.UserName;
                             break;
                         // An unrecognised prefix blanks the filter label.
