@@ -175,7 +175,7 @@ namespace BridaNix.MRS.Settings.Organization
                             var gridItem = new gridItem(department, group);
                             // A group missing from a count dictionary has no users, tickets or
                             // chats, so its count stays at zero instead of throwing; the same
-                            // variable is reused for the lookups and holds a count, not an index.
+                            // variable is reused for the lookups.
                             if (userCountByGroup.TryGetValue(group.GroupID, out count))
                                 gridItem.Users = count;
                             if (ticketCountByGroup.TryGetValue(group.GroupID, out count))
