@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="BridaNix.MRS.Main.frmKBArticle" CodeBehind="default.2.aspx.cs" MasterPageFile="~/MasterPages/Horizon/CustomerEntry.master" %>
+<%@ Page Language="C#" Inherits="BridaNix.MRS.Main.frmKBArticle" CodeBehind="frmKBArticle.aspx.cs" MasterPageFile="~/MasterPages/Horizon/CustomerEntry.master" %>
 <%@ Register TagPrefix="kb" Namespace="BridaNix.MRS.Main.KBPanels" Assembly="BridaNix.MRS" %>
 <asp:Content ContentPlaceHolderID="MPH" runat="server">
     <wp:BreadcrumbsPanel ID="BreadcrumbsPanel1" runat="server" />

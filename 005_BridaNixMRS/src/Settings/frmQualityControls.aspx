@@ -1,4 +1,4 @@
-<%@ Page Language="C#" Inherits="BridaNix.MRS.Settings.frmQualityControls" CodeBehind="frmQualityControl.2.aspx.cs" MasterPageFile="~/MasterPages/Horizon/Inner.master" %>
+<%@ Page Language="C#" Inherits="BridaNix.MRS.Settings.frmQualityControls" CodeBehind="frmQualityControls.aspx.cs" MasterPageFile="~/MasterPages/Horizon/Inner.master" %>
 <asp:Content ContentPlaceHolderID="BPH" runat="server">
     <ev:ButtonBarIcon ID="NewIcon" runat="server" ResourceIDGlobal="ButtonBar_New" NavigateURL="frmQualityControl.aspx" />
     <ev:ButtonBarEditIcon ID="EditIcon" runat="server" HyperGridControl="HyperGrid1" />
