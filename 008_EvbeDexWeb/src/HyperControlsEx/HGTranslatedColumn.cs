@@ -47,24 +47,24 @@ namespace EvbeDex.Web.HyperControlsEx
         /// <returns>The rendered column's text.</returns>
         public override string RenderedString(object dataItem, string gridname, int rowNum)
         {
-            object x = DataBinder.GetPropertyValue(dataItem, DataField);
+            object value = DataBinder.GetPropertyValue(dataItem, DataField);
 
-            string resourceToken = this.ResourcePrefixToAdd + Convert.ToString(x);
+            string resourceToken = this.ResourcePrefixToAdd + Convert.ToString(value);
 
             if (!OnlyTranslateItemsWithIndicators || resourceToken.StartsWith("@") || resourceToken.StartsWith("#"))
             {
                 if (resourceToken.StartsWith("#") && resourceToken.Length > 1)
                     resourceToken = resourceToken.Substring(1);
 
-                string xx = ResourceManager.GetGlobalResourceStringNoReplaceIfNotPresent(resourceToken);
-                if (xx != resourceToken)
-                    x = xx;
+                string translated = ResourceManager.GetGlobalResourceStringNoReplaceIfNotPresent(resourceToken);
+                if (translated != resourceToken)
+                    value = translated;
             }
 
-            string retval = string.Format(this.DataFormatString, x);
+            string retval = string.Format(this.DataFormatString, value);
             if (this.DashOnEmpty)
             {
-                bool boo = (Convert.ToString(x).Length == 0);
+                bool boo = (Convert.ToString(value).Length == 0);
                 if (boo)
                 {
                     retval = this.DashString;
