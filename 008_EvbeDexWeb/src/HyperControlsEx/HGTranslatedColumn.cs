@@ -64,8 +64,7 @@ namespace EvbeDex.Web.HyperControlsEx
             string retval = string.Format(this.DataFormatString, value);
             if (this.DashOnEmpty)
             {
-                bool boo = (Convert.ToString(value).Length == 0);
-                if (boo)
+                if (Convert.ToString(value).Length == 0)
                 {
                     retval = this.DashString;
                 }
