@@ -56,7 +56,7 @@ namespace EvbeDex.Web.Controls
                 return;
             }
             base.Render(output);
-            string str = (EditErrorTextResourceID.IsNullOrEmpty() ? ResourceManager.GetGlobalResourceString("@EditErrorText") : GetEditErrorText());
+            string editError = (EditErrorTextResourceID.IsNullOrEmpty() ? ResourceManager.GetGlobalResourceString("@EditErrorText") : GetEditErrorText());
             string nosel = (EditErrorTextNoSelResourceID.IsNullOrEmpty() ? ResourceManager.GetGlobalResourceString("@NoItemSelected") : GetNoSelectText());
             string alert = "";
             // Only a ShowAlerts value of "false", in any case and with spaces trimmed, suppresses
@@ -81,8 +81,8 @@ namespace EvbeDex.Web.Controls
             // the no-selection text when no row is selected, and the general edit error otherwise.
             // Messages are escaped for use inside single quotes.
             nosel = HttpUtility.JavaScriptStringEncode(nosel);
-            str = HttpUtility.JavaScriptStringEncode(str);
-            string script = "function DoEdit_{0}() {{ \r\n\tif(self.{1} == null || !self.{1}.InitializeGrid) return ShowAlertWindow('" + nosel + "');\r\n\tif ({1}.GetUrlForSelectedRow == null) return; \r\n\tvar url = {1}.GetUrlForSelectedRow(); \r\n\tif (url != null) {{ {2} }}\r\n\telse {{ \r\n\t\t{3}if ({1}.GetSelectedRows().length == 0) ShowAlertWindow('" + nosel + "'); \r\n\t\telse ShowAlertWindow('" + str + "'); \r\n\t}}\r\n}}\r\n";
+            editError = HttpUtility.JavaScriptStringEncode(editError);
+            string script = "function DoEdit_{0}() {{ \r\n\tif(self.{1} == null || !self.{1}.InitializeGrid) return ShowAlertWindow('" + nosel + "');\r\n\tif ({1}.GetUrlForSelectedRow == null) return; \r\n\tvar url = {1}.GetUrlForSelectedRow(); \r\n\tif (url != null) {{ {2} }}\r\n\telse {{ \r\n\t\t{3}if ({1}.GetSelectedRows().length == 0) ShowAlertWindow('" + nosel + "'); \r\n\t\telse ShowAlertWindow('" + editError + "'); \r\n\t}}\r\n}}\r\n";
             // Throws if HyperGridControl does not name a HyperGrid on the page.
             string curScript = String.Format(script, this.ClientID, this.FindControl<HyperGrid>(HyperGridControl).ClientID, navigate, alert);
             // Using ClientID as the key registers one script per button, so several edit buttons
