@@ -125,7 +125,7 @@ namespace EvbeDex.Web.Controls
             get { return (string)ViewState["HyperGridControl"]; }
             set
             {
-                ViewState["HyperGridControl"] = (string)value;
+                ViewState["HyperGridControl"] = value;
             }
         }
         [Category("Appearance"), DefaultValue(""), Bindable(true)]
@@ -134,7 +134,7 @@ namespace EvbeDex.Web.Controls
             get { return (string)ViewState["ShowAlerts"]; }
             set
             {
-                ViewState["ShowAlerts"] = (string)value;
+                ViewState["ShowAlerts"] = value;
             }
         }
         public string GetJavascriptCommand()
