@@ -213,7 +213,7 @@ namespace EvbeDex.Web.Controls
             get
             {
                 object o = ViewState["_VTB_RegexPattern"];
-                return (string)((o == null) ? "" : (string)o);
+                return ((o == null) ? "" : (string)o);
             }
             set
             {
@@ -299,7 +299,7 @@ namespace EvbeDex.Web.Controls
 			get
 			{
 				object o = ViewState["_VTB_Description"];
-				return (string)((o == null) ? "" : (string)o);
+				return ((o == null) ? "" : (string)o);
 			}
 			set
 			{
