@@ -79,23 +79,23 @@ namespace EvbeDex.Web
 			StringBuilder sb = new StringBuilder();
 			foreach (string s in items)
 			{
-				string str = s;
-				if (str == null)
-					str = string.Empty;
-				if (str.StartsWith("/") || str.StartsWith(@"\"))
+				string part = s;
+				if (part == null)
+					part = string.Empty;
+				if (part.StartsWith("/") || part.StartsWith(@"\"))
 				{
-					if (str.Length > 1)
-						str = str.Substring(1);
+					if (part.Length > 1)
+						part = part.Substring(1);
 					else
-						str = string.Empty;
+						part = string.Empty;
 				}
-				if (!string.IsNullOrEmpty(str))
+				if (!string.IsNullOrEmpty(part))
 				{
 					// No slash is added after a part that already ends in '/' or '\', so "~/"
 					// followed by "Skins" gives "~/Skins", not "~//Skins".
 					if (sb.Length > 0 && sb[sb.Length - 1] != '/' && sb[sb.Length - 1] != '\\')
 						sb.Append('/');
-					sb.Append(str);
+					sb.Append(part);
 				}
 			}
 			// Only a result longer than two characters is expanded. Combine("~/") alone returns
