@@ -102,8 +102,7 @@ namespace EvbeDex.ReportEngine.DataHandling
             Random seedRandom = new Random();
             Random channelRandom = new Random(seedRandom.Next());
             // Next(0, 255) never returns 255, so each channel falls in the range 0 to 254.
-            Color tmpColor = Color.FromArgb(channelRandom.Next(0, 255), channelRandom.Next(0, 255), channelRandom.Next(0, 255));
-            return tmpColor;
+            return Color.FromArgb(channelRandom.Next(0, 255), channelRandom.Next(0, 255), channelRandom.Next(0, 255));
         }
 
         /// <summary>
