@@ -71,8 +71,7 @@ namespace EvbeDex.Web.Controls
 					{
 						// Months are stored zero-based like JavaScript's, so "2024,0,15" gives
 						// January 15, 2024; the date has no time part.
-						DateTime sd = new DateTime(int.Parse(values[0], CultureInfo.InvariantCulture), int.Parse(values[1], CultureInfo.InvariantCulture) + 1, int.Parse(values[2], CultureInfo.InvariantCulture), 0, 0, 0);
-						return sd;
+						return new DateTime(int.Parse(values[0], CultureInfo.InvariantCulture), int.Parse(values[1], CultureInfo.InvariantCulture) + 1, int.Parse(values[2], CultureInfo.InvariantCulture), 0, 0, 0);
 					}
 				}
 				catch { }
@@ -117,8 +116,7 @@ namespace EvbeDex.Web.Controls
 					string[] values = tbData.Text.Split(',');
 					if (values.Length == 9)
 					{
-						DateTime ed = new DateTime(int.Parse(values[3], CultureInfo.InvariantCulture), int.Parse(values[4], CultureInfo.InvariantCulture) + 1, int.Parse(values[5], CultureInfo.InvariantCulture), 0, 0, 0);													
-						return ed;
+						return new DateTime(int.Parse(values[3], CultureInfo.InvariantCulture), int.Parse(values[4], CultureInfo.InvariantCulture) + 1, int.Parse(values[5], CultureInfo.InvariantCulture), 0, 0, 0);
 					}
 				}
 				catch { }
