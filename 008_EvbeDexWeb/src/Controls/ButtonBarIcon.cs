@@ -368,8 +368,7 @@ namespace EvbeDex.Web.Controls
         {
             if (string.IsNullOrEmpty(imagename)) return "";
 
-            string tag = string.Format("<img src='{0}App_Themes/{1}/Images/Icons/ButtonBar/{2}' />", WebPath.VirtualAppPath, this.Page.Theme, imagename);
-            return tag;
+            return string.Format("<img src='{0}App_Themes/{1}/Images/Icons/ButtonBar/{2}' />", WebPath.VirtualAppPath, this.Page.Theme, imagename);
         }
 
 		#endregion
@@ -433,8 +432,7 @@ namespace EvbeDex.Web.Controls
         {
             if (string.IsNullOrEmpty(imagename)) return "";
 
-            string tag = string.Format("<img src='{0}App_Themes/{1}/Images/Misc/{2}' />", WebPath.VirtualAppPath, this.Page.Theme, imagename);
-            return tag;
+            return string.Format("<img src='{0}App_Themes/{1}/Images/Misc/{2}' />", WebPath.VirtualAppPath, this.Page.Theme, imagename);
         }
 	}
 }
