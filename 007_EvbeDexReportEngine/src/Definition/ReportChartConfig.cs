@@ -409,14 +409,14 @@ namespace EvbeDex.ReportEngine.Definition
                             }
                             else
                             {
-                                int myInt = row + 1;
+                                int rowNumber = row + 1;
                                 if (gotPieReverse)
                                 {
-                                    labels.Add(ReportingEngine.Translate("~Rank") + " " + myInt.ToString() + " -");
+                                    labels.Add(ReportingEngine.Translate("~Rank") + " " + rowNumber.ToString() + " -");
                                 }
                                 else
                                 {
-                                    labels.Add(myInt.ToString());
+                                    labels.Add(rowNumber.ToString());
                                 }
                             }
                         }
@@ -694,14 +694,14 @@ namespace EvbeDex.ReportEngine.Definition
                             }
                             else
                             {
-                                int myInt = row + 1;
+                                int rowNumber = row + 1;
                                 if (gotPieReverse)
                                 {
-                                    labels.Add(ReportingEngine.Translate("~Rank")+" "+myInt.ToString() + " -");
+                                    labels.Add(ReportingEngine.Translate("~Rank")+" "+rowNumber.ToString() + " -");
                                 }
                                 else
                                 {
-                                    labels.Add(myInt.ToString());
+                                    labels.Add(rowNumber.ToString());
                                 }
                             }
                         }
