@@ -151,8 +151,8 @@ namespace EvbeDex.ReportEngine.Definition
                                 // visible must parse as booleans.
                                 for (int i = 0; i < Data.Column.Count; i++)
                                 {
-                                    string check1 = xmlRead["column"] == null ? "" : xmlRead["column"];
-                                    if (Data.Column[i].EqualsInvariant(check1))
+                                    string columnName = xmlRead["column"] == null ? "" : xmlRead["column"];
+                                    if (Data.Column[i].EqualsInvariant(columnName))
                                     {
                                         if (Data.Align.Count - 1 < i)
                                             Data.Align.Add(xmlRead["align"] == null ? "left" : xmlRead["align"]);
@@ -175,7 +175,7 @@ namespace EvbeDex.ReportEngine.Definition
                                             Data.FormatString[i] = xmlRead["formatString"] == null ? Data.FormatString[i] : xmlRead["formatString"];
 
                                         if (Data.Title.Count - 1 < i)
-                                            Data.Title.Add(xmlRead["title"] == null ? "~ReportColTitle_" + check1 : xmlRead["title"]);
+                                            Data.Title.Add(xmlRead["title"] == null ? "~ReportColTitle_" + columnName : xmlRead["title"]);
                                         else
                                             Data.Title[i] = xmlRead["title"] == null ? Data.Title[i] : xmlRead["title"];
 
