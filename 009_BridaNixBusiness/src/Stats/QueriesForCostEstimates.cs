@@ -42,7 +42,7 @@ namespace BridaNix.Business.Stats
 			// This drops transfer events (type 1208) that go from the queue to the queue without
 			// changing department or group, so a no-op transfer is not costed. Any other event
 			// type always passes.
-			inputs.CurrentQuery.AppendFormat("and (EL.OldUserID != {0} or EL.OldDepartmentID != EL.DepartmentID or EL.GroupID != EL.OldGroupID or EL.EventTypeID != {1}) ", UserEntity.User_Queue, 1208);
+			inputs.CurrentQuery.AppendFormat("and (EL.OldUserID != {0} or EL.OldDepartmentID != EL.DepartmentID or EL.GroupID != EL.OldGroupID or EL.EventTypeID != {1}) ", UserEntity.User_Queue, (int)EventTypeEntity.EventTypes.Ticket_Transfer);
 			inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
 			// The time window itself comes from @dtStart and @dtEnd, which this method does not
 			// add to CurrentParameters.
@@ -74,7 +74,7 @@ namespace BridaNix.Business.Stats
 			inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd ");
 			// Same no-op transfer filter as the cost query, so cost and time totals cover the same
 			// events.
-			inputs.CurrentQuery.AppendFormat("and (EL.OldUserID != {0} or EL.OldDepartmentID != EL.DepartmentID or EL.GroupID != EL.OldGroupID or EL.EventTypeID != {1}) ", UserEntity.User_Queue, 1208);
+			inputs.CurrentQuery.AppendFormat("and (EL.OldUserID != {0} or EL.OldDepartmentID != EL.DepartmentID or EL.GroupID != EL.OldGroupID or EL.EventTypeID != {1}) ", UserEntity.User_Queue, (int)EventTypeEntity.EventTypes.Ticket_Transfer);
 			inputs.CurrentQuery.Append("and T.IsDeleted = 0 ");
 			QueriesBase.AddCommonWhereAndGroupBy(inputs);
 		}
@@ -108,7 +108,7 @@ namespace BridaNix.Business.Stats
 			QueriesBase.AddOtherJoinsForChats(inputs, "EL");
 			inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd ");
 			// The chat transfer event type here is 1102, the counterpart of 1208 for tickets.
-			inputs.CurrentQuery.AppendFormat("and (EL.OldUserID != {0} or EL.OldDepartmentID != EL.DepartmentID or EL.GroupID != EL.OldGroupID or EL.EventTypeID != {1}) ", UserEntity.User_Queue, 1102);
+			inputs.CurrentQuery.AppendFormat("and (EL.OldUserID != {0} or EL.OldDepartmentID != EL.DepartmentID or EL.GroupID != EL.OldGroupID or EL.EventTypeID != {1}) ", UserEntity.User_Queue, (int)EventTypeEntity.EventTypes.Chat_Transfer);
 			inputs.CurrentQuery.Append("and C.IsDeleted = 0 ");
 			QueriesBase.AddCommonWhereAndGroupBy(inputs);
 		}
@@ -137,7 +137,7 @@ namespace BridaNix.Business.Stats
 			inputs.CurrentQuery.AppendFormat("inner join {0} U on EL.UserID = U.UserID ", UserEntity.TableName);
 			QueriesBase.AddOtherJoinsForChats(inputs, "EL");
 			inputs.CurrentQuery.Append("where EL.EventDateUTC between @dtStart and @dtEnd ");
-			inputs.CurrentQuery.AppendFormat("and (EL.OldUserID != {0} or EL.OldDepartmentID != EL.DepartmentID or EL.GroupID != EL.OldGroupID or EL.EventTypeID != {1}) ", UserEntity.User_Queue, 1102);
+			inputs.CurrentQuery.AppendFormat("and (EL.OldUserID != {0} or EL.OldDepartmentID != EL.DepartmentID or EL.GroupID != EL.OldGroupID or EL.EventTypeID != {1}) ", UserEntity.User_Queue, (int)EventTypeEntity.EventTypes.Chat_Transfer);
 			inputs.CurrentQuery.Append("and C.IsDeleted = 0 ");
 			QueriesBase.AddCommonWhereAndGroupBy(inputs);
 		}
