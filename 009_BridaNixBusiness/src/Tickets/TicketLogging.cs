@@ -43,7 +43,7 @@ namespace BridaNix.Business.Tickets
 			var eventEntry = new BridaNix.Data.TicketEventLogEntity
 			{
 				EventDateUTC = DateTimeProxy.UtcNow,
-				EventTypeID = 1208,
+				EventTypeID = (int)EventTypeEntity.EventTypes.Ticket_Transfer,
 				TicketID = ticket.TicketID,
 				UserIDTakingAction = userDoingTransfer,
 				InterfaceUsed = (int)interfaceType
