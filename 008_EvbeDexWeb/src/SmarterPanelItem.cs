@@ -48,9 +48,9 @@ namespace EvbeDex.Web
 			return WebPath.VirtualAppPath + "App_Themes/" + Page.Theme + "/images/16x16/" + image;
 		}
 
-		public string GlobalString(string str)
+		public string GlobalString(string key)
 		{
-            return EvbeDex.Common.ResourceManager.GetGlobalResourceString(str);
+            return EvbeDex.Common.ResourceManager.GetGlobalResourceString(key);
 		}
 
 		/// <summary>
