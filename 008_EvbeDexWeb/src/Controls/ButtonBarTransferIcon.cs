@@ -24,7 +24,7 @@ namespace EvbeDex.Web.Controls
         {
             string jsFunc = string.Format("if ({1} > 0) parent.ShowConfirmRadWindow('{0}',{1},'{2}',{3});",
                 this.ConfirmResourceIDGlobal,
-                ((HyperGrid)FindControl<HyperGrid>(this.HyperGridControl)).ClientID + ".GetSelectedRows().length",
+                FindControl<HyperGrid>(this.HyperGridControl).ClientID + ".GetSelectedRows().length",
                 "",
                 "DoTransfer_" + this.ClientID);
 
