@@ -180,7 +180,7 @@ namespace EvbeDex.Web.ValidatedControls
 		public T FindControl<T>(string id) where T : Control
 		{
 			// The search starts from the Page, so this throws if the control is not yet on a page.
-			return FindControl<T>(this.Page as Control, id);
+			return FindControl<T>(this.Page, id);
 		}
 
 		/// <summary>
