@@ -226,9 +226,9 @@ namespace EvbeDex.Web.ValidatedControls
                     // The name is matched by ClientID suffix across the whole page, and a
                     // ButtonBarIcon with that suffix is preferred over a SimpleButton with the
                     // same suffix.
-                    button = (ButtonBarIcon)FindControl<ButtonBarIcon>(ButtonName);
+                    button = FindControl<ButtonBarIcon>(ButtonName);
                     if (button == null)
-                        button2 = (SimpleButton)FindControl<SimpleButton>(ButtonName);
+                        button2 = FindControl<SimpleButton>(ButtonName);
                 }
                 else
                 {
