@@ -326,10 +326,10 @@ namespace EvbeDex.ReportEngine.Definition
 			renderer.Append("</tr>");
             renderer.Append("</thead>\r\n");
 
-            // a cycles 1, 2, 1, 2 to alternate row classes, and bo drops to 0 to stop the loop
+            // rowCycle cycles 1, 2, 1, 2 to alternate row classes, and keepRendering drops to 0 to stop the loop
             // after the first row whose configured columns are all empty. i indexes both
             // rpt.DT.Rows and the sorted dr array, which hold the same number of rows.
-            for (int i = 0, a = 1, bo = 1; i < rpt.DT.Rows.Count && bo == 1; i++)
+            for (int i = 0, rowCycle = 1, keepRendering = 1; i < rpt.DT.Rows.Count && keepRendering == 1; i++)
             {
                 bool hasData = false;
                 int emptyCol = 0;
@@ -339,10 +339,10 @@ namespace EvbeDex.ReportEngine.Definition
                 // DefaultRows element before rendering.
                 if (i >= int.Parse(DefaultRows))
                     break;
-                if (a == 3)
-                    a = 1;
+                if (rowCycle == 3)
+                    rowCycle = 1;
 
-                if (a == 2)
+                if (rowCycle == 2)
                     renderer.AppendLine("<tr class=\"alt\">");
                 else
                     renderer.AppendLine("<tr>");
@@ -505,7 +505,7 @@ namespace EvbeDex.ReportEngine.Definition
                 // all-empty row still gets its opening and closing tr tags, but its cells are
                 // dropped and every later row is skipped.
                 if (emptyCol > Data.Column.Count - 1)
-                    bo = 0;
+                    keepRendering = 0;
                 else
                 {
                     foreach (string p in structures)
@@ -514,7 +514,7 @@ namespace EvbeDex.ReportEngine.Definition
                     }
                 }
                 renderer.Append("</tr>");
-                a++;
+                rowCycle++;
             }
 
             foreach (DataRow summaryDr in rpt.SummaryDT.Rows)
