@@ -114,8 +114,8 @@ function DoTransfer_{0}() {{ {1}; }}
             {
                 for (int i = 0; i < numControls; i++)
                 {
-                    Control x = startingControl.Controls[i];
-                    if (x is T)
+                    Control child = startingControl.Controls[i];
+                    if (child is T)
                     {
                         Retobj = startingControl.Controls[i] as T;
 
@@ -126,7 +126,7 @@ function DoTransfer_{0}() {{ {1}; }}
                     }
                     else
                     {
-                        Retobj = FindControl<T>(x, id);
+                        Retobj = FindControl<T>(child, id);
                         if (Retobj != null)
                             break;
                     }
