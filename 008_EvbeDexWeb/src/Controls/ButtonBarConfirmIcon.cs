@@ -23,7 +23,7 @@ namespace EvbeDex.Web.Controls
             // The format puts JavascriptBeforePostback first, so that script runs before the
             // confirm window opens; ShowGenericConfirmWindow gets the DoConfirm_ function, which
             // does the postback only once confirmed.
-            string bp = string.Format("{1}; ShowGenericConfirmWindow({0});", "DoConfirm_" + this.ClientID, JavascriptBeforePostback);
+            string confirmQueryBody = string.Format("{1}; ShowGenericConfirmWindow({0});", "DoConfirm_" + this.ClientID, JavascriptBeforePostback);
             base.Render(output);
             // Client-side script that asks for confirmation and then posts back.
             output.Write(@"<script type='text/javascript'>
@@ -32,7 +32,7 @@ namespace EvbeDex.Web.Controls
 							{2};
 						}}
 						function DoConfirm_{0}() {{ {1}; }}
-					</script>", this.ClientID, Page.ClientScript.GetPostBackEventReference(this, ""), bp);
+					</script>", this.ClientID, Page.ClientScript.GetPostBackEventReference(this, ""), confirmQueryBody);
         }
 
 
