@@ -17,13 +17,13 @@ namespace EvbeDex.Web.Controls
 		/// </summary>
 		public string Render(string Theme, string ClientID)
 		{
-			string c = this.ClientSideCommand;
+			string command = this.ClientSideCommand;
 			// The semicolon keeps "{3} return false;" valid, e.g. "DoSave()" becomes "DoSave();
 			// return false;". The return false stops the browser following "#".
-			if (!c.EndsWith(";")) c += ";";
+			if (!command.EndsWith(";")) command += ";";
 			// Ids are ClientID_Key_Enabled and ClientID_Key_Disabled, e.g. "Bar1_save_Enabled".
 			// The disabled image starts hidden so script can swap the two.
-			return string.Format("<a class=\"MiniButtonBarAnchor\" href=\"#\" onclick=\"{3} return false;\" id=\"{4}_Enabled\"><img src=\"{0}\" alt=\"{2}\" title=\"{2}\" /></a><img src=\"{1}\" id=\"{4}_Disabled\" style=\"display: none\" />", new object[]{WebPath.VirtualSkinPath + Theme + "/Images/Icons/MiniButtonBar/" + this.ImageFile, WebPath.VirtualSkinPath + Theme + "/Images/Icons/MiniButtonBar/" + this.DisabledImageFile, this.Text, c, ClientID + "_" + this.Key});
+			return string.Format("<a class=\"MiniButtonBarAnchor\" href=\"#\" onclick=\"{3} return false;\" id=\"{4}_Enabled\"><img src=\"{0}\" alt=\"{2}\" title=\"{2}\" /></a><img src=\"{1}\" id=\"{4}_Disabled\" style=\"display: none\" />", new object[]{WebPath.VirtualSkinPath + Theme + "/Images/Icons/MiniButtonBar/" + this.ImageFile, WebPath.VirtualSkinPath + Theme + "/Images/Icons/MiniButtonBar/" + this.DisabledImageFile, this.Text, command, ClientID + "_" + this.Key});
 		}
 
 		#endregion
