@@ -320,14 +320,14 @@ function ShowContextMenu_COMPACT(evt) {
 			// Builds the index path from the top-level item down, joined by colons. An item at
 			// index 2, under an item at index 0, under a top item at index 1, yields "1:0:2". The
 			// item must sit inside a RadMenu.
-			string s;
-			s = item.Index.ToString();
+			string indexPath;
+			indexPath = item.Index.ToString();
 			while (!(item.Parent is Telerik.Web.UI.RadMenu))
 			{
 				item = (item.Parent as Telerik.Web.UI.RadMenuItem);
-				s = item.Index.ToString() + ":" + s;
+				indexPath = item.Index.ToString() + ":" + indexPath;
 			}
-			return s;
+			return indexPath;
 		}
 
 		#endregion
