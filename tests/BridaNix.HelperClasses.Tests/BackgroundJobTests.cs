@@ -348,7 +348,7 @@ namespace BridaNix.HelperClasses.Tests
 			brand.SmtpAccountID = Smtp(NewAddress("reports"), SmtpPort).SmtpAccountID;
 			brand.Save();
 			BrandCache.Clear();
-			string definitions = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(BackgroundJobTests).Assembly.Location), "../../../../005_BridaNixMRS/src/App_Data/Definitions"));
+			string definitions = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(BackgroundJobTests).Assembly.Location), "../../../../BridaNix.MRS/src/App_Data/Definitions"));
 			ReportingEngine.AddDataItems(Path.Combine(definitions, "Config/DataItems.xml"));
 			ReportingEngine.AddGlobalDefaults(Path.Combine(definitions, "Config/DataDefaults.xml"));
 			ReportingEngine.AddReportFromConfig(Path.Combine(definitions, "XmlFilesToLoad.txt"));

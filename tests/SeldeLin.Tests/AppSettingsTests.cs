@@ -25,7 +25,7 @@ namespace SeldeLin.Tests
             Assert.Equal("127.0.0.1", settings.Data.BoundIpAddress);
             Assert.Equal("/", settings.Data.VirtualPath);
             // The relative site path of the defaults resolves against the program's folder.
-            string site = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(settingsFile), "../../../005_BridaNixMRS/src"));
+            string site = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(settingsFile), "../../../BridaNix.MRS/src"));
             Assert.Equal(site, settings.Data.ApplicationPath);
 
             settings.Data.BoundPort = 18123;

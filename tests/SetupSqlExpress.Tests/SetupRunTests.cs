@@ -25,7 +25,7 @@ wait $tool
         [Fact]
         public void TheSetupRunsItsScriptWithTheSqlcmdBesideIt()
         {
-            string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SetupRunTests).Assembly.Location), "../../../../006_SetupSqlExpress/bin/Debug"));
+            string folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SetupRunTests).Assembly.Location), "../../../../SetupSqlExpress/bin/Debug"));
             string[] before = Directory.GetFiles(folder, "*.txt");
             string script = Path.GetTempFileName();
             File.WriteAllText(script, Script);

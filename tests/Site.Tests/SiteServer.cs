@@ -33,8 +33,8 @@ namespace Site.Tests
         {
             // tests/Site.Tests/bin/Debug -> the repository's root
             string repo = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(SiteServer).Assembly.Location), "../../../.."));
-            string site = Path.Combine(repo, "005_BridaNixMRS", "src");
-            string server = Path.Combine(repo, "012_SeldeLin", "bin", "Debug");
+            string site = Path.Combine(repo, "BridaNix.MRS", "src");
+            string server = Path.Combine(repo, "SeldeLin", "bin", "Debug");
             if (!File.Exists(Path.Combine(site, "bin", "BridaNix.MRS.dll")) || !File.Exists(Path.Combine(server, "SeldeLin.exe")))
                 throw new InvalidOperationException("Build the solution first (dotnet build HelpDesk.sln).");
 
