@@ -32,8 +32,7 @@ namespace BridaNix.MRS.Settings
             if (RebalanceRuleID != null)
             {
                 TheRebalanceRule = RebalanceRuleEntity.Get(RebalanceRuleID.Value);
-                // TheRebalanceRuleUserIDs holds agent user IDs, not rule IDs, and is used to check
-                // agents in LoadItem.
+                // TheRebalanceRuleUserIDs is used to check agents in LoadItem.
                 TheRebalanceRuleUserIDs.Clear();
                 foreach (UserInRebalanceRuleEntity user in UserInRebalanceRuleEntity.GetByRebalanceRuleID(RebalanceRuleID.Value))
                 {
