@@ -343,6 +343,41 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>
+        /// A chat room the administrator keeps from agent1 opens read-only for agent1 signed in
+        /// afresh, with no console checking in.
+        /// </summary>
+        [Fact]
+        public void AnAgentWithoutAccessSeesARoomReadOnly()
+        {
+            using (var admin = site.SignIn("admin", SiteFixture.AdminPassword))
+            {
+                string agentID = Sql("SELECT UserID FROM st_Users WHERE UserName = 'agent1'");
+                admin.Get("/Settings/frmChatChannelSettings.aspx");
+                admin.Post("btnAddPermission", "txtChatChannel_SettingText", "Managers room");
+                admin.Post("btnSave", "ddAccess_SettingDropDown", "Allow");
+                admin.Post("btnAddPermission");
+                admin.Post("ddCriteria_SettingDropDown", "ddCriteria_SettingDropDown", "ByAgent");
+                admin.Post("btnSave", "ddCriteria_SettingDropDown", "ByAgent", "ddAgents_SettingDropDown", agentID, "ddAccess_SettingDropDown", "Deny");
+                admin.Post("btnSave");
+            }
+            string room = Sql("SELECT ChatChannelID FROM st_ChatChannels WHERE ChatChannelName = 'Managers room'");
+            Assert.NotEqual("", room);
+
+            // Signing out takes agent1 off the list of agents present.
+            using (var agent = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                agent.Get("/UserControls/Popups/frmLogout.aspx");
+                if (agent.Html.Contains("CompleteLogoutButton"))
+                    agent.Post("CompleteLogoutButton");
+            }
+            using (var agent = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                agent.Get("/Chat/Channel/frmChatChannel.aspx?channelId=" + room);
+                Assert.Contains("You do not have permission to take part in this chat room.", agent.Html);
+            }
+        }
+
         /// <summary>The preview of a chat number that matches no chat, or of none, opens with its panes empty.</summary>
         [Fact]
         public void ThePreviewOfAMissingChatOpens()

@@ -148,7 +148,7 @@ namespace BridaNix.MRS.Chat.Channel
         AgentChannelParticipation participation = new AgentChannelParticipation();
 
         // An agent whose access was removed is also taken out of the channel's participation.
-        if (Self.TryGetParticipation(ChatChannel.ChatChannelID, out participation))
+        if (Self != null && Self.TryGetParticipation(ChatChannel.ChatChannelID, out participation))
         {
           Self.LeaveChannel(ChatChannel.ChatChannelID);
           Self.Save();
