@@ -94,9 +94,16 @@ namespace BridaNix.MRS.Mobile
             var chatGroupStatusDictionary = new System.Collections.Generic.Dictionary<int, ChatReceivingStatusInfo>();
             // Later duplicates of a group id overwrite earlier ones, so the last chat entry per
             // group wins.
-            foreach (var ticketGroupStatus in chatArrResult.ReceivingStatus)
+            if (chatArrResult.Result)
             {
-                chatGroupStatusDictionary[ticketGroupStatus.GroupId] = ticketGroupStatus;
+                foreach (var ticketGroupStatus in chatArrResult.ReceivingStatus)
+                {
+                    chatGroupStatusDictionary[ticketGroupStatus.GroupId] = ticketGroupStatus;
+                }
+            }
+            else
+            {
+                HandleWebServiceFailure(chatArrResult.ResultCode, chatArrResult.Message);
             }
             if (ticketArrResult.Result)
             {
