@@ -40,6 +40,13 @@ namespace BridaNix.MRS.Chat
             if (TheChat == null || ChatID == null)
                 return;
 
+            // Only the chat's own visitor may send into it: its portal user, or the session that holds its guid.
+            Guid chatGuid;
+            bool isChatOwner = UserHelper.PortalUser.UserData != null && UserHelper.PortalUser.UserID == TheChat.CustomerUserID;
+            bool hasChatGuid = Guid.TryParse(TheChat.ChatGuid, out chatGuid) && Session[chatGuid.ToString("n")] != null;
+            if (!isChatOwner && !hasChatGuid)
+                return;
+
             #region Invalid Attachment
             if (FileUpload1.HasFile == false)
             {
