@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 
 namespace Site.Tests
@@ -59,6 +60,42 @@ namespace Site.Tests
                 Assert.Equal("/Root.aspx", browser.Path);
                 Assert.Contains("<span class=\"HeaderUserName\">admin</span>", browser.Html);
             }
+        }
+
+        /// <summary>
+        /// A system administrator other than the first one runs the setup wizard again to its end,
+        /// and is not then signed in as the first administrator.
+        /// </summary>
+        [Fact]
+        public void AnotherSystemAdministratorRunsTheWizardAsHimself()
+        {
+            string name = "keeper" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            using (var admin = site.SignIn("admin", SiteFixture.AdminPassword))
+            {
+                admin.Get("/Settings/frmUser.aspx?mode=user");
+                admin.Post("SaveIcon", "txtUsername_SettingText", name, "txtPassword1_SettingText", "Keeper-1",
+                    "txtPassword2_SettingText", "Keeper-1", "chklistRoles_SettingCheckBox$2", "3");
+                Assert.Equal("/Settings/frmUsers.aspx", admin.Path);
+            }
+            using (var browser = site.SignIn(name, "Keeper-1"))
+            {
+                RunTheWizard(browser);
+                browser.Get("/Main/Default.aspx");
+                Assert.DoesNotContain("<b>admin</b>", browser.Html);
+            }
+        }
+
+        /// <summary>Opens the setup wizard and takes Next on each of its steps until it leads to the main screen.</summary>
+        private static void RunTheWizard(Browser browser)
+        {
+            browser.Get("/Settings/frmSetupWizard.aspx");
+            browser.Scripted = true;
+            for (int i = 0; i < 12 && browser.Path == "/Settings/frmSetupWizard.aspx"; i++)
+            {
+                Assert.DoesNotContain("TipTextFailure", browser.Html);
+                browser.Post("NextIcon");
+            }
+            Assert.Equal("/Root.aspx", browser.Path);
         }
     }
 }

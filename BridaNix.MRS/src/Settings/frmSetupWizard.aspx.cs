@@ -132,8 +132,8 @@ namespace BridaNix.MRS.Settings
 
         /// <summary>
         /// Runs after the settings are applied: it empties the caches so the new data is read back,
-        /// then issues a fresh forms-auth cookie for the primary admin so the changed login takes
-        /// effect.
+        /// then, when the primary admin ran the wizard, issues a fresh forms-auth cookie for the
+        /// primary admin so the changed login takes effect.
         /// </summary>
         public void FinalCleanup()
         {
@@ -181,9 +181,10 @@ namespace BridaNix.MRS.Settings
                 isPersistent = ((FormsIdentity)HttpContext.Current.User.Identity).Ticket.IsPersistent;
             }
             catch { }
-            if (user != null)
+            if (user != null && user.UserID == UserHelper.ManagementUser.UserID)
             {
-                // The cookie is issued for the primary admin, not for the user who ran the wizard.
+                // The cookie is issued for the primary admin, and only when the primary admin ran
+                // the wizard.
                 FormsAuthentication.SetAuthCookie(user.UserName, isPersistent);
             }
         }
