@@ -85,6 +85,21 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>
+        /// The setup wizard, run again to its end and opened once more, starts over from its first
+        /// step instead of reopening its last one (which applies the settings).
+        /// </summary>
+        [Fact]
+        public void TheWizardOpenedAgainAfterItsEndStartsOver()
+        {
+            using (var browser = site.SignIn("admin", SiteFixture.AdminPassword))
+            {
+                RunTheWizard(browser);
+                browser.Get("/Settings/frmSetupWizard.aspx");
+                Assert.Matches("id=\"\\w*_PageViewLicensing\"(?![^>]*display:\\s*none)", browser.Html);
+            }
+        }
+
         /// <summary>Opens the setup wizard and takes Next on each of its steps until it leads to the main screen.</summary>
         private static void RunTheWizard(Browser browser)
         {

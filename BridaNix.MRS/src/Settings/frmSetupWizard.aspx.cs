@@ -421,6 +421,10 @@ namespace BridaNix.MRS.Settings
 
             // Bust the caches as needed
             FinalCleanup();
+
+            // The settings are applied: the stored step is cleared, so opening the wizard again
+            // starts over instead of reopening this page and applying them again.
+            this.Settings.CurrentStep = "";
         }
 
         private void PageViewLicensing_Next()
