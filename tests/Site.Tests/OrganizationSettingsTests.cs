@@ -266,6 +266,28 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>The agents' active chat groups count each agent's open chats.</summary>
+        [Fact]
+        public void TheActiveChatGroupsCountTheAgentsOpenChats()
+        {
+            string agentId = Value("SELECT UserID FROM st_Users WHERE UserName = '" + SiteFixture.Agent + "'");
+            string chat = "C" + unique;
+            site.Server.Scalar("INSERT INTO st_Chats (UserID, ChatNumber, DateStartedUTC) VALUES (" + agentId + ", '" + chat + "', UTC_TIMESTAMP())");
+            try
+            {
+                string open = Value("SELECT COUNT(*) FROM st_Chats WHERE DateEndedUTC IS NULL AND UserID = " + agentId);
+                using (var browser = site.SignIn("admin", SiteFixture.AdminPassword))
+                {
+                    browser.Get("/Settings/frmActiveGroupLists.aspx?mode=chat");
+                    Assert.Matches("<td>" + SiteFixture.Agent + "</td><td>[^<]*</td><td[^>]*>" + open + "</td>", browser.Html);
+                }
+            }
+            finally
+            {
+                site.Server.Scalar("DELETE FROM st_Chats WHERE ChatNumber = '" + chat + "'");
+            }
+        }
+
         /// <summary>A provider switched to a web service shows its address, which is saved; the built-in one is put back.</summary>
         [Fact]
         public void ProvidersAreSaved()

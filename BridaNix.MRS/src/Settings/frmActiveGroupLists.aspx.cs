@@ -91,8 +91,7 @@ namespace BridaNix.MRS.Settings
 
         if (Request["mode"] == "ticket")
         {
-          // Only ticket mode counts open tickets; Chats is never set here, so the chat mode column
-          // always shows 0.
+          // Ticket mode counts open tickets; any other mode counts open chats.
           gd.Tickets = TicketEntity.GetOpenByUser(agent.UserID, 0, false).Count;
           AgentStatus agentStatus = AgentStatus.GetTicketStatusByUser(agent.UserID);
           gd.ActiveGroups = agentStatus.ActiveCount;
@@ -100,6 +99,7 @@ namespace BridaNix.MRS.Settings
         }
         else
         {
+          gd.Chats = ChatEntity.CountsByUser.ActiveChatSessions(agent.UserID);
           AgentStatus agentStatus = AgentStatus.GetChatStatusByUser(agent.UserID);
           gd.ActiveGroups = agentStatus.ActiveCount;
           gd.TotalGroups = agentStatus.Total;
