@@ -100,11 +100,12 @@ namespace BridaNix.MRS.Chat
             }
 
             object guidObj = g != Guid.Empty ? Session[g.ToString("n")] : null;
-            bool isMobileUser = MobileUserName.HasValue() && MobilePassword.HasValue();
+            var mobileUser = Session["MobileCurrentUser"] as Mobile.HelperClasses.MobileUserEntity;
+            bool isMobileUser = mobileUser != null;
             if(isMobileUser)
             {
                 int userID;
-                if (!UserVerification.VerifyUser(MobileUserName, MobilePassword, MobileUserName, out userID))
+                if (!UserVerification.VerifyUser(mobileUser.UserName, mobileUser.Password, mobileUser.UserName, out userID))
                 {
                     Response.Write("Invalid Permissions");
                     return;

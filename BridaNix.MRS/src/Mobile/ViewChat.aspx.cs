@@ -92,9 +92,6 @@ namespace BridaNix.MRS.Mobile
             if (text.Result)
             {
                 string chat = ChatHelper.GetHtmlFormattedChatText(text.ConversationListing);
-                string authenticationParam = String.Format("u={0}&p={1}", ToBase64String(CurrentUser.UserName), ToBase64String(CurrentUser.Password));
-                string vNext = String.Format("frmAttachment.aspx?{0}&", authenticationParam);
-                chat = chat.ReplaceInvariant("frmAttachment.aspx?", vNext);
                 ltrlChatConversation.Text = chat;
             }
             else
