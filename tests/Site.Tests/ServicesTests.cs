@@ -208,6 +208,31 @@ namespace Site.Tests
         }
 
         /// <summary>
+        /// The avatar handler serves a stored file by its id when it is a user's avatar; a stored
+        /// file that is no avatar or logo it does not serve, by file id or by logo id.
+        /// </summary>
+        [Fact]
+        public void TheAvatarHandlerServesOnlyAvatarsAndLogos()
+        {
+            string data = Path.Combine(site.Server.SiteFolder, "App_Data");
+            File.WriteAllText(Path.Combine(data, "avatar.png"), "avatar");
+            File.WriteAllText(Path.Combine(data, "note.txt"), "note");
+            string avatar = Convert.ToString(site.Server.Scalar("INSERT INTO st_Files (FileNameOriginal, FileNameOnDisk, Length, CRC) VALUES ('avatar.png', 'avatar.png', 6, 0); SELECT LAST_INSERT_ID()"));
+            string note = Convert.ToString(site.Server.Scalar("INSERT INTO st_Files (FileNameOriginal, FileNameOnDisk, Length, CRC) VALUES ('note.txt', 'note.txt', 4, 0); SELECT LAST_INSERT_ID()"));
+            site.Server.Scalar("UPDATE st_Users SET FileID_Avatar = " + avatar + " WHERE UserName = 'admin'");
+            try
+            {
+                Assert.Equal("avatar", Encoding.ASCII.GetString(Bytes("AvatarHandler.ashx?fid=" + avatar, "image/png")));
+                Assert.Equal(HttpStatusCode.NotFound, client.GetAsync("AvatarHandler.ashx?fid=" + note).Result.StatusCode);
+                Assert.Equal(File.ReadAllBytes(Path.Combine(data, "Avatars", "_DefaultLogo.png")), Bytes("AvatarHandler.ashx?logoid=" + note, "image/png"));
+            }
+            finally
+            {
+                site.Server.Scalar("UPDATE st_Users SET FileID_Avatar = NULL WHERE UserName = 'admin'");
+            }
+        }
+
+        /// <summary>
         /// The JSON call of the agent console's keep-alive comes back compressed; the portal's home
         /// page shows the web parts that read the brand the brand module keeps in the session; a
         /// knowledge base address is answered by the category page.

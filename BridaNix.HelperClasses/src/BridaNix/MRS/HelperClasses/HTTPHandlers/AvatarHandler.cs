@@ -32,7 +32,7 @@ namespace BridaNix.MRS.HelperClasses.HTTPHandlers
             try
             {
                 int fid = context.Request.QueryInt("fid", 0);
-                if (fid != 0)
+                if (fid != 0 && (UserEntity.GetByFileID_Avatar(fid).Count > 0 || WebCustomActionEntity.GetByFileID_Icon(fid).Count > 0))
                 {
                     FileEntity f = FileEntity.Get(fid);
                     SendAppDataFile(context, f.FileNameOnDisk, Path.GetFileName(f.FileNameOriginal));
@@ -134,7 +134,7 @@ namespace BridaNix.MRS.HelperClasses.HTTPHandlers
 				try
 				{
 					int logoID;
-					if (int.TryParse(context.Request.QueryString["logoid"], out logoID) && logoID != 0)
+					if (int.TryParse(context.Request.QueryString["logoid"], out logoID) && logoID != 0 && Data.Caching.BrandCache.GetAll(brand => brand.PublicSiteLogoFileID == logoID).Count > 0)
 					{
 						FileEntity f = FileEntity.Get(logoID);
 						avatarFileNameOnDisk = f.FileNameOnDisk;
