@@ -183,6 +183,31 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>An agent whose role may only read news sees the news list without the button that adds an item.</summary>
+        [Fact]
+        public void AReadOnlyNewsRoleListsNewsButAddsNone()
+        {
+            using (var admin = site.SignIn("admin", SiteFixture.AdminPassword))
+            {
+                admin.Get("/Settings/frmRole.aspx?roleid=2");
+                admin.Post("SaveIcon", "NewsItemPermissions_Employee_SettingDropDown", "5");
+                try
+                {
+                    using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+                    {
+                        browser.Get("/Content/frmNewsItems.aspx?pagesrc=NewsItems");
+                        Assert.Equal("/Content/frmNewsItems.aspx", browser.Path);
+                        Assert.DoesNotContain("Content/frmNewsItem.aspx?pagesrc=", browser.Html);
+                    }
+                }
+                finally
+                {
+                    admin.Get("/Settings/frmRole.aspx?roleid=2");
+                    admin.Post("SaveIcon", "NewsItemPermissions_Employee_SettingDropDown", "1");
+                }
+            }
+        }
+
         /// <summary>
         /// A canned reply needs a title or a text; it is listed in its folder, edited, previewed and
         /// deleted through the confirmation.

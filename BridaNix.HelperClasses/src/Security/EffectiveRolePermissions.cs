@@ -146,13 +146,10 @@ namespace BridaNix.HelperClasses.Security
             // Only view
             if (perm == PagePermissionType.ReadOnly)
             {
-                // ReadOnly also allows NewsItem_Create, which is what lets a view-only role submit
-                // news.
                 switch (action)
                 {
                     case RolePageActionPermissionTypes.KbArticle_View:
                     case RolePageActionPermissionTypes.NewsItem_View:
-                    case RolePageActionPermissionTypes.NewsItem_Create:
                     case RolePageActionPermissionTypes.Report_View:
                         return true;
                     default:
