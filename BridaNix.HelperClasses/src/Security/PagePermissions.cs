@@ -108,7 +108,7 @@ namespace BridaNix.HelperClasses.Security
 
         public static bool CanUserViewArea(int userId, RolePermissionsArea area)
         {
-            return true;
+            return RolePageActionPermissionTypeEntity.GetByRolePermisisonsArea(area).Exists(type => EffectiveRolePermissions.HasPermissionNoSession(userId, area, (RolePageActionPermissionTypes)type.RolePageActionPermissionTypeID, null, null));
         }
 
         public static bool CanUserPerformAction(int userId, RolePageActionPermissionTypes pageAction)
