@@ -113,7 +113,7 @@ namespace BridaNix.HelperClasses.Security
 
         public static bool CanUserPerformAction(int userId, RolePageActionPermissionTypes pageAction)
         {
-            return true;
+            return EffectiveRolePermissions.HasPermissionNoSession(userId, (RolePermissionsArea)RolePageActionPermissionTypeEntity.Get((int)pageAction).RolePermissionsArea, pageAction, null, null);
         }
         #endregion
     }
