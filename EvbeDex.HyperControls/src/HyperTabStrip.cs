@@ -214,9 +214,11 @@ namespace EvbeDex.HyperControls
 
         public void RaisePostBackEvent(string eventArgument)
         {
-            // The found tab is discarded and OnClicked is not called, so Clicked handlers do not
-            // run here.
-            FindTabFromName(eventArgument);
+            // The postback argument is the client id of the clicked tab; the handlers get a menu
+            // item carrying its ID and Text.
+            HyperTabItem resultTab = FindTabFromName(eventArgument);
+            if (resultTab != null)
+                OnClicked(new MenuClickedEventArgs(new HyperMenuItem { ID = resultTab.ID, Text = resultTab.Text }));
         }
         #endregion
         #region Utility

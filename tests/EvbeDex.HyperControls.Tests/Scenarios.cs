@@ -113,6 +113,23 @@ namespace EvbeDex.HyperControls.Tests
         }
 
         /// <summary>
+        /// A tab strip of two tabs; a postback of the strip names the clicked tab by its client id.
+        /// </summary>
+        public Outcome TabClick(string tabClicked)
+        {
+            Outcome outcome = new Outcome();
+            NameValueCollection input = new NameValueCollection { { "__EVENTTARGET", "strip" }, { "__EVENTARGUMENT", tabClicked } };
+            return RoundTrip(p =>
+            {
+                HyperTabStrip strip = new HyperTabStrip { ID = "strip" };
+                p.Form.Controls.Add(strip);
+                strip.Tabs.Add(new HyperTabItem { ID = "general", Text = "General" });
+                strip.Tabs.Add(new HyperTabItem { ID = "advanced", Text = "Advanced" });
+                strip.Clicked += (s, e) => outcome.Values["Clicked"] = e.clickedItem.ID + " " + e.clickedItem.Text;
+            }, input, outcome);
+        }
+
+        /// <summary>
         /// A settings container holding a text, a multi-line text, a drop-down and a checkbox
         /// setting; the posted form gives their new values. With validate set, the drop-down
         /// requires a value and the rows are validated after the postback.
