@@ -43,8 +43,8 @@ namespace EvbeDex.HyperControls
         }
 
         /// <summary>
-        /// Setting either value clears the previously selected node in the same tree and marks this
-        /// one, so at most one node per tree stays selected; the assigned value itself is not read.
+        /// Setting true clears the previously selected node in the same tree and marks this one, so
+        /// at most one node per tree stays selected; setting false unmarks only this node.
         /// </summary>
         public bool Selected 
         {
@@ -62,11 +62,11 @@ namespace EvbeDex.HyperControls
                 }
                 
                 HyperTreeViewNode previouslySelectedNode = Nodes.RootTree.FindSelectedNode();
-                if (previouslySelectedNode != null)
+                if (value && previouslySelectedNode != null)
                 {
                     previouslySelectedNode.selected = false;
                 }
-                this.selected = true;
+                this.selected = value;
 		    }
 		}
 
