@@ -171,6 +171,21 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>A name with an apostrophe and an ampersand stays as typed when the details are saved again unchanged.</summary>
+        [Fact]
+        public void ANameWithAnApostropheIsKeptWhenTheDetailsAreSavedAgain()
+        {
+            string user;
+            using (var browser = Register(out user))
+            {
+                browser.Get("/Main/frmMySettings.aspx");
+                browser.Post("SaveDetailsIcon", "MPH$RealNameBox", "Anne & Tom O'Brien");
+                browser.Get("/Main/frmMySettings.aspx");
+                browser.Post("SaveDetailsIcon");
+                Assert.Equal("Anne & Tom O'Brien", site.Server.Scalar("SELECT DisplayName FROM st_Users WHERE UserName = '" + user + "'"));
+            }
+        }
+
         /// <summary>
         /// A new ticket: a department must be chosen; a signed-in customer's name and address are
         /// filled in, the knowledge base suggests articles, and the ticket is made with its message

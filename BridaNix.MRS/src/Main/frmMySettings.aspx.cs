@@ -102,7 +102,7 @@ namespace BridaNix.MRS.Main
             }
 
             if (Global.Settings.DB_EnableRegisteredUsersToChangeDisplayName)
-                userEntity.DisplayName = Server.HtmlEncode(RealNameBox.Text);
+                userEntity.DisplayName = RealNameBox.Text;
 
             userEntity.TimeZone = int.Parse(TimeZoneList.SelectedValue);
             userEntity.Language = LanguageList1.SelectedValue;
