@@ -360,6 +360,42 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>
+        /// The search's folder list follows each user's own rights: a visitor who may not read the
+        /// knowledge base fills it first, and a customer who may still finds the root folder in it.
+        /// </summary>
+        [Fact]
+        public void TheSearchsFolderListFollowsEachUsersRights()
+        {
+            string user;
+            using (var customer = Register(out user))
+            using (var admin = site.SignIn("admin", SiteFixture.AdminPassword))
+            {
+                string root = site.Server.Scalar("SELECT MIN(KbCategoryID) FROM st_KbCategories").ToString();
+                // Visitors (the Everyone role) may not read the knowledge base.
+                admin.Get("/Settings/frmRole.aspx?roleid=6");
+                admin.Post("SaveIcon", "KbArticlePermissions_User_SettingDropDown", "3");
+                try
+                {
+                    // Saving a folder clears the folder lists kept for the search.
+                    admin.Get("/UserControls/Popups/frmKBCategory.aspx?categoryid=" + root);
+                    admin.Post("SaveIcon");
+                    using (var visitor = new Browser(site.Server.Root))
+                    {
+                        visitor.Get("/Main/frmKBSearch.aspx");
+                        Assert.DoesNotContain("> Root Folder</option>", visitor.Html);
+                    }
+                    customer.Get("/Main/frmKBSearch.aspx");
+                    Assert.Contains("<option value=\"" + root + "\"> Root Folder</option>", customer.Html);
+                }
+                finally
+                {
+                    admin.Get("/Settings/frmRole.aspx?roleid=6");
+                    admin.Post("SaveIcon", "KbArticlePermissions_User_SettingDropDown", "5");
+                }
+            }
+        }
+
         /// <summary>The news addresses (/News/...) list the items and show each; the feed carries them.</summary>
         [Fact]
         public void NewsIsListedShownAndFed()

@@ -95,10 +95,9 @@ namespace BridaNix.MRS.UserControls.Common
 
         protected void FillCategories()
         {
-            // The cached list is shared by every request for 15 minutes, even though it is built
-            // under the permissions of the first user who fills it. Each item is therefore checked
-            // again below for the current user.
-            string cacheID = this.ShowPrivate ? KBCategoryWithPrivateCacheID : KBCategoryCacheID;
+            // The cached list is built under the current user's permissions, so it is kept for
+            // that user alone. Each item is checked again below for the current user.
+            string cacheID = (this.ShowPrivate ? KBCategoryWithPrivateCacheID : KBCategoryCacheID) + UserHelper.PortalUser.UserID;
 
             List<CategoryItemInfo> ICateogires = this.Page.Cache[cacheID] as List<CategoryItemInfo> ?? this.FillCache(cacheID);
 
@@ -192,8 +191,9 @@ namespace BridaNix.MRS.UserControls.Common
             }
 
             // Sliding 15-minute expiry: the entry stays cached as long as it is read at least once
-            // every 15 minutes.
-            this.Page.Cache.Insert(cacheID, ret, null, System.Web.Caching.Cache.NoAbsoluteExpiration, new TimeSpan(0, 15, 0));
+            // every 15 minutes and the knowledge-base root key it depends on stays; ClearCache
+            // replaces that key, and it expires within five minutes.
+            this.Page.Cache.Insert(cacheID, ret, BridaNix.HelperClasses.Caching.KBCache.CacheDependencyToUse, System.Web.Caching.Cache.NoAbsoluteExpiration, new TimeSpan(0, 15, 0));
 
             return ret;
         }
