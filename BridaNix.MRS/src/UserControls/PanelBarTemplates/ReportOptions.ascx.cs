@@ -252,8 +252,8 @@ namespace BridaNix.MRS.UserControls.PanelBarTemplates
 
 					if (RadCal.Visible)
 					{
-						start = RadCalendar1.SelectedDates[0].Date;
-						end = RadCalendar1.SelectedDates[RadCalendar1.SelectedDates.Count - 1].Date;
+						start = DateTime.MaxValue;
+						end = DateTime.MinValue;
                         
 						if (dtStart <= dtEnd)
 						{
