@@ -171,6 +171,21 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>A name with an apostrophe and an ampersand stays as typed when the details are saved again unchanged.</summary>
+        [Fact]
+        public void ANameWithAnApostropheIsKeptWhenTheDetailsAreSavedAgain()
+        {
+            string user;
+            using (var browser = Register(out user))
+            {
+                browser.Get("/Main/frmMySettings.aspx");
+                browser.Post("SaveDetailsIcon", "MPH$RealNameBox", "Anne & Tom O'Brien");
+                browser.Get("/Main/frmMySettings.aspx");
+                browser.Post("SaveDetailsIcon");
+                Assert.Equal("Anne & Tom O'Brien", site.Server.Scalar("SELECT DisplayName FROM st_Users WHERE UserName = '" + user + "'"));
+            }
+        }
+
         /// <summary>
         /// A new ticket: a department must be chosen; a signed-in customer's name and address are
         /// filled in, the knowledge base suggests articles, and the ticket is made with its message
@@ -342,6 +357,42 @@ namespace Site.Tests
                 Assert.Contains("Back To Results", browser.Html);
                 browser.Get("/Main/frmKBSearch.aspx?search=qqzzxxnothing");
                 Assert.DoesNotContain("KBSearchID=", browser.Html);
+            }
+        }
+
+        /// <summary>
+        /// The search's folder list follows each user's own rights: a visitor who may not read the
+        /// knowledge base fills it first, and a customer who may still finds the root folder in it.
+        /// </summary>
+        [Fact]
+        public void TheSearchsFolderListFollowsEachUsersRights()
+        {
+            string user;
+            using (var customer = Register(out user))
+            using (var admin = site.SignIn("admin", SiteFixture.AdminPassword))
+            {
+                string root = site.Server.Scalar("SELECT MIN(KbCategoryID) FROM st_KbCategories").ToString();
+                // Visitors (the Everyone role) may not read the knowledge base.
+                admin.Get("/Settings/frmRole.aspx?roleid=6");
+                admin.Post("SaveIcon", "KbArticlePermissions_User_SettingDropDown", "3");
+                try
+                {
+                    // Saving a folder clears the folder lists kept for the search.
+                    admin.Get("/UserControls/Popups/frmKBCategory.aspx?categoryid=" + root);
+                    admin.Post("SaveIcon");
+                    using (var visitor = new Browser(site.Server.Root))
+                    {
+                        visitor.Get("/Main/frmKBSearch.aspx");
+                        Assert.DoesNotContain("> Root Folder</option>", visitor.Html);
+                    }
+                    customer.Get("/Main/frmKBSearch.aspx");
+                    Assert.Contains("<option value=\"" + root + "\"> Root Folder</option>", customer.Html);
+                }
+                finally
+                {
+                    admin.Get("/Settings/frmRole.aspx?roleid=6");
+                    admin.Post("SaveIcon", "KbArticlePermissions_User_SettingDropDown", "5");
+                }
             }
         }
 

@@ -108,12 +108,12 @@ namespace BridaNix.HelperClasses.Security
 
         public static bool CanUserViewArea(int userId, RolePermissionsArea area)
         {
-            return true;
+            return RolePageActionPermissionTypeEntity.GetByRolePermisisonsArea(area).Exists(type => EffectiveRolePermissions.HasPermissionNoSession(userId, area, (RolePageActionPermissionTypes)type.RolePageActionPermissionTypeID, null, null));
         }
 
         public static bool CanUserPerformAction(int userId, RolePageActionPermissionTypes pageAction)
         {
-            return true;
+            return EffectiveRolePermissions.HasPermissionNoSession(userId, (RolePermissionsArea)RolePageActionPermissionTypeEntity.Get((int)pageAction).RolePermissionsArea, pageAction, null, null);
         }
         #endregion
     }
