@@ -96,7 +96,7 @@ namespace Site.Tests
             {
                 RunTheWizard(browser);
                 browser.Get("/Settings/frmSetupWizard.aspx");
-                Assert.Matches("id=\"\\w*_PageViewLicensing\"(?![^>]*display:\\s*none)", browser.Html);
+                Assert.True(SiteFixture.Shown(browser.Html, "PageViewLicensing"));
             }
         }
 

@@ -115,7 +115,7 @@ namespace Site.Tests
         }
 
         /// <summary>Whether the page view of the given ID is the one shown (the others are hidden).</summary>
-        private static bool Shown(string html, string id)
+        internal static bool Shown(string html, string id)
         {
             return Regex.IsMatch(html, "id=\"\\w*_" + id + "\"(?![^>]*display:\\s*none)");
         }
