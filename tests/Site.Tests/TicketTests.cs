@@ -224,6 +224,23 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>A note added for a new ticket known only by its unique id joins that ticket's notes, not no ticket.</summary>
+        [Fact]
+        public void ANoteForANewTicketByItsUniqueIdJoinsItsNotes()
+        {
+            using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                string note = Unique("Unsaved");
+                browser.Get("/Tickets/frmTicket.aspx?popup=true&reply=true");
+                string uniqueId = Regex.Match(NoteQuery(browser), "sessionId=(\\w+)").Groups[1].Value;
+                browser.Get("/UserControls/Popups/frmComment.aspx?commentType=ticket&TicketUniqueID=" + uniqueId);
+                browser.Post("SaveIcon", "txtNote_SettingText", note);
+                Assert.Null(site.Server.Scalar("SELECT TicketID FROM st_TicketComments WHERE CommentText = '" + note + "'"));
+                browser.Get("/UserControls/Popups/frmComment.aspx?commentType=session&sessionId=" + uniqueId + "&commentIndex=0");
+                Assert.Contains(note, browser.Html);
+            }
+        }
+
         /// <summary>
         /// A ticket is transferred to another group with a note (not without a group); several checked
         /// in the list are transferred at once through the same pop-up.

@@ -116,7 +116,7 @@ namespace BridaNix.MRS.UserControls.Popups
             get
             {
                 if (_sessionId.Length == 0)
-                    _sessionId = Request.QueryString["sessionId"] ?? "";
+                    _sessionId = Request.QueryString["sessionId"] ?? Request.QueryString["TicketUniqueID"] ?? "";
 
                 return _sessionId;
             }
@@ -217,6 +217,12 @@ namespace BridaNix.MRS.UserControls.Popups
 
             if (comment == null)
             {
+                // A ticket known only by its unique id is not saved yet: its notes wait in the session under that id
+                if (TicketId == 0)
+                {
+                    SaveToSession();
+                    return;
+                }
                 comment = new TicketCommentEntity
                 {
                     UserID = UserHelper.ManagementUser.UserID,
