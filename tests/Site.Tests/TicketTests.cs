@@ -241,6 +241,22 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>After Defaults, a column moved in the column setup moves within the default order, not the order before.</summary>
+        [Fact]
+        public void TheColumnSetupMovesWithinTheDefaultOrder()
+        {
+            using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                Func<string[]> columns = () => Regex.Matches(browser.Html, "HyperGrid1_moveup,(\\w+)").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+                browser.Get("/UserControls/Popups/frmGridSetup.aspx?type=tickets");
+                browser.Post("lnkRefreshGrid", "__EVENTARGUMENT", "ctl00_MPH_HyperGrid1_moveup," + columns()[1]);
+                browser.Post("btnDefaults");
+                string[] defaults = columns();
+                browser.Post("lnkRefreshGrid", "__EVENTARGUMENT", "ctl00_MPH_HyperGrid1_moveup," + defaults[2]);
+                Assert.Equal(new[] { defaults[0], defaults[2], defaults[1] }, columns().Take(3));
+            }
+        }
+
         /// <summary>
         /// A ticket is transferred to another group with a note (not without a group); several checked
         /// in the list are transferred at once through the same pop-up.

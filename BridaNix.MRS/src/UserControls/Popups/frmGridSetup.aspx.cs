@@ -231,9 +231,6 @@ namespace BridaNix.MRS.UserControls.Popups {
 			switch (SetupMode)
 			{
 				case SetupType.Tickets:
-					// The defaults replace the columns, but the sort order in view state is left
-					// unchanged. A later move rebuilds from that old order, which only works if it
-					// still holds the same set of keys.
 					this.CurrentColumns = GridColumnFactory.GetDefaultColumns(PageIDType.frmTickets);
 					break;
 				case SetupType.LiveChats:
@@ -243,6 +240,8 @@ namespace BridaNix.MRS.UserControls.Popups {
 					this.CurrentColumns = GridColumnFactory.GetDefaultColumns(PageIDType.frmWhosOn);
 					break;
 			}
+			// The defaults replace the columns, so the sort order is dropped and rebuilt from them
+			this.CurrentColumnSortOrder = null;
 
 			this.GenerateGrid();
 		}
