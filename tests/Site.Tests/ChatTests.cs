@@ -191,6 +191,27 @@ namespace Site.Tests
             });
         }
 
+        /// <summary>A transfer that fails (the chat is gone by the time it is saved) shows the failure and keeps the pop-up open.</summary>
+        [Fact]
+        public void AFailedTransferIsShownNotClosed()
+        {
+            string chat;
+            int slot;
+            using (var agent = Agent())
+            {
+                using (var visitor = NewChat("Is anyone there?", out chat, out slot))
+                {
+                    visitor.Get("/Chat/frmClientChat.aspx?ChatNumber=" + chat + "&ChatParticipantSlot=" + slot);
+                    visitor.Post("btnClose");
+                }
+                agent.Get("/UserControls/Popups/frmTransferChat.aspx?chatnum=" + chat + "&bulk=false&active=False");
+                Sql("DELETE FROM st_Chats WHERE ChatNumber = '" + chat + "'");
+                agent.Post("SaveButton", "ddlTransferToAgent_SettingDropDown", Sql("SELECT UserID FROM st_Users WHERE UserName = 'agent1'"));
+                Assert.Contains("TipTextFailure", agent.Html);
+                Assert.DoesNotContain("setTimeout('ClosePopup();", agent.Html);
+            }
+        }
+
         /// <summary>The agent pushes a web page; the visitor's window is told to open it as a tab of its pushed page window.</summary>
         [Fact]
         public void AgentPushesAWebPageToTheVisitor()

@@ -278,15 +278,23 @@ namespace BridaNix.MRS.UserControls.Popups
                 return;
             }
 
-            // Each chat in the list is transferred inside one impersonated data-layer scope.
+            // Each chat in the list is transferred inside one impersonated data-layer scope; a chat
+            // that fails does not stop the others, but keeps the pop-up open with the failure shown.
+            bool failed = false;
             using (DataLayerImpersonate dl = new DataLayerImpersonate())
             {
                 GroupEntity group = GroupCache.Get(groupID);
 
                 foreach (string number in ChatNumbers)
                 {
-                    DoSingleChatTransfer(agentID, groupID, group.DepartmentID, number);
+                    if (!DoSingleChatTransfer(agentID, groupID, group.DepartmentID, number))
+                        failed = true;
                 }
+            }
+            if (failed)
+            {
+                ResultFailure = GlobalStrings.Failed;
+                return;
             }
             string strScript = "";
 
@@ -298,14 +306,17 @@ namespace BridaNix.MRS.UserControls.Popups
             // closed only when opened with popup=true.
             InjectScript.Text = "<script> setTimeout('ClosePopup(); " + strScript + "',50);</script>";
         }
-        private void DoSingleChatTransfer(int targetUserID, int targetGroupID, int targetDepartmentID, string chatNumber)
+        private bool DoSingleChatTransfer(int targetUserID, int targetGroupID, int targetDepartmentID, string chatNumber)
         {
             try
             {
-                ChatHelper.TransferChat(chatNumber, UserHelper.ManagementUser.UserID,
+                return ChatHelper.TransferChat(chatNumber, UserHelper.ManagementUser.UserID,
                             targetDepartmentID, targetGroupID, targetUserID, txtTransferNote.Text.Trim(), InterfaceUsedTypes.AgentWebInterface);
             }
-            catch { }
+            catch
+            {
+                return false;
+            }
         }
     }
 }
