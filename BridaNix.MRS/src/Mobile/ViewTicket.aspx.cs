@@ -376,6 +376,8 @@ namespace BridaNix.MRS.Mobile
 			{
 				lblTicketPartSubject.Text = String.Format(Data.GlobalStrings.PrefixFormatter, Data.GlobalStrings.Subject, HttpUtility.HtmlEncode(ticketPart.Description));
 				TicketMessageBodyResult messageBodyResult = this.TicketsService.GetTicketMessagePlainText(this.CurrentUser.UserName, this.CurrentUser.Password, ticketPart.PartId);
+				if (!messageBodyResult.Result)
+					this.HandleWebServiceFailure(messageBodyResult.ResultCode, messageBodyResult.Message);
 				lblTicketPartBody.Text = HttpUtility.HtmlEncode(FixPlainTextPart(messageBodyResult.messageBody)).Replace("\r\n", "<br />");
 			}
 			else if (ticketPart.Type < 20)
@@ -398,6 +400,7 @@ namespace BridaNix.MRS.Mobile
 
 		protected override void HandleWebServiceFailure(int resultCode, string resultMessage)
 		{
+			base.HandleWebServiceFailure(resultCode, resultMessage);
 		}
 
 		#region Structures
