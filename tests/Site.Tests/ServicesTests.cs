@@ -272,6 +272,16 @@ namespace Site.Tests
             Assert.Equal("1|Renamed " + subject, site.Server.Scalar("SELECT CONCAT(TicketStatusID, '|', Subject) FROM st_Tickets WHERE TicketNumber = '" + number + "'"));
         }
 
+        /// <summary>The second ticket service keeps a property value that holds an equals sign whole.</summary>
+        [Fact]
+        public void AValueWithAnEqualsSignIsStoredWhole()
+        {
+            string number = TicketWithReply("Equals " + Guid.NewGuid().ToString("N"));
+            Assert.Equal("0", Field(Soap("Services2/svcTickets.asmx", Tickets2Ns, "SetTicketProperties", "authUserName", "admin", "authPassword", SiteFixture.AdminPassword,
+                "ticketNumber", number, "ticketPropertyValues", new[] { "Subject=1+1=2" }), "ResultCode"));
+            Assert.Equal("1+1=2", site.Server.Scalar("SELECT Subject FROM st_Tickets WHERE TicketNumber = '" + number + "'"));
+        }
+
         /// <summary>A private article in a public folder is listed only when private items are asked for.</summary>
         [Fact]
         public void APrivateArticleIsListedOnlyWithIncludePrivate()

@@ -61,10 +61,10 @@ namespace BridaNix.MRS.Services2
                     string propName = "";
                     string propValue = "";
 
-                    // A line is used only when it holds exactly one '='. "Subject=a=b" splits into
-                    // three parts, and "Subject" with no '=' gives one part. Either way the name
-                    // stays empty, no case matches, and the line still triggers the saves below.
-                    string[] lineSplit = line.Split('=');
+                    // A line splits at its first '=' only, so "Subject=a=b" sets the subject to "a=b".
+                    // "Subject" with no '=' gives one part; the name stays empty, no case matches,
+                    // and the line still triggers the saves below.
+                    string[] lineSplit = line.Split(new char[] { '=' }, 2);
                     if (lineSplit.Length == 2)
                     {
                         propName = lineSplit[0];
