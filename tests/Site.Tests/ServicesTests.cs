@@ -282,6 +282,16 @@ namespace Site.Tests
             Assert.Equal("1+1=2", site.Server.Scalar("SELECT Subject FROM st_Tickets WHERE TicketNumber = '" + number + "'"));
         }
 
+        /// <summary>Status -1 keeps the ticket's status in the second ticket service too, and the other lines are set.</summary>
+        [Fact]
+        public void StatusMinusOneKeepsTheStatusInTheSecondTicketService()
+        {
+            string number = TicketWithReply("Keep " + Guid.NewGuid().ToString("N"));
+            Assert.Equal("0", Field(Soap("Services2/svcTickets.asmx", Tickets2Ns, "SetTicketProperties", "authUserName", "admin", "authPassword", SiteFixture.AdminPassword,
+                "ticketNumber", number, "ticketPropertyValues", new[] { "TicketStatusID=-1", "Subject=Kept" }), "ResultCode"));
+            Assert.Equal("1|Kept", site.Server.Scalar("SELECT CONCAT(TicketStatusID, '|', Subject) FROM st_Tickets WHERE TicketNumber = '" + number + "'"));
+        }
+
         /// <summary>A private article in a public folder is listed only when private items are asked for.</summary>
         [Fact]
         public void APrivateArticleIsListedOnlyWithIncludePrivate()

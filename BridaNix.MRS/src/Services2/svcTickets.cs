@@ -177,11 +177,11 @@ namespace BridaNix.MRS.Services2
                             if (int.TryParse(propValue, out statusID))
                             {
                                 ticket.TicketStatusID = statusID != -1 ? statusID : ticket.TicketStatusID;
-                                // The status is looked up by the raw parsed ID, even when it is -1
-                                // and no change was made. If the cache returns nothing for that
-                                // ID, reading DisplayName throws and the whole call fails with -2.
+                                // The status logged is the ticket's status after the change, so -1
+                                // logs the kept status. If the cache returns nothing for that ID,
+                                // reading DisplayName throws and the whole call fails with -2.
                                 // Any changes already saved by earlier lines are kept.
-                                TicketDebugLog.Append("Ticket status changed from web service - ticket number {0} - new status {1}", ticket.TicketNumber, BridaNix.Data.Caching.TicketStatusCache.Get(statusID).DisplayName);
+                                TicketDebugLog.Append("Ticket status changed from web service - ticket number {0} - new status {1}", ticket.TicketNumber, BridaNix.Data.Caching.TicketStatusCache.Get(ticket.TicketStatusID).DisplayName);
                             }
                             break;
                         case "toaddress":
