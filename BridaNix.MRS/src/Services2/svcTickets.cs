@@ -389,7 +389,7 @@ namespace BridaNix.MRS.Services2
                 int originalTicketStatus = ticket.TicketStatusID;
                 // The ticket is moved to status 4 locally before the background transfer starts.
                 // The original status is kept so the thread receives it. If the status change is
-                // refused, nothing is transferred and the call still reports success.
+                // refused, nothing is transferred and the call reports -2.
                 bool updateSuccess       = ticket.ChangeStatus(4, TicketEntity.StatusChangeType.Agent);
                 if (updateSuccess)
                 {
@@ -444,6 +444,12 @@ namespace BridaNix.MRS.Services2
                     // The transfer runs on its own thread, so a success result only means it was
                     // started. Failures inside the thread never reach this call's result.
                     transferThread.Start();
+                }
+                else
+                {
+                    retResult.ResultCode = -2;
+                    retResult.Message    = "Failed to transfer ticket number '" + ticketNumber + "'";
+                    retResult.Result     = false;
                 }
             }
             catch (Exception ex)
