@@ -118,6 +118,23 @@ namespace EvbeDex.ReportEngine.Tests
         }
 
         [Fact]
+        public void ClonedTable_RendersLikeTheOriginal()
+        {
+            Report rpt = Engine.GetReport(Engine.AgentsId, Engine.Agents(new object[] { "Ann", 1000, 5, 30, 1 }));
+            ReportTableConfig table = rpt.UsedDefinition.TableConfig[0];
+            // Placed as the definition places the clone it loads a table into.
+            ReportTableConfig clone = table.Clone();
+            clone.RowLoc = table.RowLoc;
+            clone.ColLoc = table.ColLoc;
+            rpt.UsedDefinition.TableConfig[0] = clone;
+            rpt.Target = RenderingTargets.Html;
+            string html = rpt.Generate();
+
+            Assert.Contains(">Ann<", html);
+            Assert.DoesNotContain(">1000<", html);
+        }
+
+        [Fact]
         public void ChartTypes_AreaStackedLineAndPie_EachDrawTheirImage()
         {
             object[][] rows = Enumerable.Range(1, 8).Select(i => new object[] { "Agent " + i, 0, i, 0, 9 - i }).ToArray();

@@ -918,9 +918,8 @@ namespace EvbeDex.ReportEngine.Definition
             reportTableConfig.arImplement = this.arImplement;
             reportTableConfig.arAlign = this.arAlign;
             reportTableConfig.arTitle = this.arTitle;
-            // This is a partial copy. Visible and ImageUrl are not copied, and the LinkColumn and
-            // footer objects are shared with the original, so changes such as the {VPATH}
-            // replacement show up in both.
+            // The LinkColumn and footer objects are shared with the original, so changes such as
+            // the {VPATH} replacement show up in both.
             reportTableConfig.dataItem.GUIDValue = this.dataItem.GUIDValue;
             reportTableConfig.dataItem.FriendlyName = this.dataItem.FriendlyName;
             reportTableConfig.dataItem.QueryName = this.dataItem.QueryName;
@@ -929,6 +928,8 @@ namespace EvbeDex.ReportEngine.Definition
             reportTableConfig.dataItem.ColType = new List<string>(this.dataItem.ColType);
             reportTableConfig.dataItem.FormatString = new List<string>(this.dataItem.FormatString);
             reportTableConfig.dataItem.DashOnNull = new List<bool>(this.dataItem.DashOnNull);
+            reportTableConfig.dataItem.Visible = new List<bool>(this.dataItem.Visible);
+            reportTableConfig.dataItem.ImageUrl = new List<string>(this.dataItem.ImageUrl);
             reportTableConfig.dataItem.Title = new List<string>(this.dataItem.Title);
             reportTableConfig.links = new List<LinkColumn>(this.links);
             reportTableConfig.footerItems = new List<ReportTableFooter>(this.footerItems);
