@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using EvbeDex.ReportEngine.DataHandling;
 using EvbeDex.ReportEngine.Definition;
@@ -132,6 +133,25 @@ namespace EvbeDex.ReportEngine.Tests
 
             Assert.Contains(">Ann<", html);
             Assert.DoesNotContain(">1000<", html);
+        }
+
+        [Fact]
+        public void FooterRowWithoutColumnsToTotal_TotalsNoColumn()
+        {
+            const string id = "a5000000000000000000000000000005";
+            File.WriteAllText(Path.Combine(Engine.Folder, "footer.xml"), @"<Report id=""" + id + @""" title=""Footer"" friendly=""Footer"">
+  <Row><Column>
+    <Table dataItemGuid=""d1000000000000000000000000000001""><Values columns=""User,Tickets"" /><FooterRow name=""Totals"" title=""Total"" /></Table>
+  </Column></Row>
+</Report>");
+            File.WriteAllText(Path.Combine(Engine.Folder, "footer.txt"), "footer.xml");
+            ReportingEngine.AddReportFromConfig(Path.Combine(Engine.Folder, "footer.txt"));
+
+            Report rpt = Engine.GetReport(id, Engine.Agents(new object[] { "Ann", 0, 5, 30, 1 }));
+            rpt.Target = RenderingTargets.Html;
+            string html = rpt.Generate();
+
+            Assert.Contains("<td class=\"FooterTotal rc\"></td>", html);
         }
 
         [Fact]

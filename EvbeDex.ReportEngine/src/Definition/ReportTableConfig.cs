@@ -232,7 +232,7 @@ namespace EvbeDex.ReportEngine.Definition
                                     rtf.FooterTitle = xmlRead["title"];
                                 
                                 //add columns to total
-                                colCheck = xmlRead["columnsToTotal"];
+                                colCheck = xmlRead["columnsToTotal"] == null ? "" : xmlRead["columnsToTotal"];
                                 if (colCheck.Trim() == "*")
                                 {
                                     for (int c = 0; c < dataTemp.ColType.Count; c++)
