@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net.Mail;
 using System.Text;
 using EvbeDex.ReportEngine.Mail;
 using EvbeDex.ReportEngine.Rendering;
@@ -97,6 +98,24 @@ namespace EvbeDex.ReportEngine.Tests
             MemoryStream png = new MemoryStream();
             image.Content.DecodeTo(png);
             Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.ToArray().Take(4));
+        }
+
+        [Fact]
+        public void MailMessage_CarriesTheChartAsARelatedImagePart()
+        {
+            Report rpt = Engine.GetReport(Engine.AgentsId, Engine.Agents(Rows));
+            EmailReportSettings ers = new EmailReportSettings { From = "reports@example.com", To = new[] { "ann@example.com" }, Subject = "Weekly report", Format = "html", IncludeCharts = true };
+            ers.Reports.Add(rpt);
+            string folder = Path.Combine(Engine.Folder, Guid.NewGuid().ToString("n"));
+            Directory.CreateDirectory(folder);
+
+            using (MailMessage mm = EmailReportBuilder.BuildMailMessage(ers))
+                new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = folder }.Send(mm);
+            MimeMessage message = MimeMessage.Load(Directory.GetFiles(folder).Single());
+
+            MimePart image = message.BodyParts.OfType<MimePart>().Single(p => p.ContentType.MediaType == "image");
+            Assert.Contains("src=\"cid:" + image.ContentId + "\"", message.HtmlBody);
+            Assert.DoesNotContain("Content-ID", message.HtmlBody);
         }
 
         /// <summary>The table row that carries the given footer class.</summary>

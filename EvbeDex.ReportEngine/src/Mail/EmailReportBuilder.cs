@@ -122,8 +122,8 @@ namespace EvbeDex.ReportEngine.Mail
         }
 
         /// <summary>
-        /// Builds a MailMessage with the same content as BuildReportEmail. The image parts are
-        /// written into the body text, not added as attachments.
+        /// Builds a MailMessage with the same content as BuildReportEmail. The chart images go
+        /// with the body as related parts under the content IDs its cid: sources name.
         /// </summary>
         public static MailMessage BuildMailMessage(EmailReportSettings ers)
         {
@@ -175,6 +175,7 @@ namespace EvbeDex.ReportEngine.Mail
                 }
             }
 
+            List<LinkedResource> images = new List<LinkedResource>();
             for (int i = 0; i < ers.Reports.Count; i++)
             {
                 if (ers.Format.EqualsInvariant("html"))
@@ -211,30 +212,23 @@ namespace EvbeDex.ReportEngine.Mail
                 mm.Body += "<br /><br />";
                 for (int j = 0; j < ers.Reports[i].UsedDefinition.ChartConfig.Count && ers.IncludeCharts; j++)
                 {
-                    int BLOCK_SIZE = 54;
                     ReportChartConfig chart = ers.Reports[i].UsedDefinition.ChartConfig[j];
                     string cid = chartParts[i].cidValues[j];
-                    using (BinaryReader br = new BinaryReader(File.OpenRead(chart.PhysicalImageUrl)))
-                    {
-                        int index = cid.LastIndexOf('@');
-                        string name = cid.Substring(0, index);
-                        string ext = Path.GetExtension(chart.PhysicalImageUrl).Replace(".", "");
-                        mm.Body += String.Format("--{0}", boundary); ;
-                        mm.Body += String.Format("Content-Type: image/{0};", ext); ;
-                        mm.Body += String.Format("        name=\"{0}\"", name); ;
-                        mm.Body += String.Format("Content-Transfer-Encoding: base64"); ;
-                        mm.Body += String.Format("Content-ID: <{0}>", cid); ;
-                        mm.Body += "<br />";
-                        byte[] data = br.ReadBytes(BLOCK_SIZE);
-                        while (data.Length > 0)
-                        {
-                            string base64 = Convert.ToBase64String(data);
-                            mm.Body += base64;
-                            data = br.ReadBytes(BLOCK_SIZE);
-                        }
-                        mm.Body += ("<br />");
-                    }
+                    string ext = Path.GetExtension(chart.PhysicalImageUrl).Replace(".", "");
+                    // Each chart goes with the body as a related part under its content ID.
+                    LinkedResource image = new LinkedResource(chart.PhysicalImageUrl, "image/" + ext);
+                    image.ContentId = cid;
+                    images.Add(image);
                 }
+            }
+            if (images.Count > 0)
+            {
+                AlternateView view = AlternateView.CreateAlternateViewFromString(mm.Body, Encoding.UTF8, mm.IsBodyHtml ? "text/html" : "text/plain");
+                foreach (LinkedResource image in images)
+                {
+                    view.LinkedResources.Add(image);
+                }
+                mm.AlternateViews.Add(view);
             }
 
             return mm;
