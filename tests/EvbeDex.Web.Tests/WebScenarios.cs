@@ -61,6 +61,38 @@ namespace EvbeDex.Web.Tests
         }
 
         /// <summary>
+        /// The response headers the script handler sends for the given query.
+        /// </summary>
+        public string JavaScriptHeaders(string query)
+        {
+            HeaderRequest request = new HeaderRequest("JavaScript.ashx", query, new StringWriter());
+            HttpContext context = new HttpContext(request);
+            HttpContext.Current = context;
+            new CommonJSHandler().ProcessRequest(context);
+            context.Response.Flush();
+            return request.Headers;
+        }
+
+        private class HeaderRequest : SimpleWorkerRequest
+        {
+            public string Headers = "";
+
+            public HeaderRequest(string page, string query, TextWriter output) : base(page, query, output)
+            {
+            }
+
+            public override void SendKnownResponseHeader(int index, string value)
+            {
+                Headers += GetKnownResponseHeaderName(index) + ": " + value + "\n";
+            }
+
+            public override void SendUnknownResponseHeader(string name, string value)
+            {
+                Headers += name + ": " + value + "\n";
+            }
+        }
+
+        /// <summary>
         /// Renders a page holding only a HyperTextBox, with no button for it.
         /// </summary>
         public string HyperTextBoxAlone()

@@ -58,6 +58,16 @@ namespace EvbeDex.Web.Tests
         }
 
         [Fact]
+        public void ScriptHandlerCachesPubliclyOnlyLinksThatCarryAChangeMarker()
+        {
+            WebScenarios host = PageHost.Host<WebScenarios>();
+            host.JavaScript("Chat", "var chat = 1;");
+
+            Assert.Contains("public", host.JavaScriptHeaders("guid=1A_1&fileMask=Chat"));
+            Assert.DoesNotContain("public", host.JavaScriptHeaders("fileMask=Chat"));
+        }
+
+        [Fact]
         public void HyperTextBoxWithoutAButtonIsStillRendered()
         {
             string html = PageHost.Host<WebScenarios>().HyperTextBoxAlone();

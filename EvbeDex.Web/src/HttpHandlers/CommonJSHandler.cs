@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Text;
 using System.Web;
 using System.Web.UI;
@@ -237,10 +238,16 @@ namespace EvbeDex.Web.HttpHandlers
         public override void HandleRequest(HttpContext context)
         {
             context.Response.ContentType = ContentMimeType;
+            // A link without the change marker keeps its URL when the scripts change, so its
+            // response must not be kept for the year SetResponseCachePolicy allows.
+            if (string.IsNullOrEmpty(context.Request.QueryString["guid"]))
+            {
+                context.Response.Cache.SetCacheability(HttpCacheability.NoCache);
+            }
             Stream output = context.Response.OutputStream;
             StreamWriter sw = new StreamWriter(output, new UTF8Encoding(false));
             // The cache key is the full path plus query, so each guid and fileMask pair is cached
-            // separately for 5 minutes, sliding.
+            // separately for 5 minutes, sliding, or until one of its files changes.
             string cachekey = "jscache_" + context.Request.Url.PathAndQuery;
             string cachefilecontent = context.Cache[cachekey] as string;
 
@@ -254,6 +261,7 @@ namespace EvbeDex.Web.HttpHandlers
 
             // Write out the file
             StringBuilder sb = new StringBuilder();
+            List<string> files = new List<string>();
             try
             {
                 string fileMask = context.Request.QueryString["fileMask"];
@@ -286,6 +294,7 @@ namespace EvbeDex.Web.HttpHandlers
                         if (f.Extension.EqualsInvariant(".js"))
                         {
                             OutputJsFile(f.FullName, context, sb);
+                            files.Add(f.FullName);
                         }
                     }
 
@@ -300,13 +309,14 @@ namespace EvbeDex.Web.HttpHandlers
                             if (f.Extension.EqualsInvariant(".js"))
                             {
                                 OutputJsFile(f.FullName, context, sb);
+                                files.Add(f.FullName);
                             }
                         }
                     }
                 }
 
-                // Add final string version to cache
-                context.Cache.Insert(cachekey, sb.ToString(), null,
+                // Add final string version to cache, dropped when one of its files changes
+                context.Cache.Insert(cachekey, sb.ToString(), new System.Web.Caching.CacheDependency(files.ToArray()),
                     System.Web.Caching.Cache.NoAbsoluteExpiration, new TimeSpan(0, 5, 0));
 
                 WriteJsFileContent(sb.ToString(), sw);
@@ -414,7 +424,8 @@ namespace EvbeDex.Web.HttpHandlers
         public override void SetResponseCachePolicy(HttpCachePolicy cache)
         {
             cache.SetCacheability(HttpCacheability.Public);
-            // This is safe only because links carry a change marker in the URL.
+            // This is safe only for links that carry a change marker in the URL; HandleRequest
+            // turns caching off for a request without one.
             cache.SetExpires(DateTime.UtcNow.AddDays(365));
         }
         #endregion
