@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Web.Services;
+using System.Xml.Serialization;
 using EvbeDex.Common.ExtensionMethods;
 using EvbeDex.HyperControls.Tests;
 using EvbeDex.Web.HyperControlsEx;
 using EvbeDex.Web.Utility;
+using EvbeDex.Web.WebServices;
 using Xunit;
 
 namespace EvbeDex.Web.Tests
@@ -65,6 +67,15 @@ namespace EvbeDex.Web.Tests
 
             Assert.Contains("public", host.JavaScriptHeaders("guid=1A_1&fileMask=Chat"));
             Assert.DoesNotContain("public", host.JavaScriptHeaders("fileMask=Chat"));
+        }
+
+        [Fact]
+        public void ProductListEntriesCarryTheirProductNames()
+        {
+            string xml = "<MasterProductInfo xmlns=\"http://www.vendor.example/services/\"><ProductName>BridaNix</ProductName><ProductID>7</ProductID></MasterProductInfo>";
+            MasterProductInfo product = (MasterProductInfo)new XmlSerializer(typeof(MasterProductInfo), "http://www.vendor.example/services/").Deserialize(new StringReader(xml));
+
+            Assert.Equal("BridaNix", product.DisplayName);
         }
 
         [Fact]

@@ -172,6 +172,7 @@ namespace EvbeDex.Web.WebServices {
         private string productIDField;
         
         /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("ProductName")]
         public string DisplayName {
             get {
                 return this.productNameField;
@@ -207,6 +208,7 @@ namespace EvbeDex.Web.WebServices {
         private string[] variablesField;
         
         /// <remarks/>
+        [System.Xml.Serialization.XmlElementAttribute("ProductName")]
         public string DisplayName {
             get {
                 return this.productNameField;
