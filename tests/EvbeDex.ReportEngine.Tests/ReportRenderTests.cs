@@ -118,6 +118,16 @@ namespace EvbeDex.ReportEngine.Tests
             Assert.DoesNotContain("Content-ID", message.HtmlBody);
         }
 
+        [Fact]
+        public void MailMessage_OfAReportWithNoRowsIsBuiltWithoutChartImages()
+        {
+            EmailReportSettings ers = new EmailReportSettings { From = "reports@example.com", To = new[] { "ann@example.com" }, Subject = "Weekly report", Format = "html", IncludeCharts = true };
+            ers.Reports.Add(Engine.GetReport(Engine.AgentsId, Engine.Agents()));
+
+            using (MailMessage mm = EmailReportBuilder.BuildMailMessage(ers))
+                Assert.Empty(mm.AlternateViews);
+        }
+
         /// <summary>The table row that carries the given footer class.</summary>
         private static string Segment(string html, string footerClass)
         {

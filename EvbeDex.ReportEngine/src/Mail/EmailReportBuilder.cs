@@ -210,7 +210,8 @@ namespace EvbeDex.ReportEngine.Mail
                 // PNG to PhysicalImageUrl.
                 mm.Body += ers.Reports[i].Generate();
                 mm.Body += "<br /><br />";
-                for (int j = 0; j < ers.Reports[i].UsedDefinition.ChartConfig.Count && ers.IncludeCharts; j++)
+                // As in WriteImagesToEmail, a report with no data rows draws no chart images.
+                for (int j = 0; j < ers.Reports[i].UsedDefinition.ChartConfig.Count && ers.IncludeCharts && ers.Reports[i].DT.Rows.Count > 0; j++)
                 {
                     ReportChartConfig chart = ers.Reports[i].UsedDefinition.ChartConfig[j];
                     string cid = chartParts[i].cidValues[j];
