@@ -4,6 +4,7 @@ using BridaNix.Business.Stats;
 using BridaNix.Business.Tickets;
 using BridaNix.Data;
 using BridaNix.Data.Enums;
+using BridaNix.Data.HelperClasses;
 using Xunit;
 using static BridaNix.Business.Tests.TicketAssignmentTests;
 
@@ -38,6 +39,29 @@ namespace BridaNix.Business.Tests
 
 			StatValue day = Stat(SummaryStatType.NewTickets, QueryView.ByDayOfWeek, group).Single();
 			Assert.Equal(ticket.DateOpenedUTC.DayOfWeek, day.Date.DayOfWeek);
+		}
+
+		[Fact]
+		public void OutgoingMessages_AreTotalsOverTheInvitedChats()
+		{
+			GroupEntity group = NewGroup(TicketDistributionMethods.CherryPicking);
+			int a = Agent(group, 1);
+			foreach (int sent in new[] { 3, 1 })
+			{
+				var chat = new ChatEntity
+				{
+					ChatNumber = "OM-" + Guid.NewGuid().ToString("N").Substring(0, 8), ChatGuid = Guid.NewGuid().ToString(), DepartmentID = group.DepartmentID,
+					GroupID = group.GroupID, UserID = a, DateStartedUTC = DateTime.UtcNow, CustomerDisplayName = "Visitor", IsFromAgentInvite = true
+				};
+				chat.Save(a, InterfaceUsedTypes.AgentWebInterface);
+				for (int i = 0; i < sent; i++)
+					ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.Chat_OutgoingMessage, chat, a, InterfaceUsedTypes.AgentWebInterface);
+				for (int i = 0; i < 2; i++)
+					ChatEventLogEntity.StoreEvent(EventTypeEntity.EventTypes.Chat_IncomingMessage, chat, a, InterfaceUsedTypes.UserWebInterface);
+			}
+
+			Assert.Equal(4, Stat(SummaryStatType.OutgoingMessagesSent, QueryView.ByGroup, group).Single().Value);
+			Assert.Equal(4, Stat(SummaryStatType.OutgoingMessagesReceived, QueryView.ByGroup, group).Single().Value);
 		}
 
 		[Fact]

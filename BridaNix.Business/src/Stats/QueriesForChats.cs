@@ -122,6 +122,16 @@ namespace BridaNix.Business.Stats
             GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_OutgoingMessage, true, true);
         }
 
+        internal static void OutgoingChatMessagesReceivedQuery(QueryInput inputs)
+        {
+            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_IncomingMessage, true, false);
+        }
+
+        internal static void OutgoingChatMessagesSentQuery(QueryInput inputs)
+        {
+            GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_OutgoingMessage, true, false);
+        }
+
         internal static void IncomingChatMessagesReceivedQuery(QueryInput inputs)
         {
             GenericEventCounterQuery(inputs, EventTypeEntity.EventTypes.Chat_IncomingMessage, false, false);

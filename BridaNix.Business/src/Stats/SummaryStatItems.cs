@@ -551,11 +551,11 @@ namespace BridaNix.Business.Stats
 
 
         case SummaryStatType.OutgoingMessagesSent:
-          QueriesForChats.OutgoingAvgChatMessagesSentPerChatQuery(inputs);
+          QueriesForChats.OutgoingChatMessagesSentQuery(inputs);
           break;
 
         case SummaryStatType.OutgoingMessagesReceived:
-          QueriesForChats.OutgoingAvgChatMessagesReceivedPerChatQuery(inputs);
+          QueriesForChats.OutgoingChatMessagesReceivedQuery(inputs);
           break;
 
         case SummaryStatType.OutgoingAvgChatMessagesReceivedPerChat:
