@@ -489,8 +489,10 @@ namespace BridaNix.Business.Stats
             if (inputs.Select.Length > 0)
                 inputs.CurrentQuery.AppendFormat("{0}, ", inputs.Select);
 
+            // nullif turns a zero chat count (no matching event without a group by) into null, so
+            // the average is null, which the reader skips, instead of a divide-by-zero error.
             if (calculateAverage)
-                inputs.CurrentQuery.Append("cast(count(*) as float)/count(distinct EL.ChatID) as resultValue ");
+                inputs.CurrentQuery.Append("cast(count(*) as float)/nullif(count(distinct EL.ChatID), 0) as resultValue ");
             else
                 inputs.CurrentQuery.Append("count(*) as resultValue ");
             inputs.CurrentQuery.AppendFormat("from {0} EL ", ChatEventLogEntityBase.TableName);
