@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BridaNix.Data;
+using BridaNix.Data.Database;
 using BridaNix.Data.HelperClasses;
 using BridaNix.Data.SpecialQueries;
 using Xunit;
@@ -28,6 +29,14 @@ namespace BridaNix.Data.Tests
 			Assert.True(DataLayerGenerator_Settings.IsMySQLDirect);
 			Assert.NotNull(UserEntity.GetByUsername("admin"));
 			Assert.NotNull(DepartmentEntity.Get(DepartmentEntity.Department_InternalUnassigned));
+		}
+
+		[Fact]
+		public void AlterTable_ChangingAnAutoNumberColumnsTypeOnSqlServer_GivesAnAlterColumnWithoutIdentity()
+		{
+			var alter = new AlterTableTask("st_Things");
+			alter.ColumnsToChangeType.Add(new BigIntColumn("ThingID", Column.FLAG_AUTONUMBER));
+			Assert.Equal(new[] { "ALTER TABLE [dbo].[st_Things]\r\n  ALTER COLUMN [ThingID] bigint NOT NULL" }, alter.RenderString(new DBProperties { DatabaseType = DBTypes.SQLServer }));
 		}
 
 		[Fact]

@@ -268,8 +268,8 @@ namespace BridaNix.Data.Database
                 {
                     sb = new StringBuilder();
                     sb.AppendFormat("ALTER TABLE [dbo].[{0}]\r\n  ALTER COLUMN [{1}] {2}", Name, col.Name, dataTypeString);
-                    if (col.AutoNumber)
-                        sb.Append(" IDENTITY (1, 1)");
+                    // ALTER COLUMN takes no IDENTITY clause; an identity column keeps its identity
+                    // when its type is changed
                     // is nullability specified?
                     if (!col.Nullable)
                         sb.Append(" NOT");
