@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.Data.Enums;
+using BridaNix.Data.Events;
 using BridaNix.Data.HelperClasses;
 using BridaNix.MRS.HelperClasses;
 using Xunit;
@@ -146,6 +149,25 @@ namespace BridaNix.Data.Tests
 				message.Save(UserEntity.User_PrimaryAdmin, InterfaceUsedTypes.AgentWebInterface);
 				Assert.Equal(key, message.TicketMessageID);
 			});
+		}
+
+		[Fact]
+		public void EventSetup_ReportsAnUnreadableHooksFileToItsLogger()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "events-" + Guid.NewGuid().ToString("n"));
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "eventHooks.xml"), "<EventHooks><Hook");
+			var logged = new List<string>();
+			try
+			{
+				EventRoot.Setup(folder, (text, level) => logged.Add(text));
+				Assert.Contains(folder, Assert.Single(logged));
+			}
+			finally
+			{
+				EventRoot.eventManager = null;
+				Directory.Delete(folder, true);
+			}
 		}
 
 		[Fact]

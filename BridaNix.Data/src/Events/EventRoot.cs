@@ -70,8 +70,8 @@ namespace BridaNix.Data.Events
         }
 
         /// <summary>
-        /// If anything fails here the error is swallowed, and eventManager may be left null or only
-        /// partly registered.
+        /// If anything fails here the error is reported to the logger and not thrown, and
+        /// eventManager may be left null or only partly registered.
         /// </summary>
         public static void Setup(string folder, LogEvent logger)
         {
@@ -87,9 +87,11 @@ namespace BridaNix.Data.Events
                 RegisterActions();
                 RegisterEvents();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Pretend that nothing was setup so the system doesn't fail
+                // Report the failure but don't throw, so the rest of the system still starts
+                if (logger != null)
+                    logger(string.Format("Setting up the event system from {0} failed: {1}", folder, ex), 1);
             }
         }
 
