@@ -336,6 +336,28 @@ namespace BridaNix.HelperClasses.Tests
 		}
 
 		/// <summary>
+		/// The reply action on a ticket whose customer address holds no valid recipient sends
+		/// nothing, and the reply it keeps in the conversation is not shown as delivered.
+		/// </summary>
+		[Fact]
+		public void Events_AReplyActionThatSendsNothingIsNotShownAsDelivered()
+		{
+			PopAccountEntity pop = MailRetrievalTests.Account();
+			DepartmentEntity dept = DepartmentEntity.Get(pop.DepartmentID);
+			dept.SmtpAccountID = Smtp(NewAddress("desk"), SmtpPort).SmtpAccountID;
+			dept.Save();
+			MailRetrievalTests.Import(pop, "dana@example.com", "Nobody to answer", "Please reply.");
+			TicketEntity ticket = TicketEntity.GetListFromQuery("select * from " + TicketEntity.TableName + " where Subject = 'Nobody to answer'").Single();
+			ticket.CustomerEmailAddress = "unknown";
+			ticket.Save(UserEntity.User_Queue, InterfaceUsedTypes.BackgroundProcess);
+
+			var inputs = new List<ActionInput> { new ActionInput("", "emailbody", "We are on it.") };
+			var args = new List<EventArgument> { new EventArgumentInt("departmentid", dept.DepartmentID), new EventArgumentInt("ticketid", ticket.TicketID) };
+			Assert.False(EventActionHelper.TicketSendReplyEmailAction(0, inputs, args, null));
+			Assert.DoesNotContain(TicketMessageEntity.GetByTicket(ticket.TicketID, false), m => m.ToCustomer && m.DeliveryStatus == (int)MessageDeliveryStatus.Success);
+		}
+
+		/// <summary>
 		/// A due e-mailed report is spooled to its recipients, with the report of its custom report's
 		/// item (the site's own definitions, filled by its report queries), and its next date moved
 		/// on; the delivery thread's session sends it through the default brand's account.

@@ -983,13 +983,15 @@ namespace BridaNix.HelperClasses.Events
             AlternateView av = null;
             MailMessage msg = null;
             MemoryStream stream = null;
+            TicketMessageEntity email = null;
 
             // The conversation copy is saved and marked Delivered before the mail is even built.
-            // If sending fails later, the ticket still shows the reply and the raised reply count.
+            // If sending fails later, the catch below marks it failed; the reply count stays
+            // raised, as for a reply whose delivery fails.
             if (includeInConvo)
             {
                 //Add to ticket.
-                TicketMessageEntity email = new TicketMessageEntity()
+                email = new TicketMessageEntity()
                 {
                     BodyHtml = body,
                     BodyText = html ? HtmlConverter.HtmlToPlainText(body) : body,
@@ -1019,7 +1021,8 @@ namespace BridaNix.HelperClasses.Events
             {
                 msg = new MailMessage();
                 // An empty recipient list is not rejected before this point. In that case the add
-                // throws, the catch returns false, and the conversation copy above stays in place.
+                // throws, the catch returns false, and the conversation copy above stays in place,
+                // marked failed.
                 msg.To.Add(MailHelper.FormatEmailAddresses(to));
                 msg.From = new MailAddress(from);
                 msg.Headers["Message-ID"] = string.Format("<{0}{1}>", Guid.NewGuid().ToString("n"), "@BridaNix");
@@ -1053,8 +1056,14 @@ namespace BridaNix.HelperClasses.Events
                 };
                 client.Send(msg);
             }
-            catch
+            catch (Exception ex)
             {
+                if (email != null)
+                {
+                    email.DeliveryStatus = (int)Email.MessageDeliveryStatus.Failed;
+                    email.LastDeliveryError = ex.Message;
+                    email.Save(UserEntity.User_Queue, InterfaceUsedTypes.BackgroundProcess);
+                }
                 return false;
             }
             finally
