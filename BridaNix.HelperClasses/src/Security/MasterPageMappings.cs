@@ -96,11 +96,13 @@ namespace BridaNix.HelperClasses.Security
             url = url.ToLowerInvariant();
 
             string masterpage;
-            if (hash.TryGetValue(url, out masterpage))
-                return masterpage;
-
+            // The table is read under the same lock that guards the writes below, since a read
+            // during another thread's insert can fail or return a wrong entry.
             lock (cacheLocker)
             {
+                if (hash.TryGetValue(url, out masterpage))
+                    return masterpage;
+
                 string bestKey = "";
                 foreach (string key in hash.Keys)
                 {
