@@ -75,12 +75,12 @@ namespace BridaNix.HelperClasses.Security
                 theCurrentPath = theCurrentPath.Substring(appPath.Length);
             theCurrentPath = theCurrentPath.ToLowerInvariant();
             string answer;
-            if (theDictionary.TryGetValue(theCurrentPath, out answer))
-                return answer;
-            
-            //  Dictionary may not be thread safe when we write to it.
+            //  Dictionary is not thread safe while we write to it, so reads take the lock too.
             lock (cacheLocker)
             {
+                if (theDictionary.TryGetValue(theCurrentPath, out answer))
+                    return answer;
+
                 string longestKey = "";
                 foreach (string key in theDictionary.Keys)
                 {
