@@ -51,7 +51,7 @@ namespace BridaNix.HelperClasses.Tracking
             {
                 // Exceptions are swallowed so the loop keeps running. A task that throws skips the
                 // tasks after it in that pass and, since its counter is not reset, runs again on
-                // the next pass.
+                // the next pass; the pass still sleeps first.
                 try
                 {
                     if (!IsRunning) break;
@@ -79,10 +79,10 @@ namespace BridaNix.HelperClasses.Tracking
                     }
                     else
                         msElapsedActivity += sleepTime;
-
-                    Thread.Sleep(sleepTime);
                 }
                 catch { }
+
+                Thread.Sleep(sleepTime);
             } while (true);
         }
     }
