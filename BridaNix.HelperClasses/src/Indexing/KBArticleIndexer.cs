@@ -76,14 +76,18 @@ namespace BridaNix.HelperClasses.Indexing
                 // IndexArticle reads field IDs 1, 2 and 3 from this lookup.
                 Dictionary<int, SearchFieldEntity> fields = SearchFieldEntity.GetDictionary();
 
+                List<KbArticleEntity> indexed = new List<KbArticleEntity>();
                 foreach (KbArticleEntity article in articles)
                 {
                     //throttle to make sure we don't bog down the system
                     Thread.Sleep(1);
-                    IndexArticle(article, dt, fields);
+                    if (IndexArticle(article, dt, fields))
+                        indexed.Add(article);
                 }
-                // One flush per batch, so the tokens for all 50 articles are written together.
-                FlushRecords(dt, articles);
+                // One flush per batch, so the tokens for all 50 articles are written together. An
+                // article that failed is left out: it keeps its old tokens, stays unindexed and is
+                // fetched again.
+                FlushRecords(dt, indexed);
             }
             return true;
         }
@@ -152,10 +156,10 @@ namespace BridaNix.HelperClasses.Indexing
         /// <summary>
         /// Work to index a specific article
         /// </summary>
-        void IndexArticle(KbArticleEntity article, DataTable dt, IDictionary<int, SearchFieldEntity> fields)
+        /// <returns>False if it failed; the rows it added are then taken out again</returns>
+        bool IndexArticle(KbArticleEntity article, DataTable dt, IDictionary<int, SearchFieldEntity> fields)
         {
-            // If an exception is thrown here it is swallowed. The article stays in the batch and
-            // is still marked indexed, with any rows added before the failure.
+            int firstRow = dt.Rows.Count;
             try
             {
                 Dictionary<string, int> body = this.GetWordList(article.Body, true, false);
@@ -168,8 +172,11 @@ namespace BridaNix.HelperClasses.Indexing
             }
             catch (Exception)
             {
-
+                while (dt.Rows.Count > firstRow)
+                    dt.Rows.RemoveAt(firstRow);
+                return false;
             }
+            return true;
         }
 
         /// <summary>
