@@ -88,6 +88,10 @@ namespace BridaNix.HelperClasses.Indexing
                 // article that failed is left out: it keeps its old tokens, stays unindexed and is
                 // fetched again.
                 FlushRecords(dt, indexed);
+                // A batch in which every article failed waits for the engine's pause before it is
+                // fetched again.
+                if (indexed.Count == 0)
+                    return false;
             }
             return true;
         }
