@@ -155,7 +155,7 @@ namespace BridaNix.MRS.Modals
         {
             get
             {
-                if (_sessionId.Length == 0) _sessionId = Request.QueryString["sessionId"] ?? "";
+                if (_sessionId.Length == 0) _sessionId = Request.QueryString["sessionId"] ?? Request.QueryString["TicketUniqueID"] ?? "";
 
                 return _sessionId;
             }
@@ -284,6 +284,12 @@ namespace BridaNix.MRS.Modals
 
             if (itm == null)
             {
+                // A ticket known only by its unique id is not saved yet: its notes wait in the session under that id
+                if (TicketId == 0)
+                {
+                    SaveToTicketSession();
+                    return;
+                }
                 // Create a new comment
                 itm = new TicketCommentEntity();
                 itm.UserID = HelperClasses.UserHelper.ManagementUser.UserID;
