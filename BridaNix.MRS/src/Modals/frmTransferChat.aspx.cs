@@ -178,16 +178,24 @@ namespace BridaNix.MRS.Modals
                 return;
             }
 
+            bool failed = false;
             using (new Data.DataLayerImpersonate())
             {
                 // The department always comes from the chosen group, so every chat goes to the
                 // same department and group.
                 var gr = Data.GroupEntity.Cache.Get(gid.Value);
-                // Each transfer is independent, so a failed chat does not stop the ones after it.
+                // Each transfer is independent, so a failed chat does not stop the ones after it,
+                // but it keeps the dialog open with the failure shown.
                 foreach (int chatID in ChatIDs)
                 {
-                    DoSingleChatTransfer(aid, gid.Value, gr.DepartmentID, chatID);
+                    if (!DoSingleChatTransfer(aid, gid.Value, gr.DepartmentID, chatID))
+                        failed = true;
                 }
+            }
+            if (failed)
+            {
+                ResultFailure = Data.GlobalStrings.Failed;
+                return;
             }
 
             // With popup=true the parent window is closed too. Both closes run 50 ms later.
@@ -196,21 +204,19 @@ namespace BridaNix.MRS.Modals
         }
 
         /// <summary>
-        /// Doesn't properly track the error result of a chat, because the chat transfer function
-        /// does not properly report an error.
+        /// Returns false when the transfer throws; the chat transfer function reports no other error.
         /// </summary>
-        private void DoSingleChatTransfer(int targetUserID, int targetGroupID, int targetDepartmentID, int chatID)
+        private bool DoSingleChatTransfer(int targetUserID, int targetGroupID, int targetDepartmentID, int chatID)
         {
-            // Exceptions are swallowed, so the dialog closes after saving whether or not each
-            // transfer succeeded.
             try
             {
                 ChatHelper.TransferChat(chatID, UserHelper.ManagementUser.UserID, targetDepartmentID, targetGroupID, targetUserID, txtTransferNote.Text.Trim(), Data.HelperClasses.InterfaceUsedTypes.Web);
             }
             catch
             {
-                // hack because the chat transfer function doesn't notify when it fails
+                return false;
             }
+            return true;
         }
     }
 }
