@@ -1,12 +1,14 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text;
 using BridaNix.Data.Tests;
 using BridaNix.Data;
 using BridaNix.Data.Caching;
 using BridaNix.HelperClasses.Email;
 using BridaNix.MRS.HelperClasses;
 using EvbeDex.SmarterMail.Mime;
+using MimeKit.Tnef;
 using Xunit;
 
 namespace BridaNix.HelperClasses.Tests
@@ -31,13 +33,13 @@ namespace BridaNix.HelperClasses.Tests
 		}
 
 		/// <summary>Spools the message for the account and runs the import; the problems it reports are returned.</summary>
-		internal static string Import(PopAccountEntity pop, string from, string subject, string body)
+		internal static string Import(PopAccountEntity pop, string from, string subject, string body, string contentType = "text/plain; charset=us-ascii")
 		{
 			string spool = Path.Combine(GlobalSettings.DynamicSiteInfo.SpoolDirectory, "IN-" + pop.PopAccountID);
 			Directory.CreateDirectory(spool);
 			string file = Path.Combine(spool, Guid.NewGuid().ToString("n") + ".eml");
 			File.WriteAllText(file, "From: " + from + "\r\nTo: desk@example.com\r\nSubject: " + subject + "\r\nMessage-ID: <" + Guid.NewGuid().ToString("n") + "@example.com>\r\n" +
-				"Date: Mon, 2 Mar 2020 10:00:00 +0000\r\nMIME-Version: 1.0\r\nContent-Type: text/plain; charset=us-ascii\r\n\r\n" + body + "\r\n");
+				"Date: Mon, 2 Mar 2020 10:00:00 +0000\r\nMIME-Version: 1.0\r\nContent-Type: " + contentType + "\r\n\r\n" + body + "\r\n");
 			// Written a minute ago: files younger than the delivery delay wait for the next round.
 			File.SetCreationTimeUtc(file, DateTime.UtcNow.AddMinutes(-1));
 			File.SetLastWriteTimeUtc(file, DateTime.UtcNow.AddMinutes(-1));
@@ -98,6 +100,29 @@ namespace BridaNix.HelperClasses.Tests
 			Import(open, "carl@example.com", "Scanner jams", "The scanner jams on every page.");
 
 			Assert.Single(TicketEntity.GetListFromQuery("select * from " + TicketEntity.TableName + " where Subject = 'Scanner jams'"));
+		}
+
+		[Fact]
+		public void WinmailDatAttachment_KeepsTheNamesOfTheFilesItHolds()
+		{
+			// A TNEF stream holding two files, each with its title and data.
+			var tnef = new MemoryStream();
+			var w = new BinaryWriter(tnef);
+			w.Write(0x223E9F78);
+			w.Write((ushort)1);
+			Action<TnefAttributeTag, byte[]> attr = (tag, value) => { w.Write((byte)TnefAttributeLevel.Attachment); w.Write((int)tag); w.Write(value.Length); w.Write(value); w.Write((ushort)value.Sum(b => b)); };
+			foreach (string name in new[] { "plan.txt", "notes.txt" })
+			{
+				attr(TnefAttributeTag.AttachRenderData, new byte[14]);
+				attr(TnefAttributeTag.AttachTitle, Encoding.ASCII.GetBytes(name + "\0"));
+				attr(TnefAttributeTag.AttachData, Encoding.ASCII.GetBytes("Content of " + name));
+			}
+			Import(Account(), "erin@example.com", "Forwarded files", "--b\r\nContent-Type: text/plain\r\n\r\nSee the files.\r\n--b\r\n" +
+				"Content-Type: application/ms-tnef; name=\"winmail.dat\"\r\nContent-Disposition: attachment; filename=\"winmail.dat\"\r\nContent-Transfer-Encoding: base64\r\n\r\n" +
+				Convert.ToBase64String(tnef.ToArray()) + "\r\n--b--", "multipart/mixed; boundary=\"b\"");
+
+			TicketEntity ticket = TicketEntity.GetListFromQuery("select * from " + TicketEntity.TableName + " where Subject = 'Forwarded files'").Single();
+			Assert.Equal(new[] { "notes.txt", "plan.txt" }, TicketAttachmentEntity.GetByTicketID(ticket.TicketID).Select(a => a.FileNameOriginal).OrderBy(n => n));
 		}
 
 	}

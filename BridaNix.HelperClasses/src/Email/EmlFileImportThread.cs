@@ -1215,15 +1215,17 @@ namespace BridaNix.HelperClasses.Email
                         if (attach.Data == null || attach.Data.Length == 0)
                             continue;
 
+                        string attachName = AttachmentHelper.FixFilename(string.IsNullOrEmpty(attach.FileName) ? fileName : attach.FileName);
+
                         // generate the full path on disk (git rid of windows weirdness)
-                        var realFileName = AttachmentStore.GetUniqueFilenameForTicket(reply.TicketID, fileName);
+                        var realFileName = AttachmentStore.GetUniqueFilenameForTicket(reply.TicketID, attachName);
 
                         // physical path to save attachment as
                         string attachmentFile = AttachmentStore.GetNewAttachmentPhysicalPath(realFileName);
 
                         TicketAttachmentEntity attachment = new TicketAttachmentEntity()
                         {
-                            FileNameOriginal = fileName,
+                            FileNameOriginal = attachName,
                             FileNameOnDisk = realFileName,
                             TicketID = reply.TicketID,
                             TicketMessageID = reply.TicketMessageID,

@@ -34,7 +34,7 @@ namespace EvbeDex.Common.TNEF
                 using (MemoryStream decoded = new MemoryStream())
                 {
                     part.Content.DecodeTo(decoded);
-                    file.attachments.Add(new TnefAttachment(decoded.ToArray()));
+                    file.attachments.Add(new TnefAttachment(decoded.ToArray(), part.FileName));
                 }
             }
             return file;
