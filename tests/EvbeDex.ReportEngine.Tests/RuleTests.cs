@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using EvbeDex.ReportEngine.DataHandling;
 using EvbeDex.ReportEngine.Definition;
@@ -115,6 +116,42 @@ namespace EvbeDex.ReportEngine.Tests
             ReportUpdater.UpdateReportConfig(off, "3", "Chats", "Ascending", "Line (Flat)", "None", "None", "");
             off.Target = RenderingTargets.Html;
             Assert.Empty(Engine.ChartFiles(off.Generate()));
+        }
+
+        [Fact]
+        public void ClonedTable_RendersLikeTheOriginal()
+        {
+            Report rpt = Engine.GetReport(Engine.AgentsId, Engine.Agents(new object[] { "Ann", 1000, 5, 30, 1 }));
+            ReportTableConfig table = rpt.UsedDefinition.TableConfig[0];
+            // Placed as the definition places the clone it loads a table into.
+            ReportTableConfig clone = table.Clone();
+            clone.RowLoc = table.RowLoc;
+            clone.ColLoc = table.ColLoc;
+            rpt.UsedDefinition.TableConfig[0] = clone;
+            rpt.Target = RenderingTargets.Html;
+            string html = rpt.Generate();
+
+            Assert.Contains(">Ann<", html);
+            Assert.DoesNotContain(">1000<", html);
+        }
+
+        [Fact]
+        public void FooterRowWithoutColumnsToTotal_TotalsNoColumn()
+        {
+            const string id = "a5000000000000000000000000000005";
+            File.WriteAllText(Path.Combine(Engine.Folder, "footer.xml"), @"<Report id=""" + id + @""" title=""Footer"" friendly=""Footer"">
+  <Row><Column>
+    <Table dataItemGuid=""d1000000000000000000000000000001""><Values columns=""User,Tickets"" /><FooterRow name=""Totals"" title=""Total"" /></Table>
+  </Column></Row>
+</Report>");
+            File.WriteAllText(Path.Combine(Engine.Folder, "footer.txt"), "footer.xml");
+            ReportingEngine.AddReportFromConfig(Path.Combine(Engine.Folder, "footer.txt"));
+
+            Report rpt = Engine.GetReport(id, Engine.Agents(new object[] { "Ann", 0, 5, 30, 1 }));
+            rpt.Target = RenderingTargets.Html;
+            string html = rpt.Generate();
+
+            Assert.Contains("<td class=\"FooterTotal rc\"></td>", html);
         }
 
         [Fact]

@@ -61,10 +61,10 @@ namespace BridaNix.MRS.Services2
                     string propName = "";
                     string propValue = "";
 
-                    // A line is used only when it holds exactly one '='. "Subject=a=b" splits into
-                    // three parts, and "Subject" with no '=' gives one part. Either way the name
-                    // stays empty, no case matches, and the line still triggers the saves below.
-                    string[] lineSplit = line.Split('=');
+                    // A line splits at its first '=' only, so "Subject=a=b" sets the subject to "a=b".
+                    // "Subject" with no '=' gives one part; the name stays empty, no case matches,
+                    // and the line still triggers the saves below.
+                    string[] lineSplit = line.Split(new char[] { '=' }, 2);
                     if (lineSplit.Length == 2)
                     {
                         propName = lineSplit[0];
@@ -177,11 +177,11 @@ namespace BridaNix.MRS.Services2
                             if (int.TryParse(propValue, out statusID))
                             {
                                 ticket.TicketStatusID = statusID != -1 ? statusID : ticket.TicketStatusID;
-                                // The status is looked up by the raw parsed ID, even when it is -1
-                                // and no change was made. If the cache returns nothing for that
-                                // ID, reading DisplayName throws and the whole call fails with -2.
+                                // The status logged is the ticket's status after the change, so -1
+                                // logs the kept status. If the cache returns nothing for that ID,
+                                // reading DisplayName throws and the whole call fails with -2.
                                 // Any changes already saved by earlier lines are kept.
-                                TicketDebugLog.Append("Ticket status changed from web service - ticket number {0} - new status {1}", ticket.TicketNumber, BridaNix.Data.Caching.TicketStatusCache.Get(statusID).DisplayName);
+                                TicketDebugLog.Append("Ticket status changed from web service - ticket number {0} - new status {1}", ticket.TicketNumber, BridaNix.Data.Caching.TicketStatusCache.Get(ticket.TicketStatusID).DisplayName);
                             }
                             break;
                         case "toaddress":
@@ -389,7 +389,7 @@ namespace BridaNix.MRS.Services2
                 int originalTicketStatus = ticket.TicketStatusID;
                 // The ticket is moved to status 4 locally before the background transfer starts.
                 // The original status is kept so the thread receives it. If the status change is
-                // refused, nothing is transferred and the call still reports success.
+                // refused, nothing is transferred and the call reports -2.
                 bool updateSuccess       = ticket.ChangeStatus(4, TicketEntity.StatusChangeType.Agent);
                 if (updateSuccess)
                 {
@@ -444,6 +444,12 @@ namespace BridaNix.MRS.Services2
                     // The transfer runs on its own thread, so a success result only means it was
                     // started. Failures inside the thread never reach this call's result.
                     transferThread.Start();
+                }
+                else
+                {
+                    retResult.ResultCode = -2;
+                    retResult.Message    = "Failed to transfer ticket number '" + ticketNumber + "'";
+                    retResult.Result     = false;
                 }
             }
             catch (Exception ex)
