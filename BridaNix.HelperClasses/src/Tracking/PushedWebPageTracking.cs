@@ -24,17 +24,15 @@ namespace BridaNix.HelperClasses.Tracking
         public static PushedWebPageList GetWebPageList(string chatNumber)
         {
             PushedWebPageList ret;
-            // Double-checked creation: the lock is taken only on a miss, and the second lookup
-            // stops two threads creating lists for the same chat.
-            if (!PushedWebPageLists.TryGetValue(chatNumber, out ret))
+            // The table is read under the same lock that guards its inserts and removals, since a
+            // read during another thread's write can fail or return a wrong entry; the lookup and
+            // the creation together stop two threads creating lists for the same chat.
+            lock (PushedWebPageLists)
             {
-                lock (PushedWebPageLists)
+                if (!PushedWebPageLists.TryGetValue(chatNumber, out ret))
                 {
-                    if (!PushedWebPageLists.TryGetValue(chatNumber, out ret))
-                    {
-                        ret = new PushedWebPageList(chatNumber);
-                        PushedWebPageLists[chatNumber] = ret;
-                    }
+                    ret = new PushedWebPageList(chatNumber);
+                    PushedWebPageLists[chatNumber] = ret;
                 }
             }
             return ret;
