@@ -43,6 +43,21 @@ namespace EvbeDex.ReportEngine.Tests
         }
 
         [Fact]
+        public void LinkedCell_WithBracesInItsText_ShowsTheTextAsItIs()
+        {
+            Report rpt = Engine.GetReport(Engine.CellsId, dt =>
+            {
+                dt.Rows.Add("Team {1}", 1, TimeSpan.Zero, 1.0, new DateTime(2009, 5, 10));
+                dt.Rows.Add("Set {0}", 2, TimeSpan.Zero, 1.0, new DateTime(2009, 5, 10));
+            });
+            rpt.Target = RenderingTargets.Html;
+            string html = rpt.Generate();
+
+            Assert.Contains("<a href=\"View.aspx?name=Team%20%7B1%7D\"> Team {1}</a>", html);
+            Assert.Contains("<a href=\"View.aspx?name=Set%20%7B0%7D\"> Set {0}</a>", html);
+        }
+
+        [Fact]
         public void Exports_FormatEachTableColumnWithItsOwnFormat()
         {
             Action<DataTable> rows = Engine.Agents(new object[] { "Ann", 0, 5, 90, 1234 }, new object[] { "Bob", 0, 12, 0, 7 });

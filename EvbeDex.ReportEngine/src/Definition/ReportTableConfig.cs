@@ -469,7 +469,7 @@ namespace EvbeDex.ReportEngine.Definition
                                                 // values of the listed row columns in that order.
                                                 // Otherwise {0} is the escaped cell value and {1} is
                                                 // LinkedID.
-                                                formattedValue = string.Format("<a href=\"" + l.Url + "\">" + imgUrl + " " + formattedValue + "</a>", FormatObjs.ToArray());
+                                                formattedValue = string.Format("<a href=\"" + l.Url + "\">", FormatObjs.ToArray()) + imgUrl + " " + formattedValue + "</a>";
                                             }
                                             else
                                             {
@@ -478,7 +478,7 @@ namespace EvbeDex.ReportEngine.Definition
                                                 // example, a cell with raw "5" and no format string
                                                 // passes "5".
                                                 string FormatObj = Uri.EscapeDataString((plainValue == "" || formattedValue == "") ? plainValue : formattedValue);
-                                                formattedValue = string.Format("<a href=\"" + l.Url + "\">" + imgUrl + " " + formattedValue + "</a>", FormatObj, l.LinkedID);
+                                                formattedValue = string.Format("<a href=\"" + l.Url + "\">", FormatObj, l.LinkedID) + imgUrl + " " + formattedValue + "</a>";
                                             }
                                             
                                         }
