@@ -172,6 +172,32 @@ namespace Site.Tests
         }
 
         /// <summary>
+        /// A transfer to another installation without a ticket status is handed on like one with an
+        /// unknown status: the call succeeds and the ticket arrives there in the target group.
+        /// </summary>
+        [Fact]
+        public void ATransferWithoutAStatusIsHandedOn()
+        {
+            string subject = "No status " + Guid.NewGuid().ToString("N");
+            string number = TicketWithReply(subject);
+            int server = TransferServer(SiteFixture.AdminPassword);
+
+            Assert.Equal("0", Field(Soap("Services2/svcTickets.asmx", Tickets2Ns, "TransferTicketToInstance", "authUserName", "admin", "authPassword", SiteFixture.AdminPassword,
+                "ticketNumber", number, "transferServerID", server, "targetDepartmentID", 2, "targetDepartmentName", "Sales", "targetGroupID", 3, "targetGroupName", "Sales Level 1",
+                "targetAgentID", 0, "targetUserName", "", "transferComment", ""), "ResultCode"));
+
+            string note = null;
+            for (int i = 0; i < 60 && note == null; i++)
+            {
+                Thread.Sleep(500);
+                note = (string)site.Server.Scalar("SELECT c.CommentText FROM st_TicketComments c JOIN st_Tickets t ON t.TicketID = c.TicketID WHERE t.TicketNumber = '" + number + "' AND c.CommentText LIKE 'This ticket was transferred%'");
+            }
+            Assert.NotNull(note);
+            string arrived = Regex.Match(note, "as ticket (\\S+)\\.").Groups[1].Value;
+            Assert.Equal(subject + "|2|3", site.Server.Scalar("SELECT CONCAT(Subject, '|', DepartmentID, '|', GroupID) FROM st_Tickets WHERE TicketNumber = '" + arrived + "'"));
+        }
+
+        /// <summary>
         /// The theme's style sheet as the login page links it, the captcha image, a temporary file,
         /// and the default avatars of an agent and of the queue; what they may not serve is refused.
         /// </summary>

@@ -398,9 +398,9 @@ namespace BridaNix.MRS.Services2
                     ticket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.WebService);
 
                     int toTicketStatusID = -1;
-                    // A null ticketStatus throws here, after the ticket has already been saved
-                    // with status 4.
-                    switch (ticketStatus.ToLowerInvariant())
+                    // A missing (null) ticketStatus is taken as an unknown one, so the status is
+                    // left to the target and the transfer still starts.
+                    switch ((ticketStatus ?? "").ToLowerInvariant())
                     {
                         case "active":
                         case "open":
