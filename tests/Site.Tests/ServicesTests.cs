@@ -198,6 +198,19 @@ namespace Site.Tests
         }
 
         /// <summary>
+        /// The second ticket service transfers a ticket given without a status as it does one with an
+        /// unknown status: it reports the transfer it made and the ticket keeps its status.
+        /// </summary>
+        [Fact]
+        public void ATransferWithoutAStatusReportsSuccess()
+        {
+            string number = TicketWithReply("Plain transfer " + Guid.NewGuid().ToString("N"));
+            Assert.Equal("0", Field(Soap("Services2/svcTickets.asmx", Tickets2Ns, "TransferTicket", "authUserName", "admin", "authPassword", SiteFixture.AdminPassword,
+                "ticketNumber", number, "targetGroupID", 3, "targetAgentID", 0, "transferComment", ""), "ResultCode"));
+            Assert.Equal("3|1", site.Server.Scalar("SELECT CONCAT(GroupID, '|', TicketStatusID) FROM st_Tickets WHERE TicketNumber = '" + number + "'"));
+        }
+
+        /// <summary>
         /// The theme's style sheet as the login page links it, the captcha image, a temporary file,
         /// and the default avatars of an agent and of the queue; what they may not serve is refused.
         /// </summary>

@@ -273,9 +273,9 @@ namespace BridaNix.MRS.Services2
 
                 int toTicketStatusID = -1;
                 // Status names are matched ignoring case, and "active" is accepted as a synonym
-                // for "open". Any other value, including an empty string, leaves the status alone.
-                // A null value throws, but only after the transfer above has already been applied.
-                switch (ticketStatus.ToLowerInvariant())
+                // for "open". Any other value, including an empty string or none (null), leaves
+                // the status alone.
+                switch ((ticketStatus ?? "").ToLowerInvariant())
                 {
                     case "active":
                         toTicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
