@@ -174,8 +174,8 @@ namespace BridaNix.MRS.Mobile
 
         /// <summary>
         /// Tickets are saved before chats; the || short-circuits, so a false from the ticket save
-        /// would skip the chat save. Both savers currently always return true, so the redirect
-        /// always runs.
+        /// skips the chat save. A saver returns false with the service's error when the service
+        /// refuses the save; the error is shown and the page stays instead of redirecting.
         /// </summary>
         private void btnSave_Click(object sender, EventArgs e)
         {
@@ -226,7 +226,13 @@ namespace BridaNix.MRS.Mobile
                 // No call is made when nothing matched, so an empty array is never sent.
                 if (statusList.Count > 0)
                 {
-                    TicketsService.SetAgentReceivingStatus(CurrentUser.UserName, CurrentUser.Password, statusList.ToArray());
+                    var setResult = TicketsService.SetAgentReceivingStatus(CurrentUser.UserName, CurrentUser.Password, statusList.ToArray());
+                    if (!setResult.Result)
+                    {
+                        errorCode = setResult.ResultCode;
+                        errorText = setResult.Message;
+                        return false;
+                    }
                 }
                 
             }
