@@ -175,7 +175,7 @@ namespace BridaNix.MRS.Mobile
         /// <summary>
         /// Tickets are saved before chats; the || short-circuits, so a false from the ticket save
         /// skips the chat save. A saver returns false with the service's error when the service
-        /// refuses the save; the error is shown and the page stays instead of redirecting.
+        /// fails the lookup or refuses the save; the error is shown and the page stays instead of redirecting.
         /// </summary>
         private void btnSave_Click(object sender, EventArgs e)
         {
@@ -238,7 +238,9 @@ namespace BridaNix.MRS.Mobile
             }
             else
             {
-                HandleWebServiceFailure(ticketArrResult.ResultCode, ticketArrResult.Message);
+                errorCode = ticketArrResult.ResultCode;
+                errorText = ticketArrResult.Message;
+                return false;
             }
             return true;
         }
