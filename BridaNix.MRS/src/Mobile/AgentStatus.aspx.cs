@@ -175,7 +175,8 @@ namespace BridaNix.MRS.Mobile
         /// <summary>
         /// Tickets are saved before chats; the || short-circuits, so a false from the ticket save
         /// skips the chat save. A saver returns false with the service's error when the service
-        /// fails the lookup or refuses the save; the error is shown and the page stays instead of redirecting.
+        /// fails the lookup or refuses the save; the error is shown and the page stays instead of
+        /// redirecting.
         /// </summary>
         private void btnSave_Click(object sender, EventArgs e)
         {
@@ -277,13 +278,21 @@ namespace BridaNix.MRS.Mobile
                 }
                 if (statusList.Count > 0)
                 {
-                    ChatsService.SetAgentReceivingStatus(CurrentUser.UserName, CurrentUser.Password, statusList.ToArray());
+                    var setResult = ChatsService.SetAgentReceivingStatus(CurrentUser.UserName, CurrentUser.Password, statusList.ToArray());
+                    if (!setResult.Result)
+                    {
+                        errorCode = setResult.ResultCode;
+                        errorText = setResult.Message;
+                        return false;
+                    }
                 }
 
             }
             else
             {
-                HandleWebServiceFailure(chatArrResult.ResultCode, chatArrResult.Message);
+                errorCode = chatArrResult.ResultCode;
+                errorText = chatArrResult.Message;
+                return false;
             }
             return true;
         }
