@@ -143,6 +143,10 @@ namespace BridaNix.MRS.Mobile
             if (!int.TryParse(lstAgents.SelectedValue, out agentId))
                 return;
             var result = TicketsService.TransferTicket(CurrentUser.UserName, CurrentUser.Password, Ticket.TicketNumber, GroupId, agentId, txtComment.Text, lstStatus.SelectedValue);
+            // The transfer call has no pin field, so the pin is set through the ticket properties
+            // afterwards; as in the transfer pop-up, only a chosen agent (not auto-assign) is pinned.
+            if (result.Result && chkPinTicket.Checked && agentId != 0)
+                result = TicketsService.SetTicketProperties(CurrentUser.UserName, CurrentUser.Password, Ticket.TicketNumber, new[] { "IsPinnedToAgent=true" });
             if (!result.Result)
             {
                 HandleWebServiceFailure(result.ResultCode, result.Message);
