@@ -210,6 +210,23 @@ namespace Site.Tests
             Assert.Equal("3|1", site.Server.Scalar("SELECT CONCAT(GroupID, '|', TicketStatusID) FROM st_Tickets WHERE TicketNumber = '" + number + "'"));
         }
 
+        /// <summary>The second ticket service appends data to the file of a stored ticket attachment.</summary>
+        [Fact]
+        public void DataIsAppendedToATicketAttachment()
+        {
+            string number = TicketWithReply("Append " + Guid.NewGuid().ToString("N"));
+            string name = Guid.NewGuid().ToString("N") + ".txt";
+            string folder = Path.Combine(site.Server.SiteFolder, "App_Data", "Attachments", "2020-1");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, name), "Part one, ");
+            int attachment = Convert.ToInt32(site.Server.Scalar("INSERT INTO st_TicketAttachments (TicketID, TicketMessageID, FileNameOriginal, FileNameOnDisk, Length, CRC, CreationDateUTC) "
+                + "SELECT t.TicketID, MIN(m.TicketMessageID), 'notes.txt', '2020-1\\\\" + name + "', 10, 0, UTC_TIMESTAMP() FROM st_Tickets t JOIN st_TicketMessages m ON m.TicketID = t.TicketID WHERE t.TicketNumber = '" + number + "' GROUP BY t.TicketID; SELECT LAST_INSERT_ID()"));
+
+            Assert.Equal("0", Field(Soap("Services2/svcTickets.asmx", Tickets2Ns, "AppendToTicketAttachment", "authUserName", "admin", "authPassword", SiteFixture.AdminPassword,
+                "ticketAttachmentId", attachment, "data", Convert.ToBase64String(Encoding.ASCII.GetBytes("part two"))), "ResultCode"));
+            Assert.Equal("Part one, part two", File.ReadAllText(Path.Combine(folder, name)));
+        }
+
         /// <summary>
         /// The theme's style sheet as the login page links it, the captcha image, a temporary file,
         /// and the default avatars of an agent and of the queue; what they may not serve is refused.

@@ -553,17 +553,14 @@ namespace BridaNix.MRS.Services2
                 return retResult;
             }
 
-            int filesize;
-            uint checksum;
-
             try
             {
                 // The data is appended to the file the attachment already uses on disk. Calling
                 // this repeatedly with successive chunks builds up a large upload.
                 TicketAttachmentEntity attachment = TicketAttachmentEntity.Get(ticketAttachmentId);
-                // The computed size and checksum are not used. The attachment record itself is not
-                // updated by this call.
-                BridaNix.HelperClasses.BusinessLogic.AttachmentHelper.SaveAttachmentToDisk(attachment.FileNameOnDisk, data, out filesize, out checksum);
+                // The attachment record itself is not updated by this call.
+                using (System.IO.FileStream stream = new System.IO.FileStream(AttachmentStore.GetFullPhysicalPathCurrent(attachment), System.IO.FileMode.Append))
+                    stream.Write(data, 0, data.Length);
             }
             catch (Exception ex)
             {
