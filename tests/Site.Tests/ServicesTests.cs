@@ -210,6 +210,16 @@ namespace Site.Tests
             Assert.Equal("3|1", site.Server.Scalar("SELECT CONCAT(GroupID, '|', TicketStatusID) FROM st_Tickets WHERE TicketNumber = '" + number + "'"));
         }
 
+        /// <summary>The first ticket service, too, transfers a ticket given without a status and reports it.</summary>
+        [Fact]
+        public void TheFirstServiceTransfersWithoutAStatus()
+        {
+            string number = TicketWithReply("First transfer " + Guid.NewGuid().ToString("N"));
+            Assert.Equal("0", Field(Soap("Services/svcTickets.asmx", TicketsNs, "TransferTicket", "agentUsername", "admin", "agentPassword", SiteFixture.AdminPassword,
+                "ticketNumber", number, "targetGroupID", 3, "targetAgentID", 0, "transferComment", ""), "ResultCode"));
+            Assert.Equal("3|1", site.Server.Scalar("SELECT CONCAT(GroupID, '|', TicketStatusID) FROM st_Tickets WHERE TicketNumber = '" + number + "'"));
+        }
+
         /// <summary>The second ticket service appends data to the file of a stored ticket attachment.</summary>
         [Fact]
         public void DataIsAppendedToATicketAttachment()

@@ -1082,7 +1082,8 @@ namespace BridaNix.MRS.Services
 
                 TicketAssignments.TransferTicket(ticket, userID, targetGroup.DepartmentID, targetGroupID, targetAgentID, InterfaceUsedTypes.WebService, null);
                 int intTicketStatus = -1;
-                switch (ticketStatus.ToLowerInvariant())
+                // A missing (null) status leaves the status alone, as an unknown one does.
+                switch ((ticketStatus ?? "").ToLowerInvariant())
                 {
                     case "open":
                         intTicketStatus = (int)TicketStatusEntity.TicketStatusTypes.Open;
