@@ -345,6 +345,25 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>
+        /// A report asked for with its start date left empty says the dates are not valid and keeps
+        /// the range it showed, instead of running on no range at all.
+        /// </summary>
+        [Fact]
+        public void AReportWithoutItsStartDateSaysSoAndKeepsItsRange()
+        {
+            using (var browser = site.SignIn(SiteFixture.Agent, SiteFixture.AgentPassword))
+            {
+                browser.Get("/Reports/ViewReport.aspx?reportId=" + NewTicketSources);
+                string range = Regex.Match(browser.Html, "Date Range:</span> <span class=\"ReportSummaryValue\">[^<]+<").Value;
+                Assert.NotEqual("", range);
+                browser.Post("ShowDateRange");
+                browser.Post("GenReportButton", "RadStartDate", "");
+                Assert.Matches("TipTextFailure\"><img[^>]*> [^<]*The dates are not valid.", browser.Html);
+                Assert.Contains(range, browser.Html);
+            }
+        }
+
         private string Value(string sql)
         {
             return Convert.ToString(site.Server.Scalar(sql));

@@ -300,9 +300,15 @@ namespace BridaNix.MRS.UserControls.PanelBarTemplates
 			}
 			catch
 			{
-				// Any exception while reading the controls lands here. The dates computed so far
-				// are still stored below.
+				// Any exception while reading the controls lands here. The error is shown below and
+				// the dates computed so far are not stored.
 				errorMessage = Strings.UserControls.PanelBarTemplates.ReportOptions.ErrorDatesInvalid;
+			}
+
+			if (errorMessage != null)
+			{
+				((CustomPage)Page).ResultFailure = errorMessage;
+				return;
 			}
 
 			// Save off settings in ReportUpdater
