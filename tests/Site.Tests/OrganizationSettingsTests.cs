@@ -187,6 +187,37 @@ namespace Site.Tests
             }
         }
 
+        /// <summary>
+        /// A brand named by a translatable token is listed by its translation in the article
+        /// window, and its own window still shows the token it is named by.
+        /// </summary>
+        [Fact]
+        public void ABrandNamedByATokenKeepsItsTokenWhenListedTranslated()
+        {
+            string token = "@@Brand" + unique + "@@";
+            using (var browser = site.SignIn("admin", SiteFixture.AdminPassword))
+            {
+                browser.Get("/UserControls/Popups/frmAddTranslatableString.aspx?notpopup=true");
+                browser.Post("SaveIconInner", "TokenName", token, "TokenDescription", "A brand", "txtLanguage", "Brand " + unique);
+                browser.Get("/Settings/frmBrands.aspx");
+                browser.Post("NewIcon");
+                browser.Post("SaveIcon", "txtBrandName_SettingText", token, "txtHostHeaderValue_SettingText", unique + ".example",
+                    "txtServerName_SettingText", "127.0.0.1");
+                string id = Value("SELECT BrandID FROM st_Brands WHERE BrandName = '" + token + "'");
+
+                browser.Get("/Content/frmKBArticle.aspx");
+                Assert.Contains(">Brand " + unique + "</label>", browser.Html);
+                browser.Get("/Settings/frmBrand.aspx?id=" + id);
+                Assert.Contains("value=\"" + token + "\" name=\"ctl00$MPH$txtBrandName_SettingText\"", browser.Html);
+
+                browser.Get("/Settings/frmBrands.aspx");
+                browser.Post("DeleteIcon", CheckBox(browser, "BrandsGrid", id), "on");
+                browser.Get(Regex.Match(browser.Html, "var url = '[^']*(/Settings/frmBrandDeletePopup.aspx\\?selectedBrands=" + id + ")'").Groups[1].Value);
+                browser.Post("OkButton", "ddlDepartments_SettingDropDown", "1", "ddlKbArticles_SettingDropDown", "999",
+                    "ddlNewsItems_SettingDropDown", "999", "ddlUserLinks_SettingDropDown", "999");
+            }
+        }
+
         /// <summary>A field definition is added, then a template holding it, and a search definition.</summary>
         [Fact]
         public void CustomFieldsTemplatesAndSearchesAreAdded()

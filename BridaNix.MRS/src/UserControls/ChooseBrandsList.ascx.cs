@@ -77,14 +77,14 @@ namespace BridaNix.MRS.UserControls
         {
             var brandItems = BrandCache.GetAll().OrderBy(b => TranslationHelper.GetTranslation(b.BrandName)).ToList();
 
-            // Names are replaced with their translations because the list binds to BrandName.
-            foreach (var brand in brandItems)
-                brand.BrandName = TranslationHelper.GetTranslation(brand.BrandName);
-
             chklistBrands.CheckBoxList.DataTextField = "BrandName";
             chklistBrands.CheckBoxList.DataValueField = "BrandID";
             chklistBrands.CheckBoxList.DataSource = brandItems;
             chklistBrands.CheckBoxList.DataBind();
+
+            // The items' text is replaced with its translation, not the names of the cached brands.
+            foreach (System.Web.UI.WebControls.ListItem item in chklistBrands.Items)
+                item.Text = TranslationHelper.GetTranslation(item.Text);
         }
 
         /// <summary>

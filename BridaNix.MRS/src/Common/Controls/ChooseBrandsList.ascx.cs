@@ -133,16 +133,16 @@ namespace BridaNix.MRS.Common.Controls
             // Names are translated for the sort and again for display, so the order follows the
             // translated text.
             List<BrandEntity> brands = BridaNix.Data.Caching.BrandCache.GetAll().OrderBy(b => TranslationHelper.GetTranslation(b.BrandName)).ToList();
-            foreach (BrandEntity brand in brands)
-            {
-                // This changes the BrandName on the entities returned by the cache.
-                brand.BrandName = TranslationHelper.GetTranslation(brand.BrandName);
-            }
 
             chklistBrands.CheckBoxList.DataTextField = "BrandName";
             chklistBrands.CheckBoxList.DataValueField = "BrandID";
             chklistBrands.CheckBoxList.DataSource = brands;
             chklistBrands.CheckBoxList.DataBind();
+            foreach (System.Web.UI.WebControls.ListItem item in chklistBrands.Items)
+            {
+                // Only the item's text is translated; the entities are shared by the brand cache.
+                item.Text = TranslationHelper.GetTranslation(item.Text);
+            }
         }
 
         public void SetDefaultChecks(bool isNew)
