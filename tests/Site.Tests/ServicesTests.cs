@@ -172,6 +172,72 @@ namespace Site.Tests
         }
 
         /// <summary>
+        /// A transfer to another installation without a ticket status is handed on like one with an
+        /// unknown status: the call succeeds and the ticket arrives there in the target group.
+        /// </summary>
+        [Fact]
+        public void ATransferWithoutAStatusIsHandedOn()
+        {
+            string subject = "No status " + Guid.NewGuid().ToString("N");
+            string number = TicketWithReply(subject);
+            int server = TransferServer(SiteFixture.AdminPassword);
+
+            Assert.Equal("0", Field(Soap("Services2/svcTickets.asmx", Tickets2Ns, "TransferTicketToInstance", "authUserName", "admin", "authPassword", SiteFixture.AdminPassword,
+                "ticketNumber", number, "transferServerID", server, "targetDepartmentID", 2, "targetDepartmentName", "Sales", "targetGroupID", 3, "targetGroupName", "Sales Level 1",
+                "targetAgentID", 0, "targetUserName", "", "transferComment", ""), "ResultCode"));
+
+            string note = null;
+            for (int i = 0; i < 60 && note == null; i++)
+            {
+                Thread.Sleep(500);
+                note = (string)site.Server.Scalar("SELECT c.CommentText FROM st_TicketComments c JOIN st_Tickets t ON t.TicketID = c.TicketID WHERE t.TicketNumber = '" + number + "' AND c.CommentText LIKE 'This ticket was transferred%'");
+            }
+            Assert.NotNull(note);
+            string arrived = Regex.Match(note, "as ticket (\\S+)\\.").Groups[1].Value;
+            Assert.Equal(subject + "|2|3", site.Server.Scalar("SELECT CONCAT(Subject, '|', DepartmentID, '|', GroupID) FROM st_Tickets WHERE TicketNumber = '" + arrived + "'"));
+        }
+
+        /// <summary>
+        /// The second ticket service transfers a ticket given without a status as it does one with an
+        /// unknown status: it reports the transfer it made and the ticket keeps its status.
+        /// </summary>
+        [Fact]
+        public void ATransferWithoutAStatusReportsSuccess()
+        {
+            string number = TicketWithReply("Plain transfer " + Guid.NewGuid().ToString("N"));
+            Assert.Equal("0", Field(Soap("Services2/svcTickets.asmx", Tickets2Ns, "TransferTicket", "authUserName", "admin", "authPassword", SiteFixture.AdminPassword,
+                "ticketNumber", number, "targetGroupID", 3, "targetAgentID", 0, "transferComment", ""), "ResultCode"));
+            Assert.Equal("3|1", site.Server.Scalar("SELECT CONCAT(GroupID, '|', TicketStatusID) FROM st_Tickets WHERE TicketNumber = '" + number + "'"));
+        }
+
+        /// <summary>The first ticket service, too, transfers a ticket given without a status and reports it.</summary>
+        [Fact]
+        public void TheFirstServiceTransfersWithoutAStatus()
+        {
+            string number = TicketWithReply("First transfer " + Guid.NewGuid().ToString("N"));
+            Assert.Equal("0", Field(Soap("Services/svcTickets.asmx", TicketsNs, "TransferTicket", "agentUsername", "admin", "agentPassword", SiteFixture.AdminPassword,
+                "ticketNumber", number, "targetGroupID", 3, "targetAgentID", 0, "transferComment", ""), "ResultCode"));
+            Assert.Equal("3|1", site.Server.Scalar("SELECT CONCAT(GroupID, '|', TicketStatusID) FROM st_Tickets WHERE TicketNumber = '" + number + "'"));
+        }
+
+        /// <summary>The second ticket service appends data to the file of a stored ticket attachment.</summary>
+        [Fact]
+        public void DataIsAppendedToATicketAttachment()
+        {
+            string number = TicketWithReply("Append " + Guid.NewGuid().ToString("N"));
+            string name = Guid.NewGuid().ToString("N") + ".txt";
+            string folder = Path.Combine(site.Server.SiteFolder, "App_Data", "Attachments", "2020-1");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, name), "Part one, ");
+            int attachment = Convert.ToInt32(site.Server.Scalar("INSERT INTO st_TicketAttachments (TicketID, TicketMessageID, FileNameOriginal, FileNameOnDisk, Length, CRC, CreationDateUTC) "
+                + "SELECT t.TicketID, MIN(m.TicketMessageID), 'notes.txt', '2020-1\\\\" + name + "', 10, 0, UTC_TIMESTAMP() FROM st_Tickets t JOIN st_TicketMessages m ON m.TicketID = t.TicketID WHERE t.TicketNumber = '" + number + "' GROUP BY t.TicketID; SELECT LAST_INSERT_ID()"));
+
+            Assert.Equal("0", Field(Soap("Services2/svcTickets.asmx", Tickets2Ns, "AppendToTicketAttachment", "authUserName", "admin", "authPassword", SiteFixture.AdminPassword,
+                "ticketAttachmentId", attachment, "data", Convert.ToBase64String(Encoding.ASCII.GetBytes("part two"))), "ResultCode"));
+            Assert.Equal("Part one, part two", File.ReadAllText(Path.Combine(folder, name)));
+        }
+
+        /// <summary>
         /// The theme's style sheet as the login page links it, the captcha image, a temporary file,
         /// and the default avatars of an agent and of the queue; what they may not serve is refused.
         /// </summary>

@@ -174,8 +174,9 @@ namespace BridaNix.MRS.Mobile
 
         /// <summary>
         /// Tickets are saved before chats; the || short-circuits, so a false from the ticket save
-        /// would skip the chat save. Both savers currently always return true, so the redirect
-        /// always runs.
+        /// skips the chat save. A saver returns false with the service's error when the service
+        /// fails the lookup or refuses the save; the error is shown and the page stays instead of
+        /// redirecting.
         /// </summary>
         private void btnSave_Click(object sender, EventArgs e)
         {
@@ -226,13 +227,21 @@ namespace BridaNix.MRS.Mobile
                 // No call is made when nothing matched, so an empty array is never sent.
                 if (statusList.Count > 0)
                 {
-                    TicketsService.SetAgentReceivingStatus(CurrentUser.UserName, CurrentUser.Password, statusList.ToArray());
+                    var setResult = TicketsService.SetAgentReceivingStatus(CurrentUser.UserName, CurrentUser.Password, statusList.ToArray());
+                    if (!setResult.Result)
+                    {
+                        errorCode = setResult.ResultCode;
+                        errorText = setResult.Message;
+                        return false;
+                    }
                 }
                 
             }
             else
             {
-                HandleWebServiceFailure(ticketArrResult.ResultCode, ticketArrResult.Message);
+                errorCode = ticketArrResult.ResultCode;
+                errorText = ticketArrResult.Message;
+                return false;
             }
             return true;
         }
@@ -269,13 +278,21 @@ namespace BridaNix.MRS.Mobile
                 }
                 if (statusList.Count > 0)
                 {
-                    ChatsService.SetAgentReceivingStatus(CurrentUser.UserName, CurrentUser.Password, statusList.ToArray());
+                    var setResult = ChatsService.SetAgentReceivingStatus(CurrentUser.UserName, CurrentUser.Password, statusList.ToArray());
+                    if (!setResult.Result)
+                    {
+                        errorCode = setResult.ResultCode;
+                        errorText = setResult.Message;
+                        return false;
+                    }
                 }
 
             }
             else
             {
-                HandleWebServiceFailure(chatArrResult.ResultCode, chatArrResult.Message);
+                errorCode = chatArrResult.ResultCode;
+                errorText = chatArrResult.Message;
+                return false;
             }
             return true;
         }

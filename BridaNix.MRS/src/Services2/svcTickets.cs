@@ -273,9 +273,9 @@ namespace BridaNix.MRS.Services2
 
                 int toTicketStatusID = -1;
                 // Status names are matched ignoring case, and "active" is accepted as a synonym
-                // for "open". Any other value, including an empty string, leaves the status alone.
-                // A null value throws, but only after the transfer above has already been applied.
-                switch (ticketStatus.ToLowerInvariant())
+                // for "open". Any other value, including an empty string or none (null), leaves
+                // the status alone.
+                switch ((ticketStatus ?? "").ToLowerInvariant())
                 {
                     case "active":
                         toTicketStatusID = (int)TicketStatusEntity.TicketStatusTypes.Open;
@@ -398,9 +398,9 @@ namespace BridaNix.MRS.Services2
                     ticket.Save(UserHelper.ManagementUser.UserID, InterfaceUsedTypes.WebService);
 
                     int toTicketStatusID = -1;
-                    // A null ticketStatus throws here, after the ticket has already been saved
-                    // with status 4.
-                    switch (ticketStatus.ToLowerInvariant())
+                    // A missing (null) ticketStatus is taken as an unknown one, so the status is
+                    // left to the target and the transfer still starts.
+                    switch ((ticketStatus ?? "").ToLowerInvariant())
                     {
                         case "active":
                         case "open":
@@ -553,17 +553,14 @@ namespace BridaNix.MRS.Services2
                 return retResult;
             }
 
-            int filesize;
-            uint checksum;
-
             try
             {
                 // The data is appended to the file the attachment already uses on disk. Calling
                 // this repeatedly with successive chunks builds up a large upload.
                 TicketAttachmentEntity attachment = TicketAttachmentEntity.Get(ticketAttachmentId);
-                // The computed size and checksum are not used. The attachment record itself is not
-                // updated by this call.
-                BridaNix.HelperClasses.BusinessLogic.AttachmentHelper.SaveAttachmentToDisk(attachment.FileNameOnDisk, data, out filesize, out checksum);
+                // The attachment record itself is not updated by this call.
+                using (System.IO.FileStream stream = new System.IO.FileStream(AttachmentStore.GetFullPhysicalPathCurrent(attachment), System.IO.FileMode.Append))
+                    stream.Write(data, 0, data.Length);
             }
             catch (Exception ex)
             {
